@@ -1,0 +1,22 @@
+using System.Windows; 
+using System.Windows.Controls; 
+using Soap.MVVM.Converters;
+using Soap.MVVM;
+using Soap.Androgenous.Models.CompanySettings;
+using ApplicationServicesLayer.Backend;
+using Soap.BackendlessTypes;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json;
+
+namespace Soap.CompanySettings
+{
+    /// <summary>
+    /// The two ways to restore company settings: reconnect to them or copy them.
+    /// </summary>
+    public enum RestoreCompanySettingsAction
+    {
+        Reconnect,
+        Copy
+    }
+
+}

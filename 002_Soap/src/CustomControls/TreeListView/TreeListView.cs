@@ -1,0 +1,30 @@
+using Soap.CustomControls.TreeListView.FilterControl;
+using Soap.Mapping.ClientModel;
+using Soap.MVVM.Commands;
+using Soap.MVVM;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+
+namespace Soap.CustomControls.TreeListView
+{
+    /// <summary>
+    /// Between compares against two values, while the other operators compare against one.
+    /// </summary>
+    public enum ComparisonOperator
+    {
+        Equal,
+        LessThan,
+        GreaterThan,
+        Between,
+    }
+    /// <summary>
+    /// None is last, so its value is 2 and not the default 0.
+    /// </summary>
+    public enum CustomSortDirection
+    {
+        Ascending,
+        Descending,
+        None,
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
+using System.Reflection;
+
+namespace Soap.MVVM
+{
+    /// <summary>
+    /// Base for change notification. PropertyChanged is a non-serialized field, so subscribers are
+    /// not serialized with the object.
+    /// </summary>
+    [Serializable]
+    [TelriLio.Fody.MethodCall(AttributeExclude = true)]
+    public class NotifyPropertyBase : INotifyPropertyChanged
+    {
+        private bool _supressPropertyChangedEvent;
+        [field: NonSerialized] public event PropertyChangedEventHandler? PropertyChanged;
+        
+        [JsonIgnore]
+        public bool SupressPropertyChangedEvent
+        {
+            get => _supressPropertyChangedEvent;
+            set
+            {
+                if (_supressPropertyChangedEvent == value) return;
+                _supressPropertyChangedEvent = value;
+                // Turning suppression on raises nothing, because the flag is already set when
+                // RefreshProperty checks it. Turning it off does raise this notification.
+                RefreshProperty(nameof(SupressPropertyChangedEvent));
+            }
+        }
+       
+
+        /// <summary>
+        /// Manually trigger PropertyChange event
+        /// </summary>
+        /// <param name="propertyName"></param>
+        public void RefreshProperty(string? propertyName)
+        {            
+            if(!(this.SupressPropertyChangedEvent)) PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+        
+        /// <summary>
+        /// Returns false and raises nothing when the default comparer finds the values equal.
+        /// onChanged runs after the value is stored and before the notification.
+        /// </summary>
+        protected virtual bool SetProperty<T>(ref T storage, T value, Action? onChanged=null, [CallerMemberName]string? propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(storage, value)) return false;
+            storage = value;
+            if(onChanged != null) onChanged();
+            this.RefreshProperty(propertyName);
+            return true;
+        }
+
+        /// <summary>
+        /// Refresh all properties
+        /// </summary>
+        public void RefreshAllProperties()
+        {
+            // Raises one notification for each public property found by reflection, including
+            // SupressPropertyChangedEvent.
+            if (this.SupressPropertyChangedEvent) return;
+
+            foreach (var prop in this.GetType().GetProperties())
+            {
+                RefreshProperty(prop.Name);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Soap.Mapping.ClientModel;
+
+public enum FilterRuleType
+{
+    FilterStringRule,
+    FilterIntegerRule,
+    FilterDoubleRule,
+    FilterElementIdRule,
+}

@@ -1,0 +1,7 @@
+namespace Soap.Mapping;
+
+public enum LineStyleType
+{
+    Cut,
+    Projection,
+}

@@ -1,0 +1,11 @@
+namespace Soap.Mapping;
+
+public enum MappingActionChoice
+{
+    /// <summary>
+    /// Cancelled is zero, so the default value of this enum means nothing proceeds.
+    /// </summary>
+    Cancelled,
+    Proceed_AsOneTime,
+    Proceed
+};

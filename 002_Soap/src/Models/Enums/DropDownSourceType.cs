@@ -1,0 +1,11 @@
+namespace Soap.Models.Enums;
+
+public enum DropDownSourceType
+{
+    /// <summary>
+    /// IntList is 0, so it is the default when no source type is set.
+    /// </summary>
+    IntList = 0,
+
+    StringList = 1
+}

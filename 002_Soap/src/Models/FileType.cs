@@ -1,0 +1,9 @@
+namespace Soap.Models;
+
+public enum FileType
+{
+    Family,
+    Template,
+    NonWorkshared,
+    Workshared
+}

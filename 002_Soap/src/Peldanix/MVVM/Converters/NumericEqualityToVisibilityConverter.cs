@@ -1,0 +1,33 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Markup;
+
+namespace Peldanix.MVVM.Converters
+{
+    public partial class NumericEqualityToVisibilityConverter : MarkupExtension, IValueConverter
+    {
+        /// <summary>
+        /// Any false value maps to Collapsed, not Hidden, so the element also gives up its layout
+        /// space.
+        /// </summary>
+        private Visibility BoolToVisibility(bool val)
+        {
+            if (!val)
+                return Visibility.Collapsed;
+
+            return Visibility.Visible;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return this;
+        }
+    }
+}

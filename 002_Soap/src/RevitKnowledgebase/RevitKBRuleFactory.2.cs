@@ -1,0 +1,6 @@
+namespace Soap.RevitKnowledgebase
+{
+    public partial class RevitKBRuleFactory
+    {
+    }
+}
