@@ -1,0 +1,109 @@
+// Stand-in for LiveCharts.Wpf 0.9: axes, the window axis with its range events, and axis sections.
+using System;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Media;
+using LiveCharts.Events;
+
+namespace LiveCharts.Wpf
+{
+    public class Axis : FrameworkElement
+    {
+        public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register(
+            nameof(MinValue), typeof(double), typeof(Axis), new PropertyMetadata(double.NaN, OnRangePropertyChanged));
+        public static readonly DependencyProperty MaxValueProperty = DependencyProperty.Register(
+            nameof(MaxValue), typeof(double), typeof(Axis), new PropertyMetadata(double.NaN, OnRangePropertyChanged));
+        public static readonly DependencyProperty SectionsProperty = DependencyProperty.Register(
+            nameof(Sections), typeof(SectionsCollection), typeof(Axis), new PropertyMetadata(null, (d, e) => ((Axis)d).Changed?.Invoke()));
+
+        public Axis()
+        {
+            SetCurrentValue(SectionsProperty, new SectionsCollection());
+        }
+
+        /// <summary>The axis start; NaN takes it from the data.</summary>
+        public double MinValue
+        {
+            get => (double)GetValue(MinValueProperty);
+            set => SetValue(MinValueProperty, value);
+        }
+
+        /// <summary>The axis end; NaN takes it from the data.</summary>
+        public double MaxValue
+        {
+            get => (double)GetValue(MaxValueProperty);
+            set => SetValue(MaxValueProperty, value);
+        }
+
+        public SectionsCollection Sections
+        {
+            get => (SectionsCollection)GetValue(SectionsProperty);
+            set => SetValue(SectionsProperty, value);
+        }
+
+        /// <summary>Raised when the range or the sections change, so the chart redraws.</summary>
+        internal event Action Changed;
+
+        private bool _restoring;
+
+        private static void OnRangePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var axis = (Axis)d;
+            if (axis._restoring) return;
+            if (!axis.OnRangeChanging(e.Property == MinValueProperty ? (double)e.NewValue : axis.MinValue,
+                    e.Property == MaxValueProperty ? (double)e.NewValue : axis.MaxValue))
+            {
+                axis._restoring = true;
+                axis.SetCurrentValue(e.Property, e.OldValue);
+                axis._restoring = false;
+                return;
+            }
+            axis.OnRangeChanged();
+            axis.Changed?.Invoke();
+        }
+
+        /// <summary>Returns false to keep the current range.</summary>
+        internal virtual bool OnRangeChanging(double newMin, double newMax) => true;
+
+        internal virtual void OnRangeChanged() { }
+    }
+
+    /// <summary>
+    /// An axis that tells before (PreviewRangeChanged, which can cancel) and after (RangeChanged)
+    /// its range changes.
+    /// </summary>
+    public class WindowAxis : Axis
+    {
+        public event PreviewRangeChangedHandler PreviewRangeChanged;
+        public event RangeChangedHandler RangeChanged;
+
+        internal override bool OnRangeChanging(double newMin, double newMax)
+        {
+            var args = new PreviewRangeChangedEventArgs
+            {
+                Axis = this,
+                PreviewMinValue = newMin,
+                PreviewMaxValue = newMax,
+                Range = newMax - newMin
+            };
+            PreviewRangeChanged?.Invoke(args);
+            return !args.Cancel;
+        }
+
+        internal override void OnRangeChanged() =>
+            RangeChanged?.Invoke(new RangeChangedEventArgs { Axis = this, Range = MaxValue - MinValue });
+    }
+
+    public class AxesCollection : ObservableCollection<Axis> { }
+
+    /// <summary>A shaded band on an axis, from Value to Value + SectionWidth.</summary>
+    public class AxisSection : FrameworkElement
+    {
+        public double Value { get; set; }
+        public double SectionWidth { get; set; }
+        public bool DisableAnimations { get; set; }
+        public Brush Fill { get; set; }
+    }
+
+    public class SectionsCollection : ObservableCollection<AxisSection> { }
+}
