@@ -50,8 +50,13 @@ namespace LiveCharts.Wpf
         {
             var axis = (Axis)d;
             if (axis._restoring) return;
-            if (!axis.OnRangeChanging(e.Property == MinValueProperty ? (double)e.NewValue : axis.MinValue,
-                    e.Property == MaxValueProperty ? (double)e.NewValue : axis.MaxValue))
+            // Only a whole range (both ends set) is announced.
+            if (double.IsNaN(axis.MinValue) || double.IsNaN(axis.MaxValue))
+            {
+                axis.Changed?.Invoke();
+                return;
+            }
+            if (!axis.OnRangeChanging(axis.MinValue, axis.MaxValue))
             {
                 axis._restoring = true;
                 axis.SetCurrentValue(e.Property, e.OldValue);

@@ -41,6 +41,12 @@ namespace LiveCharts.Wpf.Charts.Base
         private readonly List<Series> _drawnSeries = new List<Series>();
         private bool _updatePending;
 
+        /// <summary>Colours given, in turn, to series that have no Fill or Stroke of their own.</summary>
+        private static readonly Color[] Palette =
+        {
+            Color.FromRgb(33, 149, 242), Color.FromRgb(243, 67, 54), Color.FromRgb(254, 192, 7), Color.FromRgb(96, 125, 138)
+        };
+
         protected Chart()
         {
             Model = new ChartCore(this);
@@ -161,6 +167,9 @@ namespace LiveCharts.Wpf.Charts.Base
             {
                 if (!_drawnSeries.Contains(s))
                 {
+                    var color = Palette[series.IndexOf(s) % Palette.Length];
+                    if (s.Fill == null) s.SetCurrentValue(Wpf.Series.FillProperty, new SolidColorBrush(color));
+                    if (s.Stroke == null) s.SetCurrentValue(Wpf.Series.StrokeProperty, new SolidColorBrush(color));
                     s.Changed += RequestUpdate;
                     _drawnSeries.Add(s);
                 }
@@ -173,8 +182,8 @@ namespace LiveCharts.Wpf.Charts.Base
                 legend.Series = series.Select(s => new SeriesViewModel
                 {
                     Title = s.Title,
-                    Fill = s.ActualFill,
-                    Stroke = s.ActualStroke,
+                    Fill = s.Fill,
+                    Stroke = s.Stroke,
                     StrokeThickness = s.StrokeThickness
                 }).ToList();
             }
@@ -259,19 +268,19 @@ namespace LiveCharts.Wpf.Charts.Base
         private void Hook(Axis axis)
         {
             axis.Changed += OnAxisChanged;
-            axis.Sections.CollectionChanged += OnCollectionChanged;
+            if (axis.Sections != null) axis.Sections.CollectionChanged += OnCollectionChanged;
         }
 
         private void Unhook(Axis axis)
         {
             axis.Changed -= OnAxisChanged;
-            axis.Sections.CollectionChanged -= OnCollectionChanged;
+            if (axis.Sections != null) axis.Sections.CollectionChanged -= OnCollectionChanged;
         }
 
         private void OnAxisChanged()
         {
             // Sections may have been replaced: hook the axis' current collection once.
-            foreach (var axis in (AxisX ?? new AxesCollection()).Concat(AxisY ?? new AxesCollection()))
+            foreach (var axis in (AxisX ?? new AxesCollection()).Concat(AxisY ?? new AxesCollection()).Where(a => a.Sections != null))
             {
                 axis.Sections.CollectionChanged -= OnCollectionChanged;
                 axis.Sections.CollectionChanged += OnCollectionChanged;

@@ -63,9 +63,6 @@ namespace LiveCharts.Wpf
         }
 
         private void RaiseChanged() => Changed?.Invoke();
-
-        internal Brush ActualStroke => Stroke ?? Brushes.SteelBlue;
-        internal Brush ActualFill => Fill ?? Brushes.SteelBlue;
     }
 
     /// <summary>A polyline through the points, in value order.</summary>
@@ -92,7 +89,7 @@ namespace LiveCharts.Wpf
             public override void Update()
             {
                 var line = _series._line;
-                line.Stroke = _series.ActualStroke;
+                line.Stroke = _series.Stroke;
                 line.StrokeThickness = _series.StrokeThickness;
                 line.StrokeDashArray = _series.StrokeDashArray;
                 line.Visibility = _series.Visibility;
@@ -148,7 +145,7 @@ namespace LiveCharts.Wpf
                     {
                         Width = unitWidth * 0.8,
                         Height = Math.Abs(baseline - y),
-                        Fill = p.Fill as Brush ?? _series.ActualFill,
+                        Fill = p.Fill as Brush ?? _series.Fill,
                         Stroke = p.Stroke as Brush ?? _series.Stroke,
                         StrokeThickness = _series.StrokeThickness,
                         Visibility = _series.Visibility,

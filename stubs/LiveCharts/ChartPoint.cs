@@ -24,8 +24,8 @@ namespace LiveCharts
         public object Stroke { get; set; }
 
         // Session values
-        public double XStart { get; set; }
-        public double YStart { get; set; }
+        public double XStart { get; set; } = double.NaN;
+        public double YStart { get; set; } = double.NaN;
         public bool HasEnd { get; set; }
         public List<Tuple<double, string>> XSessionEvents { get; set; }
         public List<Tuple<double, double, string>> ActiveSlots { get; set; }

@@ -32,7 +32,7 @@ namespace LiveCharts.Definitions.Series
     public interface ISeriesView
     {
         string Title { get; }
-        IChartValues Values { get; set; }
+        IChartValues Values { get; }
         SeriesAlgorithm Model { get; }
         /// <summary>The mapper for this series; null uses the one registered with Charting.For.</summary>
         object Configuration { get; }
