@@ -10,7 +10,7 @@ namespace Soap.GuardianPropertyContract
     using System.Drawing;
     using System.Threading.Tasks;
 
-    public interface IHistoryItem
+    public partial interface IHistoryItem
     {      
         /// <summary>
         /// Acquires element history for the element or category entity

@@ -38,7 +38,7 @@ namespace Soap.GuardianPropertyContract
     /// Per-element history. The fetching and acquired flags stop a second load from starting while
     /// one is already running or done.
     /// </summary>
-    public interface IHistoryItem
+    public partial interface IHistoryItem
     {
         /// <summary>
         /// Tells whether this history item belongs to the given change record.

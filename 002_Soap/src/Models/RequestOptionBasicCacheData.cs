@@ -5,7 +5,7 @@ namespace Soap.Models
     /// <summary>
     /// This is the request for basic cached data for a user and license.
     /// </summary>
-    public class RequestOptionBasicCacheData
+    public partial class RequestOptionBasicCacheData
     {
         [JsonProperty(PropertyName = "Username")]
         public string Username { get; set; }

@@ -9,7 +9,7 @@ namespace Soap.Models
     ///Calling service HasAdminChanges
     ///Corresponding controller method to call
     /// </summary>
-    public class RequestOptionsAdminChanges
+    public partial class RequestOptionsAdminChanges
     {
         #region [-Constructors-]
         /// <summary>

@@ -7,7 +7,7 @@ namespace Soap.Models;
 /// Request body for refreshing cached project and mapset data. The Get* flags choose which sections
 /// the call asks for.
 /// </summary>
-public class RequestOptionsRefreshBasicCacheData
+public partial class RequestOptionsRefreshBasicCacheData
 {
     /// <summary>
     /// Initializes a new instance of the <see cref="RequestOptionsRefreshBasicCacheData" /> class.

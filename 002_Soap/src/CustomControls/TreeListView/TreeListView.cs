@@ -18,13 +18,4 @@ namespace Soap.CustomControls.TreeListView
         GreaterThan,
         Between,
     }
-    /// <summary>
-    /// None is last, so its value is 2 and not the default 0.
-    /// </summary>
-    public enum CustomSortDirection
-    {
-        Ascending,
-        Descending,
-        None,
-    }
 }

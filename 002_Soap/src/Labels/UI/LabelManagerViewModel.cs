@@ -61,7 +61,6 @@ namespace Soap.Labels.UI
         private string _searchTextInAddNewLabelFromLabelListOfCategoryViewPopup;
         private LabelCategory _uncategorizedLabelCategory;
         private ObservableCollection<Label> _searchedUncategorizedLabelList;
-        public ActionRelayParameterCommand MoveSelectedUncategorizedLabelToSelectedCategoryCommand { get; }
 
         #endregion fields
 

@@ -796,7 +796,6 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
     bool _isUsageScanned;
     bool _isDependencyScanned;
     List<IPropertyItem> _dependentItems;
-    PropertyUsageDetails _usageDetails;
     int? _usageCount;
     PropertyIdentifier _sourceIdentifier;
     string _sourceName;

@@ -211,7 +211,5 @@ namespace Soap.NewDocLoader.Processor
 			}
 			return false;
 		}
-
-		public DocumentPropertyValueStore DocumentPropertyValueStore { get; set; }
 	}
 }

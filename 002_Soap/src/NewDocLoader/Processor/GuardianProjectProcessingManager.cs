@@ -34,7 +34,7 @@ using Spinner = SoapViews.Spinner;
 
 namespace Soap.NewDocLoader.Processor
 {
-    public class GuardianProjectProcessingManager : GuardianProcessingManager
+    public partial class GuardianProjectProcessingManager : GuardianProcessingManager
     {
         private static string tempZipFolder;
 

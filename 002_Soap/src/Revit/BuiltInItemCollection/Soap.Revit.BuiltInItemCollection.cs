@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Soap.Revit.BuiltInItemCollection
 {
-    public class RevitAllCategoryListWithDetails
+    public partial class RevitAllCategoryListWithDetails
     {
         /// <summary>
         /// Shared by every caller and filled elsewhere; List&lt;T&gt; is not safe for concurrent
