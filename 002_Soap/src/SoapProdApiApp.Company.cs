@@ -6,8 +6,8 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Soap.Microsoft.Rest;
-using Soap.Microsoft.Rest.Serialization;
+using Microsoft.Rest;
+using Microsoft.Rest.Serialization;
 using Soap.Models;
 
 namespace Soap

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Soap.Microsoft.Rest;
-using Soap.Microsoft.Rest.Serialization;
+using Microsoft.Rest;
+using Microsoft.Rest.Serialization;
 using Soap.Models;
 using System;
 using System.Collections.Generic;

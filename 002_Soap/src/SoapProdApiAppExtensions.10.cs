@@ -1,4 +1,4 @@
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 using Soap;
 using System;
 using System.Collections;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 using Soap.Models;
 
 namespace Soap

@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Collections;
 using System.Collections.Generic;
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 using Soap.Models;
 
 namespace Soap

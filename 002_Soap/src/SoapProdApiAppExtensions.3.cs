@@ -1,5 +1,5 @@
 using System;
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 using Soap.Models;
 using System.Threading;
 using System.Threading.Tasks;

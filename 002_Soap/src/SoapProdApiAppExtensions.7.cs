@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 
 namespace Soap
 {

@@ -1,4 +1,4 @@
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 using Soap.Models;
 using System;
 using System.Collections.Generic;

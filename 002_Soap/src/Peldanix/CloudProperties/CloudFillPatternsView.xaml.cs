@@ -1,9 +1,9 @@
-using Peldanix.CustomControls;
-using Peldanix.Properties;
-using Peldanix.ReferenceObjects;
-using Peldanix.Utils;
-using Peldanix.Windows;
-using Peldanix.Revit;
+using Soap.CustomControls;
+using Soap.Properties;
+using Soap.ReferenceObjects;
+using Soap.Utils;
+using Soap.Windows;
+using Soap.Revit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,12 +11,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace Peldanix.CloudProperties
+namespace Soap.CloudProperties
 {
    /// <summary>
    /// Interaction logic for CloudFillPatternsView.xaml
    /// </summary>
-   public partial class CloudFillPatternsView : PeldanixWindow, ICloudFilterExplorerView
+   public partial class CloudFillPatternsView : SoapWindow, ICloudFilterExplorerView
    {
       double? item_height = null;
       int itemHeightQueryCount = 0;

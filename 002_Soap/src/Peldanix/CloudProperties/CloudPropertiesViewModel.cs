@@ -7,40 +7,40 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Autodesk.Revit.DB;
-using Peldanix.ApplicationInsights;
-using Peldanix.CloudProperties.Models;
-using Peldanix.CustomControls;
-using Peldanix.GuardianProperties.TaskDialogs;
-using Peldanix.GuardianPropertyContract;
-using Peldanix.GuardianPropertyContract.Behaviors;
-using Peldanix.License;
-using Peldanix.LoadIntersepter.Containers;
-using Peldanix.LoadIntersepter.Enums;
-using Peldanix.LoadIntersepter.Mappings;
-using Peldanix.MessageDialogs;
-using Peldanix.ModelData.Gateway;
-using Peldanix.Models;
-using Peldanix.Mapping;
-using Peldanix.Mapping.ClientModel.Factory;
-using Peldanix.Mapping.ClientModel.Modifiers;
-using Peldanix.Mapping.Extensions;
-using Peldanix.MVVM;
-using Peldanix.NewDocLoader;
-using Peldanix.NewDocLoader.DocumentLevel;
-using Peldanix.NewDocLoader.Explorer;
-using Peldanix.NewDocLoader.Helpers;
-using Peldanix.NewDocLoader.Processor;
-using Peldanix.NewDocLoader.SessionLevel;
-using Peldanix.Properties;
-using Peldanix.ClientModel.SystemFamilyKinds;
-using Peldanix.RevitKnowledgebase;
-using Peldanix.Revit.Applications;
+using Soap.ApplicationInsights;
+using Soap.CloudProperties.Models;
+using Soap.CustomControls;
+using Soap.GuardianProperties.TaskDialogs;
+using Soap.GuardianPropertyContract;
+using Soap.GuardianPropertyContract.Behaviors;
+using Soap.License;
+using Soap.LoadIntersepter.Containers;
+using Soap.LoadIntersepter.Enums;
+using Soap.LoadIntersepter.Mappings;
+using Soap.MessageDialogs;
+using Soap.ModelData.Gateway;
+using Soap.Models;
+using Soap.Mapping;
+using Soap.Mapping.ClientModel.Factory;
+using Soap.Mapping.ClientModel.Modifiers;
+using Soap.Mapping.Extensions;
+using Soap.MVVM;
+using Soap.NewDocLoader;
+using Soap.NewDocLoader.DocumentLevel;
+using Soap.NewDocLoader.Explorer;
+using Soap.NewDocLoader.Helpers;
+using Soap.NewDocLoader.Processor;
+using Soap.NewDocLoader.SessionLevel;
+using Soap.Properties;
+using Soap.ClientModel.SystemFamilyKinds;
+using Soap.RevitKnowledgebase;
+using Soap.Revit.Applications;
 using MelreNix.Analytics.POCO;
 using MelreNix.Model;
-using Peldanix.Utils;
-using Peldanix.VisualHierarchy;
+using Soap.Utils;
+using Soap.VisualHierarchy;
 
-namespace Peldanix.CloudProperties
+namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model for the cloud properties window. The constructor starts loading company
@@ -64,7 +64,7 @@ namespace Peldanix.CloudProperties
         private IHistoryDataProvider _historyDataProvider;
         private PropertyExplorerContext _context;
         private PropertyType? _selectedPropertyType;
-        private Peldanix.Models.GuardianPropertyKinds? _selectedSystemFamilyKind;
+        private Soap.Models.GuardianPropertyKinds? _selectedSystemFamilyKind;
         private FillPatternTarget? _selectedFillPatternsType;
         private string _selectedSharedParameterDataType;
         private bool _hasLinestyles;
@@ -81,7 +81,7 @@ namespace Peldanix.CloudProperties
         private readonly object changesetHolderLock = new object();
         private IList<string> PropertyTypeListHavingCloudProperties;
         private List<PropertyType> _propertyTypesOpenedAlready = new List<PropertyType>();
-        private List<Peldanix.Models.GuardianPropertyKinds> _systemFamiliesOpenedAlready = new List<Peldanix.Models.GuardianPropertyKinds>();
+        private List<Soap.Models.GuardianPropertyKinds> _systemFamiliesOpenedAlready = new List<Soap.Models.GuardianPropertyKinds>();
         private List<FillPatternTarget> _fillPatternTypesOpenedAlready = new List<FillPatternTarget>();
         private List<string> _sharedParameterDataTypesOpenedAlready = new List<string>();
 
@@ -415,7 +415,7 @@ namespace Peldanix.CloudProperties
             }
         }
 
-        public Peldanix.Models.GuardianPropertyKinds? SelectedSystemFamilyKind
+        public Soap.Models.GuardianPropertyKinds? SelectedSystemFamilyKind
         {
             get
             {
@@ -557,7 +557,7 @@ namespace Peldanix.CloudProperties
             }
         }
 
-        internal List<Peldanix.Models.GuardianPropertyKinds> SystemFamiliesOpenedAlready
+        internal List<Soap.Models.GuardianPropertyKinds> SystemFamiliesOpenedAlready
         {
             get
             {
@@ -985,7 +985,7 @@ namespace Peldanix.CloudProperties
         /// True if either the admin or the project admin flag is set. A missing license counts as
         /// not admin.
         /// </summary>
-        public bool IsAdminUser => PeldanixApplication.LicenseInfo?.IsAdminLogged == true || PeldanixApplication.LicenseInfo?.IsProjectAdminLogged == true;
+        public bool IsAdminUser => SoapApplication.LicenseInfo?.IsAdminLogged == true || SoapApplication.LicenseInfo?.IsProjectAdminLogged == true;
 
         public bool CanToggleShowMoreLess => IsAdminUser && CurrentDocHasMappingsWithDescription;
 
@@ -1479,12 +1479,12 @@ namespace Peldanix.CloudProperties
                     // Arrowhead types are fetched once as a secondary load whenever a different
                     // kind is opened first. The kind is marked opened before the request, so a
                     // later call never repeats it.
-                    if (SystemFamiliesOpenedAlready.Contains(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead) == false
-                        && SelectedSystemFamilyKind != Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead)
+                    if (SystemFamiliesOpenedAlready.Contains(Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead) == false
+                        && SelectedSystemFamilyKind != Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead)
                     {
-                        SystemFamiliesOpenedAlready.Add(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead);
+                        SystemFamiliesOpenedAlready.Add(Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead);
 
-                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead, "-").ConfigureAwait(continueOnCapturedContext: false);
+                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead, "-").ConfigureAwait(continueOnCapturedContext: false);
                         var secondaryCompanyProperties = loadCompanyPropertiesTask_secondary;
                         if (secondaryCompanyProperties != null && secondaryCompanyProperties.Any())
                         {
@@ -1492,12 +1492,12 @@ namespace Peldanix.CloudProperties
                         }
                     }
                     // Opening multi-rebar annotations also loads linear dimension types, once.
-                    if (SystemFamiliesOpenedAlready.Contains(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear) == false
-                        && SelectedSystemFamilyKind == Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_MultiRebarAnnnotations)
+                    if (SystemFamiliesOpenedAlready.Contains(Soap.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear) == false
+                        && SelectedSystemFamilyKind == Soap.Models.GuardianPropertyKinds.SystemFamilyType_MultiRebarAnnnotations)
                     {
-                        SystemFamiliesOpenedAlready.Add(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear);
+                        SystemFamiliesOpenedAlready.Add(Soap.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear);
 
-                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear, "-").ConfigureAwait(continueOnCapturedContext: false);
+                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Soap.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear, "-").ConfigureAwait(continueOnCapturedContext: false);
                         var secondaryCompanyProperties = loadCompanyPropertiesTask_secondary;
                         if (secondaryCompanyProperties != null && secondaryCompanyProperties.Any())
                         {
@@ -1590,7 +1590,7 @@ namespace Peldanix.CloudProperties
             // loaded.
             var selectedHistoryItemCloudPropertyGuidForChangeset = SelectedProjectHistoryChangesetCasted?.SelectMany(x => x.GetChangeRecords())?.Where(x => x.IsChangeTypeDeleted == false)?.Select(x => x.GetOrCreateElementPIII().PI)?.ToList();
 
-            var selectedHistoryNotFoundPropertiesList = new List<Peldanix.Models.PropertyIdentity>();
+            var selectedHistoryNotFoundPropertiesList = new List<Soap.Models.PropertyIdentity>();
 
             foreach (var propertyIdentity in selectedHistoryItemCloudPropertyGuidForChangeset)
             {
@@ -1822,11 +1822,11 @@ namespace Peldanix.CloudProperties
                             // Arrowhead becomes the default kind when none is chosen.
                             if (propertyType == PropertyType.SystemFamily && this.SystemFamiliesOpenedAlready.Any() == false)
                             {
-                                var systemFamilyKinds = (await MelreNixAppHelper.Instance.GetSystemFamilyKindListHavingCloudPropertiesAsync("-")).Select(x => (Peldanix.Models.GuardianPropertyKinds)int.Parse(x));
+                                var systemFamilyKinds = (await MelreNixAppHelper.Instance.GetSystemFamilyKindListHavingCloudPropertiesAsync("-")).Select(x => (Soap.Models.GuardianPropertyKinds)int.Parse(x));
 
                                 if (SelectedSystemFamilyKind == null)
                                 {
-                                    SelectedSystemFamilyKind = Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead;
+                                    SelectedSystemFamilyKind = Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead;
                                 }
 
                                 PropertyHierarchyItem newSystemFamilyNode = SystemFamilyTypeTreeView.PrepareTreeView(this.GPM, systemFamilyKinds, AssociatedWindow, true);
@@ -1933,7 +1933,7 @@ namespace Peldanix.CloudProperties
                             // fill patterns and shared parameters, so all of these are passed.
                             var allCloudProperties = CloudDocument?.GetAllSystemFamilyTypes()?.Union(CloudDocument?.GetAllLinePatterns())?.Union(CloudDocument?.GetAllFillPatterns())?.Union(CloudDocument?.GetAllSharedParameters());
 
-                            Peldanix.ClientModel.SystemFamilyKinds.SystemFamilyOperations.UpdateCounterProperties(allCloudProperties, this.CloudGPM?.SyncDataProvider?.CounterpartDEM);
+                            Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.UpdateCounterProperties(allCloudProperties, this.CloudGPM?.SyncDataProvider?.CounterpartDEM);
                         }
 
                         // Posted to the UI thread, since this code may be running on a pool
@@ -1971,11 +1971,11 @@ namespace Peldanix.CloudProperties
 
                 // Filled regions refer to fill patterns. The counterpart fill pattern bag is
                 // completed and associated properties are fetched before they are linked.
-                if (this.SelectedSystemFamilyKind == Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_FilledRegion)
+                if (this.SelectedSystemFamilyKind == Soap.Models.GuardianPropertyKinds.SystemFamilyType_FilledRegion)
                 {
                     this.EnsureCounterpartBagIsComplete(PropertyType.FillPattern);
-                    var associatedCloudPropertyGuidList = Peldanix.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetValidAssociatedCloudPropertiesGuidList(cloudProperties);
-                    var filteredAssociatedCloudPropertyGuidList = Peldanix.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetAssociatedPropertiesGuidList(cloudProperties, CloudDocument, associatedCloudPropertyGuidList);
+                    var associatedCloudPropertyGuidList = Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetValidAssociatedCloudPropertiesGuidList(cloudProperties);
+                    var filteredAssociatedCloudPropertyGuidList = Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetAssociatedPropertiesGuidList(cloudProperties, CloudDocument, associatedCloudPropertyGuidList);
 
                     if (filteredAssociatedCloudPropertyGuidList?.Any() == true)
                     {

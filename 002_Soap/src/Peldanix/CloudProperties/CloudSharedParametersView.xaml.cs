@@ -1,8 +1,8 @@
-using Peldanix.CloudProperties;
-using Peldanix.CustomControls;
-using Peldanix.MVVM;
-using Peldanix.Properties;
-using Peldanix.Utils;
+using Soap.CloudProperties;
+using Soap.CustomControls;
+using Soap.MVVM;
+using Soap.Properties;
+using Soap.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -16,7 +16,7 @@ using WinForms = System.Windows.Forms;
 using Application = System.Windows.Application;
 using RoutedEventArgs = System.Windows.RoutedEventArgs;
 
-namespace Peldanix.CloudProperties;
+namespace Soap.CloudProperties;
 
 public partial class CloudSharedParametersView : Window, IAssociatedWindow, ICloudFilterExplorerView
 {

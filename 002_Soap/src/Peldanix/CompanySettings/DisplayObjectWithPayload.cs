@@ -1,9 +1,9 @@
 using System;
-using Peldanix.CustomControls.EditableComboBox;
-using Peldanix.MVVM;
+using Soap.CustomControls.EditableComboBox;
+using Soap.MVVM;
 using Guardian;
 
-namespace Peldanix.CompanySettings
+namespace Soap.CompanySettings
 {
     public class DisplayObjectWithPayload : NotifyPropertyBase, IDisplayObject
     {

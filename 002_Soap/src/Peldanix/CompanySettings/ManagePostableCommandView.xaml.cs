@@ -2,14 +2,14 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using Peldanix.Windows;
+using Soap.Windows;
 
-namespace Peldanix.CompanySettings
+namespace Soap.CompanySettings
 {
     /// <summary>
     /// Interaction logic for ManagePostableCommandView.xaml
     /// </summary>
-    public partial class ManagePostableCommandView : PeldanixWindow
+    public partial class ManagePostableCommandView : SoapWindow
     {
         public ManagePostableCommandView(Window parentWindow) : base(parentWindow)
         {

@@ -1,10 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
-using Peldanix.Windows;
+using Soap.Windows;
 
-namespace Peldanix.CompanySettings
+namespace Soap.CompanySettings
 {
-    public partial class MasterPostableCommandsRestoreDefaultsView : PeldanixWindow
+    public partial class MasterPostableCommandsRestoreDefaultsView : SoapWindow
     { 
         /// <summary>
         /// Dialog listing what restoring the default tracked-command settings would add, change or

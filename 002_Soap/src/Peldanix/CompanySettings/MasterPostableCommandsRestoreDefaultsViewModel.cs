@@ -1,6 +1,6 @@
-using Peldanix.CustomControls;
-using Peldanix.Models;
-using Peldanix.MVVM;
+using Soap.CustomControls;
+using Soap.Models;
+using Soap.MVVM;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
 
-namespace Peldanix.CompanySettings
+namespace Soap.CompanySettings
 {
     /// <summary>
     /// Builds the restore-defaults diff and tracks which entries the user keeps ticked.

@@ -1,17 +1,17 @@
-using Peldanix.MVVM;
-using Peldanix.Utils;
-using Peldanix.Windows;
+using Soap.MVVM;
+using Soap.Utils;
+using Soap.Windows;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Peldanix.GuardianProperties
+namespace Soap.GuardianProperties
 {
     /// <summary>
     /// Interaction logic for AllSyncPropertiesView.xaml
     /// </summary>
-    public partial class AllSyncPropertiesView : PeldanixWindow
+    public partial class AllSyncPropertiesView : SoapWindow
     {
         private Dictionary<string, Expander> expanderList = new Dictionary<string, Expander>();
 

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Windows;
 using MelreNix.Model;
-using Peldanix.CustomControls;
-using Peldanix.GuardianPropertyContract;
-using Peldanix.Windows;
+using Soap.CustomControls;
+using Soap.GuardianPropertyContract;
+using Soap.Windows;
 
-namespace Peldanix.GuardianProperties
+namespace Soap.GuardianProperties
 {
-    public partial class SyncToExistingPropertyDialogView : PeldanixWindow
+    public partial class SyncToExistingPropertyDialogView : SoapWindow
     {
         public SyncToExistingPropertyDialogView(Window parentWindow)
             : base(parentWindow, false, true, true, false, false, false, false)

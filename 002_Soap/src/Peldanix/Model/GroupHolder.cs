@@ -1,14 +1,14 @@
 using Newtonsoft.Json;
-using Peldanix.Backendless.BackendlessModels;
-using Peldanix.CloudDatabaseEngine.BackendlessMode;
-using Peldanix.CloudDatabaseEngine.BackendlessModels;
-using Peldanix.LogEngine;
-using Peldanix.MVVM;
+using Soap.Backendless.BackendlessModels;
+using Soap.CloudDatabaseEngine.BackendlessMode;
+using Soap.CloudDatabaseEngine.BackendlessModels;
+using Soap.LogEngine;
+using Soap.MVVM;
 using System;
 using System.Collections.Concurrent;
 using System.Text.Json.Serialization;
 
-namespace Peldanix.Model
+namespace Soap.Model
 {
     public class GroupHolder : NotifyPropertyBase
     {

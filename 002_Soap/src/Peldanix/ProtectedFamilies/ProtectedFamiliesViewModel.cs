@@ -1,17 +1,17 @@
 #nullable disable
-using Peldanix.ColorPicker.Models;
-using Peldanix.CompanySettings;
-using Peldanix.CustomControls;
-using Peldanix.GuardianPropertyContract;
-using Peldanix.Mapping;
-using Peldanix.Models;
-using Peldanix.MVVM;
-using Peldanix.NewDocLoader.Entity;
-using Peldanix.NewDocLoader.Explorer;
-using Peldanix.Properties;
-using Peldanix.Revit.Applications;
-using Peldanix.Utils;
-using Peldanix.VisualHierarchy;
+using Soap.ColorPicker.Models;
+using Soap.CompanySettings;
+using Soap.CustomControls;
+using Soap.GuardianPropertyContract;
+using Soap.Mapping;
+using Soap.Models;
+using Soap.MVVM;
+using Soap.NewDocLoader.Entity;
+using Soap.NewDocLoader.Explorer;
+using Soap.Properties;
+using Soap.Revit.Applications;
+using Soap.Utils;
+using Soap.VisualHierarchy;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -19,7 +19,7 @@ using System.Linq;
 using System.Windows;
 using Document = Autodesk.Revit.DB.Document;
 
-namespace Peldanix.ProtectedFamilies
+namespace Soap.ProtectedFamilies
 {
     public class ProtectedFamiliesViewModel : ViewModelBase
     {
@@ -30,7 +30,7 @@ namespace Peldanix.ProtectedFamilies
         {
             Document = document;
             ForMirrorProtection = forMirrorProtection;
-            ApplicableUserInteractionSettings = PeldanixCommonUtils.GetApplicableUserInteractionSettings(document, true);
+            ApplicableUserInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(document, true);
             Context = PropertyExplorerContextFactory.Create_ForSinglePropertyType_FamilyProtectionDialog(document, forMirrorProtection);
             GPM = Context.GuardianPropertyManager;
             // Chooses the mirror or the edit setting by the current mode on every call, so all
@@ -605,7 +605,7 @@ namespace Peldanix.ProtectedFamilies
                     // untouched.
                     if (elementProtectionExtensibleSetting.InterventionType != vm.InterventionMode || elementProtectionExtensibleSetting.IsRequireComment != vm.ReqComment)
                     {
-                        elementProtectionExtensibleSetting.Username = PeldanixApplication.LicenseInfo?.UserName;
+                        elementProtectionExtensibleSetting.Username = SoapApplication.LicenseInfo?.UserName;
                         elementProtectionExtensibleSetting.LastModifiedDateUTC = DateTime.UtcNow;
 
                         // Value is read without a null check, so the dialog must return a mode
@@ -671,7 +671,7 @@ namespace Peldanix.ProtectedFamilies
                     elementProtectionExtensibleSetting.AdminComment = commandMessageVm.MessageText;
                     elementProtectionExtensibleSetting.AdminCommentRtf = commandMessageVm.MessageTextRtf;
                     elementProtectionExtensibleSetting.Reference = commandMessageVm.RTFReference;
-                    elementProtectionExtensibleSetting.Username = PeldanixApplication.LicenseInfo?.UserName;
+                    elementProtectionExtensibleSetting.Username = SoapApplication.LicenseInfo?.UserName;
                     elementProtectionExtensibleSetting.LastModifiedDateUTC = DateTime.UtcNow;
                     protectionSetting.IsDirty = true;
                     UpdateSelectedItemsAdminComment(elementProtectionExtensibleSetting);
@@ -844,7 +844,7 @@ namespace Peldanix.ProtectedFamilies
 
                         if (setting != null)
                         {
-                            setting.Username = PeldanixApplication.LicenseInfo?.UserName;
+                            setting.Username = SoapApplication.LicenseInfo?.UserName;
                             setting.LastModifiedDateUTC = DateTime.UtcNow;
                             setting.PropertyChanged += Setting_PropertyChanged;
                         }
@@ -858,7 +858,7 @@ namespace Peldanix.ProtectedFamilies
                             // Unchecking only marks the setting deleted; storage is cleared in
                             // AcceptChanges, and rechecking before saving restores it.
                             setting.IsDeleted = true;
-                            setting.Username = PeldanixApplication.LicenseInfo?.UserName;
+                            setting.Username = SoapApplication.LicenseInfo?.UserName;
                             setting.LastModifiedDateUTC = DateTime.UtcNow;
                             item.ProtectedElementExtensibleData.IsDirty = true;
                         }
@@ -897,7 +897,7 @@ namespace Peldanix.ProtectedFamilies
                             setting.IsRequireComment = false;
                         }
 
-                        setting.Username = PeldanixApplication.LicenseInfo?.UserName;
+                        setting.Username = SoapApplication.LicenseInfo?.UserName;
                         setting.LastModifiedDateUTC = DateTime.UtcNow;
 
                         if (SelectedElements != null && SelectedElements.Any())
@@ -952,7 +952,7 @@ namespace Peldanix.ProtectedFamilies
 
                                         // Only the property that changed is copied; other fields
                                         // of the target settings keep their own values.
-                                        elementProtectionExtensibleSetting.Username = PeldanixApplication.LicenseInfo?.UserName;
+                                        elementProtectionExtensibleSetting.Username = SoapApplication.LicenseInfo?.UserName;
                                         elementProtectionExtensibleSetting.LastModifiedDateUTC = DateTime.UtcNow;
                                         elementProtectionExtensibleSetting.SupressPropertyChangedEvent = false;
                                     }

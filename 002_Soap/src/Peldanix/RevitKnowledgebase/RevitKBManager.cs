@@ -1,16 +1,16 @@
 using Autodesk.Revit.DB;
-using Peldanix.LoadIntersepter.RevitKnowledgebase;
-using Peldanix.NewDocLoader.DocumentLevel;
-using Peldanix.NewDocLoader.Processor;
-using Peldanix.RevitKnowledgebase.Automation;
-using Peldanix.RevitKnowledgebase.Tuples;
-using Peldanix.Utils;
+using Soap.LoadIntersepter.RevitKnowledgebase;
+using Soap.NewDocLoader.DocumentLevel;
+using Soap.NewDocLoader.Processor;
+using Soap.RevitKnowledgebase.Automation;
+using Soap.RevitKnowledgebase.Tuples;
+using Soap.Utils;
 using MelreNix.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Peldanix.RevitKnowledgebase
+namespace Soap.RevitKnowledgebase
 {
     public partial class RevitKBManager
     {

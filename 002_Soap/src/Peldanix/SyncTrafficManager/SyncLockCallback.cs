@@ -1,6 +1,6 @@
 using Autodesk.Revit.DB;
 
-namespace Peldanix.SyncTrafficManager
+namespace Soap.SyncTrafficManager
 {
    internal class SyncLockCallback : ICentralLockedCallback
    {

@@ -1,9 +1,9 @@
 using System.Windows;
-using Peldanix.Windows;
+using Soap.Windows;
 
-namespace Peldanix.SyncTrafficManager
+namespace Soap.SyncTrafficManager
 {
-   public partial class SyncMonitorView : PeldanixWindow
+   public partial class SyncMonitorView : SoapWindow
    {
       public SyncMonitorView( Window parentWindow )
       : base( parentWindow, false, true, true, false, false, false, false )

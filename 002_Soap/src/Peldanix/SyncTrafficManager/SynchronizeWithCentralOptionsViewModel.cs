@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
-using Peldanix.MVVM;
+using Soap.MVVM;
 
-namespace Peldanix.SyncTrafficManager
+namespace Soap.SyncTrafficManager
 {
    public class SynchronizeWithCentralOptionsViewModel : ViewModelBase
    {

@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Newtonsoft.Json;
 
-namespace Peldanix.Utils
+namespace Soap.Utils
 {
 	/// <summary>
 	/// Generic helper for storing company-prefixed data in Extensible Storage.
@@ -49,11 +49,11 @@ namespace Peldanix.Utils
 				// pairs.
 				if (jsonString.StartsWith("{"))
 				{
-					return PeldanixCommonUtils.JsonDeserialize<T>(jsonString);
+					return SoapCommonUtils.JsonDeserialize<T>(jsonString);
 				}
 				else
 				{
-					var list = PeldanixCommonUtils.JsonDeserialize<List<Tuple<string, T>>>(jsonString);
+					var list = SoapCommonUtils.JsonDeserialize<List<Tuple<string, T>>>(jsonString);
 					if (list == null) return null;
 
 					// Company GUIDs are matched by exact, case-sensitive comparison; the first
@@ -91,7 +91,7 @@ namespace Peldanix.Utils
 			// later write converts the field to the list form.
 			if (jsonString.StartsWith("{"))
 			{
-				var companyData = PeldanixCommonUtils.JsonDeserialize<T>(jsonString);
+				var companyData = SoapCommonUtils.JsonDeserialize<T>(jsonString);
 				if (companyData != null)
 				{
 					return new List<Tuple<string, T>> { new(companyGuid, companyData) };
@@ -99,7 +99,7 @@ namespace Peldanix.Utils
 			}
 			else
 			{
-				return PeldanixCommonUtils.JsonDeserialize<List<Tuple<string, T>>>(jsonString);
+				return SoapCommonUtils.JsonDeserialize<List<Tuple<string, T>>>(jsonString);
 			}
 			return null;
 		}

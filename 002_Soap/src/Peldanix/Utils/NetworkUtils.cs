@@ -1,11 +1,11 @@
 using System.Net.NetworkInformation;
-using Peldanix.Events.General;
-using Peldanix.Revit.Applications;
-using Peldanix.SignalR;
-using Peldanix.SyncTrafficManager.Managers;
+using Soap.Events.General;
+using Soap.Revit.Applications;
+using Soap.SignalR;
+using Soap.SyncTrafficManager.Managers;
 using Yort.Ntp;
 
-namespace Peldanix.Utils;
+namespace Soap.Utils;
 
 public static class NetworkUtils
 {
@@ -35,7 +35,7 @@ public static class NetworkUtils
 		}
 
 		// Subscribers always receive false when the network is down.
-		PeldanixApplication.EventAggregator.GetEvent<InternetAvailabilityChangedEvent>().Publish(isInternetConnected);
+		SoapApplication.EventAggregator.GetEvent<InternetAvailabilityChangedEvent>().Publish(isInternetConnected);
 	}
 	public static bool IsInternetConnected => InternetConnection.IsConnectedToInternet();
 }

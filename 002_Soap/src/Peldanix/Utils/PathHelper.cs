@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 
-namespace Peldanix.Utils;
+namespace Soap.Utils;
 
 internal static class PathHelper
 {

@@ -2,7 +2,7 @@
 using System.Diagnostics;
 #endregion
 
-namespace Peldanix.Utils
+namespace Soap.Utils
 {
 	/// <summary>
 	/// Helper to launch a program or open a web page through the shell.

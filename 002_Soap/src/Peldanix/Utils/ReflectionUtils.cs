@@ -1,6 +1,6 @@
 using System;
 
-namespace Peldanix.Utils;
+namespace Soap.Utils;
 
 public static class ReflectionUtils
 {

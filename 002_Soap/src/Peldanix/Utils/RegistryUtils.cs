@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Win32;
 
-namespace Peldanix.Utils;
+namespace Soap.Utils;
 
 public static class RegistryUtils
 {

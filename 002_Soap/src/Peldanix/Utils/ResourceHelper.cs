@@ -3,7 +3,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
 
-namespace  Peldanix.Utils;
+namespace  Soap.Utils;
 
 public class ResourceHelper
 {

@@ -3,7 +3,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Windows;
 using System.Linq;
 
-namespace Peldanix.Utils;
+namespace Soap.Utils;
 
 /// <summary>
 /// Revit ribbon helpers

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
-using Peldanix.Models.Enums;
+using Soap.Models.Enums;
 
-namespace Peldanix.Utils;
+namespace Soap.Utils;
 
 public static class UnitString
 {

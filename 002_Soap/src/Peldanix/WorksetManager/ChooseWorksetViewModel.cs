@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Peldanix.Models;
-using Peldanix.MVVM;
-using Peldanix.Utils;
+using Soap.Models;
+using Soap.MVVM;
+using Soap.Utils;
 
-namespace Peldanix.WorksetManager
+namespace Soap.WorksetManager
 {
     public class ChooseWorksetViewModel : ViewModelBase
     {

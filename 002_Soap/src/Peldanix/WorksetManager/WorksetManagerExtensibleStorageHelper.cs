@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Peldanix.Factory;
-using Peldanix.Models;
+using Soap.Factory;
+using Soap.Models;
 using Newtonsoft.Json;
-using Peldanix.Properties;
-using Peldanix.Revit.Applications;
-using Peldanix.Utils;
+using Soap.Properties;
+using Soap.Revit.Applications;
+using Soap.Utils;
 
-namespace Peldanix.WorksetManager
+namespace Soap.WorksetManager
 {
     /// <summary>
     /// Workset manager extensible Storage
@@ -30,7 +30,7 @@ namespace Peldanix.WorksetManager
         {
             // Null when no license info is loaded; every read, write and clear below is keyed by
             // this company id, so each company keeps its own settings.
-            get { return PeldanixApplication.LicenseInfo?.CompanyId;}
+            get { return SoapApplication.LicenseInfo?.CompanyId;}
         }
         #endregion
         #region Private/Public Functions

@@ -11,7 +11,7 @@ using Soap.DataManagers;
 using Soap.Extensions;
 using Soap.Managers;
 using Soap.Mapping;
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 using Soap.Models;
 using Soap.Models.RealTimeServiceModels;
 using Soap.MVVM;

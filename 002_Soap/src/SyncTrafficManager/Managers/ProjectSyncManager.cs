@@ -5,7 +5,7 @@ using Soap.Models;
 using Soap.Utils;
 using Soap.Extensions;
 using Soap.Mapping;
-using Soap.Microsoft.Rest;
+using Microsoft.Rest;
 
 namespace Soap.SyncTrafficManager.Managers
 {

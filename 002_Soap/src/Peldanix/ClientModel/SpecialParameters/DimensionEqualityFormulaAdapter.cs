@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Peldanix.Extensions;
-using Peldanix.Models;
-using Peldanix.Models.Enums;
+using Soap.Extensions;
+using Soap.Models;
+using Soap.Models.Enums;
 using DimensionEqualityLabelFormatting = Autodesk.Revit.DB.DimensionEqualityLabelFormatting;
 using LabelType = Autodesk.Revit.DB.LabelType;
-using Resource = Peldanix.Properties.Resources;
+using Resource = Soap.Properties.Resources;
 
-namespace Peldanix.ClientModel.SpecialParameters
+namespace Soap.ClientModel.SpecialParameters
 {
     /// <summary>
     /// Handle CRUD opreations for guardian dimension equality formula. 

@@ -1,9 +1,9 @@
-using Peldanix.Models;
+using Soap.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Peldanix.CompanySettings.ProjectsFeed
+namespace Soap.CompanySettings.ProjectsFeed
 {
     /// <summary>
     /// Saved dialog layout: window and tab view sizes plus the state of each tab.

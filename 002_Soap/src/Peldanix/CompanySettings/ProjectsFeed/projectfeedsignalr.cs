@@ -1,16 +1,16 @@
 using Microsoft.AspNet.SignalR.Client;
-using Peldanix.Events;
-using Peldanix.Events.IdeaPopup;
-using Peldanix.Events.MyPlatform;
-using Peldanix.Events.Object;
-using Peldanix.Events.Project;
-using Peldanix.InternetConnection;
-using Peldanix.Models;
-using Peldanix.Revit.Applications;
-using Peldanix.SignalR;
-using Peldanix.Utils;
-using Peldanix.Tiles.Events.EventPunlisher;
-using Peldanix.Tiles.Events.Events.PanelFullScreenMediaEvents;
+using Soap.Events;
+using Soap.Events.IdeaPopup;
+using Soap.Events.MyPlatform;
+using Soap.Events.Object;
+using Soap.Events.Project;
+using Soap.InternetConnection;
+using Soap.Models;
+using Soap.Revit.Applications;
+using Soap.SignalR;
+using Soap.Utils;
+using Soap.Tiles.Events.EventPunlisher;
+using Soap.Tiles.Events.Events.PanelFullScreenMediaEvents;
 using MelreNix;
 using MelreNix.Model;
 using MelreNix.SignalR;
@@ -20,7 +20,7 @@ using System.Net.WebSockets;
 using System.Windows;
 using Newtonsoft.Json.Linq;
 
-namespace Peldanix.CompanySettings.ProjectsFeed
+namespace Soap.CompanySettings.ProjectsFeed
 {
     /// <summary>
     /// Singleton 
@@ -38,7 +38,7 @@ namespace Peldanix.CompanySettings.ProjectsFeed
         /// <summary>
         /// Falls back to the id saved on disk when no license info is loaded.
         /// </summary>
-        private string CompanyLicenseGuid => PeldanixApplication.LicenseInfo?.CompanyId ?? License.LicenseInfo.LoadCompanyIdFromDisk();
+        private string CompanyLicenseGuid => SoapApplication.LicenseInfo?.CompanyId ?? License.LicenseInfo.LoadCompanyIdFromDisk();
 
         public ProjectFeedSignalR()
         {
@@ -68,9 +68,9 @@ namespace Peldanix.CompanySettings.ProjectsFeed
         /// Ignored when the license is not authorized. Exceptions are swallowed so one bad message
         /// cannot break the listener callback.
         /// </summary>
-        private void Listener_SignalRDataReceived(Peldanix.SignalR.SignalRMessageInfo data, Peldanix.Utils.OperationTracker ot, bool isSimulated)
+        private void Listener_SignalRDataReceived(Soap.SignalR.SignalRMessageInfo data, Soap.Utils.OperationTracker ot, bool isSimulated)
         {
-            if (!PeldanixApplication.LicenseInfo_IsAuthorized || data == null) return;
+            if (!SoapApplication.LicenseInfo_IsAuthorized || data == null) return;
 
             try
             {
@@ -83,13 +83,13 @@ namespace Peldanix.CompanySettings.ProjectsFeed
                     if (projectActivity.CurrentOpenProject != null)
                     {
                         var args = new OpenProjectChangeEventArgs { OpenProjectDetail = projectActivity.CurrentOpenProject };
-                        PeldanixApplication.EventAggregator.GetEvent<OpenProjectChangeEvent>().Publish(args);
+                        SoapApplication.EventAggregator.GetEvent<OpenProjectChangeEvent>().Publish(args);
                     }
 
                     if (projectActivity.ActiveUser != null)
                     {
                         var args = new ProjectActiveUserEventArgs { ActiveUser = projectActivity.ActiveUser };
-                        PeldanixApplication.EventAggregator.GetEvent<ProjectActiveUserEvent>().Publish(args);
+                        SoapApplication.EventAggregator.GetEvent<ProjectActiveUserEvent>().Publish(args);
                     }
                 }
             }

@@ -1,10 +1,10 @@
-using Peldanix.Events;
-using Peldanix.Events.Project;
-using Peldanix.Models;
-using Peldanix.Revit.Applications;
+using Soap.Events;
+using Soap.Events.Project;
+using Soap.Models;
+using Soap.Revit.Applications;
 using System.Collections.Generic;
 
-namespace Peldanix.CompanySettings.ProjectsFeed
+namespace Soap.CompanySettings.ProjectsFeed
 {
     public class ProjectHelper
     {
@@ -15,7 +15,7 @@ namespace Peldanix.CompanySettings.ProjectsFeed
         public static void RefreshProjectConfig(List<ProjectInfo> projects)
         {
             var eventArgs = new ProjectConfigOrSettingChangeEventArgs { UpdatedProjectsInfo = projects };
-            PeldanixApplication.EventAggregator.GetEvent<ProjectConfigOrSettingChangeEvent>().Publish(eventArgs);
+            SoapApplication.EventAggregator.GetEvent<ProjectConfigOrSettingChangeEvent>().Publish(eventArgs);
         }
     }
 }

@@ -1,8 +1,8 @@
-using Peldanix.CustomControls.TreeListView;
-using Peldanix.Models;
-using Peldanix.MVVM;
-using Peldanix.Utils;
-using Peldanix.VisualHierarchy;
+using Soap.CustomControls.TreeListView;
+using Soap.Models;
+using Soap.MVVM;
+using Soap.Utils;
+using Soap.VisualHierarchy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,9 +10,9 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows;
 using System.Windows.Controls;
-using Peldanix.Tiles.Events.EventArguments;
+using Soap.Tiles.Events.EventArguments;
 
-namespace Peldanix.CompanySettings.ProjectsFeed
+namespace Soap.CompanySettings.ProjectsFeed
 {
     /// <summary>
     /// Interaction logic for ProjectsTreeListView.xaml
@@ -90,7 +90,7 @@ namespace Peldanix.CompanySettings.ProjectsFeed
                         {
                             // IsControlPressed makes each raise act like a Ctrl+click, so several
                             // items stay selected together.
-                            var selectionArgs = new Peldanix.CustomControls.SelectionOccuredEventArgs()
+                            var selectionArgs = new Soap.CustomControls.SelectionOccuredEventArgs()
                             {
                                 DataItem = treeViewSelectItem,
                                 IsControlPressed = true,

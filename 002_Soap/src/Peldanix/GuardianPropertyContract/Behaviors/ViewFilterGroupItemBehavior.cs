@@ -1,10 +1,10 @@
 using Autodesk.Revit.DB;
-using Peldanix.MVVM;
-using Peldanix.NewDocLoader;
-using Peldanix.NewDocLoader.Processor;
+using Soap.MVVM;
+using Soap.NewDocLoader;
+using Soap.NewDocLoader.Processor;
 using System.Collections.Generic;
 
-namespace Peldanix.GuardianPropertyContract.Behaviors
+namespace Soap.GuardianPropertyContract.Behaviors
 {
     public class ViewFilterGroupItemBehavior : GroupItemBehaviorBase, IGroupItemBehavior
     {

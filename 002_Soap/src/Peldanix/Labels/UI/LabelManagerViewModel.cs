@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using Peldanix.Events.Labels;
-using Peldanix.Models;
-using Peldanix.MVVM;
+using Soap.Events.Labels;
+using Soap.Models;
+using Soap.MVVM;
 
-namespace Peldanix.Labels.UI;
+namespace Soap.Labels.UI;
 
 /// <summary>
 /// The label manager.

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 
-namespace Peldanix.MVVM.AyncCommand
+namespace Soap.MVVM.AyncCommand
 {
     public static class AsyncCommand
     {

@@ -2,9 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Peldanix.Utils;
+using Soap.Utils;
 
-namespace Peldanix.MVVM.AyncCommand
+namespace Soap.MVVM.AyncCommand
 {
 	public class AsyncParameterCommand<TResult> : AsyncCommandBase, INotifyPropertyChanged
 	{

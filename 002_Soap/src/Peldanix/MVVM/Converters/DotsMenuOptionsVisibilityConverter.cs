@@ -1,15 +1,15 @@
-using Peldanix.CompanySettings.ProjectsFeed.ProjectGroup;
-using Peldanix.CustomControls;
-using Peldanix.CustomControls.TreeListView;
-using Peldanix.Models;
-using Peldanix.VisualHierarchy;
+using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
+using Soap.CustomControls;
+using Soap.CustomControls.TreeListView;
+using Soap.Models;
+using Soap.VisualHierarchy;
 using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 
-namespace Peldanix.MVVM.Converters
+namespace Soap.MVVM.Converters
 {
     /// <summary>
     /// Expects exactly three bound values in order: the menu item metadata, the tree row container,

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 
-namespace Peldanix.MVVM.Converters
+namespace Soap.MVVM.Converters
 {
     public partial class NumericEqualityToVisibilityConverter : MarkupExtension, IValueConverter
     {

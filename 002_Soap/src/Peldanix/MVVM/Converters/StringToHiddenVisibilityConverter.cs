@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 
-namespace Peldanix.MVVM.Converters
+namespace Soap.MVVM.Converters
 {
     /// <summary>
     /// Uses Hidden rather than Collapsed, so the element keeps its layout space while it is not

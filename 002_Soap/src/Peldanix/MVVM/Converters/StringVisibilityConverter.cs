@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 
-namespace Peldanix.MVVM.Converters
+namespace Soap.MVVM.Converters
 {
     /// <summary>
     /// Uses Collapsed, so a hidden element takes no layout space.

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-namespace Peldanix.MVVM.Converters
+namespace Soap.MVVM.Converters
 {
     public class TextTruncateConverter : IValueConverter
     {

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Markup;
 
-namespace Peldanix.MVVM.Converters
+namespace Soap.MVVM.Converters
 {
     /// <summary>
     /// Radio-style binding: each option passes its own int as the parameter and shows as checked

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-namespace Peldanix.MVVM.Converters
+namespace Soap.MVVM.Converters
 {
     /// <summary>
     /// Adds a fixed offset set in XAML, and ConvertBack subtracts it. For example, 400 with an

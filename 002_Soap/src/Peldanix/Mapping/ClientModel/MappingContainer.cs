@@ -1,19 +1,19 @@
 using Newtonsoft.Json;
-using Peldanix.Backend;
-using Peldanix.Backend.BackendValidator;
-using Peldanix.GuardianPropertyContract;
-using Peldanix.Interfaces;
-using Peldanix.Models;
-using Peldanix.MVVM;
-using Peldanix.Properties;
-using Peldanix.Revit.Applications;
-using Peldanix.Utils;
+using Soap.Backend;
+using Soap.Backend.BackendValidator;
+using Soap.GuardianPropertyContract;
+using Soap.Interfaces;
+using Soap.Models;
+using Soap.MVVM;
+using Soap.Properties;
+using Soap.Revit.Applications;
+using Soap.Utils;
 using MelreNix.Model;
 using System;
 using System.ComponentModel;
 using System.Linq;
 
-namespace Peldanix.Mapping.ClientModel
+namespace Soap.Mapping.ClientModel
 {
     /// <summary>
     /// This class acts as the View(Client side) model for the Mapping tree item. It binds the MappingInfo with the view
@@ -390,7 +390,7 @@ namespace Peldanix.Mapping.ClientModel
             IsDirty = true;
             // The setter here raises notifications for the fresh model, and the Readonly check
             // below forces one-time mapping regardless of the argument.
-            MappingInfo = Peldanix.Models.MappingInfo.Create();
+            MappingInfo = Soap.Models.MappingInfo.Create();
             if (interactionMode_Mapping == GuardianInteractionMode.Readonly)
             {
                 IsOneTimeMapping = true;
@@ -401,7 +401,7 @@ namespace Peldanix.Mapping.ClientModel
             }
             // 0 marks a mapping that has not yet been assigned an id.
             MappingInfo.MappingId = 0;
-            MappingInfo.CreatedByName = PeldanixApplication.LicenseInfo?.UserName;
+            MappingInfo.CreatedByName = SoapApplication.LicenseInfo?.UserName;
             MappingInfo.CreatedDate = DateTime.UtcNow;
             RegisterForMappingInfoPropertyChange();
             return MappingInfo;

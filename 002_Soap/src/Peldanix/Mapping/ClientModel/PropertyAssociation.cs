@@ -1,13 +1,13 @@
 using Newtonsoft.Json;
-using Peldanix.CustomEqualityComparison.Attributes;
-using Peldanix.GuardianDTOContract;
-using Peldanix.Interfaces;
-using Peldanix.Models;
+using Soap.CustomEqualityComparison.Attributes;
+using Soap.GuardianDTOContract;
+using Soap.Interfaces;
+using Soap.Models;
 using MelreNix.Model;
 using System;
 using System.Collections.Generic;
 
-namespace Peldanix.Mapping.ClientModel
+namespace Soap.Mapping.ClientModel
 {
     [Serializable]
     public class PropertyAssociation : IPropertyAssociation

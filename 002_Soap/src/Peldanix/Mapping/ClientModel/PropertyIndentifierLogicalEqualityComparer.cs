@@ -1,7 +1,7 @@
-using Peldanix.Models;
+using Soap.Models;
 using System.Collections.Generic;
 
-namespace Peldanix.Mapping.ClientModel
+namespace Soap.Mapping.ClientModel
 {
     /// <summary>
     /// Compares identifiers with AreConceptuallyEqual; x must not be null.

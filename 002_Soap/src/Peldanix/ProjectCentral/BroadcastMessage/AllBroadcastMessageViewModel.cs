@@ -6,23 +6,23 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Autodesk.Revit.DB;
-using Peldanix.CustomControls;
-using Peldanix.Events.BroadcastMessage;
-using Peldanix.Messaging;
-using Peldanix.ML.View;
-using Peldanix.MVVM;
-using Peldanix.MVVM.AyncCommand;
-using Peldanix.Revit.Applications;
-using Peldanix.Mapping;
-using Peldanix.Model.Accordion;
-using Peldanix.Properties;
-using PeldanixBackendless.Model;
-using Peldanix.Models;
-using Peldanix.Utils;
-using Peldanix.Windows;
+using Soap.CustomControls;
+using Soap.Events.BroadcastMessage;
+using Soap.Messaging;
+using Soap.ML.View;
+using Soap.MVVM;
+using Soap.MVVM.AyncCommand;
+using Soap.Revit.Applications;
+using Soap.Mapping;
+using Soap.Model.Accordion;
+using Soap.Properties;
+using SoapBackendless.Model;
+using Soap.Models;
+using Soap.Utils;
+using Soap.Windows;
 using Thread = System.Threading.Thread;
 
-namespace Peldanix.ProjectCentral.BroadcastMessage;
+namespace Soap.ProjectCentral.BroadcastMessage;
 
 /// <summary>
 /// View model for the broadcast message accordion panel. It keeps one ObservableCollection of
@@ -80,8 +80,8 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
         AlertCancelCommand = new ActionRelayCommand(AlertCancel, null);
         AlertOkCommand = new ActionRelayCommand(AlertOk, null);
         PopulateFilterOption();
-        PeldanixApplication.EventAggregator.GetEvent<MessageReceivedEvent>().Subscribe(ProcessReceivedMessageEvent, true);
-        PeldanixApplication.EventAggregator.GetEvent<MessageSeenEvent>().Subscribe(ReceivedMessageSeenEvent, true);
+        SoapApplication.EventAggregator.GetEvent<MessageReceivedEvent>().Subscribe(ProcessReceivedMessageEvent, true);
+        SoapApplication.EventAggregator.GetEvent<MessageSeenEvent>().Subscribe(ReceivedMessageSeenEvent, true);
     }
 
     public AsyncParameterCommand<object> EditMessageCommand { get; set; }
@@ -251,7 +251,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
         var enableIndividualUsersMessaging =
             applicationSetting?.CustomInteractionSettings?.EnableMessagingForIndividualUsers ?? false;
 
-        if (PeldanixApplication.LicenseInfo?.HasAdminPriviledges ?? false)
+        if (SoapApplication.LicenseInfo?.HasAdminPriviledges ?? false)
             result = true;
         else if (enableIndividualUsersMessaging && CurrentProjectInfo?.IsActive == true)
             result = true;
@@ -286,7 +286,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
             return;
 
         var messageDialogResult =
-            Peldanix.MessageDialogs.MessageDialog.ShowYesNoDialog(Resources.BroadcastMessage_DeleteConfirmation,
+            Soap.MessageDialogs.MessageDialog.ShowYesNoDialog(Resources.BroadcastMessage_DeleteConfirmation,
                 MessageDialogs.MessageDialogStyle.Question);
 
         if (!messageDialogResult)
@@ -703,7 +703,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
         if (SelectedMessage == null)
             return;
 
-        var peldanixWindow = AssociatedWindow as PeldanixWindow;
+        var peldanixWindow = AssociatedWindow as SoapWindow;
 
         if (peldanixWindow != null)
         {
@@ -957,8 +957,8 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
     {
         base.DisposeManaged();
 
-        PeldanixApplication.EventAggregator.GetEvent<MessageReceivedEvent>().Unsubscribe(ProcessReceivedMessageEvent);
-        PeldanixApplication.EventAggregator.GetEvent<MessageSeenEvent>().Unsubscribe(ReceivedMessageSeenEvent);
+        SoapApplication.EventAggregator.GetEvent<MessageReceivedEvent>().Unsubscribe(ProcessReceivedMessageEvent);
+        SoapApplication.EventAggregator.GetEvent<MessageSeenEvent>().Unsubscribe(ReceivedMessageSeenEvent);
 
         if (OpenedMessageWindows?.Any() == true)
         {

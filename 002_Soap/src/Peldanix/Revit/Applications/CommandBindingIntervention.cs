@@ -3,12 +3,12 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Windows;
 using Newtonsoft.Json;
-using Peldanix.CompanySettings;
-using Peldanix.Dialogs;
-using Peldanix.Mapping;
-using Peldanix.Models;
-using Peldanix.ProtectedTypes;
-using Peldanix.Utils;
+using Soap.CompanySettings;
+using Soap.Dialogs;
+using Soap.Mapping;
+using Soap.Models;
+using Soap.ProtectedTypes;
+using Soap.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,14 +17,14 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Input;
-using static Peldanix.Mapping.MappingHelper;
+using static Soap.Mapping.MappingHelper;
 using Element = Autodesk.Revit.DB.Element;
 using Exception = System.Exception;
 using File = System.IO.File;
 using Visibility = System.Windows.Visibility;
 
 
-namespace Peldanix.Revit.Applications
+namespace Soap.Revit.Applications
 {
     public partial class GuardianCommandIntervention
     {
@@ -80,7 +80,7 @@ namespace Peldanix.Revit.Applications
                             // suggests the cookie depends on it. It is done once per rule group.
                             RevitSessionLocal.Instance.FetchWorkspaceInfo();
 
-                            var projectCookie = GetPeldanixDocumentCookie(document);
+                            var projectCookie = GetSoapDocumentCookie(document);
 
                             // Elements are collected by RuleName rather than by the group key. Two
                             // rule objects that share a name would therefore each pick up the
@@ -128,7 +128,7 @@ namespace Peldanix.Revit.Applications
                                     // View, sheet, schedule, level and in-place family flags are
                                     // set only in this mode. Otherwise they all stay false, and
                                     // the dependent filter below runs with every flag off.
-                                    if (PeldanixApplication.IsSecretModeOn)
+                                    if (SoapApplication.IsSecretModeOn)
                                     {
                                         selectedElementsList = ListUtils.WhereNN(selectedElementsList).ToList();
 

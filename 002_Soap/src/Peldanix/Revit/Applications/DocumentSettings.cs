@@ -1,4 +1,4 @@
-namespace Peldanix.Revit.Applications
+namespace Soap.Revit.Applications
 {
     public class DocumentSettings
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Peldanix.Revit.BuiltInItemCollection
+namespace Soap.Revit.BuiltInItemCollection
 {
     /// <summary>
     /// Holds one static table that maps a built-in parameter id to the spec type id string of its

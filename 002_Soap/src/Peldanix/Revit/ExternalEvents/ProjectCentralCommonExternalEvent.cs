@@ -2,16 +2,16 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Peldanix.Extensions;
-using Peldanix.Mapping;
-using Peldanix.ProjectCentral;
-using Peldanix.ProjectCentral.ProjectGlance;
-using Peldanix.Properties;
-using Peldanix.Revit.Applications;
-using Peldanix.Revit.Commands;
-using Peldanix.Utils;
+using Soap.Extensions;
+using Soap.Mapping;
+using Soap.ProjectCentral;
+using Soap.ProjectCentral.ProjectGlance;
+using Soap.Properties;
+using Soap.Revit.Applications;
+using Soap.Revit.Commands;
+using Soap.Utils;
 
-namespace Peldanix.Revit.ExternalEvents
+namespace Soap.Revit.ExternalEvents
 {
     /// <summary>
     /// Runs whichever request was last stored in ProjectCentralCommonExternalEventArgs.Instance;
@@ -24,7 +24,7 @@ namespace Peldanix.Revit.ExternalEvents
             OperationTracker ot = OperationTracker.NewEntry();
 
             // An unauthorized licence skips every case and only logs, so no request is acted on.
-            if (!PeldanixApplication.LicenseInfo_IsAuthorized)
+            if (!SoapApplication.LicenseInfo_IsAuthorized)
                 DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(ProjectCentralCommonExternalEvent) + ".Execute()", ot);
             else
             {
@@ -52,15 +52,15 @@ namespace Peldanix.Revit.ExternalEvents
                             // The properties, configuration and registration cases run only with
                             // admin privileges; a null LicenseInfo counts as no privileges, and
                             // the request is dropped without a message.
-                            if (PeldanixApplication.LicenseInfo?.HasAdminPriviledges ?? false)
+                            if (SoapApplication.LicenseInfo?.HasAdminPriviledges ?? false)
                                 ExecuteOpenProjectPropertiesForHistoryItem(document, ot);
                             break;
                         case ProjectCentralCommonEventCases.OpenProjectConfiguration:
-                            if (PeldanixApplication.LicenseInfo?.HasAdminPriviledges ?? false)
+                            if (SoapApplication.LicenseInfo?.HasAdminPriviledges ?? false)
                                 ExecuteOpenProjectConfiguration(document, app.Application, ot);
                             break;
                         case ProjectCentralCommonEventCases.RegisterNewProjectOrFamily:
-                            if (PeldanixApplication.LicenseInfo?.HasAdminPriviledges ?? false)
+                            if (SoapApplication.LicenseInfo?.HasAdminPriviledges ?? false)
                                 ExecuteRegisterNewProjectOrFamily(app, document);
                             break;
                         case ProjectCentralCommonEventCases.ProjectGlanceRename:
@@ -81,7 +81,7 @@ namespace Peldanix.Revit.ExternalEvents
                 {
                     // The licence is checked again because it may have changed while the case ran;
                     // the exit entry is written only when it is still authorized.
-                    if (PeldanixApplication.LicenseInfo_IsAuthorized)
+                    if (SoapApplication.LicenseInfo_IsAuthorized)
                     {
                         #region Exit Log
 

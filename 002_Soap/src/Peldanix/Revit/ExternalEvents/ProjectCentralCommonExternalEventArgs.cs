@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Peldanix.Applications;
-using Peldanix.Extensions;
-using Peldanix.Mapping;
-using Peldanix.Models;
-using Peldanix.Revit.Applications;
-using Peldanix.Utils;
+using Soap.Applications;
+using Soap.Extensions;
+using Soap.Mapping;
+using Soap.Models;
+using Soap.Revit.Applications;
+using Soap.Utils;
 
-namespace Peldanix.Revit.ExternalEvents
+namespace Soap.Revit.ExternalEvents
 {
     /// <summary>
     /// Single shared holder for the arguments of ProjectCentralCommonExternalEvent; a SetArgs call
@@ -77,8 +77,8 @@ namespace Peldanix.Revit.ExternalEvents
         /// </summary>
         public void RaiseCommonEvent()
         {
-            if (!PeldanixApplication.ProjectCentralCommmonExternalEvent.IsPending)
-                PeldanixApplication.ProjectCentralCommmonExternalEvent.Raise();
+            if (!SoapApplication.ProjectCentralCommmonExternalEvent.IsPending)
+                SoapApplication.ProjectCentralCommmonExternalEvent.Raise();
         }
 
         /// <summary>

@@ -1,17 +1,17 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Peldanix.Extensions;
-using Peldanix.Mapping;
-using Peldanix.Messaging;
-using Peldanix.Models;
-using Peldanix.Revit.Applications;
-using Peldanix.SessionCaching;
-using Peldanix.SyncTrafficManager.Managers;
-using Peldanix.Utils;
+using Soap.Extensions;
+using Soap.Mapping;
+using Soap.Messaging;
+using Soap.Models;
+using Soap.Revit.Applications;
+using Soap.SessionCaching;
+using Soap.SyncTrafficManager.Managers;
+using Soap.Utils;
 using MelreNix.Model;
 using System;
 
-namespace Peldanix.Revit.ExternalEvents
+namespace Soap.Revit.ExternalEvents
 {
     /// <summary>
     /// Runs after a workshared model is saved under a new name: it closes the session for the old
@@ -52,7 +52,7 @@ namespace Peldanix.Revit.ExternalEvents
         {
             OperationTracker ot = OperationTracker.NewEntry();
 
-            if (!PeldanixApplication.LicenseInfo_IsAuthorized)
+            if (!SoapApplication.LicenseInfo_IsAuthorized)
                 DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(RegisterGuardianExternalEvent) + ".Execute()", ot);
             else
             {
@@ -71,11 +71,11 @@ namespace Peldanix.Revit.ExternalEvents
                     {
                         // The cookie is read before and after validation so that a cookie changed
                         // by the save can be detected.
-                        var oldProjectCookie = MappingHelper.GetPeldanixDocumentCookie(projectDocument);
+                        var oldProjectCookie = MappingHelper.GetSoapDocumentCookie(projectDocument);
 
-                        PeldanixApplication.ValidateDocumentCookie(projectDocument, cacheOnly: true);
+                        SoapApplication.ValidateDocumentCookie(projectDocument, cacheOnly: true);
 
-                        var newProjectCookie = MappingHelper.GetPeldanixDocumentCookie(projectDocument);
+                        var newProjectCookie = MappingHelper.GetSoapDocumentCookie(projectDocument);
                         bool isNewAndOldSame = string.Equals(oldProjectCookie, newProjectCookie);
 
                         // The old session is ended whenever a cookie existed, even if it is
@@ -85,7 +85,7 @@ namespace Peldanix.Revit.ExternalEvents
                             ClientSyncManager.Instance.AddLog(ot, $"{nameof(RegisterGuardianExternalEvent)} (SavedAs)", $"{nameof(oldProjectCookie)}: {oldProjectCookie}");
                             await ClientSyncManager.Instance.WorksharedSessionEnded(ot.Forward(), oldProjectCookie).ConfigureAwait(false);
 
-                            RevitSessionLocal.Instance.UserSession?.MarkProjectSessionClosed(PeldanixApplication.LicenseInfo.CompanyId, oldProjectCookie);
+                            RevitSessionLocal.Instance.UserSession?.MarkProjectSessionClosed(SoapApplication.LicenseInfo.CompanyId, oldProjectCookie);
                         }
 
                         // An unchanged cookie means the project keeps its registration; on a first
@@ -95,18 +95,18 @@ namespace Peldanix.Revit.ExternalEvents
                         {
                             if (isFirstTimeSavedAs)
                             {
-                                PeldanixApplication.EnsureProjectRuleAndUpdateProjectRegisterSettings(projectDocument, oldProjectCookie);
+                                SoapApplication.EnsureProjectRuleAndUpdateProjectRegisterSettings(projectDocument, oldProjectCookie);
                                 RevitSessionLocal.Instance.ResetDocumentProjectCookieCache();
                             }
 
-                            PeldanixApplication.UpdateLastSavedDate(projectDocument, true);
+                            SoapApplication.UpdateLastSavedDate(projectDocument, true);
                         }
 
                         if (!string.IsNullOrEmpty(newProjectCookie))
                         {
                             // A non-empty new cookie always gets a session entry, even when no
                             // project info is found for it.
-                            RevitSessionLocal.Instance.UserSession.AddProjectSession(PeldanixApplication.LicenseInfo.CompanyId, newProjectCookie);
+                            RevitSessionLocal.Instance.UserSession.AddProjectSession(SoapApplication.LicenseInfo.CompanyId, newProjectCookie);
                             var projectInfo = SessionLightCache.Instance.GetProjectInfo(newProjectCookie, true, "RegisterGuardianExternalEvent -> Execute");
                             if (projectInfo != null)
                             {
@@ -122,14 +122,14 @@ namespace Peldanix.Revit.ExternalEvents
                                 if (!string.IsNullOrWhiteSpace(groupGuid))
                                 {
                                     // Subscribe to get message from project group
-                                    MessageManager.Instance.SubscribeSignalRForBroadcastMessages(PeldanixApplication.LicenseInfo.CompanyId, MessageTargetType.ProjectGroup, groupGuid, ot.Forward());
+                                    MessageManager.Instance.SubscribeSignalRForBroadcastMessages(SoapApplication.LicenseInfo.CompanyId, MessageTargetType.ProjectGroup, groupGuid, ot.Forward());
                                 }
                                 // Subscribe to get messages from project
-                                MessageManager.Instance.SubscribeSignalRForBroadcastMessages(PeldanixApplication.LicenseInfo.CompanyId, MessageTargetType.Project, newProjectCookie, ot.Forward());
+                                MessageManager.Instance.SubscribeSignalRForBroadcastMessages(SoapApplication.LicenseInfo.CompanyId, MessageTargetType.Project, newProjectCookie, ot.Forward());
                             }
 
                             {
-                                var userSettings = PeldanixCommonUtils.GetApplicableUserInteractionSettings(newProjectCookie, true);
+                                var userSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(newProjectCookie, true);
                                 // The sync session starts only when sync management is enabled in
                                 // the user settings; null settings count as disabled.
                                 if (projectDocument.IsWorkshared && userSettings?.EnableSyncManagement == true)
@@ -148,7 +148,7 @@ namespace Peldanix.Revit.ExternalEvents
                             }
                         }
 
-                        PeldanixApplication.EnsureCorrectRegistrationSettingPushButton(projectDocument);
+                        SoapApplication.EnsureCorrectRegistrationSettingPushButton(projectDocument);
                     }
                 }
                 catch (Exception ex)
@@ -159,7 +159,7 @@ namespace Peldanix.Revit.ExternalEvents
                 }
                 finally
                 {
-                    if (PeldanixApplication.LicenseInfo_IsAuthorized)
+                    if (SoapApplication.LicenseInfo_IsAuthorized)
                     {
                         #region Exit Log
 

@@ -2,16 +2,16 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Peldanix.Extensions;
-using Peldanix.Mapping;
-using Peldanix.Models;
-using Peldanix.Revit.Applications;
-using Peldanix.SessionCaching;
-using Peldanix.SyncTrafficManager.Managers;
-using Peldanix.Utils;
+using Soap.Extensions;
+using Soap.Mapping;
+using Soap.Models;
+using Soap.Revit.Applications;
+using Soap.SessionCaching;
+using Soap.SyncTrafficManager.Managers;
+using Soap.Utils;
 using MelreNix.Model;
 
-namespace Peldanix.Revit.ExternalEvents
+namespace Soap.Revit.ExternalEvents
 {
     /// <summary>
     /// Runs after worksharing is enabled on a model and registers it only when it has no cookie
@@ -44,7 +44,7 @@ namespace Peldanix.Revit.ExternalEvents
         {
             OperationTracker ot = OperationTracker.NewEntry();
 
-            if (!PeldanixApplication.LicenseInfo_IsAuthorized)
+            if (!SoapApplication.LicenseInfo_IsAuthorized)
                 DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(RegisterGuardianOnEnablingWorksharedExternalEvent) + ".Execute()", ot);
             else
             {
@@ -65,26 +65,26 @@ namespace Peldanix.Revit.ExternalEvents
 
                         if (matchingDocument != null && matchingDocument.IsWorkshared)
                         {
-                            var projectCookie = MappingHelper.GetPeldanixDocumentCookie(matchingDocument);
+                            var projectCookie = MappingHelper.GetSoapDocumentCookie(matchingDocument);
                             // A model that already has a cookie is treated as registered and left
                             // alone.
                             if (string.IsNullOrEmpty(projectCookie))
                             {
-                                PeldanixApplication.ValidateDocumentCookie(matchingDocument, cacheOnly: true);
+                                SoapApplication.ValidateDocumentCookie(matchingDocument, cacheOnly: true);
 
-                                projectCookie = MappingHelper.GetPeldanixDocumentCookie(matchingDocument);
+                                projectCookie = MappingHelper.GetSoapDocumentCookie(matchingDocument);
 
                                 // The session is added and triggers are registered only when the
                                 // validated cookie maps to known project info.
                                 if (!string.IsNullOrEmpty(projectCookie) && SessionLightCache.Instance.GetProjectInfo(projectCookie, true, "RegisterGuardianOnEnablingWorksharedExternalEvent -> Execute") != null)
                                 {
-                                    RevitSessionLocal.Instance.UserSession.AddProjectSession(PeldanixApplication.LicenseInfo.CompanyId, projectCookie);
+                                    RevitSessionLocal.Instance.UserSession.AddProjectSession(SoapApplication.LicenseInfo.CompanyId, projectCookie);
                                     // After this await the handler has already returned to Revit;
                                     // later calls run outside the API context.
-                                    await PeldanixApplication.RegisterTiggersAndShowWorksharingEnabledView(matchingDocument, false).ConfigureAwait(false);
+                                    await SoapApplication.RegisterTiggersAndShowWorksharingEnabledView(matchingDocument, false).ConfigureAwait(false);
                                 }
 
-                                PeldanixApplication.EnsureCorrectRegistrationSettingPushButton(matchingDocument);
+                                SoapApplication.EnsureCorrectRegistrationSettingPushButton(matchingDocument);
                             }
                         }
                     }
@@ -95,7 +95,7 @@ namespace Peldanix.Revit.ExternalEvents
                 }
                 finally
                 {
-                    if (PeldanixApplication.LicenseInfo_IsAuthorized)
+                    if (SoapApplication.LicenseInfo_IsAuthorized)
                     {
                         #region Exit Log
 

@@ -1,10 +1,10 @@
 using System;
 using Autodesk.Revit.UI;
-using Peldanix.Extensions;
-using Peldanix.Revit.Applications;
-using Peldanix.Utils;
+using Soap.Extensions;
+using Soap.Revit.Applications;
+using Soap.Utils;
 
-namespace Peldanix.Revit.ExternalEvents
+namespace Soap.Revit.ExternalEvents
 {
     /// <summary>
     /// Releases intercepted commands; the unregistering step runs even without a licence, so hooks
@@ -23,12 +23,12 @@ namespace Peldanix.Revit.ExternalEvents
 
                 GuardianCommandIntervention.Instance.UnregisteredAndRaiseCommandBinding(app, true);
 
-                if (!PeldanixApplication.LicenseInfo_IsAuthorized)
+                if (!SoapApplication.LicenseInfo_IsAuthorized)
                     DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(ReleaseCommandHookEventHandler) + ".Execute()", ot);
                 else
                 {
                     // Pumps pending UI messages for 300 ms before command bindings are re-applied.
-                    PeldanixCommonUtils.DoEvents(300);
+                    SoapCommonUtils.DoEvents(300);
 
                     // Due to Model in Place we call ReviseAllCommandBinding which is actually DisableCommandsWithFullFunction for a second time, otherwise command are not Unregistered
                     // Add a 300 ms delay to avoid UI flicker issue

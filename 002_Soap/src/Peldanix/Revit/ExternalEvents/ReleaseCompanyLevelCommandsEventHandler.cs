@@ -1,11 +1,11 @@
 using System;
 using Autodesk.Revit.UI;
-using Peldanix.Extensions;
-using Peldanix.Revit.Applications;
-using Peldanix.Utils;
+using Soap.Extensions;
+using Soap.Revit.Applications;
+using Soap.Utils;
 using MelreNix.Model;
 
-namespace Peldanix.Revit.ExternalEvents
+namespace Soap.Revit.ExternalEvents
 {
     /// <summary>
     /// Same pattern as ReleaseCommandHookEventHandler but for company-level commands; there is no
@@ -24,11 +24,11 @@ namespace Peldanix.Revit.ExternalEvents
                 // unauthorized.
                 GuardianCommandIntervention.Instance.UnregisteredAndRaiseCompanyLevelCommandBinding(app, true);
 
-                if (!PeldanixApplication.LicenseInfo_IsAuthorized)
+                if (!SoapApplication.LicenseInfo_IsAuthorized)
                     DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(ReleaseCompanyLevelCommandsEventHandler) + ".Execute()", ot);
                 else
                 {
-                    PeldanixCommonUtils.DoEvents(300);
+                    SoapCommonUtils.DoEvents(300);
                     GuardianCommandIntervention.Instance.ReviseAllCommandBinding_companyLevel();
                 }
             }
@@ -39,7 +39,7 @@ namespace Peldanix.Revit.ExternalEvents
             }
             finally
             {
-                if (PeldanixApplication.LicenseInfo_IsAuthorized)
+                if (SoapApplication.LicenseInfo_IsAuthorized)
                 {
                     DiagnosticLogging.Instance.LogIfEnabled(() => "Exiting - " + nameof(ReleaseCompanyLevelCommandsEventHandler) + "." + nameof(Execute) + "()", () => ot);
                 }

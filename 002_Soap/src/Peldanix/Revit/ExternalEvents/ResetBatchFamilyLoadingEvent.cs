@@ -1,15 +1,15 @@
 using System;
 using Autodesk.Revit.UI;
-using Peldanix.Extensions;
-using Peldanix.Revit.Applications;
-using Peldanix.Utils;
+using Soap.Extensions;
+using Soap.Revit.Applications;
+using Soap.Utils;
 
 
 
-namespace Peldanix.Revit.ExternalEvents
+namespace Soap.Revit.ExternalEvents
 {
     /// <summary>
-    /// Clears the batch family loading state held on PeldanixApplication; nothing happens without
+    /// Clears the batch family loading state held on SoapApplication; nothing happens without
     /// an authorized licence.
     /// </summary>
     public class ResetBatchFamilyLoadingEvent : IExternalEventHandler
@@ -18,7 +18,7 @@ namespace Peldanix.Revit.ExternalEvents
         {
             OperationTracker ot = OperationTracker.NewEntry();
 
-            if (!PeldanixApplication.LicenseInfo_IsAuthorized)
+            if (!SoapApplication.LicenseInfo_IsAuthorized)
                 DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(ResetBatchFamilyLoadingEvent) + ".Execute()", ot);
             else
             {
@@ -26,7 +26,7 @@ namespace Peldanix.Revit.ExternalEvents
                 {
                     DiagnosticLogging.Instance.LogIfEnabled(() => "Entering - " + nameof(ResetBatchFamilyLoadingEvent) + "." + nameof(Execute) + "()", () => ot);
 
-                    PeldanixApplication.ResetBatchFamilyLoadingEventVariables();
+                    SoapApplication.ResetBatchFamilyLoadingEventVariables();
                 }
                 catch (Exception ex)
                 {
@@ -35,7 +35,7 @@ namespace Peldanix.Revit.ExternalEvents
                 }
                 finally
                 {
-                    if (PeldanixApplication.LicenseInfo_IsAuthorized)
+                    if (SoapApplication.LicenseInfo_IsAuthorized)
                         DiagnosticLogging.Instance.LogIfEnabled(() => "Exiting - " + nameof(ResetBatchFamilyLoadingEvent) + "." + nameof(Execute) + "()", () => ot);
                 }
             }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Peldanix.WorksetManager.Helpers
+namespace Soap.WorksetManager.Helpers
 {
     /// <summary>
     /// This is a fixed lookup from parameter-type codes to built-in parameter identifiers, held

@@ -1,13 +1,13 @@
 using Autodesk.Revit.Attributes;
-using Peldanix.CustomControls.TreeListView.FilterControl;
-using Peldanix.Events;
-using Peldanix.Models;
-using Peldanix.MVVM;
+using Soap.CustomControls.TreeListView.FilterControl;
+using Soap.Events;
+using Soap.Models;
+using Soap.MVVM;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
-namespace Peldanix.CompanySettings.ProjectsFeed.Filter
+namespace Soap.CompanySettings.ProjectsFeed.Filter
 {
     /// <summary>
     /// View-model state for the project feed filter panel. Every setter returns early when the

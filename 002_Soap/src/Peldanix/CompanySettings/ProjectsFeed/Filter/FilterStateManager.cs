@@ -1,6 +1,6 @@
-using Peldanix.Models;
+using Soap.Models;
 
-namespace Peldanix.CompanySettings.ProjectsFeed.Filter
+namespace Soap.CompanySettings.ProjectsFeed.Filter
 {
     /// <summary>
     /// Manages filter state, dirty tracking, and comparison logic

@@ -1,15 +1,15 @@
 using Autodesk.Revit.DB;
-using Peldanix.ClientModel.SpecialParameters;
-using Peldanix.Extensions;
-using Peldanix.Models;
-using Peldanix.Models.Enums;
-using Peldanix.Properties;
-using Peldanix.Utils;
+using Soap.ClientModel.SpecialParameters;
+using Soap.Extensions;
+using Soap.Models;
+using Soap.Models.Enums;
+using Soap.Properties;
+using Soap.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Peldanix.Mapping.ClientModel.Factory
+namespace Soap.Mapping.ClientModel.Factory
 {
     public class GuardianAssignmentFactory
     {
@@ -781,7 +781,7 @@ namespace Peldanix.Mapping.ClientModel.Factory
                                 // The ordinate settings take their unit ids from the parameter's
                                 // length format option, and both unit fields get the same TypeId
                                 // string.
-                                FormatOptions lengthFormatOption = PeldanixCommonUtils.GetFormatOption(parameter);
+                                FormatOptions lengthFormatOption = SoapCommonUtils.GetFormatOption(parameter);
                                 parameter.UnitObject_Storage = lengthFormatOption.GetUnitTypeId()?.TypeId;
                                 parameter.UnitTypeIdString = lengthFormatOption.GetUnitTypeId()?.TypeId;
                                 OrdinateDimensionSettingAdapter.PrepareGuardainOrdinateDimensionSettingFromRevit(parameter, ordinateDimensionSetting, cloudProperty, documentEntityManager);

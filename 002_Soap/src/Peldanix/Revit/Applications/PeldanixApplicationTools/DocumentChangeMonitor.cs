@@ -1,10 +1,10 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
-using Peldanix.Utils;
+using Soap.Utils;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Peldanix.Revit.Applications.PeldanixApplicationTools
+namespace Soap.Revit.Applications.SoapApplicationTools
 {
     /// <summary>
     /// Provides a centrailzed monitor for document items
@@ -59,7 +59,7 @@ namespace Peldanix.Revit.Applications.PeldanixApplicationTools
 
                 // Changes from other open models are ignored; documents are compared by title and
                 // path.
-                if (!Peldanix.Utils.RevitUtils.AreDocumentSame_ByTitleAndPath(this.documentToMonitor, e.GetDocument()))
+                if (!Soap.Utils.RevitUtils.AreDocumentSame_ByTitleAndPath(this.documentToMonitor, e.GetDocument()))
                     return;
 
                 addedElements?.AddRange(e.GetAddedElementIds());
