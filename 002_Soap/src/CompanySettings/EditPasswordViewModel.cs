@@ -31,8 +31,8 @@ namespace Soap.CompanySettings
         _originalUserInteractionSettings = value;
         
         // IsInValidState reads this value, so bindings must re-query it.
-        OnPropertyChanged(this.GetPropertyName(x => x.IsInValidState));
-        OnPropertyChanged(this.GetPropertyName(x => x.originalUserInteractionSettings));
+        OnPropertyChanged(nameof(IsInValidState));
+        OnPropertyChanged(nameof(originalUserInteractionSettings));
       }
     }
 
@@ -50,9 +50,9 @@ namespace Soap.CompanySettings
         
         // The computed properties have no backing fields, so they are notified here whenever an
         // input they read changes.
-        OnPropertyChanged(this.GetPropertyName(x => x.IsOverwrittenPasswordDifferentThenCompany));
-        OnPropertyChanged(this.GetPropertyName(x => x.IsInValidState));
-        OnPropertyChanged(this.GetPropertyName(x => x.UserOverwrittenPassword));
+        OnPropertyChanged(nameof(IsOverwrittenPasswordDifferentThenCompany));
+        OnPropertyChanged(nameof(IsInValidState));
+        OnPropertyChanged(nameof(UserOverwrittenPassword));
         RefreshProperty("UserOverwrittenPassword");
         RefreshProperty("IsOverwrittenPasswordDifferentThenCompany");
       }
@@ -69,8 +69,8 @@ namespace Soap.CompanySettings
         
         _existingPassword = value;
         
-        OnPropertyChanged(this.GetPropertyName(x => x.IsInValidState));
-        OnPropertyChanged(this.GetPropertyName(x => x.ExistingPassword));
+        OnPropertyChanged(nameof(IsInValidState));
+        OnPropertyChanged(nameof(ExistingPassword));
       }
     }
 
@@ -85,8 +85,8 @@ namespace Soap.CompanySettings
         
         _companyUserInteractionOverwrittenPassword = value;
         
-        OnPropertyChanged(this.GetPropertyName(x => x.IsOverwrittenPasswordDifferentThenCompany));
-        OnPropertyChanged(this.GetPropertyName(x => x.CompanyUserInteractionOverwrittenPassword));
+        OnPropertyChanged(nameof(IsOverwrittenPasswordDifferentThenCompany));
+        OnPropertyChanged(nameof(CompanyUserInteractionOverwrittenPassword));
       }
     }
 
@@ -155,7 +155,7 @@ namespace Soap.CompanySettings
         
         _invalidStateMessage = value;
         
-        OnPropertyChanged(this.GetPropertyName(x => x.InvalidStateMessage));
+        OnPropertyChanged(nameof(InvalidStateMessage));
         RefreshProperty("InvalidStateMessage");
       }
     }

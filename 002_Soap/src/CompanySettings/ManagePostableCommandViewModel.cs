@@ -42,7 +42,7 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_openMessageCommand, value)) return;
                 _openMessageCommand = value;
-                OnPropertyChanged(GuardianMemberNames.OpenMessageCommand);
+                OnPropertyChanged(nameof(OpenMessageCommand));
             }
         }
 
@@ -53,7 +53,7 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_createCommandForNewPostableCommand, value)) return;
                 _createCommandForNewPostableCommand = value;
-                OnPropertyChanged(GuardianMemberNames.CreateCommandForNewPostableCommand);
+                OnPropertyChanged(nameof(CreateCommandForNewPostableCommand));
             }
         }
 
@@ -66,7 +66,7 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_localBasicData, value)) return;
                 _localBasicData = value;
-                OnPropertyChanged(GuardianMemberNames.LocalBasicData);
+                OnPropertyChanged(nameof(LocalBasicData));
             }
         }
 
@@ -89,8 +89,8 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_allMasterPostableCommands, value)) return;
                 _allMasterPostableCommands = value;
-                OnPropertyChanged(GuardianMemberNames.MasterPostableCommandList);
-                OnPropertyChanged(GuardianMemberNames.AllMasterPostableCommands);
+                OnPropertyChanged(nameof(MasterPostableCommandList));
+                OnPropertyChanged(nameof(AllMasterPostableCommands));
             }
         }
 
@@ -102,7 +102,7 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_revitEnumPostableCommandIdList, value)) return;
                 _revitEnumPostableCommandIdList = value;
-                OnPropertyChanged(GuardianMemberNames.RevitEnumPostableCommandIdList);
+                OnPropertyChanged(nameof(RevitEnumPostableCommandIdList));
             }
         }
 
@@ -115,8 +115,8 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_deletedMasterPostableCommandList, value)) return;
                 _deletedMasterPostableCommandList = value;
-                OnPropertyChanged(GuardianMemberNames.MasterPostableCommandList);
-                OnPropertyChanged(GuardianMemberNames.DeletedMasterPostableCommandList);
+                OnPropertyChanged(nameof(MasterPostableCommandList));
+                OnPropertyChanged(nameof(DeletedMasterPostableCommandList));
             }
         }
 
@@ -129,7 +129,7 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_allDeletedMasterPostableCommandList, value)) return;
                 _allDeletedMasterPostableCommandList = value;
-                OnPropertyChanged(GuardianMemberNames.AllDeletedMasterPostableCommandList);
+                OnPropertyChanged(nameof(AllDeletedMasterPostableCommandList));
             }
         }
 
@@ -142,7 +142,7 @@ namespace Soap.CompanySettings
             {
                 if (string.Equals(_projectCookie, value)) return;
                 _projectCookie = value;
-                OnPropertyChanged(GuardianMemberNames.ProjectCookie);
+                OnPropertyChanged(nameof(ProjectCookie));
             }
         }
 
@@ -163,7 +163,7 @@ namespace Soap.CompanySettings
             {
                 if (_isAnyCommandSelected == value) return;
                 _isAnyCommandSelected = value;
-                OnPropertyChanged(GuardianMemberNames.IsAnyCommandSelected);
+                OnPropertyChanged(nameof(IsAnyCommandSelected));
                 RefreshProperty("IsAnyCommandSelected");
             }
         }
@@ -183,7 +183,7 @@ namespace Soap.CompanySettings
             {
                 if (_isAnyCommandNotInConfigSelected == value) return;
                 _isAnyCommandNotInConfigSelected = value;
-                OnPropertyChanged(GuardianMemberNames.IsAnyCommandNotInConfigSelected);
+                OnPropertyChanged(nameof(IsAnyCommandNotInConfigSelected));
                 RefreshProperty("IsAnyCommandNotInConfigSelected");
             }
         }
@@ -197,8 +197,8 @@ namespace Soap.CompanySettings
             {
                 if (Equals(_selectedMasterPostableCommandList, value)) return;
                 _selectedMasterPostableCommandList = value;
-                OnPropertyChanged(GuardianMemberNames.IsAnyCommandSelected);
-                OnPropertyChanged(GuardianMemberNames.SelectedMasterPostableCommandList);
+                OnPropertyChanged(nameof(IsAnyCommandSelected));
+                OnPropertyChanged(nameof(SelectedMasterPostableCommandList));
                 RefreshProperty("SelectedMasterPostableCommandList");
             }
         }
@@ -221,8 +221,8 @@ namespace Soap.CompanySettings
             {
                 if (Equals(selectedMasterRevitCommand, value)) return;
                 selectedMasterRevitCommand = value;
-                OnPropertyChanged(GuardianMemberNames.CreatedOrModifiedByText);
-                OnPropertyChanged(GuardianMemberNames.SelectedMasterRevitCommand);
+                OnPropertyChanged(nameof(CreatedOrModifiedByText));
+                OnPropertyChanged(nameof(SelectedMasterRevitCommand));
                 RefreshProperty("CreatedOrModifiedByText");
             }
         }
@@ -254,7 +254,7 @@ namespace Soap.CompanySettings
             {
                 if (string.Equals(_searchText, value)) return;
                 _searchText = value;
-                OnPropertyChanged(GuardianMemberNames.SearchText);
+                OnPropertyChanged(nameof(SearchText));
                 RefreshProperty("SearchText");
                 // The filter is installed on the first search. Later text changes only refresh the
                 // view, because the filter reads SearchText each time it runs.

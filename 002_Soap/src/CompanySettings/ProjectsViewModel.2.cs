@@ -33,7 +33,7 @@ namespace Soap.CompanySettings
                               return;
                         }
                         this.ardg = value;
-                        this.adjk(Guardian.ghc.AddNewProjectsToProjectGroupCommand);
+                        this.adjk(nameof(AddNewProjectsToProjectGroupCommand));
                   }
             }
 
@@ -50,7 +50,7 @@ namespace Soap.CompanySettings
                               return;
                         }
                         this.ardh = value;
-                        this.adjk(Guardian.ghc.AssignLabelToProjectCommand);
+                        this.adjk(nameof(AssignLabelToProjectCommand));
                   }
             }
 
@@ -67,7 +67,7 @@ namespace Soap.CompanySettings
                               return;
                         }
                         this.ardi = value;
-                        this.adjk(Guardian.ghc.RemoveProjectsFromProjectGroupCommand);
+                        this.adjk(nameof(RemoveProjectsFromProjectGroupCommand));
                   }
             }
 

@@ -66,7 +66,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
             // Each setter notifies under the shared property-name constant and then calls
             // RefreshProperty with the property's literal name. Renaming a property requires
             // updating both of these names.
-            NotifyPropertyChanged(Guardian.PropertyNames.FillPatternGridRowHeight);
+            NotifyPropertyChanged(nameof(FillPatternGridRowHeight));
             
             RefreshProperty("FillPatternGridRowHeight");
         }
@@ -84,7 +84,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _lineStyleGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.LineStyleGridRowHeight);
+            NotifyPropertyChanged(nameof(LineStyleGridRowHeight));
             
             RefreshProperty("LineStyleGridRowHeight");
         }
@@ -102,7 +102,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _linePatternGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.LinePatternGridRowHeight);
+            NotifyPropertyChanged(nameof(LinePatternGridRowHeight));
             
             RefreshProperty("LinePatternGridRowHeight");
         }
@@ -120,7 +120,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _arrowheadGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.ArrowheadGridRowHeight);
+            NotifyPropertyChanged(nameof(ArrowheadGridRowHeight));
             
             RefreshProperty("ArrowheadGridRowHeight");
         }
@@ -138,7 +138,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _angularDimensionGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.AngularDimensionGridRowHeight);
+            NotifyPropertyChanged(nameof(AngularDimensionGridRowHeight));
             
             RefreshProperty("AngularDimensionGridRowHeight");
         }
@@ -156,7 +156,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _linearDimensionGridRowHeight = value;
             
-            NotifyPropertyChanged(Guardian.PropertyNames.LinearDimensionGridRowHeight);
+            NotifyPropertyChanged(nameof(LinearDimensionGridRowHeight));
 
             RefreshProperty("LinearDimensionGridRowHeight");
         }
@@ -174,7 +174,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _diameterDimensionGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.DiameterDimensionGridRowHeight);
+            NotifyPropertyChanged(nameof(DiameterDimensionGridRowHeight));
             
             RefreshProperty("DiameterDimensionGridRowHeight");
         }
@@ -192,7 +192,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _radialDimensionGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.RadialDimensionGridRowHeight);
+            NotifyPropertyChanged(nameof(RadialDimensionGridRowHeight));
             
             RefreshProperty("RadialDimensionGridRowHeight");
         }
@@ -210,7 +210,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _spotElevationDimensionGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.SpotElevationDimensionGridRowHeight);
+            NotifyPropertyChanged(nameof(SpotElevationDimensionGridRowHeight));
             
             RefreshProperty("SpotElevationDimensionGridRowHeight");
         }
@@ -228,7 +228,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _spotCoordinateDimensionGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.SpotCoordinateDimensionGridRowHeight);
+            NotifyPropertyChanged(nameof(SpotCoordinateDimensionGridRowHeight));
             
             RefreshProperty("SpotCoordinateDimensionGridRowHeight");
         }
@@ -246,7 +246,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _spotSlopeDimensionGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.SpotSlopeDimensionGridRowHeight);
+            NotifyPropertyChanged(nameof(SpotSlopeDimensionGridRowHeight));
             
             RefreshProperty("SpotSlopeDimensionGridRowHeight");
         }
@@ -264,7 +264,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _textGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.TextGridRowHeight);
+            NotifyPropertyChanged(nameof(TextGridRowHeight));
             
             RefreshProperty("TextGridRowHeight");
         }
@@ -282,7 +282,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _revitGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.RevitGridRowHeight);
+            NotifyPropertyChanged(nameof(RevitGridRowHeight));
             
             RefreshProperty("RevitGridRowHeight");
         }
@@ -300,7 +300,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _filledRegionGridRowHeight = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.FilledRegionGridRowHeight);
+            NotifyPropertyChanged(nameof(FilledRegionGridRowHeight));
             
             RefreshProperty("FilledRegionGridRowHeight");
         }
@@ -371,7 +371,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isFillPatternExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsFillPatternExpanded);
+            NotifyPropertyChanged(nameof(IsFillPatternExpanded));
 
             RefreshProperty("IsFillPatternExpanded");
         }
@@ -389,7 +389,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isLineStyleExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsLineStyleExpanded);
+            NotifyPropertyChanged(nameof(IsLineStyleExpanded));
 
             RefreshProperty("IsLineStyleExpanded");
         }
@@ -407,7 +407,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isLinePatternExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsLinePatternExpanded);
+            NotifyPropertyChanged(nameof(IsLinePatternExpanded));
 
             RefreshProperty("IsLinePatternExpanded");
         }
@@ -425,7 +425,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isArrowheadExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsArrowheadExpanded);
+            NotifyPropertyChanged(nameof(IsArrowheadExpanded));
 
             RefreshProperty("IsArrowheadExpanded");
         }
@@ -443,7 +443,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isAngularDimensionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsAngularDimensionExpanded);
+            NotifyPropertyChanged(nameof(IsAngularDimensionExpanded));
 
             RefreshProperty("IsAngularDimensionExpanded");
         }
@@ -461,7 +461,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isLinearDimensionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsLinearDimensionExpanded);
+            NotifyPropertyChanged(nameof(IsLinearDimensionExpanded));
 
             RefreshProperty("IsLinearDimensionExpanded");
         }
@@ -479,7 +479,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isDiameterDimensionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsDiameterDimensionExpanded);
+            NotifyPropertyChanged(nameof(IsDiameterDimensionExpanded));
 
             RefreshProperty("IsDiameterDimensionExpanded");
         }
@@ -497,7 +497,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isRadialDimensionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsRadialDimensionExpanded);
+            NotifyPropertyChanged(nameof(IsRadialDimensionExpanded));
 
             RefreshProperty("IsRadialDimensionExpanded");
         }
@@ -515,7 +515,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isSpotElevationDimensionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsSpotElevationDimensionExpanded);
+            NotifyPropertyChanged(nameof(IsSpotElevationDimensionExpanded));
 
             RefreshProperty("IsSpotElevationDimensionExpanded");
         }
@@ -533,7 +533,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isSpotCoordinateDimensionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsSpotCoordinateDimensionExpanded);
+            NotifyPropertyChanged(nameof(IsSpotCoordinateDimensionExpanded));
 
             RefreshProperty("IsSpotCoordinateDimensionExpanded");
         }
@@ -551,7 +551,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isSpotSlopeDimensionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsSpotSlopeDimensionExpanded);
+            NotifyPropertyChanged(nameof(IsSpotSlopeDimensionExpanded));
 
             RefreshProperty("IsSpotSlopeDimensionExpanded");
         }
@@ -569,7 +569,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isTextExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsTextExpanded);
+            NotifyPropertyChanged(nameof(IsTextExpanded));
 
             RefreshProperty("IsTextExpanded");
         }
@@ -587,7 +587,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isRevitGridExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsRevitGridExpanded);
+            NotifyPropertyChanged(nameof(IsRevitGridExpanded));
 
             RefreshProperty("IsRevitGridExpanded");
         }
@@ -605,7 +605,7 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
 
             _isFilledRegionExpanded = value;
 
-            NotifyPropertyChanged(Guardian.PropertyNames.IsFilledRegionExpanded);
+            NotifyPropertyChanged(nameof(IsFilledRegionExpanded));
 
             RefreshProperty("IsFilledRegionExpanded");
         }
@@ -634,10 +634,10 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
             }
             _fillPatternProperties = value;
             
-            NotifyPropertyChanged(Guardian.PropertyNames.FillPatternExpanderVisible);
-            NotifyPropertyChanged(Guardian.PropertyNames.PropertyItemsOfAllTypes);
-            NotifyPropertyChanged(Guardian.PropertyNames.PropertyItems_AllTypes_UnsyncedCompleteMatch);
-            NotifyPropertyChanged(Guardian.PropertyNames.FillPatternProperties);
+            NotifyPropertyChanged(nameof(FillPatternExpanderVisible));
+            NotifyPropertyChanged(nameof(PropertyItemsOfAllTypes));
+            NotifyPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
+            NotifyPropertyChanged(nameof(FillPatternProperties));
         }
     }
 

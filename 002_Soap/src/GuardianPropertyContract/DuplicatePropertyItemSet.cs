@@ -23,8 +23,8 @@ namespace Soap.GuardianPropertyContract
 
                 _duplicatePropertyItemReferences = value;
                 // Count is derived from this list, so it is raised before the list itself.
-                RefreshProperty(Guardian.GetPropertyName(x => x.Count));
-                RefreshProperty(Guardian.GetPropertyName(x => x.DuplicatePropertyItemReferences));
+                RefreshProperty(nameof(Count));
+                RefreshProperty(nameof(DuplicatePropertyItemReferences));
             }
         }
 
@@ -53,7 +53,7 @@ namespace Soap.GuardianPropertyContract
                 }
 
                 _isHighlighted = value;
-                RefreshProperty(Guardian.GetPropertyName(x => x.IsHighlighted));
+                RefreshProperty(nameof(IsHighlighted));
                 RefreshProperty(nameof(IsHighlighted));
             }
         }
@@ -69,7 +69,7 @@ namespace Soap.GuardianPropertyContract
                 }
 
                 _isSemiHighlighted = value;
-                RefreshProperty(Guardian.GetPropertyName(x => x.IsSemiHighlighted));
+                RefreshProperty(nameof(IsSemiHighlighted));
                 RefreshProperty(nameof(IsSemiHighlighted));
             }
         }

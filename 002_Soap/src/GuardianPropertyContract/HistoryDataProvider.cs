@@ -33,7 +33,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _vm = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.VM));
+            RefreshProperty(nameof(VM));
         }
     }
     private IPropertyExplorerViewModel _vm;
@@ -50,8 +50,8 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
 
             _ownerWindow = value;
             // Dispatcher is read from OwnerWindow, so it is raised whenever the window changes.
-            RefreshProperty(Guardian.GetPropertyName(x => x.Dispatcher));
-            RefreshProperty(Guardian.GetPropertyName(x => x.OwnerWindow));
+            RefreshProperty(nameof(Dispatcher));
+            RefreshProperty(nameof(OwnerWindow));
         }
     }
     private Window _ownerWindow;
@@ -72,7 +72,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _isProjectHistoryLoading = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.IsProjectHistoryLoading));
+            RefreshProperty(nameof(IsProjectHistoryLoading));
         }
     }
     private bool _isProjectHistoryLoading;
@@ -88,7 +88,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _masterChangesetList = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.MasterChangesetList));
+            RefreshProperty(nameof(MasterChangesetList));
         }
     }
     private ObservableCollection<IChangeset> _masterChangesetList;
@@ -104,7 +104,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _changesetHolderList = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.ChangesetHolderList));
+            RefreshProperty(nameof(ChangesetHolderList));
         }
     }
     /// <summary>
@@ -158,7 +158,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _vd = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.AsyncDataProvider));
+            RefreshProperty(nameof(AsyncDataProvider));
         }
     }
     private AsyncDataProvider<IChangeset> _vd;

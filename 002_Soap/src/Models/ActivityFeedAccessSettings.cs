@@ -56,7 +56,7 @@ public class ActivityFeedAccessSettings : NotifyPropertyBase
 			if (_showCommands != value)
 			{
 				_showCommands = value;
-				this.NotifyChanged(ChangedProperties.ShowCommands);
+				this.NotifyChanged(nameof(ShowCommands));
 			}
 		}
 	}
@@ -73,7 +73,7 @@ public class ActivityFeedAccessSettings : NotifyPropertyBase
 			if (_showWarnings != value)
 			{
 				_showWarnings = value;
-				this.NotifyChanged(ChangedProperties.ShowWarnings);
+				this.NotifyChanged(nameof(ShowWarnings));
 			}
 		}
 	}
@@ -90,7 +90,7 @@ public class ActivityFeedAccessSettings : NotifyPropertyBase
 			if (_showSyncs != value)
 			{
 				_showSyncs = value;
-				this.NotifyChanged(ChangedProperties.ShowSyncs);
+				this.NotifyChanged(nameof(ShowSyncs));
 			}
 		}
 	}
@@ -107,7 +107,7 @@ public class ActivityFeedAccessSettings : NotifyPropertyBase
 			if (_showTransactions != value)
 			{
 				_showTransactions = value;
-				this.NotifyChanged(ChangedProperties.ShowTransactions);
+				this.NotifyChanged(nameof(ShowTransactions));
 			}
 		}
 	}

@@ -36,7 +36,7 @@ public class ActivityFeedDetails : NotifyPropertyBase
 				afterScreenshot = value;
 				// Screenshot and text setters raise both the ChangedProperties notice and a named
 				// refresh; the linked-record setters raise only the former.
-				this.NotifyChanged(ChangedProperties.AfterScreenshot);
+				this.NotifyChanged(nameof(AfterScreenshot));
 				RefreshProperty("AfterScreenshot");
 			}
 		}
@@ -53,7 +53,7 @@ public class ActivityFeedDetails : NotifyPropertyBase
 			if (!object.Equals(beforeScreenshot, value))
 			{
 				beforeScreenshot = value;
-				this.NotifyChanged(ChangedProperties.BeforeScreenshot);
+				this.NotifyChanged(nameof(BeforeScreenshot));
 				RefreshProperty("BeforeScreenshot");
 			}
 		}
@@ -72,7 +72,7 @@ public class ActivityFeedDetails : NotifyPropertyBase
 			if (!string.Equals(_warningDescription, value, StringComparison.OrdinalIgnoreCase))
 			{
 				_warningDescription = value;
-				this.NotifyChanged(ChangedProperties.WarningDescription);
+				this.NotifyChanged(nameof(WarningDescription));
 				RefreshProperty("WarningDescription");
 			}
 		}
@@ -91,7 +91,7 @@ public class ActivityFeedDetails : NotifyPropertyBase
 			if (!string.Equals(userComment, value, StringComparison.OrdinalIgnoreCase))
 			{
 				userComment = value;
-				this.NotifyChanged(ChangedProperties.UserComment);
+				this.NotifyChanged(nameof(UserComment));
 				RefreshProperty("UserComment");
 			}
 		}
@@ -121,7 +121,7 @@ public class ActivityFeedDetails : NotifyPropertyBase
 			if (!object.Equals(_userEvent, value))
 			{
 				_userEvent = value;
-				this.NotifyChanged(ChangedProperties.UserEvent);
+				this.NotifyChanged(nameof(UserEvent));
 			}
 		}
 	}
@@ -138,7 +138,7 @@ public class ActivityFeedDetails : NotifyPropertyBase
 			if (!object.Equals(_changeset, value))
 			{
 				_changeset = value;
-				this.NotifyChanged(ChangedProperties.Changeset);
+				this.NotifyChanged(nameof(Changeset));
 			}
 		}
 	}
@@ -155,7 +155,7 @@ public class ActivityFeedDetails : NotifyPropertyBase
 			if (!object.Equals(_syncStat, value))
 			{
 				_syncStat = value;
-				this.NotifyChanged(ChangedProperties.SyncStat);
+				this.NotifyChanged(nameof(SyncStat));
 			}
 		}
 	}

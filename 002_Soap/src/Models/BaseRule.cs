@@ -54,7 +54,7 @@ namespace Soap.Models
                     return;
                 }
                 _revitDocument = value;
-                RaisePropertyChanged(Config.RevitDocument);
+                RaisePropertyChanged(nameof(RevitDocument));
             }
         }
 
@@ -69,7 +69,7 @@ namespace Soap.Models
                     return;
                 }
                 _isHeaderVisible = value;
-                RaisePropertyChanged(Config.IsHeaderVisible);
+                RaisePropertyChanged(nameof(IsHeaderVisible));
             }
         }
 
@@ -84,7 +84,7 @@ namespace Soap.Models
                     return;
                 }
                 _showAddButton = value;
-                RaisePropertyChanged(Config.ShowAddButton);
+                RaisePropertyChanged(nameof(ShowAddButton));
             }
         }
 
@@ -99,7 +99,7 @@ namespace Soap.Models
                     return;
                 }
                 _conditionOperators = value;
-                RaisePropertyChanged(Config.ConditionOperators);
+                RaisePropertyChanged(nameof(ConditionOperators));
             }
         }
 
@@ -114,7 +114,7 @@ namespace Soap.Models
                     return;
                 }
                 _selectedOperator = value;
-                RaisePropertyChanged(Config.SelectedOperator);
+                RaisePropertyChanged(nameof(SelectedOperator));
             }
         }
 
@@ -146,9 +146,9 @@ namespace Soap.Models
                 _showParameterType = value;
                 // IsSpecialRule and IsParameterRule are computed from the four Show flags, so
                 // every Show setter must notify both.
-                RaisePropertyChanged(Config.IsSpecialRule);
-                RaisePropertyChanged(Config.IsParameterRule);
-                RaisePropertyChanged(Config.ShowParameterType);
+                RaisePropertyChanged(nameof(IsSpecialRule));
+                RaisePropertyChanged(nameof(IsParameterRule));
+                RaisePropertyChanged(nameof(ShowParameterType));
             }
         }
 
@@ -163,9 +163,9 @@ namespace Soap.Models
                     return;
                 }
                 _showParameterName = value;
-                RaisePropertyChanged(Config.IsSpecialRule);
-                RaisePropertyChanged(Config.IsParameterRule);
-                RaisePropertyChanged(Config.ShowParameterName);
+                RaisePropertyChanged(nameof(IsSpecialRule));
+                RaisePropertyChanged(nameof(IsParameterRule));
+                RaisePropertyChanged(nameof(ShowParameterName));
             }
         }
 
@@ -180,9 +180,9 @@ namespace Soap.Models
                     return;
                 }
                 _showOperator = value;
-                RaisePropertyChanged(Config.IsSpecialRule);
-                RaisePropertyChanged(Config.IsParameterRule);
-                RaisePropertyChanged(Config.ShowOperator);
+                RaisePropertyChanged(nameof(IsSpecialRule));
+                RaisePropertyChanged(nameof(IsParameterRule));
+                RaisePropertyChanged(nameof(ShowOperator));
             }
         }
 
@@ -197,9 +197,9 @@ namespace Soap.Models
                     return;
                 }
                 _showValue = value;
-                RaisePropertyChanged(Config.IsSpecialRule);
-                RaisePropertyChanged(Config.IsParameterRule);
-                RaisePropertyChanged(Config.ShowValue);
+                RaisePropertyChanged(nameof(IsSpecialRule));
+                RaisePropertyChanged(nameof(IsParameterRule));
+                RaisePropertyChanged(nameof(ShowValue));
             }
         }
 
@@ -226,7 +226,7 @@ namespace Soap.Models
                     return;
                 }
                 _parameter = value;
-                RaisePropertyChanged(Config.Parameter);
+                RaisePropertyChanged(nameof(Parameter));
             }
         }
 
@@ -241,7 +241,7 @@ namespace Soap.Models
                     return;
                 }
                 _resetValues = value;
-                RaisePropertyChanged(Config.ResetValues);
+                RaisePropertyChanged(nameof(ResetValues));
             }
         }
         #endregion

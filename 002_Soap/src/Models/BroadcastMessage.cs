@@ -51,7 +51,7 @@ namespace Soap.Models
 					return;
 				isseen = value;
 
-				NotifyPropertyChanged(Guardian.ghc.IsSeen);
+				NotifyPropertyChanged(nameof(IsSeen));
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace Soap.Models
 
 				this.broadcastmessageguid = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.BroadcastMessageGuid);
+				NotifyPropertyChanged(nameof(BroadcastMessageGuid));
 			}
 		}
 		/// <summary>
@@ -166,7 +166,7 @@ namespace Soap.Models
 
 				this.id = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.Id);
+				NotifyPropertyChanged(nameof(Id));
 			}
 		}
 		/// <summary>
@@ -187,7 +187,7 @@ namespace Soap.Models
 
 				this.etag = value;
 				
-				NotifyPropertyChanged(Guardian.ghc._etag);
+				NotifyPropertyChanged(nameof(_etag));
 			}
 		}
 		[JsonProperty(PropertyName = "_ts")]
@@ -203,7 +203,7 @@ namespace Soap.Models
 
 				this.ts = value;
 				
-				NotifyPropertyChanged(Guardian.ghc._ts);
+				NotifyPropertyChanged(nameof(_ts));
 			}
 		}
 		[JsonProperty(PropertyName = "_ttl")]
@@ -219,7 +219,7 @@ namespace Soap.Models
 
 				this.ttl = value;
 				
-				NotifyPropertyChanged(Guardian.ghc._ttl);
+				NotifyPropertyChanged(nameof(_ttl));
 			}
 		}
 		[JsonProperty(PropertyName = "CompanyLicenseGuid")]
@@ -235,7 +235,7 @@ namespace Soap.Models
 
 				this.companylicenseguid = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.CompanyLicenseGuid);
+				NotifyPropertyChanged(nameof(CompanyLicenseGuid));
 			}
 		}
 		[JsonProperty(PropertyName = "AuthoredMessageGuid")]
@@ -251,7 +251,7 @@ namespace Soap.Models
 
 				this.authoredmessageguid = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.AuthoredMessageGuid);
+				NotifyPropertyChanged(nameof(AuthoredMessageGuid));
 			}
 		}
 		[JsonProperty(PropertyName = "UserRole")]
@@ -267,7 +267,7 @@ namespace Soap.Models
 
 				this.userrole = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.UserRole);
+				NotifyPropertyChanged(nameof(UserRole));
 			}
 		}
 		[JsonProperty(PropertyName = "TargetType")]
@@ -283,7 +283,7 @@ namespace Soap.Models
 
 				this.targettype = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.TargetType);
+				NotifyPropertyChanged(nameof(TargetType));
 			}
 		}
 		[JsonProperty(PropertyName = "TargetGuid")]
@@ -299,7 +299,7 @@ namespace Soap.Models
 
 				this.targetguid = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.TargetGuid);
+				NotifyPropertyChanged(nameof(TargetGuid));
 			}
 		}
 		[JsonProperty(PropertyName = "Subject")]
@@ -315,7 +315,7 @@ namespace Soap.Models
 
 				this.subject = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.Subject);
+				NotifyPropertyChanged(nameof(Subject));
 			}
 		}
 		[JsonProperty(PropertyName = "PlainText")]
@@ -331,7 +331,7 @@ namespace Soap.Models
 
 				this.plaintext = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.PlainText);
+				NotifyPropertyChanged(nameof(PlainText));
 			}
 		}
 		[JsonProperty(PropertyName = "IsMessageEdited")]
@@ -347,7 +347,7 @@ namespace Soap.Models
 
 				this.ismessageedited = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.IsMessageEdited);
+				NotifyPropertyChanged(nameof(IsMessageEdited));
 			}
 		}
 		[JsonProperty(PropertyName = "HasActiveViewInfo")]
@@ -363,7 +363,7 @@ namespace Soap.Models
 
 				this.hasactiveviewinfo = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.HasActiveViewInfo);
+				NotifyPropertyChanged(nameof(HasActiveViewInfo));
 			}
 		}
 		[JsonProperty(PropertyName = "ExpiryUTC")]
@@ -382,7 +382,7 @@ namespace Soap.Models
 
 				this.expiryutc = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.ExpiryUTC);
+				NotifyPropertyChanged(nameof(ExpiryUTC));
 			}
 		}
 		[JsonProperty(PropertyName = "SentBy")]
@@ -398,7 +398,7 @@ namespace Soap.Models
 
 				this.sentby = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.SentBy);
+				NotifyPropertyChanged(nameof(SentBy));
 			}
 		}
 		[JsonProperty(PropertyName = "SentDatetime")]
@@ -414,7 +414,7 @@ namespace Soap.Models
 
 				this.sentdatetime = value;
 				
-				NotifyPropertyChanged(Guardian.ghc.SentDatetime);
+				NotifyPropertyChanged(nameof(SentDatetime));
 			}
 		}
 

@@ -41,7 +41,7 @@ namespace Soap.Models
                     return;
                 }
                 _hasChecked = value;
-                RaisePropertyChanged(Config.HasChecked);
+                RaisePropertyChanged(nameof(HasChecked));
             }
         }
 
@@ -56,7 +56,7 @@ namespace Soap.Models
                     return;
                 }
                 _revitDocument = value;
-                RaisePropertyChanged(Config.RevitDocument);
+                RaisePropertyChanged(nameof(RevitDocument));
             }
         }
 
@@ -112,7 +112,7 @@ namespace Soap.Models
                     return;
                 }
                 _id = value;
-                RaisePropertyChanged(Config.Id);
+                RaisePropertyChanged(nameof(Id));
             }
         }
 
@@ -129,9 +129,9 @@ namespace Soap.Models
                 _name = value;
                 // DisplayText and DisplayTextOrderValue are both computed from Name, so both must
                 // be notified whenever it changes.
-                RaisePropertyChanged(Config.DisplayText);
-                RaisePropertyChanged(Config.DisplayTextOrderValue);
-                RaisePropertyChanged(Config.Name);
+                RaisePropertyChanged(nameof(DisplayText));
+                RaisePropertyChanged(nameof(DisplayTextOrderValue));
+                RaisePropertyChanged(nameof(Name));
             }
         }
     }

@@ -82,8 +82,8 @@ namespace Soap.Models
 
             // Only the family name in the main document is compared, so two records for the same
             // family count as one change whatever else differs.
-            Guardian.SubFamily.SubFamily xSFD = x.OSFInfo;
-            Guardian.SubFamily.SubFamily ySFD = y.OSFInfo;
+            SubFamily xSFD = x.OSFInfo;
+            SubFamily ySFD = y.OSFInfo;
 
             //Check whether the records' sub family infos are null.
             if (xSFD is null || ySFD is null)

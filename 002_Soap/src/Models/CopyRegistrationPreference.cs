@@ -50,9 +50,7 @@ namespace Soap.Models
                     return;
                 UseExistingAdmins = value;
                 RefreshProperty(nameof(UseExistingAdminsValue));
-                // Notifies under both the member name and the name held in Guardian.ghc, so
-                // listeners keyed on either one update.
-                RefreshProperty(Guardian.ghc.UseExistingAdminsValue);
+                RefreshProperty(nameof(UseExistingAdminsValue));
             }
         }
 
@@ -65,7 +63,7 @@ namespace Soap.Models
                     return;
                 UseExistingMappingConfig = value;
                 RefreshProperty(nameof(UseExistingMappingConfigValue));
-                RefreshProperty(Guardian.ghc.UseExistingMappingConfigValue);
+                RefreshProperty(nameof(UseExistingMappingConfigValue));
             }
         }
 
@@ -78,7 +76,7 @@ namespace Soap.Models
                     return;
                 UseExistingProjectConfig = value;
                 RefreshProperty(nameof(UseExistingProjectConfigValue));
-                RefreshProperty(Guardian.ghc.UseExistingProjectConfigValue);
+                RefreshProperty(nameof(UseExistingProjectConfigValue));
             }
         }
 
@@ -91,7 +89,7 @@ namespace Soap.Models
                     return;
                 UseExistingWorksetSet = value;
                 RefreshProperty(nameof(UseExistingWorksetSetValue));
-                RefreshProperty(Guardian.ghc.UseExistingWorksetSetValue);
+                RefreshProperty(nameof(UseExistingWorksetSetValue));
             }
         }
 
@@ -124,8 +122,8 @@ namespace Soap.Models
                 _useExistingMappingConfig = value;
                 // The wrapper is refreshed as well because its value is derived from this backing
                 // property.
-                RefreshProperty(Guardian.ghc.UseExistingMappingConfigValue);
-                RefreshProperty(Guardian.ghc.UseExistingMappingConfig);
+                RefreshProperty(nameof(UseExistingMappingConfigValue));
+                RefreshProperty(nameof(UseExistingMappingConfig));
             }
         }
 
@@ -139,8 +137,8 @@ namespace Soap.Models
                 if (Equals(_useExistingProjectConfig, value))
                     return;
                 _useExistingProjectConfig = value;
-                RefreshProperty(Guardian.ghc.UseExistingProjectConfigValue);
-                RefreshProperty(Guardian.ghc.UseExistingProjectConfig);
+                RefreshProperty(nameof(UseExistingProjectConfigValue));
+                RefreshProperty(nameof(UseExistingProjectConfig));
             }
         }
 
@@ -154,8 +152,8 @@ namespace Soap.Models
                 if (Equals(_useExistingAdmins, value))
                     return;
                 _useExistingAdmins = value;
-                RefreshProperty(Guardian.ghc.UseExistingAdminsValue);
-                RefreshProperty(Guardian.ghc.UseExistingAdmins);
+                RefreshProperty(nameof(UseExistingAdminsValue));
+                RefreshProperty(nameof(UseExistingAdmins));
             }
         }
 
@@ -169,8 +167,8 @@ namespace Soap.Models
                 if (Equals(_useExistingWorksetSet, value))
                     return;
                 _useExistingWorksetSet = value;
-                RefreshProperty(Guardian.ghc.UseExistingWorksetSetValue);
-                RefreshProperty(Guardian.ghc.UseExistingWorksetSet);
+                RefreshProperty(nameof(UseExistingWorksetSetValue));
+                RefreshProperty(nameof(UseExistingWorksetSet));
             }
         }
     }

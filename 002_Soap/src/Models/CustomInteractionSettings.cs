@@ -27,9 +27,7 @@ namespace Soap.Models
                 if (_isModelDirty == value) return;
 
                 _isModelDirty = value;
-                // Raises two notifications, one for the Guardian.ghc name and one for the member
-                // name.
-                RefreshProperty(Guardian.ghc.IsModelDirty);
+                RefreshProperty(nameof(IsModelDirty));
 
                 RefreshProperty(nameof(IsModelDirty));
             }
@@ -151,7 +149,7 @@ namespace Soap.Models
                 if (Equals(_postableCommandSettings, value))
                     return;
                 _postableCommandSettings = value;
-                RefreshProperty(Guardian.ghc.PostableCommandSettings);
+                RefreshProperty(nameof(PostableCommandSettings));
             }
         }
         private bool? _enableOpenCentralFileProtection;
@@ -164,7 +162,7 @@ namespace Soap.Models
                 if (Equals(_enableOpenCentralFileProtection, value))
                     return;
                 _enableOpenCentralFileProtection = value;
-                RefreshProperty(Guardian.ghc.EnableOpenCentralFileProtection);
+                RefreshProperty(nameof(EnableOpenCentralFileProtection));
             }
         }
         private ProtectionSetting _openCentralFileProtectionSetting;
@@ -179,7 +177,7 @@ namespace Soap.Models
                 if (Equals(_openCentralFileProtectionSetting, value))
                     return;
                 _openCentralFileProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.OpenCentralFileProtectionSetting);
+                RefreshProperty(nameof(OpenCentralFileProtectionSetting));
             }
         }
         private bool? _enableUpgradeRevitFileProtection;
@@ -192,7 +190,7 @@ namespace Soap.Models
                 if (Equals(_enableUpgradeRevitFileProtection, value))
                     return;
                 _enableUpgradeRevitFileProtection = value;
-                RefreshProperty(Guardian.ghc.EnableUpgradeRevitFileProtection);
+                RefreshProperty(nameof(EnableUpgradeRevitFileProtection));
             }
         }
         private ProtectionSetting _upgradeRevitFileProtectionSetting;
@@ -205,7 +203,7 @@ namespace Soap.Models
                 if (Equals(_upgradeRevitFileProtectionSetting, value))
                     return;
                 _upgradeRevitFileProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.UpgradeRevitFileProtectionSetting);
+                RefreshProperty(nameof(UpgradeRevitFileProtectionSetting));
             }
         }
         private bool? _enableSaveOnEarlyVersionProtection;
@@ -218,7 +216,7 @@ namespace Soap.Models
                 if (Equals(_enableSaveOnEarlyVersionProtection, value))
                     return;
                 _enableSaveOnEarlyVersionProtection = value;
-                RefreshProperty(Guardian.ghc.EnableSaveOnEarlyVersionProtection);
+                RefreshProperty(nameof(EnableSaveOnEarlyVersionProtection));
             }
         }
         private ProtectionSetting _saveOnEarlyVersionProtectionSetting;
@@ -231,7 +229,7 @@ namespace Soap.Models
                 if (Equals(_saveOnEarlyVersionProtectionSetting, value))
                     return;
                 _saveOnEarlyVersionProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.SaveOnEarlyVersionProtectionSetting);
+                RefreshProperty(nameof(SaveOnEarlyVersionProtectionSetting));
             }
         }
         private bool? _enableFileOpeningProtection;
@@ -244,7 +242,7 @@ namespace Soap.Models
                 if (Equals(_enableFileOpeningProtection, value))
                     return;
                 _enableFileOpeningProtection = value;
-                RefreshProperty(Guardian.ghc.EnableFileOpeningProtection);
+                RefreshProperty(nameof(EnableFileOpeningProtection));
             }
         }
         private FileOpenProtectionSetup _fileOpeningProtectionSetup;
@@ -257,7 +255,7 @@ namespace Soap.Models
                 if (Equals(_fileOpeningProtectionSetup, value))
                     return;
                 _fileOpeningProtectionSetup = value;
-                RefreshProperty(Guardian.ghc.FileOpeningProtectionSetup);
+                RefreshProperty(nameof(FileOpeningProtectionSetup));
             }
         }
         /// <summary>
@@ -275,7 +273,7 @@ namespace Soap.Models
                 if (string.Equals(_overridePassword, value, StringComparison.Ordinal))
                     return;
                 _overridePassword = value;
-                RefreshProperty(Guardian.ghc.OverridePassword);
+                RefreshProperty(nameof(OverridePassword));
             }
         }
         private bool? _pauseGuardianProtection;
@@ -288,7 +286,7 @@ namespace Soap.Models
                 if (Equals(_pauseGuardianProtection, value))
                     return;
                 _pauseGuardianProtection = value;
-                RefreshProperty(Guardian.ghc.PauseGuardianProtection);
+                RefreshProperty(nameof(PauseGuardianProtection));
             }
         }
         private ProtectionSetting _pauseGuardianProtectionSetting;
@@ -301,7 +299,7 @@ namespace Soap.Models
                 if (Equals(_pauseGuardianProtectionSetting, value))
                     return;
                 _pauseGuardianProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.PauseGuardianProtectionSetting);
+                RefreshProperty(nameof(PauseGuardianProtectionSetting));
             }
         }
         private bool? _enableMonitorAllCommandsForAdmin;
@@ -314,7 +312,7 @@ namespace Soap.Models
                 if (Equals(_enableMonitorAllCommandsForAdmin, value))
                     return;
                 _enableMonitorAllCommandsForAdmin = value;
-                RefreshProperty(Guardian.ghc.EnableMonitorAllCommandsForAdmin);
+                RefreshProperty(nameof(EnableMonitorAllCommandsForAdmin));
             }
         }
         private bool? _enableProjectCentralAccessSettings;
@@ -327,7 +325,7 @@ namespace Soap.Models
                 if (Equals(_enableProjectCentralAccessSettings, value))
                     return;
                 _enableProjectCentralAccessSettings = value;
-                RefreshProperty(Guardian.ghc.EnableProjectCentralAccessSettings);
+                RefreshProperty(nameof(EnableProjectCentralAccessSettings));
             }
         }
         private ProjectCentralAccessSettings _projectCentralAccessSettings;
@@ -340,7 +338,7 @@ namespace Soap.Models
                 if (Equals(_projectCentralAccessSettings, value))
                     return;
                 _projectCentralAccessSettings = value;
-                RefreshProperty(Guardian.ghc.ProjectCentralAccessSettings);
+                RefreshProperty(nameof(ProjectCentralAccessSettings));
             }
         }
         private bool? _enableMessagingForIndividualUsers;
@@ -353,7 +351,7 @@ namespace Soap.Models
                 if (Equals(_enableMessagingForIndividualUsers, value))
                     return;
                 _enableMessagingForIndividualUsers = value;
-                RefreshProperty(Guardian.ghc.EnableMessagingForIndividualUsers);
+                RefreshProperty(nameof(EnableMessagingForIndividualUsers));
             }
         }
     }

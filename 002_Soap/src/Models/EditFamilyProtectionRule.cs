@@ -115,7 +115,7 @@ namespace Soap.Models
                     return;
 
                 manualRegistrationOnly = value;
-                OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.ManualRegistrationOnly);
+                OnPropertyChanged(nameof(ManualRegistrationOnly));
             }
         }
 
@@ -231,7 +231,7 @@ namespace Soap.Models
 
         #region --==Properties==--
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.RuleName))]
+        [JsonProperty(PropertyName = nameof(RuleName))]
         public string RuleName
         {
             get => _ruleName;
@@ -241,11 +241,11 @@ namespace Soap.Models
                     return;
 
                 _ruleName = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.RuleName);
+                this.OnPropertyChanged(nameof(RuleName));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.OrderNumber))]
+        [JsonProperty(PropertyName = nameof(OrderNumber))]
         public int? OrderNumber
         {
             get => _orderNumber;
@@ -256,11 +256,11 @@ namespace Soap.Models
 
                 _orderNumber = value;
                 // Also notifies OrderNumberValue, because that value is derived from this one.
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.OrderNumberValue, PCN.Models.EditFamilyProtectionRule.OrderNumber);
+                this.OnPropertyChanged(nameof(OrderNumberValue), nameof(OrderNumber));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.NestedConditionHolder))]
+        [JsonProperty(PropertyName = nameof(NestedConditionHolder))]
         public NestedConditionHolder NestedConditionHolder
         {
             get => _nestedConditionHolder;
@@ -270,11 +270,11 @@ namespace Soap.Models
                     return;
 
                 _nestedConditionHolder = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.NestedConditionHolder);
+                this.OnPropertyChanged(nameof(NestedConditionHolder));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.ProtectionMode))]
+        [JsonProperty(PropertyName = nameof(ProtectionMode))]
         public int? ProtectionMode
         {
             get => _protectionMode;
@@ -286,11 +286,11 @@ namespace Soap.Models
                 _protectionMode = value;
                 // All three derived mode members depend on this value, so each is notified along
                 // with it.
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.ProtectionModeEnum, PCN.Models.EditFamilyProtectionRule.ProtectionModeCaptionLocale, PCN.Models.EditFamilyProtectionRule.ModeCaptionWithSnoozeLocale, PCN.Models.EditFamilyProtectionRule.ProtectionMode);
+                this.OnPropertyChanged(nameof(ProtectionModeEnum), nameof(ProtectionModeCaptionLocale), nameof(ModeCaptionWithSnoozeLocale), nameof(ProtectionMode));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.SendEmail))]
+        [JsonProperty(PropertyName = nameof(SendEmail))]
         public bool? SendEmail
         {
             get => _sendEmail;
@@ -300,11 +300,11 @@ namespace Soap.Models
                     return;
 
                 _sendEmail = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.SendEmail);
+                this.OnPropertyChanged(nameof(SendEmail));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.ReqComment))]
+        [JsonProperty(PropertyName = nameof(ReqComment))]
         public bool? ReqComment
         {
             get => _reqComment;
@@ -314,11 +314,11 @@ namespace Soap.Models
                     return;
 
                 _reqComment = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.ReqComment);
+                this.OnPropertyChanged(nameof(ReqComment));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.Message))]
+        [JsonProperty(PropertyName = nameof(Message))]
         public string Message
         {
             get => _message;
@@ -328,11 +328,11 @@ namespace Soap.Models
                     return;
 
                 _message = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.Message);
+                this.OnPropertyChanged(nameof(Message));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.MessageRtf))]
+        [JsonProperty(PropertyName = nameof(MessageRtf))]
         public string MessageRtf
         {
             get => _messageRtf;
@@ -342,11 +342,11 @@ namespace Soap.Models
                     return;
 
                 _messageRtf = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.MessageRtf);
+                this.OnPropertyChanged(nameof(MessageRtf));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.RTFReference))]
+        [JsonProperty(PropertyName = nameof(RTFReference))]
         public RTFReference RTFReference
         {
             get => _rTFReference;
@@ -356,11 +356,11 @@ namespace Soap.Models
                     return;
 
                 _rTFReference = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.RTFReference);
+                this.OnPropertyChanged(nameof(RTFReference));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.RuleGuid))]
+        [JsonProperty(PropertyName = nameof(RuleGuid))]
         public string RuleGuid
         {
             get => _ruleGuid;
@@ -370,11 +370,11 @@ namespace Soap.Models
                     return;
 
                 _ruleGuid = value;
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.RuleGuid);
+                this.OnPropertyChanged(nameof(RuleGuid));
             }
         }
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.EditFamilyProtectionRule.CommandOverride))]
+        [JsonProperty(PropertyName = nameof(CommandOverride))]
         public CommandOverride CommandOverride
         {
             get => _commandOverride;
@@ -386,7 +386,7 @@ namespace Soap.Models
                 _commandOverride = value;
                 // The snooze caption depends on whether an override exists, so it is notified as
                 // well.
-                this.OnPropertyChanged(PCN.Models.EditFamilyProtectionRule.ModeCaptionWithSnoozeLocale, PCN.Models.EditFamilyProtectionRule.CommandOverride);
+                this.OnPropertyChanged(nameof(ModeCaptionWithSnoozeLocale), nameof(CommandOverride));
             }
         }
 

@@ -98,7 +98,7 @@ namespace Soap.Models
             set { 
                 if (Equals(_manualRegistrationOnly, value)) return;
                 _manualRegistrationOnly = value;
-                OnPropertyChanged(PropertyNames.ManualRegistrationOnly);
+                OnPropertyChanged(nameof(ManualRegistrationOnly));
 
             }
         }
@@ -223,7 +223,7 @@ namespace Soap.Models
 		public string RuleName
 		{
 			get { return _ruleName; }
-			set { if (String.Equals(_ruleName, value, StringComparison.Ordinal)) return; _ruleName = value; OnPropertyChanged(PropertyNames.RuleName); }
+			set { if (String.Equals(_ruleName, value, StringComparison.Ordinal)) return; _ruleName = value; OnPropertyChanged(nameof(RuleName)); }
 		}
 		private int? _orderNumber;
 		[JsonProperty(PropertyName = "OrderNumber")]
@@ -232,14 +232,14 @@ namespace Soap.Models
 			get { return _orderNumber; }
 			// OrderNumberValue is derived from OrderNumber, so it is notified as well; otherwise
 			// bindings to it would go stale.
-			set { if (Equals(_orderNumber, value)) return; _orderNumber = value; OnPropertyChanged(PropertyNames.OrderNumberValue); OnPropertyChanged(PropertyNames.OrderNumber); }
+			set { if (Equals(_orderNumber, value)) return; _orderNumber = value; OnPropertyChanged(nameof(OrderNumberValue)); OnPropertyChanged(nameof(OrderNumber)); }
 		}
 		private NestedConditionHolder _nestedConditionHolder;
 		[JsonProperty(PropertyName = "NestedConditionHolder")]
 		public NestedConditionHolder NestedConditionHolder
 		{
 			get { return _nestedConditionHolder; }
-			set { if (Equals(_nestedConditionHolder, value)) return; _nestedConditionHolder = value; OnPropertyChanged(PropertyNames.NestedConditionHolder); }
+			set { if (Equals(_nestedConditionHolder, value)) return; _nestedConditionHolder = value; OnPropertyChanged(nameof(NestedConditionHolder)); }
 		}
 		private int? _protectionMode;
 		[JsonProperty(PropertyName = "ProtectionMode")]
@@ -248,56 +248,56 @@ namespace Soap.Models
 			get { return _protectionMode; }
 			// Each caption and enum view is derived from ProtectionMode, so all of them are
 			// notified before the raw property.
-			set { if (Equals(_protectionMode, value)) return; _protectionMode = value; OnPropertyChanged(PropertyNames.ProtectionModeEnum); OnPropertyChanged(PropertyNames.ProtectionModeCaptionLocale); OnPropertyChanged(PropertyNames.ModeCaptionWithSnoozeLocale); OnPropertyChanged(PropertyNames.ExplicitProtectionModeEnum); OnPropertyChanged(PropertyNames.ProtectionMode); }
+			set { if (Equals(_protectionMode, value)) return; _protectionMode = value; OnPropertyChanged(nameof(ProtectionModeEnum)); OnPropertyChanged(nameof(ProtectionModeCaptionLocale)); OnPropertyChanged(nameof(ModeCaptionWithSnoozeLocale)); OnPropertyChanged(nameof(ExplicitProtectionModeEnum)); OnPropertyChanged(nameof(ProtectionMode)); }
 		}
 		private bool? _sendEmail;
 		[JsonProperty(PropertyName = "SendEmail")]
 		public bool? SendEmail
 		{
 			get { return _sendEmail; }
-			set { if (Equals(_sendEmail, value)) return; _sendEmail = value; OnPropertyChanged(PropertyNames.SendEmail); }
+			set { if (Equals(_sendEmail, value)) return; _sendEmail = value; OnPropertyChanged(nameof(SendEmail)); }
 		}
 		private bool? _reqComment;
 		[JsonProperty(PropertyName = "ReqComment")]
 		public bool? ReqComment
 		{
 			get { return _reqComment; }
-			set { if (Equals(_reqComment, value)) return; _reqComment = value; OnPropertyChanged(PropertyNames.ReqComment); }
+			set { if (Equals(_reqComment, value)) return; _reqComment = value; OnPropertyChanged(nameof(ReqComment)); }
 		}
 		private string _message;
 		[JsonProperty(PropertyName = "Message")]
 		public string Message
 		{
 			get { return _message; }
-			set { if (String.Equals(_message, value, StringComparison.Ordinal)) return; _message = value; OnPropertyChanged(PropertyNames.Message); }
+			set { if (String.Equals(_message, value, StringComparison.Ordinal)) return; _message = value; OnPropertyChanged(nameof(Message)); }
 		}
 		private string _messageRtf;
 		[JsonProperty(PropertyName = "MessageRtf")]
 		public string MessageRtf
 		{
 			get { return _messageRtf; }
-			set { if (String.Equals(_messageRtf, value, StringComparison.Ordinal)) return; _messageRtf = value; OnPropertyChanged(PropertyNames.MessageRtf); }
+			set { if (String.Equals(_messageRtf, value, StringComparison.Ordinal)) return; _messageRtf = value; OnPropertyChanged(nameof(MessageRtf)); }
 		}
 		private RTFReference _rtfReference;
 		[JsonProperty(PropertyName = "RTFReference")]
 		public RTFReference RTFReference
 		{
 			get { return _rtfReference; }
-			set { if (Equals(_rtfReference, value)) return; _rtfReference = value; OnPropertyChanged(PropertyNames.RTFReference); }
+			set { if (Equals(_rtfReference, value)) return; _rtfReference = value; OnPropertyChanged(nameof(RTFReference)); }
 		}
 		private string _ruleGuid;
 		[JsonProperty(PropertyName = "RuleGuid")]
 		public string RuleGuid
 		{
 			get { return _ruleGuid; }
-			set { if (String.Equals(_ruleGuid, value, StringComparison.Ordinal)) return; _ruleGuid = value; OnPropertyChanged(PropertyNames.RuleGuid); }
+			set { if (String.Equals(_ruleGuid, value, StringComparison.Ordinal)) return; _ruleGuid = value; OnPropertyChanged(nameof(RuleGuid)); }
 		}
 		private int? _locationInteractionMode;
 		[JsonProperty(PropertyName = "LocationInteractionMode")]
 		public int? LocationInteractionMode
 		{
 			get { return _locationInteractionMode; }
-			set { if (Equals(_locationInteractionMode, value)) return; _locationInteractionMode = value; OnPropertyChanged(PropertyNames.LocationInteractionMode); }
+			set { if (Equals(_locationInteractionMode, value)) return; _locationInteractionMode = value; OnPropertyChanged(nameof(LocationInteractionMode)); }
 		}
 		private CommandOverride _commandOverride;
 		[JsonProperty(PropertyName = "CommandOverride")]
@@ -306,7 +306,7 @@ namespace Soap.Models
 			get { return _commandOverride; }
 			// The snooze caption depends on the override, so it is notified along with the
 			// override itself.
-			set { if (Equals(_commandOverride, value)) return; _commandOverride = value; OnPropertyChanged(PropertyNames.ModeCaptionWithSnoozeLocale); OnPropertyChanged(PropertyNames.CommandOverride); }
+			set { if (Equals(_commandOverride, value)) return; _commandOverride = value; OnPropertyChanged(nameof(ModeCaptionWithSnoozeLocale)); OnPropertyChanged(nameof(CommandOverride)); }
 		}
 	}
 }

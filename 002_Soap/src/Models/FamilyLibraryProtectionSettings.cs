@@ -88,7 +88,7 @@ namespace Soap.Models
 
         #region --==Properties==--
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.FamilyLibraryProtectionSettings.RuleList))]
+        [JsonProperty(PropertyName = nameof(RuleList))]
         public IList<FamilyLibraryProtectionRule> RuleList
         {
             get => ruleList;
@@ -98,7 +98,7 @@ namespace Soap.Models
                     return;
 
                 ruleList = value;
-                this.OnPropertyChanged(PCN.Models.FamilyLibraryProtectionSettings.Rules, PCN.Models.FamilyLibraryProtectionSettings.RuleList);
+                this.OnPropertyChanged(nameof(Rules), nameof(RuleList));
             }
         }
 

@@ -136,14 +136,14 @@ namespace Soap.Models
 		public int? ApprovedLocationInteractionMode
 		{
 			get { return _approvedLocationInteractionMode; }
-			set { if (Equals(_approvedLocationInteractionMode, value)) return; _approvedLocationInteractionMode = value; OnPropertyChanged(PropertyNames.ApprovedLocationInteractionMode); }
+			set { if (Equals(_approvedLocationInteractionMode, value)) return; _approvedLocationInteractionMode = value; OnPropertyChanged(nameof(ApprovedLocationInteractionMode)); }
 		}
 		private int? _nonApprovedLocationInteractionMode;
 		[JsonProperty(PropertyName = "NonApprovedLocationInteractionMode")]
 		public int? NonApprovedLocationInteractionMode
 		{
 			get { return _nonApprovedLocationInteractionMode; }
-			set { if (Equals(_nonApprovedLocationInteractionMode, value)) return; _nonApprovedLocationInteractionMode = value; OnPropertyChanged(PropertyNames.NonApprovedLocationInteractionMode); }
+			set { if (Equals(_nonApprovedLocationInteractionMode, value)) return; _nonApprovedLocationInteractionMode = value; OnPropertyChanged(nameof(NonApprovedLocationInteractionMode)); }
 		}
 		private int? _nonApprovedProtectionMode;
 		[JsonProperty(PropertyName = "NonApprovedProtectionMode")]
@@ -152,42 +152,42 @@ namespace Soap.Models
 			get { return _nonApprovedProtectionMode; }
 			// The enum view, intervention level and monitor flag all derive from this value, so
 			// each one is notified.
-			set { if (Equals(_nonApprovedProtectionMode, value)) return; _nonApprovedProtectionMode = value; OnPropertyChanged(PropertyNames.NonApprovedProtectionModeEnum); OnPropertyChanged(PropertyNames.NonApprovedInterventionLevel); OnPropertyChanged(PropertyNames.IsNotMonitorMode); OnPropertyChanged(PropertyNames.NonApprovedProtectionMode); }
+			set { if (Equals(_nonApprovedProtectionMode, value)) return; _nonApprovedProtectionMode = value; OnPropertyChanged(nameof(NonApprovedProtectionModeEnum)); OnPropertyChanged(nameof(NonApprovedInterventionLevel)); OnPropertyChanged(nameof(IsNotMonitorMode)); OnPropertyChanged(nameof(NonApprovedProtectionMode)); }
 		}
 		private bool? _sendEmail;
 		[JsonProperty(PropertyName = "SendEmail")]
 		public bool? SendEmail
 		{
 			get { return _sendEmail; }
-			set { if (Equals(_sendEmail, value)) return; _sendEmail = value; OnPropertyChanged(PropertyNames.SendEmail); }
+			set { if (Equals(_sendEmail, value)) return; _sendEmail = value; OnPropertyChanged(nameof(SendEmail)); }
 		}
 		private bool? _reqComment;
 		[JsonProperty(PropertyName = "ReqComment")]
 		public bool? ReqComment
 		{
 			get { return _reqComment; }
-			set { if (Equals(_reqComment, value)) return; _reqComment = value; OnPropertyChanged(PropertyNames.ReqComment); }
+			set { if (Equals(_reqComment, value)) return; _reqComment = value; OnPropertyChanged(nameof(ReqComment)); }
 		}
 		private string _message;
 		[JsonProperty(PropertyName = "Message")]
 		public string Message
 		{
 			get { return _message; }
-			set { if (String.Equals(_message, value, StringComparison.Ordinal)) return; _message = value; OnPropertyChanged(PropertyNames.Message); }
+			set { if (String.Equals(_message, value, StringComparison.Ordinal)) return; _message = value; OnPropertyChanged(nameof(Message)); }
 		}
 		private string _messageRtf;
 		[JsonProperty(PropertyName = "MessageRtf")]
 		public string MessageRtf
 		{
 			get { return _messageRtf; }
-			set { if (String.Equals(_messageRtf, value, StringComparison.Ordinal)) return; _messageRtf = value; OnPropertyChanged(PropertyNames.MessageRtf); }
+			set { if (String.Equals(_messageRtf, value, StringComparison.Ordinal)) return; _messageRtf = value; OnPropertyChanged(nameof(MessageRtf)); }
 		}
 		private RTFReference _rtfReference;
 		[JsonProperty(PropertyName = "RTFReference")]
 		public RTFReference RTFReference
 		{
 			get { return _rtfReference; }
-			set { if (Equals(_rtfReference, value)) return; _rtfReference = value; OnPropertyChanged(PropertyNames.RTFReference); }
+			set { if (Equals(_rtfReference, value)) return; _rtfReference = value; OnPropertyChanged(nameof(RTFReference)); }
 		}
 		private IList<ValueRuleset> _pathRuleset;
 		[JsonProperty(PropertyName = "PathRuleset")]
@@ -196,7 +196,7 @@ namespace Soap.Models
 			get { return _pathRuleset; }
 			// The observable copy is rebuilt from this list, so replacing the list notifies the
 			// copy too. Changes made inside the same list raise no notice.
-			set { if (Equals(_pathRuleset, value)) return; _pathRuleset = value; OnPropertyChanged(PropertyNames.ObservablePathRuleset); OnPropertyChanged(PropertyNames.PathRuleset); }
+			set { if (Equals(_pathRuleset, value)) return; _pathRuleset = value; OnPropertyChanged(nameof(ObservablePathRuleset)); OnPropertyChanged(nameof(PathRuleset)); }
 		}
         #endregion
 	}

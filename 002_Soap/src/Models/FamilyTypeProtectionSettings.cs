@@ -88,7 +88,7 @@ namespace Soap.Models
 		public IList<FamilyTypeProtectionRule> RuleList
 		{
 			get { return _ruleList; }
-			set { if (Equals(_ruleList, value)) return; _ruleList = value; OnPropertyChanged(PropertyNames.Rules); OnPropertyChanged(PropertyNames.RuleList); }
+			set { if (Equals(_ruleList, value)) return; _ruleList = value; OnPropertyChanged(nameof(Rules)); OnPropertyChanged(nameof(RuleList)); }
 		}
 	}
 }

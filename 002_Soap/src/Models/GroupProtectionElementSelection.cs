@@ -188,7 +188,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
             // The field is assigned before the event is raised, so a handler that reads the
             // property back sees the new value. Reversing these two lines would hand listeners the
             // stale state.
-            RaisePropertyChanged(PropertyNames.PreventLevels);
+            RaisePropertyChanged(nameof(PreventLevels));
         }
     }
 
@@ -200,7 +200,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventInPlaceFamilies, value)) return;
             _preventInPlaceFamilies = value;
-            RaisePropertyChanged(PropertyNames.PreventInPlaceFamilies);
+            RaisePropertyChanged(nameof(PreventInPlaceFamilies));
         }
     }
 
@@ -212,7 +212,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventModelGroups, value)) return;
             _preventModelGroups = value;
-            RaisePropertyChanged(PropertyNames.PreventModelGroups);
+            RaisePropertyChanged(nameof(PreventModelGroups));
         }
     }
 
@@ -224,7 +224,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventDetailGroups, value)) return;
             _preventDetailGroups = value;
-            RaisePropertyChanged(PropertyNames.PreventDetailGroups);
+            RaisePropertyChanged(nameof(PreventDetailGroups));
         }
     }
 
@@ -236,7 +236,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventCADImports, value)) return;
             _preventCADImports = value;
-            RaisePropertyChanged(PropertyNames.PreventCADImports);
+            RaisePropertyChanged(nameof(PreventCADImports));
         }
     }
 
@@ -248,7 +248,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventRoomSeparationLines, value)) return;
             _preventRoomSeparationLines = value;
-            RaisePropertyChanged(PropertyNames.PreventRoomSeparationLines);
+            RaisePropertyChanged(nameof(PreventRoomSeparationLines));
         }
     }
 
@@ -260,7 +260,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventLineBasedFamilies, value)) return;
             _preventLineBasedFamilies = value;
-            RaisePropertyChanged(PropertyNames.PreventLineBasedFamilies);
+            RaisePropertyChanged(nameof(PreventLineBasedFamilies));
         }
     }
 
@@ -272,7 +272,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventDetailCategories, value)) return;
             _preventDetailCategories = value;
-            RaisePropertyChanged(PropertyNames.PreventDetailCategories);
+            RaisePropertyChanged(nameof(PreventDetailCategories));
         }
     }
 
@@ -284,7 +284,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventDetailLines, value)) return;
             _preventDetailLines = value;
-            RaisePropertyChanged(PropertyNames.PreventDetailLines);
+            RaisePropertyChanged(nameof(PreventDetailLines));
         }
     }
 
@@ -296,7 +296,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventAnnotation, value)) return;
             _preventAnnotation = value;
-            RaisePropertyChanged(PropertyNames.PreventAnnotation);
+            RaisePropertyChanged(nameof(PreventAnnotation));
         }
     }
 
@@ -308,7 +308,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventGrids, value)) return;
             _preventGrids = value;
-            RaisePropertyChanged(PropertyNames.PreventGrids);
+            RaisePropertyChanged(nameof(PreventGrids));
         }
     }
 
@@ -325,7 +325,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventSpaceSeparationLine, value)) return;
             _preventSpaceSeparationLine = value;
-            RaisePropertyChanged(PropertyNames.PreventSpaceSeparationLine);
+            RaisePropertyChanged(nameof(PreventSpaceSeparationLine));
         }
     }
 
@@ -337,7 +337,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventAreaBoundaryLine, value)) return;
             _preventAreaBoundaryLine = value;
-            RaisePropertyChanged(PropertyNames.PreventAreaBoundaryLine);
+            RaisePropertyChanged(nameof(PreventAreaBoundaryLine));
         }
     }
 
@@ -349,7 +349,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventRevitLink, value)) return;
             _preventRevitLink = value;
-            RaisePropertyChanged(PropertyNames.PreventRevitLink);
+            RaisePropertyChanged(nameof(PreventRevitLink));
         }
     }
 
@@ -361,7 +361,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventImagesAndPDFs, value)) return;
             _preventImagesAndPDFs = value;
-            RaisePropertyChanged(PropertyNames.PreventImagesAndPDFs);
+            RaisePropertyChanged(nameof(PreventImagesAndPDFs));
         }
     }
 
@@ -373,7 +373,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventHostedElementsWithoutHost, value)) return;
             _preventHostedElementsWithoutHost = value;
-            RaisePropertyChanged(PropertyNames.PreventHostedElementsWithoutHost);
+            RaisePropertyChanged(nameof(PreventHostedElementsWithoutHost));
         }
     }
 
@@ -385,7 +385,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventRooms, value)) return;
             _preventRooms = value;
-            RaisePropertyChanged(PropertyNames.PreventRooms);
+            RaisePropertyChanged(nameof(PreventRooms));
         }
     }
 
@@ -397,7 +397,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventReferencePlanes, value)) return;
             _preventReferencePlanes = value;
-            RaisePropertyChanged(PropertyNames.PreventReferencePlanes);
+            RaisePropertyChanged(nameof(PreventReferencePlanes));
         }
     }
 
@@ -409,7 +409,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventScopeBoxes, value)) return;
             _preventScopeBoxes = value;
-            RaisePropertyChanged(PropertyNames.PreventScopeBoxes);
+            RaisePropertyChanged(nameof(PreventScopeBoxes));
         }
     }
 
@@ -421,7 +421,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventShaftOpenings, value)) return;
             _preventShaftOpenings = value;
-            RaisePropertyChanged(PropertyNames.PreventShaftOpenings);
+            RaisePropertyChanged(nameof(PreventShaftOpenings));
         }
     }
 }

@@ -65,7 +65,7 @@ namespace Soap.Models
 				if (!Nullable.Equals(projectParameterId, value))
 				{
 					projectParameterId = value;
-					OnPropertyChanged(Guardian.PropertyNames.ProjectParameterID);
+					OnPropertyChanged(nameof(ProjectParameterID));
 				}
 			}
 		}
@@ -86,7 +86,7 @@ namespace Soap.Models
 				if (!object.Equals(parentFilterRuleSet, value))
 				{
 					parentFilterRuleSet = value;
-					OnPropertyChanged(Guardian.PropertyNames.ParentFilterRuleSet);
+					OnPropertyChanged(nameof(ParentFilterRuleSet));
 				}
 			}
 		}
@@ -104,7 +104,7 @@ namespace Soap.Models
 				if (!object.Equals(viewFilterRuleParameter, value))
 				{
 					viewFilterRuleParameter = value;
-					OnPropertyChanged(Guardian.PropertyNames.ViewFilterRuleParameter);
+					OnPropertyChanged(nameof(ViewFilterRuleParameter));
 				}
 			}
 		}
@@ -122,8 +122,8 @@ namespace Soap.Models
 					associatedElementId = value;
 					// Both the interface-facing and the class-facing names are raised, so bindings
 					// to either view of the id refresh.
-					OnPropertyChanged(Guardian.PropertyNames.PropertyAssociationAssociatedElementId);
-					OnPropertyChanged(Guardian.PropertyNames.AssociatedElementId);
+					OnPropertyChanged(nameof(IPropertyAssociation.AssociatedElementId));
+					OnPropertyChanged(nameof(AssociatedElementId));
 				}
 			}
 		}
@@ -143,7 +143,7 @@ namespace Soap.Models
 				if (!string.Equals(associatedPropertyName, value, StringComparison.OrdinalIgnoreCase))
 				{
 					associatedPropertyName = value;
-					OnPropertyChanged(Guardian.PropertyNames.AssociatedPropertyName);
+					OnPropertyChanged(nameof(AssociatedPropertyName));
 				}
 			}
 		}
@@ -163,7 +163,7 @@ namespace Soap.Models
 				if (!object.Equals(associatedProperties, value))
 				{
 					associatedProperties = value;
-					OnPropertyChanged(Guardian.PropertyNames.AssociatedProperties);
+					OnPropertyChanged(nameof(AssociatedProperties));
 				}
 			}
 		}
@@ -181,7 +181,7 @@ namespace Soap.Models
 				if (!object.Equals(associatedProperty, value))
 				{
 					associatedProperty = value;
-					OnPropertyChanged(Guardian.PropertyNames.AssociatedProperty);
+					OnPropertyChanged(nameof(AssociatedProperty));
 				}
 			}
 		}
@@ -202,7 +202,7 @@ namespace Soap.Models
 				if (!Nullable.Equals(AssociatedElementId, value))
 				{
 					AssociatedElementId = value;
-					OnPropertyChanged(Guardian.PropertyNames.PropertyAssociationAssociatedElementId);
+					OnPropertyChanged(nameof(IPropertyAssociation.AssociatedElementId));
 				}
 			}
 		}
@@ -279,7 +279,7 @@ namespace Soap.Models
 				if (!Nullable.Equals(categoryId, value))
 				{
 					categoryId = value;
-					OnPropertyChanged(Guardian.PropertyNames.CategoryID);
+					OnPropertyChanged(nameof(CategoryID));
 				}
 			}
 		}
@@ -296,7 +296,7 @@ namespace Soap.Models
 				if (!Nullable.Equals(parameterId, value))
 				{
 					parameterId = value;
-					OnPropertyChanged(Guardian.PropertyNames.ParameterID);
+					OnPropertyChanged(nameof(ParameterID));
 				}
 			}
 		}
@@ -315,8 +315,8 @@ namespace Soap.Models
 					guardianParameterId = value;
 					// The interface exposes this value as AssociatedPropertyGuid, so that name is
 					// notified together with the class's own.
-					OnPropertyChanged(Guardian.PropertyNames.PropertyAssociationAssociatedPropertyGuid);
-					OnPropertyChanged(Guardian.PropertyNames.GuardianParameterId);
+					OnPropertyChanged(nameof(IPropertyAssociation.AssociatedPropertyGuid));
+					OnPropertyChanged(nameof(GuardianParameterId));
 				}
 			}
 		}
@@ -334,7 +334,7 @@ namespace Soap.Models
 				if (!string.Equals(parameterName, value, StringComparison.OrdinalIgnoreCase))
 				{
 					parameterName = value;
-					OnPropertyChanged(Guardian.PropertyNames.ParameterName);
+					OnPropertyChanged(nameof(ParameterName));
 				}
 			}
 		}
@@ -351,7 +351,7 @@ namespace Soap.Models
 				if (!Nullable.Equals(conditionOperator, value))
 				{
 					conditionOperator = value;
-					OnPropertyChanged(Guardian.PropertyNames.ConditionOperator);
+					OnPropertyChanged(nameof(ConditionOperator));
 				}
 			}
 		}
@@ -371,7 +371,7 @@ namespace Soap.Models
 				if (!string.Equals(ruleValue, value, StringComparison.OrdinalIgnoreCase))
 				{
 					ruleValue = value;
-					OnPropertyChanged(Guardian.PropertyNames.Value);
+					OnPropertyChanged(nameof(Value));
 				}
 			}
 		}
@@ -388,7 +388,7 @@ namespace Soap.Models
 				if (!Nullable.Equals(filterRuleType, value))
 				{
 					filterRuleType = value;
-					OnPropertyChanged(Guardian.PropertyNames.FilterRuleType);
+					OnPropertyChanged(nameof(FilterRuleType));
 				}
 			}
 		}
@@ -405,7 +405,7 @@ namespace Soap.Models
 				if (!Nullable.Equals(associatedPropertyType, value))
 				{
 					associatedPropertyType = value;
-					OnPropertyChanged(Guardian.PropertyNames.AssociatedPropertyType);
+					OnPropertyChanged(nameof(AssociatedPropertyType));
 				}
 			}
 		}

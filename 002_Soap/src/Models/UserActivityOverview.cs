@@ -163,7 +163,7 @@ namespace Soap.Models
                 }
 
                 this._username = value;
-                RaisePropertyChanged(UIProperty.Username);
+                RaisePropertyChanged(nameof(Username));
             }
         }
 
@@ -185,7 +185,7 @@ namespace Soap.Models
                 }
 
                 this._cHAdded = value;
-                RaisePropertyChanged(UIProperty.CHAdded);
+                RaisePropertyChanged(nameof(CHAdded));
             }
         }
 
@@ -205,7 +205,7 @@ namespace Soap.Models
                 }
 
                 this._cHModified = value;
-                RaisePropertyChanged(UIProperty.CHModified);
+                RaisePropertyChanged(nameof(CHModified));
             }
         }
 
@@ -225,7 +225,7 @@ namespace Soap.Models
                 }
 
                 this._cHDeleted = value;
-                RaisePropertyChanged(UIProperty.CHDeleted);
+                RaisePropertyChanged(nameof(CHDeleted));
             }
         }
 
@@ -245,7 +245,7 @@ namespace Soap.Models
                 }
 
                 this._cmdProcessed = value;
-                RaisePropertyChanged(UIProperty.CmdProcessed);
+                RaisePropertyChanged(nameof(CmdProcessed));
             }
         }
 
@@ -265,7 +265,7 @@ namespace Soap.Models
                 }
 
                 this._cmdCancelled = value;
-                RaisePropertyChanged(UIProperty.CmdCancelled);
+                RaisePropertyChanged(nameof(CmdCancelled));
             }
         }
 
@@ -285,7 +285,7 @@ namespace Soap.Models
                 }
 
                 this._warningCount = value;
-                RaisePropertyChanged(UIProperty.WarningCount);
+                RaisePropertyChanged(nameof(WarningCount));
             }
         }
 
@@ -305,7 +305,7 @@ namespace Soap.Models
                 }
 
                 this._warnProcessed = value;
-                RaisePropertyChanged(UIProperty.WarnProcessed);
+                RaisePropertyChanged(nameof(WarnProcessed));
             }
         }
 
@@ -325,7 +325,7 @@ namespace Soap.Models
                 }
 
                 this._warnCancelled = value;
-                RaisePropertyChanged(UIProperty.WarnCancelled);
+                RaisePropertyChanged(nameof(WarnCancelled));
             }
         }
 
@@ -345,7 +345,7 @@ namespace Soap.Models
                 }
 
                 this._revitVersion = value;
-                RaisePropertyChanged(UIProperty.RevitVersion);
+                RaisePropertyChanged(nameof(RevitVersion));
             }
         }
 
@@ -365,7 +365,7 @@ namespace Soap.Models
                 }
 
                 this._guardianVersion = value;
-                RaisePropertyChanged(UIProperty.GuardianVersion);
+                RaisePropertyChanged(nameof(GuardianVersion));
             }
         }
 
@@ -385,7 +385,7 @@ namespace Soap.Models
                 }
 
                 this._desktopConnectorVersion = value;
-                RaisePropertyChanged(UIProperty.DesktopConnectorVersion);
+                RaisePropertyChanged(nameof(DesktopConnectorVersion));
             }
         }
 
@@ -405,7 +405,7 @@ namespace Soap.Models
                 }
 
                 this._sessionCount = value;
-                RaisePropertyChanged(UIProperty.SessionCount);
+                RaisePropertyChanged(nameof(SessionCount));
             }
         }
 
@@ -430,9 +430,9 @@ namespace Soap.Models
                 // The two friendly texts are computed from this field and have no setters of their
                 // own. Without these notifications, bound views would keep showing stale time
                 // text.
-                RaisePropertyChanged(UIProperty.SessionActiveTimeFriendly);
-                RaisePropertyChanged(UIProperty.SessionActiveTimeFriendlyTooltip);
-                RaisePropertyChanged(UIProperty.SessionActiveTimeInSeconds);
+                RaisePropertyChanged(nameof(SessionActiveTimeFriendly));
+                RaisePropertyChanged(nameof(SessionActiveTimeFriendlyTooltip));
+                RaisePropertyChanged(nameof(SessionActiveTimeInSeconds));
             }
         }
 

@@ -68,7 +68,7 @@ namespace Soap.Models
 				}
 
 				this._currentDefaultSetting = value;
-				RaisePropertyChanged(UIProperty.CurrentDefaultSetting);
+				RaisePropertyChanged(nameof(CurrentDefaultSetting));
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace Soap.Models
 				}
 
 				this._userName = value;
-				RaisePropertyChanged(UIProperty.UserName);
+				RaisePropertyChanged(nameof(UserName));
 			}
 		}
 
@@ -165,8 +165,8 @@ namespace Soap.Models
 				this._overrideDate = value;
 				// Notifies the derived date text first, because it has no setter and would
 				// otherwise not refresh.
-				RaisePropertyChanged(UIProperty.CommandOverrideFriendlyDate);
-				RaisePropertyChanged(UIProperty.OverrideDate);
+				RaisePropertyChanged(nameof(CommandOverrideFriendlyDate));
+				RaisePropertyChanged(nameof(OverrideDate));
 			}
 		}
 
@@ -186,7 +186,7 @@ namespace Soap.Models
 				}
 
 				this._cmdPrpsCode = value;
-				RaisePropertyChanged(UIProperty.CmdPrpsCode);
+				RaisePropertyChanged(nameof(CmdPrpsCode));
 			}
 		}
 
@@ -206,7 +206,7 @@ namespace Soap.Models
 				}
 
 				this._commandName = value;
-				RaisePropertyChanged(UIProperty.CommandName);
+				RaisePropertyChanged(nameof(CommandName));
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace Soap.Models
 				}
 
 				this._userCanEdit = value;
-				RaisePropertyChanged(UIProperty.UserCanEdit);
+				RaisePropertyChanged(nameof(UserCanEdit));
 			}
 		}
 
@@ -248,8 +248,8 @@ namespace Soap.Models
 				this._preferenceValue = value;
 				// Preference has no setter, so it must be notified from here to stay in sync with
 				// the code.
-				RaisePropertyChanged(UIProperty.Preference);
-				RaisePropertyChanged(UIProperty.PreferenceValue);
+				RaisePropertyChanged(nameof(Preference));
+				RaisePropertyChanged(nameof(PreferenceValue));
 			}
 		}
 
@@ -269,7 +269,7 @@ namespace Soap.Models
 				}
 
 				this._settingsType = value;
-				RaisePropertyChanged(UIProperty.SettingsType);
+				RaisePropertyChanged(nameof(SettingsType));
 			}
 		}
 
@@ -289,7 +289,7 @@ namespace Soap.Models
 				}
 
 				this._ruleGuid = value;
-				RaisePropertyChanged(UIProperty.RuleGuid);
+				RaisePropertyChanged(nameof(RuleGuid));
 			}
 		}
     }

@@ -55,7 +55,7 @@ namespace Soap.Models
                     return;
                 }
                 _isSelected = value;
-                RaisePropertyChanged(Config.IsSelected);
+                RaisePropertyChanged(nameof(IsSelected));
             }
         }
 
@@ -71,7 +71,7 @@ namespace Soap.Models
                     return;
                 }
                 _isDefault = value;
-                RaisePropertyChanged(Config.IsDefault);
+                RaisePropertyChanged(nameof(IsDefault));
             }
         }
 
@@ -87,7 +87,7 @@ namespace Soap.Models
                     return;
                 }
                 _isDirty = value;
-                RaisePropertyChanged(Config.IsDirty);
+                RaisePropertyChanged(nameof(IsDirty));
             }
         }
 
@@ -123,11 +123,11 @@ namespace Soap.Models
                     return;
                 }
                 _modeType = value;
-                RaisePropertyChanged(Config.ModeCaption);
-                RaisePropertyChanged(Config.ModeCaptionLocale);
-                RaisePropertyChanged(Config.ModeCaptionWithSnoozeLocale);
-                RaisePropertyChanged(Config.IsNotMonitorModeType);
-                RaisePropertyChanged(Config.ModeType);
+                RaisePropertyChanged(nameof(ModeCaption));
+                RaisePropertyChanged(nameof(ModeCaptionLocale));
+                RaisePropertyChanged(nameof(ModeCaptionWithSnoozeLocale));
+                RaisePropertyChanged(nameof(IsNotMonitorModeType));
+                RaisePropertyChanged(nameof(ModeType));
                 // RefreshProperty is called in addition to the RaisePropertyChanged calls above;
                 // per the existing notes, bindings depend on this second refresh.
                 RefreshProperty("ModeType");//Force refresh - do not remove -
@@ -185,7 +185,7 @@ namespace Soap.Models
                     return;
                 }
                 _warningDescription = value;
-                RaisePropertyChanged(Config.WarningDescription);
+                RaisePropertyChanged(nameof(WarningDescription));
             }
         }
 
@@ -287,7 +287,7 @@ namespace Soap.Models
                     return;
                 }
                 _failureDefiniationId = value;
-                RaisePropertyChanged(Config.FailureDefiniationId);
+                RaisePropertyChanged(nameof(FailureDefiniationId));
             }
         }
 
@@ -302,7 +302,7 @@ namespace Soap.Models
                     return;
                 }
                 _groupName = value;
-                RaisePropertyChanged(Config.GroupName);
+                RaisePropertyChanged(nameof(GroupName));
             }
         }
 
@@ -317,7 +317,7 @@ namespace Soap.Models
                     return;
                 }
                 _name = value;
-                RaisePropertyChanged(Config.Name);
+                RaisePropertyChanged(nameof(Name));
             }
         }
 
@@ -333,8 +333,8 @@ namespace Soap.Models
                 }
                 _priority = value;
                 // PriorityType is notified first because it is computed from this value.
-                RaisePropertyChanged(Config.PriorityType);
-                RaisePropertyChanged(Config.Priority);
+                RaisePropertyChanged(nameof(PriorityType));
+                RaisePropertyChanged(nameof(Priority));
             }
         }
 
@@ -349,7 +349,7 @@ namespace Soap.Models
                     return;
                 }
                 _sendEmail = value;
-                RaisePropertyChanged(Config.SendEmail);
+                RaisePropertyChanged(nameof(SendEmail));
             }
         }
 
@@ -366,12 +366,12 @@ namespace Soap.Models
                 // Every caption and the mode flag are derived from Mode, so each one must be
                 // notified whenever Mode changes.
                 _mode = value;
-                RaisePropertyChanged(Config.ModeType);
-                RaisePropertyChanged(Config.ModeCaption);
-                RaisePropertyChanged(Config.ModeCaptionLocale);
-                RaisePropertyChanged(Config.ModeCaptionWithSnoozeLocale);
-                RaisePropertyChanged(Config.IsNotMonitorModeType);
-                RaisePropertyChanged(Config.Mode);
+                RaisePropertyChanged(nameof(ModeType));
+                RaisePropertyChanged(nameof(ModeCaption));
+                RaisePropertyChanged(nameof(ModeCaptionLocale));
+                RaisePropertyChanged(nameof(ModeCaptionWithSnoozeLocale));
+                RaisePropertyChanged(nameof(IsNotMonitorModeType));
+                RaisePropertyChanged(nameof(Mode));
             }
         }
 
@@ -386,7 +386,7 @@ namespace Soap.Models
                     return;
                 }
                 _reqComment = value;
-                RaisePropertyChanged(Config.ReqComment);
+                RaisePropertyChanged(nameof(ReqComment));
             }
         }
 
@@ -401,7 +401,7 @@ namespace Soap.Models
                     return;
                 }
                 _message = value;
-                RaisePropertyChanged(Config.Message);
+                RaisePropertyChanged(nameof(Message));
             }
         }
 
@@ -416,7 +416,7 @@ namespace Soap.Models
                     return;
                 }
                 _messageRtf = value;
-                RaisePropertyChanged(Config.MessageRtf);
+                RaisePropertyChanged(nameof(MessageRtf));
             }
         }
 
@@ -431,7 +431,7 @@ namespace Soap.Models
                     return;
                 }
                 _rTFReference = value;
-                RaisePropertyChanged(Config.RTFReference);
+                RaisePropertyChanged(nameof(RTFReference));
             }
         }
 
@@ -448,9 +448,9 @@ namespace Soap.Models
                 // Only the captions that include the snooze text depend on the override, so
                 // ModeCaptionLocale is not notified here.
                 _commandOverride = value;
-                RaisePropertyChanged(Config.ModeCaption);
-                RaisePropertyChanged(Config.ModeCaptionWithSnoozeLocale);
-                RaisePropertyChanged(Config.CommandOverride);
+                RaisePropertyChanged(nameof(ModeCaption));
+                RaisePropertyChanged(nameof(ModeCaptionWithSnoozeLocale));
+                RaisePropertyChanged(nameof(CommandOverride));
             }
         }
 

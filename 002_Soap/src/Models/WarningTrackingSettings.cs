@@ -92,8 +92,8 @@ namespace Soap.Models
                 }
                 _warningTrackings = value;
                 // The ordered view is computed from this list, so it has to be notified too.
-                RaisePropertyChanged(Config.WarningTrackingsOrdered);
-                RaisePropertyChanged(Config.WarningTrackings);
+                RaisePropertyChanged(nameof(WarningTrackingsOrdered));
+                RaisePropertyChanged(nameof(WarningTrackings));
             }
         }
 

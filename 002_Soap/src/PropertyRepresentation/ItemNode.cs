@@ -57,7 +57,7 @@ namespace Soap.PropertyRepresentation
                 if (isExistingAndUnchangedMapping == value)
                     return;
                 isExistingAndUnchangedMapping = value;
-                ON(ghc.IsExistingAndUnchangedMapping);
+                ON(nameof(IsExistingAndUnchangedMapping));
             }
         }
 
@@ -85,10 +85,10 @@ namespace Soap.PropertyRepresentation
                 if (Equals(mappingContainer, value))
                     return;
                 mappingContainer = value;
-                ON(ghc.IsCleanupMapping);
-                ON(ghc.IsMapped);
-				ON(ghc.CanMappingBeRemoved);
-                ON(ghc.MappingContainer);
+                ON(nameof(IsCleanupMapping));
+                ON(nameof(IsMapped));
+				ON(nameof(CanMappingBeRemoved));
+                ON(nameof(MappingContainer));
             }
         }
 
@@ -122,7 +122,7 @@ namespace Soap.PropertyRepresentation
 				if (Equals(rei, value))
 					return;
 				rei = value;
-				ON(ghc.Rei);
+				ON(nameof(Rei));
 			}
 		}
 
@@ -163,11 +163,11 @@ namespace Soap.PropertyRepresentation
 				// Leaf, scannability and caption values all derive from PI, so they are re-raised
 				// with it.
 				pi = value;
-				ON(ghc.IsLeafLevelPropertyItem);
-                ON(ghc.IsScannableForUsage);
-                ON(ghc.CaptionSuffix);
-                ON(ghc.CaptionAnnotation);
-                ON(ghc.PI);
+				ON(nameof(IsLeafLevelPropertyItem));
+                ON(nameof(IsScannableForUsage));
+                ON(nameof(CaptionSuffix));
+                ON(nameof(CaptionAnnotation));
+                ON(nameof(PI));
 			}
 		}
 
@@ -185,8 +185,8 @@ namespace Soap.PropertyRepresentation
 				if (Nullable.Equals(useageCount, value))
 					return;
 				useageCount = value;
-                ON(ghc.UsageCountOrIndicator);
-                ON(ghc.UsageCount);
+                ON(nameof(UsageCountOrIndicator));
+                ON(nameof(UsageCount));
 			}
 		}
 
@@ -202,8 +202,8 @@ namespace Soap.PropertyRepresentation
                 if (Nullable.Equals(isUsed, value))
                     return;
                 isUsed = value;
-                ON(ghc.UsageCountOrIndicator);
-                ON(ghc.IsUsed);
+                ON(nameof(UsageCountOrIndicator));
+                ON(nameof(IsUsed));
             }
         }
 
@@ -219,8 +219,8 @@ namespace Soap.PropertyRepresentation
                 if (string.Equals(explicitCaptionSuffix, value, StringComparison.Ordinal))
                     return;
                 explicitCaptionSuffix = value;
-                ON(ghc.CaptionSuffix);
-                ON(ghc.ExplicitCaptionSuffix);
+                ON(nameof(CaptionSuffix));
+                ON(nameof(ExplicitCaptionSuffix));
             }
         }
 
@@ -295,7 +295,7 @@ namespace Soap.PropertyRepresentation
                 if (Equals(tag, value))
                     return;
                 tag = value;
-                ON(ghc.Tag);
+                ON(nameof(Tag));
             }
         }
 

@@ -56,7 +56,7 @@ namespace Soap.ProtectedPins
                 if (string.Equals(_ElementGuid, value) == true)
                     return;
                 _ElementGuid = value;
-                RaisePropertyChanged(PropertyNames.ElementGuid);
+                RaisePropertyChanged(nameof(ElementGuid));
             }
         }
 
@@ -75,7 +75,7 @@ namespace Soap.ProtectedPins
                 if (_ElementId == value)
                     return;
                 _ElementId = value;
-                RaisePropertyChanged(PropertyNames.ElementId);
+                RaisePropertyChanged(nameof(ElementId));
             }
         }
 
@@ -94,7 +94,7 @@ namespace Soap.ProtectedPins
                 if (string.Equals(_Name, value) == true)
                     return;
                 _Name = value;
-                RaisePropertyChanged(PropertyNames.Name);
+                RaisePropertyChanged(nameof(Name));
             }
         }
 
@@ -114,8 +114,8 @@ namespace Soap.ProtectedPins
                 if (string.Equals(_protectedBy, value) == true)
                     return;
                 _protectedBy = value;
-                RaisePropertyChanged(PropertyNames.TooltipText);
-                RaisePropertyChanged(PropertyNames.ProtectedBy);
+                RaisePropertyChanged(nameof(TooltipText));
+                RaisePropertyChanged(nameof(ProtectedBy));
             }
         }
 
@@ -133,7 +133,7 @@ namespace Soap.ProtectedPins
                 if (string.Equals(value, _adminComment) == true)
                     return;
                 _adminComment = value;
-                RaisePropertyChanged(PropertyNames.AdminComment);
+                RaisePropertyChanged(nameof(AdminComment));
             }
         }
 
@@ -151,7 +151,7 @@ namespace Soap.ProtectedPins
                 if (string.Equals(value, _adminCommentRtf) == true)
                     return;
                 _adminCommentRtf = value;
-                RaisePropertyChanged(PropertyNames.AdminCommentRtf);
+                RaisePropertyChanged(nameof(AdminCommentRtf));
             }
         }
 
@@ -174,10 +174,10 @@ namespace Soap.ProtectedPins
                 // DateLocalTime, FriendlyDate and TooltipText are all derived from DateUTC and
                 // have no setters of their own. This is the only place their change notices are
                 // raised.
-                RaisePropertyChanged(PropertyNames.DateLocalTime);
-                RaisePropertyChanged(PropertyNames.FriendlyDate);
-                RaisePropertyChanged(PropertyNames.TooltipText);
-                RaisePropertyChanged(PropertyNames.DateUTC);
+                RaisePropertyChanged(nameof(DateLocalTime));
+                RaisePropertyChanged(nameof(FriendlyDate));
+                RaisePropertyChanged(nameof(TooltipText));
+                RaisePropertyChanged(nameof(DateUTC));
             }
         }
 
@@ -197,7 +197,7 @@ namespace Soap.ProtectedPins
                 if (object.Equals(_rtfReference, value) == true)
                     return;
                 _rtfReference = value;
-                RaisePropertyChanged(PropertyNames.RTFReference);
+                RaisePropertyChanged(nameof(RTFReference));
             }
         }
 
@@ -220,7 +220,7 @@ namespace Soap.ProtectedPins
                 if (object.Equals(_element, value))
                     return;
                 _element = value;
-                RaisePropertyChanged(PropertyNames.RevitElement);
+                RaisePropertyChanged(nameof(RevitElement));
             }
         }
 
@@ -289,7 +289,7 @@ namespace Soap.ProtectedPins
                 // Both the typed RaisePropertyChanged and the string-based RefreshProperty are
                 // called here; the same pairing recurs in the setters below. Removing either one
                 // may stop updates for listeners that rely on it.
-                this.RaisePropertyChanged(PropertyNames.IsRequireCommentForUnpin);
+                this.RaisePropertyChanged(nameof(IsRequireCommentForUnpin));
                 this.RefreshProperty("IsRequireCommentForUnpin");
             }
         }
@@ -307,7 +307,7 @@ namespace Soap.ProtectedPins
                     return;
                 }
                 this._isInstantlyNotifyOnUnpin = value;
-                this.RaisePropertyChanged(PropertyNames.IsInstantlyNotifyOnUnpin);
+                this.RaisePropertyChanged(nameof(IsInstantlyNotifyOnUnpin));
                 this.RefreshProperty("IsInstantlyNotifyOnUnpin");
             }
         }
@@ -330,10 +330,10 @@ namespace Soap.ProtectedPins
                 this._protectionMode = value;
                 // ProtectionModeType, IsNotMonitorModeType and ModeCaptionLocale are computed from
                 // this int. They must be raised here or bound labels and enable states go stale.
-                this.RaisePropertyChanged(PropertyNames.ProtectionModeType);
-                this.RaisePropertyChanged(PropertyNames.IsNotMonitorModeType);
-                this.RaisePropertyChanged(PropertyNames.ModeCaptionLocale);
-                this.RaisePropertyChanged(PropertyNames.ProtectionMode);
+                this.RaisePropertyChanged(nameof(ProtectionModeType));
+                this.RaisePropertyChanged(nameof(IsNotMonitorModeType));
+                this.RaisePropertyChanged(nameof(ModeCaptionLocale));
+                this.RaisePropertyChanged(nameof(ProtectionMode));
                 this.RefreshProperty("ProtectionMode");
                 // The caption is refreshed by name as well, matching the double notification used
                 // for ProtectionMode itself.
@@ -355,7 +355,7 @@ namespace Soap.ProtectedPins
                     return;
                 }
                 this._isPinned = value;
-                this.RaisePropertyChanged(PropertyNames.IsPinned);
+                this.RaisePropertyChanged(nameof(IsPinned));
                 this.RefreshProperty("IsPinned");
             }
         }
@@ -377,7 +377,7 @@ namespace Soap.ProtectedPins
                     return;
                 }
                 this._isShouldPinnedColumnEnable = value;
-                this.RaisePropertyChanged(PropertyNames.ShouldPinnedColumnEnable);
+                this.RaisePropertyChanged(nameof(ShouldPinnedColumnEnable));
             }
         }
 
@@ -406,7 +406,7 @@ namespace Soap.ProtectedPins
                     return;
                 }
                 this._isDeleted = value;
-                this.RaisePropertyChanged(PropertyNames.IsDeleted);
+                this.RaisePropertyChanged(nameof(IsDeleted));
             }
         }
 
@@ -424,7 +424,7 @@ namespace Soap.ProtectedPins
                     return;
                 }
                 this._isDirty = value;
-                this.RaisePropertyChanged(PropertyNames.IsDirty);
+                this.RaisePropertyChanged(nameof(IsDirty));
             }
         }
 

@@ -38,7 +38,7 @@ namespace Soap.CloudProperties.Models
         /// Setting the same tree again raises no change notification; only a different instance
         /// notifies.
         /// </summary>
-        public PropertyHierarchyItem VisualTree { get => _visualTree; set { if (Equals(_visualTree, value)) return; _visualTree = value; OnPropertyToTransitive(Guardian.PropertyNames.VisualTree); } }
+        public PropertyHierarchyItem VisualTree { get => _visualTree; set { if (Equals(_visualTree, value)) return; _visualTree = value; OnPropertyToTransitive(nameof(VisualTree)); } }
 
         /// <summary>
         /// Creates a group item to hold a set of property items.

@@ -27,7 +27,7 @@ namespace Soap.CloudProperties.Models
         private ILinePatternGroupItemBehavior Behavior => _standardBehavior ??= new LinePatternGroupItemBehavior(this);
 
         private PropertyHierarchyItem _visualTree;
-        public PropertyHierarchyItem VisualTree { get => _visualTree; set { if (Equals(_visualTree, value)) return; _visualTree = value; OnPropertyToTransitive(Guardian.PropertyNames.VisualTree); } }
+        public PropertyHierarchyItem VisualTree { get => _visualTree; set { if (Equals(_visualTree, value)) return; _visualTree = value; OnPropertyToTransitive(nameof(VisualTree)); } }
 
         /// <summary>
         /// Creates a group item to hold a set of property items.

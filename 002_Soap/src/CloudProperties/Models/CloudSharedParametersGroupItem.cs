@@ -53,7 +53,7 @@ namespace Soap.CloudProperties.Models
                     return;
                 }
                 visualTree = value;
-                OnParameterChange(Guardian.PropertyNames.VisualTree);
+                OnParameterChange(nameof(VisualTree));
             }
         }
 

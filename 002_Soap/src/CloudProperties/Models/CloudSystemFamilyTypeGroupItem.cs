@@ -52,7 +52,7 @@ namespace Soap.CloudProperties.Models
 					return;
 				}
 				visualTree = value;
-				OnParameterChange(Guardian.PropertyNames.VisualTree);
+				OnParameterChange(nameof(VisualTree));
 			}
 		}
 

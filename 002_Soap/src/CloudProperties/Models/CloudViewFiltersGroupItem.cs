@@ -51,7 +51,7 @@ namespace Soap.CloudProperties.Models
 					return;
 				}
 				visualTree = value;
-				OnParameterChange(Guardian.PropertyNames.VisualTree);
+				OnParameterChange(nameof(VisualTree));
 			}
 		}
 

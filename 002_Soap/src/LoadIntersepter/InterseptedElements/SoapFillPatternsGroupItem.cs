@@ -38,7 +38,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 }
 
                 _visualTree = value;
-                OnPropertyChanged(Guardian.ExeConfigurationManager.VisualTree);
+                OnPropertyChanged(nameof(VisualTree));
             }
         }
         public SoapFillPatternsGroupItem(PropertyExplorerContext context)

@@ -39,7 +39,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             {
                 if (Equals(_visualTree, value)) return;
                 _visualTree = value;
-                OnVisualTreeReceived(Guardian.AppState.VisualTree);
+                OnVisualTreeReceived(nameof(VisualTree));
             }
         }
 

@@ -44,7 +44,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     return;
 
                 visualTree = value;
-                OnPropertyChanged(Guardian.PropertyNames.VisualTree);
+                OnPropertyChanged(nameof(VisualTree));
             }
         }
 

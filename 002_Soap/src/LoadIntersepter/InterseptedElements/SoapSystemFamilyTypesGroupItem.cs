@@ -803,7 +803,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 if (Equals(_visualTree, value)) return;
 
                 _visualTree = value;
-                OnPropertyChanged(Guardian.ghc.VisualTree);
+                OnPropertyChanged(nameof(VisualTree));
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedProjectInfo = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedProjectInfo);
+                OnPropertyChanged(nameof(AllCachedProjectInfo));
             }
         }
 
@@ -49,7 +49,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedMapsetInfos = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedMapsetInfos);
+                OnPropertyChanged(nameof(AllCachedMapsetInfos));
                 RefreshProperty(nameof(AllCachedMapsetInfos));
             }
         }
@@ -64,7 +64,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedMappingInfos = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedMappingInfos);
+                OnPropertyChanged(nameof(AllCachedMappingInfos));
             }
         }
 
@@ -78,7 +78,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedPropertyIdentifiers = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedPropertyIdentifiers);
+                OnPropertyChanged(nameof(AllCachedPropertyIdentifiers));
             }
         }
 
@@ -97,7 +97,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _cachedWorkspaceInfo = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.CachedWorkspaceInfo);
+                OnPropertyChanged(nameof(CachedWorkspaceInfo));
             }
         }
 
@@ -111,7 +111,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _detaultTransactions = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.CachedDetaultTransactions);
+                OnPropertyChanged(nameof(CachedDetaultTransactions));
             }
         }
 
@@ -308,7 +308,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _currentlyOpenProjectCookie = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.CurrentlyOpenProjectCookie);
+                OnPropertyChanged(nameof(CurrentlyOpenProjectCookie));
             }
         }
 

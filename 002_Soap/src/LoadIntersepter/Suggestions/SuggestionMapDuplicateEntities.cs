@@ -77,8 +77,8 @@ namespace Soap.LoadIntersepter.Suggestions
 				if (!object.Equals(dictionary, value))
 				{
 					_entityStates = value;
-					this.NotifyPropertyChanged(PropertyNames.HasUserMadeSelection);
-					this.NotifyPropertyChanged(PropertyNames.EntityStates);
+					this.NotifyPropertyChanged(nameof(HasUserMadeSelection));
+					this.NotifyPropertyChanged(nameof(EntityStates));
 				}
 			}
 		}
@@ -97,9 +97,9 @@ namespace Soap.LoadIntersepter.Suggestions
 				if (!object.Equals(selectedElements, value))
 				{
 					_selectedElements = value;
-					this.NotifyPropertyChanged(PropertyNames.SelectedVisibleEntities);
-					this.NotifyPropertyChanged(PropertyNames.IsFirstSelectedElementOneTimeMapping);
-					this.NotifyPropertyChanged(PropertyNames.SelectedElements);
+					this.NotifyPropertyChanged(nameof(SelectedVisibleEntities));
+					this.NotifyPropertyChanged(nameof(IsFirstSelectedElementOneTimeMapping));
+					this.NotifyPropertyChanged(nameof(SelectedElements));
 					RefreshProperty("SelectedElements");
 				}
 			}
@@ -158,7 +158,7 @@ namespace Soap.LoadIntersepter.Suggestions
 					return;
 				}
 				_forProjectProperties = value;
-				this.NotifyPropertyChanged(PropertyNames.ForProjectProperties);
+				this.NotifyPropertyChanged(nameof(ForProjectProperties));
 			}
 		}
 
@@ -177,7 +177,7 @@ namespace Soap.LoadIntersepter.Suggestions
 					return;
 				}
 				_forIncomingProperties = value;
-				this.NotifyPropertyChanged(PropertyNames.ForIncomingProperties);
+				this.NotifyPropertyChanged(nameof(ForIncomingProperties));
 			}
 		}
 
@@ -194,7 +194,7 @@ namespace Soap.LoadIntersepter.Suggestions
 				if (!string.Equals(_propertyTypeSecondaryCaption, value, StringComparison.Ordinal))
 				{
 					_propertyTypeSecondaryCaption = value;
-					this.NotifyPropertyChanged(PropertyNames.PropertyTypeSecondaryCaption);
+					this.NotifyPropertyChanged(nameof(PropertyTypeSecondaryCaption));
 				}
 			}
 		}

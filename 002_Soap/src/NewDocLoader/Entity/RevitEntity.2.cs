@@ -125,7 +125,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 _systemFamilyName = value;
-                RaiseAndSetIfChanged(PropertyChangedArgs.SystemFamilyName);
+                RaiseAndSetIfChanged(nameof(SystemFamilyName));
             }
         }
 
@@ -145,8 +145,8 @@ namespace Soap.NewDocLoader.Entity
                 this.acft = value;
                 // IsDuplicateAvailable is computed from this list, so it is notified together with
                 // the list itself.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsDuplicateAvailable);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.DuplicateElementIds);
+                this.RaiseAndSetIfChanged(nameof(IsDuplicateAvailable));
+                this.RaiseAndSetIfChanged(nameof(DuplicateElementIds));
             }
         }
 
@@ -165,7 +165,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 _duplicatePropertyItemSet = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.DuplicatePropertyItemSet);
+                this.RaiseAndSetIfChanged(nameof(DuplicatePropertyItemSet));
                 this.RefreshProperty("DuplicatePropertyItemSet");
             }
         }
@@ -202,7 +202,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acfu = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.NamesakeList);
+                this.RaiseAndSetIfChanged(nameof(NamesakeList));
             }
         }
 
@@ -235,7 +235,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acfv = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsDirty);
+                this.RaiseAndSetIfChanged(nameof(IsDirty));
             }
         }
 
@@ -298,8 +298,8 @@ namespace Soap.NewDocLoader.Entity
                 this._allowThisTime = value;
                 // CanMappingBeRemoved depends on AllowThisTime, so it is notified whenever this
                 // flag changes.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.CanMappingBeRemoved);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.AllowThisTime);
+                this.RaiseAndSetIfChanged(nameof(CanMappingBeRemoved));
+                this.RaiseAndSetIfChanged(nameof(AllowThisTime));
                 this.RefreshProperty("IsAllowThisTimeOnly");
                 this.RefreshProperty("MappingDestination");
                 // For family symbols of an external family, the parent item also shows the
@@ -325,7 +325,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acfw = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.DescriptionTooltip);
+                this.RaiseAndSetIfChanged(nameof(DescriptionTooltip));
             }
         }
 
@@ -376,15 +376,15 @@ namespace Soap.NewDocLoader.Entity
 
                 // Every property derived from MappingContainer is notified after the swap, so the
                 // interface never shows a mix of old and new mapping state.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsMapped);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.HasProcessingPayload);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.CanMappingBeRemoved);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsCleanupMapping);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.HasDBDefinedMapping);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.CanToggleCleanup);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsExistingAndUnchangedMapping);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsExistingAndUnchangedCleanup);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.MappingContainer);
+                this.RaiseAndSetIfChanged(nameof(IsMapped));
+                this.RaiseAndSetIfChanged(nameof(HasProcessingPayload));
+                this.RaiseAndSetIfChanged(nameof(CanMappingBeRemoved));
+                this.RaiseAndSetIfChanged(nameof(IsCleanupMapping));
+                this.RaiseAndSetIfChanged(nameof(HasDBDefinedMapping));
+                this.RaiseAndSetIfChanged(nameof(CanToggleCleanup));
+                this.RaiseAndSetIfChanged(nameof(IsExistingAndUnchangedMapping));
+                this.RaiseAndSetIfChanged(nameof(IsExistingAndUnchangedCleanup));
+                this.RaiseAndSetIfChanged(nameof(MappingContainer));
             }
         }
 
@@ -420,9 +420,9 @@ namespace Soap.NewDocLoader.Entity
                 this.acfx = value;
                 // Both modification fields are computed from this list, so they are notified
                 // together with it.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.LastModifiedBy);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.LastModifiedFriendlyDate);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.ElementChangesets);
+                this.RaiseAndSetIfChanged(nameof(LastModifiedBy));
+                this.RaiseAndSetIfChanged(nameof(LastModifiedFriendlyDate));
+                this.RaiseAndSetIfChanged(nameof(ElementChangesets));
             }
         }
 
@@ -508,8 +508,8 @@ namespace Soap.NewDocLoader.Entity
                 this._isSyncablePopulated = value;
                 // IsSyncableOperationGoingOn depends on this flag, so it is raised and refreshed
                 // as well.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsSyncableOperationGoingOn);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsSyncablePopulated);
+                this.RaiseAndSetIfChanged(nameof(IsSyncableOperationGoingOn));
+                this.RaiseAndSetIfChanged(nameof(IsSyncablePopulated));
                 this.RefreshProperty("IsSyncableOperationGoingOn");
             }
         }
@@ -560,7 +560,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acfy = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsDestinationMatchPresent);
+                this.RaiseAndSetIfChanged(nameof(IsDestinationMatchPresent));
             }
         }
 
@@ -586,7 +586,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this._isInSync = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsInSync);
+                this.RaiseAndSetIfChanged(nameof(IsInSync));
                 this.RefreshProperty("IsInSync");
             }
         }
@@ -606,7 +606,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acfz = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsNotInSync_NameMismatch);
+                this.RaiseAndSetIfChanged(nameof(IsNotInSync_NameMismatch));
             }
         }
 
@@ -625,7 +625,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acga = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsNotInSync_ContentMismatch);
+                this.RaiseAndSetIfChanged(nameof(IsNotInSync_ContentMismatch));
             }
         }
 
@@ -645,10 +645,10 @@ namespace Soap.NewDocLoader.Entity
                 this.acgb = value;
                 // IsLinked, IsMatchPresent and MatchingNames are all computed from the
                 // counterpart, so they are notified with it.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsLinked);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsMatchPresent);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.MatchingNames);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.CounterpartSyncableItem);
+                this.RaiseAndSetIfChanged(nameof(IsLinked));
+                this.RaiseAndSetIfChanged(nameof(IsMatchPresent));
+                this.RaiseAndSetIfChanged(nameof(MatchingNames));
+                this.RaiseAndSetIfChanged(nameof(CounterpartSyncableItem));
             }
         }
 
@@ -667,7 +667,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acgc = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.CounterpartWithSameName);
+                this.RaiseAndSetIfChanged(nameof(CounterpartWithSameName));
             }
         }
 
@@ -688,8 +688,8 @@ namespace Soap.NewDocLoader.Entity
 
                 // IsMatchPresent reads this flag when the item is unlinked, so it is notified as
                 // well.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsMatchPresent);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsCounterpartWithSameNameAlsoIdentical);
+                this.RaiseAndSetIfChanged(nameof(IsMatchPresent));
+                this.RaiseAndSetIfChanged(nameof(IsCounterpartWithSameNameAlsoIdentical));
             }
         }
 
@@ -707,9 +707,9 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acge = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsMatchPresent);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.MatchingNames);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.DuplicateCounterpartItems);
+                this.RaiseAndSetIfChanged(nameof(IsMatchPresent));
+                this.RaiseAndSetIfChanged(nameof(MatchingNames));
+                this.RaiseAndSetIfChanged(nameof(DuplicateCounterpartItems));
             }
         }
 
@@ -779,7 +779,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acgf = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsElementChangesetsBeingFetched);
+                this.RaiseAndSetIfChanged(nameof(IsElementChangesetsBeingFetched));
             }
         }
 
@@ -797,7 +797,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acgg = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.InMemoryCHAcquired);
+                this.RaiseAndSetIfChanged(nameof(InMemoryCHAcquired));
             }
         }
 
@@ -889,8 +889,8 @@ namespace Soap.NewDocLoader.Entity
                 this._syncAttemptInProcess = value;
                 // Both the flag and the derived IsSyncableOperationGoingOn are raised and
                 // refreshed, so busy indicators follow the sync attempt.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.IsSyncableOperationGoingOn);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.SyncAttemptInProcess);
+                this.RaiseAndSetIfChanged(nameof(IsSyncableOperationGoingOn));
+                this.RaiseAndSetIfChanged(nameof(SyncAttemptInProcess));
                 this.RefreshProperty("SyncAttemptInProcess");
                 this.RefreshProperty("IsSyncableOperationGoingOn");
             }
@@ -910,7 +910,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this._syncValidationFailed = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.SyncValidationFailed);
+                this.RaiseAndSetIfChanged(nameof(SyncValidationFailed));
                 this.RefreshProperty("SyncValidationFailed");
             }
         }
@@ -929,7 +929,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this._syncValidationMessage = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.SyncValidationMessage);
+                this.RaiseAndSetIfChanged(nameof(SyncValidationMessage));
                 // The message is shown alongside the failed flag, so the flag binding is refreshed
                 // when the text changes.
                 this.RefreshProperty("SyncValidationFailed");
@@ -950,7 +950,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 this.acgh = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.SyncCookieGuid);
+                this.RaiseAndSetIfChanged(nameof(SyncCookieGuid));
             }
         }
 
@@ -967,8 +967,8 @@ namespace Soap.NewDocLoader.Entity
                 this.acgi = value;
                 // HasProcessingPayload depends on this delegate, so it is notified together with
                 // it.
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.HasProcessingPayload);
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.AdditionalProcessingPayload);
+                this.RaiseAndSetIfChanged(nameof(HasProcessingPayload));
+                this.RaiseAndSetIfChanged(nameof(AdditionalProcessingPayload));
             }
         }
 
@@ -991,7 +991,7 @@ namespace Soap.NewDocLoader.Entity
                 }
 
                 acgj = value;
-                this.RaiseAndSetIfChanged(PropertyChangedArgs.RevitFamilyWrapper);
+                this.RaiseAndSetIfChanged(nameof(RevitFamilyWrapper));
             }
         }
 

@@ -59,7 +59,7 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
             }
 
             this.propertyColumnName = value;
-            this.DoNotify(Guardian.ghc.PropertyColumnName);
+            this.DoNotify(nameof(PropertyColumnName));
         }
     }
 
@@ -87,9 +87,9 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
             this._cloneGuardianCloudProperty = value;
             // Parameters and defaults are derived from this property, so bindings to them are
             // refreshed too.
-            this.DoNotify(Guardian.ghc.GuardianPropertyParameters);
-            this.DoNotify(Guardian.ghc.DefaultParameterCollection);
-            this.DoNotify(Guardian.ghc.CloneGuardianCloudProperty);
+            this.DoNotify(nameof(GuardianPropertyParameters));
+            this.DoNotify(nameof(DefaultParameterCollection));
+            this.DoNotify(nameof(CloneGuardianCloudProperty));
         }
     }
 
@@ -297,21 +297,21 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
                 if (value == true)
                 {
                     this.isAllowed = value;
-                    this.DoNotify(Guardian.ghc.IsAllowed);
+                    this.DoNotify(nameof(IsAllowed));
                 }
                 else if (value is null)
                 {
                     if (this.PropertyType is MelreNix.Model.PropertyType.ExternalFamily)
                     {
                         this.isAllowed = value;
-                        this.DoNotify(Guardian.ghc.IsAllowed);
+                        this.DoNotify(nameof(IsAllowed));
                     }
                 }
             }
             else
             {
                 this.isAllowed = value;
-                this.DoNotify(Guardian.ghc.IsAllowed);
+                this.DoNotify(nameof(IsAllowed));
             }
             // These refreshes run even when the value was rejected above, so bound views re-read
             // the unchanged value and snap back from the attempted edit.
@@ -336,7 +336,7 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
         {
             if (this._isUsageCheckoutUnsuccessful == value) { return; }
             this._isUsageCheckoutUnsuccessful = value;
-            this.DoNotify(Guardian.ghc.IsUsageCheckoutUnsuccessful);
+            this.DoNotify(nameof(IsUsageCheckoutUnsuccessful));
         }
     }
 
@@ -497,7 +497,7 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
             }
 
             this._changeRecord = value;
-            this.DoNotify(Guardian.ghc.ChangeRecord);
+            this.DoNotify(nameof(ChangeRecord));
         }
     }
 
@@ -523,37 +523,37 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
             // Many captions, flags and ordering values are derived from the property info, so each
             // one is notified when it is replaced.
             this._universalPropertyInfo = value;
-            this.DoNotify(Guardian.ghc.Name);
-            this.DoNotify(Guardian.ghc.PropertyName);
-            this.DoNotify(Guardian.ghc.PropertyColumnName);
-            this.DoNotify(Guardian.ghc.MatchingNames);
-            this.DoNotify(Guardian.ghc.IsCategoryType);
-            this.DoNotify(Guardian.ghc.Caption);
-            this.DoNotify(Guardian.ghc.QualifiedNamesakeCaption);
-            this.DoNotify(Guardian.ghc.SearchCaption);
-            this.DoNotify(Guardian.ghc.UPI);
-            this.DoNotify(Guardian.ghc.ElementIDWrapper);
-            this.DoNotify(Guardian.ghc.MainPropertyAndAssociatedPropertyHeader);
-            this.DoNotify(Guardian.ghc.CaptionWithSuffix);
-            this.DoNotify(Guardian.ghc.CaptionSuffix);
-            this.DoNotify(Guardian.ghc.CaptionAnnotation);
-            this.DoNotify(Guardian.ghc.CaptionAnnotationTooltip);
-            this.DoNotify(Guardian.ghc.GuardianPropertyRepresentation);
-            this.DoNotify(Guardian.ghc.MainPropertyAndAssociatedPropertyOrdering);
-            this.DoNotify(Guardian.ghc.SystemFamilyName);
-            this.DoNotify(Guardian.ghc.IsDuplicateDetectable);
-            this.DoNotify(Guardian.ghc.IsDuplicateAvailable);
-            this.DoNotify(Guardian.ghc.IsLeafLevelPropertyItem);
-            this.DoNotify(Guardian.ghc.IsScannableForUsage);
-            this.DoNotify(Guardian.ghc.IsScannableForDependents);
-            this.DoNotify(Guardian.ghc.HasValidPropertyName);
-            this.DoNotify(Guardian.ghc.IsElementType);
-            this.DoNotify(Guardian.ghc.IsViewTemplate);
-            this.DoNotify(Guardian.ghc.IsViewFilter);
-            this.DoNotify(Guardian.ghc.HostOrientationString);
-            this.DoNotify(Guardian.ghc.IsBuiltInCategotyItem);
-            this.DoNotify(Guardian.ghc.IsAlwaysShowLinked);
-            this.DoNotify(Guardian.ghc.UniversalPropertyInfo);
+            this.DoNotify(nameof(Name));
+            this.DoNotify(nameof(PropertyName));
+            this.DoNotify(nameof(PropertyColumnName));
+            this.DoNotify(nameof(MatchingNames));
+            this.DoNotify(nameof(IsCategoryType));
+            this.DoNotify(nameof(Caption));
+            this.DoNotify(nameof(QualifiedNamesakeCaption));
+            this.DoNotify(nameof(SearchCaption));
+            this.DoNotify(nameof(UPI));
+            this.DoNotify(nameof(ElementIDWrapper));
+            this.DoNotify(nameof(MainPropertyAndAssociatedPropertyHeader));
+            this.DoNotify(nameof(CaptionWithSuffix));
+            this.DoNotify(nameof(CaptionSuffix));
+            this.DoNotify(nameof(CaptionAnnotation));
+            this.DoNotify(nameof(CaptionAnnotationTooltip));
+            this.DoNotify(nameof(GuardianPropertyRepresentation));
+            this.DoNotify(nameof(MainPropertyAndAssociatedPropertyOrdering));
+            this.DoNotify(nameof(SystemFamilyName));
+            this.DoNotify(nameof(IsDuplicateDetectable));
+            this.DoNotify(nameof(IsDuplicateAvailable));
+            this.DoNotify(nameof(IsLeafLevelPropertyItem));
+            this.DoNotify(nameof(IsScannableForUsage));
+            this.DoNotify(nameof(IsScannableForDependents));
+            this.DoNotify(nameof(HasValidPropertyName));
+            this.DoNotify(nameof(IsElementType));
+            this.DoNotify(nameof(IsViewTemplate));
+            this.DoNotify(nameof(IsViewFilter));
+            this.DoNotify(nameof(HostOrientationString));
+            this.DoNotify(nameof(IsBuiltInCategotyItem));
+            this.DoNotify(nameof(IsAlwaysShowLinked));
+            this.DoNotify(nameof(UniversalPropertyInfo));
         }
     }
     private UniversalPropertyInfo _universalPropertyInfo;
@@ -576,13 +576,13 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
             // Ordering, representation and view-related values read through the document manager,
             // so they are renewed here.
             this._documentEntityManager = value;
-            this.DoNotify(Guardian.ghc.RevitDEM);
-            this.DoNotify(Guardian.ghc.GuardianPropertyRepresentation);
-            this.DoNotify(Guardian.ghc.MainPropertyAndAssociatedPropertyOrdering);
-            this.DoNotify(Guardian.ghc.IsViewTemplate);
-            this.DoNotify(Guardian.ghc.SystemFamilyName);
-            this.DoNotify(Guardian.ghc.IsAutoApplyMappingOn);
-            this.DoNotify(Guardian.ghc.DocumentEntityManager);
+            this.DoNotify(nameof(RevitDEM));
+            this.DoNotify(nameof(GuardianPropertyRepresentation));
+            this.DoNotify(nameof(MainPropertyAndAssociatedPropertyOrdering));
+            this.DoNotify(nameof(IsViewTemplate));
+            this.DoNotify(nameof(SystemFamilyName));
+            this.DoNotify(nameof(IsAutoApplyMappingOn));
+            this.DoNotify(nameof(DocumentEntityManager));
         }
     }
     private DocumentEntityManagerBase _documentEntityManager;
@@ -673,7 +673,7 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
             }
 
             this._isNewlyAddedItem = value;
-            this.DoNotify(Guardian.ghc.IsNewlyAddedItem);
+            this.DoNotify(nameof(IsNewlyAddedItem));
         }
     }
     private bool _isNewlyAddedItem;
@@ -764,8 +764,8 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
             this._cloudPropertyRepresentation = value;
             // Ordering depends on the representation for system families, so it is renewed
             // whenever the representation changes.
-            this.DoNotify(Guardian.ghc.MainPropertyAndAssociatedPropertyOrdering);
-            this.DoNotify(Guardian.ghc.GuardianPropertyRepresentation);
+            this.DoNotify(nameof(MainPropertyAndAssociatedPropertyOrdering));
+            this.DoNotify(nameof(GuardianPropertyRepresentation));
         }
     }
 

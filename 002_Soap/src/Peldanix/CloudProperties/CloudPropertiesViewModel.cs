@@ -128,28 +128,28 @@ namespace Soap.CloudProperties
                 // change notifications for all of them.
                 if (Equals(_historyBehavior, value)) return;
                 _historyBehavior = value;
-                RefreshProperty(GhcFor.PreviewMonitoredTransasctionCommand);
-                RefreshProperty(GhcFor.PreviewUnmonitoredTransasctionCommand);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetCasted);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetUncasted);
-                RefreshProperty(GhcFor.ProjectHistory);
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_added);
-                RefreshProperty(GhcFor.ProjectHistory_modified);
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_modified);
-                RefreshProperty(GhcFor.ProjectHistory_deleted);
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_deleted);
-                RefreshProperty(GhcFor.AllElementHistoryUnsegregated);
-                RefreshProperty(GhcFor.AllElementHistory);
-                RefreshProperty(GhcFor.AllElementHistory_modified);
-                RefreshProperty(GhcFor.AllElementHistory_deleted);
-                RefreshProperty(GhcFor.FilteredProjectHistory);
-                RefreshProperty(GhcFor.FilteredProjectHistory_modified);
-                RefreshProperty(GhcFor.FilteredProjectHistory_deleted);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsAdded);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsModified);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsDeleted);
-                RefreshProperty(GhcFor.InMemoryChangesets);
-                RefreshProperty(GhcFor.HistoryBehavior);
+                RefreshProperty(nameof(PreviewMonitoredTransasctionCommand));
+                RefreshProperty(nameof(PreviewUnmonitoredTransasctionCommand));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetCasted));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetUncasted));
+                RefreshProperty(nameof(ProjectHistory));
+                RefreshProperty(nameof(CurrentProjectHistoryList_added));
+                RefreshProperty(nameof(ProjectHistory_modified));
+                RefreshProperty(nameof(CurrentProjectHistoryList_modified));
+                RefreshProperty(nameof(ProjectHistory_deleted));
+                RefreshProperty(nameof(CurrentProjectHistoryList_deleted));
+                RefreshProperty(nameof(AllElementHistoryUnsegregated));
+                RefreshProperty(nameof(AllElementHistory));
+                RefreshProperty(nameof(AllElementHistory_modified));
+                RefreshProperty(nameof(AllElementHistory_deleted));
+                RefreshProperty(nameof(FilteredProjectHistory));
+                RefreshProperty(nameof(FilteredProjectHistory_modified));
+                RefreshProperty(nameof(FilteredProjectHistory_deleted));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsAdded));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsModified));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsDeleted));
+                RefreshProperty(nameof(InMemoryChangesets));
+                RefreshProperty(nameof(HistoryBehavior));
             }
         }
 
@@ -222,7 +222,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(ActiveFilterInfoList, value)) return;
                 Behavior.ActiveFilterInfoList = value;
-                RefreshProperty(GhcFor.ActiveFilterInfoList);
+                RefreshProperty(nameof(ActiveFilterInfoList));
             }
         }
 
@@ -236,7 +236,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(OtherUsingSelectedProperties_SelectedItems, value)) return;
                 Behavior.OtherUsingSelectedProperties_SelectedItems = value;
-                RefreshProperty(GhcFor.OtherUsingSelectedProperties_SelectedItems);
+                RefreshProperty(nameof(OtherUsingSelectedProperties_SelectedItems));
             }
         }
 
@@ -250,7 +250,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(SelectedElements_OtherUsingSelectedProperties, value)) return;
                 Behavior.SelectedElements_OtherUsingSelectedProperties = value;
-                RefreshProperty(GhcFor.SelectedElements_OtherUsingSelectedProperties);
+                RefreshProperty(nameof(SelectedElements_OtherUsingSelectedProperties));
             }
         }
 
@@ -264,7 +264,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(SelectedElements_SelectedPropertiesUsingOthers, value)) return;
                 Behavior.SelectedElements_OtherUsingSelectedProperties = value;
-                RefreshProperty(GhcFor.SelectedElements_SelectedPropertiesUsingOthers);
+                RefreshProperty(nameof(SelectedElements_SelectedPropertiesUsingOthers));
             }
         }
 
@@ -280,7 +280,7 @@ namespace Soap.CloudProperties
                 if (_lastChangeType == value) return;
 
                 _lastChangeType = value;
-                RefreshProperty(GhcFor.LastChangeType);
+                RefreshProperty(nameof(LastChangeType));
             }
         }
 
@@ -294,7 +294,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(_selectedMapsets, value)) return;
                 _selectedMapsets = value;
-                RefreshProperty(GhcFor.SelectedMapsets);
+                RefreshProperty(nameof(SelectedMapsets));
             }
         }
 
@@ -308,7 +308,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(_activeRevitDocument, value)) return;
                 _activeRevitDocument = value;
-                RefreshProperty(GhcFor.ActiveRevitDocument);
+                RefreshProperty(nameof(ActiveRevitDocument));
             }
         }
 
@@ -324,7 +324,7 @@ namespace Soap.CloudProperties
                 if (Equals(_cloudDocument, value)) return;
 
                 _cloudDocument = value;
-                RefreshProperty(GhcFor.CloudDocument);
+                RefreshProperty(nameof(CloudDocument));
             }
         }
 
@@ -338,7 +338,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(_historyDataProvider, value)) return;
                 _historyDataProvider = value;
-                RefreshProperty(GhcFor.HistoryDataProvider);
+                RefreshProperty(nameof(HistoryDataProvider));
             }
         }
 
@@ -354,15 +354,15 @@ namespace Soap.CloudProperties
                 _context = value;
                 // Several properties are derived from Context, so a new context refreshes each of
                 // them.
-                RefreshProperty(GhcFor.DocumentEntityManager);
-                RefreshProperty(GhcFor.DEM);
-                RefreshProperty(GhcFor.GuardianPropertyManager);
-                RefreshProperty(GhcFor.GPM);
-                RefreshProperty(GhcFor.CloudGPM);
-                RefreshProperty(GhcFor.UISettings);
-                RefreshProperty(GhcFor.SyncDataProvider);
-                RefreshProperty(GhcFor.ElementRelationLocalCache);
-                RefreshProperty(GhcFor.Context);
+                RefreshProperty(nameof(DocumentEntityManager));
+                RefreshProperty(nameof(DEM));
+                RefreshProperty(nameof(GuardianPropertyManager));
+                RefreshProperty(nameof(GPM));
+                RefreshProperty(nameof(CloudGPM));
+                RefreshProperty(nameof(UISettings));
+                RefreshProperty(nameof(SyncDataProvider));
+                RefreshProperty(nameof(ElementRelationLocalCache));
+                RefreshProperty(nameof(Context));
             }
         }
 
@@ -392,7 +392,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(_processingOptions, value)) return;
                 _processingOptions = value;
-                RefreshProperty(GhcFor.ProcessingOptions);
+                RefreshProperty(nameof(ProcessingOptions));
             }
         }
 
@@ -410,8 +410,8 @@ namespace Soap.CloudProperties
                 // notification.
                 if (_selectedPropertyType.Equals(value)) return;
                 _selectedPropertyType = value;
-                RefreshProperty(GhcFor.PropertyTypeToolTip);
-                RefreshProperty(GhcFor.SelectedPropertyType);
+                RefreshProperty(nameof(PropertyTypeToolTip));
+                RefreshProperty(nameof(SelectedPropertyType));
             }
         }
 
@@ -425,7 +425,7 @@ namespace Soap.CloudProperties
             {
                 if (_selectedSystemFamilyKind.Equals(value)) return;
                 _selectedSystemFamilyKind = value;
-                RefreshProperty(GhcFor.SelectedSystemFamilyKind);
+                RefreshProperty(nameof(SelectedSystemFamilyKind));
             }
         }
 
@@ -439,7 +439,7 @@ namespace Soap.CloudProperties
             {
                 if (_selectedFillPatternsType.Equals(value)) return;
                 _selectedFillPatternsType = value;
-                RefreshProperty(GhcFor.SelectedFillPatternsType);
+                RefreshProperty(nameof(SelectedFillPatternsType));
             }
         }
 
@@ -453,7 +453,7 @@ namespace Soap.CloudProperties
             {
                 if (string.Equals(_selectedSharedParameterDataType, value)) return;
                 _selectedSharedParameterDataType = value;
-                RefreshProperty(GhcFor.SelectedSharedParameterDataType);
+                RefreshProperty(nameof(SelectedSharedParameterDataType));
             }
         }
 
@@ -467,7 +467,7 @@ namespace Soap.CloudProperties
             {
                 if (_hasLinestyles == value) return;
                 _hasLinestyles = value;
-                RefreshProperty(GhcFor.HasLineStyles);
+                RefreshProperty(nameof(HasLineStyles));
             }
         }
 
@@ -481,7 +481,7 @@ namespace Soap.CloudProperties
             {
                 if (_hasFillPatterns == value) return;
                 _hasFillPatterns = value;
-                RefreshProperty(GhcFor.HasFillPatterns);
+                RefreshProperty(nameof(HasFillPatterns));
             }
         }
 
@@ -495,7 +495,7 @@ namespace Soap.CloudProperties
             {
                 if (_hasLinepatterns == value) return;
                 _hasLinepatterns = value;
-                RefreshProperty(GhcFor.HasLinePatterns);
+                RefreshProperty(nameof(HasLinePatterns));
             }
         }
 
@@ -509,7 +509,7 @@ namespace Soap.CloudProperties
             {
                 if (_hasSystemTypes == value) return;
                 _hasSystemTypes = value;
-                RefreshProperty(GhcFor.HasSystemFamilyTypes);
+                RefreshProperty(nameof(HasSystemFamilyTypes));
             }
         }
 
@@ -523,7 +523,7 @@ namespace Soap.CloudProperties
             {
                 if (_hasViewFilters == value) return;
                 _hasViewFilters = value;
-                RefreshProperty(GhcFor.HasViewFilters);
+                RefreshProperty(nameof(HasViewFilters));
             }
         }
 
@@ -537,7 +537,7 @@ namespace Soap.CloudProperties
             {
                 if (_hasSharedParameters == value) return;
                 _hasSharedParameters = value;
-                RefreshProperty(GhcFor.HasSharedParameters);
+                RefreshProperty(nameof(HasSharedParameters));
             }
         }
 
@@ -553,7 +553,7 @@ namespace Soap.CloudProperties
                 if (Equals(_propertyTypesOpenedAlready, value)) return;
 
                 _propertyTypesOpenedAlready = value;
-                RefreshProperty(GhcFor.PropertyTypesOpenedAlready);
+                RefreshProperty(nameof(PropertyTypesOpenedAlready));
             }
         }
 
@@ -569,7 +569,7 @@ namespace Soap.CloudProperties
                 if (Equals(_systemFamiliesOpenedAlready, value)) return;
 
                 _systemFamiliesOpenedAlready = value;
-                RefreshProperty(GhcFor.SystemFamiliesOpenedAlready);
+                RefreshProperty(nameof(SystemFamiliesOpenedAlready));
             }
         }
 
@@ -585,7 +585,7 @@ namespace Soap.CloudProperties
                 if (Equals(_fillPatternTypesOpenedAlready, value)) return;
 
                 _fillPatternTypesOpenedAlready = value;
-                RefreshProperty(GhcFor.FillPatternTypesOpenedAlready);
+                RefreshProperty(nameof(FillPatternTypesOpenedAlready));
             }
         }
 
@@ -601,7 +601,7 @@ namespace Soap.CloudProperties
                 if (Equals(_sharedParameterDataTypesOpenedAlready, value)) return;
 
                 _sharedParameterDataTypesOpenedAlready = value;
-                RefreshProperty(GhcFor.SharedParameterDataTypesOpenedAlready);
+                RefreshProperty(nameof(SharedParameterDataTypesOpenedAlready));
             }
         }
 
@@ -1010,7 +1010,7 @@ namespace Soap.CloudProperties
                 // Refreshes the dependent caption by its literal name as well.
                 RefreshProperty("AdvanceModeToggleCaption");
 
-                RefreshProperty(GhcFor.IsAdvancedModeOn);
+                RefreshProperty(nameof(IsAdvancedModeOn));
             }
         }
 
@@ -1024,7 +1024,7 @@ namespace Soap.CloudProperties
                 if (Equals(SelectionHandler_CurrentTab, value)) return;
                 Behavior.SelectionHandler_CurrentTab = value;
 
-                RefreshProperty(GhcFor.SelectionHandler_CurrentTab);
+                RefreshProperty(nameof(SelectionHandler_CurrentTab));
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace Soap.CloudProperties
             {
                 if (FilterNonDeletableElements == value) return;
                 Behavior.FilterNonDeletableElements = value;
-                RefreshProperty(GhcFor.FilterNonDeletableElements);
+                RefreshProperty(nameof(FilterNonDeletableElements));
             }
         }
 
@@ -1051,7 +1051,7 @@ namespace Soap.CloudProperties
                 if (string.Equals(SearchText, value, StringComparison.Ordinal)) return;
 
                 Behavior.SearchText = value;
-                RefreshProperty(GhcFor.SearchText);
+                RefreshProperty(nameof(SearchText));
             }
         }
 
@@ -1062,7 +1062,7 @@ namespace Soap.CloudProperties
             {
                 if (FilterForMappedEntities == value) return;
                 Behavior.FilterForMappedEntities = value;
-                RefreshProperty(GhcFor.FilterForMappedEntities);
+                RefreshProperty(nameof(FilterForMappedEntities));
             }
         }
 
@@ -1073,7 +1073,7 @@ namespace Soap.CloudProperties
             {
                 if (FilterForUnusedEntities == value) return;
                 Behavior.FilterForUnusedEntities = value;
-                RefreshProperty(GhcFor.FilterForUnusedEntities);
+                RefreshProperty(nameof(FilterForUnusedEntities));
             }
         }
 
@@ -1084,7 +1084,7 @@ namespace Soap.CloudProperties
             {
                 if (FilterForDuplicateEntities == value) return;
                 Behavior.FilterForDuplicateEntities = value;
-                RefreshProperty(GhcFor.FilterForDuplicateEntities);
+                RefreshProperty(nameof(FilterForDuplicateEntities));
             }
         }
 
@@ -1098,7 +1098,7 @@ namespace Soap.CloudProperties
             {
                 if (_includeIndirectFamiliesWhileSaving == value) return;
                 _includeIndirectFamiliesWhileSaving = value;
-                RefreshProperty(GhcFor.IncludeIndirectFamiliesWhileSaving);
+                RefreshProperty(nameof(IncludeIndirectFamiliesWhileSaving));
             }
         }
 
@@ -1109,7 +1109,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(LoaderItemsContext, value)) return;
                 Behavior.LoaderItemsContext = value;
-                RefreshProperty(GhcFor.LoaderItemsContext);
+                RefreshProperty(nameof(LoaderItemsContext));
             }
         }
 
@@ -1123,7 +1123,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(_uiDispatcher, value)) return;
                 _uiDispatcher = value;
-                RefreshProperty(GhcFor.UIDispatcher);
+                RefreshProperty(nameof(UIDispatcher));
             }
         }
 
@@ -1157,8 +1157,8 @@ namespace Soap.CloudProperties
                 if (Equals(ProjectHistory, value)) return;
                 HistoryBehavior.ProjectHistory = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_added);
-                RefreshProperty(GhcFor.ProjectHistory);
+                RefreshProperty(nameof(CurrentProjectHistoryList_added));
+                RefreshProperty(nameof(ProjectHistory));
             }
         }
 
@@ -1173,8 +1173,8 @@ namespace Soap.CloudProperties
                 if (Equals(ProjectHistory_modified, value)) return;
                 HistoryBehavior.ProjectHistory_modified = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_modified);
-                RefreshProperty(GhcFor.ProjectHistory_modified);
+                RefreshProperty(nameof(CurrentProjectHistoryList_modified));
+                RefreshProperty(nameof(ProjectHistory_modified));
             }
         }
 
@@ -1189,8 +1189,8 @@ namespace Soap.CloudProperties
                 if (Equals(ProjectHistory_deleted, value)) return;
                 HistoryBehavior.ProjectHistory_deleted = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_deleted);
-                RefreshProperty(GhcFor.ProjectHistory_deleted);
+                RefreshProperty(nameof(CurrentProjectHistoryList_deleted));
+                RefreshProperty(nameof(ProjectHistory_deleted));
             }
         }
 
@@ -1201,7 +1201,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(AllElementHistoryUnsegregated, value)) return;
                 HistoryBehavior.AllElementHistoryUnsegregated = value;
-                RefreshProperty(GhcFor.AllElementHistoryUnsegregated);
+                RefreshProperty(nameof(AllElementHistoryUnsegregated));
             }
         }
 
@@ -1212,7 +1212,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(AllElementHistory, value)) return;
                 HistoryBehavior.AllElementHistory = value;
-                RefreshProperty(GhcFor.AllElementHistory);
+                RefreshProperty(nameof(AllElementHistory));
             }
         }
 
@@ -1226,7 +1226,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(AllElementHistory_modified, value)) return;
                 HistoryBehavior.AllElementHistory_modified = value;
-                RefreshProperty(GhcFor.AllElementHistory_modified);
+                RefreshProperty(nameof(AllElementHistory_modified));
             }
         }
 
@@ -1240,7 +1240,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(AllElementHistory_deleted, value)) return;
                 HistoryBehavior.AllElementHistory_deleted = value;
-                RefreshProperty(GhcFor.AllElementHistory_deleted);
+                RefreshProperty(nameof(AllElementHistory_deleted));
             }
         }
 
@@ -1252,8 +1252,8 @@ namespace Soap.CloudProperties
                 if (Equals(FilteredProjectHistory, value)) return;
                 HistoryBehavior.FilteredProjectHistory = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_added);
-                RefreshProperty(GhcFor.FilteredProjectHistory);
+                RefreshProperty(nameof(CurrentProjectHistoryList_added));
+                RefreshProperty(nameof(FilteredProjectHistory));
             }
         }
 
@@ -1265,8 +1265,8 @@ namespace Soap.CloudProperties
                 if (Equals(FilteredProjectHistory_modified, value)) return;
                 HistoryBehavior.FilteredProjectHistory_modified = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_modified);
-                RefreshProperty(GhcFor.FilteredProjectHistory_modified);
+                RefreshProperty(nameof(CurrentProjectHistoryList_modified));
+                RefreshProperty(nameof(FilteredProjectHistory_modified));
             }
         }
 
@@ -1278,8 +1278,8 @@ namespace Soap.CloudProperties
                 if (Equals(FilteredProjectHistory_deleted, value)) return;
                 HistoryBehavior.FilteredProjectHistory_deleted = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_deleted);
-                RefreshProperty(GhcFor.FilteredProjectHistory_deleted);
+                RefreshProperty(nameof(CurrentProjectHistoryList_deleted));
+                RefreshProperty(nameof(FilteredProjectHistory_deleted));
             }
         }
 
@@ -1325,7 +1325,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(SelectedProjectHistoryChangesetsAdded, value)) return;
                 HistoryBehavior.SelectedProjectHistoryChangesetsAdded = value;
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsAdded);
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsAdded));
             }
         }
 
@@ -1336,7 +1336,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(SelectedProjectHistoryChangesetsModified, value)) return;
                 HistoryBehavior.SelectedProjectHistoryChangesetsModified = value;
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsModified);
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsModified));
             }
         }
 
@@ -1347,7 +1347,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(SelectedProjectHistoryChangesetsDeleted, value)) return;
                 HistoryBehavior.SelectedProjectHistoryChangesetsDeleted = value;
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsDeleted);
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsDeleted));
             }
         }
 
@@ -1358,7 +1358,7 @@ namespace Soap.CloudProperties
             {
                 if (Equals(InMemoryChangesets, value)) return;
                 HistoryBehavior.InMemoryChangesets = value;
-                RefreshProperty(GhcFor.InMemoryChangesets);
+                RefreshProperty(nameof(InMemoryChangesets));
             }
         }
 
@@ -2051,7 +2051,7 @@ namespace Soap.CloudProperties
                 if (_mappingPromptResult == value) return;
 
                 _mappingPromptResult = value;
-                RefreshProperty(GhcFor.MappingPromptResult);
+                RefreshProperty(nameof(MappingPromptResult));
             }
         }
 

@@ -31,9 +31,9 @@ namespace Soap.CompanySettings
                 // DisplayText and DisplayTextOrderValue both derive from Caption, so listeners
                 // bound to them must be told too. The ordinal check still lets a case-only change
                 // through.
-                OnPropertyChanged(PropertyNames.DisplayText);
-                OnPropertyChanged(PropertyNames.DisplayTextOrderValue);
-                OnPropertyChanged(PropertyNames.Caption);
+                OnPropertyChanged(nameof(DisplayText));
+                OnPropertyChanged(nameof(DisplayTextOrderValue));
+                OnPropertyChanged(nameof(Caption));
             }
         }
         private bool isChecked;
@@ -49,7 +49,7 @@ namespace Soap.CompanySettings
                 }
 
                 isChecked = value;
-                OnPropertyChanged(PropertyNames.IsChecked);
+                OnPropertyChanged(nameof(IsChecked));
             }
         }
         #endregion
@@ -68,7 +68,7 @@ namespace Soap.CompanySettings
                 }
 
                 toggleAction = value;
-                OnPropertyChanged(PropertyNames.ToggleAction);
+                OnPropertyChanged(nameof(ToggleAction));
             }
         }
 

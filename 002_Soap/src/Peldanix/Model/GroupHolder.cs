@@ -25,7 +25,7 @@ namespace Soap.Model
                     groupCaption = value;
                     // The caption key is marked as changed only on a real change, before listeners
                     // are told.
-                    AddChangedState(Guardian.GroupHolderKeys.GroupCaption);
+                    AddChangedState(nameof(GroupCaption));
                     RefreshProperty("GroupCaption");
                 }
             }
@@ -42,7 +42,7 @@ namespace Soap.Model
                 if (_isVisible != value)
                 {
                     _isVisible = value;
-                    AddChangedState(Guardian.GroupHolderKeys.IsVisible);
+                    AddChangedState(nameof(IsVisible));
                     RefreshProperty("IsVisible");
                 }
             }

@@ -50,7 +50,7 @@ namespace Soap.SyncTrafficManager
 
             // Unlike the other setters, RelinquishBorrowedElements only raises
             // NotifyPropertyChanged and never calls RefreshProperty.
-            NotifyPropertyChanged( Guardian.ghc.Comment );
+            NotifyPropertyChanged( nameof(Comment) );
          }
       }
 
@@ -66,7 +66,7 @@ namespace Soap.SyncTrafficManager
 
             RefreshProperty( "Compact" );
 
-            NotifyPropertyChanged( Guardian.ghc.Compact );
+            NotifyPropertyChanged( nameof(Compact) );
          }
       }
 
@@ -80,7 +80,7 @@ namespace Soap.SyncTrafficManager
 
             relinquishOptions.CheckedOutElements = value;
 
-            NotifyPropertyChanged( Guardian.ghc.RelinquishBorrowedElements );
+            NotifyPropertyChanged( nameof(RelinquishBorrowedElements) );
          }
       }
 
@@ -96,7 +96,7 @@ namespace Soap.SyncTrafficManager
 
             RefreshProperty( "RelinquishFamilyWorksets" );
 
-            NotifyPropertyChanged( Guardian.ghc.RelinquishFamilyWorksets );
+            NotifyPropertyChanged( nameof(RelinquishFamilyWorksets) );
          }
       }
 
@@ -112,7 +112,7 @@ namespace Soap.SyncTrafficManager
 
             RefreshProperty( "RelinquishProjectStandardWorksets" );
 
-            NotifyPropertyChanged( Guardian.ghc.RelinquishProjectStandardWorksets );
+            NotifyPropertyChanged( nameof(RelinquishProjectStandardWorksets) );
          }
       }
 
@@ -128,7 +128,7 @@ namespace Soap.SyncTrafficManager
 
             RefreshProperty( "RelinquishUserCreatedWorksets" );
 
-            NotifyPropertyChanged( Guardian.ghc.RelinquishUserCreatedWorksets );
+            NotifyPropertyChanged( nameof(RelinquishUserCreatedWorksets) );
          }
       }
 
@@ -144,7 +144,7 @@ namespace Soap.SyncTrafficManager
 
             RefreshProperty( "RelinquishViewWorksets" );
 
-            NotifyPropertyChanged( Guardian.ghc.RelinquishViewWorksets );
+            NotifyPropertyChanged( nameof(RelinquishViewWorksets) );
          }
       }
 
@@ -165,7 +165,7 @@ namespace Soap.SyncTrafficManager
 
             RefreshProperty( "SaveLocalBeforeAfter" );
 
-            NotifyPropertyChanged( Guardian.ghc.SaveLocalBeforeAfter );
+            NotifyPropertyChanged( nameof(SaveLocalBeforeAfter) );
          }
       }
 

@@ -83,7 +83,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_localBasicData, value))
                 return;
             _localBasicData = value;
-            OnPropertyChanged(PropertyNames.LocalBasicData);
+            OnPropertyChanged(nameof(LocalBasicData));
         }
     }
 
@@ -99,8 +99,8 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_visualRoot, value))
                 return;
             _visualRoot = value;
-            OnPropertyChanged(PropertyNames.GlanceCollection);
-            OnPropertyChanged(PropertyNames.VisualRoot);
+            OnPropertyChanged(nameof(GlanceCollection));
+            OnPropertyChanged(nameof(VisualRoot));
             RefreshProperty(nameof(VisualRoot));
         }
     }
@@ -130,7 +130,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_selectedElement, value))
                 return;
             _selectedElement = value;
-            OnPropertyChanged(PropertyNames.SelectedElement);
+            OnPropertyChanged(nameof(SelectedElement));
             RefreshProperty(nameof(SelectedElement));
         }
     }
@@ -150,7 +150,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
                 return;
             }
             _runTime = value;
-            OnPropertyChanged(PropertyNames.RunTime);
+            OnPropertyChanged(nameof(RunTime));
             RefreshProperty(nameof(RunTime));
         }
     }
@@ -163,7 +163,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_refreshCommand, value))
                 return;
             _refreshCommand = value;
-            OnPropertyChanged(PropertyNames.RefreshCommand);
+            OnPropertyChanged(nameof(RefreshCommand));
         }
     }
 
@@ -175,7 +175,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_showInProjectCommand, value))
                 return;
             _showInProjectCommand = value;
-            OnPropertyChanged(PropertyNames.ShowInProjectCommand);
+            OnPropertyChanged(nameof(ShowInProjectCommand));
         }
     }
 
@@ -187,7 +187,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_renameElementCommand, value))
                 return;
             _renameElementCommand = value;
-            OnPropertyChanged(PropertyNames.RenameElementCommand);
+            OnPropertyChanged(nameof(RenameElementCommand));
         }
     }
 

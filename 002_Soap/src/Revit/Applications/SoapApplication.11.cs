@@ -797,7 +797,7 @@ namespace Soap.Revit.Applications
                    if ((addNonDataCommitment_ViewChange) && GuardianPausedFeatureFlags.IsIncomingScanningAndProcessingActive)
                    {
                       DiagnosticLogging.Instance.LogIfEnabled(() => "Calling GatherDocumentChangeElementsForContentUI", () => ot);
-                      GatherDocumentChangeElementsForContentUI(document, projectCookie, aggregated_NonDataCommitmentView_Changes, currentWorkingWorkspaceInEffect, e, extendedInteractionMode, Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag, ot: ot.Forward());
+                      GatherDocumentChangeElementsForContentUI(document, projectCookie, aggregated_NonDataCommitmentView_Changes, currentWorkingWorkspaceInEffect, e, extendedInteractionMode, Storage.Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag, ot: ot.Forward());
                       // The mode is cleared after it is passed, so it applies to one event only.
                       extendedInteractionMode = null;
                    }
@@ -814,7 +814,7 @@ namespace Soap.Revit.Applications
                    }
                    if(GuardianPausedFeatureFlags.IsMessagesAndPromptsActive)
                    {
-                       SoapInterceptedDocumentStorage documentStorage = Soap.Storage.GetSoapInterceptedDocumentStorage(e.GetDocument());
+                       SoapInterceptedDocumentStorage documentStorage = Storage.GetSoapInterceptedDocumentStorage(e.GetDocument());
                        SoapInterceptedDocChangeEventStorage soapInterceptedDocChangeEvent = documentStorage?.InterceptedDocumentChangeEvents?.LastOrDefault();
                        if (!DuplicateInterceptor.DuplicateCommandOverride.IsSkipDuplicateCheckOn(e, soapInterceptedDocChangeEvent))
                        {
@@ -851,7 +851,7 @@ namespace Soap.Revit.Applications
                 finally {
                     // This runs even after an early return, so the family-loaded flag never
                     // carries over to the next event.
-                    Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag = false;
+                    Storage.Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag = false;
 
                    //last always, just to be safe
                    if (!string.IsNullOrEmpty(projectCookie)) 
