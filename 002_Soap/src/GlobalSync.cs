@@ -1,4 +1,3 @@
-using Soap.Mapping.ClientModel.GuardianPropertyItems;
 using MelreNix.Model;
 using System.Collections.Generic;
 using Soap.CloudProperties;

@@ -1,5 +1,4 @@
 using Soap.CloudProperties.Models;
-using Soap.CloudProperties.Models.CloudApps.EnterpriseApps.WorksetElements;
 using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CustomControls;
 using Soap.CustomControls.Alert;
@@ -10,20 +9,10 @@ using Soap.GuardianProperties;
 using Soap.GuardianProperties.TaskDialogs;
 using Soap.GuardianPropertyContract;
 using Soap.MVVM;
-using Soap.MVVM.Commands;
 using Soap.Mapping;
 using Soap.Mapping.ClientModel;
-using Soap.Mapping.PropertyWords;
 using Soap.Models;
 using Soap.Models.Enums;
-using Soap.Models.OperationResponses;
-using Soap.Models.Projects.Interface;
-using Soap.Models.Projects.Interface.FamilyInfo;
-using Soap.NewDocLoader.CustomEnumConfig;
-using Soap.Processor;
-using Soap.Processor.OutputContainer;
-using Soap.UDM;
-using Soap.ViewFilterHandling.UIInterface;
 using Soap.VisualHierarchy;
 using Soap;
 using MelreNix.Model;
@@ -32,7 +21,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
-using DocLoad.ContentTreeNode;
 
 using Soap.MVVM.Converters;
 using System.Runtime.Caching;
@@ -46,11 +34,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Windows;
-using ImageProcessor.Processors;
-using ImageProcessor.Configuration;
-using ApplicationServicesLayer.Backend;
-using Soap.BackendlessTypes;
-using SOAPSandbox;
 
 
 namespace Soap

@@ -2,17 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Soap.Models;
-using Soap.Data;
-using Soap.Controllers;
 using Autodesk.Revit.DB;
 using System.Transactions;
 using Soap.Mapping;
 using Soap;
-using SoapBackendless.ApiHelpers;
-using SoapG.Data.Entities;
-using Soap.Context;
-using SoapG.Data;
-using SoapG.Data.SoapEntities;
 
 namespace Soap.Analytics
 {

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Soap.Mapping;
-using Soap.Controllers;
 using System.Collections;
 using Soap.Models;
 using Autodesk.Revit.UI;
 using System.Windows;
 using System.Windows.Interop;
-using SoapG.Data.SoapEntities;
 using System.Windows.Controls;
-using Soap.Context;
 using System.Windows.Threading;
 
 namespace Soap.Analytics

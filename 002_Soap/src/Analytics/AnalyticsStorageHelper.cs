@@ -1,15 +1,12 @@
 using Autodesk.Revit.DB;
 using MelreNix.Analytics.POCO;
 using Soap.Analytics;
-using Soap.Debugging;
 using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.Revit.Applications;
 using Soap.SessionCaching;
 using Soap.Utils;
-using Soap.Worksharing;
-using Soap.WPF;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -2,7 +2,6 @@ using Soap.Models;
 using Soap.MVVM;
 using Soap.Utils;
 using Soap.Windows;
-using Soap.WPF;
 using System.Windows;
 using System.Windows.Input;
 using UIFramework;

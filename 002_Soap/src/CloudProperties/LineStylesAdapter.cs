@@ -9,15 +9,11 @@ using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.Revit.Applications;
 using Soap.Utils;
-using Soap.GuardianContract;
 using Soap.GuardianPropertyContract;
 using Soap.Extensions;
 using Autodesk.Revit.UI;
 using System.Windows.Threading;
-using Soap.ShortProperties;
-using Soap.DTOContract;
 using Soap.GuardianDTOContract;
-using Soap.ILogSupport;
 
 namespace Soap.CloudProperties
 {

@@ -1,4 +1,3 @@
-using Soap.Context;
 using Soap.Models;
 using Soap.Model;
 using Soap.MVVM;
@@ -6,7 +5,6 @@ using Soap.SessionCaching;
 using Soap.Utils;
 using System;
 using System.Collections.Generic;
-using Soap.DataSource;
 using System.Linq;
 using System.ComponentModel;
 using System.Windows;

@@ -1,5 +1,4 @@
 using Soap.MVVM;
-using Soap.Core.Entity;
 using Soap.Mapping;
 using Soap.Models;
 

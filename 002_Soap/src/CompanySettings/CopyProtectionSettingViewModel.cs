@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Soap.MVVM;
-using Soap.WPF;
 using Newtonsoft.Json;
 using Soap.Mapping;
 using Soap.Models;
-using Soap.NMasterWebApiAccess;
-using Soap.RestWebApiAccess.Model;
 using ActionRelayCommand = Soap.MVVM.ActionRelayCommand;
 using Soap.Windows;
 

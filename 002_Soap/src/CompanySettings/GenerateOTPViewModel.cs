@@ -1,4 +1,3 @@
-using Soap.Annotations;
 using Soap.CustomControls;
 using Soap.Models;
 using Soap.MVVM;

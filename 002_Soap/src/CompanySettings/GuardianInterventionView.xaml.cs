@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Helper;
 using Soap.CustomControls;
 using Soap.Revit.Applications;
 using Soap.Utils;
@@ -29,7 +28,6 @@ using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using LanguageType = Autodesk.Revit.ApplicationServices.LanguageType;
 using Margin = System.Windows.Thickness;
 using Panel = System.Windows.Controls.Panel;
-using SessionCaching = Soap.SessionCaching.SessionCaching;
 using SessionLightCache = Soap.SessionCaching.SessionLightCache;
 using Size = System.Windows.Size;
 using Visibility = System.Windows.Visibility;

@@ -1,14 +1,6 @@
 using Soap.CompanySettings.ProjectsFeed.Filter;
-using Soap.Controls;
-using Soap.DataContracts.GraphicalControls;
-using Soap.MachineLearning.MappingExplorer;
 using Soap.MVVM;
-using Soap.MVVM.Commands;
-using Soap.MVVM.UIControls;
 using System.Windows;
-using Soap.NewDocLoader.Catalogue.UIInterface;
-using Soap.BackendlessTypes;
-using Soap.ViewFilterHandling.UIInterface;
 
 namespace Soap.CompanySettings
 {

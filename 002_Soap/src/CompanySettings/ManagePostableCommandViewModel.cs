@@ -1,4 +1,3 @@
-using Guardian;
 using Soap.GuardianLists;
 using Soap.Mapping;
 using Soap.Models;

@@ -2,7 +2,6 @@ using Soap.Windows;
 using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.UI;
-using SoapWBEncryption;
 
 namespace Soap.CompanySettings
 {

@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Threading;
 using Autodesk.Revit.DB;
 using Soap.Utils;
-using Soap.DomainModel.Extensions;
-using Soap.Dto.Services.Update;
 using Soap.ProjectCentral;
 using Soap.Properties;
 using Soap.Mapping;
@@ -15,17 +13,13 @@ using Soap.Revit.Applications;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.SessionCaching;
-using Soap.Utilities;
 using Soap.SyncTrafficManager.Managers;
 using Soap.SyncTrafficManager;
 using Soap;
 using Soap.Messaging;
 using Soap.VisualHierarchy;
 using Soap.CustomControls;
-using Soap.ProjectCentral.Synchronization;
 using Soap.CompanySettings.ProjectsFeed;
-using Soap.CompanySettings.TreeView;
-using Soap.CompanySettings.TabModels;
 
 namespace Soap.CompanySettings
 {

@@ -3,10 +3,7 @@ using Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup;
 using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
 using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.Labels;
-using Soap.Labels.Services;
 using Soap.Labels.UI;
-using Soap.DataLayer.Labels;
-using Soap.DataLayer.Projects;
 using Soap.Events.Labels;
 using Soap.Model;
 using Soap.MVVM;
@@ -20,7 +17,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Collections.ObjectModel;
-using Soap.CompanySettings.ProjectsFeed.ProjectsListView;
 using Soap.VisualHierarchy;
 using Soap.Analytics;
 

@@ -8,27 +8,14 @@ using System.Windows.Threading;
 
 using Newtonsoft.Json;
 
-using Soap.Api.AdminApiMessages;
-using Soap.Api.Networking;
-using Soap.BackendAPI;
-using Soap.CompanySettings.ExportableParser.WordParser.Types;
 using Soap.CompanySettings.ProjectsFeed;
 using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
-using Soap.Context;
-using Soap.DataAccess.Labels;
-using Soap.DashboardInfoLoader.Models.Project;
-using Soap.DataAccess.Queries;
 using Soap.Events.Labels;
-using Soap.HpsWebApp;
 using Soap.Labels;
-using Soap.Logging;
 using Soap.MVVM;
-using Soap.Networking;
-using Soap.StatusImpl;
 using Soap.Utils;
 using Soap.VisualHierarchy;
-using Soap.Wpf.ExtendedWpf;
 
 namespace Soap.CompanySettings
 {

@@ -3,27 +3,16 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using FastCloner.Code;
 using Soap.CompanySettings.ProjectsFeed;
-using Soap.CompanySettings.ProjectsFeed.ProjectFeedParameters.ProjectMapset;
-using Soap.Converters;
-using Soap.LocalConfigSettings;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Revit.Applications;
-using Soap.Views;
-using Soap.Views.Projects;
-using Soap.Views.Projects.ProjectMapset;
 using Soap.VisualHierarchy;
-using Soap.Yort;
-using Soaptag.Utils.Tag;
-using Soaptag.Views;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using static Soap.Utils.RevitUtils;
-using TablerIcons;
-using EditTagPopup = Soap.CompanySettings.ConfigSettingsPopups.EditTagPopup;
 #endregion Global_Imports
 
 namespace Soap.CompanySettings

@@ -13,13 +13,11 @@ using Soap.Events.ProjectCentral;
 using Soap.LoadIntersepter.Mappings;
 using Soap.Mapping;
 using Soap.Models;
-using Soap.Models.DataAnnotations;
 using Soap.MVVM;
 using Soap.Revit.Applications;
 using Soap.Utils;
 using Soap.VisualHierarchy;
 
-using MelreNix.Errors;
 using MelreNix.Model;
 
 namespace Soap.CompanySettings {

@@ -7,32 +7,19 @@ using System.Threading.Tasks;
 using System.Windows;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
-using Soap.Authentication;
-using Soap.ChangeIndicator;
-using Soap.Client;
-using Soap.CompanySettings.NewProject;
 using Soap.CompanySettings.ProjectsFeed;
-using Soap.Enums;
 using Soap.Events.Project;
 using Soap.Mapping;
-using Soap.Messages.Project;
-using Soap.Messages.Shared;
-using Soap.Messages.User;
 using Soap.Models;
-using Soap.Models.Mapping;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Revit.Applications;
-using Soap.SemanticTags;
 using Soap.SessionCaching;
-using Soap.Status;
 using Soap.Utils;
-using Soap.Utils.Export;
 using MelreNix.Model;
 using MelreNixModels = MelreNix.Model;
 using Soap.ProjectConfigs;
 using Soap.CustomControls;
-using Soap.CompanySettings.Models.Mapping;
 
 namespace Soap.CompanySettings
 {

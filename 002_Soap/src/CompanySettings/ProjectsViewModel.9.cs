@@ -10,7 +10,6 @@ using Soap.CompanySettings.ProjectsFeed;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
-using Soap.MVVM.Popup;
 using Soap.Revit.Applications;
 using Soap.SessionCaching;
 using Soap.Utils;

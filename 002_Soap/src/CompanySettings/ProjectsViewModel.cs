@@ -3,7 +3,6 @@ using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CompanySettings.ProjectsFeed.LocalProfile;
 using Soap.CompanySettings.ProjectsFeed.ManageCustomTab;
 using Soap.Models;
-using Soap.Models.Json;
 using Soap.MVVM;
 using Soap.MVVM.AyncCommand;
 using Soap.Utils;

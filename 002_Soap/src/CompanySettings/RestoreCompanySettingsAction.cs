@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls; 
 using Soap.MVVM.Converters;
 using Soap.MVVM;
-using Soap.Androgenous.Models.CompanySettings;
-using ApplicationServicesLayer.Backend;
-using Soap.BackendlessTypes;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
 

@@ -1,8 +1,5 @@
 using Soap.Mapping;
 using Soap.MVVM;
-using Soap.MVVM.Extensions;
-using Soap.View.Controls;
-using Soap.View.Mapping;
 using Soap.Windows;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using Guardian;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,12 +8,9 @@ using Soap.CustomControls;
 using Soap.Extensions;
 using Soap.Models;
 using Soap.MVVM;
-using Soap.MVVM.CustomControls;
-using Soap.MVVM.Extensions;
 using Soap.Mapping;
 using Soap.Properties;
 using Soap.Windows;
-using Soap.Models.Licensing;
 
 namespace Soap.CompanySettings
 {

@@ -1,5 +1,3 @@
-using Guardian.Domain;
-using Guardian.Domain.Data;
 using Soap.MVVM;
 using Soap.Utils;
 using System;

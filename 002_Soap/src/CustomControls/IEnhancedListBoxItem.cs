@@ -1,5 +1,4 @@
 using Soap.Events.General;
-using Soap.MVVM.Commands;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

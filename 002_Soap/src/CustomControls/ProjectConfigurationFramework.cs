@@ -1,8 +1,4 @@
-using ApplicationServicesLayer.Backend;
 using Newtonsoft.Json.Linq;
-using Soap.BackendlessTypes;
-using Soap.Interfaces;
-using MelreNix.BackendAccess;
 using System.Windows;
 using Soap;
 using System.Net.NetworkInformation;

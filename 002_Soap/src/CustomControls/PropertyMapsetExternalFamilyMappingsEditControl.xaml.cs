@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using Soap.Common;
 using Soap.Mapping;
 
 namespace Soap.CustomControls;

@@ -1,12 +1,7 @@
 using Backendless.Files.Exceptions.Permissions;
 using Newtonsoft.Json;
 using PropertyChanged;
-using Soap.APIUtils.Models.Backendless;
-using Soap.Context;
-using Soap.Gestures.Events.Listeners;
 using Soap.Properties;
-using Soap.Revit.Persistent;
-using Soap.Revit.Settings.SettingItems;
 using Soap.Utils;
 using Soap.VisualHierarchy;
 using System;
@@ -18,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
-using static Soap.Revit.Settings.SettingItems.CommonSettings;
 
 namespace Soap.CustomControls
 {

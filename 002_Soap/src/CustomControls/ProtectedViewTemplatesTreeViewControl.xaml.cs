@@ -7,9 +7,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.TextFormatting;
 using Soap.VisualHierarchy;
-using Soap.Context;
 using Soap.Properties;
-using Soap.Revit.VisualHierarchy;
 using Soap.Utils;
 
 namespace Soap.CustomControls

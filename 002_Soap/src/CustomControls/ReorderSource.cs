@@ -2,11 +2,8 @@ using Soap;
 using Soap.CustomControls.TreeListView.FilterControl;
 using System.Windows;
 using System.Windows.Controls;
-using Soap.MVVM.Commands;
 using Soap.MVVM;
-using Soap.MVVM.UIControls;
 using Soap.MVVM.Converters;
-using Soap.Controls;
 
 namespace Soap.CustomControls
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Newtonsoft.Json;
-using Soap.Resources;
 
 namespace Soap.CustomControls
 {

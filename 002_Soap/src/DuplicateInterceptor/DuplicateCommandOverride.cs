@@ -4,7 +4,6 @@ using System.Linq;
 using Soap;
 using Soap.Revit;
 using Soap.Windows;
-using Soap.Context;
 using Soap.Utils;
 
 using Autodesk.Revit.DB;

@@ -3,7 +3,6 @@ using System;
 using Soap;
 using Soap.Revit;
 using Soap.Windows;
-using Soap.Context;
 using Soap.Utils;
 
 using Autodesk.Revit.DB;

@@ -1,31 +1,21 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ApplicationServicesLayer.Backend;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using CalveMex.Comparer;
 
-using DocLoad.Interfaces;
 using Soap.CloudProperties.Models;
-using Soap.Comparer;
 using Soap.GuardianLists;
 using Soap.GuardianProperties;
 using Soap.GuardianProperties.TaskDialogs;
 using Soap.Models;
-using Soap.MVVM.Commands;
 using Soap.MVVM.Converters;
-using Soap.Processor;
-using Soap.UDM;
-using Soap.VisualHierarchy.Models;
 using MelreNix.Model;
 using System.Windows;
 using System.Xml.Serialization;
 using Soap.CustomControls;
 using System.Windows.Controls;
 using Soap.MVVM;
-using Soap.Comparer.Extension;
-using Soap.CompanySettings.FilterOptionBuilders;
 
 namespace Soap.GuardianDTOContract
 {

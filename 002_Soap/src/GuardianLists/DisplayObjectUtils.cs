@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Structure;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.GuardianLists.DisplayObject;
 using Soap.Properties;
 using Soap.Utils;

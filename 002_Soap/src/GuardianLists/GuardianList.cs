@@ -1,4 +1,4 @@
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using System;
 using System.Collections.Generic;
 using System.Linq;

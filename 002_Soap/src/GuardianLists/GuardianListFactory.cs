@@ -1,11 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
-using Soap.Advisor;
-using Soap.Conversions;
 using Soap.Extensions;
-using Soap.GuardianLists.Advisor;
 using Soap.LoadIntersepter.RevitKnowledgebase;
-using Soap.Revit.Duplicators;
 using Soap.Revit.Updaters;
 using System.Collections.Generic;
 using System.Linq;

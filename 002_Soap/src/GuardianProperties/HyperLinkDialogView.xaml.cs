@@ -1,5 +1,4 @@
 using System.Windows;
-using Guardian.Utilities;
 using Soap.Windows;
 
 namespace Soap.GuardianProperties

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Soap.Comparer;
 
 namespace Soap.GuardianProperties
 {

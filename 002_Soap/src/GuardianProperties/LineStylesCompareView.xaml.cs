@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Soap.Core.Extensions;
-using Soap.Extension;
 using Soap.GuardianPropertyContract;
-using Soap.ModelPropertyContract;
 using Soap.MVVM;
 using Soap.Utils;
 

@@ -8,16 +8,9 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
-using Soap.ApplicationData;
-using Soap.AutoSetting;
-using Soap.GuardianFramework.Models;
 using Soap.GuardianPropertyContract;
-using Soap.GuardianPropertyContract.Models;
-using Soap.GuardianTermManagerContract;
-using Soap.GuardianTermManagerContract.Models;
 using Soap.Mapping.ClientModel.Factory;
 using Soap.MVVM;
-using Soap.ViewManagement.Application_Driven;
 using UIFramework;
 
 #endregion

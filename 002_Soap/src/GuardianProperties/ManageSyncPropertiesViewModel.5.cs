@@ -1,14 +1,9 @@
-using Soap.Context;
-using Soap.Dialogues;
-using Soap.Documents.Explorer;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
-using SOAPBackendless.DataModel;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
-using Guardian.Controls.Custom;
 using Soap.GuardianPropertyContract;
 using Newtonsoft.Json;
 

@@ -1,12 +1,5 @@
-using Guardian.Controls.Custom;
-using Guardian.Resources;
-using Guardian.Spaces;
-using Soap.Context;
-using Soap.Dialogues;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
-using Soap.Wpf;
-using SOAPBackendless.DataModel;
 using System.Windows;
 using System.Windows.Controls;
 using Soap.GuardianPropertyContract;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Soap.Resources.Views;
 using Soap.Utils;
 using Soap.Windows;
 

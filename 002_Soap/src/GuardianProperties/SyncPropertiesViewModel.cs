@@ -9,7 +9,6 @@ using Soap.ClientModel.SystemFamilyKinds;
 using Soap.CloudProperties;
 using Soap.CloudProperties.DynamicParameters;
 using Soap.CloudProperties.Models;
-using Soap.Common;
 using Soap.Analytics;
 using Soap.Models.Enums;
 using Soap.GuardianDTOContract;

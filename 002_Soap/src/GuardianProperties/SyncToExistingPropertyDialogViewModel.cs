@@ -15,7 +15,6 @@ using Soap.CloudProperties;
 using System.Collections.ObjectModel;
 using Soap.GuardianProperties.TaskDialogs;
 using Soap.CloudProperties.Models;
-using Soap.Utility;
 using Soap.Model;
 using Soap.Models;
 

@@ -1,10 +1,6 @@
 using Soap.DuplicateInterceptor;
 using Soap.Extensions;
 using Soap.GuardianDTOContract;
-using Soap.GuardianJobManager.DataMigration;
-using Soap.GuardianJobManager.DataObjects;
-using Soap.GuardianJobManager.DataObjects.Interface;
-using Soap.GuardianJobManager.DataObjects.V2;
 using Soap.GuardianPropertyContract;
 using Soap.MVVM;
 using Soap.Utils;
@@ -13,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using CloudProperty = Soap.Models.CloudProperty;
-using PropertySetCategories = Soap.GuardianJobManager.Model.V2.Enumerations.PropertySetCategories;
 using Soap.Models;
 using Soap.CloudProperties.DynamicParameters;
 using Soap.Models.Enums;

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Forms;
-using Soap.GuardianJobManager.DataMigration;
-using Soap.GuardianJobManager.DataObjects;
 using Soap.MVVM;
 using Soap.Utils;
 using Soap.GuardianPropertyContract;
@@ -18,8 +16,6 @@ using Soap.GuardianLists.DisplayObject;
 using Autodesk.Revit.DB;
 using Soap.Extensions;
 using Soap.Properties;
-using Soap.CustomControls.DataModel;
-using CloudProperty = Soap.Models.CloudProperty;
 
 namespace Soap.GuardianProperties
 {

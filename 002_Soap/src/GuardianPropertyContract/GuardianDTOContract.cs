@@ -4,7 +4,6 @@ using Soap.CloudProperties.Models;
 using Soap.GuardianLists;
 using Soap.GuardianProperties;
 using Soap.Models;
-using Soap.NewDocLoader.CustomEnumConfig;
 using Soap.NewDocLoader.Explorer;
 using System;
 using System.Collections.Generic;

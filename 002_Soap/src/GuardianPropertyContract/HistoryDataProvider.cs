@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Soap.Analytics;
-using Soap.Infra.BackendlessAPI.Domain;
 using Soap.MVVM;
 using Soap.Mapping;
 using Soap.Models;

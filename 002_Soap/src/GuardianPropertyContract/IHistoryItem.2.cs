@@ -1,11 +1,8 @@
 namespace Soap.GuardianPropertyContract
 {
-    using Soap.GuardianProperties.SupportingObjects;
     using Soap.Models;
-    using Soap.Models.SupportingObjects;
     using Soap.NewDocLoader.Explorer;
     using Soap.RevitKnowledgebase;
-    using Soap.RevitKnowledgebase.ElementCache;
     using System;
     using System.Drawing;
     using System.Threading.Tasks;

@@ -3,34 +3,20 @@ using Autodesk.Revit.DB.Structure;
 using Soap.GuardianLists;
 using Soap.GuardianProperties;
 using Soap.Models;
-using Soap.NewDocLoader.CustomEnumConfig;
 using Soap.NewDocLoader.Explorer;
 using System.Collections.Generic;
-using DocLoaderHelpers;
 using System.Xml.Serialization;
 using Soap.CustomControls;
-using Soap.MVVM.Commands;
 using Soap.MVVM.Converters;
-using Soap.DataContracts.GraphicalControls;
-using Soap.FavoriteHandling;
 using Soap.GuardianDTOContract;
 using Soap.GuardianProperties.TaskDialogs;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter;
 using Soap.MVVM;
-using Soap.UDM;
 using Soap.VisualHierarchy;
-using Soap.VisualHierarchy.Collections;
-using Soap.VisualHierarchy.Models;
-using Soap.VisualHierarchy.Models.Actions;
-using Soap.Models.Projects.Interface;
 using Soap.NewDocLoader.Processor;
-using ApplicationServicesLayer.Backend;
-using Soap.Comparer.BulkChangeMapper;
 using System.ComponentModel.DataAnnotations;
 using System.Windows;
-using Soap.Comparer.Extension;
-using Soap.Comparer;
 
 namespace Soap.GuardianPropertyContract
 {

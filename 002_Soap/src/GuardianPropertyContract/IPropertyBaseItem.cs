@@ -1,7 +1,6 @@
 namespace Soap.GuardianPropertyContract
 {
     using Soap.GuardianProperties;
-    using Soap.GuardianProperties.SupportingObjects;
     using Soap.NewDocLoader.Explorer;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

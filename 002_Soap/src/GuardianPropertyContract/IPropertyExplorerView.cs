@@ -1,6 +1,5 @@
 namespace Soap.GuardianPropertyContract
 {
-    using Soap.Models.Serializables;
     using System.Windows;
     using System.Windows.Markup;
 

@@ -6,7 +6,7 @@ namespace Soap.GuardianPropertyContract
     using Soap.Models;
     using Soap.NewDocLoader;
     using Soap.NewDocLoader.DocumentLevel;
-    using Soap.NewDocLoader.Entity.RevitEntity;
+    using static Soap.NewDocLoader.Entity.RevitEntity;
     using Soap.NewDocLoader.Explorer;
     using Soap.RevitKnowledgebase;
     using System.Collections.Generic;

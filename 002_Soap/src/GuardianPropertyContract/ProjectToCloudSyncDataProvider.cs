@@ -7,13 +7,11 @@ using LoadIntersepter;
 using Mapping;
 using NewDocLoader.DocumentLevel;
 using NewDocLoader.Explorer;
-using NewDocLoader.Explorer.ViewModels;
 using MelreNix.Model;
 using Soap.Models;
 
 using System.Windows.Threading;
 using Soap.CloudProperties.Models;
-using Soap.Config;
 using Soap.CloudProperties;
 using Soap.Extensions;
 using Soap.LoadIntersepter.RevitKnowledgebase;

@@ -1,5 +1,4 @@
 using System;
-using SOAPBackendlessAPI;
 
 namespace Soap.License
 {

@@ -1,28 +1,17 @@
 using Autodesk.Revit.DB;
 using Soap;
 using Soap.CustomControls;
-using Soap.DBDefinition;
 using Soap.GuardianPropertyContract;
-using Soap.Loading;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.Mappings;
-using Soap.LocalManagement;
 using Soap.Model;
-using Soap.Model.LoaderClientExplorer;
 using Soap.MVVM;
 using Soap.NewDocLoader;
 using Soap.NewDocLoader.Explorer;
-using Soap.NewDocLoader.Host;
-using Soap.NewDocLoader.Views;
-using Soap.NewDocLoader.Views.Entry;
-using Soap.NewDocLoader.Views.Free;
-using Soap.ProgressWindow;
 using Soap.Properties;
 using Soap.RevitKnowledgebase;
-using Soap.SOAPMapping.Core;
 using Soap.Utils;
 using Soap.VisualHierarchy;
-using Soap.NewDocLoader.Data;
 using System;
 using System.Collections;
 using System.Linq;
@@ -31,7 +20,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Soap.Modules.WhatsNew;
 using Soap.ProjectCleanup;
 
 namespace Soap.LoadIntersepter {

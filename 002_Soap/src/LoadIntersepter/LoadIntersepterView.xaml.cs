@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Soap.Properties;
 using Soap.NewDocLoader.Explorer;
-using static Soap.Utils.CommonUtils;
 using Soap.VisualHierarchy;
 using Soap.MVVM;
 using System.ComponentModel;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Soap.Windows;
 using Soap.Windows.Win32;
 using Soap.Utils;
-using Guardian;
 
 
 namespace Soap.MVVM

@@ -1,5 +1,4 @@
 using Soap.Utils;
-using Guardian;
 
 
 namespace Soap.MVVM

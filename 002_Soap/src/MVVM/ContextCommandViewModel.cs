@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using Soap.Windows;
-using Guardian;
 
 
 namespace Soap.MVVM

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Guardian;
 
 
 namespace Soap.MVVM

@@ -8,7 +8,6 @@ using System.Text;
 using System.Runtime.InteropServices;
 using Soap.Utils;
 using Soap.Revit.Applications;
-using Guardian;
 
 
 namespace Soap.MVVM

@@ -1,5 +1,4 @@
 using System.Windows;
-using Guardian;
 
 
 namespace Soap.MVVM

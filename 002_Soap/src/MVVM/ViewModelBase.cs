@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using Soap.Windows;
-using SoapCore40;
-using Soap.Authentication;
 using System.Windows.Input;
 
 namespace Soap.MVVM

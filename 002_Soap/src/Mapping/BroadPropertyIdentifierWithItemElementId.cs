@@ -4,7 +4,6 @@ using Soap.Extensions;
 using Soap.Models;
 using Soap.RevitKnowledgebase;
 using Soap.Utils;
-using MelreNix.Common;
 using System;
 using System.Runtime.CompilerServices;
 #endregion

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Newtonsoft.Json;
-using Soap.Models.Common;
 using Soap.Properties;
 using Soap.Revit.Applications;
 using Soap.Utils;

@@ -1,15 +1,11 @@
 using System;
-using Soap.Context;
 using Soap.CustomControls;
 using Soap.GuardianPropertyContract;
-using Soap.Interop;
-using Soap.InteropHelpers;
 using Soap.Models;
 using Soap.Mapping;
 using MelreNix.Model;
 using Soap.Extensions;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Soap.NewDocLoader.Control;
 using Soap.NewDocLoader.Entity;
 using Soap.Properties;
 

@@ -1,26 +1,13 @@
 using System.Collections.ObjectModel;
-using MelreNix.Services;
 using Soap.Models.Enums;
 using Soap.Properties;
-using Soap.Statics.UIEvents;
-using Soap.Statics;
 using Soap.Models;
-using Soap.Helpers;
 
-using Soap.Statics.Factories;
 using Soap.Mapping.ClientModel;
-using Soap.DataModel.Mapping;
-using SoapCore40.Mapping;
-using Soap.Extension;
 
 using Soap.Utils;
 using System.Runtime.Caching;
-using Soap.Common.Extensions;
 
-using MelreNix.Model.Exchange;
-using Soap.DataModel.Mapping.Context;
-using Soap.DataModel.Mapping.Context.Interface;
-using MelreNix.Model.Parameter;
 using PropertyType = MelreNix.Model.PropertyType;
 
 namespace Soap.Mapping

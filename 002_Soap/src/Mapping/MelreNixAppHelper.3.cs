@@ -1,6 +1,5 @@
 using Soap.Models;
 using Soap.Revit.Applications;
-using Soap.Revit.RevitSyncScheduler;
 using Soap.SessionCaching;
 using Soap.Utils;
 using System;

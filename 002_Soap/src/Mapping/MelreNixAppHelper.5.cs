@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Soap.Extensions;
 using Soap.Models;
-using Soap.RestApi;
 using Soap.Utils;
 using DiagnosticLogging = Soap.Utils.DiagnosticLogging;
 using System;

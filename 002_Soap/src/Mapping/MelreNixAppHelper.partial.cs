@@ -1,17 +1,5 @@
-using MelreNix.Comparer;
-using Soap.Callbacks.ProjectUpdateAndSyncManager;
-using Soap.Constants.Env;
-using Soap.EnterpriseLevel.PMCDashboard.Constants;
 using Soap.Models;
-using Soap.Models.BIM360;
-using Soap.Models.PhaseCreate;
-using Soap.Models.ProjectCloseLock;
-using Soap.Models.TimestampTracker;
-using Soap.Models.WorkspaceConvert;
 using Soap.Properties;
-using Soap.Revit.Addins.DataTool.Models.Smartsheet;
-using Soap.Revit.Addins.DataTool.Models.SystemInformation;
-using Soap.Revit.Addins.DataTool.Models.UserEvents;
 using Soap.Revit.Applications;
 using Soap.Utils;
 using System;
@@ -20,28 +8,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Threading;
-using Soap.MessageSystem.SignalR;
-using UiFramework.Models;
-using Soap.Models.QCTool;
 using System.Windows;
 using Environment = System.Environment;
 using Microsoft.Rest;
-using Soap.Logger;
-using Soap.EnterpriseLevel.AdminPanel.Constants;
-using Soap.Models.PrivilageCheck;
-using Soap.Models.Health;
-using Soap.Models.InstanceSettings;
-using Soap.Models.Email;
-using PermissionType = Soap.Utils.ProjectSyncSessionManager.PermissionType;
-using Soap.Models.BimConvert;
 using System.Xml.Linq;
 using Microsoft.Rest.Serialization;
 using System.Net;
 using System.Net.Http;
-using Soap.Models.RoundTrip;
-using Soap.Models.Archive;
-using Soap.Models.External;
-using Soap.Models.Label;
 
 namespace Soap.Mapping
 {

@@ -1,20 +1,7 @@
 using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json;
-using Soap.EncryptionKeys;
-using Soap.Exceptions;
 using Soap.Models;
-using Soap.Models.Impls;
-using Soap.Models.Impls.GuardianSyncSettings;
 using Soap.Utils;
-using Soap.Utils.Impls;
-using Soap.Utils.Impls.PublishImpls;
-using Soap.Utils.PublishImpls;
-using Soap.Utils.Schema;
-using Soap.Views;
-using SOAPBackendless;
-using SoapLiveCharts.Charts;
-using SoapLiveCharts.Data;
-using SoapLiveCharts.Interactions;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,15 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Soap.Context;
 using Soap.Extensions;
-using Soap.RestAPICalls;
-using Soap.Utils.Elements;
-using Soap.Utils.Impls.StatsPackageImpls;
-using Soap.Utils.Impls.WarningStats;
-using Soap.Utils.ResourceUsageImpls;
-using Soap.Utils.Impls.Lights;
-using Soap.Utils.Impls.Lights.PatternGenerators;
 
 namespace Soap.Mapping
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Soap.ExceptionHandling;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Properties;

@@ -1,5 +1,4 @@
 using System;
-using Soap.ExceptionHandling;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Properties;

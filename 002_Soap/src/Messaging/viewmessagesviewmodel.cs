@@ -1,12 +1,9 @@
 using Autodesk.Revit.DB;
 using Soap.Behaviors;
-using Soap.CloudBroadcast;
 using Soap.CustomControls;
-using Soap.Helpers;
 using Soap.License;
 using Soap.Mapping;
 using Soap.Messaging;
-using Soap.MultiEngineering;
 using Soap.Revit.Applications;
 using Soap.SessionCaching;
 using Soap.Utils;
@@ -20,8 +17,6 @@ using Models = Soap.Models;
 using UI = Soap.Properties;
 using Soap.Model.Accordion;
 using Soap.Model.Common;
-using CB = Soap.CloudBroadcast;
-using Soap.Utils.ExtensionMethods;
 using Soap.ProjectCentral.BroadcastMessage;
 using Soap.MVVM;
 

@@ -1,5 +1,4 @@
 using System;
-using Guardian;
 using Soap.MVVM;
 
 namespace Soap.Models;

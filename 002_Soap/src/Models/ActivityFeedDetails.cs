@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Media.Imaging;
-using Guardian;
 using Soap.MVVM;
 
 namespace Soap.Models;

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Guardian;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.MVVM;
 using Soap.WorksetManager;
 

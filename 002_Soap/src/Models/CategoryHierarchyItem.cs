@@ -1,10 +1,7 @@
 using Soap.License;
 using Soap.Mapping;
 using Soap.NestedCondition;
-using Soap.NestedCondition.Comparison;
 using Soap.NestedCondition.Dialogs;
-using MelreNix.Model.CustomEqualityComparison.Attributes;
-using MelreNix.Model.NestedCondition.Comparison;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,7 +9,6 @@ using System.Linq;
 using Soap.VisualHierarchy;
 using Category = Autodesk.Revit.DB.Category;
 using Soap.Extensions;
-using ActionType = Soap.Mapping.ActionType;
 using Soap.GuardianLists.DisplayObject;
 
 namespace Soap.Models

@@ -1,8 +1,7 @@
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.MVVM;
 using System;
 using Autodesk.Revit.DB;
-using Guardian;
 using Newtonsoft.Json;
 using Document = Autodesk.Revit.DB.Document;
 

@@ -1,7 +1,5 @@
 namespace Soap.Models
 {
-    using Guardian;
-    using Guardian.Utilities;
     using System;
     using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Soap.Models.Common;
 using Soap.MVVM;
 
 namespace Soap.Models

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Guardian.Core.Core;
 using Newtonsoft.Json;
 using Soap.GuardianPropertyContract;
 using Soap.MVVM;
-using Soap.PathCalculation.IO;
 
 namespace Soap.Models
 {

@@ -7,7 +7,6 @@ using Soap.Mapping;
 using Soap.MVVM;
 using Soap.NestedCondition.Dialogs;
 using Soap.NestedCondition.Evaluation;
-using Soap.NestedCondition.Evaluation.Rules;
 
 namespace Soap.Models
 {

@@ -1,10 +1,8 @@
-using Guardian.Shared;
 using Soap.ClientModel.SystemFamilyKinds;
 using Soap.Extensions;
 using Soap.MVVM;
 using System.Collections.Generic;
 using System.Linq;
-using static Guardian.Shared.GuardianConstants.ErrorMessages;
 using static Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations;
 using static Soap.CloudProperties.DynamicParameters.GuardianParameterAdapator;
 using static Soap.Mapping.ClientModel.Factory.GuardianAssignmentFactory;

@@ -1,4 +1,4 @@
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.Extensions;
 using Soap.Models.Enums;
 using System;

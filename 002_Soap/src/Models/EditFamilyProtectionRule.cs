@@ -7,7 +7,6 @@ using Soap.CompanySettings;
 using Soap.License;
 using Soap.Mapping;
 using Soap.MVVM;
-using Soap.MVVM.PropertyChanged;
 using Soap.NestedCondition.Dialogs;
 using Soap.NestedCondition.Evaluation;
 using Soap.Properties;

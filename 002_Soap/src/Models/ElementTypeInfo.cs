@@ -1,10 +1,8 @@
 using Autodesk.Revit.DB;
 using FastCloner.Code;
 using Newtonsoft.Json;
-using Soap.Common.RevitUIFramework.Extensions;
 using Soap.Extensions;
 using Soap.Utils;
-using MelreNix.UI.Utils;
 using System.Xml.Serialization;
 
 namespace Soap.Models

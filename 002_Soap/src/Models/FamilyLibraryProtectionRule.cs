@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using MelreNix.Model.NestedCondition.Comparison;
 using Newtonsoft.Json;
-using Guardian;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.Mapping;
 using Soap.MVVM;

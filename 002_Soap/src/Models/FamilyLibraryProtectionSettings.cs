@@ -5,7 +5,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.MVVM;
-using Soap.MVVM.PropertyChanged;
 using Soap.NestedCondition.Dialogs;
 using Soap.SessionCaching;
 using Soap.Utils;

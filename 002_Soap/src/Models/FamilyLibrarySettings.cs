@@ -5,7 +5,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Guardian;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.Mapping;
 using Soap.MVVM;

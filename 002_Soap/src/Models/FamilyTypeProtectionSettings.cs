@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Guardian;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.MVVM;
 using Soap.NestedCondition.Dialogs;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
-using Soap.Context;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.Extensions;
 using Soap.GuardianDTOContract;

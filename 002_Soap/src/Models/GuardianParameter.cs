@@ -4,7 +4,7 @@ namespace Soap.Models
     using Autodesk.Revit.DB;
     using Autodesk.Revit.DB.Visual;
     using Enums;
-    using Soap.CustomControls.EditableComboBox;
+    using static Soap.CustomControls.EditableComboBox;
     using Soap.CustomEqualityComparison.Attributes;
     using Soap.Extensions;
     using Soap.GuardianDTOContract;
@@ -12,7 +12,6 @@ namespace Soap.Models
     using Soap.GuardianLists.DisplayObject;
     using Soap.GuardianPropertyContract;
     using Soap.Models.Enums;
-    using Soap.Models.ParameterValues;
     using Soap.MVVM;
     using Soap.Mapping.ClientModel.Factory;
     using Soap.NewDocLoader;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MelreNix.Model.NestedCondition.Comparison;
 using System;
 
 namespace Soap.Models

@@ -4,7 +4,6 @@ using Soap.Model;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Utils;
-using Soap.WPF.Logging;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using System.Linq;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.NestedCondition.Dialogs;
-using Soap.NestedCondition.Utils;
 
 namespace Soap.Models
 {

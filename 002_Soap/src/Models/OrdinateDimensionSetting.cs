@@ -2,7 +2,6 @@ using FastCloner.Extensions;
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.GuardianDTOContract;
-using Soap.ImageProcessing;
 using Soap.Models.Enums;
 using Soap.MVVM;
 using Soap.Utils;

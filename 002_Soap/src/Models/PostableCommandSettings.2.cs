@@ -1,29 +1,13 @@
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.MVVM;
-using MelreNix.General;
 using Newtonsoft.Json;
-using MelreNix.Items.Posting;
 using System.Data.SqlTypes;
 using Soap.Extensions;
 using Autodesk.Revit.DB;
 using Soap.Properties;
 using System.Runtime.Caching;
-using Soap.ViewModels.UI;
 using System.Windows;
-using Soap.DataSource;
-using MelreNix.Items.Tracking;
 using MelreNix.Model;
-using MelreNix.Items.Tracking.TrackedItemMetadatas;
-using Soap.Common.UI.Builders;
-using Soap.Models.EventViewmodels;
-using Soap.Controls.TextDialog.ViewModel;
-using MelreNix.Workshare;
-using MelreNix.API;
-using MelreNix.Models.Performance.Metrics;
-using Soap.Performance;
-using MelreNix.Framework.Metrics;
-using MelreNix.Framework.Processors;
-using MelreNix.Framework.Models.Core;
 
 namespace Soap.Models
 {

@@ -1,5 +1,3 @@
-using Soap.Context;
-using Soap.Interoperability;
 using Soap.MVVM;
 using Soap.Mapping;
 using Soap.Properties;

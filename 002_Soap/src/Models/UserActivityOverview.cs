@@ -1,5 +1,4 @@
 using System;
-using Guardian;
 using Newtonsoft.Json;
 using Soap.MVVM;
 using Soap.Utils;

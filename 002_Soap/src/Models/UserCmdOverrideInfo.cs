@@ -1,4 +1,3 @@
-using Guardian;
 using Newtonsoft.Json;
 using Soap.MVVM;
 using Soap.Properties;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
-using Soap.Logging.Extensions;
 using Soap.MVVM;
 using Soap.Revit.Applications;
 using Soap.Utils;
@@ -13,16 +12,7 @@ using System.Threading.Tasks;
 using Soap.Mapping;
 using MelreNix.Model.NestedCondition.Comparison;
 using MelreNix.NestedCondition.Condition;
-using MelreNix.NestedCondition.Condition.CategoryConditions;
-using MelreNix.NestedCondition.Condition.ElementCondition;
-using MelreNix.NestedCondition.Condition.FamilyConditions;
-using MelreNix.NestedCondition.Condition.StringConditions;
-using MelreNix.NestedCondition.Condition.ViewConditions;
-using MelreNix.NestedCondition.Condition.ViewPortConditions;
 using Soap.Revit.BuiltInItemCollection; 
-using SoapCommonModels.Models;
-using MelreNix.NestedCondition.Condition.SizeConditions;
-using MelreNix.NestedCondition.Condition.ViewPortRuleType;
 using Soap.WorksetManager.Helpers;
 using MelreNix.Model.NestedCondition.Condition;
 

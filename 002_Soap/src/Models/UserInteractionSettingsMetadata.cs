@@ -8,16 +8,13 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison;
 using Soap.CustomEqualityComparison.Attributes;
-using Soap.Services;
 using System.Net.Mail;
 using System.Net.Sockets;
 using System.Web;
-using ImageProcessor.Imaging;
 using System.Windows.Interop;
 using System.Windows;
 using System.Windows.Controls;
 using static System.Windows.Forms.DataFormats;
-using SoapCore40;
 using System.Collections.Concurrent;
 
 

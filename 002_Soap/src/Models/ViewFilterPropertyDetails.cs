@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Soap.MVVM;
 using System;
 using System.Collections.Generic;
-using Soap.Implementations.General.Services.Serialization;
 
 namespace Soap.Models
 {

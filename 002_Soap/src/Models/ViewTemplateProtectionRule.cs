@@ -13,7 +13,6 @@ using Soap.Revit.Applications;
 using Soap.SessionCaching;
 using Soap.Utils;
 using Soap.License;
-using Soap.Implementations.General.Services.Serialization;
 using MelreNix.Model.NestedCondition.Comparison;
 
 namespace Soap.Models

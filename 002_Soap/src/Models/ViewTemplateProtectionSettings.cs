@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Soap.MVVM;
 using Soap.CompanySettings;
 using Newtonsoft.Json;
-using Soap.Implementations.General.Services.Serialization;
 using Soap.CustomEqualityComparison.Attributes;
 
 namespace Soap.Models

@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
-using Soap.Attributes;
-using SOAP.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using Soap.Mapping;
 using System;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
-using Guardian;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.MVVM;
 using Soap.Properties;

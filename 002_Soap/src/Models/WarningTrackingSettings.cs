@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using Guardian;
 using Soap.DuplicateInterceptor;
 using Soap.MVVM;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using Soap.Context;
 using MelreNix.Model.NestedCondition.Condition;
 
 namespace Soap.NestedCondition

@@ -10,7 +10,6 @@ using System.Management;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
-using Soap.Classes;
 
 namespace Soap.Notifications
 {

@@ -1,6 +1,5 @@
 using Microsoft.Toolkit.Uwp.Notifications;
 using Soap.Events.General;
-using Soap.Model.General;
 using Soap.Model.Notifications;
 using Soap.Revit.Applications;
 using Soap.Utils;

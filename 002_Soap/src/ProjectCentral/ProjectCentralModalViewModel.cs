@@ -10,7 +10,6 @@ using Soap.MVVM;
 using Soap.Properties;
 using Soap.Revit.Applications;
 using Soap.Revit.Commands;
-using Soap.Revit.Models;
 using Soap.SessionCaching;
 using Soap.Utils;
 using Soap.Windows;

@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Soap.Messaging;
 using Soap.Revit.Applications;
-using Soap.Revit.Models;
-using Soap.Services;
 using Soap.SessionCaching;
 using Soap.Utils;
 using Soap.Windows;

@@ -1,4 +1,3 @@
-using Soap.WPF;
 namespace Soap.ProjectCentral {
     public partial class ProjectProtectionsAndCommandsView : AccordionItemView {
         /// <summary>

@@ -7,17 +7,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Soap.Context;
 using Soap.Extensions;
 using Soap.CustomControls;
-using Soap.Interfaces;
-using Soap.Lookups;
 using Soap.Models;
-using Soap.Network.API;
-using Soap.Serializers;
 using Soap.Utils;
 using Soap.Windows;
-using JsonSerializer = Soap.Serializers.JsonSerializer;
 
 namespace Soap.ProjectConfigs
 {

@@ -1,5 +1,4 @@
 using Soap.Mapping;
-using Soap.General;
 using System.Windows;
 using System.Windows.Controls;
 

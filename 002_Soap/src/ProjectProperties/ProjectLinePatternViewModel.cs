@@ -9,7 +9,6 @@ using Autodesk.Revit.DB;
 using MelreNix.Model;
 using Soap.Analytics;
 using Soap.CloudProperties;
-using Soap.Controls;
 using Soap.CustomControls;
 using Soap.GuardianProperties;
 using Soap.GuardianPropertyContract;

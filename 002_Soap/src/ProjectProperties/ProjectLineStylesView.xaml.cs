@@ -1,6 +1,6 @@
 using Autodesk.Revit.DB;
 using Soap.CustomControls;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Utils;

@@ -7,21 +7,14 @@ using System.Collections.ObjectModel;
 using Soap.Utils;
 using RA = global::Autodesk.Revit.DB.Architecture;
 using way = Soap.Utils.RevitUtils.SharedParams;
-using static Soap.Utils.RevitUtils.SharedParams.SParamTypeCode;
 using L = Soap.Properties.Resources;
-using MelreNix.Model.ObjectModel;
 using Soap.PropertyRepresentation;
 using System.Xml.Serialization;
 using MelreNix.Model;
-using Soap.Management;
 using Soap.Extensions;
-using Soap.WpfExtensions;
 using Soap;
-using bp = global::Soap.Backendless.Property;
 using Soap.GuardianPropertyContract;
 using Soap.RevitKnowledgebase;
-using Soap.Sharing;
-using ghc = Soap.Guardian.GConstants;
 namespace Soap.PropertyRepresentation
 {
     /// <summary>

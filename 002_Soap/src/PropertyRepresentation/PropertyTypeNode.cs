@@ -1,23 +1,14 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Soap.CloudProperties.Models;
-using Soap.Communication.BackendHost;
-using Soap.Controllers;
-using Soap.Extensibility;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.InterseptedElements;
-using Soap.LoadIntersepter.UtilityClasses;
 using Soap.Model;
 using Soap.Models;
-using Soap.Models.FromServer;
 using Soap.Properties;
-using Soap.Resources.Images;
-using Soap.RevitContentInstaller;
-using Soap.UI.ExternalFamilies;
-using Soap.UI.LoadClassifications;
 using Soap.Utils;
-using Soap.Utils.RevitUtils;
+using static Soap.Utils.RevitUtils;
 using MelreNix.Model;
 using System;
 using System.IO;
@@ -25,7 +16,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media.Imaging;
-using Soap.LoadIntersepter.InterseptedElements.CustomInsighters;
 
 namespace Soap.PropertyRepresentation
 {

@@ -1,11 +1,5 @@
-using Soap.Collections;
-using Soap.Extensibility;
-using Soap.Localization;
 using Soap.MVVM;
 using Soap.Properties;
-using Soap.ProtectedPins.Dialogs;
-using Soap.RevItemTracker;
-using Soap.SoapService;
 using Soap.Utils;
 using Soap.VisualHierarchy;
 using Soap.Windows;

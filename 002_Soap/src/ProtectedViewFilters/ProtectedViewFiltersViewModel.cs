@@ -1,15 +1,11 @@
 using Autodesk.Revit.DB;
 using Soap.CompanySettings;
-using Soap.CounterMeasure;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Entity;
 using Soap.NewDocLoader.Explorer;
-using Soap.NewDocLoader.Mapping;
 using Soap.Utils;
 using Soap.VisualHierarchy;
-using Soap.ViewFilterProtection;
-using Soap.SoapHelper.Utilities;
 using System;
 using System.Linq;
 using System.ComponentModel;
@@ -18,11 +14,9 @@ using System.Collections.Generic;
 using Soap.GuardianPropertyContract;
 using Soap.Properties;
 using System.IO;
-using Soap.Interfaces;
 using Soap.Revit.Applications;
 using Autodesk.Revit.Attributes;
 using Soap.Notifications;
-using Soap.LicenseAccount;
 
 namespace Soap.ProtectedViewFilters
 {

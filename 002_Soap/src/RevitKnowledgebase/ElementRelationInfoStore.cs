@@ -1,12 +1,11 @@
 using Newtonsoft.Json;
-using RevitApp.Property.Scan;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Mapping.ClientModel;
 using Soap.NewDocLoader.DocumentLevel;
-using Soap.NewDocLoader.Entity.RevitEntity;
+using static Soap.NewDocLoader.Entity.RevitEntity;
 using Soap.NewDocLoader.Explorer;
 using Soap.ProgressDialogs;
 using Soap.Utils;

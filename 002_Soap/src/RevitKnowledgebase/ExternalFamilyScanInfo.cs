@@ -7,14 +7,7 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.ExternalService;
 using Autodesk.Revit.UI;
 using Newtonsoft.Json;
-using Soap.AdminConsole;
 using Soap.Analytics;
-using Soap.Analytics.Common;
-using Soap.Analytics.Common.Events;
-using Soap.Constants;
-using Soap.Containers;
-using Soap.DocumentCoverage;
-using Soap.DowngradedProject;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.RevitKnowledgebase;
@@ -22,21 +15,11 @@ using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.FamilyMapper;
-using Soap.NewDocLoader.FamilyMapper.Dictionary;
-using Soap.NewDocLoader.ViewModels;
-using Soap.PropertyEditingRefresh;
 using Soap.ProjectCleanup;
 using Soap.ProjectCleanup.Cache;
 using Soap.Properties;
-using Soap.ReportOnProject;
-using Soap.Units;
 using Soap.Utils;
-using Soap.View;
-using MelreNix.Client.Models;
-using MelreNix.Constants;
 using MelreNix.Model;
-using MelreNix.Utility;
-using MelreNix.WebClient.Venify;
 
 namespace Soap.RevitKnowledgebase
 {

@@ -5,7 +5,6 @@ namespace Soap.RevitKnowledgebase
     using global::Soap.LoadIntersepter.RevitKnowledgebase;
     using global::Soap.NewDocLoader.DocumentLevel;
     using global::Soap.Utils;
-    using global::Soap.XBimModel;
     using Autodesk.Revit.DB;
 
     /// <summary>

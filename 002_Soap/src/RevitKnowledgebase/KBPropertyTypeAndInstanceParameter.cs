@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.NewDocLoader.DocumentLevel;
-using Soap.NewDocLoader.Services.Recreate;
 using Soap.Utils;
 using System;
 using System.Collections.Generic;

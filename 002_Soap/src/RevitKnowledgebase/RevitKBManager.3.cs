@@ -1,11 +1,8 @@
 using Autodesk.Revit.DB;
-using Soap.Services;
 using System.Linq;
 using MelreNix.Model;
-using Soap.XRAY.RuleService;
 using System;
 using System.Collections.Generic;
-using Soap.Supporter;
 using Soap.ProgressDialogs;
 
 namespace Soap.RevitKnowledgebase

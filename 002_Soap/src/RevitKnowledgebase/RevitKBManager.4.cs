@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Soap;
-using Soap.JsonHelpers;
 using Soap.LoadIntersepter;
 using Soap.NewDocLoader;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.ProgressDialogs;
-using Soap.RevitKnowledge;
 using Soap.Utils;
 using MelreNix.Model;
 

@@ -1,17 +1,12 @@
 using Autodesk.Revit.DB;
 using Soap;
-using Soap.ChangeExecutor;
-using Soap.Contract.DataContracts;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.Processor;
 using Soap.RevitKnowledgebase.Tuples;
-using Soap.UI_Framework.ViewModel;
 using Soap.Utils;
-using MelreNix.DataStore;
-using MelreNix.Extn;
 using MelreNix.Model;
 using System;
 using System.Collections.Generic;

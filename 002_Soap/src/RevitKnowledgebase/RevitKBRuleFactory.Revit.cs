@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.RevitKnowledgebase;
-using Soap.LoadIntersepter.RevitKnowledgebase.RevitRuleHelpers;
 using System.Collections.Generic;
 using System.Linq;
 

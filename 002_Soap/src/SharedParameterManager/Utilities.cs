@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Soap.Manager;
 using System;
 
 namespace Soap.SharedParameterManager

@@ -9,7 +9,6 @@ using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Prism.Events;
 using Soap.Revit.Applications;
-using Soap.Syncing.Interfaces;
 using Soap.Syncing.SignalR;
 using Soap.SyncTrafficManager.Managers;
 using Soap.Utils;

@@ -7,10 +7,8 @@ using System.IO;
 using System.Xml.Serialization;
 using Soap.License;
 using Soap.Revit.Applications;
-using Soap.BackgroundTasks;
 using Soap.License.Login;
 using Microsoft.VisualBasic.FileIO;
-using Soap.Integrations.Autodesk.Automation;
 
 namespace Soap.Utils
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Soap.Utils.Logger;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Net;

@@ -8,7 +8,6 @@ using System.Security.AccessControl;
 
 using Soap.Mapping;
 using Soap.Utils;
-using Soap.Utils.Logger;
 
 namespace Soap.Utils
 {

@@ -1,4 +1,3 @@
-using Guardian;
 using Soap.CustomControls;
 using Soap.MVVM;
 using Soap.Utils;

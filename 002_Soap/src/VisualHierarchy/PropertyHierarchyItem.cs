@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Guardian;
 using Soap.CustomControls;
 using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
@@ -7,7 +6,6 @@ using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Model;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
-using Soap.UserIntefaceV2.Forms.Custom_Controls.SettingsTabs;
 using Soap.Utils;
 using MelreNix.Model;
 using System;
@@ -19,9 +17,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Threading;
-using SoapCommon;
-using TransactionStatus = Soap.UserIntefaceV2.Forms.Custom_Controls.SettingsTabs.TransactionStatus;
-using Soap.UserInterfaceV2.Utils;
 
 namespace Soap.VisualHierarchy
 {

@@ -1,7 +1,6 @@
 using Soap.Windows;
 using System.Windows;
 using System.Windows.Input;
-using GlobalResources = Soap.Localization.Resources;
 
 namespace Soap.WorksetManager
 {

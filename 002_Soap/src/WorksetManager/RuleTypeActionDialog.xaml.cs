@@ -1,6 +1,5 @@
 using Soap.MVVM;
 using System.Windows;
-using GlobalResources = Soap.Localization.Resources;
 
 namespace Soap.WorksetManager
 {

@@ -1,6 +1,5 @@
 using Soap.Windows;
 using System.Windows;
-using GlobalResources = Soap.Localization.Resources;
 
 namespace Soap.WorksetManager
 {

@@ -3,8 +3,6 @@
 using Autodesk.Revit.DB;
 using Soap.CloudProperties.Models;
 using Soap.CustomControls;
-using Soap.CustomControls.DynamicDataGrid.Structure;
-using Soap.GuardianAuthentication;
 using Soap.GuardianDTOContract;
 using Soap.GuardianProperties;
 using Soap.GuardianPropertyContract;

@@ -1,8 +1,6 @@
 using Soap.GuardianPropertyContract;
-using Soap.Helpers;
 using Soap.LoadIntersepter;
 using Soap.Mapping.ClientModel.Factory;
-using Soap.Mapping.HalfbackModel.MappingUtils;
 using Soap.Models;
 using Soap.Properties;
 using MelreNix.Model;

@@ -1,14 +1,11 @@
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
-using Soap.CloudProperties.GuardianShared;
 using Soap.Context;
 using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
-using Soap.LoadIntersepter.Exceptions;
 using Soap.LoadIntersepter.Mappings;
 using Soap.Models;
 using Soap.NewDocLoader.Explorer;
-using Soap.NewDocLoader.Interfaces;
 using Soap.NewDocLoader.Processor;
 using Soap.PropertyRepresentation;
 using Soap.Utils;

@@ -10,7 +10,6 @@ using Soap.VisualHierarchy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MelreNix.Api;
 using System.Net.Http;
 
 namespace Soap.CloudProperties.Models

@@ -11,7 +11,6 @@ using Soap.VisualHierarchy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MelreNix.Api;
 using MelreNix.Model;
 
 namespace Soap.CloudProperties.Models

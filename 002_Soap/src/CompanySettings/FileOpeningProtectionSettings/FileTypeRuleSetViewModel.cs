@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System;
 using Soap.MessageDialogs;
-using Soap.CompanySettings.CompanyRevitCommandSettings;
 using System.Windows.Documents;
 using System.Windows;
 

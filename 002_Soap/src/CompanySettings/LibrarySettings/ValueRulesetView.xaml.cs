@@ -1,5 +1,4 @@
 using PropertyChanged;
-using Soap.Helpers;
 using Soap.NestedCondition;
 using Soap.SessionCaching;
 using Soap.Windows;

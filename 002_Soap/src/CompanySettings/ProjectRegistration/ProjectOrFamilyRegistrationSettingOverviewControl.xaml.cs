@@ -6,7 +6,6 @@ using Soap.NestedCondition.Dialog;
 using Soap.NestedCondition.Dialogs;
 using Soap.Properties;
 using Soap.Revit.Applications;
-using Soap.ServiceReferences.ServiceClients;
 using Soap.SessionCaching;
 using Soap.Utils;
 using System;

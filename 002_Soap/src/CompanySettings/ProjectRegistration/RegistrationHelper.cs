@@ -3,7 +3,6 @@ using Soap.CloudProperties;
 using Soap.Models;
 using Soap.NestedCondition.Dialogs;
 using Soap.ProjectConfigs;
-using Soap.ServiceReferences.ServiceClients;
 using Soap.SessionCaching;
 using Soap.Utils;
 

@@ -1,7 +1,5 @@
-using Soap.Clients;
 using Soap.Models;
 using Soap.MVVM;
-using Soap.UI;
 using Soap.Utils;
 using System;
 using System.Collections.Generic;

@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Autodesk.Revit.ApplicationServices;
-using Guardian;
-using Soap.BackgroundMonitoring;
 using Soap.CustomControls;
 using Soap.CustomControls.TreeListView;
 using Soap.Models;

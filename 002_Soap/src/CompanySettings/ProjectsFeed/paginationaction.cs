@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using Newtonsoft.Json.Linq;
 using Soap.CustomControls;
 using Soap.CustomControls.TreeListView;
-using Soap.Ext;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Utils;

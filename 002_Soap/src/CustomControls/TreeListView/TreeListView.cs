@@ -1,6 +1,5 @@
 using Soap.CustomControls.TreeListView.FilterControl;
 using Soap.Mapping.ClientModel;
-using Soap.MVVM.Commands;
 using Soap.MVVM;
 using System.Windows;
 using System.Windows.Controls;

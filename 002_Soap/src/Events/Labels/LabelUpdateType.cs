@@ -3,13 +3,8 @@ using System.Security.Cryptography;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
 using Autodesk.Revit.DB.Mechanical;
-using ApplicationServicesLayer.Backend;
-using Soap.BackendlessTypes;
-using MelreNix.BackendAccess;
-using Soap.MVVM.Commands;
 using Soap.Mapping;
 using MelreNix.Model;
-using MelreNix.Http;
 
 
 

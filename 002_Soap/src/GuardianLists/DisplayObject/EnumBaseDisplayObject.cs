@@ -1,5 +1,5 @@
 using System;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 
 namespace Soap.GuardianLists.DisplayObject
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 
 namespace Soap.GuardianLists.DisplayObject
 {

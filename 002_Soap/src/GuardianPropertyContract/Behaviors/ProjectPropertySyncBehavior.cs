@@ -1,6 +1,5 @@
 using Soap.CloudProperties.Models;
 using Soap.Extensions;
-using Soap.Forms.FileTypeSpecifics;
 using Soap.Models;
 using Autodesk.Revit.DB;
 using MelreNix.Model;

@@ -1,5 +1,4 @@
 using Soap.MVVM;
-using Soap.PropertyExplorerBase;
 using Soap.ProjectCleanup;
 
 using System;
@@ -9,16 +8,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using MelreNix.Analytics.POCO;
-using MelreNix.RevitUtil;
 using Soap.Revit.Applications;
-using Soap.ServiceLayer;
-using Soap.Combined;
-using MelreNix.Analytics.SoapModel.User;
-using MelreNix.Analytics.SoapModel.Project;
-using Soap.GuardianPropertyContract.Interfaces;
 using Soap.VisualHierarchy;
-using Soap.GuardianPropertyContract.History;
-using Soap.Revit.EntityItem;
 using Binding = System.Windows.Data.Binding;
 using Soap.NewDocLoader.Processor;
 

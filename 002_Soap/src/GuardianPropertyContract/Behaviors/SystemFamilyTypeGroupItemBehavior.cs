@@ -14,10 +14,7 @@ using Soap.Models;
 using Soap.NewDocLoader;
 using Soap.NewDocLoader.Processor;
 using Soap.LoadIntersepter.Mappings;
-using Soap.NewDocLoader.Ghost;
 using Soap.Utils;
-using IsolineMaker;
-using static Soap.Utils.ConstantUtils;
 
 namespace Soap.GuardianPropertyContract.Behaviors
 {

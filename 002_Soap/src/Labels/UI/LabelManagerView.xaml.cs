@@ -1,7 +1,6 @@
 using Soap.CustomControls;
 using Soap.Extensions;
 using Soap.Properties;
-using Soap.ViewModels.Labels;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,9 +1,7 @@
-using Soap.CreateSheetFromTemplate.Events;
 using Soap.Events.Labels;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.Properties;
-using Soap.UI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -5,8 +5,6 @@ using Soap.CustomControls;
 using Soap.Events.Labels;
 using Soap.Extensions;
 using Soap.Labels.UI.CreateNewCategory;
-using Soap.Labels.UI.MergeCategory;
-using Soap.Labels.UI.RenameCategory;
 using Soap.MVVM;
 using Soap.Mapping;
 using Soap.Models;
@@ -22,7 +20,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using static Autodesk.Revit.DB.SpecTypeId.Reference;
 using BitmapImage = System.Windows.Media.Imaging.BitmapImage;
-using Category = Soap.Models.Category;
 using Label = Soap.Models.Label;
 using Color = System.Windows.Media.Color;
 

@@ -15,10 +15,8 @@ namespace Soap.Labels.UI
     using Soap.Models;
     using Soap.MVVM;
     using Soap.Revit.Applications;
-    using Soap.Utilities;
     using Mapping;
     using FastCloner;
-    using Soap.Common;
 
     using TaskDialog = Autodesk.Revit.UI.TaskDialog;
     using TaskDialogCommonButtons = Autodesk.Revit.UI.TaskDialogCommonButtons;

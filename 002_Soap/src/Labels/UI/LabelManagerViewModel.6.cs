@@ -1,13 +1,7 @@
-using Guardian.Utilities;
-using Soap.Collaboration;
 using Soap.Events;
 using Soap.Events.Labels;
-using Soap.FilterManager.UI.ViewModels;
-using Soap.Labels.UI.Resources;
 using Soap.Models;
 using Soap.MVVM;
-using Soap.MVVM.Commands;
-using Soap.Resources;
 using Soap.SignalR;
 using System;
 using System.Collections.Generic;
@@ -17,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Soap.Helper;
 
 namespace Soap.Labels.UI
 {

@@ -8,14 +8,12 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Threading;
 using Soap.CustomControls;
-using Soap.Enums;
 using Soap.Events.Labels;
 using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Properties;
-using Soap.Utilities;
 
 namespace Soap.Labels.UI
 {

@@ -1,4 +1,3 @@
-using SOAPBackendlessAPI;
 using Soap.CustomControls;
 using Soap.MessageDialogs;
 using Soap.Models;

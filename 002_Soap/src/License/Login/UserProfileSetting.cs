@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Soap.Properties;
 using Soap.Utils;
-using Soap.WPF.Logging;
 using System;
 using System.IO;
 using System.IO.Compression;

@@ -15,7 +15,6 @@ using Soap.NewDocLoader.Entity;
 using Soap.NewDocLoader.Explorer;
 using MelreNix.Model;
 using Soap.Utils;
-using Soap.Utils.IO;
 
 namespace Soap.LoadIntersepter.InterseptedElements
 {

@@ -1,10 +1,8 @@
 using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
-using Soap.LoadIntersepter.IntersepterLocation3.InterseptedEntities.InterseptedCompound;
 using Soap.LoadIntersepter.Mappings;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Models;
-using Soap.Models.MappingModels;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Entity;
 using Soap.NewDocLoader.Explorer;

@@ -17,7 +17,6 @@ using Soap.ProgressDialogs;
 using Soap.RevitKnowledgebase;
 using Soap.Utils;
 using Soap.VisualHierarchy;
-using Guardian = Soap.Guardian.Guardian;
 
 
 namespace Soap.LoadIntersepter.InterseptedElements

@@ -1,11 +1,9 @@
 using Autodesk.Revit.DB;
-using Soap.GuardianDBContrct;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Processor;
-using Soap.NewDocLoader.Parameters;
 using Soap.ProgressDialogs;
 using MelreNix.Model;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Guardian;
 using Soap.CompanySettings;
 using Soap.License;
 using Soap.Mapping;

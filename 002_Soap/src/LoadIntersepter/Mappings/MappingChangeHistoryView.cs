@@ -1,13 +1,9 @@
 using System.Security.Principal;
 using System.Windows;
 using System.Windows.Media.Animation;
-using Soap.Exceptions;
 using Soap.MVVM;
 using Soap.Windows;
 using Soap.Models;
-using Soap.Constants;
-using Soap.Controllers;
-using Soap.Utilities;
 using Soap.Revit.Applications;
 using Soap.CustomControls;
 

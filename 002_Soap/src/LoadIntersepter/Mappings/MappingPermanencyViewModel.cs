@@ -1,6 +1,5 @@
 using Soap.Mapping;
 using Soap.MVVM;
-using Soap.RevitSvcs.IntersectionContracts;
 
 namespace Soap.LoadIntersepter.Mappings
 {

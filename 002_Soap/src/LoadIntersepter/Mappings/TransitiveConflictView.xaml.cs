@@ -3,7 +3,6 @@ using Soap.Windows;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Guardian;
 
 namespace Soap.LoadIntersepter.Mappings
 {

@@ -1,13 +1,10 @@
 #region Namespace Declarations
 
-using Guardian;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Mapping;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
-using Soap.NewDocLoader.General;
-using Soap.NewDocLoader.Managers;
 using Soap.PropertyRepresentation;
 using MelreNix.Model;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 
-using Guardian;
 using Soap.Models;
 
 #endregion

@@ -1,13 +1,11 @@
 using Autodesk.Revit.DB;
 using Soap.NewDocLoader.DocumentLevel;
-using Soap.NewDocLoader.UserElements;
 using MelreNix.Model;
 
 using Soap.NewDocLoader.Explorer;
 using EA = Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Analysis;
 using Soap.RevitKnowledgebase;
-using MelreNix.Generic.ExtensionMethods;
 
 namespace Soap.LoadIntersepter.RevitKnowledgebase;
 

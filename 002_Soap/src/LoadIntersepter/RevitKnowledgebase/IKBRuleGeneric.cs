@@ -3,9 +3,6 @@ using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Plumbing;
 using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.DocumentLevel;
-using MelreNix.Generic.ExtensionMethods;
-using Soap.NewDocLoader.Elements;
-using Soap.NewDocLoader.UserElements;
 using Soap.RevitKnowledgebase;
 using MelreNix.Model;
 

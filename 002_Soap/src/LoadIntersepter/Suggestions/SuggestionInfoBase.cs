@@ -1,9 +1,7 @@
 using Autodesk.Revit.UI;
-using Guardian;
 using MelreNix.Model;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.InterseptedElements;
-using Soap.LoadIntersepter.Logic.PropertyEnvironment;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
 using System;

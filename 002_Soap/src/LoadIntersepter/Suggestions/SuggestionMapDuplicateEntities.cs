@@ -1,4 +1,3 @@
-using Guardian;
 using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
 using Soap.LoadIntersepter.InterseptedElements;

@@ -1,4 +1,3 @@
-using Soap.MVVM.Common;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -3,7 +3,6 @@ using System.Windows.Data;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Markup;
-using Soap.Common;
 
 namespace Soap.MVVM.Converters;
 

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows;
 using System.Windows.Markup;
 using Autodesk.Revit.UI;
-using Soap.Common;
 
 namespace Soap.MVVM.Converters;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Data;
 using System.Windows.Markup;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Soap.Common;
 using Soap.Mapping;
 
 namespace Soap.MVVM.Converters;

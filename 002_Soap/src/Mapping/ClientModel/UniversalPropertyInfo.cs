@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Soap;
 using Soap.CloudProperties;
 using Soap.Extensions;
-using Soap.Http;
 using Soap.LoadIntersepter;
 using Soap.Models;
 using Soap.Properties;

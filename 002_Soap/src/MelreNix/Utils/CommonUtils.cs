@@ -1,7 +1,4 @@
 using Newtonsoft.Json.Serialization;
-using MelreNix.Enums;
-using MelreNix.Models.License;
-using MelreNix.Silo;
 using MelreNix.SignalR;
 using System;
 using System.Collections.Concurrent;

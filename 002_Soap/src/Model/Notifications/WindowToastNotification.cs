@@ -1,9 +1,7 @@
 using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json.Linq;
 using Soap.MVVM;
-using Soap.Win.Models.Notification;
 using System.Xml.Serialization;
-using Windows.Data.Xml.Dom;
 using Windows.UI.Notifications;
 
 namespace Soap.Model.Notifications

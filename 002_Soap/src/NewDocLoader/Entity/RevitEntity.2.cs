@@ -5,38 +5,24 @@ namespace Soap.NewDocLoader.Entity
     using System.ComponentModel;
     using System.Linq;
     using Autodesk.Revit.DB;
-    using Guardian;
     using Newtonsoft.Json;
-    using Soap.BubbleAnalysis;
-    using Soap.BubbleAnalysis.Visualization;
     using Soap.CloudProperties;
-    using Soap.ConflictManagement;
-    using Soap.CrossJurisdictionalOperations;
     using Soap.CustomControls;
     using Soap.CustomEqualityComparison;
     using Soap.CustomEqualityComparison.Attributes;
-    using Soap.GuardianDTO;
     using Soap.GuardianPropertyContract;
     using Soap.GuardianPropertyContract.Behaviors;
     using Soap.LoadIntersepter;
-    using Soap.LoadIntersepter.AutomaticUpdate;
-    using Soap.LoadIntersepter.Displayers;
     using Soap.LoadIntersepter.InterseptedElements;
     using Soap.LoadIntersepter.Mappings;
     using Soap.Mapping.ClientModel;
     using Soap.Models;
-    using Soap.NewDocLoader.Documentation;
     using Soap.NewDocLoader.DocumentLevel;
     using Soap.NewDocLoader.Explorer;
     using Soap.NewDocLoader.FamilyMapper;
-    using Soap.NewDocLoader.Operation;
-    using Soap.NewDocLoader.Operation.PropertyQualityVisitors;
-    using Soap.NewDocLoader.PropertyManagement.FamilyMapper;
     using Soap.Properties;
     using Soap.Utils;
-    using MelreNix.DataLoadProcessor;
     using MelreNix.Model;
-    using MelreNix.Utilities;
 
     public partial class RevitEntity : SoapElementBase, IPropertyItem
     {

@@ -1,13 +1,9 @@
 using Autodesk.Revit.DB;
 using Soap.CloudProperties;
-using Soap.Common.Constants;
 using Soap.CustomControls;
-using Soap.EcAPI40;
-using Soap.Entity;
 using Soap.GuardianDTOContract;
 using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
-using Soap.GuardianPropertyContract.Enums;
 using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Mapping.ClientModel;
 using Soap.Models;

@@ -1,12 +1,5 @@
-using FamilyCloud.Mapping;
-using FamilyCloudDataAccess;
-using FamilyCloudDataAccess.Util;
-using NtpTime;
-using ProjectMappingAppDataObjectHandler;
 using Soap.CloudProperties.Models;
 using Soap.GuardianPropertyContract;
-using Soap.GuardianProperty.SecurityContext;
-using Soap.Import.Managers;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.Mappings;
 using Soap.Mapping;
@@ -15,10 +8,7 @@ using Soap.Properties;
 using Microsoft.Win32;
 using Soap.NewDocLoader.Explorer;
 using Soap.SessionCaching;
-using Soap.Shared.Managers;
 using Soap.Revit.Applications;
-using Soap.Shared;
-using MelreNix.Helper;
 using MelreNix.Model;
 using System;
 using System.Collections.Generic;
@@ -29,14 +19,9 @@ using System.Runtime.CompilerServices;
 using static System.Net.Mime.MediaTypeNames;
 using System.Threading.Tasks;
 using System.Windows;
-using Soap.Awaits;
-using Soap.Awaits.Models;
-using Soap.Models.Mappings;
-using Soap.Revit.ExternalCommand;
 using Soap.VisualHierarchy;
 using Forms = System.Windows.Forms;
 using Soap.MessageDialogs;
-using Soap.Shared.Commands;
 
 namespace Soap.NewDocLoader.Explorer
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Guardian;
-using Guardian.Services;
 using Soap;
 using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Models;

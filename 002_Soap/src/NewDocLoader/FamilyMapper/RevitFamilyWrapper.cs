@@ -1,19 +1,13 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
-using Soap.LiveFeedSchedulers;
-using Soap.LiveProcessor;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Mapping;
 using Soap.Mapping.ClientModel;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Entity;
-using Soap.NewDocLoader.Mapping;
 using Soap.NewDocLoader.Processor;
-using Soap.NewDocLoader.SyncroData;
-using Soap.NewDocLoader.UIMessage;
-using Soap.NewDocLoader.Utilies;
 using Soap.ProgressDialogs;
 using Soap.Properties;
 using Soap.RevitKnowledgebase;
@@ -23,7 +17,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using static Soap.Utils.EquatableUtil;
 
 namespace Soap.NewDocLoader.FamilyMapper
 {

@@ -1,12 +1,9 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
-using Soap.LiveProcessor;
 using Soap.Mapping.ClientModel;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Entity;
 using Soap.NewDocLoader.Processor;
-using Soap.NewDocLoader.SyncroData;
-using Soap.NewDocLoader.Utilies;
 using Soap.Utils;
 using MelreNix.Model;
 using System;

@@ -1,7 +1,4 @@
-using Soap.Context;
-using Soap.Context.Context;
 using Soap.GuardianPropertyContract;
-using Soap.GUIDDoctor;
 using Soap.ProgressDialogs;
 using Soap.RevitKnowledgebase;
 using MelreNix.Model;

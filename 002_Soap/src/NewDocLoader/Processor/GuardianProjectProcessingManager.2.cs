@@ -7,31 +7,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Windows.Threading;
-using Soap.Revit.RevitSystemMonitor.ClientModel;
 using Autodesk.Revit.DB;
 using Soap.RevitKnowledgebase;
 using Soap.NewDocLoader.Entity;
-using Soap.NewDocLoader.ClientModel;
 using Exception = System.Exception;
 using Microsoft.Toolkit.Uwp.Notifications;
-using Soap.Version.DataCollection.ClientModel;
-using Soap.Production.BimReAssign.ClientModel;
-using static Soap.Guardian.Common.ClientModel.MiscRecordDataManager;
 using CancellationTokenSource = System.Threading.CancellationTokenSource;
-using Soap.Guardian.Common.ClientModel;
 using Soap.Utils;
 using Soap.GuardianPropertyContract;
-using Soap.Factories;
-using Soap.NewDocLoader.ViewContract;
-using Soap.GuardianContracts.Mapping;
-using Soap.GuardianContracts;
-using Soap.Revit.QueryElements.ClientModel;
-using Soap.NewDocLoader.PropertyHierarchy;
-using Soap.NewDocLoader.TimeTracking.ClientModel;
-using Soap.Guardian.VisibilityCostStatus.ClientModel;
 using Soap.NewDocLoader.Explorer;
-using Soap.GiveMePower.ClientModel;
-using Soap.GuardianPropertyManagerContent.ClientModel;
 
 namespace Soap.NewDocLoader.Processor
 {

@@ -1,35 +1,15 @@
 using Newtonsoft.Json;
-using Soap.CleanupMap;
 using Soap.GuardianPropertyContract;
-using Soap.Hashes;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.InterseptedElements;
-using Soap.NewDocIntercepter.Vault;
-using Soap.NewDocLoader.Core;
-using Soap.NewDocLoader.Processor.Setup;
-using Soap.NewDocLoader.UI.Infrastructure.ViewModel;
-using Soap.NewDocLoader.UI.Infrastructure.ViewModel.Contract;
-using Soap.NewDocLoader.UI.Setup.Analytics;
-using Soap.NewDocLoader.UI.ViewModel.ProjectContent;
 using Soap.Properties;
 using Soap.Utils;
 using MelreNix.Model;
-using MelreNix.Model.Backendless;
-using MelreNix.Model.Context;
-using MelreNix.Model.Context.Tag;
-using MelreNix.Model.Context.WorkingObject;
-using MelreNix.Model.Context.WorkingObject.Core;
-using MelreNix.RepoMan.StandardRepositories.PropertyRepoManModule.Repo;
-using MelreNix.Service;
-using MelreNix.Service.Manager;
-using MelreNix.Service.Manager.Core.Data;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using WPF.CustomMessageBox;
-using InputMode = Soap.Hashes.InputMode;
 
 namespace Soap.NewDocLoader.Processor
 {

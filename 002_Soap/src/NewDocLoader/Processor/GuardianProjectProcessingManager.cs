@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Soap.Analytics;
-using Soap.Analytics.Contexts;
-using Soap.Analytics.ContextSpecific;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter;
-using Soap.Messages;
 using Soap.Models;
 using Soap.MessageDialogs;
 using Soap.Mapping;
@@ -17,18 +14,12 @@ using Soap.NewDocLoader.DocumentLevel;
 using MelreNix.Model;
 using Soap.RevitKnowledgebase;
 using Soap.Utils;
-using Soap.Infrastructure;
 using System.Windows;
 using Autodesk.Revit.UI;
-using Soap.NewDocLoader.Model;
-using Soap.Coordinator;
 using Soap.Extensions;
 using Soap.Properties;
 using Guid = System.Guid;
-using Soap.Models.WorkItems;
-using Soap.InfrastructureTrackers;
 using Point = Autodesk.Revit.DB.Point;
-using Spinner = SoapViews.Spinner;
 
 #endregion
 

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using Autodesk.Revit.DB;
-using Soap.Context;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter;
@@ -16,10 +15,8 @@ using Soap.MessageDialogs;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.Processor;
-using Soap.NewDocLoader.Views;
 using Soap.Properties;
 using Soap.RevitKnowledgebase;
-using Soap.TaskProgressWindow;
 using Soap.Utils;
 using MelreNix.Model;
 

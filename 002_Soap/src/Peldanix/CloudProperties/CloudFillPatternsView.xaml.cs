@@ -1,6 +1,5 @@
 using Soap.CustomControls;
 using Soap.Properties;
-using Soap.ReferenceObjects;
 using Soap.Utils;
 using Soap.Windows;
 using Soap.Revit;

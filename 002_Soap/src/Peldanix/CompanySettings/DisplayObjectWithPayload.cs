@@ -1,7 +1,6 @@
 using System;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.MVVM;
-using Guardian;
 
 namespace Soap.CompanySettings
 {

@@ -1,8 +1,4 @@
 using Newtonsoft.Json;
-using Soap.Backendless.BackendlessModels;
-using Soap.CloudDatabaseEngine.BackendlessMode;
-using Soap.CloudDatabaseEngine.BackendlessModels;
-using Soap.LogEngine;
 using Soap.MVVM;
 using System;
 using System.Collections.Concurrent;

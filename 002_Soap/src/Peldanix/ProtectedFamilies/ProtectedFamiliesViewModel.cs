@@ -1,5 +1,4 @@
 #nullable disable
-using Soap.ColorPicker.Models;
 using Soap.CompanySettings;
 using Soap.CustomControls;
 using Soap.GuardianPropertyContract;

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Processor;
-using Soap.RevitKnowledgebase.Automation;
 using Soap.RevitKnowledgebase.Tuples;
 using Soap.Utils;
 using MelreNix.Model;

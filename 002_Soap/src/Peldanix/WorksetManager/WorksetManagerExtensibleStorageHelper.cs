@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Soap.Factory;
 using Soap.Models;
 using Newtonsoft.Json;
 using Soap.Properties;

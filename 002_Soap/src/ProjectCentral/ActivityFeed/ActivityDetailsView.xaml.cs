@@ -1,4 +1,3 @@
-using Guardian;
 using Soap.Windows;
 using System;
 using System.Threading.Tasks;

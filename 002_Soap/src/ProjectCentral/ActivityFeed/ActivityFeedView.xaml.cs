@@ -1,14 +1,9 @@
-using Guardian;
-using Soap.Common;
 using Soap.CustomControls;
 using Soap.CustomControls.Alert;
-using Soap.Localization.Resources;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Revit.Applications;
 using Soap.ProjectCentral.Dialogs;
-using Soap.Utils.Device;
-using Soap.Windows.DialogService;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ namespace Soap.ProjectCentral.DataManipulation
     using LiveCharts;
     using LiveCharts.Defaults;
     using LiveCharts.Wpf;
-    using Soap.Api.Timeline;
     using Soap.Extensions;
     using Soap.Models;
     using Soap.ProjectCentral.Timeline;

@@ -18,7 +18,6 @@ using Soap.MVVM;
 using Soap.Prism.Events;
 using Soap.Revit.Applications;
 using Soap.Events.General;
-using Soap.ProjectCentral.Widget;
 using Soap.ProjectCentral.Timeline.TimelineViews;
 
 namespace Soap.ProjectCentral.Timeline

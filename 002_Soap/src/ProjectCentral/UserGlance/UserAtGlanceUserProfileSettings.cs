@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Autodesk.Revit.DB;
 using Soap;
-using Soap.Interfaces;
-using Soap.ProjectCentral.Report;
 using Soap.Utils;
 using Soap.Models;
 using Soap.Mapping;

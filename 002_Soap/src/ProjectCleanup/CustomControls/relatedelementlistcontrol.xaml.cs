@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using PropertyChanged;
-using Soap.Browser;
 using Soap.CloudProperties;
 using Soap.CloudProperties.Models;
 using Soap.CustomControls;
@@ -12,9 +11,6 @@ using Soap.NewDocLoader.Explorer;
 using Soap.ProgressDialogs;
 using Soap.Revit.Applications;
 using Soap.RevitKnowledgebase;
-using Soap.RevitKnowledgebase.DataModel;
-using Soap.RevitKnowledgebase.ViewModels;
-using Soap.UI.UIThread;
 using Soap.Utils;
 using MelreNix.Model;
 using System;

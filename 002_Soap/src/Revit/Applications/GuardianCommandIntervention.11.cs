@@ -8,7 +8,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Soap.Utils;
 using Soap.Extensions;
-using Soap.Revit.Worksharing;
 using System.Configuration.Provider;
 using Soap.NestedCondition;
 using Autodesk.Revit.DB.Electrical;

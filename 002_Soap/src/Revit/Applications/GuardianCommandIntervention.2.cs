@@ -1,17 +1,9 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Soap.DuplicateInterceptor;
-using Soap.Log;
-using Soap.Loggers;
 using Soap.Mapping;
-using Soap.Managers;
 using Soap.Models;
-using Soap.Sessions;
 using Soap.SessionCaching;
-using Soap.ViewModels;
-using Soap.ViewModels.Hubs;
-using Soap.ViewModels.Pipelines;
-using Soap.Views;
 using Soap.Utils;
 using System;
 using System.Collections.Generic;
@@ -22,7 +14,6 @@ using Application = Autodesk.Revit.ApplicationServices.Application;
 using Autodesk.Revit.UI.Events;
 using System.IO;
 using Color = System.Drawing.Color;
-using Soap.Helpers;
 
 namespace Soap.Revit.Applications
 {

@@ -1,34 +1,24 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using Autodesk.Revit.DB.ElementWrapper;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using FastCloner.Logic;
 using Soap.CompanySettings;
-using Soap.Data;
 using Soap.DuplicateInterceptor;
-using Soap.Exceptions;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping;
 using Soap.Models;
-using Soap.Models.UI;
-using Soap.PersistentCaching;
 using Soap.ProtectedPins;
-using Soap.Restrictions;
 using Soap.SessionCaching;
-using Soap.UpdaterMerge;
 using Soap.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using UtilsRevit;
-using Soap.Revit.DB;
-using Soap.Revit.GuardMergeFixer;
 
 namespace Soap.Revit.Applications
 {

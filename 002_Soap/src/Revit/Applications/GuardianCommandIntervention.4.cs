@@ -11,9 +11,6 @@ using Soap.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WpfDataProvider;
-using static EditorCommand.SoapCommands.Helpers.SoapCommentHelper;
-using static EditorCommand.Utils.RevitHelper;
 
 namespace Soap.Revit.Applications
 {

@@ -8,21 +8,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Electrical;
 using Autodesk.Revit.UI.Events;
 using Soap.CompanySettings;
-using Soap.ModelRestrictions;
 using Soap.Models;
-using Soap.Models.ActionPermissionTriggers;
-using Soap.Models.ActionPermissionTriggers.Context;
-using Soap.Models.ApiProxy;
-using Soap.Models.ApiProxy.HomeInfo;
-using Soap.Models.ConfigStoreSettings;
-using Soap.Models.EcbPatterns;
-using Soap.Models.ElementCheckoutInfo;
-using Soap.Models.GuardianConfigs.DashboardSettings;
-using Soap.Models.InstantNotify;
-using Soap.Models.PostableCommands;
-using Soap.Models.RestApiCommand;
-using Soap.Models.VersionTracking;
-using Soap.Models.WorkSessionEntities;
 using Soap.Mapping;
 using Soap.ProtectedPins;
 using Soap.Properties;
@@ -31,7 +17,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using static Soap.Models.LambdaSource;
 
 namespace Soap.Revit.Applications
 {

@@ -9,12 +9,10 @@ using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping;
 using Soap.Models;
-using Soap.Services;
 using Soap.Utils;
 using View = Autodesk.Revit.DB.View;
 using Soap.SessionCaching;
 using Guid = System.Guid;
-using Soap.Utils.Paradigm;
 
 namespace Soap.Revit.Applications
 {

@@ -14,7 +14,6 @@ using Soap.Revit.ExternalEvents;
 using Soap.SessionCaching;
 using Soap.Utils;
 using Application = Autodesk.Revit.ApplicationServices.Application;
-using Binding = Soap.Revit.CommandInterceptor.Binding;
 using View = Autodesk.Revit.DB.View;
 
 namespace Soap.Revit.Applications;

@@ -8,11 +8,8 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Newtonsoft.Json;
 using Soap.Extensions;
-using Soap.Interventions;
 using Soap.Mapping;
 using Soap.Models;
-using Soap.MVMs;
-using Soap.Recording;
 using Soap.Utils;
 
 namespace Soap.Revit.Applications;

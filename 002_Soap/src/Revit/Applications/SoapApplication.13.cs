@@ -19,31 +19,22 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
 using Soap.Analytics;
-using Soap.Analytics.Ntp;
-using Soap.Analytics.UI;
 using Soap.CloudProperties;
 using Soap.DuplicateInterceptor;
 using Soap.Extensions;
 using Soap.LoadIntersepter.InterseptedElements;
-using Soap.Management;
 using Soap.Mapping;
 using Soap.Models;
-using Soap.NewDocLoader.Storage;
-using Soap.NewDocLoader.Support;
 using Soap.Notifications;
 using Soap.ProjectCentral;
 using Soap.RevitKnowledgebase;
 using Soap.Revit.Storage;
-using Soap.RevKeyboardShortcuts.KeyboardHook;
 using Soap.SessionCaching;
-using Soap.Startup;
 using Soap.SyncTrafficManager.Managers;
-using Soap.Update;
 using Soap.Utils;
 
 using MelreNix.Analytics.POCO;
 using MelreNix.Model;
-using MelreNix.OperationTypes;
 
 using ChangeType = MelreNix.Analytics.POCO.ChangeType;
 using ProjectInfo = Soap.Models.ProjectInfo;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.UI;
-using Soap.Worker;
 using System;
 using System.Collections.Generic;
 using Soap.License;

@@ -23,9 +23,7 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Interop;
 using System.Xml.Linq;
-using Backendless = SoapBackendless;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Soap.Export;
 using Newtonsoft.Json;
 using Windows.UI.Notifications;
 using Microsoft.Toolkit.Uwp.Notifications;
@@ -33,7 +31,6 @@ using Microsoft.Win32;
 using System.Data;
 using Microsoft.AspNet.SignalR.Client;
 using FileInfo = System.IO.FileInfo;
-using ProgressBar = Soap.Export.ProgressBar;
 
 namespace Soap.Revit.Applications
 {   

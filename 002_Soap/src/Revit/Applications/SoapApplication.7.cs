@@ -5,29 +5,16 @@ using Autodesk.Revit.UI.Events;
 using System.Windows;
 using Autodesk.Revit.DB.Events;
 using Soap.License;
-using Soap.User;
 using Soap.Utils;
 using Soap.Extensions;
 using Autodesk.Revit.DB;
 using Soap.Revit.ExternalEvents;
 #if _V240_
-using Soap.Revit.Models;
 #endif
-using Soap.Revit.EventHandlers;
 using Soap.Mapping;
-using Soap.EventHandlers;
-using Soap.Messages;
 using Soap.Models;
-using Soap.Mapping.Models.ModelEvents;
-using Soap.Mapping.Models.PostableCommandEvents;
-using Soap.Mapping.Models.ReviewEvents;
-using Soap.Mapping.Models.SyncTrafficManagerChildEvents;
-using Soap.Messages.Request;
-using Soap.Messages.Response;
-using Soap.Revit.Businesses;
 using Soap.SyncTrafficManager.Managers;
 using AdWindows = Autodesk.Internal.Windows;
-using Log = Soap.Utils.Log;
 
 namespace Soap.Revit.Applications
 {

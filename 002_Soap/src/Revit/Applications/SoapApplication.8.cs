@@ -14,8 +14,6 @@ namespace Soap.Revit.Applications
     using Autodesk.Windows;
     using Microsoft.ApplicationInsights;
     using Soap;
-    using Soap.Azure;
-    using Soap.Bixby;
     using Soap.CompanySettings;
     using Soap.Extensions;
     using Soap.GuardianPropertyContract;
@@ -27,10 +25,7 @@ namespace Soap.Revit.Applications
     using Soap.RibbonHelpers;
     using Soap.Revit;
     using Soap.Revit.ExternalEvents;
-    using Soap.Revit.Function.ProtectElement;
     using Soap.SessionCaching;
-    using Soap.Strings;
-    using Soap.Studio;
     using Soap.Utils;
     using Soap.WorksetManager;
     using Soap.WorksetManager.Helpers;

@@ -4,13 +4,10 @@ using System.Linq;
 using Autodesk.Revit.UI;
 using Soap.CompanySettings;
 using Soap.Extensions;
-using Soap.FamilyZone;
 using Soap.GuardianPropertyContract;
 using Soap.Models;
 using Soap.ProtectedFamilies;
 using Soap.Utils;
-using Soap.ViewModels;
-using Soap.ViewModels.FamilyZone;
 using UIFramework;
 
 

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Soap.Revit.FindElements;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -9,7 +9,6 @@ namespace Soap.Revit.Commands
 	using Soap.Models;
 	using Soap.SessionCaching;
 	using Soap.Utils;
-	using Soap.ViewModels.Settings;
 	using System;
 	using Soap.Revit.Applications;
 

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Soap.Extensions;
-using Soap.Extensions.Base;
 using Soap.Models;
 using Soap.Revit.Applications;
 using Soap.SyncTrafficManager;

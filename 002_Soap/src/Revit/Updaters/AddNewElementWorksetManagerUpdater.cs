@@ -2,7 +2,6 @@ using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.Revit.Applications;
-using Soap.Revit.Ribbon;
 using Soap.Utils;
 using Soap.WorksetManager;
 using Soap.WorksetManager.Helpers;
@@ -11,7 +10,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Autodesk.Revit.DB;
-using SharedRevitResources;
 
 namespace Soap.Revit.Updaters
 {

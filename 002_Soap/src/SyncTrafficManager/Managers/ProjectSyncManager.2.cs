@@ -1,8 +1,6 @@
-using Soap.Api;
 using Soap.MVVM;
 using Soap.Mapping;
 using Soap.Models;
-using Soap.Utilities;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -11,9 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
-using static Soap.Api.RevitWatchDog;
 using static Soap.Properties.Constants;
-using static Soap.Api.EMail;
 using FastCloner.Core;
 using System.Security.Cryptography;
 

@@ -1,9 +1,6 @@
 using Newtonsoft.Json;
-using Soap.Common.Utils;
 using Soap.Models;
 using Soap.MVVM;
-using Soap.ObjectPools;
-using Soap.SyncTrafficManager.Models;
 using Soap.Utils;
 using MelreNix;
 using MelreNix.Model;

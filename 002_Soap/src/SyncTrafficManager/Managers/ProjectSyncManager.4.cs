@@ -3,24 +3,18 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xaml;
-using Soap.Dialog;
 using Soap.MVVM;
 using Soap.Models;
 using Soap.SignalR;
 using Soap.Utils;
-using Soap.ViewModels;
 using Soap.Windows;
 using Newtonsoft.Json;
 using Soap;
 using System.Windows.Controls;
-using User = Soap.Models.User;
-using ProjectSyncState = Soap.Models.ProjectSyncState;
+using ProjectSyncState = Soap.SyncTrafficManager.Managers.ProjectSyncState;
 using SyncOperation = Soap.Models.SyncOperation;
 using SyncIntent = Soap.Models.SyncIntent;
 using Soap.SyncTrafficManager;
-using Soap.GuardianManagers;
-using Soap.UtilityManagers;
-using Soap.Backendless;
 using Soap.SyncTrafficManager.Managers;
 
 

@@ -6,16 +6,11 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using Guardian.Business.Logic;
-using Soap.DataManagers;
 using Soap.Extensions;
-using Soap.Managers;
 using Soap.Mapping;
 using Microsoft.Rest;
 using Soap.Models;
-using Soap.Models.RealTimeServiceModels;
 using Soap.MVVM;
-using Soap.SystemManagment;
 using Soap.Utils;
 using static Soap.Utils.UIUtils;
 using Bold = System.Windows.Documents.Bold;
@@ -24,7 +19,6 @@ using FileAccess = System.IO.FileAccess;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using MessageBox = System.Windows.MessageBox;
 using Timer = System.Timers.Timer;
-using UserControl = Soap.UI.Controls.UserControl;
 using System.Windows;
 
 namespace Soap.SyncTrafficManager.Managers

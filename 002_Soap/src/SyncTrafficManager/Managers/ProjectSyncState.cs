@@ -1,11 +1,6 @@
 using Newtonsoft.Json;
-using Soap.ClientManagers;
-using Soap.ClientMappings;
 using Soap.Extensions;
-using Soap.Extensions.Attachable;
 using Soap.Mapping;
-using Soap.Messages;
-using Soap.Messages.SyncTrafficManager;
 using Soap.MessageDialogs;
 using Soap.Models;
 using Soap.Revit.Applications;

@@ -1,9 +1,8 @@
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.GuardianLists;
-using Soap.Revit.Updaters.ParameterPromptsUpdater;
 using Soap.Settings.Revit.Parameter;
 using Soap.Utils;
 

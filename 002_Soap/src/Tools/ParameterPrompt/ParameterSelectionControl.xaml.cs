@@ -1,4 +1,3 @@
-using Guardian;
 using Autodesk.Revit.UI;
 using Soap.CustomControls;
 using Soap.Extensions;

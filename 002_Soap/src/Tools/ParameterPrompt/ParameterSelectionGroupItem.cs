@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Guardian;
 using Soap.Models;
 using Soap.Utils;
 using Soap.VisualHierarchy;

@@ -1,10 +1,8 @@
 using Autodesk.Revit.DB;
-using Guardian;
 using Newtonsoft.Json;
 using Soap.Extensions;
 using Soap.Properties;
-using Soap.Tools.Attributes.ContextParameters.ParameterSelections.Shared;
-using Soap.Utils.RevitUtils;
+using static Soap.Utils.RevitUtils;
 using System;
 using System.Linq;
 

@@ -1,10 +1,8 @@
 using Autodesk.Revit.DB;
 using Soap.CustomControls;
-using Soap.DynamoConversion;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Revit.Applications;
-using Soap.Tools.ParameterPrompt.Revit;
 using Soap.Utils;
 using Soap.VisualHierarchy;
 using System;

@@ -3,7 +3,6 @@ using System.Windows;
 using Soap.CustomControls;
 using Soap.GuardianPropertyContract;
 using Soap.Revit.Applications;
-using Soap.Tools.Properties;
 using Soap.VisualHierarchy;
 using Soap.Windows;
 using MessageBox = System.Windows.MessageBox;

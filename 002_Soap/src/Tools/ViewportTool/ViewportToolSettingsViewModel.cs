@@ -9,7 +9,6 @@ using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
-using Soap.NewDocLoader.Explorer.Elements;
 using Soap.Revit.Applications;
 using Soap.Utils;
 using Soap.VisualHierarchy;

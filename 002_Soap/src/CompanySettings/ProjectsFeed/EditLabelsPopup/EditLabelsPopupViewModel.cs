@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup;
-using Soap.CompanySettings.ProjectsFeed.ModelsLabels;
 using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
 using Soap.CustomControls.TreeListView;
 using Soap.Labels;
@@ -10,7 +9,6 @@ using Soap.Model;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Revit.Applications;
-using Soap.UI.ViewModels.BaseViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using Soap.CompanySettings.Breakdown.ExportDashboard.Models;
-using Soap.CompanySettings.General;
 using Soap.CompanySettings.ProjectsFeed.Filter.Actions;
 using Soap.CompanySettings.ProjectsFeed.ManageCustomTab;
 using Soap.CustomControls.TreeListView.FilterControl;

@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using Soap.BackendlessTypes;
-using Soap.Interfaces;
 using System.Windows.Interop;
 using Autodesk.Revit.DB;
 using Autodesk.Revit;

@@ -1,4 +1,3 @@
-using Soap.Utils.Soap;
 using System.Windows.Controls;
 
 namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab

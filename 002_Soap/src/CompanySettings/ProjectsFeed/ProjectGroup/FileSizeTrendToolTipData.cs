@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using LiveCharts;
 using LiveCharts.Defaults;
 using LiveCharts.Wpf;
-using Soap.Context;
 using Soap.MVVM;
 
 namespace Soap.CompanySettings.ProjectsFeed.ProjectGroup

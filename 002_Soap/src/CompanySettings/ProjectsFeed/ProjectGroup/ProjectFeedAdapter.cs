@@ -1,12 +1,9 @@
 using FastCloner.Code;
-using Soap.Animations.Models;
-using Soap.Configuration;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.Properties;
 using Soap.Revit.Applications;
 using Soap.Revit.UI;
-using Soap.Services;
 using Soap.Utils;
 using Soap.VisualHierarchy;
 using MelreNix.Model;

@@ -1,6 +1,5 @@
 #region
 
-using Soap.Controllers;
 using Soap.CustomControls.TreeListView;
 using Soap.CustomControls.TreeListView.FilterControl;
 using Soap.Labels;

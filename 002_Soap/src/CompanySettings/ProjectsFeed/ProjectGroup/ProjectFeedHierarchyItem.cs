@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
-using Soap.Features.Aec.FileSize;
 using Soap.Labels;
 using Soap.Mapping.ClientModel.Tags;
 using Soap.Revit.Applications;

@@ -1,9 +1,5 @@
 using System.Windows;
-using MVVM.Classes;
 using Newtonsoft.Json.Linq;
-using Soap.Context;
-using Soap.CustomControls.UserControls.Cards;
-using Soap.InteropServices;
 using Soap.MVVM;
 using Soap.Windows;
 

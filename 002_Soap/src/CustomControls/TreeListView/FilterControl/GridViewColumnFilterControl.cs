@@ -1,5 +1,4 @@
 using FastCloner.Code;
-using Soap.Fluent.Presentation.Services;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Utils;

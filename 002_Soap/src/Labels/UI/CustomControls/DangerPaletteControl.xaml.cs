@@ -1,5 +1,4 @@
 using Soap.CustomControls;
-using Soap.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 

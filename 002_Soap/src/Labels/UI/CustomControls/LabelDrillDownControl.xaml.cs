@@ -1,6 +1,5 @@
 using Soap.MVVM;
 using Soap.Labels;
-using Soap.Labels.ViewModels;
 using Soap.Model;
 using Soap.Models;
 using System;

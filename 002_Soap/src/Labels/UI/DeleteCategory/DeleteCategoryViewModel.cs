@@ -1,4 +1,3 @@
-using Soap.Labels.UI.MoveLabels;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Properties;

@@ -1,8 +1,6 @@
-using Soap.Labels.UI.MoveLabels;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Properties;
-using Soap.RevitVersionsWrapper;
 using System;
 using System.Windows;
 

@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using static Soap.CloudProperties.DynamicParameters.GuardianParameterFactory;
+using static Soap.Mapping.ClientModel.Factory.GuardianParameterFactory;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.InterseptedElements;
 

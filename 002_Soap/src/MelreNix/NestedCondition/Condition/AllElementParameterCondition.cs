@@ -5,7 +5,6 @@ using Soap.Models;
 using Soap.NestedCondition;
 using Soap.NestedCondition.Evaluation;
 using Soap.Utils;
-using Soap.Utils.Parameter;
 using Soap.WorksetManager;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Guardian;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.Extensions;
 using Soap.Models;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Soap;
-using Soap.Common;
 using Soap.Models;
 using MelreNix.Model.NestedCondition.Comparison;
 

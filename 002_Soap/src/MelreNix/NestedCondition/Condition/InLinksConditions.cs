@@ -1,4 +1,3 @@
-using Soap.Model.NestedCondition;
 using System;
 
 namespace MelreNix.NestedCondition.Condition;

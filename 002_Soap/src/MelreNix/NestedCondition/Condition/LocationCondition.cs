@@ -1,11 +1,8 @@
 using Autodesk.Revit.DB;
-using Soap.Disposables;
 using Soap.Extensions;
 using Soap.Model.NestedCondition;
 using Soap.Model.NestedCondition.Evaluation;
-using Soap.Revit.UiFramework.Controls;
 using Soap.Utils;
-using MelreNix.DataAccess;
 using MelreNix.Model.NestedCondition.Comparison;
 using MelreNix.Model.NestedCondition.Serialization;
 using MelreNix.NestedCondition.Evaluator;

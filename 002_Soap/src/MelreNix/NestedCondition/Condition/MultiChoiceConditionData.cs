@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using Soap.CustomControls.EditableComboBox;
+using static Soap.CustomControls.EditableComboBox;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.MVVM;
 using System;

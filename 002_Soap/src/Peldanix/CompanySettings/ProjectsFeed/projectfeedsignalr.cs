@@ -1,16 +1,10 @@
 using Microsoft.AspNet.SignalR.Client;
 using Soap.Events;
-using Soap.Events.IdeaPopup;
-using Soap.Events.MyPlatform;
-using Soap.Events.Object;
 using Soap.Events.Project;
-using Soap.InternetConnection;
 using Soap.Models;
 using Soap.Revit.Applications;
 using Soap.SignalR;
 using Soap.Utils;
-using Soap.Tiles.Events.EventPunlisher;
-using Soap.Tiles.Events.Events.PanelFullScreenMediaEvents;
 using MelreNix;
 using MelreNix.Model;
 using MelreNix.SignalR;

@@ -10,7 +10,6 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows;
 using System.Windows.Controls;
-using Soap.Tiles.Events.EventArguments;
 
 namespace Soap.CompanySettings.ProjectsFeed
 {

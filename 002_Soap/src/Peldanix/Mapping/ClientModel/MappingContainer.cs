@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
-using Soap.Backend;
-using Soap.Backend.BackendValidator;
 using Soap.GuardianPropertyContract;
-using Soap.Interfaces;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Properties;

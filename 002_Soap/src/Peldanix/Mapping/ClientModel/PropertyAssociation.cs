@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.GuardianDTOContract;
-using Soap.Interfaces;
 using Soap.Models;
 using MelreNix.Model;
 using System;

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Windows;
 using Newtonsoft.Json;
 using Soap.CompanySettings;
-using Soap.Dialogs;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.ProtectedTypes;

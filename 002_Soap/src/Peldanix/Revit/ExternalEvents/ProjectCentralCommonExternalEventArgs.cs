@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Soap.Applications;
 using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;

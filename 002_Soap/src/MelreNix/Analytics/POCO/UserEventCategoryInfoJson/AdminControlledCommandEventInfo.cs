@@ -1,4 +1,3 @@
-using MelreNix.Enums;
 using System;
 using System.Linq;
 
