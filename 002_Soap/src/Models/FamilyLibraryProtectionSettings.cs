@@ -5,7 +5,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.MVVM;
-using Soap.MVVM.PropertyChanged;
 using Soap.NestedCondition.Dialogs;
 using Soap.SessionCaching;
 using Soap.Utils;
@@ -88,7 +87,7 @@ namespace Soap.Models
 
         #region --==Properties==--
 
-        [JsonProperty(PropertyName = nameof(PCN.Models.FamilyLibraryProtectionSettings.RuleList))]
+        [JsonProperty(PropertyName = nameof(RuleList))]
         public IList<FamilyLibraryProtectionRule> RuleList
         {
             get => ruleList;
@@ -98,7 +97,7 @@ namespace Soap.Models
                     return;
 
                 ruleList = value;
-                this.OnPropertyChanged(PCN.Models.FamilyLibraryProtectionSettings.Rules, PCN.Models.FamilyLibraryProtectionSettings.RuleList);
+                this.OnPropertyChanged(nameof(Rules), nameof(RuleList));
             }
         }
 

@@ -1,4 +1,3 @@
-using Guardian;
 using Newtonsoft.Json;
 using System;
 
@@ -188,7 +187,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
             // The field is assigned before the event is raised, so a handler that reads the
             // property back sees the new value. Reversing these two lines would hand listeners the
             // stale state.
-            RaisePropertyChanged(PropertyNames.PreventLevels);
+            RaisePropertyChanged(nameof(PreventLevels));
         }
     }
 
@@ -200,7 +199,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventInPlaceFamilies, value)) return;
             _preventInPlaceFamilies = value;
-            RaisePropertyChanged(PropertyNames.PreventInPlaceFamilies);
+            RaisePropertyChanged(nameof(PreventInPlaceFamilies));
         }
     }
 
@@ -212,7 +211,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventModelGroups, value)) return;
             _preventModelGroups = value;
-            RaisePropertyChanged(PropertyNames.PreventModelGroups);
+            RaisePropertyChanged(nameof(PreventModelGroups));
         }
     }
 
@@ -224,7 +223,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventDetailGroups, value)) return;
             _preventDetailGroups = value;
-            RaisePropertyChanged(PropertyNames.PreventDetailGroups);
+            RaisePropertyChanged(nameof(PreventDetailGroups));
         }
     }
 
@@ -236,7 +235,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventCADImports, value)) return;
             _preventCADImports = value;
-            RaisePropertyChanged(PropertyNames.PreventCADImports);
+            RaisePropertyChanged(nameof(PreventCADImports));
         }
     }
 
@@ -248,7 +247,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventRoomSeparationLines, value)) return;
             _preventRoomSeparationLines = value;
-            RaisePropertyChanged(PropertyNames.PreventRoomSeparationLines);
+            RaisePropertyChanged(nameof(PreventRoomSeparationLines));
         }
     }
 
@@ -260,7 +259,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventLineBasedFamilies, value)) return;
             _preventLineBasedFamilies = value;
-            RaisePropertyChanged(PropertyNames.PreventLineBasedFamilies);
+            RaisePropertyChanged(nameof(PreventLineBasedFamilies));
         }
     }
 
@@ -272,7 +271,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventDetailCategories, value)) return;
             _preventDetailCategories = value;
-            RaisePropertyChanged(PropertyNames.PreventDetailCategories);
+            RaisePropertyChanged(nameof(PreventDetailCategories));
         }
     }
 
@@ -284,7 +283,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventDetailLines, value)) return;
             _preventDetailLines = value;
-            RaisePropertyChanged(PropertyNames.PreventDetailLines);
+            RaisePropertyChanged(nameof(PreventDetailLines));
         }
     }
 
@@ -296,7 +295,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventAnnotation, value)) return;
             _preventAnnotation = value;
-            RaisePropertyChanged(PropertyNames.PreventAnnotation);
+            RaisePropertyChanged(nameof(PreventAnnotation));
         }
     }
 
@@ -308,7 +307,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventGrids, value)) return;
             _preventGrids = value;
-            RaisePropertyChanged(PropertyNames.PreventGrids);
+            RaisePropertyChanged(nameof(PreventGrids));
         }
     }
 
@@ -325,7 +324,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventSpaceSeparationLine, value)) return;
             _preventSpaceSeparationLine = value;
-            RaisePropertyChanged(PropertyNames.PreventSpaceSeparationLine);
+            RaisePropertyChanged(nameof(PreventSpaceSeparationLine));
         }
     }
 
@@ -337,7 +336,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventAreaBoundaryLine, value)) return;
             _preventAreaBoundaryLine = value;
-            RaisePropertyChanged(PropertyNames.PreventAreaBoundaryLine);
+            RaisePropertyChanged(nameof(PreventAreaBoundaryLine));
         }
     }
 
@@ -349,7 +348,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventRevitLink, value)) return;
             _preventRevitLink = value;
-            RaisePropertyChanged(PropertyNames.PreventRevitLink);
+            RaisePropertyChanged(nameof(PreventRevitLink));
         }
     }
 
@@ -361,7 +360,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventImagesAndPDFs, value)) return;
             _preventImagesAndPDFs = value;
-            RaisePropertyChanged(PropertyNames.PreventImagesAndPDFs);
+            RaisePropertyChanged(nameof(PreventImagesAndPDFs));
         }
     }
 
@@ -373,7 +372,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventHostedElementsWithoutHost, value)) return;
             _preventHostedElementsWithoutHost = value;
-            RaisePropertyChanged(PropertyNames.PreventHostedElementsWithoutHost);
+            RaisePropertyChanged(nameof(PreventHostedElementsWithoutHost));
         }
     }
 
@@ -385,7 +384,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventRooms, value)) return;
             _preventRooms = value;
-            RaisePropertyChanged(PropertyNames.PreventRooms);
+            RaisePropertyChanged(nameof(PreventRooms));
         }
     }
 
@@ -397,7 +396,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventReferencePlanes, value)) return;
             _preventReferencePlanes = value;
-            RaisePropertyChanged(PropertyNames.PreventReferencePlanes);
+            RaisePropertyChanged(nameof(PreventReferencePlanes));
         }
     }
 
@@ -409,7 +408,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventScopeBoxes, value)) return;
             _preventScopeBoxes = value;
-            RaisePropertyChanged(PropertyNames.PreventScopeBoxes);
+            RaisePropertyChanged(nameof(PreventScopeBoxes));
         }
     }
 
@@ -421,7 +420,7 @@ public class GroupProtectionElementSelection : MVVM.NotifyPropertyBase
         {
             if (Nullable.Equals(_preventShaftOpenings, value)) return;
             _preventShaftOpenings = value;
-            RaisePropertyChanged(PropertyNames.PreventShaftOpenings);
+            RaisePropertyChanged(nameof(PreventShaftOpenings));
         }
     }
 }

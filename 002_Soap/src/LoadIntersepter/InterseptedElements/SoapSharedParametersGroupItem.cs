@@ -8,11 +8,9 @@ using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.Mappings;
 using Soap.Mapping.ClientModel;
 using Soap.Models;
-using Soap.Mfrc.Model.Attributes;
 using Soap.NewDocLoader.Entity;
 using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.Processor;
-using Soap.Revit.GuardianUPClientModel;
 using Soap.RevitKnowledgebase;
 using Soap.Utils;
 using Soap.VisualHierarchy;
@@ -39,7 +37,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             {
                 if (Equals(_visualTree, value)) return;
                 _visualTree = value;
-                OnVisualTreeReceived(Guardian.AppState.VisualTree);
+                OnVisualTreeReceived(nameof(VisualTree));
             }
         }
 
