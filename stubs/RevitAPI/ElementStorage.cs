@@ -1,0 +1,22 @@
+// Stands in for Revit's API (RevitAPI.dll): the extensible storage entities an element keeps.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB.ExtensibleStorage;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Element
+    {
+        public Entity GetEntity(Schema schema) => schema != null && entities.TryGetValue(schema.GUID, out var e) ? e : new Entity();
+        public void SetEntity(Entity entity) => entities[entity.SchemaGUID] = entity;
+        public bool DeleteEntity(Schema schema) => entities.Remove(schema.GUID);
+        public IList<Guid> GetEntitySchemaGuids() => entities.Keys.ToList();
+    }
+
+    public class DataStorage : Element
+    {
+        public DataStorage(Document document) : base(document) { }
+        public static DataStorage Create(Document document) => new DataStorage(document);
+    }
+}

@@ -1,0 +1,8 @@
+// Stands in for Revit's API (RevitAPI.dll): the base of the exceptions the host throws.
+namespace Autodesk.Revit.Exceptions
+{
+    public class ApplicationException : System.ApplicationException
+    {
+        public ApplicationException(string message) : base(message) { }
+    }
+}

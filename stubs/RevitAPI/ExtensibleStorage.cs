@@ -1,0 +1,102 @@
+// Stands in for Revit's API (RevitAPI.dll): extensible storage; schemas live for the session, entities per element.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB.ExtensibleStorage
+{
+    public enum AccessLevel
+    {
+        Public,
+        Vendor,
+        Application
+    }
+
+    public class Schema
+    {
+        private static readonly Dictionary<Guid, Schema> schemas = new Dictionary<Guid, Schema>();
+        internal readonly List<Field> fields = new List<Field>();
+
+        internal Schema(Guid guid) { GUID = guid; }
+
+        public Guid GUID { get; }
+        public string SchemaName { get; internal set; }
+        public string VendorId { get; internal set; }
+        public Guid ApplicationGUID { get; internal set; }
+        public AccessLevel ReadAccessLevel { get; internal set; }
+        public AccessLevel WriteAccessLevel { get; internal set; }
+        public bool IsValidObject => true;
+
+        public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
+        public IList<Field> ListFields() => fields.ToList();
+
+        public static Schema Lookup(Guid guid) => schemas.TryGetValue(guid, out var s) ? s : null;
+        public static IList<Schema> ListSchemas() => schemas.Values.ToList();
+
+        internal static Schema Register(Schema schema) => schemas[schema.GUID] = schema;
+    }
+
+    public class Field
+    {
+        internal Field(Schema schema, string fieldName, Type valueType)
+        {
+            Schema = schema;
+            FieldName = fieldName;
+            ValueType = valueType;
+        }
+
+        public Schema Schema { get; }
+        public string FieldName { get; }
+        public Type ValueType { get; }
+        public string Documentation { get; private set; }
+        public bool IsValidObject => true;
+    }
+
+    public class FieldBuilder
+    {
+        private readonly Field field;
+        internal FieldBuilder(Field field) { this.field = field; }
+        public FieldBuilder SetDocumentation(string documentation) { return this; }
+        public static implicit operator Field(FieldBuilder builder) => builder.field;
+    }
+
+    public class SchemaBuilder
+    {
+        private readonly Schema schema;
+
+        public SchemaBuilder(Guid guid) { schema = new Schema(guid); }
+
+        public SchemaBuilder SetApplicationGUID(Guid applicationGUID) { schema.ApplicationGUID = applicationGUID; return this; }
+        public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel) { schema.ReadAccessLevel = readAccessLevel; return this; }
+        public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel) { schema.WriteAccessLevel = writeAccessLevel; return this; }
+        public SchemaBuilder SetVendorId(string vendorId) { schema.VendorId = vendorId; return this; }
+        public SchemaBuilder SetSchemaName(string schemaName) { schema.SchemaName = schemaName; return this; }
+
+        public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
+        {
+            var field = new Field(schema, fieldName, fieldType);
+            schema.fields.Add(field);
+            return new FieldBuilder(field);
+        }
+
+        public Schema Finish() => Schema.Register(schema);
+    }
+
+    public class Entity
+    {
+        internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public Entity() { }
+        public Entity(Schema schema) { Schema = schema; }
+        public Entity(Guid schemaGuid) : this(Schema.Lookup(schemaGuid)) { }
+
+        public Schema Schema { get; }
+        public bool IsValid() => Schema != null;
+        public Guid SchemaGUID => Schema?.GUID ?? Guid.Empty;
+
+        public FieldType Get<FieldType>(Field field) => Get<FieldType>(field.FieldName);
+        public FieldType Get<FieldType>(string fieldName) => values.TryGetValue(fieldName, out var v) ? (FieldType)v : default(FieldType);
+        public void Set<FieldType>(Field field, FieldType value) => Set(field.FieldName, value);
+        public void Set<FieldType>(string fieldName, FieldType value) => values[fieldName] = value;
+    }
+}

@@ -1,0 +1,110 @@
+// Stands in for Revit's API (RevitAPI.dll): dynamic model updaters and the registry that keeps their registrations.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public interface IUpdater
+    {
+        void Execute(UpdaterData data);
+        UpdaterId GetUpdaterId();
+        ChangePriority GetChangePriority();
+        string GetUpdaterName();
+        string GetAdditionalInformation();
+    }
+
+    public class UpdaterId : IEquatable<UpdaterId>
+    {
+        public UpdaterId(AddInId addInId, Guid updaterGuid)
+        {
+            AddInId = addInId;
+            UpdaterGuid = updaterGuid;
+        }
+
+        public AddInId AddInId { get; }
+        public Guid UpdaterGuid { get; }
+        public Guid GetGUID() => UpdaterGuid;
+
+        public bool Equals(UpdaterId other) => other is object && other.UpdaterGuid == UpdaterGuid && other.AddInId?.Value == AddInId?.Value;
+        public override bool Equals(object obj) => Equals(obj as UpdaterId);
+        public override int GetHashCode() => UpdaterGuid.GetHashCode();
+    }
+
+    public class ChangeType
+    {
+        private readonly string kind;
+        private ChangeType(string kind) { this.kind = kind; }
+
+        internal static ChangeType Addition { get; } = new ChangeType("Addition");
+        internal static ChangeType Deletion { get; } = new ChangeType("Deletion");
+        internal static ChangeType ParameterChange(ElementId parameterId) => new ChangeType("Parameter:" + parameterId);
+
+        public override string ToString() => kind;
+    }
+
+    public partial class Element
+    {
+        public static ChangeType GetChangeTypeElementAddition() => ChangeType.Addition;
+        public static ChangeType GetChangeTypeElementDeletion() => ChangeType.Deletion;
+        public static ChangeType GetChangeTypeParameter(ElementId parameterId) => ChangeType.ParameterChange(parameterId);
+    }
+
+    public class UpdaterData
+    {
+        private readonly Document document;
+        private readonly ICollection<ElementId> added, modified;
+
+        public UpdaterData(Document document, ICollection<ElementId> added, ICollection<ElementId> modified)
+        {
+            this.document = document;
+            this.added = added ?? new List<ElementId>();
+            this.modified = modified ?? new List<ElementId>();
+        }
+
+        public Document GetDocument() => document;
+        public ICollection<ElementId> GetAddedElementIds() => added.ToList();
+        public ICollection<ElementId> GetModifiedElementIds() => modified.ToList();
+    }
+
+    public static class UpdaterRegistry
+    {
+        private class Registration
+        {
+            public IUpdater Updater;
+            public Document Document;
+            public bool IsOptional;
+            public readonly List<Tuple<ElementFilter, ChangeType>> Triggers = new List<Tuple<ElementFilter, ChangeType>>();
+        }
+
+        private static readonly List<Registration> registrations = new List<Registration>();
+
+        private static IEnumerable<Registration> Find(UpdaterId id, Document document = null) =>
+            registrations.Where(r => r.Updater.GetUpdaterId().Equals(id) && (document == null || r.Document == null || r.Document == document)).ToList();
+
+        public static void RegisterUpdater(IUpdater updater) => RegisterUpdater(updater, false);
+        public static void RegisterUpdater(IUpdater updater, bool isOptional) => registrations.Add(new Registration { Updater = updater, IsOptional = isOptional });
+        public static void RegisterUpdater(IUpdater updater, Document document, bool isOptional) => registrations.Add(new Registration { Updater = updater, Document = document, IsOptional = isOptional });
+
+        public static bool IsUpdaterRegistered(UpdaterId id) => Find(id).Any();
+        public static bool IsUpdaterRegistered(UpdaterId id, Document document) => Find(id, document).Any();
+
+        public static void UnregisterUpdater(UpdaterId id) => registrations.RemoveAll(r => r.Updater.GetUpdaterId().Equals(id));
+        public static void UnregisterUpdater(UpdaterId id, Document document) => registrations.RemoveAll(r => r.Updater.GetUpdaterId().Equals(id) && r.Document == document);
+
+        public static void SetIsUpdaterOptional(UpdaterId id, bool isOptional)
+        {
+            foreach (var r in Find(id)) r.IsOptional = isOptional;
+        }
+
+        public static void AddTrigger(UpdaterId id, ElementFilter filter, ChangeType change)
+        {
+            foreach (var r in Find(id)) r.Triggers.Add(Tuple.Create(filter, change));
+        }
+
+        public static void AddTrigger(UpdaterId id, Document document, ElementFilter filter, ChangeType change)
+        {
+            foreach (var r in Find(id, document)) r.Triggers.Add(Tuple.Create(filter, change));
+        }
+    }
+}
