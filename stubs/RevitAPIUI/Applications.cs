@@ -1,0 +1,160 @@
+// Stand-in for the application classes of Revit's RevitAPIUI.dll (Autodesk.Revit.UI
+// IExternalApplication, IExternalCommand, ExternalCommandData, Result, UIControlledApplication,
+// UIApplication, UIDocument). The host starts an add-in with a UIControlledApplication and raises
+// its events through the Raise* methods.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI.Events;
+
+namespace Autodesk.Revit.UI
+{
+    public enum Result
+    {
+        Failed = -1,
+        Succeeded = 0,
+        Cancelled = 1,
+    }
+
+    public interface IExternalApplication
+    {
+        Result OnStartup(UIControlledApplication application);
+        Result OnShutdown(UIControlledApplication application);
+    }
+
+    public interface IExternalCommand
+    {
+        Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
+    }
+
+    public class ExternalCommandData
+    {
+        public ExternalCommandData(UIApplication application) { Application = application; }
+
+        public UIApplication Application { get; set; }
+    }
+
+    public class UIControlledApplication
+    {
+        public UIControlledApplication(ControlledApplication controlledApplication)
+        {
+            ControlledApplication = controlledApplication;
+        }
+
+        public ControlledApplication ControlledApplication { get; }
+        /// <summary>The id of the add-in being started, as its manifest names it; the host sets it.</summary>
+        public AddInId ActiveAddInId { get; set; }
+        public IList<IExternalApplication> LoadedApplications { get; } = new List<IExternalApplication>();
+        public IntPtr MainWindowHandle => IntPtr.Zero;
+
+        public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
+        public event EventHandler<DisplayingOptionsDialogEventArgs> DisplayingOptionsDialog;
+        public event EventHandler<ViewActivatedEventArgs> ViewActivated;
+        public event EventHandler<ThemeChangedEventArgs> ThemeChanged;
+
+        public void RaiseDialogBoxShowing(DialogBoxShowingEventArgs e) => DialogBoxShowing?.Invoke(this, e);
+        public void RaiseDisplayingOptionsDialog(DisplayingOptionsDialogEventArgs e) => DisplayingOptionsDialog?.Invoke(this, e);
+        public void RaiseViewActivated(ViewActivatedEventArgs e)
+        {
+            UIApplication.ActiveDocument = e.Document;
+            ViewActivated?.Invoke(this, e);
+        }
+        public void RaiseThemeChanged(ThemeChangedEventArgs e) => ThemeChanged?.Invoke(this, e);
+
+        /// <summary>Makes a panel on the add-ins tab of ComponentManager.Ribbon.</summary>
+        public RibbonPanel CreateRibbonPanel(string panelName)
+        {
+            var panel = new RibbonPanel(panelName);
+            Autodesk.Windows.ComponentManager.Ribbon.FindTab("Add-Ins").Panels.Add(panel.Panel);
+            return panel;
+        }
+
+        public AddInCommandBinding CreateAddInCommandBinding(RevitCommandId revitCommandId) => AddInCommandBinding.Create(revitCommandId);
+        public void RemoveAddInCommandBinding(RevitCommandId revitCommandId) => AddInCommandBinding.Remove(revitCommandId);
+    }
+
+    public class UIApplication
+    {
+        /// <summary>The document of the view the host made active last.</summary>
+        internal static Document ActiveDocument { get; set; }
+
+        /// <summary>The application the last UIApplication was made for; external events run with it.</summary>
+        internal static Application Current { get; private set; }
+
+        public UIApplication(Application application)
+        {
+            Application = application;
+            Current = application;
+        }
+
+        public Application Application { get; }
+        public IntPtr MainWindowHandle => IntPtr.Zero;
+        public UIDocument ActiveUIDocument => ActiveDocument == null ? null : new UIDocument(ActiveDocument);
+
+        public bool CanPostCommand(RevitCommandId commandId) => commandId != null;
+
+        /// <summary>Runs the command's add-in binding, if there is one: BeforeExecuted, then Executed unless cancelled.</summary>
+        public void PostCommand(RevitCommandId commandId) => AddInCommandBinding.Run(commandId, ActiveDocument);
+
+        public AddInCommandBinding CreateAddInCommandBinding(RevitCommandId revitCommandId) => AddInCommandBinding.Create(revitCommandId);
+        public void RemoveAddInCommandBinding(RevitCommandId revitCommandId) => AddInCommandBinding.Remove(revitCommandId);
+    }
+
+    public class UIDocument
+    {
+        /// <summary>What the screen shows of a document: its selection and open views.</summary>
+        private class State
+        {
+            public readonly Selection.Selection Selection = new Selection.Selection();
+            public readonly List<UIView> OpenViews = new List<UIView>();
+        }
+
+        private static readonly ConditionalWeakTable<Document, State> states = new ConditionalWeakTable<Document, State>();
+
+        public UIDocument(Document document) { Document = document; }
+
+        public Document Document { get; }
+        public UIApplication Application => new UIApplication(Document?.Application);
+        private State UIState => states.GetValue(Document, _ => new State());
+
+        /// <summary>The selection lives with the document, so every UIDocument of it sees the same one.</summary>
+        public Selection.Selection Selection => UIState.Selection;
+
+        public View ActiveView => UIState.OpenViews.LastOrDefault()?.View;
+
+        public IList<UIView> GetOpenUIViews() => UIState.OpenViews.ToList();
+
+        /// <summary>Zooming to elements is the screen's job; the stand-in has none.</summary>
+        public void ShowElements(ICollection<ElementId> elementIds) { }
+        public void ShowElements(ElementId elementId) { }
+        public void ShowElements(ElementSet elements) { }
+
+        /// <summary>Opens the view (or brings it forward) as the active one.</summary>
+        public void RequestViewChange(View view)
+        {
+            var views = UIState.OpenViews;
+            var open = views.FirstOrDefault(x => x.View == view) ?? new UIView(view, views);
+            views.Remove(open);
+            views.Add(open);
+        }
+    }
+
+    public class UIView
+    {
+        private readonly List<UIView> openViews;
+
+        internal UIView(View view, List<UIView> openViews)
+        {
+            View = view;
+            this.openViews = openViews;
+        }
+
+        internal View View { get; }
+        public ElementId ViewId => View?.Id;
+
+        public void Close() => openViews.Remove(this);
+    }
+}
