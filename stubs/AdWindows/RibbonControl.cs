@@ -11,7 +11,7 @@ namespace Autodesk.Windows
         {
             foreach (var id in tabIds)
             {
-                Tabs.Add(new RibbonTab { Id = id, Name = id, Title = id });
+                Tabs.Add(new RibbonTab { Id = id });
             }
         }
 
@@ -23,8 +23,6 @@ namespace Autodesk.Windows
     public class RibbonTab
     {
         public string Id { get; set; }
-        public string Name { get; set; }
-        public string Title { get; set; }
         public bool IsActive { get; set; }
         public ObservableCollection<RibbonPanel> Panels { get; } = new ObservableCollection<RibbonPanel>();
     }
@@ -33,7 +31,6 @@ namespace Autodesk.Windows
     {
         public RibbonPanelSource Source { get; set; }
         public bool IsVisible { get; set; } = true;
-        public bool IsEnabled { get; set; } = true;
 
         /// <summary>Finds an item of the panel by id, also inside list buttons and fold panels when asked.</summary>
         public RibbonItem FindItem(string id, bool searchSubItems) => Find(Source?.Items, id, searchSubItems);
@@ -61,7 +58,6 @@ namespace Autodesk.Windows
     {
         public string Id { get; set; }
         public string Name { get; set; }
-        public string Title { get; set; }
         public RibbonItemCollection Items { get; } = new RibbonItemCollection();
     }
 

@@ -14,7 +14,6 @@ namespace Autodesk.Revit.UI
 {
     public enum Result
     {
-        Failed = -1,
         Succeeded = 0,
         Cancelled = 1,
     }
@@ -98,9 +97,6 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Runs the command's add-in binding, if there is one: BeforeExecuted, then Executed unless cancelled.</summary>
         public void PostCommand(RevitCommandId commandId) => AddInCommandBinding.Run(commandId, ActiveDocument);
-
-        public AddInCommandBinding CreateAddInCommandBinding(RevitCommandId revitCommandId) => AddInCommandBinding.Create(revitCommandId);
-        public void RemoveAddInCommandBinding(RevitCommandId revitCommandId) => AddInCommandBinding.Remove(revitCommandId);
     }
 
     public class UIDocument
@@ -129,7 +125,6 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Zooming to elements is the screen's job; the stand-in has none.</summary>
         public void ShowElements(ICollection<ElementId> elementIds) { }
-        public void ShowElements(ElementId elementId) { }
         public void ShowElements(ElementSet elements) { }
 
         /// <summary>Opens the view (or brings it forward) as the active one.</summary>

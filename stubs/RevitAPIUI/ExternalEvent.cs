@@ -32,10 +32,6 @@ namespace Autodesk.Revit.UI
             }
             return ExternalEventRequest.Accepted;
         }
-
-        public void Dispose()
-        {
-        }
     }
 
     public enum ExternalEventRequest

@@ -13,31 +13,25 @@ namespace Autodesk.Revit.UI
     {
         internal RibbonPanel(string name)
         {
-            Source = new AW.RibbonPanelSource { Id = name, Name = name, Title = name };
+            Source = new AW.RibbonPanelSource { Id = name, Name = name };
             Panel = new AW.RibbonPanel { Source = Source };
         }
 
         internal AW.RibbonPanel Panel { get; }
         internal AW.RibbonPanelSource Source { get; }
-        private readonly List<RibbonItem> items = new List<RibbonItem>();
 
         public string Name => Source.Name;
-        public string Title { get => Source.Title; set => Source.Title = value; }
         public bool Visible { get => Panel.IsVisible; set => Panel.IsVisible = value; }
-        public bool Enabled { get => Panel.IsEnabled; set => Panel.IsEnabled = value; }
 
         public RibbonItem AddItem(RibbonItemData itemData)
         {
             var item = RibbonItem.Create(itemData);
-            items.Add(item);
             Source.Items.Add(item.Item);
             return item;
         }
 
         public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2, RibbonItemData item3) =>
             new List<RibbonItem> { AddItem(item1), AddItem(item2), AddItem(item3) };
-
-        public IList<RibbonItem> GetItems() => items.ToList();
     }
 
     public class RibbonItem
@@ -64,7 +58,6 @@ namespace Autodesk.Revit.UI
         internal AW.RibbonItem Item { get; }
         private ContextualHelp contextualHelp;
 
-        public string Name => Item.Name;
         public string ItemText { get => Item.Text; set => Item.Text = value; }
         public string ToolTip { get => Item.ToolTip as string; set => Item.ToolTip = value; }
         public string LongDescription { get; set; }
@@ -72,7 +65,6 @@ namespace Autodesk.Revit.UI
         public bool Enabled { get => Item.IsEnabled; set => Item.IsEnabled = value; }
 
         public void SetContextualHelp(ContextualHelp contextualHelp) => this.contextualHelp = contextualHelp;
-        public ContextualHelp GetContextualHelp() => contextualHelp;
     }
 
     public class RibbonButton : RibbonItem
@@ -91,13 +83,9 @@ namespace Autodesk.Revit.UI
     {
         internal PushButton(PushButtonData data) : base(new AW.RibbonButton(), data)
         {
-            AssemblyName = data.AssemblyName;
-            ClassName = data.ClassName;
             AvailabilityClassName = data.AvailabilityClassName;
         }
 
-        public string AssemblyName { get; set; }
-        public string ClassName { get; set; }
         public string AvailabilityClassName { get; set; }
     }
 
@@ -136,7 +124,7 @@ namespace Autodesk.Revit.UI
         protected RibbonItemData(string name) { Name = name; }
 
         public string Name { get; }
-        public string Text { get; set; }
+        internal string Text { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
         internal ContextualHelp ContextualHelp { get; private set; }
@@ -160,8 +148,8 @@ namespace Autodesk.Revit.UI
             ClassName = className;
         }
 
-        public string AssemblyName { get; set; }
-        public string ClassName { get; set; }
+        internal string AssemblyName { get; }
+        internal string ClassName { get; }
         public string AvailabilityClassName { get; set; }
     }
 
@@ -187,8 +175,8 @@ namespace Autodesk.Revit.UI
             HelpPath = helpPath;
         }
 
-        public ContextualHelpType HelpType { get; }
-        public string HelpPath { get; set; }
+        internal ContextualHelpType HelpType { get; }
+        internal string HelpPath { get; }
     }
 
     public enum ContextualHelpType
