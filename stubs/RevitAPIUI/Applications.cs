@@ -1,7 +1,8 @@
 // Stand-in for the application classes of Revit's RevitAPIUI.dll (Autodesk.Revit.UI
 // IExternalApplication, IExternalCommand, ExternalCommandData, Result, UIControlledApplication,
-// UIApplication, UIDocument). The host starts an add-in with a UIControlledApplication and raises
-// its events through the Raise* methods.
+// UIApplication, UIDocument, UIView). The host starts an add-in with a UIControlledApplication and
+// raises its events with Raise (of EventSource, as for the RevitAPI stand-in's applications). The
+// active document is the one the application opened last.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +37,7 @@ namespace Autodesk.Revit.UI
         public UIApplication Application { get; set; }
     }
 
-    public class UIControlledApplication
+    public class UIControlledApplication : EventSource
     {
         public UIControlledApplication(ControlledApplication controlledApplication)
         {
@@ -49,19 +50,10 @@ namespace Autodesk.Revit.UI
         public IList<IExternalApplication> LoadedApplications { get; } = new List<IExternalApplication>();
         public IntPtr MainWindowHandle => IntPtr.Zero;
 
-        public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
-        public event EventHandler<DisplayingOptionsDialogEventArgs> DisplayingOptionsDialog;
-        public event EventHandler<ViewActivatedEventArgs> ViewActivated;
-        public event EventHandler<ThemeChangedEventArgs> ThemeChanged;
-
-        public void RaiseDialogBoxShowing(DialogBoxShowingEventArgs e) => DialogBoxShowing?.Invoke(this, e);
-        public void RaiseDisplayingOptionsDialog(DisplayingOptionsDialogEventArgs e) => DisplayingOptionsDialog?.Invoke(this, e);
-        public void RaiseViewActivated(ViewActivatedEventArgs e)
-        {
-            UIApplication.ActiveDocument = e.Document;
-            ViewActivated?.Invoke(this, e);
-        }
-        public void RaiseThemeChanged(ThemeChangedEventArgs e) => ThemeChanged?.Invoke(this, e);
+        public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing { add => Add(value); remove => Remove(value); }
+        public event EventHandler<DisplayingOptionsDialogEventArgs> DisplayingOptionsDialog { add => Add(value); remove => Remove(value); }
+        public event EventHandler<ViewActivatedEventArgs> ViewActivated { add => Add(value); remove => Remove(value); }
+        public event EventHandler<ThemeChangedEventArgs> ThemeChanged { add => Add(value); remove => Remove(value); }
 
         /// <summary>Makes a panel on the add-ins tab of ComponentManager.Ribbon.</summary>
         public RibbonPanel CreateRibbonPanel(string panelName)
@@ -77,9 +69,6 @@ namespace Autodesk.Revit.UI
 
     public class UIApplication
     {
-        /// <summary>The document of the view the host made active last.</summary>
-        internal static Document ActiveDocument { get; set; }
-
         /// <summary>The application the last UIApplication was made for; external events run with it.</summary>
         internal static Application Current { get; private set; }
 
@@ -92,11 +81,12 @@ namespace Autodesk.Revit.UI
         public Application Application { get; }
         public IntPtr MainWindowHandle => IntPtr.Zero;
         public UIDocument ActiveUIDocument => ActiveDocument == null ? null : new UIDocument(ActiveDocument);
+        private Document ActiveDocument => Application?.Documents.LastOrDefault();
 
         public bool CanPostCommand(RevitCommandId commandId) => commandId != null;
 
         /// <summary>Runs the command's add-in binding, if there is one: BeforeExecuted, then Executed unless cancelled.</summary>
-        public void PostCommand(RevitCommandId commandId) => AddInCommandBinding.Run(commandId, ActiveDocument);
+        public void PostCommand(RevitCommandId commandId) => AddInCommandBinding.Run(commandId, this, ActiveDocument);
     }
 
     public class UIDocument
@@ -119,7 +109,7 @@ namespace Autodesk.Revit.UI
         /// <summary>The selection lives with the document, so every UIDocument of it sees the same one.</summary>
         public Selection.Selection Selection => UIState.Selection;
 
-        public View ActiveView => UIState.OpenViews.LastOrDefault()?.View;
+        public View ActiveView => Document.ActiveView;
 
         public IList<UIView> GetOpenUIViews() => UIState.OpenViews.ToList();
 
@@ -127,13 +117,12 @@ namespace Autodesk.Revit.UI
         public void ShowElements(ICollection<ElementId> elementIds) { }
         public void ShowElements(ElementSet elements) { }
 
-        /// <summary>Opens the view (or brings it forward) as the active one.</summary>
+        /// <summary>Opens the view, if it is not open yet, as the active one.</summary>
         public void RequestViewChange(View view)
         {
             var views = UIState.OpenViews;
-            var open = views.FirstOrDefault(x => x.View == view) ?? new UIView(view, views);
-            views.Remove(open);
-            views.Add(open);
+            if (!views.Any(x => x.View == view)) views.Add(new UIView(view, views));
+            Document.ActiveView = view;
         }
     }
 

@@ -82,11 +82,10 @@ namespace Autodesk.Revit.UI
             }
         }
 
-        internal static void Run(RevitCommandId id, Document document)
+        internal static void Run(RevitCommandId id, UIApplication sender, Document document)
         {
             var binding = id == null ? null : Find(id);
             if (binding == null) return;
-            var sender = new UIApplication(UIApplication.Current);
             var before = new BeforeExecutedEventArgs(document, id);
             binding.BeforeExecuted?.Invoke(sender, before);
             if (!before.Cancel)
