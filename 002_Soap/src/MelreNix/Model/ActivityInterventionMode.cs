@@ -1,0 +1,8 @@
+namespace MelreNix.Model
+{
+    public enum ActivityInterventionMode
+    {
+        Disable,
+        Warning
+    }
+}

@@ -1,0 +1,10 @@
+namespace MelreNix.Model
+{
+    public enum GuardianInteractionMode
+    {
+        Normal,
+        Silent,
+        Readonly,
+        Interactive
+    }
+}

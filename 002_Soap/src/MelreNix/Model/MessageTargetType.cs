@@ -1,0 +1,9 @@
+namespace MelreNix.Model
+{
+    public enum MessageTargetType
+    {
+        Company,
+        Project,
+        ProjectGroup
+    }
+}
