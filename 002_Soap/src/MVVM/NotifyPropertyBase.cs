@@ -43,6 +43,22 @@ namespace Soap.MVVM
         }
         
         /// <summary>
+        /// The other names the view models and conditions use for RefreshProperty; all of them
+        /// honour SupressPropertyChangedEvent.
+        /// </summary>
+        public void OnPropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void OnPropertyChanged(PropertyChangedEventArgs e) => RefreshProperty(e?.PropertyName);
+        public void OnPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
+        public void RaisePropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void RaisePropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
+        public void NotifyPropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void NotifyPropertyChanged(PropertyChangedEventArgs e) => RefreshProperty(e?.PropertyName);
+        public void NotifyPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
+        public void NotifyPropChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+
+        private static string? GetName<T>(System.Linq.Expressions.Expression<Func<T>> property) => (property?.Body as System.Linq.Expressions.MemberExpression)?.Member.Name;
+
+        /// <summary>
         /// Returns false and raises nothing when the default comparer finds the values equal.
         /// onChanged runs after the value is stored and before the notification.
         /// </summary>
