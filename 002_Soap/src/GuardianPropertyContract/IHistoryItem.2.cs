@@ -1,16 +1,13 @@
 namespace Soap.GuardianPropertyContract
 {
-    using Soap.GuardianProperties.SupportingObjects;
     using Soap.Models;
-    using Soap.Models.SupportingObjects;
     using Soap.NewDocLoader.Explorer;
     using Soap.RevitKnowledgebase;
-    using Soap.RevitKnowledgebase.ElementCache;
     using System;
     using System.Drawing;
     using System.Threading.Tasks;
 
-    public interface IHistoryItem
+    public partial interface IHistoryItem
     {      
         /// <summary>
         /// Acquires element history for the element or category entity

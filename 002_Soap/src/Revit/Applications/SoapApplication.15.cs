@@ -3,24 +3,15 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using Newtonsoft.Json;
-using Soap.AlertMonitoring;
 using Soap.Extensions;
 using Soap.License;
-using Soap.License.Api;
 using Soap.License.Login;
-using Soap.License.Models;
 using Soap.Messaging;
 using Soap.Models;
-using Soap.Models.Apis;
-using Soap.Operations;
-using Soap.ParameterGroups;
-using Soap.ParameterTransferEditor;
-using Soap.ProjectAlignment;
 using Soap.ProjectCentral;
 using Soap.Properties;
 using Soap.SyncTrafficManager.Managers;
 using Soap.Utils;
-using Soap.Utils.UIThemes;
 using Soap.WorksetManager;
 using MelreNix.Model;
 using System;
@@ -32,7 +23,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using WindowsDisplays;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using ProjectInfo = Soap.Models.ProjectInfo;
 using WindowsMouseInput = System.Windows.Input.Mouse;
@@ -43,20 +33,10 @@ using Newtonsoft.Json.Serialization;
 using System.ComponentModel;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using UserInterface.SyncTrafficManager.Actions;
-using SignalRClient;
 using AdWindows = Autodesk.Windows;
 using Soap.SessionCaching;
 using Soap.ProtectedPins;
-using Soap.Exceptions;
-using Soap.WhatsChange;
-using Soap.StandardSharedParameters;
 using Soap.CloudProperties;
-using Soap.RevitOps;
-using Soap.ActiveElementManipulation;
-using Soap.Broadcasting.Api;
-using SOAPBackendless.Push;
-using Soap.Broadcasting;
 using Soap.Mapping;
 using Soap.Labels;
 
@@ -387,198 +367,6 @@ namespace Soap.Revit.Applications
                         projectSettings.EnsureAdminInProjectSettingsAsync(projectAdministrator, skipRequestToServer).ConfigureAwait(false);
                     }
                 }
-            }
-        }
-
-        /// <summary>
-        /// async void event handler. Every failure after the first await must be caught by the try
-        /// block here, since no caller can observe it.
-        /// </summary>
-        private async void DocumentSaved(object sender, DocumentSavedEventArgs e)
-        {
-            // These checks come before the tracker is created, so invalid events produce no log
-            // entries.
-            if (e.IsValidObject == false) return;
-            if (e.Document?.IsValidObject != true) return;
-
-            OperationTracker ot = OperationTracker.NewEntry();
-
-            try
-            {
-                DiagnosticLogging.Instance.LogIfEnabled(() => $"Entering - {nameof(DocumentSaved)}", () => ot);
-                ClientSyncManager.Instance.AddLog(ot, "---", $"Entering - {nameof(DocumentSaved)}");
-
-                var document = e.Document;
-
-                // A license outside its period stops all save processing, after an expiry message
-                // when tooling validation also fails.
-                if (LicenseInfo?.IsInPeriod != true)
-                {
-                    DiagnosticLogging.Instance.LogMessageIfEnabled(nameof(DocumentSaved), ot, $"License check failed, trying to start LicenseWatcher", OperationType.LicenseEnded);
-
-                    var isLicenseValidForTooling = LicenseUtilities.ValidateLicense();
-                    if (!isLicenseValidForTooling)
-                    {
-                        bool isLicenseEnded = MessageBox.Show(Global.MainRevitWindow(), Soap.Localization.Strings.Dialog_LicenseExpired_Msg, Soap.Localization.Strings.Dialog_LicenseExpired_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation) == MessageBoxResult.OK;
-                    }
-                    return;
-                }
-
-                // The sentinel cookie marks a project that was unregistered, so nothing is tracked
-                // for it.
-                if (document.GetSoapDocumentCookie() == SoapGuardianProperties.CookieNotAvailable)
-                {
-                    // Project was unregistered, skip
-                    return;
-                }
-
-                // Guardian projects settings not created yet and message not show yet
-                var projectGuid = document.GetSoapDocumentCookie();
-                // An empty cookie on a document that already has a partition guid is treated as a
-                // save of an unregistered project and skipped.
-                if (string.IsNullOrEmpty(projectGuid))
-                {
-                    // save after unregistered project is saved (by saveas that should be)
-                    Guid guid;
-                    if (document.TryGetPartitionGuid(out guid))
-                    {
-                        return;
-                    }
-                }
-
-                CommandMonitor.Instance.UpdateSavedTime();
-                var openedProject = EnsureDocumentInProjectInfo(document);
-
-                var isParameterConflictProtectionEnabled = RevitSessionLocal.Instance.UserSession.CompanyState?.Profile?.IsParameterConflictProtectionEnabled ?? false;
-                if (isParameterConflictProtectionEnabled)
-                {
-                    // Conflict checks apply to workshared documents, or to non-workshared linked
-                    // documents, but never to family documents.
-                    if ((document.IsWorkshared || (!document.IsWorkshared && document.IsLinked)) && !document.IsFamilyDocument)
-                    {
-                        var paramMultipleValues = RevitUtils.GetMultipleValuedParameter(document);
-                        if (paramMultipleValues != null && paramMultipleValues.Any())
-                        {
-                            if (document.IsDetached)
-                            {
-                                var message = String.Format(Resources.Warning_ParameterConflictMulValues, paramMultipleValues.Count(), String.Join(", ", paramMultipleValues.Select(x => x.Value).Distinct()));
-                                MessageBoxResult resultDlg = MessageBox.Show(message, String.Format(Resources.ModelWarnings_ProtectionDialogTitle, document.Title), MessageBoxButton.OK, MessageBoxImage.Warning);
-                                if (resultDlg == MessageBoxResult.Yes)
-                                {
-                                    var uiDocument = Global.GuardianUiApp.ActiveUIDocument;
-                                    if (uiDocument != null)
-                                    {
-                                        var selectedElementIds = paramMultipleValues.Select(x => x.ElementId).ToList();
-                                        if (selectedElementIds != null && selectedElementIds.Any())
-                                        {
-                                            uiDocument.Selection.SetElementIds(selectedElementIds);
-                                        }
-                                    }
-                                    return;
-                                }
-                            }
-                            else
-                            {
-                                // Keeps only conflicts whose target document can be found, and
-                                // only while the saved document holds stored alignment conflicts.
-                                var targetDocumentsWithProtection = paramMultipleValues // Get Elements from Parameter Conflicts dictionary
-                                                                .Select(pmp => RevitUtils.FindDocument(document, pmp))
-                                                                .Where(targetDocument =>
-                                                                targetDocument != null &&
-                                                                (Soap.Tools.AlignProperty.Helper.AlignPropertyConflictsExtensibleStorage.GetConflictsFromDocument(document)?.Any() ?? false)
-                                                                )
-                                                                .ToList();
-
-                                if (targetDocumentsWithProtection.Any())
-                                {
-                                    var documentNamesWithProtectionString = String.Join(", ", targetDocumentsWithProtection.Select(x => x.ToDocument.Title));
-                                    var message = String.Format(Resources.Warning_ParameterConflictMulValues, paramMultipleValues.Count(), String.Join(", ", paramMultipleValues.Select(x => x.Value).Distinct()));
-                                    MessageBoxResult resultDlg = MessageBox.Show(message, String.Format(Resources.ModelWarnings_ProtectionDialogTitle, String.Join(", ", documentNamesWithProtectionString), document.Title), MessageBoxButton.OK, MessageBoxImage.Warning);
-                                    if (resultDlg == MessageBoxResult.Yes)
-                                    {
-                                        var uiDocument = Global.GuardianUiApp.ActiveUIDocument;
-                                        if (uiDocument != null)
-                                        {
-                                            var selectedElementIds = paramMultipleValues.Select(x => x.ElementId).ToList();
-                                            if (selectedElementIds != null && selectedElementIds.Any())
-                                            {
-                                                uiDocument.Selection.SetElementIds(selectedElementIds);
-                                            }
-                                        }
-                                        return;
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
-
-                // Loaded without the flag the open handler passes as true.
-                var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectGuid, false, nameof(this.UpdateCachedProjectInfo));
-
-                // Dereferenced without a null check, so a missing cache entry ends processing in
-                // the catch block.
-                var userInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(projectInfo.ProjectCookieGuid);
-
-                if (userInteractionSettings?.EnableSyncManagement ?? false)
-                {
-                    ClientSyncManager.Instance.WorksharedSessionSaved(ot.Forward(), document);
-                }
-
-                // The follow-up steps run only when every prerequisite succeeds, and also when the
-                // result list is empty. Otherwise each result is written to the event log.
-                var checkPrerequisitesResults = await Global.CheckPrerequisitesForDocumentAsync(ot.Forward(), document, Msg.PrerequisiteReason.OnSave, Msg.PrerequisiteScope.SingleDocument, nameof(DocumentSaved));
-
-                if (checkPrerequisitesResults.All(p => p.IsSuccess == true))
-                {
-                    UpdateCachedProjectInfo(document);
-
-                    {
-                        ProjectOperation.Instance.WriteProtectedParameterLogs(ot.Forward(), document);
-                        ProcessWarningExtensibilityStorageOnDocumentSave(document);
-
-                        SoapWarningMonitor.MonitorWarnings(document, null);
-
-                        var _ = Global.CheckPrerequisitesForDocumentAsync(ot.Forward(), document, Msg.PrerequisiteReason.OnSave, Msg.PrerequisiteScope.SingleDocument, nameof(DocumentSaved));
-
-                        SoapUsage.LogCreateSnapshot(document);
-
-                        // Track Element Status
-                        ByPassSaveForCloud(openedProject);
-                    }
-
-                }
-                else
-                {
-                    foreach (var checkPrerequisitesResult in checkPrerequisitesResults)
-                    {
-                        checkPrerequisitesResult.EnsureToEventLogEntry();
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                DiagnosticLogging.Instance.LogException(ex);
-                ClientSyncManager.Instance.AddLog(ot, nameof(DocumentSaved), $"Exception: {ex.AllDetails()}");
-            }
-            finally
-            {
-                try
-                {
-                    // Emitted in the finally block, so a status message appears even when
-                    // processing returned early or threw.
-                    var progressMessage = $"{nameof(DocumentSaved)} notification processed at {DateTime.Now.ToString("yy-MM-dd HH:mm:ss.fff")}, Duration: {ot?.Duration.Value.Milliseconds}ms";
-                    Debug.Write(progressMessage);
-                    Soap.SyncTrafficManager.Managers.NotificationProcessingManager.ProcessingMessage.EmitStatusMessageForeground(progressMessage);
-                }
-                catch (Exception ex)
-                {
-                    DiagnosticLogging.Instance.LogException(ex);
-                    ClientSyncManager.Instance.AddLog(ot, nameof(DocumentSaved), $"Exception: {ex.AllDetails()}");
-                }
-
-                DiagnosticLogging.Instance.LogIfEnabled(() => $"Exiting - {nameof(DocumentSaved)}", () => ot);
-                ClientSyncManager.Instance.AddLog(ot, "---", $"Exiting - {nameof(DocumentSaved)}");
             }
         }
 
