@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using LiveCharts.Charts;
@@ -16,6 +17,9 @@ namespace LiveCharts.Wpf
     /// </summary>
     public class SessionSeries : Series
     {
+        /// <summary>The shapes whose mouse events already reach their point view.</summary>
+        private readonly ConditionalWeakTable<Shape, object> _hoverWired = new ConditionalWeakTable<Shape, object>();
+
         public SessionSeries()
         {
             Model = new SessionAlgorithm(this);
@@ -26,7 +30,8 @@ namespace LiveCharts.Wpf
         /// <summary>
         /// The point's view: a new one for a new point, else the existing one with any new slot or
         /// event lines added. Either way its shapes are placed in the draw margin and styled from
-        /// the series and the point.
+        /// the series and the point. Entering or leaving any of its shapes (bar, dots, lines, hover
+        /// shape) hovers or leaves the point.
         /// </summary>
         internal SessionPointView GetPointView(ChartPoint point)
         {
@@ -35,14 +40,20 @@ namespace LiveCharts.Wpf
             {
                 view = SessionPointView.Create(point);
                 view.HoverShape = new Rectangle { Fill = Brushes.Transparent, StrokeThickness = 0, Opacity = 0 };
-                view.HoverShape.MouseEnter += (s, e) => view.OnHover(point);
-                view.HoverShape.MouseLeave += (s, e) => view.OnHoverLeave(point);
                 view.AddShapeToDrawing(Model);
                 point.View = view;
             }
             else
             {
                 view.EnsureElements(point);
+            }
+
+            foreach (var shape in view.HoverableShapes().Append(view.HoverShape))
+            {
+                if (_hoverWired.TryGetValue(shape, out _)) continue;
+                _hoverWired.Add(shape, null);
+                shape.MouseEnter += (s, e) => view.OnHover(point);
+                shape.MouseLeave += (s, e) => view.OnHoverLeave(point);
             }
 
             view.EnsureElementBelongsToCurrentDrawMargin(point);
