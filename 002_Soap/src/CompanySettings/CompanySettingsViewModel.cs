@@ -15,6 +15,7 @@ using Newtonsoft.Json.Linq;
 using Soap.Models;
 using Soap.SessionCaching;
 using Soap.Utils;
+using SOAPBackendlessAPI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -19,7 +19,6 @@ using System.Net.NetworkInformation;
 using Microsoft.VisualBasic;
 using System.Reflection.Emit;
 using Soap.SessionCaching;
-using static FastCloner.Code.FastCloner;
 using Color = System.Windows.Media.Color;
 namespace Soap.Labels
 {
