@@ -1,6 +1,7 @@
 // Stand-in for the command classes of Revit's RevitAPIUI.dll (Autodesk.Revit.UI.RevitCommandId,
 // AddInCommandBinding, PostableCommand). A posted command id carries the PostableCommand's number;
-// other looked-up names get their own numbers past those. Bindings are kept for the session.
+// other looked-up names get their own numbers past those. Bindings are kept for the session, and
+// UIApplication.PostCommand runs a bound command's handlers.
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
@@ -54,15 +55,12 @@ namespace Autodesk.Revit.UI
         public event EventHandler<BeforeExecutedEventArgs> BeforeExecuted;
         public event EventHandler<ExecutedEventArgs> Executed;
 
+        /// <summary>A command has one binding at a time: a new one takes the place of the one before.</summary>
         internal static AddInCommandBinding Create(RevitCommandId id)
         {
             lock (bindings)
             {
-                if (!bindings.TryGetValue(id.Id, out var binding))
-                {
-                    bindings[id.Id] = binding = new AddInCommandBinding(id);
-                }
-                return binding;
+                return bindings[id.Id] = new AddInCommandBinding(id);
             }
         }
 
