@@ -53,6 +53,17 @@ namespace Autodesk.Revit.ApplicationServices
         public bool IsElectricalEnabled { get; set; } = true;
         public DocumentSet Documents { get; } = new DocumentSet();
 
+        private readonly Dictionary<string, DefinitionFile> sharedParameterFiles = new Dictionary<string, DefinitionFile>();
+
+        /// <summary>The shared parameter file named by SharedParametersFilename; null when no file is set.</summary>
+        public DefinitionFile OpenSharedParameterFile()
+        {
+            if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
+            if (!sharedParameterFiles.TryGetValue(SharedParametersFilename, out var file))
+                sharedParameterFiles[SharedParametersFilename] = file = new DefinitionFile(SharedParametersFilename);
+            return file;
+        }
+
         public void WriteJournalComment(string comment, bool timeStamp) { }
 
         public event EventHandler<DocumentWorksharingEnabledEventArgs> DocumentWorksharingEnabled { add => Add(value); remove => Remove(value); }

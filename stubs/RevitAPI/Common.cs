@@ -33,6 +33,10 @@ namespace Autodesk.Revit.DB
         public string TypeId { get; }
 
         public bool Empty() => TypeId.Length == 0;
+
+        /// <summary>True when both ids name the same thing, whatever their version suffix ("-2.0.0").</summary>
+        public bool NameEquals(ForgeTypeId other) => other is object && Unversioned(TypeId) == Unversioned(other.TypeId);
+        private static string Unversioned(string typeId) => typeId.Split('-')[0];
         public bool Equals(ForgeTypeId other) => other is object && other.TypeId == TypeId;
         public override bool Equals(object obj) => Equals(obj as ForgeTypeId);
         public override int GetHashCode() => TypeId.GetHashCode();
@@ -49,7 +53,7 @@ namespace Autodesk.Revit.DB
         public Guid GetGUID() => Value;
     }
 
-    public class XYZ
+    public partial class XYZ
     {
         public XYZ() { }
         public XYZ(double x, double y, double z) { X = x; Y = y; Z = z; }

@@ -6,7 +6,7 @@ using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public class Document : IDisposable
     {
         private readonly Dictionary<long, Element> elements = new Dictionary<long, Element>();
         private long nextId = 1;
@@ -55,10 +55,71 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> Delete(ICollection<ElementId> elementIds) => elementIds.SelectMany(Delete).ToList();
 
         public void Regenerate() { }
+
+        public Settings Settings { get; } = new Settings();
+        public BindingMap ParameterBindings { get; } = new BindingMap();
+        public ProjectInfo ProjectInformation { get; set; }
+        public FamilyManager FamilyManager { get; } = new FamilyManager();
+        public bool IsModelInCloud { get; set; }
+        public bool IsDetached { get; set; }
+        public DisplayUnit DisplayUnitSystem { get; set; }
+        public Guid WorksharingCentralGUID { get; set; }
+        public Guid CreationGUID { get; set; } = Guid.NewGuid();
+        public ModelPath CentralModelPath { get; set; }
+        public ModelPath CloudModelPath { get; set; }
+        public Dictionary<ElementId, Document> FamilyDocuments { get; } = new Dictionary<ElementId, Document>();
+        private Units units = new Units();
+        private readonly WorksetTable worksetTable = new WorksetTable();
+        internal readonly List<FailureMessage> warnings = new List<FailureMessage>();
+
+        public ModelPath GetWorksharingCentralModelPath() => CentralModelPath;
+        public ModelPath GetCloudModelPath() => CloudModelPath;
+        public Units GetUnits() => units;
+        public void SetUnits(Units units) => this.units = units;
+        public WorksetTable GetWorksetTable() => worksetTable;
+        public IList<FailureMessage> GetWarnings() => warnings.ToList();
+        public bool HasAllChangesFromCentral() => true;
+
+        /// <summary>Opens a family for editing: the family's own document, kept per family.</summary>
+        public Document EditFamily(Family loadedFamily)
+        {
+            if (!FamilyDocuments.TryGetValue(loadedFamily.Id, out var familyDocument))
+            {
+                familyDocument = new Document(Application, loadedFamily.Name, string.Empty) { IsFamilyDocument = true, OwnerFamily = loadedFamily };
+                FamilyDocuments[loadedFamily.Id] = familyDocument;
+            }
+
+            return familyDocument;
+        }
+
+        /// <summary>Loads this family document into another document: the target gets (or keeps) a family of the same name.</summary>
+        public Family LoadFamily(Document targetDocument, IFamilyLoadOptions familyLoadOptions)
+        {
+            var family = targetDocument.Elements.OfType<Family>().FirstOrDefault(f => f.Name == Title)
+                ?? new Family(targetDocument) { Name = Title, FamilyCategory = OwnerFamily?.FamilyCategory };
+            targetDocument.FamilyDocuments[family.Id] = this;
+            return family;
+        }
+
+        public void SaveAs(string filepath, SaveAsOptions options)
+        {
+            PathName = filepath;
+            Title = System.IO.Path.GetFileName(filepath);
+            IsModified = false;
+        }
+
+        public bool Close() => Close(true);
+        public bool Close(bool saveModified)
+        {
+            Application?.Documents.Erase(this);
+            return true;
+        }
+
+        public void Dispose() { }
     }
 
 
-    public class Transaction : IDisposable
+    public partial class Transaction : IDisposable
     {
         private readonly Document document;
 

@@ -27,13 +27,13 @@ namespace Autodesk.Revit.DB
         public void Dispose() { }
     }
 
-    public class ElementType : Element
+    public partial class ElementType : Element
     {
         public ElementType(Document document) : base(document) { }
         public string FamilyName { get; set; } = string.Empty;
     }
 
-    public class Family : Element
+    public partial class Family : Element
     {
         public Family(Document document) : base(document) { }
         public Category FamilyCategory { get; set; }
@@ -47,20 +47,22 @@ namespace Autodesk.Revit.DB
         public Family Family { get; set; }
     }
 
-    public class FamilyInstance : Element
+    public partial class FamilyInstance : Element
     {
         public FamilyInstance(Document document) : base(document) { }
         public FamilySymbol Symbol { get; set; }
     }
 
-    public class View : Element
+    public partial class View : Element
     {
         public View(Document document) : base(document) { }
         public ViewType ViewType { get; set; }
         public bool IsTemplate { get; set; }
     }
 
-    public class Category
+    public partial class ViewSchedule : View { public ViewSchedule(Document document) : base(document) { ViewType = ViewType.Schedule; } }
+
+    public partial class Category
     {
         public Category(ElementId id, string name, CategoryType categoryType = CategoryType.Model)
         {

@@ -157,6 +157,7 @@ namespace Autodesk.Revit.DB
         OST_MultiCategoryTags = -1112,
         OST_NodeLoadTags = -1113,
         OST_NurseCallDevices = -1114,
+        OST_ProfileFamilies = -999,
         OST_Parts = -1115,
         OST_PathRein = -1116,
         OST_PipeAccessory = -1117,

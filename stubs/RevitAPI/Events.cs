@@ -73,7 +73,7 @@ namespace Autodesk.Revit.DB.Events
         public ElementId FamilyId { get; }
     }
 
-    public class FailuresProcessingEventArgs : RevitAPIPreEventArgs { }
+    public partial class FailuresProcessingEventArgs : RevitAPIPreEventArgs { }
 
     public class ElementTypeDuplicatedEventArgs : RevitAPIPostDocEventArgs
     {

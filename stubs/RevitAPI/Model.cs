@@ -1,4 +1,4 @@
-// Stands in for Revit's API (RevitAPI.dll): the other element kinds, sets and options the add-in touches.
+// Stands in for Revit's API (RevitAPI.dll): the other element kinds, sets, settings and options the add-in touches.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,6 +6,17 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
+    public enum DisplayUnit { IMPERIAL, METRIC }
+    public enum GraphicsStyleType { Projection, Cut }
+    public enum ViewDetailLevel { Undefined, Coarse, Medium, Fine }
+    public enum WallSweepType { RegularSweep, Reveal }
+    public enum ViewFamily { Invalid, FloorPlan, CeilingPlan }
+    public enum CheckoutStatus { OwnedByCurrentUser, OwnedByOtherUser, NotOwned }
+    public enum ModelUpdatesStatus { CurrentWithCentral, NotYetInCentral }
+    public enum RoundingMethod { Nearest, Up, Down }
+    public enum ProfileFamilyUsage { Any }
+    public enum RoutingPreferenceRuleGroupType { Undefined, Segments, Elbows, Junctions, Crosses, Transitions, Unions, MechanicalJoints, TransitionsRectangularToRound, TransitionsRectangularToOval, TransitionsOvalToRound, Caps }
+
     public class DocumentSet : IEnumerable<Document>
     {
         private readonly List<Document> documents = new List<Document>();
@@ -13,7 +24,7 @@ namespace Autodesk.Revit.DB
         public bool IsEmpty => documents.Count == 0;
         public bool Insert(Document document) { if (documents.Contains(document)) return false; documents.Add(document); return true; }
         public bool Erase(Document document) => documents.Remove(document);
-        public IEnumerator<Document> GetEnumerator() => documents.GetEnumerator();
+        public IEnumerator<Document> GetEnumerator() => documents.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
@@ -27,52 +38,375 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Material : Element { public Material(Document document) : base(document) { } }
+    public class CategorySet : IEnumerable<Category>
+    {
+        private readonly List<Category> categories = new List<Category>();
+        public int Size => categories.Count;
+        public bool IsEmpty => categories.Count == 0;
+        public bool Insert(Category category) { if (Contains(category)) return false; categories.Add(category); return true; }
+        public bool Contains(Category category) => categories.Any(c => c.Id == category?.Id);
+        public IEnumerator<Category> GetEnumerator() => categories.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The document's settings: its categories.</summary>
+    public class Settings
+    {
+        public Categories Categories { get; } = new Categories();
+    }
+
+    public class Categories : IEnumerable<Category>
+    {
+        private readonly List<Category> categories = new List<Category>();
+        public int Size => categories.Count;
+        public Category get_Item(BuiltInCategory category) => categories.FirstOrDefault(c => c.Id == new ElementId(category));
+        public Category get_Item(string name) => categories.FirstOrDefault(c => c.Name == name);
+        public void Add(Category category) => categories.Add(category);
+
+        public Category NewSubcategory(Category parentCategory, string name)
+        {
+            var sub = new Category(new ElementId(-(long)Math.Abs(name.GetHashCode()) - 3000000), name, parentCategory.CategoryType) { Parent = parentCategory };
+            parentCategory.SubCategories.Insert(name, sub);
+            return sub;
+        }
+
+        public IEnumerator<Category> GetEnumerator() => categories.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class Material : Element
+    {
+        public Material(Document document) : base(document) { }
+        public ElementId AppearanceAssetId { get; set; } = ElementId.InvalidElementId;
+        public ElementId ThermalAssetId { get; set; } = ElementId.InvalidElementId;
+        public ElementId StructuralAssetId { get; set; } = ElementId.InvalidElementId;
+    }
+
     public class ProjectInfo : Element { public ProjectInfo(Document document) : base(document) { } }
-    public class Group : Element { public Group(Document document) : base(document) { } }
-    public class GroupType : ElementType { public GroupType(Document document) : base(document) { } }
-    public class Dimension : Element { public Dimension(Document document) : base(document) { } }
+
+    public class Group : Element
+    {
+        public Group(Document document) : base(document) { }
+        public GroupType GroupType { get; set; }
+        internal readonly List<ElementId> members = new List<ElementId>();
+        public ICollection<ElementId> GetMemberIds() => members.ToList();
+    }
+
+    public class GroupType : ElementType
+    {
+        public GroupType(Document document) : base(document) { }
+        public IEnumerable<Group> Groups => Document.Elements.OfType<Group>().Where(g => g.GroupType == this).ToList();
+    }
+
+    public class AssemblyInstance : Element
+    {
+        public AssemblyInstance(Document document) : base(document) { }
+        internal readonly List<ElementId> members = new List<ElementId>();
+        public ICollection<ElementId> GetMemberIds() => members.ToList();
+    }
+
+    public class Dimension : Element
+    {
+        public Dimension(Document document) : base(document) { }
+        public FamilyParameter FamilyLabel { get; set; }
+    }
+
+    public class OrdinateDimensionSetting { }
+
+    public class DimensionType : ElementType
+    {
+        private FormatOptions unitsFormat = new FormatOptions(), alternateFormat = new FormatOptions();
+        private string equalityFormula = string.Empty;
+        private OrdinateDimensionSetting ordinateSetting = new OrdinateDimensionSetting();
+
+        public DimensionType(Document document) : base(document) { }
+        public ForgeTypeId SpecTypeId { get; set; } = new ForgeTypeId();
+        public ForgeTypeId GetSpecTypeId() => SpecTypeId;
+        public FormatOptions GetUnitsFormatOptions() => unitsFormat;
+        public void SetUnitsFormatOptions(FormatOptions options) => unitsFormat = options;
+        public FormatOptions GetAlternateUnitsFormatOptions() => alternateFormat;
+        public void SetAlternateUnitsFormatOptions(FormatOptions options) => alternateFormat = options;
+        public string GetEqualityFormula() => equalityFormula;
+        public void SetEqualityFormula(string formula) => equalityFormula = formula;
+        public OrdinateDimensionSetting GetOrdinateDimensionSetting() => ordinateSetting;
+        public void SetOrdinateDimensionSetting(OrdinateDimensionSetting setting) => ordinateSetting = setting;
+    }
+
     public class LevelType : ElementType { public LevelType(Document document) : base(document) { } }
-    public class HostObjAttributes : ElementType { public HostObjAttributes(Document document) : base(document) { } }
-    public class MEPCurveType : ElementType { public MEPCurveType(Document document) : base(document) { } }
-    public class LinePatternElement : Element { public LinePatternElement(Document document) : base(document) { } }
-    public class FillPatternElement : Element { public FillPatternElement(Document document) : base(document) { } }
+    public class Level : Element { public Level(Document document) : base(document) { } }
+    public class Grid : Element { public Grid(Document document) : base(document) { } }
+
+    public class MultiSegmentGrid : Element
+    {
+        public MultiSegmentGrid(Document document) : base(document) { }
+        internal readonly List<ElementId> grids = new List<ElementId>();
+        public static ElementId GetMultiSegementGridId(Grid grid) =>
+            grid.Document.Elements.OfType<MultiSegmentGrid>().FirstOrDefault(m => m.grids.Contains(grid.Id))?.Id ?? ElementId.InvalidElementId;
+    }
+
+    public class CompoundStructure { }
+
+    public class HostObjAttributes : ElementType
+    {
+        public HostObjAttributes(Document document) : base(document) { }
+        public CompoundStructure CompoundStructure { get; set; }
+        public CompoundStructure GetCompoundStructure() => CompoundStructure;
+    }
+
+    public class HostObject : Element { public HostObject(Document document) : base(document) { } }
+    public class Wall : HostObject { public Wall(Document document) : base(document) { } }
+
+    public class WallSweepInfo
+    {
+        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+        public ElementId ProfileId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class WallSweep : Element { public WallSweep(Document document) : base(document) { } }
+
+    public class ImportInstance : Element
+    {
+        public ImportInstance(Document document) : base(document) { }
+        public bool IsLinked { get; set; }
+    }
+
+    public class CADLinkType : ElementType { public CADLinkType(Document document) : base(document) { } }
+    public class ImageInstance : Element { public ImageInstance(Document document) : base(document) { } }
     public class RevitLinkInstance : Element { public RevitLinkInstance(Document document) : base(document) { } }
+    public class RevitLinkType : ElementType { public RevitLinkType(Document document) : base(document) { } }
+    public class AppearanceAssetElement : Element { public AppearanceAssetElement(Document document) : base(document) { } }
+    public class AssemblyType : ElementType { public AssemblyType(Document document) : base(document) { } }
+    public class ElevationMarker : Element { public ElevationMarker(Document document) : base(document) { } }
+    public class IndependentTag : Element { public IndependentTag(Document document) : base(document) { } }
+    public class SpatialElement : Element { public SpatialElement(Document document) : base(document) { } }
+    public class SpatialElementTag : Element { public SpatialElementTag(Document document) : base(document) { } }
+    public class ReferencePlane : Element { public ReferencePlane(Document document) : base(document) { } }
+    public class Sketch : Element { public Sketch(Document document) : base(document) { } }
+    public class SketchPlane : Element { public SketchPlane(Document document) : base(document) { } }
+    public class TextElement : Element { public TextElement(Document document) : base(document) { } }
+    public class TextNote : TextElement { public TextNote(Document document) : base(document) { } }
+    public class TextNoteType : ElementType { public TextNoteType(Document document) : base(document) { } }
     public class FaceSplitter : Element { public FaceSplitter(Document document) : base(document) { } }
     public class ColorFillScheme : Element { public ColorFillScheme(Document document) : base(document) { } }
-    public class ViewSchedule : View { public ViewSchedule(Document document) : base(document) { } }
-    public class ParameterElement : Element { public ParameterElement(Document document) : base(document) { } }
-    public class SharedParameterElement : ParameterElement { public SharedParameterElement(Document document) : base(document) { } }
+    public class FilledRegion : Element { public FilledRegion(Document document) : base(document) { } }
+    public class Phase : Element { public Phase(Document document) : base(document) { } }
 
-    public class Workset { }
-    public class WorksetId { }
-    public class OverrideGraphicSettings { }
-    public class GeometryObject { }
-    public class Plane { }
-    public class FillGrid { }
-    public class FormatOptions { }
-    public class Units { }
-    public class ScheduleField { }
-    public class ScheduleDefinition { }
-    public class TableCellCombinedParameterData { }
-    public class RoutingPreferenceManager { }
-    public class RoutingPreferenceRule { }
-    public class FailureMessage { }
-    public class FailureMessageAccessor { }
-    public class FabricationConfiguration { }
-    public class TransactionGroup { }
-    public class BasicFileInfo { }
-    public class WallSweepInfo { }
-    public class SynchronizeWithCentralOptions { }
-    public class RelinquishOptions { }
-    public class DefinitionFile { }
-    public class DefinitionGroup { }
-    public class FamilyManager { }
-    public class FamilyParameter { }
-    public class FamilyType { }
-    public interface ICentralLockedCallback { }
-    public enum RoutingPreferenceRuleGroupType { }
-    public enum FillPatternHostOrientation { }
+    public class CurveElement : Element
+    {
+        public CurveElement(Document document) : base(document) { }
+        public CurveElementType CurveElementType { get; set; }
+    }
+
+    public enum CurveElementType { Invalid, ModelCurve, DetailCurve }
+
+    public class ModelCurve : CurveElement { public ModelCurve(Document document) : base(document) { } }
+    public class ModelLine : ModelCurve { public ModelLine(Document document) : base(document) { } }
+    public class DetailCurve : CurveElement { public DetailCurve(Document document) : base(document) { } }
+    public class DetailLine : DetailCurve { public DetailLine(Document document) : base(document) { } }
+
+    public class GraphicsStyle : Element
+    {
+        public GraphicsStyle(Document document) : base(document) { }
+        public Category GraphicsStyleCategory { get; set; }
+        public GraphicsStyleType GraphicsStyleType { get; set; }
+    }
+
+    public class MEPCurveType : ElementType
+    {
+        public MEPCurveType(Document document) : base(document) { }
+        public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
+    }
+
+    public class RoutingPreferenceManager
+    {
+        private readonly Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>> rules = new Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>>();
+        private List<RoutingPreferenceRule> Group(RoutingPreferenceRuleGroupType groupType) => rules.TryGetValue(groupType, out var l) ? l : rules[groupType] = new List<RoutingPreferenceRule>();
+
+        public int GetNumberOfRules(RoutingPreferenceRuleGroupType groupType) => Group(groupType).Count;
+        public RoutingPreferenceRule GetRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType)[index];
+        public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule) => Group(groupType).Add(rule);
+        public void RemoveRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType).RemoveAt(index);
+    }
+
+    public class RoutingCriterionBase { }
+
+    public class RoutingPreferenceRule
+    {
+        private readonly List<RoutingCriterionBase> criteria = new List<RoutingCriterionBase>();
+        public RoutingPreferenceRule(ElementId mepPartId, string description) { MEPPartId = mepPartId; Description = description; }
+        public ElementId MEPPartId { get; set; }
+        public string Description { get; set; }
+        public int NumberOfCriteria => criteria.Count;
+        public RoutingCriterionBase GetCriterion(int index) => criteria[index];
+    }
+
+    public class FabricationConfiguration
+    {
+        private readonly Dictionary<int, Tuple<string, string>> materials = new Dictionary<int, Tuple<string, string>>();
+        private readonly Dictionary<int, Tuple<string, string>> specifications = new Dictionary<int, Tuple<string, string>>();
+
+        public static FabricationConfiguration GetFabricationConfiguration(Document document) => new FabricationConfiguration();
+        public string GetMaterialGroup(int materialId) => materials.TryGetValue(materialId, out var m) ? m.Item1 : string.Empty;
+        public string GetMaterialName(int materialId) => materials.TryGetValue(materialId, out var m) ? m.Item2 : string.Empty;
+        public string GetSpecificationGroup(int specificationId) => specifications.TryGetValue(specificationId, out var s) ? s.Item1 : string.Empty;
+        public string GetSpecificationName(int specificationId) => specifications.TryGetValue(specificationId, out var s) ? s.Item2 : string.Empty;
+    }
+
+    public class ParameterElement : Element
+    {
+        public ParameterElement(Document document, InternalDefinition definition) : base(document)
+        {
+            Definition = definition;
+            Name = definition.Name;
+            definition.Id = Id;
+        }
+
+        internal InternalDefinition Definition { get; }
+        public InternalDefinition GetDefinition() => Definition;
+    }
+
+    public class SharedParameterElement : ParameterElement
+    {
+        public SharedParameterElement(Document document, ExternalDefinition definition)
+            : base(document, new InternalDefinition(definition.Name, definition.GetDataType()) { GroupTypeId = definition.GroupTypeId })
+        {
+            GuidValue = definition.GUID;
+        }
+
+        public Guid GuidValue { get; }
+
+        public static SharedParameterElement Create(Document document, ExternalDefinition sharedParameterDefinition) =>
+            Lookup(document, sharedParameterDefinition.GUID) ?? new SharedParameterElement(document, sharedParameterDefinition);
+
+        public static SharedParameterElement Lookup(Document document, Guid guid) => document.Elements.OfType<SharedParameterElement>().FirstOrDefault(e => e.GuidValue == guid);
+    }
+
+    public class WorksetId : IEquatable<WorksetId>
+    {
+        public WorksetId(int id) { IntegerValue = id; }
+        public static WorksetId InvalidWorksetId { get; } = new WorksetId(-1);
+        public int IntegerValue { get; }
+        public bool Equals(WorksetId other) => other is object && other.IntegerValue == IntegerValue;
+        public override bool Equals(object obj) => Equals(obj as WorksetId);
+        public override int GetHashCode() => IntegerValue;
+        public static bool operator ==(WorksetId a, WorksetId b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(WorksetId a, WorksetId b) => !(a == b);
+    }
+
+    public class Workset
+    {
+        internal Workset(WorksetId id, string name) { Id = id; Name = name; }
+        public WorksetId Id { get; }
+        public string Name { get; set; }
+
+        public static Workset Create(Document document, string name)
+        {
+            var table = document.GetWorksetTable();
+            var workset = new Workset(new WorksetId(table.worksets.Count + 1), name);
+            table.worksets.Add(workset);
+            return workset;
+        }
+    }
+
+    public class WorksetTable
+    {
+        internal readonly List<Workset> worksets = new List<Workset>();
+        private WorksetId active = WorksetId.InvalidWorksetId;
+        public WorksetId GetActiveWorksetId() => active;
+        public void SetActiveWorksetId(WorksetId worksetId) => active = worksetId;
+        public Workset GetWorkset(WorksetId worksetId) => worksets.FirstOrDefault(w => w.Id == worksetId);
+    }
+
+    public static class WorksharingUtils
+    {
+        public static CheckoutStatus GetCheckoutStatus(Document document, ElementId elementId) => CheckoutStatus.OwnedByCurrentUser;
+        public static CheckoutStatus GetCheckoutStatus(Document document, ElementId elementId, out string owner) { owner = string.Empty; return CheckoutStatus.OwnedByCurrentUser; }
+        public static ModelUpdatesStatus GetModelUpdatesStatus(Document document, ElementId elementId) => ModelUpdatesStatus.CurrentWithCentral;
+        public static ICollection<ElementId> CheckoutElements(Document document, ICollection<ElementId> elementsToCheckout) => elementsToCheckout.ToList();
+        public static ICollection<WorksetId> CheckoutWorksets(Document document, ICollection<WorksetId> worksetsToCheckout) => worksetsToCheckout.ToList();
+    }
+
+    public interface ICentralLockedCallback
+    {
+        bool ShouldWaitForLockAvailability();
+    }
+
+    public class RelinquishOptions
+    {
+        public RelinquishOptions(bool relinquishEverything)
+        {
+            CheckedOutElements = FamilyWorksets = StandardWorksets = UserWorksets = ViewWorksets = relinquishEverything;
+        }
+
+        public bool CheckedOutElements { get; set; }
+        public bool FamilyWorksets { get; set; }
+        public bool StandardWorksets { get; set; }
+        public bool UserWorksets { get; set; }
+        public bool ViewWorksets { get; set; }
+    }
+
+    public class SynchronizeWithCentralOptions
+    {
+        private RelinquishOptions relinquishOptions = new RelinquishOptions(true);
+        public string Comment { get; set; } = string.Empty;
+        public bool Compact { get; set; }
+        public bool SaveLocalBefore { get; set; } = true;
+        public bool SaveLocalAfter { get; set; } = true;
+        public RelinquishOptions GetRelinquishOptions() => relinquishOptions;
+        public void SetRelinquishOptions(RelinquishOptions options) => relinquishOptions = options;
+    }
+
+    public class SaveAsOptions
+    {
+        public bool OverwriteExistingFile { get; set; }
+        public int MaximumBackups { get; set; }
+    }
+
+    public interface IFamilyLoadOptions
+    {
+        bool OnFamilyFound(bool familyInUse, out bool overwriteParameterValues);
+        bool OnSharedFamilyFound(Family sharedFamily, bool familyInUse, out FamilySource source, out bool overwriteParameterValues);
+    }
+
+    public enum FamilySource { Project, Family }
+
+    public class ModelPath
+    {
+        public ModelPath(string userVisiblePath, Guid projectGuid = default(Guid), Guid modelGuid = default(Guid))
+        {
+            UserVisiblePath = userVisiblePath;
+            ProjectGuid = projectGuid;
+            ModelGuid = modelGuid;
+        }
+
+        internal string UserVisiblePath { get; }
+        internal Guid ProjectGuid { get; }
+        internal Guid ModelGuid { get; }
+        public string Region { get; set; } = string.Empty;
+        public Guid GetProjectGUID() => ProjectGuid;
+        public Guid GetModelGUID() => ModelGuid;
+    }
+
+    public static class ModelPathUtils
+    {
+        public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path?.UserVisiblePath ?? string.Empty;
+        public static ModelPath ConvertUserVisiblePathToModelPath(string path) => new ModelPath(path);
+        public static ModelPath ConvertCloudGUIDsToCloudPath(string region, Guid projectGuid, Guid modelGuid) =>
+            new ModelPath("Autodesk Docs://" + projectGuid + "/" + modelGuid + ".rvt", projectGuid, modelGuid) { Region = region };
+    }
+
+    public class BasicFileInfo
+    {
+        public bool IsWorkshared { get; set; }
+        public bool AllLocalChangesSavedToCentral { get; set; } = true;
+        public Guid LatestCentralEpisodeGUID { get; set; }
+        public int LatestCentralVersion { get; set; }
+        public bool IsSavedInCurrentVersion { get; set; } = true;
+        public bool IsSavedInLaterVersion { get; set; }
+        public string Format { get; set; } = string.Empty;
+
+        public static BasicFileInfo Extract(string file) => new BasicFileInfo();
+    }
 }
 
 namespace Autodesk.Revit.DB.Structure
@@ -87,9 +421,16 @@ namespace Autodesk.Revit.DB.Electrical
     public class TemperatureRating : Element { public TemperatureRating(Document document) : base(document) { } }
     public class InsulationMaterial : Element { public InsulationMaterial(Document document) : base(document) { } }
     public class ConductorMaterial : Element { public ConductorMaterial(Document document) : base(document) { } }
+    public class WireSize : Element { public WireSize(Document document) : base(document) { } }
 }
 
 namespace Autodesk.Revit.DB.Architecture
 {
     public class RailingType : ElementType { public RailingType(Document document) : base(document) { } }
+    public class Room : SpatialElement
+    {
+        public Room(Document document) : base(document) { }
+        public void Unplace() { }
+    }
+    public class RoomTag : SpatialElementTag { public RoomTag(Document document) : base(document) { } }
 }

@@ -31,6 +31,10 @@ namespace Autodesk.Revit.DB
         }
 
         public BuiltInParameter BuiltInParameter { get; }
+        public bool Visible { get; set; } = true;
+        public bool VariesAcrossGroups { get; private set; }
+        public ElementId SetAllowVaryBetweenGroups(Document document, bool allowVaryBetweenGroups) { VariesAcrossGroups = allowVaryBetweenGroups; return ElementId.InvalidElementId; }
+        public void SetGroupTypeId(ForgeTypeId groupTypeId) => GroupTypeId = groupTypeId;
         public ElementId Id { get; set; }
     }
 
@@ -41,6 +45,8 @@ namespace Autodesk.Revit.DB
         public Guid GUID { get; }
         public string Description { get; set; } = string.Empty;
         public bool Visible { get; set; } = true;
+        public bool UserModifiable { get; set; } = true;
+        public DefinitionGroup OwnerGroup { get; internal set; }
     }
 
     public class Parameter
@@ -82,6 +88,8 @@ namespace Autodesk.Revit.DB
         public bool Set(ElementId value) => Store(StorageType.ElementId, value);
 
         public bool ClearValue() { value = null; return true; }
+
+        internal void CopyTo(Element element) => new Parameter(element, Definition, StorageType, IsShared ? GUID : (Guid?)null) { value = value, IsReadOnly = IsReadOnly, UserModifiable = UserModifiable };
 
         private bool Store(StorageType type, object newValue)
         {
