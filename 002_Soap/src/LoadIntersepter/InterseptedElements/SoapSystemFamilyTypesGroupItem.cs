@@ -17,7 +17,6 @@ using Soap.ProgressDialogs;
 using Soap.RevitKnowledgebase;
 using Soap.Utils;
 using Soap.VisualHierarchy;
-using Guardian = Soap.Guardian.Guardian;
 
 
 namespace Soap.LoadIntersepter.InterseptedElements
@@ -803,7 +802,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 if (Equals(_visualTree, value)) return;
 
                 _visualTree = value;
-                OnPropertyChanged(Guardian.ghc.VisualTree);
+                OnPropertyChanged(nameof(VisualTree));
             }
         }
     }

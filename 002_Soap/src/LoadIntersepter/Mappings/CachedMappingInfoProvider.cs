@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Guardian;
 using Soap.CompanySettings;
 using Soap.License;
 using Soap.Mapping;
@@ -35,7 +34,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedProjectInfo = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedProjectInfo);
+                OnPropertyChanged(nameof(AllCachedProjectInfo));
             }
         }
 
@@ -49,7 +48,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedMapsetInfos = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedMapsetInfos);
+                OnPropertyChanged(nameof(AllCachedMapsetInfos));
                 RefreshProperty(nameof(AllCachedMapsetInfos));
             }
         }
@@ -64,7 +63,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedMappingInfos = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedMappingInfos);
+                OnPropertyChanged(nameof(AllCachedMappingInfos));
             }
         }
 
@@ -78,7 +77,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _allCachedPropertyIdentifiers = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.AllCachedPropertyIdentifiers);
+                OnPropertyChanged(nameof(AllCachedPropertyIdentifiers));
             }
         }
 
@@ -97,7 +96,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _cachedWorkspaceInfo = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.CachedWorkspaceInfo);
+                OnPropertyChanged(nameof(CachedWorkspaceInfo));
             }
         }
 
@@ -111,7 +110,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _detaultTransactions = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.CachedDetaultTransactions);
+                OnPropertyChanged(nameof(CachedDetaultTransactions));
             }
         }
 
@@ -308,7 +307,7 @@ namespace Soap.LoadIntersepter.Mappings
                     return;
                 }
                 _currentlyOpenProjectCookie = value;
-                OnPropertyChanged(GuardianGeneralHelperLite.CurrentlyOpenProjectCookie);
+                OnPropertyChanged(nameof(CurrentlyOpenProjectCookie));
             }
         }
 

@@ -7,40 +7,32 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Autodesk.Revit.DB;
-using Peldanix.ApplicationInsights;
-using Peldanix.CloudProperties.Models;
-using Peldanix.CustomControls;
-using Peldanix.GuardianProperties.TaskDialogs;
-using Peldanix.GuardianPropertyContract;
-using Peldanix.GuardianPropertyContract.Behaviors;
-using Peldanix.License;
-using Peldanix.LoadIntersepter.Containers;
-using Peldanix.LoadIntersepter.Enums;
-using Peldanix.LoadIntersepter.Mappings;
-using Peldanix.MessageDialogs;
-using Peldanix.ModelData.Gateway;
-using Peldanix.Models;
-using Peldanix.Mapping;
-using Peldanix.Mapping.ClientModel.Factory;
-using Peldanix.Mapping.ClientModel.Modifiers;
-using Peldanix.Mapping.Extensions;
-using Peldanix.MVVM;
-using Peldanix.NewDocLoader;
-using Peldanix.NewDocLoader.DocumentLevel;
-using Peldanix.NewDocLoader.Explorer;
-using Peldanix.NewDocLoader.Helpers;
-using Peldanix.NewDocLoader.Processor;
-using Peldanix.NewDocLoader.SessionLevel;
-using Peldanix.Properties;
-using Peldanix.ClientModel.SystemFamilyKinds;
-using Peldanix.RevitKnowledgebase;
-using Peldanix.Revit.Applications;
+using Soap.CloudProperties.Models;
+using Soap.CustomControls;
+using Soap.GuardianProperties.TaskDialogs;
+using Soap.GuardianPropertyContract;
+using Soap.GuardianPropertyContract.Behaviors;
+using Soap.License;
+using Soap.LoadIntersepter.Mappings;
+using Soap.MessageDialogs;
+using Soap.Models;
+using Soap.Mapping;
+using Soap.Mapping.ClientModel.Factory;
+using Soap.MVVM;
+using Soap.NewDocLoader;
+using Soap.NewDocLoader.DocumentLevel;
+using Soap.NewDocLoader.Explorer;
+using Soap.NewDocLoader.Processor;
+using Soap.Properties;
+using Soap.ClientModel.SystemFamilyKinds;
+using Soap.RevitKnowledgebase;
+using Soap.Revit.Applications;
 using MelreNix.Analytics.POCO;
 using MelreNix.Model;
-using Peldanix.Utils;
-using Peldanix.VisualHierarchy;
+using Soap.Utils;
+using Soap.VisualHierarchy;
 
-namespace Peldanix.CloudProperties
+namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model for the cloud properties window. The constructor starts loading company
@@ -64,7 +56,7 @@ namespace Peldanix.CloudProperties
         private IHistoryDataProvider _historyDataProvider;
         private PropertyExplorerContext _context;
         private PropertyType? _selectedPropertyType;
-        private Peldanix.Models.GuardianPropertyKinds? _selectedSystemFamilyKind;
+        private Soap.Models.GuardianPropertyKinds? _selectedSystemFamilyKind;
         private FillPatternTarget? _selectedFillPatternsType;
         private string _selectedSharedParameterDataType;
         private bool _hasLinestyles;
@@ -81,7 +73,7 @@ namespace Peldanix.CloudProperties
         private readonly object changesetHolderLock = new object();
         private IList<string> PropertyTypeListHavingCloudProperties;
         private List<PropertyType> _propertyTypesOpenedAlready = new List<PropertyType>();
-        private List<Peldanix.Models.GuardianPropertyKinds> _systemFamiliesOpenedAlready = new List<Peldanix.Models.GuardianPropertyKinds>();
+        private List<Soap.Models.GuardianPropertyKinds> _systemFamiliesOpenedAlready = new List<Soap.Models.GuardianPropertyKinds>();
         private List<FillPatternTarget> _fillPatternTypesOpenedAlready = new List<FillPatternTarget>();
         private List<string> _sharedParameterDataTypesOpenedAlready = new List<string>();
 
@@ -128,28 +120,28 @@ namespace Peldanix.CloudProperties
                 // change notifications for all of them.
                 if (Equals(_historyBehavior, value)) return;
                 _historyBehavior = value;
-                RefreshProperty(GhcFor.PreviewMonitoredTransasctionCommand);
-                RefreshProperty(GhcFor.PreviewUnmonitoredTransasctionCommand);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetCasted);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetUncasted);
-                RefreshProperty(GhcFor.ProjectHistory);
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_added);
-                RefreshProperty(GhcFor.ProjectHistory_modified);
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_modified);
-                RefreshProperty(GhcFor.ProjectHistory_deleted);
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_deleted);
-                RefreshProperty(GhcFor.AllElementHistoryUnsegregated);
-                RefreshProperty(GhcFor.AllElementHistory);
-                RefreshProperty(GhcFor.AllElementHistory_modified);
-                RefreshProperty(GhcFor.AllElementHistory_deleted);
-                RefreshProperty(GhcFor.FilteredProjectHistory);
-                RefreshProperty(GhcFor.FilteredProjectHistory_modified);
-                RefreshProperty(GhcFor.FilteredProjectHistory_deleted);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsAdded);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsModified);
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsDeleted);
-                RefreshProperty(GhcFor.InMemoryChangesets);
-                RefreshProperty(GhcFor.HistoryBehavior);
+                RefreshProperty(nameof(PreviewMonitoredTransasctionCommand));
+                RefreshProperty(nameof(PreviewUnmonitoredTransasctionCommand));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetCasted));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetUncasted));
+                RefreshProperty(nameof(ProjectHistory));
+                RefreshProperty(nameof(CurrentProjectHistoryList_added));
+                RefreshProperty(nameof(ProjectHistory_modified));
+                RefreshProperty(nameof(CurrentProjectHistoryList_modified));
+                RefreshProperty(nameof(ProjectHistory_deleted));
+                RefreshProperty(nameof(CurrentProjectHistoryList_deleted));
+                RefreshProperty(nameof(AllElementHistoryUnsegregated));
+                RefreshProperty(nameof(AllElementHistory));
+                RefreshProperty(nameof(AllElementHistory_modified));
+                RefreshProperty(nameof(AllElementHistory_deleted));
+                RefreshProperty(nameof(FilteredProjectHistory));
+                RefreshProperty(nameof(FilteredProjectHistory_modified));
+                RefreshProperty(nameof(FilteredProjectHistory_deleted));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsAdded));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsModified));
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsDeleted));
+                RefreshProperty(nameof(InMemoryChangesets));
+                RefreshProperty(nameof(HistoryBehavior));
             }
         }
 
@@ -222,7 +214,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(ActiveFilterInfoList, value)) return;
                 Behavior.ActiveFilterInfoList = value;
-                RefreshProperty(GhcFor.ActiveFilterInfoList);
+                RefreshProperty(nameof(ActiveFilterInfoList));
             }
         }
 
@@ -236,7 +228,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(OtherUsingSelectedProperties_SelectedItems, value)) return;
                 Behavior.OtherUsingSelectedProperties_SelectedItems = value;
-                RefreshProperty(GhcFor.OtherUsingSelectedProperties_SelectedItems);
+                RefreshProperty(nameof(OtherUsingSelectedProperties_SelectedItems));
             }
         }
 
@@ -250,7 +242,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(SelectedElements_OtherUsingSelectedProperties, value)) return;
                 Behavior.SelectedElements_OtherUsingSelectedProperties = value;
-                RefreshProperty(GhcFor.SelectedElements_OtherUsingSelectedProperties);
+                RefreshProperty(nameof(SelectedElements_OtherUsingSelectedProperties));
             }
         }
 
@@ -264,7 +256,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(SelectedElements_SelectedPropertiesUsingOthers, value)) return;
                 Behavior.SelectedElements_OtherUsingSelectedProperties = value;
-                RefreshProperty(GhcFor.SelectedElements_SelectedPropertiesUsingOthers);
+                RefreshProperty(nameof(SelectedElements_SelectedPropertiesUsingOthers));
             }
         }
 
@@ -280,7 +272,7 @@ namespace Peldanix.CloudProperties
                 if (_lastChangeType == value) return;
 
                 _lastChangeType = value;
-                RefreshProperty(GhcFor.LastChangeType);
+                RefreshProperty(nameof(LastChangeType));
             }
         }
 
@@ -294,7 +286,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(_selectedMapsets, value)) return;
                 _selectedMapsets = value;
-                RefreshProperty(GhcFor.SelectedMapsets);
+                RefreshProperty(nameof(SelectedMapsets));
             }
         }
 
@@ -308,7 +300,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(_activeRevitDocument, value)) return;
                 _activeRevitDocument = value;
-                RefreshProperty(GhcFor.ActiveRevitDocument);
+                RefreshProperty(nameof(ActiveRevitDocument));
             }
         }
 
@@ -324,7 +316,7 @@ namespace Peldanix.CloudProperties
                 if (Equals(_cloudDocument, value)) return;
 
                 _cloudDocument = value;
-                RefreshProperty(GhcFor.CloudDocument);
+                RefreshProperty(nameof(CloudDocument));
             }
         }
 
@@ -338,7 +330,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(_historyDataProvider, value)) return;
                 _historyDataProvider = value;
-                RefreshProperty(GhcFor.HistoryDataProvider);
+                RefreshProperty(nameof(HistoryDataProvider));
             }
         }
 
@@ -354,15 +346,15 @@ namespace Peldanix.CloudProperties
                 _context = value;
                 // Several properties are derived from Context, so a new context refreshes each of
                 // them.
-                RefreshProperty(GhcFor.DocumentEntityManager);
-                RefreshProperty(GhcFor.DEM);
-                RefreshProperty(GhcFor.GuardianPropertyManager);
-                RefreshProperty(GhcFor.GPM);
-                RefreshProperty(GhcFor.CloudGPM);
-                RefreshProperty(GhcFor.UISettings);
-                RefreshProperty(GhcFor.SyncDataProvider);
-                RefreshProperty(GhcFor.ElementRelationLocalCache);
-                RefreshProperty(GhcFor.Context);
+                RefreshProperty(nameof(DocumentEntityManager));
+                RefreshProperty(nameof(DEM));
+                RefreshProperty(nameof(GuardianPropertyManager));
+                RefreshProperty(nameof(GPM));
+                RefreshProperty(nameof(CloudGPM));
+                RefreshProperty(nameof(UISettings));
+                RefreshProperty(nameof(SyncDataProvider));
+                RefreshProperty(nameof(ElementRelationLocalCache));
+                RefreshProperty(nameof(Context));
             }
         }
 
@@ -392,7 +384,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(_processingOptions, value)) return;
                 _processingOptions = value;
-                RefreshProperty(GhcFor.ProcessingOptions);
+                RefreshProperty(nameof(ProcessingOptions));
             }
         }
 
@@ -410,12 +402,12 @@ namespace Peldanix.CloudProperties
                 // notification.
                 if (_selectedPropertyType.Equals(value)) return;
                 _selectedPropertyType = value;
-                RefreshProperty(GhcFor.PropertyTypeToolTip);
-                RefreshProperty(GhcFor.SelectedPropertyType);
+                RefreshProperty(nameof(PropertyTypeToolTip));
+                RefreshProperty(nameof(SelectedPropertyType));
             }
         }
 
-        public Peldanix.Models.GuardianPropertyKinds? SelectedSystemFamilyKind
+        public Soap.Models.GuardianPropertyKinds? SelectedSystemFamilyKind
         {
             get
             {
@@ -425,7 +417,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_selectedSystemFamilyKind.Equals(value)) return;
                 _selectedSystemFamilyKind = value;
-                RefreshProperty(GhcFor.SelectedSystemFamilyKind);
+                RefreshProperty(nameof(SelectedSystemFamilyKind));
             }
         }
 
@@ -439,7 +431,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_selectedFillPatternsType.Equals(value)) return;
                 _selectedFillPatternsType = value;
-                RefreshProperty(GhcFor.SelectedFillPatternsType);
+                RefreshProperty(nameof(SelectedFillPatternsType));
             }
         }
 
@@ -453,7 +445,7 @@ namespace Peldanix.CloudProperties
             {
                 if (string.Equals(_selectedSharedParameterDataType, value)) return;
                 _selectedSharedParameterDataType = value;
-                RefreshProperty(GhcFor.SelectedSharedParameterDataType);
+                RefreshProperty(nameof(SelectedSharedParameterDataType));
             }
         }
 
@@ -467,7 +459,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_hasLinestyles == value) return;
                 _hasLinestyles = value;
-                RefreshProperty(GhcFor.HasLineStyles);
+                RefreshProperty(nameof(HasLineStyles));
             }
         }
 
@@ -481,7 +473,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_hasFillPatterns == value) return;
                 _hasFillPatterns = value;
-                RefreshProperty(GhcFor.HasFillPatterns);
+                RefreshProperty(nameof(HasFillPatterns));
             }
         }
 
@@ -495,7 +487,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_hasLinepatterns == value) return;
                 _hasLinepatterns = value;
-                RefreshProperty(GhcFor.HasLinePatterns);
+                RefreshProperty(nameof(HasLinePatterns));
             }
         }
 
@@ -509,7 +501,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_hasSystemTypes == value) return;
                 _hasSystemTypes = value;
-                RefreshProperty(GhcFor.HasSystemFamilyTypes);
+                RefreshProperty(nameof(HasSystemFamilyTypes));
             }
         }
 
@@ -523,7 +515,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_hasViewFilters == value) return;
                 _hasViewFilters = value;
-                RefreshProperty(GhcFor.HasViewFilters);
+                RefreshProperty(nameof(HasViewFilters));
             }
         }
 
@@ -537,7 +529,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_hasSharedParameters == value) return;
                 _hasSharedParameters = value;
-                RefreshProperty(GhcFor.HasSharedParameters);
+                RefreshProperty(nameof(HasSharedParameters));
             }
         }
 
@@ -553,11 +545,11 @@ namespace Peldanix.CloudProperties
                 if (Equals(_propertyTypesOpenedAlready, value)) return;
 
                 _propertyTypesOpenedAlready = value;
-                RefreshProperty(GhcFor.PropertyTypesOpenedAlready);
+                RefreshProperty(nameof(PropertyTypesOpenedAlready));
             }
         }
 
-        internal List<Peldanix.Models.GuardianPropertyKinds> SystemFamiliesOpenedAlready
+        internal List<Soap.Models.GuardianPropertyKinds> SystemFamiliesOpenedAlready
         {
             get
             {
@@ -569,7 +561,7 @@ namespace Peldanix.CloudProperties
                 if (Equals(_systemFamiliesOpenedAlready, value)) return;
 
                 _systemFamiliesOpenedAlready = value;
-                RefreshProperty(GhcFor.SystemFamiliesOpenedAlready);
+                RefreshProperty(nameof(SystemFamiliesOpenedAlready));
             }
         }
 
@@ -585,7 +577,7 @@ namespace Peldanix.CloudProperties
                 if (Equals(_fillPatternTypesOpenedAlready, value)) return;
 
                 _fillPatternTypesOpenedAlready = value;
-                RefreshProperty(GhcFor.FillPatternTypesOpenedAlready);
+                RefreshProperty(nameof(FillPatternTypesOpenedAlready));
             }
         }
 
@@ -601,7 +593,7 @@ namespace Peldanix.CloudProperties
                 if (Equals(_sharedParameterDataTypesOpenedAlready, value)) return;
 
                 _sharedParameterDataTypesOpenedAlready = value;
-                RefreshProperty(GhcFor.SharedParameterDataTypesOpenedAlready);
+                RefreshProperty(nameof(SharedParameterDataTypesOpenedAlready));
             }
         }
 
@@ -985,7 +977,7 @@ namespace Peldanix.CloudProperties
         /// True if either the admin or the project admin flag is set. A missing license counts as
         /// not admin.
         /// </summary>
-        public bool IsAdminUser => PeldanixApplication.LicenseInfo?.IsAdminLogged == true || PeldanixApplication.LicenseInfo?.IsProjectAdminLogged == true;
+        public bool IsAdminUser => SoapApplication.LicenseInfo?.IsAdminLogged == true || SoapApplication.LicenseInfo?.IsProjectAdminLogged == true;
 
         public bool CanToggleShowMoreLess => IsAdminUser && CurrentDocHasMappingsWithDescription;
 
@@ -1010,7 +1002,7 @@ namespace Peldanix.CloudProperties
                 // Refreshes the dependent caption by its literal name as well.
                 RefreshProperty("AdvanceModeToggleCaption");
 
-                RefreshProperty(GhcFor.IsAdvancedModeOn);
+                RefreshProperty(nameof(IsAdvancedModeOn));
             }
         }
 
@@ -1024,7 +1016,7 @@ namespace Peldanix.CloudProperties
                 if (Equals(SelectionHandler_CurrentTab, value)) return;
                 Behavior.SelectionHandler_CurrentTab = value;
 
-                RefreshProperty(GhcFor.SelectionHandler_CurrentTab);
+                RefreshProperty(nameof(SelectionHandler_CurrentTab));
             }
         }
 
@@ -1035,7 +1027,7 @@ namespace Peldanix.CloudProperties
             {
                 if (FilterNonDeletableElements == value) return;
                 Behavior.FilterNonDeletableElements = value;
-                RefreshProperty(GhcFor.FilterNonDeletableElements);
+                RefreshProperty(nameof(FilterNonDeletableElements));
             }
         }
 
@@ -1051,7 +1043,7 @@ namespace Peldanix.CloudProperties
                 if (string.Equals(SearchText, value, StringComparison.Ordinal)) return;
 
                 Behavior.SearchText = value;
-                RefreshProperty(GhcFor.SearchText);
+                RefreshProperty(nameof(SearchText));
             }
         }
 
@@ -1062,7 +1054,7 @@ namespace Peldanix.CloudProperties
             {
                 if (FilterForMappedEntities == value) return;
                 Behavior.FilterForMappedEntities = value;
-                RefreshProperty(GhcFor.FilterForMappedEntities);
+                RefreshProperty(nameof(FilterForMappedEntities));
             }
         }
 
@@ -1073,7 +1065,7 @@ namespace Peldanix.CloudProperties
             {
                 if (FilterForUnusedEntities == value) return;
                 Behavior.FilterForUnusedEntities = value;
-                RefreshProperty(GhcFor.FilterForUnusedEntities);
+                RefreshProperty(nameof(FilterForUnusedEntities));
             }
         }
 
@@ -1084,7 +1076,7 @@ namespace Peldanix.CloudProperties
             {
                 if (FilterForDuplicateEntities == value) return;
                 Behavior.FilterForDuplicateEntities = value;
-                RefreshProperty(GhcFor.FilterForDuplicateEntities);
+                RefreshProperty(nameof(FilterForDuplicateEntities));
             }
         }
 
@@ -1098,7 +1090,7 @@ namespace Peldanix.CloudProperties
             {
                 if (_includeIndirectFamiliesWhileSaving == value) return;
                 _includeIndirectFamiliesWhileSaving = value;
-                RefreshProperty(GhcFor.IncludeIndirectFamiliesWhileSaving);
+                RefreshProperty(nameof(IncludeIndirectFamiliesWhileSaving));
             }
         }
 
@@ -1109,7 +1101,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(LoaderItemsContext, value)) return;
                 Behavior.LoaderItemsContext = value;
-                RefreshProperty(GhcFor.LoaderItemsContext);
+                RefreshProperty(nameof(LoaderItemsContext));
             }
         }
 
@@ -1123,7 +1115,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(_uiDispatcher, value)) return;
                 _uiDispatcher = value;
-                RefreshProperty(GhcFor.UIDispatcher);
+                RefreshProperty(nameof(UIDispatcher));
             }
         }
 
@@ -1157,8 +1149,8 @@ namespace Peldanix.CloudProperties
                 if (Equals(ProjectHistory, value)) return;
                 HistoryBehavior.ProjectHistory = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_added);
-                RefreshProperty(GhcFor.ProjectHistory);
+                RefreshProperty(nameof(CurrentProjectHistoryList_added));
+                RefreshProperty(nameof(ProjectHistory));
             }
         }
 
@@ -1173,8 +1165,8 @@ namespace Peldanix.CloudProperties
                 if (Equals(ProjectHistory_modified, value)) return;
                 HistoryBehavior.ProjectHistory_modified = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_modified);
-                RefreshProperty(GhcFor.ProjectHistory_modified);
+                RefreshProperty(nameof(CurrentProjectHistoryList_modified));
+                RefreshProperty(nameof(ProjectHistory_modified));
             }
         }
 
@@ -1189,8 +1181,8 @@ namespace Peldanix.CloudProperties
                 if (Equals(ProjectHistory_deleted, value)) return;
                 HistoryBehavior.ProjectHistory_deleted = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_deleted);
-                RefreshProperty(GhcFor.ProjectHistory_deleted);
+                RefreshProperty(nameof(CurrentProjectHistoryList_deleted));
+                RefreshProperty(nameof(ProjectHistory_deleted));
             }
         }
 
@@ -1201,7 +1193,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(AllElementHistoryUnsegregated, value)) return;
                 HistoryBehavior.AllElementHistoryUnsegregated = value;
-                RefreshProperty(GhcFor.AllElementHistoryUnsegregated);
+                RefreshProperty(nameof(AllElementHistoryUnsegregated));
             }
         }
 
@@ -1212,7 +1204,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(AllElementHistory, value)) return;
                 HistoryBehavior.AllElementHistory = value;
-                RefreshProperty(GhcFor.AllElementHistory);
+                RefreshProperty(nameof(AllElementHistory));
             }
         }
 
@@ -1226,7 +1218,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(AllElementHistory_modified, value)) return;
                 HistoryBehavior.AllElementHistory_modified = value;
-                RefreshProperty(GhcFor.AllElementHistory_modified);
+                RefreshProperty(nameof(AllElementHistory_modified));
             }
         }
 
@@ -1240,7 +1232,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(AllElementHistory_deleted, value)) return;
                 HistoryBehavior.AllElementHistory_deleted = value;
-                RefreshProperty(GhcFor.AllElementHistory_deleted);
+                RefreshProperty(nameof(AllElementHistory_deleted));
             }
         }
 
@@ -1252,8 +1244,8 @@ namespace Peldanix.CloudProperties
                 if (Equals(FilteredProjectHistory, value)) return;
                 HistoryBehavior.FilteredProjectHistory = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_added);
-                RefreshProperty(GhcFor.FilteredProjectHistory);
+                RefreshProperty(nameof(CurrentProjectHistoryList_added));
+                RefreshProperty(nameof(FilteredProjectHistory));
             }
         }
 
@@ -1265,8 +1257,8 @@ namespace Peldanix.CloudProperties
                 if (Equals(FilteredProjectHistory_modified, value)) return;
                 HistoryBehavior.FilteredProjectHistory_modified = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_modified);
-                RefreshProperty(GhcFor.FilteredProjectHistory_modified);
+                RefreshProperty(nameof(CurrentProjectHistoryList_modified));
+                RefreshProperty(nameof(FilteredProjectHistory_modified));
             }
         }
 
@@ -1278,8 +1270,8 @@ namespace Peldanix.CloudProperties
                 if (Equals(FilteredProjectHistory_deleted, value)) return;
                 HistoryBehavior.FilteredProjectHistory_deleted = value;
 
-                RefreshProperty(GhcFor.CurrentProjectHistoryList_deleted);
-                RefreshProperty(GhcFor.FilteredProjectHistory_deleted);
+                RefreshProperty(nameof(CurrentProjectHistoryList_deleted));
+                RefreshProperty(nameof(FilteredProjectHistory_deleted));
             }
         }
 
@@ -1325,7 +1317,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(SelectedProjectHistoryChangesetsAdded, value)) return;
                 HistoryBehavior.SelectedProjectHistoryChangesetsAdded = value;
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsAdded);
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsAdded));
             }
         }
 
@@ -1336,7 +1328,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(SelectedProjectHistoryChangesetsModified, value)) return;
                 HistoryBehavior.SelectedProjectHistoryChangesetsModified = value;
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsModified);
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsModified));
             }
         }
 
@@ -1347,7 +1339,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(SelectedProjectHistoryChangesetsDeleted, value)) return;
                 HistoryBehavior.SelectedProjectHistoryChangesetsDeleted = value;
-                RefreshProperty(GhcFor.SelectedProjectHistoryChangesetsDeleted);
+                RefreshProperty(nameof(SelectedProjectHistoryChangesetsDeleted));
             }
         }
 
@@ -1358,7 +1350,7 @@ namespace Peldanix.CloudProperties
             {
                 if (Equals(InMemoryChangesets, value)) return;
                 HistoryBehavior.InMemoryChangesets = value;
-                RefreshProperty(GhcFor.InMemoryChangesets);
+                RefreshProperty(nameof(InMemoryChangesets));
             }
         }
 
@@ -1479,12 +1471,12 @@ namespace Peldanix.CloudProperties
                     // Arrowhead types are fetched once as a secondary load whenever a different
                     // kind is opened first. The kind is marked opened before the request, so a
                     // later call never repeats it.
-                    if (SystemFamiliesOpenedAlready.Contains(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead) == false
-                        && SelectedSystemFamilyKind != Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead)
+                    if (SystemFamiliesOpenedAlready.Contains(Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead) == false
+                        && SelectedSystemFamilyKind != Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead)
                     {
-                        SystemFamiliesOpenedAlready.Add(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead);
+                        SystemFamiliesOpenedAlready.Add(Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead);
 
-                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead, "-").ConfigureAwait(continueOnCapturedContext: false);
+                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead, "-").ConfigureAwait(continueOnCapturedContext: false);
                         var secondaryCompanyProperties = loadCompanyPropertiesTask_secondary;
                         if (secondaryCompanyProperties != null && secondaryCompanyProperties.Any())
                         {
@@ -1492,12 +1484,12 @@ namespace Peldanix.CloudProperties
                         }
                     }
                     // Opening multi-rebar annotations also loads linear dimension types, once.
-                    if (SystemFamiliesOpenedAlready.Contains(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear) == false
-                        && SelectedSystemFamilyKind == Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_MultiRebarAnnnotations)
+                    if (SystemFamiliesOpenedAlready.Contains(Soap.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear) == false
+                        && SelectedSystemFamilyKind == Soap.Models.GuardianPropertyKinds.SystemFamilyType_MultiRebarAnnnotations)
                     {
-                        SystemFamiliesOpenedAlready.Add(Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear);
+                        SystemFamiliesOpenedAlready.Add(Soap.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear);
 
-                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear, "-").ConfigureAwait(continueOnCapturedContext: false);
+                        var loadCompanyPropertiesTask_secondary = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)propertyType, (int)Soap.Models.GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear, "-").ConfigureAwait(continueOnCapturedContext: false);
                         var secondaryCompanyProperties = loadCompanyPropertiesTask_secondary;
                         if (secondaryCompanyProperties != null && secondaryCompanyProperties.Any())
                         {
@@ -1590,7 +1582,7 @@ namespace Peldanix.CloudProperties
             // loaded.
             var selectedHistoryItemCloudPropertyGuidForChangeset = SelectedProjectHistoryChangesetCasted?.SelectMany(x => x.GetChangeRecords())?.Where(x => x.IsChangeTypeDeleted == false)?.Select(x => x.GetOrCreateElementPIII().PI)?.ToList();
 
-            var selectedHistoryNotFoundPropertiesList = new List<Peldanix.Models.PropertyIdentity>();
+            var selectedHistoryNotFoundPropertiesList = new List<Soap.Models.PropertyIdentity>();
 
             foreach (var propertyIdentity in selectedHistoryItemCloudPropertyGuidForChangeset)
             {
@@ -1822,11 +1814,11 @@ namespace Peldanix.CloudProperties
                             // Arrowhead becomes the default kind when none is chosen.
                             if (propertyType == PropertyType.SystemFamily && this.SystemFamiliesOpenedAlready.Any() == false)
                             {
-                                var systemFamilyKinds = (await MelreNixAppHelper.Instance.GetSystemFamilyKindListHavingCloudPropertiesAsync("-")).Select(x => (Peldanix.Models.GuardianPropertyKinds)int.Parse(x));
+                                var systemFamilyKinds = (await MelreNixAppHelper.Instance.GetSystemFamilyKindListHavingCloudPropertiesAsync("-")).Select(x => (Soap.Models.GuardianPropertyKinds)int.Parse(x));
 
                                 if (SelectedSystemFamilyKind == null)
                                 {
-                                    SelectedSystemFamilyKind = Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead;
+                                    SelectedSystemFamilyKind = Soap.Models.GuardianPropertyKinds.SystemFamilyType_Arrowhead;
                                 }
 
                                 PropertyHierarchyItem newSystemFamilyNode = SystemFamilyTypeTreeView.PrepareTreeView(this.GPM, systemFamilyKinds, AssociatedWindow, true);
@@ -1933,7 +1925,7 @@ namespace Peldanix.CloudProperties
                             // fill patterns and shared parameters, so all of these are passed.
                             var allCloudProperties = CloudDocument?.GetAllSystemFamilyTypes()?.Union(CloudDocument?.GetAllLinePatterns())?.Union(CloudDocument?.GetAllFillPatterns())?.Union(CloudDocument?.GetAllSharedParameters());
 
-                            Peldanix.ClientModel.SystemFamilyKinds.SystemFamilyOperations.UpdateCounterProperties(allCloudProperties, this.CloudGPM?.SyncDataProvider?.CounterpartDEM);
+                            Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.UpdateCounterProperties(allCloudProperties, this.CloudGPM?.SyncDataProvider?.CounterpartDEM);
                         }
 
                         // Posted to the UI thread, since this code may be running on a pool
@@ -1971,11 +1963,11 @@ namespace Peldanix.CloudProperties
 
                 // Filled regions refer to fill patterns. The counterpart fill pattern bag is
                 // completed and associated properties are fetched before they are linked.
-                if (this.SelectedSystemFamilyKind == Peldanix.Models.GuardianPropertyKinds.SystemFamilyType_FilledRegion)
+                if (this.SelectedSystemFamilyKind == Soap.Models.GuardianPropertyKinds.SystemFamilyType_FilledRegion)
                 {
                     this.EnsureCounterpartBagIsComplete(PropertyType.FillPattern);
-                    var associatedCloudPropertyGuidList = Peldanix.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetValidAssociatedCloudPropertiesGuidList(cloudProperties);
-                    var filteredAssociatedCloudPropertyGuidList = Peldanix.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetAssociatedPropertiesGuidList(cloudProperties, CloudDocument, associatedCloudPropertyGuidList);
+                    var associatedCloudPropertyGuidList = Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetValidAssociatedCloudPropertiesGuidList(cloudProperties);
+                    var filteredAssociatedCloudPropertyGuidList = Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.GetAssociatedPropertiesGuidList(cloudProperties, CloudDocument, associatedCloudPropertyGuidList);
 
                     if (filteredAssociatedCloudPropertyGuidList?.Any() == true)
                     {
@@ -2051,7 +2043,7 @@ namespace Peldanix.CloudProperties
                 if (_mappingPromptResult == value) return;
 
                 _mappingPromptResult = value;
-                RefreshProperty(GhcFor.MappingPromptResult);
+                RefreshProperty(nameof(MappingPromptResult));
             }
         }
 

@@ -1,9 +1,8 @@
 using System;
-using Peldanix.CustomControls.EditableComboBox;
-using Peldanix.MVVM;
-using Guardian;
+using static Soap.CustomControls.EditableComboBox;
+using Soap.MVVM;
 
-namespace Peldanix.CompanySettings
+namespace Soap.CompanySettings
 {
     public class DisplayObjectWithPayload : NotifyPropertyBase, IDisplayObject
     {
@@ -31,9 +30,9 @@ namespace Peldanix.CompanySettings
                 // DisplayText and DisplayTextOrderValue both derive from Caption, so listeners
                 // bound to them must be told too. The ordinal check still lets a case-only change
                 // through.
-                OnPropertyChanged(PropertyNames.DisplayText);
-                OnPropertyChanged(PropertyNames.DisplayTextOrderValue);
-                OnPropertyChanged(PropertyNames.Caption);
+                OnPropertyChanged(nameof(DisplayText));
+                OnPropertyChanged(nameof(DisplayTextOrderValue));
+                OnPropertyChanged(nameof(Caption));
             }
         }
         private bool isChecked;
@@ -49,7 +48,7 @@ namespace Peldanix.CompanySettings
                 }
 
                 isChecked = value;
-                OnPropertyChanged(PropertyNames.IsChecked);
+                OnPropertyChanged(nameof(IsChecked));
             }
         }
         #endregion
@@ -68,7 +67,7 @@ namespace Peldanix.CompanySettings
                 }
 
                 toggleAction = value;
-                OnPropertyChanged(PropertyNames.ToggleAction);
+                OnPropertyChanged(nameof(ToggleAction));
             }
         }
 

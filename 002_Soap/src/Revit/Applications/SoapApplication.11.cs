@@ -5,55 +5,24 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using Prism.Events;
-using MelreNix.Enmerators;
+using Soap.Prism.Events;
 using Soap.Analytics;
-using Soap.Analytics.DOM;
-using Soap.Analytics.Monitoring.Registration;
-using Soap.Analytics.POCO;
 using MelreNix;
-using MelreNix.Watchdog;
 using Soap.Events.Project;
 using Soap.Extensions;
-using Soap.FamilyLoad;
 using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Models;
 using Soap.NestedCondition;
 using Soap.NestedCondition.Dialogs;
 using Soap.NestedCondition.Evaluation;
 using Soap.Properties;
-using Soap.Revit.ApiClients;
 using Soap.Revit.Applications.SoapApplicationTools;
-using Soap.Revit.Classes;
-using Soap.Revit.Commands.Execution;
-using Soap.Revit.Commands.Prompts;
 using Soap.Revit.ExternalEvents;
-using Soap.Revit.ExternalEvents.CloudGroup;
-using Soap.Revit.ExternalEvents.SoapApplication;
-using Soap.Revit.Guardian;
-using Soap.Revit.LicensePrompt;
 using Soap.Revit.Storage;
-using Soap.Security;
-using Soap.Security.AppUsage.HistoryLog.Repositories;
-using Soap.Security.AppUsage.HistoryLog.UsageLog;
-using Soap.Security.AppUsage.Repositories;
-using Soap.Security.AppUsage.Repositories.DTO;
 using Soap.SessionCaching;
-using Soap.Settings;
 using Soap.SyncTrafficManager.Managers;
-using Soap.Taka.Base.Enumerators;
-using Soap.Taka.Base.LicensedModules;
-using Soap.TransitionCenter;
-using Soap.TransitionCenter.Animations;
-using Soap.TransitionCenter.Interactions;
-using Soap.TransitionCenter.Views;
-using Soap.UIHelpers;
 using Soap.Utils;
-using Soap.Utils.Diagnostics.ModelHealth;
-using Soap.Utils.RevitHelpers;
-using Soap.Views;
 using Soap.Windows.Win32;
-using static Soap.Storage;
 using ChangeType = MelreNix.Analytics.POCO.ChangeType;
 
 namespace Soap.Revit.Applications
@@ -797,7 +766,7 @@ namespace Soap.Revit.Applications
                    if ((addNonDataCommitment_ViewChange) && GuardianPausedFeatureFlags.IsIncomingScanningAndProcessingActive)
                    {
                       DiagnosticLogging.Instance.LogIfEnabled(() => "Calling GatherDocumentChangeElementsForContentUI", () => ot);
-                      GatherDocumentChangeElementsForContentUI(document, projectCookie, aggregated_NonDataCommitmentView_Changes, currentWorkingWorkspaceInEffect, e, extendedInteractionMode, Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag, ot: ot.Forward());
+                      GatherDocumentChangeElementsForContentUI(document, projectCookie, aggregated_NonDataCommitmentView_Changes, currentWorkingWorkspaceInEffect, e, extendedInteractionMode, Storage.Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag, ot: ot.Forward());
                       // The mode is cleared after it is passed, so it applies to one event only.
                       extendedInteractionMode = null;
                    }
@@ -814,7 +783,7 @@ namespace Soap.Revit.Applications
                    }
                    if(GuardianPausedFeatureFlags.IsMessagesAndPromptsActive)
                    {
-                       SoapInterceptedDocumentStorage documentStorage = Soap.Storage.GetSoapInterceptedDocumentStorage(e.GetDocument());
+                       SoapInterceptedDocumentStorage documentStorage = Storage.GetSoapInterceptedDocumentStorage(e.GetDocument());
                        SoapInterceptedDocChangeEventStorage soapInterceptedDocChangeEvent = documentStorage?.InterceptedDocumentChangeEvents?.LastOrDefault();
                        if (!DuplicateInterceptor.DuplicateCommandOverride.IsSkipDuplicateCheckOn(e, soapInterceptedDocChangeEvent))
                        {
@@ -851,7 +820,7 @@ namespace Soap.Revit.Applications
                 finally {
                     // This runs even after an early return, so the family-loaded flag never
                     // carries over to the next event.
-                    Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag = false;
+                    Storage.Has_FamilyLoadedIntoDocument_EventOccured_placeholderFlag = false;
 
                    //last always, just to be safe
                    if (!string.IsNullOrEmpty(projectCookie)) 
