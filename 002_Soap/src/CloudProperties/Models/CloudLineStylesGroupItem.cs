@@ -1,14 +1,10 @@
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
-using Soap.CloudProperties.GuardianShared;
-using Soap.Context;
 using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
-using Soap.LoadIntersepter.Exceptions;
 using Soap.LoadIntersepter.Mappings;
 using Soap.Models;
 using Soap.NewDocLoader.Explorer;
-using Soap.NewDocLoader.Interfaces;
 using Soap.NewDocLoader.Processor;
 using Soap.PropertyRepresentation;
 using Soap.VisualHierarchy;
@@ -37,7 +33,7 @@ namespace Soap.CloudProperties.Models
             }
         }
         private PropertyHierarchyItem _visualTree;
-        public PropertyHierarchyItem VisualTree { get => _visualTree; set { if (Equals(_visualTree, value)) return; _visualTree = value; OnPropertyToTransitive(Guardian.PropertyNames.VisualTree); } }
+        public PropertyHierarchyItem VisualTree { get => _visualTree; set { if (Equals(_visualTree, value)) return; _visualTree = value; OnPropertyToTransitive(nameof(VisualTree)); } }
 
         /// <summary>
         /// Creates a group item to hold a set of property items.

@@ -1,6 +1,5 @@
 using Soap.CustomControls.TreeListView.FilterControl;
 using Soap.Mapping.ClientModel;
-using Soap.MVVM.Commands;
 using Soap.MVVM;
 using System.Windows;
 using System.Windows.Controls;
@@ -17,14 +16,5 @@ namespace Soap.CustomControls.TreeListView
         LessThan,
         GreaterThan,
         Between,
-    }
-    /// <summary>
-    /// None is last, so its value is 2 and not the default 0.
-    /// </summary>
-    public enum CustomSortDirection
-    {
-        Ascending,
-        Descending,
-        None,
     }
 }

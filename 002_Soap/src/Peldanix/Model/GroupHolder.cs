@@ -1,14 +1,10 @@
 using Newtonsoft.Json;
-using Peldanix.Backendless.BackendlessModels;
-using Peldanix.CloudDatabaseEngine.BackendlessMode;
-using Peldanix.CloudDatabaseEngine.BackendlessModels;
-using Peldanix.LogEngine;
-using Peldanix.MVVM;
+using Soap.MVVM;
 using System;
 using System.Collections.Concurrent;
 using System.Text.Json.Serialization;
 
-namespace Peldanix.Model
+namespace Soap.Model
 {
     public class GroupHolder : NotifyPropertyBase
     {
@@ -25,7 +21,7 @@ namespace Peldanix.Model
                     groupCaption = value;
                     // The caption key is marked as changed only on a real change, before listeners
                     // are told.
-                    AddChangedState(Guardian.GroupHolderKeys.GroupCaption);
+                    AddChangedState(nameof(GroupCaption));
                     RefreshProperty("GroupCaption");
                 }
             }
@@ -42,7 +38,7 @@ namespace Peldanix.Model
                 if (_isVisible != value)
                 {
                     _isVisible = value;
-                    AddChangedState(Guardian.GroupHolderKeys.IsVisible);
+                    AddChangedState(nameof(IsVisible));
                     RefreshProperty("IsVisible");
                 }
             }

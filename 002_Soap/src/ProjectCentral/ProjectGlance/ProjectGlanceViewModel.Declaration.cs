@@ -6,44 +6,23 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using FastCloner.Code;
-using Guardian;
-using Soap.Common_Utils;
-using Soap.Common_Utils.Cache;
-using Soap.Common_Utils.Serializers;
-using Soap.Common_Utils.WPF;
-using Soap.DocumentUtils;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
-using Soap.Info;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Mapping;
-using Soap.Mapping.ViewModel;
-using Soap.MessagingCenter;
-using Soap.MessagingCenter.Messages;
 using Soap.Model.Accordion;
-using Soap.ModelObjectExtensions;
 using Soap.Models;
-using Soap.Models.Security;
 using Soap.MVVM;
-using Soap.MVVM.Utils;
 using Soap.NestedCondition;
 using Soap.NestedCondition.Dialogs;
 using Soap.NestedCondition.Evaluation;
-using Soap.NewDocLoader.ExtensibleStorage;
-using Soap.ProjectCentral.ProjectInsight.Models;
 using Soap.Properties;
 using Soap.ProtectedFamilies;
 using Soap.ProtectedPins;
 using Soap.Revit.ExternalEvents;
 using Soap.RevitKnowledgebase;
-using Soap.Services.TelemetryServices.Abstracts;
-using Soap.ServicesCore;
 using Soap.SessionCaching;
-using Soap.TransmissionLedgers.Policy.Evaluator;
-using Soap.UIFramework;
-using Soap.UIFramework.Accordion.Hosts;
-using Soap.UIFramework.Accordion.Validation.ViewModel;
 using Soap.Utils;
 using Soap.VisualHierarchy;
 using Soap.WorksetManager;
@@ -83,7 +62,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_localBasicData, value))
                 return;
             _localBasicData = value;
-            OnPropertyChanged(PropertyNames.LocalBasicData);
+            OnPropertyChanged(nameof(LocalBasicData));
         }
     }
 
@@ -99,8 +78,8 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_visualRoot, value))
                 return;
             _visualRoot = value;
-            OnPropertyChanged(PropertyNames.GlanceCollection);
-            OnPropertyChanged(PropertyNames.VisualRoot);
+            OnPropertyChanged(nameof(GlanceCollection));
+            OnPropertyChanged(nameof(VisualRoot));
             RefreshProperty(nameof(VisualRoot));
         }
     }
@@ -130,7 +109,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_selectedElement, value))
                 return;
             _selectedElement = value;
-            OnPropertyChanged(PropertyNames.SelectedElement);
+            OnPropertyChanged(nameof(SelectedElement));
             RefreshProperty(nameof(SelectedElement));
         }
     }
@@ -150,7 +129,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
                 return;
             }
             _runTime = value;
-            OnPropertyChanged(PropertyNames.RunTime);
+            OnPropertyChanged(nameof(RunTime));
             RefreshProperty(nameof(RunTime));
         }
     }
@@ -163,7 +142,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_refreshCommand, value))
                 return;
             _refreshCommand = value;
-            OnPropertyChanged(PropertyNames.RefreshCommand);
+            OnPropertyChanged(nameof(RefreshCommand));
         }
     }
 
@@ -175,7 +154,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_showInProjectCommand, value))
                 return;
             _showInProjectCommand = value;
-            OnPropertyChanged(PropertyNames.ShowInProjectCommand);
+            OnPropertyChanged(nameof(ShowInProjectCommand));
         }
     }
 
@@ -187,7 +166,7 @@ public partial class ProjectGlanceViewModel : RevitAccordionItem
             if (Equals(_renameElementCommand, value))
                 return;
             _renameElementCommand = value;
-            OnPropertyChanged(PropertyNames.RenameElementCommand);
+            OnPropertyChanged(nameof(RenameElementCommand));
         }
     }
 
