@@ -1,8 +1,8 @@
 // Stand-in for the application classes of Revit's RevitAPIUI.dll (Autodesk.Revit.UI
 // IExternalApplication, IExternalCommand, ExternalCommandData, Result, UIControlledApplication,
-// UIApplication, UIDocument, UIView). The host starts an add-in with a UIControlledApplication and
-// raises its events with Raise (of EventSource, as for the RevitAPI stand-in's applications). The
-// active document is the one the application opened last.
+// UIApplication, UIDocument, UIView). The host starts an add-in with a UIControlledApplication made
+// for its Application and raises the UI events with Raise, which hands the handlers a UIApplication
+// as sender, as Revit does. The active document is the one the application opened last.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,11 +37,15 @@ namespace Autodesk.Revit.UI
         public UIApplication Application { get; set; }
     }
 
-    public class UIControlledApplication : EventSource
+    public class UIControlledApplication
     {
-        public UIControlledApplication(ControlledApplication controlledApplication)
+        private readonly Application application;
+
+        public UIControlledApplication(Application application)
         {
-            ControlledApplication = controlledApplication;
+            this.application = application;
+            ControlledApplication = new ControlledApplication(application);
+            UIApplication.Current = application;
         }
 
         public ControlledApplication ControlledApplication { get; }
@@ -50,10 +54,16 @@ namespace Autodesk.Revit.UI
         public IList<IExternalApplication> LoadedApplications { get; } = new List<IExternalApplication>();
         public IntPtr MainWindowHandle => IntPtr.Zero;
 
-        public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing { add => Add(value); remove => Remove(value); }
-        public event EventHandler<DisplayingOptionsDialogEventArgs> DisplayingOptionsDialog { add => Add(value); remove => Remove(value); }
-        public event EventHandler<ViewActivatedEventArgs> ViewActivated { add => Add(value); remove => Remove(value); }
-        public event EventHandler<ThemeChangedEventArgs> ThemeChanged { add => Add(value); remove => Remove(value); }
+        public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
+        public event EventHandler<DisplayingOptionsDialogEventArgs> DisplayingOptionsDialog;
+        public event EventHandler<ViewActivatedEventArgs> ViewActivated;
+        public event EventHandler<ThemeChangedEventArgs> ThemeChanged;
+
+        // The host raises the UI events; handlers get a UIApplication as sender.
+        public void Raise(DialogBoxShowingEventArgs args) => DialogBoxShowing?.Invoke(new UIApplication(application), args);
+        public void Raise(DisplayingOptionsDialogEventArgs args) => DisplayingOptionsDialog?.Invoke(new UIApplication(application), args);
+        public void Raise(ViewActivatedEventArgs args) => ViewActivated?.Invoke(new UIApplication(application), args);
+        public void Raise(ThemeChangedEventArgs args) => ThemeChanged?.Invoke(new UIApplication(application), args);
 
         /// <summary>Makes a panel on the add-ins tab of ComponentManager.Ribbon.</summary>
         public RibbonPanel CreateRibbonPanel(string panelName)
@@ -69,8 +79,8 @@ namespace Autodesk.Revit.UI
 
     public class UIApplication
     {
-        /// <summary>The application the last UIApplication was made for; external events run with it.</summary>
-        internal static Application Current { get; private set; }
+        /// <summary>The application the host made the last UI application for; external events run with it.</summary>
+        internal static Application Current { get; set; }
 
         public UIApplication(Application application)
         {
