@@ -85,7 +85,7 @@ namespace Autodesk.Revit.UI
         public UIApplication(Application application)
         {
             Application = application;
-            Current = application;
+            if (application != null) Current = application;
         }
 
         public Application Application { get; }
@@ -114,12 +114,13 @@ namespace Autodesk.Revit.UI
 
         public Document Document { get; }
         public UIApplication Application => new UIApplication(Document?.Application);
-        private State UIState => states.GetValue(Document, _ => new State());
+        private readonly State noDocumentState = new State();
+        private State UIState => Document == null ? noDocumentState : states.GetValue(Document, _ => new State());
 
         /// <summary>The selection lives with the document, so every UIDocument of it sees the same one.</summary>
         public Selection.Selection Selection => UIState.Selection;
 
-        public View ActiveView => Document.ActiveView;
+        public View ActiveView => Document?.ActiveView;
 
         public IList<UIView> GetOpenUIViews() => UIState.OpenViews.ToList();
 
@@ -132,7 +133,7 @@ namespace Autodesk.Revit.UI
         {
             var views = UIState.OpenViews;
             if (!views.Any(x => x.View == view)) views.Add(new UIView(view, views));
-            Document.ActiveView = view;
+            if (Document != null) Document.ActiveView = view;
         }
     }
 
