@@ -105,3 +105,9 @@ namespace Autodesk.Revit.DB.Events
         public void SetProcessingResult(FailureProcessingResult result) => ProcessingResult = result;
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    // Named by a using alias of the add-in's files; nothing of it is called.
+    public class FailureDefinition { }
+}

@@ -89,3 +89,13 @@ namespace Autodesk.Revit.DB
         public bool Move(XYZ translation) { Point += translation; return true; }
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    // Named by using aliases of the add-in's files; nothing of them is called.
+    public abstract class Curve : GeometryObject { }
+    public class Line : Curve { }
+    public class Point : GeometryObject { }
+    public class Reference { }
+    public class Rectangle { }
+}

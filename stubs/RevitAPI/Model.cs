@@ -113,10 +113,33 @@ namespace Autodesk.Revit.DB
 
     public class OrdinateDimensionSetting { }
 
+    public enum LabelType { }
+
+    public class DimensionEqualityLabelFormatting
+    {
+        private readonly FormatOptions formatOptions;
+
+        public DimensionEqualityLabelFormatting(int leadingSpaces, string prefix, LabelType labelType, string suffix, FormatOptions formatOptions)
+        {
+            LeadingSpaces = leadingSpaces;
+            Prefix = prefix;
+            LabelType = labelType;
+            Suffix = suffix;
+            this.formatOptions = formatOptions;
+        }
+
+        public int LeadingSpaces { get; set; }
+        public string Prefix { get; set; }
+        public LabelType LabelType { get; set; }
+        public string Suffix { get; set; }
+        public bool IsValidFormatOptions() => formatOptions != null;
+        public FormatOptions GetFormatOptions() => formatOptions;
+    }
+
     public class DimensionType : ElementType
     {
         private FormatOptions unitsFormat = new FormatOptions(), alternateFormat = new FormatOptions();
-        private string equalityFormula = string.Empty;
+        private IList<DimensionEqualityLabelFormatting> equalityFormula = new List<DimensionEqualityLabelFormatting>();
         private OrdinateDimensionSetting ordinateSetting = new OrdinateDimensionSetting();
 
         public DimensionType(Document document) : base(document) { }
@@ -126,8 +149,8 @@ namespace Autodesk.Revit.DB
         public void SetUnitsFormatOptions(FormatOptions options) => unitsFormat = options;
         public FormatOptions GetAlternateUnitsFormatOptions() => alternateFormat;
         public void SetAlternateUnitsFormatOptions(FormatOptions options) => alternateFormat = options;
-        public string GetEqualityFormula() => equalityFormula;
-        public void SetEqualityFormula(string formula) => equalityFormula = formula;
+        public IList<DimensionEqualityLabelFormatting> GetEqualityFormula() => equalityFormula.ToList();
+        public void SetEqualityFormula(IList<DimensionEqualityLabelFormatting> formula) => equalityFormula = formula.ToList();
         public OrdinateDimensionSetting GetOrdinateDimensionSetting() => ordinateSetting;
         public void SetOrdinateDimensionSetting(OrdinateDimensionSetting setting) => ordinateSetting = setting;
     }
