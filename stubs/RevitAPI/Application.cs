@@ -14,27 +14,30 @@ namespace Autodesk.Revit.ApplicationServices
         French
     }
 
-    /// <summary>Keeps the handlers of the host's events by argument type, so that a caller can raise them.</summary>
+    /// <summary>Keeps the handlers of the host's events by argument type, so that a caller can raise them.
+    /// The events of the controlled application are those of its application, whose handlers get the application as sender.</summary>
     public abstract class EventSource
     {
         private readonly Dictionary<Type, Delegate> handlers = new Dictionary<Type, Delegate>();
 
+        internal virtual EventSource Target => this;
+
         protected void Add<T>(EventHandler<T> handler)
         {
-            handlers.TryGetValue(typeof(T), out var current);
-            handlers[typeof(T)] = Delegate.Combine(current, handler);
+            Target.handlers.TryGetValue(typeof(T), out var current);
+            Target.handlers[typeof(T)] = Delegate.Combine(current, handler);
         }
 
         protected void Remove<T>(EventHandler<T> handler)
         {
-            handlers.TryGetValue(typeof(T), out var current);
-            handlers[typeof(T)] = Delegate.Remove(current, handler);
+            Target.handlers.TryGetValue(typeof(T), out var current);
+            Target.handlers[typeof(T)] = Delegate.Remove(current, handler);
         }
 
         /// <summary>Raises the event whose arguments are of type T, as the host would.</summary>
         public void Raise<T>(T args)
         {
-            if (handlers.TryGetValue(typeof(T), out var handler)) (handler as EventHandler<T>)?.Invoke(this, args);
+            if (Target.handlers.TryGetValue(typeof(T), out var handler)) (handler as EventHandler<T>)?.Invoke(Target, args);
         }
     }
 
@@ -67,6 +70,7 @@ namespace Autodesk.Revit.ApplicationServices
         public void WriteJournalComment(string comment, bool timeStamp) { }
 
         public event EventHandler<DocumentWorksharingEnabledEventArgs> DocumentWorksharingEnabled { add => Add(value); remove => Remove(value); }
+        public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing { add => Add(value); remove => Remove(value); }
     }
 
     public class ControlledApplication : EventSource
@@ -74,6 +78,8 @@ namespace Autodesk.Revit.ApplicationServices
         private readonly Application application;
 
         public ControlledApplication(Application application) { this.application = application; }
+
+        internal override EventSource Target => application;
 
         public string VersionName => application.VersionName;
         public string VersionNumber => application.VersionNumber;

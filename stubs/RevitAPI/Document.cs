@@ -16,6 +16,7 @@ namespace Autodesk.Revit.DB
             Application = application;
             Title = title ?? string.Empty;
             PathName = pathName ?? string.Empty;
+            application?.Documents.Insert(this);
         }
 
         public Application Application { get; }
@@ -74,11 +75,17 @@ namespace Autodesk.Revit.DB
 
         public ModelPath GetWorksharingCentralModelPath() => CentralModelPath;
         public ModelPath GetCloudModelPath() => CloudModelPath;
+        public string GetCloudModelUrn() => CloudModelPath == null ? string.Empty : "urn:adsk.wipprod:dm.lineage:" + CloudModelPath.GetModelGUID();
         public Units GetUnits() => units;
         public void SetUnits(Units units) => this.units = units;
         public WorksetTable GetWorksetTable() => worksetTable;
         public IList<FailureMessage> GetWarnings() => warnings.ToList();
         public bool HasAllChangesFromCentral() => true;
+
+        private readonly Dictionary<Face, ElementId> paint = new Dictionary<Face, ElementId>();
+        public bool IsPainted(ElementId elementId, Face face) => paint.ContainsKey(face);
+        public void Paint(ElementId elementId, Face face, ElementId materialId) => paint[face] = materialId;
+        public ElementId GetPaintedMaterial(ElementId elementId, Face face) => paint.TryGetValue(face, out var m) ? m : ElementId.InvalidElementId;
 
         /// <summary>Opens a family for editing: the family's own document, kept per family.</summary>
         public Document EditFamily(Family loadedFamily)

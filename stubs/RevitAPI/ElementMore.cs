@@ -22,6 +22,12 @@ namespace Autodesk.Revit.DB
         public ElementId ChangeTypeId(ElementId typeId) { this.typeId = typeId; return ElementId.InvalidElementId; }
         public ICollection<ElementId> GetMonitoredLinkElementIds() => monitoredLinkElementIds.ToList();
 
+        /// <summary>The materials of the element's parameters that hold a material; paint materials are those painted on its faces.</summary>
+        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials) =>
+            returnPaintMaterials
+                ? (Geometry?.OfType<Solid>().SelectMany(s => s.Faces).Select(f => Document.GetPaintedMaterial(Id, f)).Where(m => m != ElementId.InvalidElementId).Distinct().ToList() ?? new List<ElementId>())
+                : parameters.Where(p => p.StorageType == StorageType.ElementId).Select(p => p.AsElementId()).Where(m => Document.GetElement(m) is Material).Distinct().ToList();
+
         /// <summary>Elements that depend on this one: those of its type, in its group or owned by it as a view; the filter narrows them.</summary>
         public IList<ElementId> GetDependentElements(ElementFilter filter) =>
             Document.Elements.Where(e => e != this && (e.GetTypeId() == Id || e.GroupId == Id || e.OwnerViewId == Id || (this is Family f && e is FamilySymbol s && s.Family == f)))

@@ -5,8 +5,12 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.Events
 {
+    public enum UndoOperation { TransactionCommitted, TransactionUndone, TransactionRedone, TransactionRolledBack, TransactionGroupRolledBack }
+    public enum DocumentType { Project, Family, Template }
+
     public class RevitAPIEventArgs : EventArgs
     {
+        public bool IsValidObject => true;
         public bool Cancellable { get; set; }
         internal bool cancelled;
         public bool IsCancelled() => cancelled;
@@ -36,20 +40,39 @@ namespace Autodesk.Revit.DB.Events
 
     public class DocumentOpeningEventArgs : RevitAPIPreEventArgs
     {
-        public DocumentOpeningEventArgs(string pathName) { PathName = pathName; }
+        public DocumentOpeningEventArgs(string pathName, DocumentType documentType) { PathName = pathName; DocumentType = documentType; }
         public string PathName { get; }
+        public DocumentType DocumentType { get; }
     }
 
     public class DocumentOpenedEventArgs : RevitAPIPostDocEventArgs { public DocumentOpenedEventArgs(Document document) : base(document) { } }
     public class DocumentCreatingEventArgs : RevitAPIPreEventArgs { }
     public class DocumentCreatedEventArgs : RevitAPIPostDocEventArgs { public DocumentCreatedEventArgs(Document document) : base(document) { } }
-    public class DocumentClosingEventArgs : RevitAPIPreDocEventArgs { public DocumentClosingEventArgs(Document document) : base(document) { } }
-    public class DocumentClosedEventArgs : RevitAPIPostEventArgs { }
+    public class DocumentClosingEventArgs : RevitAPIPreDocEventArgs
+    {
+        public DocumentClosingEventArgs(Document document, int documentId) : base(document) { DocumentId = documentId; }
+        public int DocumentId { get; }
+    }
+
+    public class DocumentClosedEventArgs : RevitAPIPostEventArgs
+    {
+        public DocumentClosedEventArgs(int documentId) { DocumentId = documentId; }
+        public int DocumentId { get; }
+    }
     public class DocumentSavingEventArgs : RevitAPIPreDocEventArgs { public DocumentSavingEventArgs(Document document) : base(document) { } }
     public class DocumentSavedEventArgs : RevitAPIPostDocEventArgs { public DocumentSavedEventArgs(Document document) : base(document) { } }
     public class DocumentSavingAsEventArgs : RevitAPIPreDocEventArgs { public DocumentSavingAsEventArgs(Document document) : base(document) { } }
-    public class DocumentSavedAsEventArgs : RevitAPIPostDocEventArgs { public DocumentSavedAsEventArgs(Document document) : base(document) { } }
-    public class DocumentSynchronizingWithCentralEventArgs : RevitAPIPreDocEventArgs { public DocumentSynchronizingWithCentralEventArgs(Document document) : base(document) { } }
+    public class DocumentSavedAsEventArgs : RevitAPIPostDocEventArgs
+    {
+        public DocumentSavedAsEventArgs(Document document, string originalPath) : base(document) { OriginalPath = originalPath; }
+        public string OriginalPath { get; }
+    }
+
+    public class DocumentSynchronizingWithCentralEventArgs : RevitAPIPreDocEventArgs
+    {
+        public DocumentSynchronizingWithCentralEventArgs(Document document, SynchronizeWithCentralOptions options) : base(document) { Options = options; }
+        public SynchronizeWithCentralOptions Options { get; }
+    }
     public class DocumentSynchronizedWithCentralEventArgs : RevitAPIPostDocEventArgs { public DocumentSynchronizedWithCentralEventArgs(Document document) : base(document) { } }
     public class DocumentReloadingLatestEventArgs : RevitAPIPreDocEventArgs { public DocumentReloadingLatestEventArgs(Document document) : base(document) { } }
     public class DocumentReloadedLatestEventArgs : RevitAPIPostDocEventArgs { public DocumentReloadedLatestEventArgs(Document document) : base(document) { } }
@@ -62,15 +85,23 @@ namespace Autodesk.Revit.DB.Events
 
     public class FamilyLoadingIntoDocumentEventArgs : RevitAPIPreDocEventArgs
     {
-        public FamilyLoadingIntoDocumentEventArgs(Document document, string familyName) : base(document) { FamilyName = familyName; }
+        public FamilyLoadingIntoDocumentEventArgs(Document document, string familyName, string familyPath) : base(document) { FamilyName = familyName; FamilyPath = familyPath; }
         public string FamilyName { get; }
+        public string FamilyPath { get; }
     }
 
     public class FamilyLoadedIntoDocumentEventArgs : RevitAPIPostDocEventArgs
     {
-        public FamilyLoadedIntoDocumentEventArgs(Document document, string familyName, ElementId familyId) : base(document) { FamilyName = familyName; FamilyId = familyId; }
+        public FamilyLoadedIntoDocumentEventArgs(Document document, string familyName, string familyPath, ElementId newFamilyId) : base(document)
+        {
+            FamilyName = familyName;
+            FamilyPath = familyPath;
+            NewFamilyId = newFamilyId;
+        }
+
         public string FamilyName { get; }
-        public ElementId FamilyId { get; }
+        public string FamilyPath { get; }
+        public ElementId NewFamilyId { get; }
     }
 
     public partial class FailuresProcessingEventArgs : RevitAPIPreEventArgs { }
@@ -96,8 +127,9 @@ namespace Autodesk.Revit.DB.Events
         private readonly Document document;
         private readonly ICollection<ElementId> added, modified, deleted;
 
-        public DocumentChangedEventArgs(Document document, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted, IList<string> transactionNames)
+        public DocumentChangedEventArgs(Document document, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted, IList<string> transactionNames, UndoOperation operation = UndoOperation.TransactionCommitted)
         {
+            Operation = operation;
             this.document = document;
             this.added = added ?? new List<ElementId>();
             this.modified = modified ?? new List<ElementId>();
@@ -106,6 +138,7 @@ namespace Autodesk.Revit.DB.Events
         }
 
         private readonly IList<string> transactionNames;
+        public UndoOperation Operation { get; }
         public Document GetDocument() => document;
         public ICollection<ElementId> GetAddedElementIds() => added.ToList();
         public ICollection<ElementId> GetModifiedElementIds() => modified.ToList();

@@ -100,3 +100,14 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public void Set<FieldType>(string fieldName, FieldType value) => values[fieldName] = value;
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>Passes elements that keep an entity of the given schema.</summary>
+    public class ExtensibleStorageFilter : ElementFilter
+    {
+        private readonly Guid schemaGuid;
+        public ExtensibleStorageFilter(Guid schemaGuid) { this.schemaGuid = schemaGuid; }
+        protected override bool Passes(Element element) => element.entities.ContainsKey(schemaGuid);
+    }
+}

@@ -275,6 +275,21 @@ namespace Autodesk.Revit.DB
         public void SetCategories(ICollection<ElementId> categories) => this.categories = categories.ToList();
         public ElementFilter GetElementFilter() => filter;
         public bool SetElementFilter(ElementFilter elementFilter) { filter = elementFilter; return true; }
+        public void ClearRules() => filter = null;
+
+        /// <summary>The parameters the filter's rules test, gathered through its logical filters.</summary>
+        public IList<ElementId> GetElementFilterParameters() => RuleParameters(filter).Distinct().ToList();
+        public IList<ElementId> GetElementFilterParametersForCategory(ElementId categoryId) => categories.Contains(categoryId) ? GetElementFilterParameters() : new List<ElementId>();
+
+        private static IEnumerable<ElementId> RuleParameters(ElementFilter elementFilter)
+        {
+            switch (elementFilter)
+            {
+                case ElementParameterFilter parameterFilter: return parameterFilter.GetRules().Select(r => r.GetRuleParameter());
+                case ElementLogicalFilter logicalFilter: return logicalFilter.GetFilters().SelectMany(RuleParameters);
+                default: return Enumerable.Empty<ElementId>();
+            }
+        }
     }
 
     public class FilteredElementCollector : IEnumerable<Element>

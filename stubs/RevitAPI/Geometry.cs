@@ -80,6 +80,7 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ source) => new XYZ(-source.X, -source.Y, -source.Z);
         public static XYZ operator /(XYZ source, double value) => new XYZ(source.X / value, source.Y / value, source.Z / value);
         public static XYZ operator +(XYZ a, XYZ b) => new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+        public static XYZ operator -(XYZ a, XYZ b) => new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
     }
 
     /// <summary>Where an element stands; moving it adds the translation to its point.</summary>

@@ -167,13 +167,30 @@ namespace Autodesk.Revit.DB
             grid.Document.Elements.OfType<MultiSegmentGrid>().FirstOrDefault(m => m.grids.Contains(grid.Id))?.Id ?? ElementId.InvalidElementId;
     }
 
-    public class CompoundStructure { }
+    /// <summary>The layers (material, deck profile) and sweeps of a wall, floor or roof type.</summary>
+    public class CompoundStructure
+    {
+        internal readonly List<ElementId> materials = new List<ElementId>();
+        internal readonly Dictionary<int, ElementId> deckProfiles = new Dictionary<int, ElementId>();
+        private readonly List<WallSweepInfo> sweeps = new List<WallSweepInfo>();
+
+        public int LayerCount => materials.Count;
+        public ElementId GetMaterialId(int layerIdx) => materials[layerIdx];
+        public void SetMaterialId(int layerIdx, ElementId materialId) => materials[layerIdx] = materialId;
+        public bool IsStructuralDeck(int layerIdx) => deckProfiles.ContainsKey(layerIdx);
+        public ElementId GetDeckProfileId(int layerIdx) => deckProfiles.TryGetValue(layerIdx, out var id) ? id : ElementId.InvalidElementId;
+        public void SetDeckProfileId(int layerIdx, ElementId profileId) => deckProfiles[layerIdx] = profileId;
+        public IList<WallSweepInfo> GetWallSweepsInfo(WallSweepType wallSweepType) => sweeps.Where(s => s.WallSweepType == wallSweepType).ToList();
+        public void AddWallSweep(WallSweepInfo wallSweepInfo) => sweeps.Add(wallSweepInfo);
+        public void RemoveWallSweep(WallSweepType wallSweepType, int id) => sweeps.RemoveAll(s => s.WallSweepType == wallSweepType && s.Id == id);
+    }
 
     public class HostObjAttributes : ElementType
     {
         public HostObjAttributes(Document document) : base(document) { }
         public CompoundStructure CompoundStructure { get; set; }
         public CompoundStructure GetCompoundStructure() => CompoundStructure;
+        public void SetCompoundStructure(CompoundStructure structure) => CompoundStructure = structure;
     }
 
     public class HostObject : Element { public HostObject(Document document) : base(document) { } }
@@ -181,11 +198,16 @@ namespace Autodesk.Revit.DB
 
     public class WallSweepInfo
     {
+        public WallSweepInfo(WallSweepType wallSweepType, bool isVertical) { WallSweepType = wallSweepType; IsVertical = isVertical; }
+        public WallSweepType WallSweepType { get; }
+        public bool IsVertical { get; }
+        public int Id { get; set; }
         public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
         public ElementId ProfileId { get; set; } = ElementId.InvalidElementId;
     }
 
     public class WallSweep : Element { public WallSweep(Document document) : base(document) { } }
+    public class Reveal : Element { public Reveal(Document document) : base(document) { } }
 
     public class ImportInstance : Element
     {
@@ -194,6 +216,7 @@ namespace Autodesk.Revit.DB
     }
 
     public class CADLinkType : ElementType { public CADLinkType(Document document) : base(document) { } }
+    public class ImportSymbol : ElementType { public ImportSymbol(Document document) : base(document) { } }
     public class ImageInstance : Element { public ImageInstance(Document document) : base(document) { } }
     public class RevitLinkInstance : Element { public RevitLinkInstance(Document document) : base(document) { } }
     public class RevitLinkType : ElementType { public RevitLinkType(Document document) : base(document) { } }
@@ -213,6 +236,10 @@ namespace Autodesk.Revit.DB
     public class ColorFillScheme : Element { public ColorFillScheme(Document document) : base(document) { } }
     public class FilledRegion : Element { public FilledRegion(Document document) : base(document) { } }
     public class Phase : Element { public Phase(Document document) : base(document) { } }
+    public class PropertySetElement : Element { public PropertySetElement(Document document) : base(document) { } }
+
+    /// <summary>A family or type nested in a family, as its family parameters refer to it.</summary>
+    public class NestedFamilyTypeReference : Element { public NestedFamilyTypeReference(Document document) : base(document) { } }
 
     public class CurveElement : Element
     {
@@ -449,11 +476,71 @@ namespace Autodesk.Revit.DB.Electrical
 
 namespace Autodesk.Revit.DB.Architecture
 {
-    public class RailingType : ElementType { public RailingType(Document document) : base(document) { } }
+    using System.Collections.Generic;
+
+    public class RailingType : ElementType
+    {
+        public RailingType(Document document) : base(document) { }
+        public BalusterPlacement BalusterPlacement { get; } = new BalusterPlacement();
+        public NonContinuousRailStructure RailStructure { get; } = new NonContinuousRailStructure();
+    }
+
+    public class BalusterInfo
+    {
+        public BalusterInfo(ElementId balusterFamilyId) { BalusterFamilyId = balusterFamilyId; }
+        public ElementId BalusterFamilyId { get; set; }
+    }
+
+    public class BalusterPattern
+    {
+        internal readonly List<BalusterInfo> balusters = new List<BalusterInfo>();
+        public int GetBalusterCount() => balusters.Count;
+        public BalusterInfo GetBaluster(int index) => balusters[index];
+    }
+
+    public class PostPattern
+    {
+        public BalusterInfo CornerPost { get; } = new BalusterInfo(ElementId.InvalidElementId);
+        public BalusterInfo StartPost { get; } = new BalusterInfo(ElementId.InvalidElementId);
+        public BalusterInfo EndPost { get; } = new BalusterInfo(ElementId.InvalidElementId);
+    }
+
+    public class BalusterPlacement
+    {
+        public BalusterPattern BalusterPattern { get; } = new BalusterPattern();
+        public PostPattern PostPattern { get; } = new PostPattern();
+    }
+
+    public class NonContinuousRailInfo
+    {
+        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+        public ElementId ProfileId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class NonContinuousRailStructure
+    {
+        internal readonly List<NonContinuousRailInfo> rails = new List<NonContinuousRailInfo>();
+        public int GetNonContinuousRailCount() => rails.Count;
+        public NonContinuousRailInfo GetNonContinuousRail(int index) => rails[index];
+    }
     public class Room : SpatialElement
     {
         public Room(Document document) : base(document) { }
         public void Unplace() { }
     }
     public class RoomTag : SpatialElementTag { public RoomTag(Document document) : base(document) { } }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public static class DocumentValidation
+    {
+        public static bool CanDeleteElement(Document document, ElementId elementId) => document.GetElement(elementId) != null;
+    }
+
+    public static class TransmissionData
+    {
+        /// <summary>A model is transmitted when it was sent out of its central model; the stand-in's models never are.</summary>
+        public static bool IsDocumentTransmitted(ModelPath path) => false;
+    }
 }

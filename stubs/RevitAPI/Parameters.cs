@@ -88,6 +88,19 @@ namespace Autodesk.Revit.DB
         public bool Set(ElementId value) => Store(StorageType.ElementId, value);
 
         public bool ClearValue() { value = null; return true; }
+        public bool CanBeAssociatedWithGlobalParameters() => !IsReadOnly && StorageType != StorageType.String;
+
+        /// <summary>Sets the value from its display text: a number for numeric storage, the text itself for text.</summary>
+        public bool SetValueString(string valueString)
+        {
+            switch (StorageType)
+            {
+                case StorageType.String: return Set(valueString);
+                case StorageType.Integer: return int.TryParse(valueString, out var i) && Set(i);
+                case StorageType.Double: return double.TryParse(valueString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var d) && Set(d);
+                default: return false;
+            }
+        }
 
         internal void CopyTo(Element element) => new Parameter(element, Definition, StorageType, IsShared ? GUID : (Guid?)null) { value = value, IsReadOnly = IsReadOnly, UserModifiable = UserModifiable };
 
@@ -109,9 +122,22 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    public class ParameterMap : IEnumerable<Parameter>
+    {
+        private readonly List<Parameter> items;
+        internal ParameterMap(IEnumerable<Parameter> items) { this.items = items.ToList(); }
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+        public bool Contains(string key) => items.Any(p => p.Definition?.Name == key);
+        public Parameter get_Item(string key) => items.FirstOrDefault(p => p.Definition?.Name == key);
+        public IEnumerator<Parameter> GetEnumerator() => items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
     public partial class Element
     {
         public ParameterSet Parameters => new ParameterSet(parameters);
+        public ParameterMap ParametersMap => new ParameterMap(parameters);
 
         public Parameter get_Parameter(BuiltInParameter parameterId) =>
             parameters.FirstOrDefault(p => (p.Definition as InternalDefinition)?.BuiltInParameter == parameterId && parameterId != BuiltInParameter.INVALID);

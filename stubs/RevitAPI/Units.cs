@@ -157,3 +157,18 @@ namespace Autodesk.Revit.DB
         public void SetFormatOptions(ForgeTypeId specTypeId, FormatOptions options) => formats[specTypeId.TypeId] = new FormatOptions(options);
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    public static class UnitFormatUtils
+    {
+        /// <summary>Formats a value in internal units as the units' format options for the spec show it.</summary>
+        public static string Format(Units units, ForgeTypeId specTypeId, double value, bool forEditing)
+        {
+            var options = units.GetFormatOptions(specTypeId);
+            var shown = UnitUtils.ConvertFromInternalUnits(value, options.GetUnitTypeId());
+            var accuracy = options.Accuracy > 0 ? options.Accuracy : 0.01;
+            return (Math.Round(shown / accuracy) * accuracy).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}
