@@ -108,6 +108,11 @@ namespace Autodesk.Revit.DB
             return family;
         }
 
+        public DocumentPreviewSettings PreviewSettings { get; } = new DocumentPreviewSettings();
+        public DocumentPreviewSettings GetDocumentPreviewSettings() => PreviewSettings;
+
+        public void Save() => IsModified = false;
+
         public void SaveAs(string filepath, SaveAsOptions options)
         {
             PathName = filepath;
@@ -125,6 +130,11 @@ namespace Autodesk.Revit.DB
         public void Dispose() { }
     }
 
+
+    public class DocumentPreviewSettings
+    {
+        public ElementId PreviewViewId { get; set; } = ElementId.InvalidElementId;
+    }
 
     public partial class Transaction : IDisposable
     {

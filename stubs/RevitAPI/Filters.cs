@@ -299,6 +299,9 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector(Document document) { this.document = document; }
 
+        /// <summary>Collects the elements a view shows: those owned by no view or by this one.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId) : this(document) => Where(e => !e.ViewSpecific || e.OwnerViewId == viewId);
+
         private FilteredElementCollector Where(Func<Element, bool> test) { tests.Add(test); return this; }
 
         public FilteredElementCollector OfClass(Type type) => WherePasses(new ElementClassFilter(type));

@@ -232,8 +232,24 @@ namespace Autodesk.Revit.DB
     public class TextElement : Element { public TextElement(Document document) : base(document) { } }
     public class TextNote : TextElement { public TextNote(Document document) : base(document) { } }
     public class TextNoteType : ElementType { public TextNoteType(Document document) : base(document) { } }
-    public class FaceSplitter : Element { public FaceSplitter(Document document) : base(document) { } }
-    public class ColorFillScheme : Element { public ColorFillScheme(Document document) : base(document) { } }
+    public class FaceSplitter : Element
+    {
+        public FaceSplitter(Document document) : base(document) { }
+        public ElementId SplitElementId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class ColorFillSchemeEntry
+    {
+        public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class ColorFillScheme : Element
+    {
+        private IList<ColorFillSchemeEntry> entries = new List<ColorFillSchemeEntry>();
+        public ColorFillScheme(Document document) : base(document) { }
+        public IList<ColorFillSchemeEntry> GetEntries() => entries.ToList();
+        public void SetEntries(IList<ColorFillSchemeEntry> entries) => this.entries = entries.ToList();
+    }
     public class FilledRegion : Element { public FilledRegion(Document document) : base(document) { } }
     public class Phase : Element { public Phase(Document document) : base(document) { } }
     public class PropertySetElement : Element { public PropertySetElement(Document document) : base(document) { } }

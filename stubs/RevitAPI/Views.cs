@@ -12,7 +12,13 @@ namespace Autodesk.Revit.DB
         private readonly Dictionary<ElementId, OverrideGraphicSettings> filterOverrides = new Dictionary<ElementId, OverrideGraphicSettings>();
         private readonly Dictionary<ElementId, OverrideGraphicSettings> categoryOverrides = new Dictionary<ElementId, OverrideGraphicSettings>();
 
+        private readonly Dictionary<ElementId, OverrideGraphicSettings> elementOverrides = new Dictionary<ElementId, OverrideGraphicSettings>();
+
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
+        public ViewDiscipline Discipline { get; set; } = ViewDiscipline.Architectural;
+
+        public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => elementOverrides.TryGetValue(elementId, out var o) ? o : new OverrideGraphicSettings();
+        public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) => elementOverrides[elementId] = overrideGraphicSettings;
 
         public ICollection<ElementId> GetFilters() => filters.ToList();
         public void AddFilter(ElementId filterElementId) { if (!filters.Contains(filterElementId)) filters.Add(filterElementId); }
@@ -31,6 +37,8 @@ namespace Autodesk.Revit.DB
         public void SetCategoryOverrides(ElementId categoryId, OverrideGraphicSettings settings) => categoryOverrides[categoryId] = settings;
         public ICollection<ElementId> GetNonControlledTemplateParameterIds() => new List<ElementId>();
     }
+
+    public enum ViewDiscipline { Architectural = 1 }
 
     public class ViewSheet : View { public ViewSheet(Document document) : base(document) { ViewType = ViewType.DrawingSheet; } }
     public class ViewSection : View { public ViewSection(Document document) : base(document) { } }
