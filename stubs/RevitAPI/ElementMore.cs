@@ -92,6 +92,12 @@ namespace Autodesk.Revit.DB
         public int? GetLineWeight(GraphicsStyleType graphicsStyleType) => lineWeights.TryGetValue(graphicsStyleType, out var w) ? w : (int?)null;
         public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
 
+        /// <summary>The graphics style of the category for projection or cut, among the document's graphics styles.</summary>
+        public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType) =>
+            graphicsStyles.FirstOrDefault(g => g.GraphicsStyleType == graphicsStyleType);
+
+        internal readonly List<GraphicsStyle> graphicsStyles = new List<GraphicsStyle>();
+
         public static Category GetCategory(Document document, BuiltInCategory categoryId) => document.Settings.Categories.get_Item(categoryId);
         public static Category GetCategory(Document document, ElementId categoryId) =>
             document.Settings.Categories.FirstOrDefault(c => c.Id == categoryId) ?? document.Settings.Categories.SelectMany(c => c.SubCategories).FirstOrDefault(c => c.Id == categoryId);

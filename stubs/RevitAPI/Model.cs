@@ -273,6 +273,13 @@ namespace Autodesk.Revit.DB
     public class GraphicsStyle : Element
     {
         public GraphicsStyle(Document document) : base(document) { }
+        public GraphicsStyle(Document document, Category category, GraphicsStyleType graphicsStyleType) : this(document)
+        {
+            GraphicsStyleCategory = category;
+            GraphicsStyleType = graphicsStyleType;
+            category.graphicsStyles.Add(this);
+        }
+
         public Category GraphicsStyleCategory { get; set; }
         public GraphicsStyleType GraphicsStyleType { get; set; }
     }

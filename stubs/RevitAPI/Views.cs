@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB
         private readonly Dictionary<ElementId, OverrideGraphicSettings> elementOverrides = new Dictionary<ElementId, OverrideGraphicSettings>();
 
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
-        public ViewDiscipline Discipline { get; set; } = ViewDiscipline.Architectural;
+        public ViewDiscipline Discipline { get; set; }
 
         public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => elementOverrides.TryGetValue(elementId, out var o) ? o : new OverrideGraphicSettings();
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) => elementOverrides[elementId] = overrideGraphicSettings;
@@ -38,7 +38,7 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> GetNonControlledTemplateParameterIds() => new List<ElementId>();
     }
 
-    public enum ViewDiscipline { Architectural = 1 }
+    public enum ViewDiscipline { }
 
     public class ViewSheet : View { public ViewSheet(Document document) : base(document) { ViewType = ViewType.DrawingSheet; } }
     public class ViewSection : View { public ViewSection(Document document) : base(document) { } }
