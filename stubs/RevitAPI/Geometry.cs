@@ -80,6 +80,7 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ source) => new XYZ(-source.X, -source.Y, -source.Z);
         public static XYZ operator /(XYZ source, double value) => new XYZ(source.X / value, source.Y / value, source.Z / value);
         public static XYZ operator +(XYZ a, XYZ b) => new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+        public static XYZ operator -(XYZ a, XYZ b) => new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
     }
 
     /// <summary>Where an element stands; moving it adds the translation to its point.</summary>
@@ -88,4 +89,14 @@ namespace Autodesk.Revit.DB
         public XYZ Point { get; set; } = new XYZ();
         public bool Move(XYZ translation) { Point += translation; return true; }
     }
+}
+
+namespace Autodesk.Revit.DB
+{
+    // Named by using aliases of the add-in's files; nothing of them is called.
+    public abstract class Curve : GeometryObject { }
+    public class Line : Curve { }
+    public class Point : GeometryObject { }
+    public class Reference { }
+    public class Rectangle { }
 }

@@ -113,10 +113,33 @@ namespace Autodesk.Revit.DB
 
     public class OrdinateDimensionSetting { }
 
+    public enum LabelType { }
+
+    public class DimensionEqualityLabelFormatting
+    {
+        private readonly FormatOptions formatOptions;
+
+        public DimensionEqualityLabelFormatting(int leadingSpaces, string prefix, LabelType labelType, string suffix, FormatOptions formatOptions)
+        {
+            LeadingSpaces = leadingSpaces;
+            Prefix = prefix;
+            LabelType = labelType;
+            Suffix = suffix;
+            this.formatOptions = formatOptions;
+        }
+
+        public int LeadingSpaces { get; set; }
+        public string Prefix { get; set; }
+        public LabelType LabelType { get; set; }
+        public string Suffix { get; set; }
+        public bool IsValidFormatOptions() => formatOptions != null;
+        public FormatOptions GetFormatOptions() => formatOptions;
+    }
+
     public class DimensionType : ElementType
     {
         private FormatOptions unitsFormat = new FormatOptions(), alternateFormat = new FormatOptions();
-        private string equalityFormula = string.Empty;
+        private IList<DimensionEqualityLabelFormatting> equalityFormula = new List<DimensionEqualityLabelFormatting>();
         private OrdinateDimensionSetting ordinateSetting = new OrdinateDimensionSetting();
 
         public DimensionType(Document document) : base(document) { }
@@ -126,8 +149,8 @@ namespace Autodesk.Revit.DB
         public void SetUnitsFormatOptions(FormatOptions options) => unitsFormat = options;
         public FormatOptions GetAlternateUnitsFormatOptions() => alternateFormat;
         public void SetAlternateUnitsFormatOptions(FormatOptions options) => alternateFormat = options;
-        public string GetEqualityFormula() => equalityFormula;
-        public void SetEqualityFormula(string formula) => equalityFormula = formula;
+        public IList<DimensionEqualityLabelFormatting> GetEqualityFormula() => equalityFormula.ToList();
+        public void SetEqualityFormula(IList<DimensionEqualityLabelFormatting> formula) => equalityFormula = formula.ToList();
         public OrdinateDimensionSetting GetOrdinateDimensionSetting() => ordinateSetting;
         public void SetOrdinateDimensionSetting(OrdinateDimensionSetting setting) => ordinateSetting = setting;
     }
@@ -144,13 +167,30 @@ namespace Autodesk.Revit.DB
             grid.Document.Elements.OfType<MultiSegmentGrid>().FirstOrDefault(m => m.grids.Contains(grid.Id))?.Id ?? ElementId.InvalidElementId;
     }
 
-    public class CompoundStructure { }
+    /// <summary>The layers (material, deck profile) and sweeps of a wall, floor or roof type.</summary>
+    public class CompoundStructure
+    {
+        internal readonly List<ElementId> materials = new List<ElementId>();
+        internal readonly Dictionary<int, ElementId> deckProfiles = new Dictionary<int, ElementId>();
+        private readonly List<WallSweepInfo> sweeps = new List<WallSweepInfo>();
+
+        public int LayerCount => materials.Count;
+        public ElementId GetMaterialId(int layerIdx) => materials[layerIdx];
+        public void SetMaterialId(int layerIdx, ElementId materialId) => materials[layerIdx] = materialId;
+        public bool IsStructuralDeck(int layerIdx) => deckProfiles.ContainsKey(layerIdx);
+        public ElementId GetDeckProfileId(int layerIdx) => deckProfiles.TryGetValue(layerIdx, out var id) ? id : ElementId.InvalidElementId;
+        public void SetDeckProfileId(int layerIdx, ElementId profileId) => deckProfiles[layerIdx] = profileId;
+        public IList<WallSweepInfo> GetWallSweepsInfo(WallSweepType wallSweepType) => sweeps.Where(s => s.WallSweepType == wallSweepType).ToList();
+        public void AddWallSweep(WallSweepInfo wallSweepInfo) => sweeps.Add(wallSweepInfo);
+        public void RemoveWallSweep(WallSweepType wallSweepType, int id) => sweeps.RemoveAll(s => s.WallSweepType == wallSweepType && s.Id == id);
+    }
 
     public class HostObjAttributes : ElementType
     {
         public HostObjAttributes(Document document) : base(document) { }
         public CompoundStructure CompoundStructure { get; set; }
         public CompoundStructure GetCompoundStructure() => CompoundStructure;
+        public void SetCompoundStructure(CompoundStructure structure) => CompoundStructure = structure;
     }
 
     public class HostObject : Element { public HostObject(Document document) : base(document) { } }
@@ -158,11 +198,16 @@ namespace Autodesk.Revit.DB
 
     public class WallSweepInfo
     {
+        public WallSweepInfo(WallSweepType wallSweepType, bool isVertical) { WallSweepType = wallSweepType; IsVertical = isVertical; }
+        public WallSweepType WallSweepType { get; }
+        public bool IsVertical { get; }
+        public int Id { get; set; }
         public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
         public ElementId ProfileId { get; set; } = ElementId.InvalidElementId;
     }
 
     public class WallSweep : Element { public WallSweep(Document document) : base(document) { } }
+    public class Reveal : Element { public Reveal(Document document) : base(document) { } }
 
     public class ImportInstance : Element
     {
@@ -171,6 +216,7 @@ namespace Autodesk.Revit.DB
     }
 
     public class CADLinkType : ElementType { public CADLinkType(Document document) : base(document) { } }
+    public class ImportSymbol : ElementType { public ImportSymbol(Document document) : base(document) { } }
     public class ImageInstance : Element { public ImageInstance(Document document) : base(document) { } }
     public class RevitLinkInstance : Element { public RevitLinkInstance(Document document) : base(document) { } }
     public class RevitLinkType : ElementType { public RevitLinkType(Document document) : base(document) { } }
@@ -186,10 +232,30 @@ namespace Autodesk.Revit.DB
     public class TextElement : Element { public TextElement(Document document) : base(document) { } }
     public class TextNote : TextElement { public TextNote(Document document) : base(document) { } }
     public class TextNoteType : ElementType { public TextNoteType(Document document) : base(document) { } }
-    public class FaceSplitter : Element { public FaceSplitter(Document document) : base(document) { } }
-    public class ColorFillScheme : Element { public ColorFillScheme(Document document) : base(document) { } }
+    public class FaceSplitter : Element
+    {
+        public FaceSplitter(Document document) : base(document) { }
+        public ElementId SplitElementId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class ColorFillSchemeEntry
+    {
+        public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class ColorFillScheme : Element
+    {
+        private IList<ColorFillSchemeEntry> entries = new List<ColorFillSchemeEntry>();
+        public ColorFillScheme(Document document) : base(document) { }
+        public IList<ColorFillSchemeEntry> GetEntries() => entries.ToList();
+        public void SetEntries(IList<ColorFillSchemeEntry> entries) => this.entries = entries.ToList();
+    }
     public class FilledRegion : Element { public FilledRegion(Document document) : base(document) { } }
     public class Phase : Element { public Phase(Document document) : base(document) { } }
+    public class PropertySetElement : Element { public PropertySetElement(Document document) : base(document) { } }
+
+    /// <summary>A family or type nested in a family, as its family parameters refer to it.</summary>
+    public class NestedFamilyTypeReference : Element { public NestedFamilyTypeReference(Document document) : base(document) { } }
 
     public class CurveElement : Element
     {
@@ -207,6 +273,13 @@ namespace Autodesk.Revit.DB
     public class GraphicsStyle : Element
     {
         public GraphicsStyle(Document document) : base(document) { }
+        public GraphicsStyle(Document document, Category category, GraphicsStyleType graphicsStyleType) : this(document)
+        {
+            GraphicsStyleCategory = category;
+            GraphicsStyleType = graphicsStyleType;
+            category.graphicsStyles.Add(this);
+        }
+
         public Category GraphicsStyleCategory { get; set; }
         public GraphicsStyleType GraphicsStyleType { get; set; }
     }
@@ -426,11 +499,71 @@ namespace Autodesk.Revit.DB.Electrical
 
 namespace Autodesk.Revit.DB.Architecture
 {
-    public class RailingType : ElementType { public RailingType(Document document) : base(document) { } }
+    using System.Collections.Generic;
+
+    public class RailingType : ElementType
+    {
+        public RailingType(Document document) : base(document) { }
+        public BalusterPlacement BalusterPlacement { get; } = new BalusterPlacement();
+        public NonContinuousRailStructure RailStructure { get; } = new NonContinuousRailStructure();
+    }
+
+    public class BalusterInfo
+    {
+        public BalusterInfo(ElementId balusterFamilyId) { BalusterFamilyId = balusterFamilyId; }
+        public ElementId BalusterFamilyId { get; set; }
+    }
+
+    public class BalusterPattern
+    {
+        internal readonly List<BalusterInfo> balusters = new List<BalusterInfo>();
+        public int GetBalusterCount() => balusters.Count;
+        public BalusterInfo GetBaluster(int index) => balusters[index];
+    }
+
+    public class PostPattern
+    {
+        public BalusterInfo CornerPost { get; } = new BalusterInfo(ElementId.InvalidElementId);
+        public BalusterInfo StartPost { get; } = new BalusterInfo(ElementId.InvalidElementId);
+        public BalusterInfo EndPost { get; } = new BalusterInfo(ElementId.InvalidElementId);
+    }
+
+    public class BalusterPlacement
+    {
+        public BalusterPattern BalusterPattern { get; } = new BalusterPattern();
+        public PostPattern PostPattern { get; } = new PostPattern();
+    }
+
+    public class NonContinuousRailInfo
+    {
+        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+        public ElementId ProfileId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class NonContinuousRailStructure
+    {
+        internal readonly List<NonContinuousRailInfo> rails = new List<NonContinuousRailInfo>();
+        public int GetNonContinuousRailCount() => rails.Count;
+        public NonContinuousRailInfo GetNonContinuousRail(int index) => rails[index];
+    }
     public class Room : SpatialElement
     {
         public Room(Document document) : base(document) { }
         public void Unplace() { }
     }
     public class RoomTag : SpatialElementTag { public RoomTag(Document document) : base(document) { } }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public static class DocumentValidation
+    {
+        public static bool CanDeleteElement(Document document, ElementId elementId) => document.GetElement(elementId) != null;
+    }
+
+    public static class TransmissionData
+    {
+        /// <summary>A model is transmitted when it was sent out of its central model; the stand-in's models never are.</summary>
+        public static bool IsDocumentTransmitted(ModelPath path) => false;
+    }
 }
