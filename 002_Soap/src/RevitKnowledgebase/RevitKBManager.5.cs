@@ -23,7 +23,6 @@ using Process = System.Diagnostics.Process;
 using ElementType = Autodesk.Revit.DB.ElementType;
 using FailureDefinition = Autodesk.Revit.DB.FailureDefinition;
 using UIFramework;
-using Application = Autodesk.Revit.UI.Application;
 using Binding = Autodesk.Revit.DB.Binding;
 using Category = Autodesk.Revit.DB.Category;
 using CategoryType = Autodesk.Revit.DB.CategoryType;

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Electrical;
 using Autodesk.Revit.UI.Events;
 using Soap.CompanySettings;
 using Soap.Models;
