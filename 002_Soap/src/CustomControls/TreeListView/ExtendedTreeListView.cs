@@ -66,6 +66,16 @@ namespace Soap.CustomControls.TreeListView
             remove => RemoveHandler(SortOrFilterChangedEvent, value);
         }
 
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is TreeListViewItem;
+        }
+
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new TreeListViewItem();
+        }
+
         public void RaiseSortOrFilterChangedEvent(SortDescriptionCollection sortDescriptions, FilterDescriptionCollection filterDescriptions)
         {
             RaiseEvent(new SortOrFilterChangedEventArgs(sortDescriptions, filterDescriptions, SortOrFilterChangedEvent));
