@@ -42,6 +42,8 @@ namespace Soap.CustomControls
             AddInColorScheme.AccordionHeaderBackgroundColorProperty.OverrideMetadata(typeof(AccordionItem),
                 new FrameworkPropertyMetadata(Colors.Transparent, FrameworkPropertyMetadataOptions.Inherits, OnHeaderBackgroundColorChanged));
             TemplateProperty.OverrideMetadata(typeof(AccordionItem), new FrameworkPropertyMetadata(CreateTemplate()));
+            // A filled header takes clicks across its whole width, not only on its text.
+            BackgroundProperty.OverrideMetadata(typeof(AccordionItem), new FrameworkPropertyMetadata(Brushes.Transparent));
         }
 
         public bool IsSelected
