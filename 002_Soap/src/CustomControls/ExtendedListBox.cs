@@ -332,7 +332,7 @@ namespace Soap.CustomControls {
             CommandManager.InvalidateRequerySuggested();
             // NEW: raise external notification
             var newIndex = Items.IndexOf(dragged);
-            RaiseItemReordered(dragged, oldViewIndex, newIndex, newViewIndex < oldViewIndex ? ReorderSource.MoveUp : ReorderSource.MoveDown);
+            RaiseItemReordered(dragged, oldViewIndex, newIndex, newViewIndex < oldViewIndex ? ReorderSource.MoveUpCommand : ReorderSource.MoveDownCommand);
         }
 
         /// <summary>

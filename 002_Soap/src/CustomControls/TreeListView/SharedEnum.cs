@@ -32,7 +32,7 @@ namespace Soap.CustomControls.TreeListView
         /// </summary>
         /// <param name="customSortDirection"></param>
         /// <returns></returns>
-        public static ListSortDirection? GetListSortDirection(CustomSortDirection customSortDirection)
+        public static ListSortDirection? GetListSortDirection(this CustomSortDirection customSortDirection)
         {
             // None has no ListSortDirection counterpart, so it maps to null and means unsorted.
             ListSortDirection? listSortDirection = null;
