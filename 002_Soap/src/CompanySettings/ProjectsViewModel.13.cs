@@ -86,7 +86,7 @@ namespace Soap.CompanySettings
             var manageLabelViewModel = new LabelManagerViewModel(manageLabelWindow);
 
             manageLabelWindow.DataContext = manageLabelViewModel;
-            manageLabelWindow.Owner = Revit.Windows.AssociatedWindow.GetWindow();
+            manageLabelWindow.Owner = AssociatedWindow.GetWindow();
             manageLabelWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             // ShowDialog blocks until the manager closes, so deleted labels are only handled after

@@ -62,7 +62,7 @@ namespace Soap.Notifications
             // Tag, so History.Remove can find it.
             builder.AddArgument("id", id);
 
-            var toast = new Windows.UI.Notifications.ToastNotification(builder.GetXml());
+            var toast = new global::Windows.UI.Notifications.ToastNotification(builder.GetXml());
             toast.Tag = id;
 
             var toastNotification = new WindowToastNotification

@@ -420,7 +420,7 @@ namespace Soap.NewDocLoader.DocumentLevel
         {
             foreach (var item in PropertyItemBags)
             {
-                if (global::Soap.Revit.Applications.GlobalSync.IsSyncablePropertyType(item.PropertyType))
+                if (global::Soap.GlobalSync.IsSyncablePropertyType(item.PropertyType))
                 {
                     if (inScopeOnly)
                     {

@@ -372,7 +372,7 @@ namespace Soap.NewDocLoader.Processor
             // there is nothing of this kind to clean up.
             if (isFamilyDocument && ProcessingContext.InvocationContext.DoesIncomingContextHaveCADExplodeTransaction)
             {
-                var allImports = RevitKnowledgebase.ElementStore.GetAllImportInstances(document,
+                var allImports = LoadIntersepter.RevitKnowledgebase.ElementStore.GetAllImportInstances(document,
                   true, ProcessingContext.DocumentEntityManager, InScopeOnly);
 
                 var elementIdsForDelete = new List<Autodesk.Revit.DB.ElementId>();

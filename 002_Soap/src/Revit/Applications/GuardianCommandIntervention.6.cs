@@ -17,7 +17,7 @@ using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping;
 using Soap.Models;
-using RevitSessionLocal = Soap.SessionCaching.RevitSessionLocal;
+using RevitSessionLocal = Soap.Revit.Applications.RevitSessionLocal;
 using Soap.Revit.ExternalEvents;
 using Soap.Utils;
 using Soap.SessionCaching;

@@ -356,7 +356,7 @@ namespace Soap.Revit.Applications
         /// </summary>
         private static Family GetFamilyByName(Document document, string familyName)
         {
-            var existingFamily = RevitKnowledgebase.ElementStore
+            var existingFamily = LoadIntersepter.RevitKnowledgebase.ElementStore
                 .GetAllFamilies(document)
                 .FirstOrDefault(x => string.Equals(x.Name, familyName));
             return existingFamily;
