@@ -195,7 +195,5 @@ namespace Soap.NewDocLoader.Processor
 			}
 			return false;
 		}
-
-		public DocumentPropertyValueStore DocumentPropertyValueStore { get; set; }
 	}
 }

@@ -25,7 +25,7 @@ using Point = Autodesk.Revit.DB.Point;
 
 namespace Soap.NewDocLoader.Processor
 {
-    public class GuardianProjectProcessingManager : GuardianProcessingManager
+    public partial class GuardianProjectProcessingManager : GuardianProcessingManager
     {
         private static string tempZipFolder;
 
