@@ -4,7 +4,6 @@ using Soap.MVVM;
 using System.Collections.Generic;
 using System.Linq;
 using static Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations;
-using static Soap.CloudProperties.DynamicParameters.GuardianParameterAdapator;
 using static Soap.Mapping.ClientModel.Factory.GuardianAssignmentFactory;
 using static Soap.Mapping.ClientModel.Factory.GuardianParameterFactory;
 using static Soap.Models.Enums;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using Soap.NestedCondition;
-using Soap.NestedCondition.Comparison;
 using Soap.NestedCondition.Dialogs;
 using Soap.NestedCondition.Evaluation;
 using Soap.CompanySettings;

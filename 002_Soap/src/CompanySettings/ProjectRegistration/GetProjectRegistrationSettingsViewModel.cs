@@ -6,7 +6,6 @@ using Soap.License;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.NestedCondition;
-using Soap.NestedCondition.Conditions;
 using Soap.NestedCondition.Evaluation;
 using Soap.Properties;
 using Soap.Revit.Applications;

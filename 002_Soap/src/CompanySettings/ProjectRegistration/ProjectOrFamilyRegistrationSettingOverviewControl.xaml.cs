@@ -2,7 +2,6 @@ using PropertyChanged;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.NestedCondition;
-using Soap.NestedCondition.Dialog;
 using Soap.NestedCondition.Dialogs;
 using Soap.Properties;
 using Soap.Revit.Applications;

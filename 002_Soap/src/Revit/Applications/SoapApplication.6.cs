@@ -31,7 +31,6 @@ using Soap.Properties;
 using System.Net.NetworkInformation;
 using Yort.Ntp;
 using Soap.Revit.Applications;
-using static Soap.Constants.Constants;
 using Microsoft.AspNet.SignalR.Client;
 using System.Collections;
 using Autodesk.Revit.DB.Events;

@@ -1,11 +1,9 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Soap.Extensions;
-using Soap.Model.NestedCondition;
 using Soap.Properties;
 using Soap.Utils;
 using MelreNix.Model.NestedCondition.Comparison;
-using MelreNix.NestedCondition.ValueProvider;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,9 +1,7 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
-using Soap.Model.NestedCondition;
 using Soap.Properties;
 using MelreNix.Model.NestedCondition.Comparison;
-using MelreNix.NestedCondition.ValueProvider;
 using System;
 using System.Collections.Generic;
 

@@ -1,12 +1,7 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
-using Soap.Model.NestedCondition;
-using Soap.Model.NestedCondition.Evaluation;
 using Soap.Utils;
 using MelreNix.Model.NestedCondition.Comparison;
-using MelreNix.Model.NestedCondition.Serialization;
-using MelreNix.NestedCondition.Evaluator;
-using MelreNix.NestedCondition.ValueProvider;
 using System;
 
 namespace MelreNix.NestedCondition.Condition

@@ -1,13 +1,12 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
-using Soap.Model.NestedCondition;
+using ConditionTypeEnum = MelreNix.Model.NestedCondition.Condition.MasterConditionType;
 using Soap.Properties;
 using Soap.Revit;
 using Soap.Revit.BuiltInItemCollection;
 using Soap.Utils;
 using Soap.WorksetManager.Helpers;
 using MelreNix.Model.NestedCondition.Comparison;
-using MelreNix.NestedCondition.Evaluator;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

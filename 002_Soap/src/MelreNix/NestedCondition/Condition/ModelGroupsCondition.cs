@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
-using Soap.Model.NestedCondition;
 using Soap.Properties;
 using MelreNix.Model.NestedCondition.Comparison;
 using System;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Soap.Model.NestedCondition;
 using Soap.Properties;
 using MelreNix.Model.NestedCondition.Comparison;
 using System;
