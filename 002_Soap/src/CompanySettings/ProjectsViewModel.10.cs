@@ -28,6 +28,7 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Windows;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.Utils;
 using Task = System.Threading.Tasks.Task;
 using System.Threading;

@@ -11,6 +11,7 @@ using Soap.Properties;
 using Soap.Mapping;
 using Soap.Revit.Applications;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.SessionCaching;
 using Soap.SyncTrafficManager.Managers;

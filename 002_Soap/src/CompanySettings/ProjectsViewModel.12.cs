@@ -20,6 +20,7 @@ using Soap.Mapping;
 using Soap.Messaging;
 using Soap.Events.Project;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Revit.Applications;

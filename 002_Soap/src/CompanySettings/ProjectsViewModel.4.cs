@@ -3,6 +3,7 @@ using Soap.CompanySettings.ProjectsFeed;
 using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CustomControls;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.MVVM.AyncCommand;
 using Soap.Properties;

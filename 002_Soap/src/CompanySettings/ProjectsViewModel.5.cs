@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using FastCloner.Code;
 using Soap.CompanySettings.ProjectsFeed;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Revit.Applications;

@@ -13,6 +13,7 @@ using Soap.Events.ProjectCentral;
 using Soap.LoadIntersepter.Mappings;
 using Soap.Mapping;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.Revit.Applications;
 using Soap.Utils;

@@ -11,6 +11,7 @@ using Soap.CompanySettings.ProjectsFeed;
 using Soap.Events.Project;
 using Soap.Mapping;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Revit.Applications;

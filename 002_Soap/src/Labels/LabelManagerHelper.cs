@@ -17,7 +17,6 @@ using Autodesk.Revit.DB;
 using System.Windows.Documents;
 using System.Net.NetworkInformation;
 using Microsoft.VisualBasic;
-using System.Reflection.Emit;
 using Soap.SessionCaching;
 using static FastCloner.Code.FastCloner;
 using Color = System.Windows.Media.Color;

@@ -14,6 +14,7 @@ using Soap.Mapping;
 using Soap.Mapping.ClientModel.Factory;
 using Soap.MessageDialogs;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Entity;

@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.Properties;
 using Soap.Revit.Applications;
 using Soap.Utils;

@@ -10,6 +10,7 @@ using Soap.DuplicateInterceptor;
 using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.Revit.ExternalEvents;
 using Soap.SessionCaching;
 using Soap.Utils;

@@ -13,6 +13,7 @@ using Autodesk.Revit.ApplicationServices;
 using Soap.SyncTrafficManager.Managers;
 using Soap.SessionCaching;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.ProjectCentral;
 using MelreNix.Model;
 using System.IO;

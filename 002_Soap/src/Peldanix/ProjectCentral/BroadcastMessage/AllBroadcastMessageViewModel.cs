@@ -16,6 +16,7 @@ using Soap.Mapping;
 using Soap.Model.Accordion;
 using Soap.Properties;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.Utils;
 using Soap.Windows;
 using Thread = System.Threading.Thread;

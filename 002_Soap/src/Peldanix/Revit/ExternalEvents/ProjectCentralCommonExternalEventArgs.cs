@@ -3,6 +3,7 @@ using Autodesk.Revit.DB;
 using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.Revit.Applications;
 using Soap.Utils;
 
