@@ -1,4 +1,5 @@
 using System;
+using SOAPBackendlessAPI;
 
 namespace Soap.License
 {

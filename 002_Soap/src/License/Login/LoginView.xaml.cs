@@ -1,3 +1,4 @@
+using SOAPBackendlessAPI;
 using Soap.CustomControls;
 using Soap.MessageDialogs;
 using Soap.Models;
