@@ -1,4 +1,3 @@
-using Backendless.Files.Exceptions.Permissions;
 using Newtonsoft.Json;
 using PropertyChanged;
 using Soap.Properties;

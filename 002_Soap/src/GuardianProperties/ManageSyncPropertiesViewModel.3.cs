@@ -1,4 +1,3 @@
-using ClosedXML.Excel;
 using Soap.GuardianPropertyContract;
 using Soap.MVVM;
 using System.Collections;

@@ -1,4 +1,3 @@
-using FastCloner.Extensions;
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.Extensions;

@@ -19,7 +19,6 @@ using System.Windows;
 using Soap.Utils;
 using Soap.Properties;
 using TextBox = System.Windows.Controls.TextBox;
-using AdWindows;
 using MessageBox = System.Windows.MessageBox;
 using Soap.LoadIntersepter.InterseptedElements;
 using Soap.NewDocLoader.Processor;

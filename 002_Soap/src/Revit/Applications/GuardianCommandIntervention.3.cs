@@ -4,7 +4,6 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using FastCloner.Logic;
 using Soap.CompanySettings;
 using Soap.DuplicateInterceptor;
 using Soap.Extensions;

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using static Soap.Properties.Constants;
-using FastCloner.Core;
 using System.Security.Cryptography;
 
 namespace Soap.SyncTrafficManager.Managers
