@@ -14,6 +14,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using static Soap.Utils.RevitUtils;
+using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
+using MelreNix.Model;
 #endregion Global_Imports
 
 namespace Soap.CompanySettings

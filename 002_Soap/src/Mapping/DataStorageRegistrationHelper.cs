@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using Soap.Properties;
 using Soap.Revit.Applications;
 using Soap.Utils;
+using Autodesk.Revit.DB;
 
 namespace Soap.Mapping;
 

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Soap.Revit.Applications;
 
 namespace Soap.Messaging
 {

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using static Soap.CustomControls.EditableComboBox;
 using Soap.MVVM;
 using Soap.WorksetManager;
+using Soap.Mapping;
 
 namespace Soap.Models
 {

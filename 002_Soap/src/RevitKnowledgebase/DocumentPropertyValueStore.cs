@@ -8,6 +8,7 @@ using System.Linq;
 using Soap.Properties;
 using MelreNix.Model;
 using Soap.GuardianPropertyContract;
+using Autodesk.Revit.DB;
 
 namespace Soap.RevitKnowledgebase
 {

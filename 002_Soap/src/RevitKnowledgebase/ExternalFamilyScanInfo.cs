@@ -12,6 +12,7 @@ using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.FamilyMapper;

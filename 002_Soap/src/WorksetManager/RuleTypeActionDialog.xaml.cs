@@ -1,5 +1,6 @@
 using Soap.MVVM;
 using System.Windows;
+using Soap.Mapping;
 
 namespace Soap.WorksetManager
 {

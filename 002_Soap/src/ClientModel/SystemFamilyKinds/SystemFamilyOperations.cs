@@ -9,6 +9,7 @@ using Soap.GuardianPropertyContract.Behaviors;
 using Soap.Mapping.ClientModel.Factory;
 using Soap.MessageDialogs;
 using Soap.Models;
+using IDropDownItem = Soap.Models.IDropDownItem;
 using Soap.Models.Enums;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.Properties;

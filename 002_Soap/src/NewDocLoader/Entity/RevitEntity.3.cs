@@ -45,6 +45,7 @@ using Rectangle = Autodesk.Revit.DB.Rectangle;
 using System.Windows.Controls;
 using Grid = System.Windows.Controls.Grid;
 using View = Autodesk.Revit.DB.View;
+using Soap.GuardianDTOContract;
 namespace Soap.NewDocLoader.Entity
 {
     public partial class RevitEntity : SoapElementBase, IProtectionElement, IUtilityElement, IProtectionType, IProtectionViewTemplate, IProtectionViewFilter

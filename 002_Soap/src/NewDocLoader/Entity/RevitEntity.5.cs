@@ -17,6 +17,7 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using Soap.LoadIntersepter.InterseptedElements;
 
 namespace Soap.NewDocLoader.Entity
 {

@@ -1,5 +1,6 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
+using ProjectInfo = Autodesk.Revit.DB.ProjectInfo;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Newtonsoft.Json.Linq;

@@ -8,6 +8,7 @@ using Soap.Extensions;
 using Soap.Utils;
 using Soap.Mapping;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.SessionCaching;
 using System.Threading.Tasks;
 

@@ -6,6 +6,7 @@ using Soap.NestedCondition.Model.Comparison;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MelreNix.Model.NestedCondition.Comparison;
 
 namespace MelreNix.NestedCondition.Condition
 {

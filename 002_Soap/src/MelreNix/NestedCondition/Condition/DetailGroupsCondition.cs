@@ -6,6 +6,7 @@ using Soap.NestedCondition.Model.Comparison;
 using Soap.Properties;
 using System;
 using System.Collections.Generic;
+using MelreNix.Model.NestedCondition.Comparison;
 
 namespace MelreNix.NestedCondition.Condition
 {

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ProjectInfo = Autodesk.Revit.DB.ProjectInfo;
 using Newtonsoft.Json;
 using Soap.Models;
 using Soap.NestedCondition;
