@@ -16,6 +16,7 @@ using SOAPBackendlessAPI;
 using Soap.Models;
 using Soap.SessionCaching;
 using Soap.Utils;
+using SOAPBackendlessAPI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

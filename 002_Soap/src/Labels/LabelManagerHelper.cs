@@ -18,7 +18,6 @@ using System.Windows.Documents;
 using System.Net.NetworkInformation;
 using Microsoft.VisualBasic;
 using Soap.SessionCaching;
-using static FastCloner.Code.FastCloner;
 using Color = System.Windows.Media.Color;
 namespace Soap.Labels
 {
