@@ -6,7 +6,7 @@ using System.Linq;
 using static Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations;
 using static Soap.Mapping.ClientModel.Factory.GuardianAssignmentFactory;
 using static Soap.Mapping.ClientModel.Factory.GuardianParameterFactory;
-using static Soap.Models.Enums;
+using Soap.Models.Enums;
 
 namespace Soap.Models
 {

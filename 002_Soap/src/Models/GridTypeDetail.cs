@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using static Soap.Mapping.ClientModel.Factory.GuardianAssignmentFactory;
 using static Soap.Mapping.ClientModel.Factory.GuardianParameterFactory;
-using static Soap.Models.Enums;
+using Soap.Models.Enums;
 
 namespace Soap.Models
 {

@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using static MelreNix.Model.NestedCondition.Condition;
+using MelreNix.Model.NestedCondition.Condition;
 using Soap.Extensions;
 using Soap.MVVM;
 using JetBrains.Annotations;

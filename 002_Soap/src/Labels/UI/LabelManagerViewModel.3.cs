@@ -18,7 +18,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
-using static Autodesk.Revit.DB.SpecTypeId.Reference;
 using BitmapImage = System.Windows.Media.Imaging.BitmapImage;
 using Label = Soap.Models.Label;
 using Color = System.Windows.Media.Color;

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using OrdinateDimensionSetting = Autodesk.Revit.DB.OrdinateDimensionSetting;
 using Soap.ClientModel.SpecialParameters;
 using Soap.Extensions;
 using Soap.Models;
