@@ -12,7 +12,6 @@ using Autodesk.Revit.DB;
 using Form = System.Windows.Forms;
 using ImageProcessor;
 using Newtonsoft.Json.Linq;
-using SOAPBackendlessAPI;
 using Soap.Models;
 using Soap.SessionCaching;
 using Soap.Utils;
