@@ -67,6 +67,9 @@ namespace Autodesk.Revit.ApplicationServices
             return file;
         }
 
+        /// <summary>The host writes a family file's part atom (its XML summary); the stand-in reads no family files, so it writes none.</summary>
+        public void ExtractPartAtomFromFamilyFile(string familyFilePath, string xmlFilePath) { }
+
         public void WriteJournalComment(string comment, bool timeStamp) { }
 
         public event EventHandler<DocumentWorksharingEnabledEventArgs> DocumentWorksharingEnabled { add => Add(value); remove => Remove(value); }

@@ -303,7 +303,7 @@ namespace Autodesk.Revit.DB
 
     public class RoutingCriterionBase { }
 
-    public class RoutingPreferenceRule
+    public partial class RoutingPreferenceRule
     {
         private readonly List<RoutingCriterionBase> criteria = new List<RoutingCriterionBase>();
         public RoutingPreferenceRule(ElementId mepPartId, string description) { MEPPartId = mepPartId; Description = description; }

@@ -49,7 +49,7 @@ namespace Autodesk.Revit.DB
         public DefinitionGroup OwnerGroup { get; internal set; }
     }
 
-    public class Parameter
+    public partial class Parameter
     {
         private object value;
 
