@@ -68,6 +68,7 @@ namespace Autodesk.Revit.DB
     public partial class FamilyInstance
     {
         public Element Host { get; set; }
+        public Element SuperComponent { get; set; }
     }
 
     public class ElementIsElementTypeFilter : ElementFilter

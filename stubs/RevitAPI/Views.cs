@@ -16,6 +16,7 @@ namespace Autodesk.Revit.DB
 
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
         public ViewDiscipline Discipline { get; set; }
+        public Level GenLevel { get; set; }
 
         public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => elementOverrides.TryGetValue(elementId, out var o) ? o : new OverrideGraphicSettings();
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) => elementOverrides[elementId] = overrideGraphicSettings;
@@ -42,7 +43,12 @@ namespace Autodesk.Revit.DB
 
     public class ViewSheet : View { public ViewSheet(Document document) : base(document) { ViewType = ViewType.DrawingSheet; } }
     public class ViewSection : View { public ViewSection(Document document) : base(document) { } }
-    public class Viewport : Element { public Viewport(Document document) : base(document) { } }
+    public class Viewport : Element
+    {
+        public Viewport(Document document) : base(document) { }
+        public ElementId SheetId { get; set; } = ElementId.InvalidElementId;
+        public ElementId ViewId { get; set; } = ElementId.InvalidElementId;
+    }
 
     public class ViewFamilyType : ElementType
     {
