@@ -80,6 +80,8 @@ namespace Autodesk.Revit.DB
         public ElementId AppearanceAssetId { get; set; } = ElementId.InvalidElementId;
         public ElementId ThermalAssetId { get; set; } = ElementId.InvalidElementId;
         public ElementId StructuralAssetId { get; set; } = ElementId.InvalidElementId;
+
+        public static ElementId Create(Document document, string name) => new Material(document) { Name = name }.Id;
     }
 
     public class ProjectInfo : Element { public ProjectInfo(Document document) : base(document) { } }
