@@ -5,8 +5,8 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum FailureSeverity { None, Warning, Error, DocumentCorruption }
-    public enum FailureProcessingResult { Continue, ProceedWithCommit, ProceedWithRollBack, WaitForUserInput }
+    public enum FailureSeverity { Warning }
+    public enum FailureProcessingResult { Continue, ProceedWithRollBack }
 
     public class FailureDefinitionId
     {

@@ -8,14 +8,14 @@ namespace Autodesk.Revit.DB
 {
     public enum DisplayUnit { IMPERIAL, METRIC }
     public enum GraphicsStyleType { Projection, Cut }
-    public enum ViewDetailLevel { Undefined, Coarse, Medium, Fine }
+    public enum ViewDetailLevel { Undefined, Medium, Fine }
     public enum WallSweepType { RegularSweep, Reveal }
     public enum ViewFamily { Invalid, FloorPlan, CeilingPlan }
-    public enum CheckoutStatus { OwnedByCurrentUser, OwnedByOtherUser, NotOwned }
-    public enum ModelUpdatesStatus { CurrentWithCentral, NotYetInCentral }
-    public enum RoundingMethod { Nearest, Up, Down }
+    public enum CheckoutStatus { OwnedByCurrentUser, OwnedByOtherUser }
+    public enum ModelUpdatesStatus { CurrentWithCentral }
+    public enum RoundingMethod { Nearest }
     public enum ProfileFamilyUsage { Any }
-    public enum RoutingPreferenceRuleGroupType { Undefined, Segments, Elbows, Junctions, Crosses, Transitions, Unions, MechanicalJoints, TransitionsRectangularToRound, TransitionsRectangularToOval, TransitionsOvalToRound, Caps }
+    public enum RoutingPreferenceRuleGroupType { Segments, Elbows, Junctions, Crosses, Transitions, Unions, MechanicalJoints, TransitionsRectangularToRound, TransitionsRectangularToOval, TransitionsOvalToRound, Caps }
 
     public class DocumentSet : IEnumerable<Document>
     {
@@ -265,7 +265,7 @@ namespace Autodesk.Revit.DB
         public CurveElementType CurveElementType { get; set; }
     }
 
-    public enum CurveElementType { Invalid, ModelCurve, DetailCurve }
+    public enum CurveElementType { ModelCurve, DetailCurve, RoomSeparation }
 
     public class ModelCurve : CurveElement { public ModelCurve(Document document) : base(document) { } }
     public class ModelLine : ModelCurve { public ModelLine(Document document) : base(document) { } }
