@@ -6,3 +6,11 @@ namespace Autodesk.Revit.Exceptions
         public ApplicationException(string message) : base(message) { }
     }
 }
+
+namespace Autodesk.Revit.Exceptions
+{
+    public class InvalidOperationException : ApplicationException
+    {
+        public InvalidOperationException(string message) : base(message) { }
+    }
+}

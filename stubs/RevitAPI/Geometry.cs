@@ -26,7 +26,45 @@ namespace Autodesk.Revit.DB
         public ViewDetailLevel DetailLevel { get; set; }
     }
 
-    public abstract class GeometryObject { }
+    public abstract class GeometryObject
+    {
+        public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public class Edge : GeometryObject { }
+
+    public class EdgeArray : IEnumerable<Edge>
+    {
+        private readonly List<Edge> edges;
+        public EdgeArray(IEnumerable<Edge> edges) { this.edges = edges.ToList(); }
+        public int Size => edges.Count;
+        public IEnumerator<Edge> GetEnumerator() => edges.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class EdgeArrayArray : IEnumerable<EdgeArray>
+    {
+        private readonly List<EdgeArray> loops;
+        public EdgeArrayArray(IEnumerable<EdgeArray> loops) { this.loops = loops.ToList(); }
+        public int Size => loops.Count;
+        public IEnumerator<EdgeArray> GetEnumerator() => loops.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class CurveArray : IEnumerable<Curve>
+    {
+        private readonly List<Curve> curves;
+        public CurveArray(IEnumerable<Curve> curves) { this.curves = curves.ToList(); }
+        public int Size => curves.Count;
+        public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class Profile : GeometryObject
+    {
+        public Profile(IEnumerable<Curve> curves) { Curves = new CurveArray(curves); }
+        public CurveArray Curves { get; }
+    }
 
     public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
     {
@@ -46,6 +84,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Face> regions = new List<Face>();
         public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
+        public EdgeArrayArray EdgeLoops { get; set; } = new EdgeArrayArray(new EdgeArray[0]);
         public IList<Face> GetRegions() => regions.ToList();
     }
 
@@ -61,8 +100,14 @@ namespace Autodesk.Revit.DB
 
     public class Solid : GeometryObject
     {
-        public Solid(IEnumerable<Face> faces) { Faces = new FaceArray(faces); }
+        public Solid(IEnumerable<Face> faces, IEnumerable<Edge> edges = null)
+        {
+            Faces = new FaceArray(faces);
+            Edges = new EdgeArray(edges ?? new Edge[0]);
+        }
+
         public FaceArray Faces { get; }
+        public EdgeArray Edges { get; }
     }
 
     public partial class Element

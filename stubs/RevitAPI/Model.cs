@@ -488,6 +488,9 @@ namespace Autodesk.Revit.DB.Structure
 {
     public class RebarCoverType : Element { public RebarCoverType(Document document) : base(document) { } }
     public class LoadCase : Element { public LoadCase(Document document) : base(document) { } }
+    public class AnalyticalElement : Element { public AnalyticalElement(Document document) : base(document) { } }
+    public class AnalyticalMember : AnalyticalElement { public AnalyticalMember(Document document) : base(document) { } }
+    public class AnalyticalPanel : AnalyticalElement { public AnalyticalPanel(Document document) : base(document) { } }
 }
 
 namespace Autodesk.Revit.DB.Electrical
