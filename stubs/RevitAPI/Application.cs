@@ -43,6 +43,7 @@ namespace Autodesk.Revit.ApplicationServices
 
     public class Application : EventSource
     {
+        public bool IsValidObject => true;
         public string VersionName { get; set; } = "Autodesk Revit";
         public string VersionNumber { get; set; } = string.Empty;
         public string VersionBuild { get; set; } = string.Empty;

@@ -87,6 +87,14 @@ namespace Autodesk.Revit.DB
         public bool Contains(string key) => map.ContainsKey(key);
         public Category get_Item(string key) => map.TryGetValue(key, out var c) ? c : null;
         public void Insert(string key, Category item) => map[key] = item;
+
+        [System.Runtime.CompilerServices.IndexerName("Items")]
+        public Category this[string key]
+        {
+            get => get_Item(key);
+            set => Insert(key, value);
+        }
+
         public IEnumerator<Category> GetEnumerator() => map.Values.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }

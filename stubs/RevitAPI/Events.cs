@@ -46,7 +46,12 @@ namespace Autodesk.Revit.DB.Events
     }
 
     public class DocumentOpenedEventArgs : RevitAPIPostDocEventArgs { public DocumentOpenedEventArgs(Document document) : base(document) { } }
-    public class DocumentCreatingEventArgs : RevitAPIPreEventArgs { }
+    public class DocumentCreatingEventArgs : RevitAPIPreEventArgs
+    {
+        public DocumentCreatingEventArgs(DocumentType documentType, string template) { DocumentType = documentType; Template = template; }
+        public DocumentType DocumentType { get; }
+        public string Template { get; }
+    }
     public class DocumentCreatedEventArgs : RevitAPIPostDocEventArgs { public DocumentCreatedEventArgs(Document document) : base(document) { } }
     public class DocumentClosingEventArgs : RevitAPIPreDocEventArgs
     {

@@ -60,10 +60,21 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<FamilyParameter> parameters;
         internal FamilyParameterSet(IEnumerable<FamilyParameter> parameters) { this.parameters = parameters.ToList(); }
+        public FamilyParameterSetIterator ForwardIterator() => new FamilyParameterSetIterator(parameters);
         public int Size => parameters.Count;
         public bool IsEmpty => parameters.Count == 0;
         public IEnumerator<FamilyParameter> GetEnumerator() => parameters.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class FamilyParameterSetIterator
+    {
+        private readonly List<FamilyParameter> items;
+        private int index = -1;
+        internal FamilyParameterSetIterator(List<FamilyParameter> items) { this.items = items; }
+        public object Current => items[index];
+        public bool MoveNext() => ++index < items.Count;
+        public void Reset() => index = -1;
     }
 
     /// <summary>The parameters and types of a family document; values are kept per type.</summary>
@@ -77,6 +88,7 @@ namespace Autodesk.Revit.DB
         public FamilyParameterSet Parameters => new FamilyParameterSet(parameters);
         public IList<FamilyParameter> GetParameters() => parameters.ToList();
         public FamilyParameter get_Parameter(string name) => parameters.FirstOrDefault(p => p.Definition?.Name == name);
+        public FamilyParameter get_Parameter(Definition definition) => parameters.FirstOrDefault(p => p.Definition == definition);
 
         public FamilyType NewType(string typeName)
         {
@@ -115,6 +127,16 @@ namespace Autodesk.Revit.DB
             currentParameter.GUID = familyDefinition.GUID;
             currentParameter.IsInstance = isInstance;
             familyDefinition.GroupTypeId = groupTypeId;
+            return currentParameter;
+        }
+
+        /// <summary>Turns a shared family parameter into a family parameter of the given name.</summary>
+        public FamilyParameter ReplaceParameter(FamilyParameter currentParameter, string parameterName, ForgeTypeId groupTypeId, bool isInstance)
+        {
+            currentParameter.Definition = new InternalDefinition(parameterName, currentParameter.Definition.GetDataType()) { GroupTypeId = groupTypeId };
+            currentParameter.IsShared = false;
+            currentParameter.GUID = Guid.Empty;
+            currentParameter.IsInstance = isInstance;
             return currentParameter;
         }
 
@@ -165,6 +187,9 @@ namespace Autodesk.Revit.DB
         public int Size => map.Count;
         public bool Contains(Definition key) => map.Any(p => p.Key == key);
         public Binding get_Item(Definition key) => map.FirstOrDefault(p => p.Key == key).Value;
+
+        [System.Runtime.CompilerServices.IndexerName("Items")]
+        public Binding this[Definition key] => get_Item(key);
 
         public bool Insert(Definition key, Binding item) => Insert(key, item, key.GetGroupTypeId());
         public bool Insert(Definition key, Binding item, ForgeTypeId groupTypeId)

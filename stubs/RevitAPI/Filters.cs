@@ -32,6 +32,13 @@ namespace Autodesk.Revit.DB
         protected override bool Passes(Element element) => element.Category?.Id == categoryId;
     }
 
+    public class FamilyInstanceFilter : ElementFilter
+    {
+        private readonly ElementId familySymbolId;
+        public FamilyInstanceFilter(Document document, ElementId familySymbolId) { this.familySymbolId = familySymbolId; }
+        protected override bool Passes(Element element) => element is FamilyInstance instance && instance.Symbol?.Id == familySymbolId;
+    }
+
     public class ElementMulticategoryFilter : ElementFilter
     {
         private readonly HashSet<ElementId> categoryIds;

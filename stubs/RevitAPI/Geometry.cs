@@ -24,6 +24,8 @@ namespace Autodesk.Revit.DB
     public class Options
     {
         public ViewDetailLevel DetailLevel { get; set; }
+        public bool ComputeReferences { get; set; }
+        public bool IncludeNonVisibleObjects { get; set; }
     }
 
     public abstract class GeometryObject

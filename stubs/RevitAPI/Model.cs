@@ -45,6 +45,7 @@ namespace Autodesk.Revit.DB
         public bool IsEmpty => categories.Count == 0;
         public bool Insert(Category category) { if (Contains(category)) return false; categories.Add(category); return true; }
         public bool Contains(Category category) => categories.Any(c => c.Id == category?.Id);
+        public int Erase(Category category) => categories.RemoveAll(c => c.Id == category?.Id);
         public IEnumerator<Category> GetEnumerator() => categories.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -55,13 +56,15 @@ namespace Autodesk.Revit.DB
         public Categories Categories { get; } = new Categories();
     }
 
-    public class Categories : IEnumerable<Category>
+    /// <summary>The document's categories by name; a built-in category is found by its id.</summary>
+    public class Categories : CategoryNameMap
     {
-        private readonly List<Category> categories = new List<Category>();
-        public int Size => categories.Count;
-        public Category get_Item(BuiltInCategory category) => categories.FirstOrDefault(c => c.Id == new ElementId(category));
-        public Category get_Item(string name) => categories.FirstOrDefault(c => c.Name == name);
-        public void Add(Category category) => categories.Add(category);
+        public Category get_Item(BuiltInCategory category) => this.FirstOrDefault(c => c.Id == new ElementId(category));
+
+        [System.Runtime.CompilerServices.IndexerName("Items")]
+        public Category this[BuiltInCategory category] => get_Item(category);
+
+        public void Add(Category category) => Insert(category.Name, category);
 
         public Category NewSubcategory(Category parentCategory, string name)
         {
@@ -69,9 +72,6 @@ namespace Autodesk.Revit.DB
             parentCategory.SubCategories.Insert(name, sub);
             return sub;
         }
-
-        public IEnumerator<Category> GetEnumerator() => categories.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Material : Element
@@ -94,10 +94,20 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> GetMemberIds() => members.ToList();
     }
 
+    public class GroupSet : IEnumerable<Group>
+    {
+        private readonly List<Group> groups;
+        internal GroupSet(IEnumerable<Group> groups) { this.groups = groups.ToList(); }
+        public int Size => groups.Count;
+        public bool IsEmpty => groups.Count == 0;
+        public IEnumerator<Group> GetEnumerator() => groups.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
     public class GroupType : ElementType
     {
         public GroupType(Document document) : base(document) { }
-        public IEnumerable<Group> Groups => Document.Elements.OfType<Group>().Where(g => g.GroupType == this).ToList();
+        public GroupSet Groups => new GroupSet(Document.Elements.OfType<Group>().Where(g => g.GroupType == this));
     }
 
     public class AssemblyInstance : Element
@@ -113,7 +123,20 @@ namespace Autodesk.Revit.DB
         public FamilyParameter FamilyLabel { get; set; }
     }
 
-    public class OrdinateDimensionSetting { }
+    public enum OrdinateTextOrientation { Horizontal, ParallelToWitnessLine }
+    public enum OrdinateTextPosition { Above, NextToWitnessLine }
+    public enum OrdinateOriginVisibility { TickOnly, WitnessLineWithText, WitnessLineOnly }
+    public enum OrdinateDimensionLineStyle { Break, Continuous, Segmented }
+
+    public class OrdinateDimensionSetting
+    {
+        public OrdinateTextOrientation TextOrientation { get; set; }
+        public OrdinateTextPosition TextPosition { get; set; }
+        public OrdinateOriginVisibility OriginVisibility { get; set; }
+        public ElementId OriginTickMarkId { get; set; }
+        public OrdinateDimensionLineStyle DimensionLineStyle { get; set; }
+        public double DimensionLineLength { get; set; }
+    }
 
     public enum LabelType { }
 
@@ -195,7 +218,14 @@ namespace Autodesk.Revit.DB
         public void SetCompoundStructure(CompoundStructure structure) => CompoundStructure = structure;
     }
 
-    public class HostObject : Element { public HostObject(Document document) : base(document) { } }
+    public class HostObject : Element
+    {
+        public HostObject(Document document) : base(document) { }
+
+        /// <summary>The family instances hosted by this element; the flags narrow nothing here, the stand-in has no openings, shadows or embedded walls.</summary>
+        public IList<ElementId> FindInserts(bool addRectOpenings, bool includeShadows, bool includeEmbeddedWalls, bool includeSharedEmbeddedInserts) =>
+            Document.Elements.OfType<FamilyInstance>().Where(i => i.Host == this).Select(i => i.Id).ToList();
+    }
     public class Wall : HostObject { public Wall(Document document) : base(document) { } }
 
     public class WallSweepInfo
@@ -257,12 +287,17 @@ namespace Autodesk.Revit.DB
     public class PropertySetElement : Element { public PropertySetElement(Document document) : base(document) { } }
 
     /// <summary>A family or type nested in a family, as its family parameters refer to it.</summary>
-    public class NestedFamilyTypeReference : Element { public NestedFamilyTypeReference(Document document) : base(document) { } }
+    public class NestedFamilyTypeReference : Element
+    {
+        public NestedFamilyTypeReference(Document document) : base(document) { }
+        public string FamilyName { get; set; } = string.Empty;
+    }
 
     public class CurveElement : Element
     {
         public CurveElement(Document document) : base(document) { }
         public CurveElementType CurveElementType { get; set; }
+        public Element LineStyle { get; set; }
     }
 
     public enum CurveElementType { ModelCurve, DetailCurve, RoomSeparation }
@@ -486,8 +521,17 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB.Structure
 {
-    public class RebarCoverType : Element { public RebarCoverType(Document document) : base(document) { } }
-    public class LoadCase : Element { public LoadCase(Document document) : base(document) { } }
+    public class RebarCoverType : Element
+    {
+        public RebarCoverType(Document document) : base(document) { }
+        public double CoverDistance { get; set; }
+    }
+
+    public class LoadCase : Element
+    {
+        public LoadCase(Document document) : base(document) { }
+        public int Number { get; set; }
+    }
     public class AnalyticalElement : Element { public AnalyticalElement(Document document) : base(document) { } }
     public class AnalyticalMember : AnalyticalElement { public AnalyticalMember(Document document) : base(document) { } }
     public class AnalyticalPanel : AnalyticalElement { public AnalyticalPanel(Document document) : base(document) { } }

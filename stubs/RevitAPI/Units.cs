@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Number { get; } = Spec("number");
         public static ForgeTypeId SheetLength { get; } = Spec("sheetLength");
         public static ForgeTypeId ReinforcementCover { get; } = Spec("reinforcementCover");
-        public static ForgeTypeId Reference { get; } = new ForgeTypeId("autodesk.spec:spec.reference-1.0.0");
+        public static class Reference { }
 
         public static class Boolean { public static ForgeTypeId YesNo { get; } = new ForgeTypeId("autodesk.spec:spec.bool-1.0.0"); }
         public static class Int { public static ForgeTypeId Integer { get; } = new ForgeTypeId("autodesk.spec:spec.int64-2.0.0"); }
@@ -91,6 +91,7 @@ namespace Autodesk.Revit.DB
         private static string Last(ForgeTypeId id) => id?.TypeId.Split(':').Last().Split('-')[0] ?? string.Empty;
 
         public static string GetLabelFor(BuiltInParameter parameterId) => parameterId.ToString();
+        public static string GetLabelFor(BuiltInCategory categoryId) => categoryId.ToString();
         public static string GetLabelForGroup(ForgeTypeId groupTypeId) => Last(groupTypeId);
         public static string GetLabelForSpec(ForgeTypeId specTypeId) => Last(specTypeId);
         public static string GetLabelForDiscipline(ForgeTypeId disciplineTypeId) => Last(disciplineTypeId);

@@ -37,12 +37,22 @@ namespace Autodesk.Revit.DB
         public OverrideGraphicSettings GetCategoryOverrides(ElementId categoryId) => categoryOverrides.TryGetValue(categoryId, out var o) ? o : new OverrideGraphicSettings();
         public void SetCategoryOverrides(ElementId categoryId, OverrideGraphicSettings settings) => categoryOverrides[categoryId] = settings;
         public ICollection<ElementId> GetNonControlledTemplateParameterIds() => new List<ElementId>();
+        public bool AreGraphicsOverridesAllowed() => !(this is ViewSchedule) && ViewType != ViewType.DrawingSheet;
     }
 
     public enum ViewDiscipline { }
 
-    public class ViewSheet : View { public ViewSheet(Document document) : base(document) { ViewType = ViewType.DrawingSheet; } }
-    public class ViewSection : View { public ViewSection(Document document) : base(document) { } }
+    public class ViewSheet : View
+    {
+        public ViewSheet(Document document) : base(document) { ViewType = ViewType.DrawingSheet; }
+        public string SheetNumber { get; set; } = string.Empty;
+    }
+
+    public class ViewSection : View
+    {
+        public ViewSection(Document document) : base(document) { }
+        public bool IsReferencingElement { get; set; }
+    }
     public class Viewport : Element
     {
         public Viewport(Document document) : base(document) { }
@@ -124,7 +134,10 @@ namespace Autodesk.Revit.DB
     {
         private IList<TableCellCombinedParameterData> combined = new List<TableCellCombinedParameterData>();
 
-        internal ScheduleField(ScheduleFieldId fieldId, ElementId parameterId) { FieldId = fieldId; ParameterId = parameterId; }
+        internal ScheduleField(ScheduleDefinition definition, ScheduleFieldId fieldId, ElementId parameterId) { Definition = definition; FieldId = fieldId; ParameterId = parameterId; }
+
+        public ScheduleDefinition Definition { get; }
+        public bool IsValidObject => true;
 
         public ScheduleFieldId FieldId { get; }
         public ElementId ParameterId { get; }
@@ -158,7 +171,7 @@ namespace Autodesk.Revit.DB
 
         public ScheduleField InsertField(SchedulableField schedulableField, int index)
         {
-            var field = new ScheduleField(new ScheduleFieldId(nextFieldId++), schedulableField.ParameterId);
+            var field = new ScheduleField(this, new ScheduleFieldId(nextFieldId++), schedulableField.ParameterId);
             fields.Insert(index, field);
             return field;
         }
@@ -173,12 +186,15 @@ namespace Autodesk.Revit.DB
         public ScheduleDefinition Definition { get; } = new ScheduleDefinition();
     }
 
+    public enum FillPatternHostOrientation { }
+
     public class FillPattern
     {
         public FillPattern(string name, FillPatternTarget target) { Name = name; Target = target; }
         public string Name { get; set; }
         public FillPatternTarget Target { get; set; }
         public bool IsSolidFill { get; set; }
+        public FillPatternHostOrientation HostOrientation { get; set; }
     }
 
     public class FillPatternElement : Element
