@@ -61,6 +61,7 @@ namespace Autodesk.Revit.DB
     {
         public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
         public bool IsConceptualMassFamily { get; set; }
+        public bool IsOwnerFamily => Document?.OwnerFamily == this;
         public FamilyPlacementType FamilyPlacementType { get; set; }
         public ISet<ElementId> GetFamilySymbolIds() => new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
     }
