@@ -50,7 +50,6 @@ namespace Autodesk.Revit.DB
     {
         public AddInId(Guid value) { Value = value; }
         public Guid Value { get; }
-        public Guid GetGUID() => Value;
     }
 
     public partial class XYZ

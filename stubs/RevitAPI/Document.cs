@@ -26,7 +26,6 @@ namespace Autodesk.Revit.DB
         public bool IsWorkshared { get; set; }
         public bool IsLinked { get; set; }
         public bool IsReadOnly { get; set; }
-        public bool IsModified { get; set; }
         public bool IsValidObject => true;
         public bool IsModifiable => openTransactions > 0;
         public View ActiveView { get; set; }
@@ -55,8 +54,6 @@ namespace Autodesk.Revit.DB
 
         public ICollection<ElementId> Delete(ICollection<ElementId> elementIds) => elementIds.SelectMany(Delete).ToList();
 
-        public void Regenerate() { }
-
         public Settings Settings { get; } = new Settings();
         public BindingMap ParameterBindings { get; } = new BindingMap();
         public ProjectInfo ProjectInformation { get; set; }
@@ -68,8 +65,8 @@ namespace Autodesk.Revit.DB
         public Guid CreationGUID { get; set; } = Guid.NewGuid();
         public ModelPath CentralModelPath { get; set; }
         public ModelPath CloudModelPath { get; set; }
-        public Dictionary<ElementId, Document> FamilyDocuments { get; } = new Dictionary<ElementId, Document>();
-        private Units units = new Units();
+        internal Dictionary<ElementId, Document> FamilyDocuments { get; } = new Dictionary<ElementId, Document>();
+        private readonly Units units = new Units();
         private readonly WorksetTable worksetTable = new WorksetTable();
         internal readonly List<FailureMessage> warnings = new List<FailureMessage>();
 
@@ -77,7 +74,6 @@ namespace Autodesk.Revit.DB
         public ModelPath GetCloudModelPath() => CloudModelPath;
         public string GetCloudModelUrn() => CloudModelPath == null ? string.Empty : "urn:adsk.wipprod:dm.lineage:" + CloudModelPath.GetModelGUID();
         public Units GetUnits() => units;
-        public void SetUnits(Units units) => this.units = units;
         public WorksetTable GetWorksetTable() => worksetTable;
         public IList<FailureMessage> GetWarnings() => warnings.ToList();
         public bool HasAllChangesFromCentral() => true;
@@ -111,13 +107,12 @@ namespace Autodesk.Revit.DB
         public DocumentPreviewSettings PreviewSettings { get; } = new DocumentPreviewSettings();
         public DocumentPreviewSettings GetDocumentPreviewSettings() => PreviewSettings;
 
-        public void Save() => IsModified = false;
+        public void Save() { }
 
         public void SaveAs(string filepath, SaveAsOptions options)
         {
             PathName = filepath;
             Title = System.IO.Path.GetFileName(filepath);
-            IsModified = false;
         }
 
         public bool Close() => Close(true);
@@ -168,8 +163,6 @@ namespace Autodesk.Revit.DB
             return status = TransactionStatus.RolledBack;
         }
 
-        public bool HasStarted() => status == TransactionStatus.Started;
-        public bool HasEnded() => status == TransactionStatus.Committed || status == TransactionStatus.RolledBack;
         public bool IsValidObject => true;
 
         public void Dispose()

@@ -124,7 +124,6 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Assimilate() => status = TransactionStatus.Committed;
         public TransactionStatus Commit() => status = TransactionStatus.Committed;
         public TransactionStatus RollBack() => status = TransactionStatus.RolledBack;
-        public bool HasStarted() => status == TransactionStatus.Started;
         public FailureHandlingOptions GetFailureHandlingOptions() => failureHandlingOptions;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => failureHandlingOptions = options;
         public void Dispose() { if (status == TransactionStatus.Started) RollBack(); }

@@ -113,13 +113,7 @@ namespace Autodesk.Revit.DB.Events
 
     public class ElementTypeDuplicatedEventArgs : RevitAPIPostDocEventArgs
     {
-        public ElementTypeDuplicatedEventArgs(Document document, ElementId originalElementTypeId, ElementId newElementTypeId) : base(document)
-        {
-            OriginalElementTypeId = originalElementTypeId;
-            NewElementTypeId = newElementTypeId;
-        }
-
-        public ElementId OriginalElementTypeId { get; }
+        public ElementTypeDuplicatedEventArgs(Document document, ElementId newElementTypeId) : base(document) { NewElementTypeId = newElementTypeId; }
         public ElementId NewElementTypeId { get; }
     }
 

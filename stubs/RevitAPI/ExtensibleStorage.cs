@@ -21,14 +21,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public Guid GUID { get; }
         public string SchemaName { get; internal set; }
-        public string VendorId { get; internal set; }
-        public Guid ApplicationGUID { get; internal set; }
-        public AccessLevel ReadAccessLevel { get; internal set; }
-        public AccessLevel WriteAccessLevel { get; internal set; }
+        internal string VendorId { get; set; }
+        internal Guid ApplicationGUID { get; set; }
+        internal AccessLevel ReadAccessLevel { get; set; }
+        internal AccessLevel WriteAccessLevel { get; set; }
         public bool IsValidObject => true;
 
         public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
-        public IList<Field> ListFields() => fields.ToList();
 
         public static Schema Lookup(Guid guid) => schemas.TryGetValue(guid, out var s) ? s : null;
         public static IList<Schema> ListSchemas() => schemas.Values.ToList();
@@ -48,7 +47,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Schema Schema { get; }
         public string FieldName { get; }
         public Type ValueType { get; }
-        public string Documentation { get; private set; }
         public bool IsValidObject => true;
     }
 

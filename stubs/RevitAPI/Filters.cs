@@ -178,7 +178,7 @@ namespace Autodesk.Revit.DB
         }
 
         public double RuleValue { get; }
-        public double Epsilon { get; }
+        private double Epsilon { get; }
         internal override int Compare(Parameter parameter) => Math.Abs(parameter.AsDouble() - RuleValue) <= Epsilon ? 0 : parameter.AsDouble().CompareTo(RuleValue);
     }
 

@@ -230,9 +230,8 @@ namespace Autodesk.Revit.DB
 
     public class WallSweepInfo
     {
-        public WallSweepInfo(WallSweepType wallSweepType, bool isVertical) { WallSweepType = wallSweepType; IsVertical = isVertical; }
+        public WallSweepInfo(WallSweepType wallSweepType, bool isVertical) { WallSweepType = wallSweepType; }
         public WallSweepType WallSweepType { get; }
-        public bool IsVertical { get; }
         public int Id { get; set; }
         public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
         public ElementId ProfileId { get; set; } = ElementId.InvalidElementId;
@@ -425,7 +424,6 @@ namespace Autodesk.Revit.DB
         private WorksetId active = WorksetId.InvalidWorksetId;
         public WorksetId GetActiveWorksetId() => active;
         public void SetActiveWorksetId(WorksetId worksetId) => active = worksetId;
-        public Workset GetWorkset(WorksetId worksetId) => worksets.FirstOrDefault(w => w.Id == worksetId);
     }
 
     public static class WorksharingUtils

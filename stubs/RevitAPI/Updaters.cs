@@ -23,8 +23,7 @@ namespace Autodesk.Revit.DB
         }
 
         public AddInId AddInId { get; }
-        public Guid UpdaterGuid { get; }
-        public Guid GetGUID() => UpdaterGuid;
+        internal Guid UpdaterGuid { get; }
 
         public bool Equals(UpdaterId other) => other is object && other.UpdaterGuid == UpdaterGuid && other.AddInId?.Value == AddInId?.Value;
         public override bool Equals(object obj) => Equals(obj as UpdaterId);

@@ -18,11 +18,10 @@ namespace Autodesk.Revit.DB
         public ViewDiscipline Discipline { get; set; }
         public Level GenLevel { get; set; }
 
-        public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => elementOverrides.TryGetValue(elementId, out var o) ? o : new OverrideGraphicSettings();
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) => elementOverrides[elementId] = overrideGraphicSettings;
 
         public ICollection<ElementId> GetFilters() => filters.ToList();
-        public void AddFilter(ElementId filterElementId) { if (!filters.Contains(filterElementId)) filters.Add(filterElementId); }
+        private void AddFilter(ElementId filterElementId) { if (!filters.Contains(filterElementId)) filters.Add(filterElementId); }
         public void RemoveFilter(ElementId filterElementId)
         {
             filters.Remove(filterElementId);
@@ -225,7 +224,6 @@ namespace Autodesk.Revit.DB
         private IList<LinePatternSegment> segments = new List<LinePatternSegment>();
         public LinePattern(string name) { Name = name; }
         public string Name { get; set; }
-        public IList<LinePatternSegment> GetSegments() => segments.ToList();
         public void SetSegments(IList<LinePatternSegment> segments) => this.segments = segments.ToList();
     }
 
