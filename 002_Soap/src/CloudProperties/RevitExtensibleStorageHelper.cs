@@ -211,7 +211,7 @@ namespace Soap.CloudProperties
 
                 // The field name comes from resources and must match the one used by GetField when
                 // reading.
-                Field infoField = mappingInfoSchemaBuilder.AddSimpleField(SCHEMA_PROTECTED_ELEMENT_UNIQUEID_FIELD_NAME, typeof(string));
+                FieldBuilder infoField = mappingInfoSchemaBuilder.AddSimpleField(SCHEMA_PROTECTED_ELEMENT_UNIQUEID_FIELD_NAME, typeof(string));
                 infoField.SetDocumentation("Cloud Fill Pattern element guid in storage");
 
                 mappingInfoSchemaBuilder.SetSchemaName("MutliCloudPropertyIdentifier");

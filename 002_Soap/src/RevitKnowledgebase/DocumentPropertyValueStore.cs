@@ -2,6 +2,7 @@ using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.NewDocLoader.Processor;
 using Soap.Utils;
 using Newtonsoft.Json;
+using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;
 using System.Linq;
