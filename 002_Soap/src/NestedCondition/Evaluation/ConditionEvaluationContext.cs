@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Soap.Models;
 
 namespace Soap.NestedCondition.Evaluation
 {
@@ -10,7 +9,7 @@ namespace Soap.NestedCondition.Evaluation
     /// the view filter, the elements a delete takes along). The value providers of a
     /// FeatureConditionSet read from it; each PrepareFor_ method fills what its feature knows.
     /// </summary>
-    public class ConditionEvaluationContext
+    public partial class ConditionEvaluationContext
     {
         public Document Document { get; set; }
 
@@ -30,8 +29,6 @@ namespace Soap.NestedCondition.Evaluation
         public View ViewTemplate { get; set; }
 
         public ParameterFilterElement ViewFilter { get; set; }
-
-        public ViewFilterLight ViewFilterLight { get; set; }
 
         /// <summary>
         /// Elements deleted along with the selected one; read only when CheckDeleteOtherElements
@@ -87,14 +84,6 @@ namespace Soap.NestedCondition.Evaluation
         {
             var context = ForElement(viewTemplate, document);
             context.ViewTemplate = viewTemplate;
-            return context;
-        }
-
-        public static ConditionEvaluationContext PrepareFor_ViewFilterProtectionEvaluation(ParameterFilterElement viewFilter, ViewFilterLight viewFilterLight, Document document)
-        {
-            var context = ForElement(viewFilter, document);
-            context.ViewFilter = viewFilter;
-            context.ViewFilterLight = viewFilterLight;
             return context;
         }
     }
