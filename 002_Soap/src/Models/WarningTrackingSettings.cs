@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using Guardian;
 using Soap.DuplicateInterceptor;
 using Soap.MVVM;
 using Newtonsoft.Json;
@@ -92,8 +91,8 @@ namespace Soap.Models
                 }
                 _warningTrackings = value;
                 // The ordered view is computed from this list, so it has to be notified too.
-                RaisePropertyChanged(Config.WarningTrackingsOrdered);
-                RaisePropertyChanged(Config.WarningTrackings);
+                RaisePropertyChanged(nameof(WarningTrackingsOrdered));
+                RaisePropertyChanged(nameof(WarningTrackings));
             }
         }
 

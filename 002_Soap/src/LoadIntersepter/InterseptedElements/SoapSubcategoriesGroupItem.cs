@@ -5,14 +5,12 @@ using System.Linq;
 using System.Windows.Media.Imaging;
 using Autodesk.Revit.DB;
 using Soap.GuardianPropertyContract;
-using Soap.LoadIntersepter.Explorers;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Entity;
 using Soap.RevitKnowledgebase;
 using Soap.VisualHierarchy;
 using Soap.NewDocLoader.Processor;
 using Soap.Utils;
-using MelreNix.JsonModel.Document.GraphicsStyle;
 using MelreNix.Model;
 using Soap.Mapping;
 using Soap.NewDocLoader.Explorer;
@@ -44,7 +42,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     return;
 
                 visualTree = value;
-                OnPropertyChanged(Guardian.PropertyNames.VisualTree);
+                OnPropertyChanged(nameof(VisualTree));
             }
         }
 
