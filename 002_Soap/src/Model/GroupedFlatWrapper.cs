@@ -20,10 +20,6 @@ namespace Soap.Model
 
         public T Data { get; }
 
-        public bool IsGroupCaption => Data == null;
-
-        public string Caption => Data?.DataDescription ?? GroupCaption;
-
         /// <summary>
         /// Groups follow the order in which each group first appears; items keep their order within
         /// their group. No list gives none.
