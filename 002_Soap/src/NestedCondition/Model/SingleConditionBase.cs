@@ -51,7 +51,15 @@ namespace Soap.Models
         [ComparerIgnore]
         public virtual string ShortCaption => Soap.Extensions.EnumExtension.GetDescription(MasterConditionTypeEnum) ?? MasterConditionTypeEnum.ToString();
 
-        public virtual void LoadCondition(DesignTimeContext designTimeContext = null)
+        /// <summary>
+        /// Loads with no design-time document, as the default settings build their conditions.
+        /// </summary>
+        public void LoadCondition()
+        {
+            LoadCondition(null);
+        }
+
+        public virtual void LoadCondition(DesignTimeContext designTimeContext)
         {
         }
 

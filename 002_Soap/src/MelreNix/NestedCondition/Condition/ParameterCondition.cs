@@ -118,7 +118,7 @@ namespace MelreNix.NestedCondition.Condition
             set => SetProperty(ref _parameter, value);
         }
 
-        public override void LoadCondition(DesignTimeContext designTimeContext = null)
+        public override void LoadCondition(DesignTimeContext designTimeContext)
         {
             if (designTimeContext != null)
             {
