@@ -5,6 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Soap.NestedCondition.Evaluation;
 using Soap.Revit.Applications;
+using Soap.Extensions;
 using Soap.Utils;
 using MelreNix.Model.NestedCondition.Condition;
 
