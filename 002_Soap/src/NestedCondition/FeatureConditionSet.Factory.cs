@@ -93,7 +93,7 @@ namespace Soap.NestedCondition
             yield return new ConditionConfig(MasterConditionType.FamilyVersion, new StringValueProvider(x => x.FamilyVersion));
             yield return new ConditionConfig(MasterConditionType.ViewName, new StringValueProvider(x => (x.ViewTemplate ?? x.SelectedElement as View)?.Name));
             yield return new ConditionConfig(MasterConditionType.ViewTypeName, new StringValueProvider(x => GetTypeName(x.ViewTemplate ?? x.SelectedElement as View)));
-            yield return new ConditionConfig(MasterConditionType.FamilyName, new StringValueProvider(x => GetFamily(x)?.Name ?? (x.SelectedElement as ElementType)?.FamilyName));
+            yield return new ConditionConfig(MasterConditionType.FamilyName, new StringValueProvider(x => GetFamily(x)?.Name ?? (x.SelectedElement as ElementType ?? GetElementType(x.SelectedElement))?.FamilyName));
             yield return new ConditionConfig(MasterConditionType.FamilyTypeName, new StringValueProvider(x => (x.SelectedElement as ElementType)?.Name ?? GetTypeName(x.SelectedElement)));
             yield return new ConditionConfig(MasterConditionType.ViewFilterName, new StringValueProvider(x => x.ViewFilter?.Name ?? x.ViewFilterLight?.Name));
             yield return new ConditionConfig(MasterConditionType.ViewType, new LongValueProvider(x => (long)(RevitUtils.GetViewTypeGroup(((x.ViewTemplate ?? x.SelectedElement as View)?.ViewType).GetValueOrDefault()) ?? 0)));
@@ -113,7 +113,9 @@ namespace Soap.NestedCondition
 
         private static string GetPath(ConditionEvaluationContext context) => context.ProjectPath ?? context.Document?.PathName;
 
-        private static string GetTypeName(Element element) => element?.Document?.GetElement(element.GetTypeId())?.Name;
+        private static ElementType GetElementType(Element element) => element?.Document?.GetElement(element.GetTypeId()) as ElementType;
+
+        private static string GetTypeName(Element element) => GetElementType(element)?.Name;
 
         private static Family GetFamily(ConditionEvaluationContext context)
         {

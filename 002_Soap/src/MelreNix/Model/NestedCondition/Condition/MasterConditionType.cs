@@ -96,7 +96,7 @@ namespace MelreNix.Model.NestedCondition.Condition
         FamilyModelCategory = FamilyCategoryModel,
         FamilyAnnotationCategory = FamilyCategoryAnnotation,
         CurrentView = DeletesOtherNotInCurrentView,
-        ParameterValue_String = FamilyTypeName,
+        ParameterValue_String = FamilyName,
         TaggableCategory = CategoryModel,
         TagCategory = CategoryAnnotation,
         FilterableCategory = ViewFilterCategoriesModel
