@@ -55,6 +55,25 @@ namespace Soap.MVVM
         public void NotifyPropertyChanged(PropertyChangedEventArgs e) => RefreshProperty(e?.PropertyName);
         public void NotifyPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
         public void NotifyPropChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void SendPropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+
+        /// <summary>
+        /// Raises the notifications on the UI thread, for models changed from a worker thread.
+        /// </summary>
+        public void RefreshPropertiesOnUIThread(params string[] propertyNames)
+        {
+            var dispatcher = Soap.Utils.UIUtils.UIDispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+            {
+                foreach (var propertyName in propertyNames) RefreshProperty(propertyName);
+                return;
+            }
+
+            dispatcher.InvokeAsync(() =>
+            {
+                foreach (var propertyName in propertyNames) RefreshProperty(propertyName);
+            });
+        }
 
         private static string? GetName<T>(System.Linq.Expressions.Expression<Func<T>> property) => (property?.Body as System.Linq.Expressions.MemberExpression)?.Member.Name;
 
