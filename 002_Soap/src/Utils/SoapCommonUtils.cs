@@ -8,7 +8,7 @@ namespace Soap.Utils
 {
     /// <summary>
     /// Common helpers of the program: letting the UI catch up during long work on its thread,
-    /// copying models, and enum captions.
+    /// copying and (de)serializing models, enum captions, opening links, the add-in's version.
     /// </summary>
     public static partial class SoapCommonUtils
     {
@@ -45,6 +45,32 @@ namespace Soap.Utils
         public static string GetEnumDescription(Enum value)
         {
             return value.GetDescription();
+        }
+
+        public static string JsonSerialize(object value)
+        {
+            return JsonConvert.SerializeObject(value);
+        }
+
+        public static T JsonDeserialize<T>(string value)
+        {
+            return JsonConvert.DeserializeObject<T>(value);
+        }
+
+        /// <summary>
+        /// Opens the address with the program the system has for it (the browser for a web page).
+        /// </summary>
+        public static void OpenURL(string url)
+        {
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+
+        /// <summary>
+        /// The version of this add-in's assembly.
+        /// </summary>
+        public static string GetGuardianCurrentVersion()
+        {
+            return typeof(SoapCommonUtils).Assembly.GetName().Version?.ToString();
         }
     }
 }
