@@ -22,7 +22,7 @@ namespace MelreNix.NestedCondition.Condition
             {
                 // In DeleteOther mode the caption switches so the rule reads as a check on deleted
                 // annotation categories.
-                if (MasterConditionType != null && MasterConditionType == MasterConditionTypeEnum.DeleteOther) return Soap.Properties.Resources.Condition_Delete_Other_Annotation_Category_Caption;
+                if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.DeletesOtherAnnotation) return Soap.Properties.Resources.Condition_Delete_Other_Annotation_Category_Caption;
                 else return Soap.Properties.Resources.Condition_Annotation_Category_Caption;
             }
         }
@@ -41,7 +41,7 @@ namespace MelreNix.NestedCondition.Condition
 
             // DeleteOther checks the deleted element IDs instead of the selection. It is true as
             // soon as one qualifying deleted element's category matches.
-            if (MasterConditionType != null && MasterConditionType == MasterConditionTypeEnum.DeleteOther && context.CheckDeleteOtherElements)
+            if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.DeletesOtherAnnotation && context.CheckDeleteOtherElements)
             {
                 //Only annotation, analytical model and detail line elements are considered.
 

@@ -272,7 +272,7 @@ namespace MelreNix.NestedCondition.Condition
         /// A given family takes priority, so its family category id is used instead of the
         /// element's own category. Any missing link gives 0.
         /// </summary>
-        protected static long GetCategoryId(Element element, Family family)
+        protected static long GetCategoryId(Element element, Family family = null)
         {
             if (family != null)
             {

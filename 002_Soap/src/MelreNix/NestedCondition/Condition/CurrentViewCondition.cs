@@ -38,7 +38,7 @@ namespace MelreNix.NestedCondition.Condition
             // For delete actions the deleted annotations are checked, and one match is enough. If
             // the delete list is empty or null, evaluation falls through to the selected element
             // below.
-            if (MasterConditionType == (int)MasterConditionTypeEnum.OnDelete)
+            if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.DeletesOtherNotInCurrentView)
             {
                 if (context.DeletedElements?.Any() == true)
                 {

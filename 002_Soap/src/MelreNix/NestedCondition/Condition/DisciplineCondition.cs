@@ -140,7 +140,7 @@ namespace MelreNix.NestedCondition.Condition
         {
             get
             {
-                if (MasterConditionType == MasterConditionTypeEnum.FilterList)
+                if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.ViewFilterDiscipline)
                     return Soap.Properties.Resources.Common_FilterList;
 
                 return Soap.Properties.Resources.Condition_Discipline_Caption;
@@ -238,7 +238,7 @@ namespace MelreNix.NestedCondition.Condition
             if (context == null || featureConditionSet == null)
                 return false;
 
-            if (MasterConditionType == MasterConditionTypeEnum.FilterList)
+            if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.ViewFilterDiscipline)
             {
                 var x = featureConditionSet
                                         .ConditionConfigList[MasterConditionTypeEnum]

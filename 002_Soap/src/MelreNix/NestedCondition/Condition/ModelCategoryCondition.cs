@@ -21,7 +21,7 @@ namespace MelreNix.NestedCondition.Condition
         {
             get
             {
-                if (MasterConditionType == ConditionTypeEnum.FilterDeleteOtherElementCategory)
+                if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.DeletesOtherModel)
                     return Resources.Condition_Delete_Other_Model_Category_Caption;
 
                 return Resources.Condition_Model_Category_Caption;
@@ -45,7 +45,7 @@ namespace MelreNix.NestedCondition.Condition
 
             // The delete-other-elements mode passes when any deleted element with a qualifying
             // category matches. It fails when nothing was deleted.
-            if (MasterConditionType == ConditionTypeEnum.FilterDeleteOtherElementCategory && context.CheckDeleteOtherElements)
+            if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.DeletesOtherModel && context.CheckDeleteOtherElements)
             {
                 if (context.DeletedElements?.Any() != true) return false;
 
@@ -72,7 +72,7 @@ namespace MelreNix.NestedCondition.Condition
 
                 return false;
             }
-            else if (MasterConditionType == ConditionTypeEnum.FilterModelCategoryWithAssociatedElements)
+            else if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.ViewFilterCategoriesModel)
             {
                 // In associated-elements mode, every category ID from the provider is tried. The
                 // first match wins, and an empty or null list fails.
@@ -147,14 +147,14 @@ namespace MelreNix.NestedCondition.Condition
                     RevitAllCategoryListWithDetails.PopulateAllCategoryList();
 
                 var categoriesWithDetail = new List<AllCategoriesWithDetail>();
-                if (MasterConditionType == ConditionTypeEnum.FilterModelCategory || MasterConditionType == ConditionTypeEnum.FilterDeleteOtherElementCategory || MasterConditionType == ConditionTypeEnum.FilterModelCategoryWithAssociatedElements)
+                if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.CategoryModel || MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.DeletesOtherModel || MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.ViewFilterCategoriesModel)
                 {
                     categoriesWithDetail = RevitAllCategoryListWithDetails.CategoriesWithDetails.Where(x => x.CategoryTypeEnum == CategoryType.Model
                                                                                                             && x.IsFiltered
                                                                                                             && !x.IsIgnoreBuiltInCategories
                                                                                                             && !x.IsAdditionalCategory).ToList();
                 }
-                else if (MasterConditionType == ConditionTypeEnum.FilterFamily)
+                else if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.FamilyCategoryModel)
                 {
                     categoriesWithDetail = RevitAllCategoryListWithDetails.CategoriesWithDetails.Where(x => x.CategoryTypeEnum == CategoryType.Model
                                                                                                             && x.IsForExternalFamily).ToList();
@@ -194,7 +194,7 @@ namespace MelreNix.NestedCondition.Condition
                 }
 
 
-                if (MasterConditionType == ConditionTypeEnum.FilterModelCategory || MasterConditionType == ConditionTypeEnum.FilterModelCategoryWithAssociatedElements)
+                if (MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.CategoryModel || MasterConditionTypeEnum == MelreNix.Model.NestedCondition.Condition.MasterConditionType.ViewFilterCategoriesModel)
                 {
                     CategoryRuleHelper.AddNewCategoryToCategoryRuleCollection(categoryRuleList);
 
