@@ -1,8 +1,11 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using Newtonsoft.Json;
 using Soap.Extensions;
+using Soap.GuardianProperties;
 
 namespace Soap.Utils
 {
@@ -63,6 +66,51 @@ namespace Soap.Utils
         public static void OpenURL(string url)
         {
             Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+
+        /// <summary>
+        /// Whether the link is of the kind: an e-mail address (with or without mailto:), a file or
+        /// folder (a drive or network path, or file:), or a web address (http or https).
+        /// </summary>
+        public static bool IsValidInput(string link, HyperLinkType hyperLinkType)
+        {
+            if (string.IsNullOrWhiteSpace(link))
+            {
+                return false;
+            }
+
+            var text = link.Trim();
+            Uri.TryCreate(text, UriKind.Absolute, out var uri);
+            switch (hyperLinkType)
+            {
+                case HyperLinkType.Email:
+                    return uri?.Scheme == Uri.UriSchemeMailto || Regex.IsMatch(text, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+                case HyperLinkType.Folder:
+                    return uri?.Scheme == Uri.UriSchemeFile;
+                case HyperLinkType.Web:
+                    return uri?.Scheme == Uri.UriSchemeHttp || uri?.Scheme == Uri.UriSchemeHttps;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// Refreshes the view, except while an item of it is being added or edited, when a refresh
+        /// is not allowed.
+        /// </summary>
+        public static void RefreshIfNotDeferred(ICollectionView collectionView)
+        {
+            if (collectionView == null)
+            {
+                return;
+            }
+
+            if (collectionView is IEditableCollectionView editableView && (editableView.IsAddingNew || editableView.IsEditingItem))
+            {
+                return;
+            }
+
+            collectionView.Refresh();
         }
 
         /// <summary>
