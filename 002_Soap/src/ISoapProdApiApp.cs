@@ -331,6 +331,8 @@ namespace Soap
 
         Task<HttpOperationResponse<IList<string>>> GetSystemFamilyKindListHavingCloudPropertiesWithHttpMessagesAsync(string licenseGuid, string cloudPropertyAccessToken, string workspaceGuid, Dictionary<string, List<string>> customHeaders = null, CancellationToken cancellationToken = default(CancellationToken));
 
+        Task<HttpOperationResponse<Tag>> GetTagDetailByIdAsyncWithHttpMessagesAsync(string licenseGuid, int id, Dictionary<string, List<string>> customHeaders = null, CancellationToken cancellationToken = default(CancellationToken));
+
         Task<HttpOperationResponse<IList<RevitActiveUser>>> GetTotalActiveUsersInRevitWithHttpMessagesAsync(string licenseGuid, Dictionary<string, List<string>> customHeaders = null, CancellationToken cancellationToken = default(CancellationToken));
 
         Task<HttpOperationResponse<long?>> GetTotalNumberOfRecordsForProjectFeedWithHttpMessagesAsync(string companyLicenseGuid, RequestOptionProjectFeedPagedWithCustomTab requestOption, Dictionary<string, List<string>> customHeaders = null, CancellationToken cancellationToken = default(CancellationToken));

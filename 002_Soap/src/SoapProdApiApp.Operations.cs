@@ -764,6 +764,11 @@ namespace Soap
             return await SendOperationAsync<IList<string>>("GET", "GetSystemFamilyKindListHavingCloudProperties", "licenseGuid", licenseGuid, new Dictionary<string, object> { { "cloudPropertyAccessToken", cloudPropertyAccessToken }, { "workspaceGuid", workspaceGuid } }, null, true, customHeaders, cancellationToken).ConfigureAwait(false);
         }
 
+        public async Task<HttpOperationResponse<Tag>> GetTagDetailByIdAsyncWithHttpMessagesAsync(string licenseGuid, int id, Dictionary<string, List<string>> customHeaders = null, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return await SendOperationAsync<Tag>("GET", "GetTagDetailByIdAsync", "licenseGuid", licenseGuid, new Dictionary<string, object> { { "id", id } }, null, true, customHeaders, cancellationToken).ConfigureAwait(false);
+        }
+
         public async Task<HttpOperationResponse<IList<RevitActiveUser>>> GetTotalActiveUsersInRevitWithHttpMessagesAsync(string licenseGuid, Dictionary<string, List<string>> customHeaders = null, CancellationToken cancellationToken = default(CancellationToken))
         {
             return await SendOperationAsync<IList<RevitActiveUser>>("GET", "GetTotalActiveUsersInRevit", "licenseGuid", licenseGuid, null, null, true, customHeaders, cancellationToken).ConfigureAwait(false);

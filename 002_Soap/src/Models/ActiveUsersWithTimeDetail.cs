@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Soap.Models
+{
+    [Serializable]
+    public class ActiveUsersWithTimeDetail
+    {
+        [JsonProperty(PropertyName = "ActiveTime")]
+        public DateTime? ActiveTime { get; set; }
+
+        [JsonProperty(PropertyName = "HasMultipleSessions")]
+        public bool HasMultipleSessions { get; set; }
+
+        [JsonProperty(PropertyName = "UserName")]
+        public string UserName { get; set; }
+    }
+}

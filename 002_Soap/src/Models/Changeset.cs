@@ -1,0 +1,6 @@
+namespace Soap.Models
+{
+    public class Changeset
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Soap.Models
+{
+    [Serializable]
+    public class FileRegistrationSetupV2
+    {
+        [JsonProperty(PropertyName = "FamilyRules")]
+        public FileRegistrationRulesV2 FamilyRules { get; set; }
+
+        [JsonProperty(PropertyName = "NonWorksharedRules")]
+        public FileRegistrationRulesV2 NonWorksharedRules { get; set; }
+
+        [JsonProperty(PropertyName = "TemplateRules")]
+        public FileRegistrationRulesV2 TemplateRules { get; set; }
+
+        [JsonProperty(PropertyName = "WorksharedRules")]
+        public FileRegistrationRulesV2 WorksharedRules { get; set; }
+    }
+}

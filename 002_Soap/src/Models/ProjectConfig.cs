@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using Soap.MVVM;
+
+namespace Soap.Models
+{
+    [Serializable]
+    public class ProjectConfig : NotifyPropertyBase
+    {
+        [JsonProperty(PropertyName = "HasProjectSettingsDetail")]
+        public bool HasProjectSettingsDetail { get; set; }
+
+        [JsonProperty(PropertyName = "Id")]
+        public int? Id { get; set; }
+
+        [JsonProperty(PropertyName = "IsDefault")]
+        public bool? IsDefault { get; set; }
+
+        [JsonProperty(PropertyName = "IsDeleted")]
+        public bool? IsDeleted { get; set; }
+
+        [JsonProperty(PropertyName = "IsLocked")]
+        public bool? IsLocked { get; set; }
+
+        [JsonIgnore]
+        public bool IsModelDirty { get; set; }
+
+        [JsonProperty(PropertyName = "ModifiedBy")]
+        public string ModifiedBy { get; set; }
+
+        [JsonProperty(PropertyName = "ModifiedDateUtc")]
+        public DateTime? ModifiedDateUtc { get; set; }
+
+        [JsonProperty(PropertyName = "Name")]
+        public string Name { get; set; }
+
+        [JsonProperty(PropertyName = "ProjectConfigGuid")]
+        public string ProjectConfigGuid { get; set; }
+
+        [JsonProperty(PropertyName = "ProjectSettingsDetail")]
+        public ProjectSettingsDetail ProjectSettingsDetail { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Soap.Models
+{
+    [Serializable]
+    public class WorkspaceTransactionInfo
+    {
+
+    }
+}
