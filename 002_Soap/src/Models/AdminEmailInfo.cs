@@ -15,5 +15,8 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "IsProjectAdminRemoved")]
         public bool IsProjectAdminRemoved { get; set; }
+
+        [JsonProperty(PropertyName = "IsDeleted")]
+        public bool IsDeleted { get; set; }
     }
 }

@@ -46,5 +46,11 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "UserId")]
         public string UserId { get; set; }
+
+        [JsonIgnore]
+        public bool IsDeleted => IsDeletedValue;
+
+        [JsonIgnore]
+        public bool IsProjectAdmin => IsProjectAdminValue;
     }
 }

@@ -47,5 +47,30 @@ namespace Soap.Models
                 SentDatetime = authoredMessage.CreatedDate
             };
         }
+
+        public bool IsEdited => IsMessageEdited == true;
+
+        public MelreNix.Model.MessageTargetType MessageTargetType => (MelreNix.Model.MessageTargetType)TargetType.GetValueOrDefault();
+
+        /// <summary>
+        /// Takes the content and targeting values of an updated copy of this message.
+        /// </summary>
+        public void Acquire(BroadcastMessageExtended other)
+        {
+            if (other == null)
+                return;
+            CompanyLicenseGuid = other.CompanyLicenseGuid;
+            AuthoredMessageGuid = other.AuthoredMessageGuid;
+            UserRole = other.UserRole;
+            TargetType = other.TargetType;
+            TargetGuid = other.TargetGuid;
+            Subject = other.Subject;
+            PlainText = other.PlainText;
+            IsMessageEdited = other.IsMessageEdited;
+            HasActiveViewInfo = other.HasActiveViewInfo;
+            ExpiryUTC = other.ExpiryUTC;
+            SentBy = other.SentBy;
+            SentDatetime = other.SentDatetime;
+        }
     }
 }

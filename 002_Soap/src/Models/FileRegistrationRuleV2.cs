@@ -12,5 +12,11 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "RegistrationSettings")]
         public RegistrationSettings RegistrationSettings { get; set; }
+
+        [JsonProperty(PropertyName = "RuleName")]
+        public string RuleName { get; set; }
+
+        [JsonIgnore]
+        public int OrderNumberValue => OrderNumber.GetValueOrDefault();
     }
 }

@@ -31,5 +31,16 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "SyncStats")]
         public List<ProjectSyncStat> SyncStats { get; set; }
+
+        [JsonProperty(PropertyName = "OpenedTime")]
+        public DateTime? OpenedTime { get; set; }
+        [JsonProperty(PropertyName = "IsMarkedForDelete")]
+        public bool IsMarkedForDelete { get; set; }
+
+        [JsonIgnore]
+        public DateTime? OpenedTimeLocal => OpenedTime?.ToLocalTime();
+
+        [JsonIgnore]
+        public DateTime? ClosedTimeLocal => ClosedTime?.ToLocalTime();
     }
 }

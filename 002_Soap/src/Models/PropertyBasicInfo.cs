@@ -15,5 +15,20 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "RevitVersion")]
         public string RevitVersion { get; set; }
+
+        [JsonProperty(PropertyName = "CreatedBy")]
+        public string CreatedBy { get; set; }
+
+        [JsonProperty(PropertyName = "ModifedBy")]
+        public string ModifedBy { get; set; }
+
+        [JsonProperty(PropertyName = "CreatedDateUtc")]
+        public DateTime? CreatedDateUtc { get; set; }
+
+        [JsonProperty(PropertyName = "ModifiedDateUtc")]
+        public DateTime? ModifiedDateUtc { get; set; }
+
+        [JsonProperty(PropertyName = "PreviewImageUrl")]
+        public string PreviewImageUrl { get; set; }
     }
 }
