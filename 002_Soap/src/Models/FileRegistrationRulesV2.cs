@@ -10,5 +10,10 @@ namespace Soap.Models
     {
         [JsonProperty(PropertyName = "RuleList")]
         public List<FileRegistrationRuleV2> RuleList { get; set; }
+
+        public static FileRegistrationRulesV2 Create()
+        {
+            return new FileRegistrationRulesV2 { RuleList = new List<FileRegistrationRuleV2>() };
+        }
     }
 }

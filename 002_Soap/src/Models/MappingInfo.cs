@@ -55,5 +55,81 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "VersionNo")]
         public int? VersionNo { get; set; }
+
+        public static MappingInfo Create()
+        {
+            return new MappingInfo
+            {
+                CreatedDate = DateTime.UtcNow,
+                IsModelDirty = true
+            };
+        }
+
+        public MappingInfo Clone()
+        {
+            var clone = (MappingInfo)MemberwiseClone();
+            clone.SourcePropertyIdentifier = SourcePropertyIdentifier?.Clone();
+            clone.DestinationPropertyIdentifier = DestinationPropertyIdentifier?.Clone();
+            return clone;
+        }
+
+        /// <summary>
+        /// Takes the stored values of another copy of this mapping.
+        /// </summary>
+        public void AcquireValues(MappingInfo other)
+        {
+            if (other == null)
+                return;
+            ActionType = other.ActionType;
+            CreatedByName = other.CreatedByName;
+            CreatedDate = other.CreatedDate;
+            DestinationPIDescription = other.DestinationPIDescription;
+            DestinationPropertyIdentifier = other.DestinationPropertyIdentifier;
+            IsDeleted = other.IsDeleted;
+            IsOneTimeMapping = other.IsOneTimeMapping;
+            IsRenamedByUser = other.IsRenamedByUser;
+            MappingId = other.MappingId;
+            MappingPropertyType = other.MappingPropertyType;
+            ModifiedByName = other.ModifiedByName;
+            ModifiedDate = other.ModifiedDate;
+            SourcePropertyIdentifier = other.SourcePropertyIdentifier;
+            VersionNo = other.VersionNo;
+            RefreshAllProperties();
+        }
+
+        public void SetDesitnation(PropertyIdentifier destinationPropertyIdentifier, int? actionType = null)
+        {
+            DestinationPropertyIdentifier = destinationPropertyIdentifier;
+            ActionType = actionType;
+            IsModelDirty = true;
+            RefreshProperty(nameof(DestinationPropertyIdentifier));
+        }
+
+        public void SetIsDeleted(bool isDeleted)
+        {
+            IsDeleted = isDeleted;
+            IsModelDirty = true;
+            RefreshProperty(nameof(IsDeleted));
+        }
+
+        public void SetIsOneTimeMappingWithoutDirtyFlag(bool isOneTimeMapping)
+        {
+            IsOneTimeMapping = isOneTimeMapping;
+            RefreshProperty(nameof(IsOneTimeMapping));
+        }
+
+        public bool IsSourceAndDestSame()
+        {
+            return PropertyIdentifier.AreConceptuallyEqual(SourcePropertyIdentifier, DestinationPropertyIdentifier);
+        }
+
+        public static bool AreConceptuallyEqual(MappingInfo one, MappingInfo two, bool ignoreCase = false)
+        {
+            if (one == null || two == null)
+                return false;
+            return one.ActionType == two.ActionType
+                && PropertyIdentifier.AreConceptuallyEqual(one.SourcePropertyIdentifier, two.SourcePropertyIdentifier, ignoreCase)
+                && PropertyIdentifier.AreConceptuallyEqual(one.DestinationPropertyIdentifier, two.DestinationPropertyIdentifier, ignoreCase);
+        }
     }
 }

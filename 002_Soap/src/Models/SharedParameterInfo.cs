@@ -27,5 +27,18 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "WorkspaceId")]
         public int? WorkspaceId { get; set; }
+
+        public SharedParameterInfo Clone()
+        {
+            return (SharedParameterInfo)MemberwiseClone();
+        }
+
+        /// <summary>
+        /// Two shared parameters are the same when their GUIDs are.
+        /// </summary>
+        public bool AreEqual(SharedParameterInfo other)
+        {
+            return other != null && string.Equals(GuidValue, other.GuidValue, StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

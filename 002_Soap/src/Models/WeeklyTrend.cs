@@ -7,6 +7,7 @@ namespace Soap.Models
     [Serializable]
     public class WeeklyTrend
     {
-
+        [JsonProperty(PropertyName = "TrendDataList")]
+        public List<TrendData> TrendDataList { get; set; }
     }
 }

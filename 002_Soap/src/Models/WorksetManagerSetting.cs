@@ -8,5 +8,9 @@ namespace Soap.Models
     public class WorksetManagerSetting
     {
 
+        public static WorksetManagerSetting GetDefault()
+        {
+            return new WorksetManagerSetting();
+        }
     }
 }

@@ -1,0 +1,11 @@
+namespace Soap.Models
+{
+    /// <summary>
+    /// Kind of document an activity feed entry refers to.
+    /// </summary>
+    public enum ReferredDocumentType
+    {
+        UserEvent,
+        Warning
+    }
+}

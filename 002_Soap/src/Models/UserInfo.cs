@@ -1,6 +1,0 @@
-namespace Soap.Models
-{
-    public class UserInfo
-    {
-    }
-}
