@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Soap.Analytics;
-using Soap.Infra.BackendlessAPI.Domain;
 using Soap.MVVM;
 using Soap.Mapping;
 using Soap.Models;
@@ -33,7 +32,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _vm = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.VM));
+            RefreshProperty(nameof(VM));
         }
     }
     private IPropertyExplorerViewModel _vm;
@@ -50,8 +49,8 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
 
             _ownerWindow = value;
             // Dispatcher is read from OwnerWindow, so it is raised whenever the window changes.
-            RefreshProperty(Guardian.GetPropertyName(x => x.Dispatcher));
-            RefreshProperty(Guardian.GetPropertyName(x => x.OwnerWindow));
+            RefreshProperty(nameof(Dispatcher));
+            RefreshProperty(nameof(OwnerWindow));
         }
     }
     private Window _ownerWindow;
@@ -72,7 +71,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _isProjectHistoryLoading = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.IsProjectHistoryLoading));
+            RefreshProperty(nameof(IsProjectHistoryLoading));
         }
     }
     private bool _isProjectHistoryLoading;
@@ -88,7 +87,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _masterChangesetList = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.MasterChangesetList));
+            RefreshProperty(nameof(MasterChangesetList));
         }
     }
     private ObservableCollection<IChangeset> _masterChangesetList;
@@ -104,7 +103,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _changesetHolderList = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.ChangesetHolderList));
+            RefreshProperty(nameof(ChangesetHolderList));
         }
     }
     /// <summary>
@@ -158,7 +157,7 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
             }
 
             _vd = value;
-            RefreshProperty(Guardian.GetPropertyName(x => x.AsyncDataProvider));
+            RefreshProperty(nameof(AsyncDataProvider));
         }
     }
     private AsyncDataProvider<IChangeset> _vd;

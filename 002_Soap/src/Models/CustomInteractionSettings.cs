@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Soap.Models.Common;
 using Soap.MVVM;
 
 namespace Soap.Models
@@ -27,9 +26,7 @@ namespace Soap.Models
                 if (_isModelDirty == value) return;
 
                 _isModelDirty = value;
-                // Raises two notifications, one for the Guardian.ghc name and one for the member
-                // name.
-                RefreshProperty(Guardian.ghc.IsModelDirty);
+                RefreshProperty(nameof(IsModelDirty));
 
                 RefreshProperty(nameof(IsModelDirty));
             }
@@ -151,7 +148,7 @@ namespace Soap.Models
                 if (Equals(_postableCommandSettings, value))
                     return;
                 _postableCommandSettings = value;
-                RefreshProperty(Guardian.ghc.PostableCommandSettings);
+                RefreshProperty(nameof(PostableCommandSettings));
             }
         }
         private bool? _enableOpenCentralFileProtection;
@@ -164,7 +161,7 @@ namespace Soap.Models
                 if (Equals(_enableOpenCentralFileProtection, value))
                     return;
                 _enableOpenCentralFileProtection = value;
-                RefreshProperty(Guardian.ghc.EnableOpenCentralFileProtection);
+                RefreshProperty(nameof(EnableOpenCentralFileProtection));
             }
         }
         private ProtectionSetting _openCentralFileProtectionSetting;
@@ -179,7 +176,7 @@ namespace Soap.Models
                 if (Equals(_openCentralFileProtectionSetting, value))
                     return;
                 _openCentralFileProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.OpenCentralFileProtectionSetting);
+                RefreshProperty(nameof(OpenCentralFileProtectionSetting));
             }
         }
         private bool? _enableUpgradeRevitFileProtection;
@@ -192,7 +189,7 @@ namespace Soap.Models
                 if (Equals(_enableUpgradeRevitFileProtection, value))
                     return;
                 _enableUpgradeRevitFileProtection = value;
-                RefreshProperty(Guardian.ghc.EnableUpgradeRevitFileProtection);
+                RefreshProperty(nameof(EnableUpgradeRevitFileProtection));
             }
         }
         private ProtectionSetting _upgradeRevitFileProtectionSetting;
@@ -205,7 +202,7 @@ namespace Soap.Models
                 if (Equals(_upgradeRevitFileProtectionSetting, value))
                     return;
                 _upgradeRevitFileProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.UpgradeRevitFileProtectionSetting);
+                RefreshProperty(nameof(UpgradeRevitFileProtectionSetting));
             }
         }
         private bool? _enableSaveOnEarlyVersionProtection;
@@ -218,7 +215,7 @@ namespace Soap.Models
                 if (Equals(_enableSaveOnEarlyVersionProtection, value))
                     return;
                 _enableSaveOnEarlyVersionProtection = value;
-                RefreshProperty(Guardian.ghc.EnableSaveOnEarlyVersionProtection);
+                RefreshProperty(nameof(EnableSaveOnEarlyVersionProtection));
             }
         }
         private ProtectionSetting _saveOnEarlyVersionProtectionSetting;
@@ -231,7 +228,7 @@ namespace Soap.Models
                 if (Equals(_saveOnEarlyVersionProtectionSetting, value))
                     return;
                 _saveOnEarlyVersionProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.SaveOnEarlyVersionProtectionSetting);
+                RefreshProperty(nameof(SaveOnEarlyVersionProtectionSetting));
             }
         }
         private bool? _enableFileOpeningProtection;
@@ -244,7 +241,7 @@ namespace Soap.Models
                 if (Equals(_enableFileOpeningProtection, value))
                     return;
                 _enableFileOpeningProtection = value;
-                RefreshProperty(Guardian.ghc.EnableFileOpeningProtection);
+                RefreshProperty(nameof(EnableFileOpeningProtection));
             }
         }
         private FileOpenProtectionSetup _fileOpeningProtectionSetup;
@@ -257,7 +254,7 @@ namespace Soap.Models
                 if (Equals(_fileOpeningProtectionSetup, value))
                     return;
                 _fileOpeningProtectionSetup = value;
-                RefreshProperty(Guardian.ghc.FileOpeningProtectionSetup);
+                RefreshProperty(nameof(FileOpeningProtectionSetup));
             }
         }
         /// <summary>
@@ -275,7 +272,7 @@ namespace Soap.Models
                 if (string.Equals(_overridePassword, value, StringComparison.Ordinal))
                     return;
                 _overridePassword = value;
-                RefreshProperty(Guardian.ghc.OverridePassword);
+                RefreshProperty(nameof(OverridePassword));
             }
         }
         private bool? _pauseGuardianProtection;
@@ -288,7 +285,7 @@ namespace Soap.Models
                 if (Equals(_pauseGuardianProtection, value))
                     return;
                 _pauseGuardianProtection = value;
-                RefreshProperty(Guardian.ghc.PauseGuardianProtection);
+                RefreshProperty(nameof(PauseGuardianProtection));
             }
         }
         private ProtectionSetting _pauseGuardianProtectionSetting;
@@ -301,7 +298,7 @@ namespace Soap.Models
                 if (Equals(_pauseGuardianProtectionSetting, value))
                     return;
                 _pauseGuardianProtectionSetting = value;
-                RefreshProperty(Guardian.ghc.PauseGuardianProtectionSetting);
+                RefreshProperty(nameof(PauseGuardianProtectionSetting));
             }
         }
         private bool? _enableMonitorAllCommandsForAdmin;
@@ -314,7 +311,7 @@ namespace Soap.Models
                 if (Equals(_enableMonitorAllCommandsForAdmin, value))
                     return;
                 _enableMonitorAllCommandsForAdmin = value;
-                RefreshProperty(Guardian.ghc.EnableMonitorAllCommandsForAdmin);
+                RefreshProperty(nameof(EnableMonitorAllCommandsForAdmin));
             }
         }
         private bool? _enableProjectCentralAccessSettings;
@@ -327,7 +324,7 @@ namespace Soap.Models
                 if (Equals(_enableProjectCentralAccessSettings, value))
                     return;
                 _enableProjectCentralAccessSettings = value;
-                RefreshProperty(Guardian.ghc.EnableProjectCentralAccessSettings);
+                RefreshProperty(nameof(EnableProjectCentralAccessSettings));
             }
         }
         private ProjectCentralAccessSettings _projectCentralAccessSettings;
@@ -340,7 +337,7 @@ namespace Soap.Models
                 if (Equals(_projectCentralAccessSettings, value))
                     return;
                 _projectCentralAccessSettings = value;
-                RefreshProperty(Guardian.ghc.ProjectCentralAccessSettings);
+                RefreshProperty(nameof(ProjectCentralAccessSettings));
             }
         }
         private bool? _enableMessagingForIndividualUsers;
@@ -353,7 +350,7 @@ namespace Soap.Models
                 if (Equals(_enableMessagingForIndividualUsers, value))
                     return;
                 _enableMessagingForIndividualUsers = value;
-                RefreshProperty(Guardian.ghc.EnableMessagingForIndividualUsers);
+                RefreshProperty(nameof(EnableMessagingForIndividualUsers));
             }
         }
     }

@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Guardian;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.MVVM;
 using Soap.NestedCondition.Dialogs;
@@ -88,7 +87,7 @@ namespace Soap.Models
 		public IList<FamilyTypeProtectionRule> RuleList
 		{
 			get { return _ruleList; }
-			set { if (Equals(_ruleList, value)) return; _ruleList = value; OnPropertyChanged(PropertyNames.Rules); OnPropertyChanged(PropertyNames.RuleList); }
+			set { if (Equals(_ruleList, value)) return; _ruleList = value; OnPropertyChanged(nameof(Rules)); OnPropertyChanged(nameof(RuleList)); }
 		}
 	}
 }

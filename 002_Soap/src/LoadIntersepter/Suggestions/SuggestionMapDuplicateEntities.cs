@@ -1,4 +1,3 @@
-using Guardian;
 using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
 using Soap.LoadIntersepter.InterseptedElements;
@@ -77,8 +76,8 @@ namespace Soap.LoadIntersepter.Suggestions
 				if (!object.Equals(dictionary, value))
 				{
 					_entityStates = value;
-					this.NotifyPropertyChanged(PropertyNames.HasUserMadeSelection);
-					this.NotifyPropertyChanged(PropertyNames.EntityStates);
+					this.NotifyPropertyChanged(nameof(HasUserMadeSelection));
+					this.NotifyPropertyChanged(nameof(EntityStates));
 				}
 			}
 		}
@@ -97,9 +96,9 @@ namespace Soap.LoadIntersepter.Suggestions
 				if (!object.Equals(selectedElements, value))
 				{
 					_selectedElements = value;
-					this.NotifyPropertyChanged(PropertyNames.SelectedVisibleEntities);
-					this.NotifyPropertyChanged(PropertyNames.IsFirstSelectedElementOneTimeMapping);
-					this.NotifyPropertyChanged(PropertyNames.SelectedElements);
+					this.NotifyPropertyChanged(nameof(SelectedVisibleEntities));
+					this.NotifyPropertyChanged(nameof(IsFirstSelectedElementOneTimeMapping));
+					this.NotifyPropertyChanged(nameof(SelectedElements));
 					RefreshProperty("SelectedElements");
 				}
 			}
@@ -158,7 +157,7 @@ namespace Soap.LoadIntersepter.Suggestions
 					return;
 				}
 				_forProjectProperties = value;
-				this.NotifyPropertyChanged(PropertyNames.ForProjectProperties);
+				this.NotifyPropertyChanged(nameof(ForProjectProperties));
 			}
 		}
 
@@ -177,7 +176,7 @@ namespace Soap.LoadIntersepter.Suggestions
 					return;
 				}
 				_forIncomingProperties = value;
-				this.NotifyPropertyChanged(PropertyNames.ForIncomingProperties);
+				this.NotifyPropertyChanged(nameof(ForIncomingProperties));
 			}
 		}
 
@@ -194,7 +193,7 @@ namespace Soap.LoadIntersepter.Suggestions
 				if (!string.Equals(_propertyTypeSecondaryCaption, value, StringComparison.Ordinal))
 				{
 					_propertyTypeSecondaryCaption = value;
-					this.NotifyPropertyChanged(PropertyNames.PropertyTypeSecondaryCaption);
+					this.NotifyPropertyChanged(nameof(PropertyTypeSecondaryCaption));
 				}
 			}
 		}

@@ -1,8 +1,4 @@
 using Newtonsoft.Json;
-using Soap.Backendless.BackendlessModels;
-using Soap.CloudDatabaseEngine.BackendlessMode;
-using Soap.CloudDatabaseEngine.BackendlessModels;
-using Soap.LogEngine;
 using Soap.MVVM;
 using System;
 using System.Collections.Concurrent;
@@ -25,7 +21,7 @@ namespace Soap.Model
                     groupCaption = value;
                     // The caption key is marked as changed only on a real change, before listeners
                     // are told.
-                    AddChangedState(Guardian.GroupHolderKeys.GroupCaption);
+                    AddChangedState(nameof(GroupCaption));
                     RefreshProperty("GroupCaption");
                 }
             }
@@ -42,7 +38,7 @@ namespace Soap.Model
                 if (_isVisible != value)
                 {
                     _isVisible = value;
-                    AddChangedState(Guardian.GroupHolderKeys.IsVisible);
+                    AddChangedState(nameof(IsVisible));
                     RefreshProperty("IsVisible");
                 }
             }
