@@ -18,9 +18,9 @@ namespace Soap.CompanySettings
 
         public bool IsDeleted { get; set; }
 
-        public DateTime? DateAdded { get; set; }
+        public DateTime DateAdded { get; set; }
 
-        public static AdminInfo Create(BackendlessAdminInfo backendlessAdminInfo, DateTime? dateAdded)
+        public static AdminInfo Create(BackendlessAdminInfo backendlessAdminInfo, DateTime dateAdded)
         {
             return new AdminInfo
             {

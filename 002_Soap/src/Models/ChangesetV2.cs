@@ -77,7 +77,7 @@ namespace Soap.Models
         public List<SubFamilyChangeRecord> SubFamilyChangeRecords { get; set; }
 
         [JsonProperty(PropertyName = "Transactions")]
-        public List<string> Transactions { get; set; }
+        public IList<string> Transactions { get; set; }
 
         [JsonProperty(PropertyName = "Username")]
         public string Username { get; set; }

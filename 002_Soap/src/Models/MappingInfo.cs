@@ -24,7 +24,7 @@ namespace Soap.Models
         public PropertyIdentifier DestinationPropertyIdentifier { get; set; }
 
         [JsonProperty(PropertyName = "IsDeleted")]
-        public bool IsDeleted { get; set; }
+        public bool? IsDeleted { get; set; }
 
         [JsonIgnore]
         public bool IsModelDirty { get; set; }
@@ -97,12 +97,18 @@ namespace Soap.Models
             RefreshAllProperties();
         }
 
-        public void SetDesitnation(PropertyIdentifier destinationPropertyIdentifier, int? actionType = null)
+        /// <summary>
+        /// Returns whether the destination or the action changed.
+        /// </summary>
+        public bool SetDesitnation(PropertyIdentifier destinationPropertyIdentifier, int? actionType = null)
         {
+            if (ReferenceEquals(DestinationPropertyIdentifier, destinationPropertyIdentifier) && ActionType == actionType)
+                return false;
             DestinationPropertyIdentifier = destinationPropertyIdentifier;
             ActionType = actionType;
             IsModelDirty = true;
             RefreshProperty(nameof(DestinationPropertyIdentifier));
+            return true;
         }
 
         public void SetIsDeleted(bool isDeleted)

@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Soap.MVVM;
+using Soap.ProjectCentral.DataManipulation;
 
 namespace Soap.Models
 {
     [Serializable]
-    public class ProjectSession : NotifyPropertyBase
+    public class ProjectSession : NotifyPropertyBase, ITimelineSourceData
     {
         [JsonProperty(PropertyName = "ClosedTime")]
         public DateTime? ClosedTime { get; set; }
@@ -42,5 +43,27 @@ namespace Soap.Models
 
         [JsonIgnore]
         public DateTime? ClosedTimeLocal => ClosedTime?.ToLocalTime();
+
+        [JsonProperty(PropertyName = "Username")]
+        public string Username { get; set; }
+
+        [JsonIgnore]
+        public DateTime DateTimeUtc => OpenedTime.GetValueOrDefault(DateTime.UtcNow);
+
+        [JsonIgnore]
+        public DateTime DateTimeLocal => DateTimeUtc.ToLocalTime();
+
+        /// <summary>
+        /// How long the session has been open, in milliseconds: up to its close, or up to now
+        /// while it is open.
+        /// </summary>
+        [JsonIgnore]
+        public double Value => (ClosedTime.GetValueOrDefault(DateTime.UtcNow) - DateTimeUtc).TotalMilliseconds;
+
+        [JsonIgnore]
+        public string SeriesCaption => Username ?? "-";
+
+        [JsonIgnore]
+        public object Payload => this;
     }
 }
