@@ -24,6 +24,10 @@ namespace MelreNix.Model
         Finish = 115,
         Family = 116,
         LineStyle_Audit = 117,
-        LineStyle = 1000
+        PatternField = 118,
+        PatternFieldUnitlessMeasure = 119,
+        LineStyle = 1000,
+        PT_SHARED = SharedParameter,
+        PT_LINESTYLE = LineStyle
     }
 }
