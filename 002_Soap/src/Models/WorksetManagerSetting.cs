@@ -7,6 +7,8 @@ namespace Soap.Models
     [Serializable]
     public class WorksetManagerSetting
     {
+        [JsonProperty(PropertyName = "SetsSettings")]
+        public List<SetsSetting> SetsSettings { get; set; }
 
         public static WorksetManagerSetting GetDefault()
         {
