@@ -18,5 +18,16 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "WorksharedRules")]
         public FileRegistrationRulesV2 WorksharedRules { get; set; }
+
+        [JsonProperty(PropertyName = "CopyRegistrationPeference")]
+        public CopyRegistrationPreference CopyRegistrationPeference { get; set; }
+
+        /// <summary>
+        /// A full copy through JSON, so edits to it leave this setup unchanged.
+        /// </summary>
+        public FileRegistrationSetupV2 DeepClone()
+        {
+            return JsonConvert.DeserializeObject<FileRegistrationSetupV2>(JsonConvert.SerializeObject(this));
+        }
     }
 }

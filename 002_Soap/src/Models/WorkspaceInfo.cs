@@ -95,5 +95,10 @@ namespace Soap.Models
                 WorkspaceSettings.CustomInteractionSettings = CustomInteractionSettings.GetDefault();
             return WorkspaceSettings.CustomInteractionSettings;
         }
+
+        public CopyRegistrationPreference GetCopyRegistrationPreferenceForFileV2()
+        {
+            return WorkspaceSettings?.FileRegistrationSetupV2?.CopyRegistrationPeference;
+        }
     }
 }
