@@ -35,5 +35,10 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "ProjectPath")]
         public string ProjectPath { get; set; }
+
+        public static bool IsProjectTemplatePath(string pathName)
+        {
+            return pathName != null && pathName.EndsWith(RTE, StringComparison.OrdinalIgnoreCase);
+        }
     }
 }
