@@ -99,5 +99,8 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "WorksharedWorkingVersionNumber")]
         public int? WorksharedWorkingVersionNumber { get; set; }
+
+        [JsonIgnore]
+        public string TransactionsCSV => Transactions == null ? string.Empty : string.Join(",", Transactions);
     }
 }
