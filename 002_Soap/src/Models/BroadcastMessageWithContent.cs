@@ -49,5 +49,8 @@ namespace Soap.Models
                 copy.BroadcastMessage.IsSeen = BroadcastMessage?.IsSeen;
             return copy;
         }
+
+        [JsonProperty(PropertyName = "IsDeleted")]
+        public bool IsDeleted { get; set; }
     }
 }

@@ -65,5 +65,20 @@ namespace Soap.Models
 
         [JsonIgnore]
         public object Payload => this;
+
+        [JsonProperty(PropertyName = "ProjectId")]
+        public int? ProjectId { get; set; }
+
+        [JsonProperty(PropertyName = "UserSessionGuid")]
+        public string UserSessionGuid { get; set; }
+
+        [JsonProperty(PropertyName = "TimeTakenToOpen")]
+        public double? TimeTakenToOpen { get; set; }
+
+        [JsonProperty(PropertyName = "WasUpgradedOnOpening")]
+        public bool? WasUpgradedOnOpening { get; set; }
+
+        [JsonProperty(PropertyName = "LastMRUTime")]
+        public DateTime? LastMRUTime { get; set; }
     }
 }

@@ -63,5 +63,8 @@ namespace Soap.Models
         {
             return (RTFReference)MemberwiseClone();
         }
+
+        [JsonProperty(PropertyName = "RTFContentHashCode")]
+        public int? RTFContentHashCode { get; set; }
     }
 }
