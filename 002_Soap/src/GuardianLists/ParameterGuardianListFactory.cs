@@ -29,7 +29,7 @@ namespace Soap.GuardianLists
             Soap.Models.GuardianParameter guardianParameter,
             Parameter parameter,
             ParameterKind parameterKind,
-            List<AddedElementInfo> addedElements = null,
+            List<Soap.Revit.Updaters.ParameterPromptsUpdater.AddedElementInfo> addedElements = null,
             bool useElementNameAsValue = false,
             IEnumerable<BuiltInCategory> builtInCategories = null)
         {
@@ -100,7 +100,7 @@ namespace Soap.GuardianLists
             Soap.Models.GuardianParameter guardianParameter,
             ParameterKind parameterKind,
             long parameterId,
-            List<AddedElementInfo> addedElements = null,
+            List<Soap.Revit.Updaters.ParameterPromptsUpdater.AddedElementInfo> addedElements = null,
             bool useElementNameAsValue = false,
             IEnumerable<BuiltInCategory> builtInCategories = null)
         {

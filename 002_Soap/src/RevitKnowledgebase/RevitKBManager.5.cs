@@ -58,7 +58,7 @@ namespace Soap.RevitKnowledgebase
         public static RelationDetailSet GetConsumerElements_deleteForScope_set(PropertyType propertyType,
             Document document,
             bool isMainDocument,
-            DocumentLevel.DocumentEntityManagerBase documentEntityManager,
+            Soap.NewDocLoader.DocumentLevel.DocumentEntityManagerBase documentEntityManager,
             ElementRelationInfoStore elementRelationInfoStore,
             bool incomingOnly, ElementId elementIdToMatch, out bool isIncompleteList, bool withLadderCheck = false, System.Windows.Window ownerWindow = null, bool checkedForUserChoice = false)
         {
