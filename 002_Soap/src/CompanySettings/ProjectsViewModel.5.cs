@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using FastCloner.Code;
 using Soap.CompanySettings.ProjectsFeed;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Revit.Applications;
@@ -13,6 +14,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using static Soap.Utils.RevitUtils;
+using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
+using MelreNix.Model;
 #endregion Global_Imports
 
 namespace Soap.CompanySettings

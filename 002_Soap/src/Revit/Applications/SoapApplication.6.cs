@@ -31,7 +31,6 @@ using Soap.Properties;
 using System.Net.NetworkInformation;
 using Yort.Ntp;
 using Soap.Revit.Applications;
-using static Soap.Constants.Constants;
 using Microsoft.AspNet.SignalR.Client;
 using System.Collections;
 using Autodesk.Revit.DB.Events;
@@ -356,7 +355,7 @@ namespace Soap.Revit.Applications
         /// </summary>
         private static Family GetFamilyByName(Document document, string familyName)
         {
-            var existingFamily = RevitKnowledgebase.ElementStore
+            var existingFamily = LoadIntersepter.RevitKnowledgebase.ElementStore
                 .GetAllFamilies(document)
                 .FirstOrDefault(x => string.Equals(x.Name, familyName));
             return existingFamily;
