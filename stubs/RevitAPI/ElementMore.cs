@@ -61,6 +61,7 @@ namespace Autodesk.Revit.DB
     {
         public ElementId FamilyCategoryId => FamilyCategory?.Id ?? ElementId.InvalidElementId;
         public bool IsConceptualMassFamily { get; set; }
+        public bool IsOwnerFamily => Document?.OwnerFamily == this;
         public FamilyPlacementType FamilyPlacementType { get; set; }
         public ISet<ElementId> GetFamilySymbolIds() => new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
     }
@@ -68,6 +69,7 @@ namespace Autodesk.Revit.DB
     public partial class FamilyInstance
     {
         public Element Host { get; set; }
+        public Element SuperComponent { get; set; }
     }
 
     public class ElementIsElementTypeFilter : ElementFilter
@@ -122,7 +124,6 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Assimilate() => status = TransactionStatus.Committed;
         public TransactionStatus Commit() => status = TransactionStatus.Committed;
         public TransactionStatus RollBack() => status = TransactionStatus.RolledBack;
-        public bool HasStarted() => status == TransactionStatus.Started;
         public FailureHandlingOptions GetFailureHandlingOptions() => failureHandlingOptions;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => failureHandlingOptions = options;
         public void Dispose() { if (status == TransactionStatus.Started) RollBack(); }
