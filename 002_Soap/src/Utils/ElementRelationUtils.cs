@@ -9,6 +9,7 @@ using Soap.Revit.Applications;
 using MelreNix.Analytics.POCO;
 using ElementId = Autodesk.Revit.DB.ElementId;
 using Transaction = Autodesk.Revit.DB.Transaction;
+using ChangeType = MelreNix.Analytics.POCO.ChangeType;
 #endregion
 
 namespace Soap.Utils
