@@ -115,6 +115,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private List<IPropertyIdWrapper> acft;
         public List<IPropertyIdWrapper> DuplicateElementIds
         {
             get
@@ -174,6 +175,7 @@ namespace Soap.NewDocLoader.Entity
         }
 
         public bool IsCloudProperty { get { return false; } }
+        private List<string> acfu;
         public List<string> NamesakeList
         {
             get
@@ -208,6 +210,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acfv;
         [JsonIgnore]
         [ComparerIgnore]
         public bool IsDirty
@@ -297,6 +300,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private string acfw;
         public override string DescriptionTooltip
         {
             get
@@ -390,6 +394,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private List<IChangeset> acfx;
         public List<IChangeset> ElementChangesets
         {
             get
@@ -532,6 +537,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acfy;
         public bool IsDestinationMatchPresent
         {
             get
@@ -577,6 +583,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acfz;
         public bool IsNotInSync_NameMismatch
         {
             get
@@ -596,6 +603,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acga;
         public bool IsNotInSync_ContentMismatch
         {
             get
@@ -615,6 +623,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private IPropertyItem acgb;
         public IPropertyItem CounterpartSyncableItem
         {
             get
@@ -638,6 +647,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private IPropertyItem acgc;
         public IPropertyItem CounterpartWithSameName
         {
             get
@@ -657,6 +667,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acgd;
         public bool IsCounterpartWithSameNameAlsoIdentical
         {
             get
@@ -679,6 +690,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private List<IPropertyItem> acge;
         public List<IPropertyItem> DuplicateCounterpartItems
         {
             get
@@ -751,6 +763,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acgf;
         public bool IsElementChangesetsBeingFetched
         {
             get
@@ -769,6 +782,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acgg;
         public bool InMemoryCHAcquired
         {
             get
@@ -922,6 +936,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private string acgh;
         public string SyncCookieGuid
         {
             get
@@ -940,6 +955,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private Func<object, IDocumentWrapper, bool> acgi;
         public Func<object, IDocumentWrapper, bool> AdditionalProcessingPayload
         {
             get => this.acgi;
@@ -962,6 +978,7 @@ namespace Soap.NewDocLoader.Entity
 
         public bool HasValidPropertyName { get { return RevitUtils.IsValidRevitName(this.UPI?.Name, this.UPI?.PropertyType, this.UPI?.IsBuiltInCategory ?? false); } }
 
+        private FamilyMapper.RevitFamilyWrapper acgj;
         public FamilyMapper.RevitFamilyWrapper RevitFamilyWrapper
         {
             get

@@ -51,6 +51,7 @@ namespace Soap.NewDocLoader.Entity
     {
         #region Property
 
+        private bool acgl;
         public bool AssociatedPropertyAlreadyUploaded
         {
             get { return acgl; }
@@ -64,6 +65,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acgm;
         public bool IsAssociatedProperty
         {
             get { return acgm; }
@@ -75,6 +77,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private List<IPropertyItem> acgn;
         public List<IPropertyItem> AssociatedProperties
         {
             get => acgn;

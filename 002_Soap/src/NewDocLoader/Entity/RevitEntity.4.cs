@@ -410,6 +410,7 @@ namespace Soap.NewDocLoader.Entity
 		#endregion
 
 		#region  Association
+		private PropertyUsageDetails acgo;
 		/// <summary>
 		/// The setter exits early on an equal value, so the four notifications go out only on a
 		/// real change. UsageDetails, PropertyUsageCount and CanToggleCleanup derive from this
@@ -515,22 +516,29 @@ namespace Soap.NewDocLoader.Entity
 			return AreMappingValuesSameAsOriginal(this);
 		}
 
+        private int? acgp;
         /// <summary>
         /// The original_ fields hold the mapping as it was loaded. AreMappingValuesSameAsOriginal
         /// compares against them to tell user edits from the stored state.
         /// </summary>
         public int? original_MappingId { get => acgp; set { if (object.Equals(acgp, value)) return; acgp = value; RefreshProperty(nameof(original_MappingId)); } }
 
+        private PropertyIdentifier acgq;
         public PropertyIdentifier original_SourcePropertyIdentifier { get => acgq; set { if (object.Equals(acgq, value)) return; acgq = value; RefreshProperty(nameof(CanMappingBeRemoved)); RefreshProperty(nameof(original_SourcePropertyIdentifier)); } }
 
+        private string acgr;
         public string original_ModifiedFriendlyDate { get => acgr; set { if (string.Equals(acgr, value)) return; acgr = value; RefreshProperty(nameof(original_ModifiedFriendlyDate)); } }
 
+        private string acgs;
         public string original_ModifiedBy { get => acgs; set { if (string.Equals(acgs, value)) return; acgs = value; RefreshProperty(nameof(original_ModifiedBy)); } }
 
+        private PropertyIdentifier acgt;
         public PropertyIdentifier original_DestinationPropertyIdentifier { get => acgt; set { if (object.Equals(acgt, value)) return; acgt = value; RefreshProperty(nameof(original_DestinationPropertyIdentifier)); } }
 
+        private int? acgu;
         public int? original_ActionType { get => acgu; set { if (object.Equals(acgu, value)) return; acgu = value; RefreshProperty(nameof(original_ActionType)); } }
 
+        private bool? acgv;
         public bool? original_IsDeleted { get => acgv; set { if (object.Equals(acgv, value)) return; acgv = value; RefreshProperty(nameof(original_IsDeleted)); } }
 
 		/// <summary>

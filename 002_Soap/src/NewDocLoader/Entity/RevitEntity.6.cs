@@ -28,6 +28,7 @@ namespace Soap.NewDocLoader.Entity
 {
     public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBaseItem, IMappableItem, IHistoryItem, IPreviewable, ISyncable, INamesakeItem, INotifyPropertyChanged, IProtectionElement, IUtilityElement, IProtectionType, IProtectionViewTemplate, IProtectionViewFilter, IEnhancedListBoxItem, IParameterizedProperty
     {
+        private ProtectedElementExtensibleData acgw;
         public ProtectedElementExtensibleData ProtectedElementExtensibleData
         {
             get => acgw;
@@ -57,6 +58,7 @@ namespace Soap.NewDocLoader.Entity
             return ProtectedElementExtensibleData;
         }
 
+        private ProtectedTypeExtensibleData acgx;
         public ProtectedTypeExtensibleData ProtectedTypeExtensibleData
         {
             get => acgx;
@@ -95,6 +97,7 @@ namespace Soap.NewDocLoader.Entity
 
         public bool IsElementType => UPI?.Type?.Is(typeof(ElementType)) == true;
 
+        private ProtectedViewTemplateExtensibleData acgy;
         public ProtectedViewTemplateExtensibleData ProtectedViewTemplateExtensibleData
         {
             get => acgy;
@@ -127,6 +130,7 @@ namespace Soap.NewDocLoader.Entity
 
         public bool IsViewTemplate => (GetRevitElement() as View)?.IsTemplate == true;
 
+        private ProtectedViewFilterExtensibleData acgz;
         public ProtectedViewFilterExtensibleData ProtectedViewFilterExtensibleData
         {
             get => acgz;
@@ -159,6 +163,7 @@ namespace Soap.NewDocLoader.Entity
 
         public bool IsViewFilter => UPI?.Type?.Is(typeof(ParameterFilterElement)) == true;
 
+        private ElementUtilityExtensibleData acha;
         public ElementUtilityExtensibleData ElementUtilityExtensibleData
         {
             get => acha;
