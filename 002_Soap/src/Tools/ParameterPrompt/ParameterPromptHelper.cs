@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using static Soap.CustomControls.EditableComboBox;
 using Soap.GuardianLists;
-using Soap.Settings.Revit.Parameter;
+using static Soap.Revit.Updaters.ParameterPromptsUpdater;
 using Soap.Utils;
 
 namespace Soap.Tools.ParameterPrompt
@@ -108,7 +108,7 @@ namespace Soap.Tools.ParameterPrompt
 			{
 				// Any other parameter that is not built-in returns with no list and its
 				// ControlType untouched.
-				if (settingAndInstances.ParamSettings.ParameterKind != ParameterKind.BuiltIn)
+				if (settingAndInstances.ParamSettings.ParameterKind != (int)ParameterKind.BuiltInParameter)
 				{
 					return;
 				}
