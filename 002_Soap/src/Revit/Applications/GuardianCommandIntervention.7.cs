@@ -443,7 +443,7 @@ namespace Soap.Revit.Applications
                     // e.Cancel. These commands are logged as completed and the watch is reset
                     // here, before the command itself executes.
                     if ((MasterPostableCommandSetting?.CompletionValidator != null)
-                    || (MasterPostableCommandSetting?.CommandCode == DRAG_ELEMENTS_ON_SELECTION_COMMAND_ID) || (MasterPostableCommandSetting?.PostableCommandEnumValue == Soap.PostableCommand.LevelMultiColumn))
+                    || (MasterPostableCommandSetting?.CommandCode == DRAG_ELEMENTS_ON_SELECTION_COMMAND_ID) || (MasterPostableCommandSetting?.PostableCommandEnumValue == (int)Autodesk.Revit.UI.PostableCommand.LevelMultiColumn))
                     {
                         CommandMonitor.Instance.LogCompletedCommand();
                         CommandMonitor.Instance.ResetWatch();

@@ -35,7 +35,7 @@ namespace Soap.Tools.ParameterPrompt
                 }
 
                 _savedParameterSettingsOnLoad = value;
-                RefreshProperty(Ref.SavedParameterSettingsOnLoad);
+                RefreshProperty(nameof(SavedParameterSettingsOnLoad));
             }
         }
 
@@ -54,8 +54,8 @@ namespace Soap.Tools.ParameterPrompt
 
                 _groupName = value;
                 // Caption is derived from GroupName, so it is refreshed along with it.
-                RefreshProperty(Ref.Caption);
-                RefreshProperty(Ref.GroupName);
+                RefreshProperty(nameof(Caption));
+                RefreshProperty(nameof(GroupName));
             }
         }
 
@@ -74,6 +74,7 @@ namespace Soap.Tools.ParameterPrompt
                     ? GroupName.AppendIfNotPresent(DocumentInformation.RFA)
                     : GroupName;
             }
+            set => GroupName = value;
         }
 
 
@@ -93,8 +94,8 @@ namespace Soap.Tools.ParameterPrompt
                 }
 
                 _isFamilyNode = value;
-                RefreshProperty(Ref.Caption);
-                RefreshProperty(Ref.IsFamilyNode);
+                RefreshProperty(nameof(Caption));
+                RefreshProperty(nameof(IsFamilyNode));
             }
         }
 
@@ -109,8 +110,8 @@ namespace Soap.Tools.ParameterPrompt
                 }
 
                 _isOwnerFamilyNode = value;
-                RefreshProperty(Ref.Caption);
-                RefreshProperty(Ref.IsOwnerFamilyNode);
+                RefreshProperty(nameof(Caption));
+                RefreshProperty(nameof(IsOwnerFamilyNode));
             }
         }
 
@@ -125,7 +126,7 @@ namespace Soap.Tools.ParameterPrompt
                 }
 
                 _familyId = value;
-                RefreshProperty(Ref.FamilyId);
+                RefreshProperty(nameof(FamilyId));
             }
         }
 
@@ -140,7 +141,7 @@ namespace Soap.Tools.ParameterPrompt
                 }
 
                 _familyOwnerDocument = value;
-                RefreshProperty(Ref.FamilyOwnerDocument);
+                RefreshProperty(nameof(FamilyOwnerDocument));
             }
         }
 
