@@ -55,6 +55,21 @@ namespace Soap.Tools.ParameterPrompt
             return settings;
         }
 
+        /// <summary>
+        /// Takes over the choices and modified info of another setting of the same parameter.
+        /// </summary>
+        public void AcquireData(ParameterSelectionSettings other)
+        {
+            if (other == null) return;
+            ParameterName = other.ParameterName;
+            ParameterGroupCaption = other.ParameterGroupCaption;
+            ViewType = other.ViewType;
+            AllowEveryInstance = other.AllowEveryInstance;
+            PromptOnEachInstance = other.PromptOnEachInstance;
+            ModifiedBy = other.ModifiedBy;
+            ModifiedDate = other.ModifiedDate;
+        }
+
         public void UpdateModifiedInfo()
         {
             ModifiedBy = MelreNixAppHelper.Instance.Username;

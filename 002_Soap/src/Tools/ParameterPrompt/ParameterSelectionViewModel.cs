@@ -229,7 +229,7 @@ namespace Soap.Tools.ParameterPrompt
 
         private void AcceptChanges()
         {
-            var documentSelectionSettings = ParameterPromptExtensibleStorage.GetParameterPromptDataStore(Document);
+            var documentSelectionSettings = ParameterPromptExtensibleStorage.GetParameterSelectionSettings(Document);
             
             // Project parameters sit two levels below the root, and only items marked dirty are
             // kept; a null root or dependency list leaves this null rather than empty.
@@ -271,7 +271,7 @@ namespace Soap.Tools.ParameterPrompt
                         // so the group is skipped.
                         if (this.Document.GetElement(psgi.FamilyId ?? ElementId.InvalidElementId) is Family fam)
                         {
-                            var currentSettingSchema = ParameterPromptExtensibleStorage.GetParameterPromptDataStore(fam);
+                            var currentSettingSchema = ParameterPromptExtensibleStorage.GetParameterSelectionSettings(fam);
                             var dirtyParamsFam = g.ToList();
                             if (UpdateParameterPromptSelectionSchmeForDirtyItems(currentSettingSchema, dirtyParamsFam))
                             {
