@@ -111,7 +111,7 @@ namespace Soap.Revit.Applications
                     {
                         if (!GuardianCommandIntervention.Instance.CheckIfUserSignedOutFromRevitAppForCloudModel(ProjectRelatedToLastDialogShowing_TaskDialog_Changes_Not_Saved))
                             Global.IS_CHANGE_NOT_SAVED_DIALOG_APPEAR = true;
-                        ActOnceFreeExternalEvent.Options.AddAction(() => ProjectRelatedToLastDialogShowing_TaskDialog_Changes_Not_Saved = null);
+                        Soap.Revit.ExternalEvents.ActOnceFreeExternalEvent.Options.AddAction(() => ProjectRelatedToLastDialogShowing_TaskDialog_Changes_Not_Saved = null);
                         ActOnceFreeExternalEvent.CheckAndRaise();
                     }
                 }
@@ -135,7 +135,7 @@ namespace Soap.Revit.Applications
                                 }
                                 else if (Equals(e.DialogId, "Dialog_Revit_Partitions"))
                                 {
-                                    ActOnceFreeExternalEvent.Options.AddAction(() => GuardianCommandIntervention.Instance.ReviseCommandBinding(document));
+                                    Soap.Revit.ExternalEvents.ActOnceFreeExternalEvent.Options.AddAction(() => GuardianCommandIntervention.Instance.ReviseCommandBinding(document));
                                     ActOnceFreeExternalEvent.CheckAndRaise();
                                     if (Global.SUPPRESS_WORKSET_DIALOG_ON_WORKSHARING_ENABLEING)
                                     {
@@ -321,7 +321,7 @@ namespace Soap.Revit.Applications
         private static void NotifyViewTemplatesDialogOpened()
         {
             IsViewTemplatesDialogOpen = true;
-            ActOnceFreeExternalEvent.Options.AddAction(() => IsViewTemplatesDialogOpen = false);
+            Soap.Revit.ExternalEvents.ActOnceFreeExternalEvent.Options.AddAction(() => IsViewTemplatesDialogOpen = false);
             ActOnceFreeExternalEvent.CheckAndRaise();
         }
 
@@ -334,7 +334,7 @@ namespace Soap.Revit.Applications
         private static void NotifyViewTemplatesInnerDialogOpened()
         {
             IsViewTemplatesInnerDialogOpen = true;
-            ActOnceFreeExternalEvent.Options.AddAction(() => IsViewTemplatesInnerDialogOpen = false);
+            Soap.Revit.ExternalEvents.ActOnceFreeExternalEvent.Options.AddAction(() => IsViewTemplatesInnerDialogOpen = false);
             ActOnceFreeExternalEvent.CheckAndRaise();
         }
 
@@ -347,7 +347,7 @@ namespace Soap.Revit.Applications
         private static void NotifyViewFiltersDialogOpened()
         {
             IsViewFiltersDialogOpen = true;
-            ActOnceFreeExternalEvent.Options.AddAction(() => IsViewFiltersDialogOpen = false);
+            Soap.Revit.ExternalEvents.ActOnceFreeExternalEvent.Options.AddAction(() => IsViewFiltersDialogOpen = false);
             ActOnceFreeExternalEvent.CheckAndRaise();
         }
 
@@ -360,7 +360,7 @@ namespace Soap.Revit.Applications
         private static void NotifyTypePropertiesDialogOpened()
         {
             IsTypePropertiesDialogOpen = true;
-            ActOnceFreeExternalEvent.Options.AddAction(() => IsTypePropertiesDialogOpen = false);
+            Soap.Revit.ExternalEvents.ActOnceFreeExternalEvent.Options.AddAction(() => IsTypePropertiesDialogOpen = false);
             ActOnceFreeExternalEvent.CheckAndRaise();
         }
 
@@ -373,7 +373,7 @@ namespace Soap.Revit.Applications
         private static void NotifyFabricationEditPartDialogOpen()
         {
             IsFabricationEditPartDialogOpen = true;
-            ActOnceFreeExternalEvent.Options.AddAction(() => IsFabricationEditPartDialogOpen = false);
+            Soap.Revit.ExternalEvents.ActOnceFreeExternalEvent.Options.AddAction(() => IsFabricationEditPartDialogOpen = false);
             ActOnceFreeExternalEvent.CheckAndRaise();
         }
 
