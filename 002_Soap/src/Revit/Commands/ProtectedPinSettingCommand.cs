@@ -13,12 +13,12 @@ namespace Soap.Revit.Commands
     /// </summary>
     public class ProtectedPinSettingCommand
     {
-        public static void ExecuteProtectedPinSettingCommand(UIApplication app)
+        public static void ExecuteProtectedPinSettingsCommand(UIApplication app)
         {
             OperationTracker ot = OperationTracker.NewEntry();
             if (!SoapApplication.LicenseInfo_IsAuthorized)
             {
-                DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(ProtectedPinSettingCommand) + "." + nameof(ExecuteProtectedPinSettingCommand) + "()", ot);
+                DiagnosticLogging.Instance.LogLicenseNotAuthorized(nameof(ProtectedPinSettingCommand) + "." + nameof(ExecuteProtectedPinSettingsCommand) + "()", ot);
                 return;
             }
             Document document = app?.ActiveUIDocument_safe()?.Document;
