@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
-using Soap.GuardianLists;
 using Soap.Models;
 using Soap.Revit.Applications;
 using Soap.Revit.ExternalEvents;
@@ -138,8 +137,7 @@ namespace Soap.Revit.Updaters
                 }
                 GuardianParameter = new GuardianParameter
                 {
-                    PropertyName = paramSettings?.ParameterName ?? parameter?.Definition?.Name,
-                    GroupName = ParameterGroupName
+                    PropertyName = paramSettings?.ParameterName ?? parameter?.Definition?.Name
                 };
             }
 
