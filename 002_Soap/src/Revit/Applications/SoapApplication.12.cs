@@ -16,6 +16,7 @@ using Soap.RevitKnowledgebase.Analytics;
 using Soap.Utils;
 using Soap.Windows.Win32;
 using MelreNix.Analytics.POCO;
+using ChangeType = MelreNix.Analytics.POCO.ChangeType;
 using MelreNix.Model;
 using Soap.LoadIntersepter.InterseptedElements;
 using System;
