@@ -52,6 +52,7 @@ namespace Soap.NewDocLoader.Entity
     {
         #region Property
 
+        private bool acgl;
         public bool AssociatedPropertyAlreadyUploaded
         {
             get { return acgl; }
@@ -65,6 +66,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private bool acgm;
         public bool IsAssociatedProperty
         {
             get { return acgm; }
@@ -76,6 +78,7 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
+        private List<IPropertyItem> acgn;
         public List<IPropertyItem> AssociatedProperties
         {
             get => acgn;
