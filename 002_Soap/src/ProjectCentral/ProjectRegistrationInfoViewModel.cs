@@ -7,6 +7,7 @@ using Soap.Models;
 using Soap.MVVM;
 using Soap.SessionCaching;
 using Soap.Utils;
+using ProjectInfo = Soap.Models.ProjectInfo;
 
 namespace Soap.ProjectCentral
 {

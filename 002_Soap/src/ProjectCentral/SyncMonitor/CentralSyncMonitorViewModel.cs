@@ -175,7 +175,7 @@ namespace Soap.ProjectCentral.SyncMonitor
             SyncMonitorRecord syncRecord = obj as SyncMonitorRecord;
             if (syncRecord != null)
             {
-                if (syncRecord.RecordType == SyncMonitorRecordType.Active)
+                if (syncRecord.RecordType == SyncMonitorRecordType.ActiveRecord)
                 {
                     retBool = true;
                 }
