@@ -43,6 +43,7 @@ namespace Autodesk.Revit.ApplicationServices
 
     public class Application : EventSource
     {
+        public bool IsValidObject => true;
         public string VersionName { get; set; } = "Autodesk Revit";
         public string VersionNumber { get; set; } = string.Empty;
         public string VersionBuild { get; set; } = string.Empty;
@@ -66,6 +67,9 @@ namespace Autodesk.Revit.ApplicationServices
                 sharedParameterFiles[SharedParametersFilename] = file = new DefinitionFile(SharedParametersFilename);
             return file;
         }
+
+        /// <summary>The host writes a family file's part atom (its XML summary); the stand-in reads no family files, so it writes none.</summary>
+        public void ExtractPartAtomFromFamilyFile(string familyFilePath, string xmlFilePath) { }
 
         public void WriteJournalComment(string comment, bool timeStamp) { }
 
