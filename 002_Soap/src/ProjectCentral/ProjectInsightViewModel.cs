@@ -113,7 +113,11 @@ namespace Soap.ProjectCentral
             {
                 if (!areAccordionItemsLoaded)
                 {
-                    UIUtils.UIDispatcher.Invoke(LoadAccordionItems);
+                    // The panels' views are made on the UI thread.
+                    if (UIUtils.UIDispatcher == null || UIUtils.UIDispatcher.CheckAccess())
+                        LoadAccordionItems();
+                    else
+                        UIUtils.UIDispatcher.Invoke(LoadAccordionItems);
                 }
 
                 foreach (var item in AccordionItems.Concat(ActivityFeedAccordionItems).Where(x => x.IsAccordionItemSelected).ToList())
