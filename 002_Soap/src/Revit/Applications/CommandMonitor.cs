@@ -1,0 +1,256 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+using Autodesk.Revit.UI;
+using MelreNix.Analytics.POCO.UserEventCategoryInfoJson;
+using Soap.Mapping;
+using Soap.Models;
+using Soap.SessionCaching;
+using Soap.Utils;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using static Soap.Revit.Applications.GuardianCommandIntervention.CommandBindingIntervention;
+
+namespace Soap.Revit.Applications
+{
+    /// <summary>
+    /// Watches the one Guardian-controlled command that runs at a time: WatchFor starts the watch,
+    /// the dialogs and events fill its user event, and LogCompletedCommand/LogCancelledCommand send
+    /// it as a user action and end the watch.
+    /// </summary>
+    public class CommandMonitor
+    {
+        /// <summary>
+        /// The user event of a watched command, with the view and file it ran in.
+        /// </summary>
+        public class CommandUserEventData : RequestOptionsLogUserEventWithAdditionalInfo
+        {
+            public ViewInfo ActiveViewInfo { get; set; }
+            public string FilePath { get; set; }
+            public string UnpinnedElements { get; set; }
+            public string NotifyUnpinElementNames { get; set; }
+            public string PinProtectedBy { get; set; }
+        }
+
+        public static CommandMonitor Instance { get; } = new CommandMonitor();
+
+        private PostableCommandSettings activeCommand;
+        private Document activeDocument;
+        private CommandAdditionalDataProvider additionalDataProvider;
+        private bool isCompleted;
+        private List<ElementInfo> deletedElementInfoList = new List<ElementInfo>();
+
+        public bool IsProjectRegistered { get; set; }
+        public CommandUserEventData UserEventData { get; private set; }
+        public CommandUserEventData ShadowUserEventData { get; private set; }
+        public List<UserEventDataForRules> CorelatedEventsData { get; private set; }
+
+        public void WatchFor(Document document, PostableCommandSettings commandSettings)
+        {
+            activeCommand = commandSettings;
+            activeDocument = document;
+            // A watch without a document (a file being opened) counts as registered until the
+            // caller finds that the file is not.
+            IsProjectRegistered = document == null || RevitSessionLocal.Instance.IsDocumentRegisteredAndActive(document);
+            isCompleted = false;
+            deletedElementInfoList = new List<ElementInfo>();
+            additionalDataProvider = commandSettings == null ? null : CommandAdditionalDataProvider.Create(commandSettings);
+            ShadowUserEventData = null;
+            UserEventData = CreateUserEventData(document, commandSettings);
+        }
+
+        private static CommandUserEventData CreateUserEventData(Document document, PostableCommandSettings commandSettings)
+        {
+            var data = new CommandUserEventData
+            {
+                EventCaption = "AdminControlledCommandExecuted",
+                EventCategory = 100,
+                EventDateUtc = DateTime.UtcNow,
+                UserName = MelreNixAppHelper.Instance.Username,
+                CommandName = commandSettings?.CommandName,
+                CmdPrpsCode = commandSettings == null ? null : CommandUtils.GetGuardianCommandPurposeCode(commandSettings.CommandCode),
+                RuleGuid = commandSettings?.RuleGuid,
+                SettingsType = (int)(commandSettings?.SettingsType ?? default),
+                FilePath = document?.PathName,
+                AddedElementInfoList = new List<ElementInfo>(),
+            };
+            if (document != null)
+            {
+                data.ProjectName = RevitUtils.GetProjectNameWithExtension(document, "-");
+                data.ProjectGuid = MappingHelper.GetSoapDocumentCookie(document);
+            }
+            return data;
+        }
+
+        public void ResetWatch()
+        {
+            activeCommand = null;
+            activeDocument = null;
+            additionalDataProvider = null;
+            isCompleted = false;
+            UserEventData = null;
+            ShadowUserEventData = null;
+            CorelatedEventsData = null;
+            deletedElementInfoList = new List<ElementInfo>();
+        }
+
+        public PostableCommandSettings GetActiveCommand() => activeCommand;
+
+        public string GetActiveCommandsCode() => activeCommand?.CommandCode;
+
+        public bool IsCloseCommand()
+            => activeCommand != null && (string.Equals(activeCommand.CommandCode, "ID_REVIT_FILE_CLOSE")
+                                         || string.Equals(activeCommand.CommandCode, "ID_APP_EXIT"));
+
+        public void SetCorelatedEventsData(List<UserEventDataForRules> corelatedEventsData) => CorelatedEventsData = corelatedEventsData;
+
+        public void UpdateIntermediateUserEventInfo(string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
+            string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null, InterventionModeType? modeType = null, string filePath = null)
+            => UpdateUserEventInfo(UserEventData, userComment, dialogValue, isInstantlyNotify, unpinnedElements, notifyUnpinElementNames, pinProtectedBy, overrideSource, modeType, filePath);
+
+        public void UpdateIntermediateUserEventInfo_ShadowUserEventData(string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
+            string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null)
+        {
+            ShadowUserEventData = ShadowUserEventData ?? CreateUserEventData(activeDocument, activeCommand);
+            UpdateUserEventInfo(ShadowUserEventData, userComment, dialogValue, isInstantlyNotify, unpinnedElements, notifyUnpinElementNames, pinProtectedBy, overrideSource, null, null);
+        }
+
+        private static void UpdateUserEventInfo(CommandUserEventData data, string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
+            string notifyUnpinElementNames, string pinProtectedBy, string overrideSource, InterventionModeType? modeType, string filePath)
+        {
+            if (data == null) return;
+            data.UserComment = userComment;
+            data.DialogValue = modeType.HasValue ? modeType.Value.ToString() : dialogValue;
+            data.IsInstantlyNotify = isInstantlyNotify;
+            data.UnpinnedElements = unpinnedElements;
+            data.NotifyUnpinElementNames = notifyUnpinElementNames;
+            data.PinProtectedBy = pinProtectedBy;
+            if (overrideSource != null) data.OverrideSource = overrideSource;
+            if (!string.IsNullOrEmpty(filePath)) data.FilePath = filePath;
+        }
+
+        public void CaptureBeforeData(Document document, PostableCommandSettings commandSettings)
+        {
+            if (document == null || commandSettings == null) return;
+            BasicCacheData cacheData = SessionLightCacheSync.Instance.BasicCache;
+            UserEventData = UserEventData ?? CreateUserEventData(document, commandSettings);
+            if (cacheData.GetCaptureBeforeSelectedElement(commandSettings))
+            {
+                SetBeforeSelectedElements(document, new UIDocument(document).Selection.GetElementIds());
+            }
+            if (cacheData.GetCaptureBeforeScreenshot(commandSettings))
+            {
+                UserEventData.BeforeImageBytes = UIUtils.TakeScreenshotIfEnabled(document, SoapCommonUtils.GetApplicableUserInteractionSettings(document, false));
+            }
+        }
+
+        public void SetBeforeSelectedElements(Document document, IEnumerable<ElementId> elementIds)
+        {
+            if (UserEventData == null || elementIds == null) return;
+            UserEventData.BeforeSelectedElementInfoList = elementIds.Select(x => ElementInfo.Create(document, x)).ToList();
+        }
+
+        public void CaptureDeletedElements(Document document, IEnumerable<ElementId> elementIds)
+        {
+            if (elementIds == null) return;
+            deletedElementInfoList.AddRange(elementIds.Select(x => ElementInfo.Create(document, x)));
+        }
+
+        public List<ElementInfo> GetDeletedElementInfoList() => deletedElementInfoList;
+
+        public void CaptureAddionalElementInfoForNonApprovedFamilies(Document document, ElementId familyId, string familyPath)
+        {
+            if (UserEventData == null || familyId == null) return;
+            UserEventData.AddedElementInfoList = UserEventData.AddedElementInfoList ?? new List<ElementInfo>();
+            UserEventData.AddedElementInfoList.Add(ElementInfo.Create(document, familyId, familyPath));
+            UserEventData.NumberOfAddedElements = UserEventData.AddedElementInfoList.Count;
+        }
+
+        public void NoticeDocumentChangedEvent(DocumentChangedEventArgs e)
+        {
+            if (activeCommand == null || UserEventData == null || e == null) return;
+            var document = e.GetDocument();
+            var added = e.GetAddedElementIds();
+            if (added?.Count > 0)
+            {
+                UserEventData.AddedElementInfoList = UserEventData.AddedElementInfoList ?? new List<ElementInfo>();
+                UserEventData.AddedElementInfoList.AddRange(added.Select(x => ElementInfo.Create(document, x)));
+                UserEventData.NumberOfAddedElements = UserEventData.AddedElementInfoList.Count;
+            }
+            CaptureDeletedElements(document, e.GetDeletedElementIds());
+            additionalDataProvider?.PopulateAdditionalDataOnCompletion_DocumentChanged?.Invoke(e, UserEventData, ShadowUserEventData);
+        }
+
+        public void NoticeCustomEvent(RevitAPIEventStatus status)
+        {
+            if (status == RevitAPIEventStatus.Succeeded) HandleCommandCompleted();
+        }
+
+        public void HandleCommandCompleted() => isCompleted = activeCommand != null;
+
+        /// <summary>
+        /// Fills the after-command data of a user event from the document's current state.
+        /// </summary>
+        public static void CaptureAfterData(Document document, PostableCommandSettings commandSettings, RequestOptionsLogUserEventWithAdditionalInfo options)
+        {
+            if (document == null || options == null) return;
+            options.AfterSelectedElementInfoList = new UIDocument(document).Selection.GetElementIds().Select(x => ElementInfo.Create(document, x)).ToList();
+            if (string.IsNullOrEmpty(options.ProjectName)) options.ProjectName = RevitUtils.GetProjectNameWithExtension(document, "-");
+            if (string.IsNullOrEmpty(options.ProjectGuid)) options.ProjectGuid = MappingHelper.GetSoapDocumentCookie(document);
+        }
+
+        public void CaptureAfterDataAndLogCompletedCommand(Document document)
+        {
+            if (UserEventData == null) return;
+            CaptureAfterData(document, activeCommand, UserEventData);
+            additionalDataProvider?.PopulateAdditionalDataOnCompletion_Document?.Invoke(document, UserEventData);
+            LogCompletedCommand();
+        }
+
+        public void LogCompletedCommand()
+        {
+            if (UserEventData != null)
+            {
+                if (string.IsNullOrEmpty(UserEventData.DialogValue)) UserEventData.DialogValue = activeCommand?.GetEffectiveModeType(UserEventData.ProjectGuid).ToString();
+                if (!UserEventData.IsInstantlyNotify.HasValue) UserEventData.IsInstantlyNotify = activeCommand?.SendEmail ?? false;
+                Send(UserEventData, AdminControlledCommandEventInfo.USER_ACTION_CODE_PROCESSED, false);
+                if (ShadowUserEventData != null) Send(ShadowUserEventData, AdminControlledCommandEventInfo.USER_ACTION_CODE_PROCESSED, false);
+            }
+            ResetWatch();
+        }
+
+        public void LogCancelledCommand(PostableCommandSettings commandSettings)
+        {
+            var data = UserEventData ?? CreateUserEventData(activeDocument, commandSettings);
+            if (string.IsNullOrEmpty(data.DialogValue)) data.DialogValue = commandSettings?.GetEffectiveModeType(data.ProjectGuid).ToString();
+            Send(data, AdminControlledCommandEventInfo.USER_ACTION_CODE_CANCELLED, true);
+            ResetWatch();
+        }
+
+        private static void Send(CommandUserEventData data, string userActionShortCode, bool isCancelled)
+        {
+            data.UserActionShortCode = userActionShortCode;
+            _ = MelreNixAppHelper.Instance.LogUserAction(data.ProjectGuid, data, isCancelled);
+        }
+
+        /// <summary>
+        /// Ends the watch of a command set at project level (a rule-based setting), leaving company
+        /// level commands watched.
+        /// </summary>
+        public void AbandonProjectLevelActiveCommand()
+        {
+            if (activeCommand?.IsRuleBasedSettingsWithModeFrequency == true) ResetWatch();
+        }
+
+        /// <summary>
+        /// A company level command watched for a file that is not registered has no project to log
+        /// against: the watch ends and true is returned.
+        /// </summary>
+        public bool ResetProjectDependentCompanyLevelCommandIfFileIsNotRegistered()
+        {
+            if (activeCommand == null || IsProjectRegistered || activeCommand.IsRuleBasedSettingsWithModeFrequency) return false;
+            ResetWatch();
+            return true;
+        }
+    }
+}
