@@ -38,6 +38,22 @@ namespace Soap.CustomControls
             base.CommandBindings.Add(new CommandBinding(SystemCommands.CloseWindowCommand, (object s, ExecutedRoutedEventArgs e) => SystemCommands.CloseWindow(this), (object s, CanExecuteRoutedEventArgs e) => e.CanExecute = base.IsLoaded));
         }
 
+        public ExtendedWindow() : this(null)
+        {
+        }
+
+        /// <summary>
+        /// The form the label dialogs call by name: a window owned by Revit whose title-bar buttons,
+        /// taskbar entry, resizing and top-most state follow the flags.
+        /// </summary>
+        public ExtendedWindow(bool showInTaskbar, bool showCloseButton, bool showMinimizeButton, bool alwaysOnTop, bool showMaximizeButton, bool showMaximizeRestore, bool allowResize)
+            : this(null, hideMinMaxButton: !showMinimizeButton && !showMaximizeButton && !showMaximizeRestore, hideCloseButton: !showCloseButton)
+        {
+            ShowInTaskbar = showInTaskbar;
+            Topmost = alwaysOnTop;
+            ResizeMode = allowResize ? ResizeMode.CanResize : showMinimizeButton ? ResizeMode.CanMinimize : ResizeMode.NoResize;
+        }
+
         public Brush TitleBarBackground
         {
             get

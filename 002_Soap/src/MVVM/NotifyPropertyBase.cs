@@ -56,6 +56,28 @@ namespace Soap.MVVM
         public void NotifyPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
         public void NotifyPropChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void SendPropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void DoNotify([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void NotifyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void RaiseOnPropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void RaiseAndSetIfChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void OnVisualTreeReceived([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void OnPropertyToTransitive([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void OnParameterChange([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void AddChangedState([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void NotifyOfPropertyChange<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
+        public void RefreshCommandProperties<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
+
+        /// <summary>
+        /// Stores the value and runs onChanged, which raises the notifications itself; false and
+        /// nothing run when the values are equal.
+        /// </summary>
+        protected bool RaiseAndSetIfChanged<T>(ref T storage, T value, Action onChanged)
+        {
+            if (EqualityComparer<T>.Default.Equals(storage, value)) return false;
+            storage = value;
+            onChanged?.Invoke();
+            return true;
+        }
 
         /// <summary>
         /// Raises the notifications on the UI thread, for models changed from a worker thread.

@@ -219,4 +219,12 @@ namespace Soap.MVVM
         }
         #endregion
     }
+
+    public static class ViewModelBaseExtensions
+    {
+        /// <summary>
+        /// The call form of ViewModelBase.BindDataContextToView on the view model itself.
+        /// </summary>
+        public static T BindDataContextToView<T>(this T viewModel) where T : ViewModelBase => ViewModelBase.BindDataContextToView(viewModel);
+    }
 }

@@ -42,7 +42,7 @@ namespace Soap.Models
         public int? Id
         {
             get => _id;
-            set => RaiseAndSetIfChanged(ref _id, value, () => RefreshProperty(p => p.Id));
+            set => RaiseAndSetIfChanged(ref _id, value, () => RefreshProperty(nameof(Id)));
         }
 
         private string _code;
@@ -50,7 +50,7 @@ namespace Soap.Models
         public string CODE
         {
             get => _code;
-            set => RaiseAndSetIfChanged(ref _code, value, () => RefreshProperty(p => p.CODE));
+            set => RaiseAndSetIfChanged(ref _code, value, () => RefreshProperty(nameof(CODE)));
         }
 
         private string _name;
@@ -62,8 +62,8 @@ namespace Soap.Models
             set => RaiseAndSetIfChanged(ref _name, value,
                 () =>
                 {
-                    RefreshProperty(p => p.SearchCaption);
-                    RefreshProperty(p => p.Name);
+                    RefreshProperty(nameof(SearchCaption));
+                    RefreshProperty(nameof(Name));
                 });
         }
 
@@ -77,8 +77,8 @@ namespace Soap.Models
                 () =>
 
                 {
-                    RefreshProperty(p => p.CreatedInfo);
-                    RefreshProperty(p => p.CreatedByName);
+                    RefreshProperty(nameof(CreatedInfo));
+                    RefreshProperty(nameof(CreatedByName));
                 });
         }
 
@@ -90,8 +90,8 @@ namespace Soap.Models
             set => RaiseAndSetIfChanged(ref _createdDate, value,
                 () =>
                 {
-                    RefreshProperty(p => p.CreatedInfo);
-                    RefreshProperty(p => p.CreatedDate);
+                    RefreshProperty(nameof(CreatedInfo));
+                    RefreshProperty(nameof(CreatedDate));
                 });
         }
 
@@ -101,7 +101,7 @@ namespace Soap.Models
         {
             get => _modifiedByName;
             set => RaiseAndSetIfChanged(ref _modifiedByName, value,
-                () => RefreshProperty(p => p.ModifiedByName));
+                () => RefreshProperty(nameof(ModifiedByName)));
         }
 
         private DateTime? _modifiedDate;
@@ -110,7 +110,7 @@ namespace Soap.Models
         {
             get => _modifiedDate;
             set => RaiseAndSetIfChanged(ref _modifiedDate, value,
-                () => RefreshProperty(p => p.ModifiedDate));
+                () => RefreshProperty(nameof(ModifiedDate)));
         }
 
         private bool? _isDeleted;
@@ -119,7 +119,7 @@ namespace Soap.Models
         {
             get => _isDeleted;
             set => RaiseAndSetIfChanged(ref _isDeleted, value,
-                () => RefreshProperty(p => p.IsDeleted));
+                () => RefreshProperty(nameof(IsDeleted)));
         }
 
         private bool? _isDefault;
@@ -128,7 +128,7 @@ namespace Soap.Models
         {
             get => _isDefault;
             set => RaiseAndSetIfChanged(ref _isDefault, value,
-                () => RefreshProperty(p => p.IsDefault));
+                () => RefreshProperty(nameof(IsDefault)));
         }
 
         private IList<MappingInfo> _mappings;
@@ -139,8 +139,8 @@ namespace Soap.Models
             set => RaiseAndSetIfChanged(ref _mappings, value,
                 ()=>
                 {
-                    RefreshProperty(p => p.IsDetailsLoaded);
-                    RefreshProperty(p => p.Mappings);
+                    RefreshProperty(nameof(IsDetailsLoaded));
+                    RefreshProperty(nameof(Mappings));
                  });
         }
 
@@ -150,7 +150,7 @@ namespace Soap.Models
         {
             get => _projectInfoList;
             set => RaiseAndSetIfChanged(ref _projectInfoList, value,
-                ()=>RefreshProperty(p => p.ProjectInfoList));
+                ()=>RefreshProperty(nameof(ProjectInfoList)));
         }
 
         private IList<ProjectAdministrator> _mappingConfigAdmins;
@@ -159,7 +159,7 @@ namespace Soap.Models
         {
             get => _mappingConfigAdmins;
             set => RaiseAndSetIfChanged(ref _mappingConfigAdmins, value,
-                () => RefreshProperty(p => p.MappingConfigAdmins));
+                () => RefreshProperty(nameof(MappingConfigAdmins)));
         }
 
         private bool _isModelDirty;
@@ -173,7 +173,7 @@ namespace Soap.Models
                     return;
                 }
                 _isModelDirty = value;
-                RefreshProperty(p => p.IsModelDirty);
+                RefreshProperty(nameof(IsModelDirty));
             }
         }
 
@@ -181,7 +181,7 @@ namespace Soap.Models
         public bool? IsUsedInReplace
         {
             get => _isUsedInReplace;
-            set => RaiseAndSetIfChanged(ref _isUsedInReplace, value, () => RefreshProperty(p => p.IsUsedInReplace));
+            set => RaiseAndSetIfChanged(ref _isUsedInReplace, value, () => RefreshProperty(nameof(IsUsedInReplace)));
         }
 
 

@@ -15,7 +15,7 @@ namespace Soap.Utils
 {
     static class StringUtils
     {
-        public static void ShowGuardianExceptionDialog(Exception exception, Document document)
+        public static void ShowGuardianExceptionDialog(this Exception exception, Document document = null)
         {
             try
             {
@@ -211,7 +211,9 @@ namespace Soap.Utils
         {
             string getRandomChar(string charArray)
             {
-                int rndIndex = RandomNumberGenerator.GetInt32(charArray.Length);
+                var bytes = new byte[4];
+                using (var rng = RandomNumberGenerator.Create()) rng.GetBytes(bytes);
+                int rndIndex = (int)(BitConverter.ToUInt32(bytes, 0) % (uint)charArray.Length);
                 return charArray[rndIndex].ToString();
             }
             return getRandomChar(CharSet_CapChars) + getRandomChar(CharSet_CapChars) + 

@@ -69,6 +69,14 @@ namespace Soap.Windows {
             }
         }
 
+        /// <summary>
+        /// The form the project group dialogs call by name: an owned window whose close button may
+        /// be hidden and whose size may be fixed.
+        /// </summary>
+        public SoapWindow(bool noResize, System.Windows.Window parent, bool hideCloseButton) : this(parent, hideCloseButton: hideCloseButton) {
+            if (noResize) this.ResizeMode = ResizeMode.NoResize;
+        }
+
         public bool IsModal { get => isModal; set => isModal = value; }
 
         public bool IsClosed { get => _isClosed; set => _isClosed = value; }
