@@ -64,6 +64,7 @@ namespace Soap.MVVM
         public void OnPropertyToTransitive([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void OnParameterChange([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void AddChangedState([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void PersistSettings([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void NotifyOfPropertyChange<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
         public void RefreshCommandProperties<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
 

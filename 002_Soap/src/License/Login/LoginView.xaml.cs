@@ -253,8 +253,7 @@ namespace Soap.License.Login
                 return;
             }
 
-            // IsPasswordTooShort returning false is what triggers the too-short warning here.
-            if (!Utils.Validate.IsPasswordTooShort(passwordFirstAttempt))
+            if (Utils.Validate.IsPasswordTooShort(passwordFirstAttempt))
             {
                 MessageDialog.ShowOKDialog(Properties.Resources.Common_PasswordTooShort, MessageDialogStyle.Warning);
                 return;
