@@ -29,7 +29,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             // add the false set, so both groups are checked for missing destinations.
             var usedInterseptedEntities = GetFlatListOfElementEntities(true)?.ToList();
 
-            if (PropertyType == PropertyType.ExternalFamily)
+            if (PropertyType == MelreNix.Model.PropertyType.ExternalFamily)
             {
                 usedInterseptedEntities?.AddRange(GetFlatListOfElementEntities(false));
             }
@@ -64,7 +64,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 .Where(x => GetMatchingElementFromDocument(document?.GetRevitDocument(), true, x, true,
                                 DocumentEntityManager, !Context.InvocationContext.IsIncomingContext) == null).ToList();
 
-            if (PropertyType == PropertyType.ExternalFamily)
+            if (PropertyType == MelreNix.Model.PropertyType.ExternalFamily)
             {
                 // External families get a second lookup through the family-specific matcher; a
                 // destination is kept as missing only if both the generic lookup and this one
@@ -239,15 +239,15 @@ namespace Soap.LoadIntersepter.InterseptedElements
         {
             switch (propertyType)
             {
-                case  PropertyType.FillPattern:
+                case  MelreNix.Model.PropertyType.FillPattern:
                     return SoapFillPatternsGroupItem.GetMatchingElementFromDocument(document, name);
-                case PropertyType.LinePattern:
+                case MelreNix.Model.PropertyType.LinePattern:
                     return SoapLinePatternsGroupItem.GetMatchingElementFromDocument(document, name);
-                case PropertyType.Material:
+                case MelreNix.Model.PropertyType.Material:
                     return SoapMaterialsGroupItem.GetMatchingElementFromDocument(document, name);
-                case PropertyType.LoadClassification:
+                case MelreNix.Model.PropertyType.LoadClassification:
                     return SoapLoadClassificationGroupItem.GetMatchingElementFromDocument(document, true, name);
-                case PropertyType.ViewFilter:
+                case MelreNix.Model.PropertyType.ViewFilter:
                     return SoapViewFilterGroupItem.GetMatchingElementFromDocument(document, name);
                 default:
                     return null;
@@ -268,22 +268,22 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
             switch (propertyType)
             {
-                case PropertyType.FillPattern:
+                case MelreNix.Model.PropertyType.FillPattern:
                     entityToEmit = SoapFillPatternsGroupItem.GetMatchingFillPatternFromDocument(document, isMainDocumnet,
                         propertyIdentifier, ignoreCase, out newNumberOfMatchForIgnoreCase, documentEntityManager, inScopeOnly);
                     break;
-                case PropertyType.LinePattern:
+                case MelreNix.Model.PropertyType.LinePattern:
                     entityToEmit = SoapLinePatternsGroupItem.GetMatchingLinePatternFromDocument(document, isMainDocumnet,
                         propertyIdentifier, ignoreCase, out newNumberOfMatchForIgnoreCase, documentEntityManager, inScopeOnly);
                     break;
-                case PropertyType.Material:
+                case MelreNix.Model.PropertyType.Material:
                     entityToEmit = SoapMaterialsGroupItem.GetMatchingMaterialFromDocument(document, isMainDocumnet, propertyIdentifier, ignoreCase, out newNumberOfMatchForIgnoreCase, documentEntityManager, inScopeOnly);
                     break;
-                case PropertyType.LoadClassification:
+                case MelreNix.Model.PropertyType.LoadClassification:
                     entityToEmit = SoapLoadClassificationGroupItem.GetMatchingLoadClassificationFromDocument(document, isMainDocumnet,
                         propertyIdentifier, ignoreCase, out newNumberOfMatchForIgnoreCase, documentEntityManager, inScopeOnly);
                     break;
-                case PropertyType.ViewFilter:
+                case MelreNix.Model.PropertyType.ViewFilter:
                     entityToEmit = SoapViewFilterGroupItem.GetMatchingViewFilterTypeFromDocument(document, isMainDocumnet, propertyIdentifier,
                         ignoreCase, out newNumberOfMatchForIgnoreCase, documentEntityManager, inScopeOnly);
                     break;

@@ -22,7 +22,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             Context = context;
             // PropertyType must be set before AcquireImageAndName, because the caption is looked
             // up by this type.
-            PropertyType = PropertyType.LoadClassification;
+            PropertyType = MelreNix.Model.PropertyType.LoadClassification;
             AcquireImageAndName();
         }
 
@@ -40,7 +40,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         /// </summary>        
         public static IList<ElementId> GetElementIdsForCleanup(IEnumerable<IPropertyItem> entities, ProcessingResult processingResult)
         {
-            return GetElementIdsForCleanup(entities, processingResult, PropertyType.LoadClassification);
+            return GetElementIdsForCleanup(entities, processingResult, MelreNix.Model.PropertyType.LoadClassification);
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             bool incomingOnly
             )
         {
-            return ProcessSuppliedMappingForLeafType(PropertyType.LoadClassification, entitiesToProcess, processingContext, document, isMainDocument, incomingOnly);
+            return ProcessSuppliedMappingForLeafType(MelreNix.Model.PropertyType.LoadClassification, entitiesToProcess, processingContext, document, isMainDocument, incomingOnly);
         }
 
         public static List<string> GetTakenLoadClassificationNames(IPropertyItem selectedElement, DocumentEntityManagerBase documentEntityManager)
@@ -137,7 +137,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             // passed there. A sync run therefore compares only against in-scope classifications.
             // The list is built once before scanning so the document isn't queried again for each
             // item.
-            return FindMatchingDuplicateLeafType(PropertyType.LoadClassification, ElementStore.GetAllLoadClassifications(document, true, documentEntityManager, incomingOnly).ToList(), documentEntityManager, interseptedEntities, incomingOnly, ProgressHelper, continueScanningCheckFunc);
+            return FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.LoadClassification, ElementStore.GetAllLoadClassifications(document, true, documentEntityManager, incomingOnly).ToList(), documentEntityManager, interseptedEntities, incomingOnly, ProgressHelper, continueScanningCheckFunc);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         public SoapSubcategoriesGroupItem(PropertyExplorerContext context)
         {
             Context = context;
-            PropertyType = PropertyType.Subcategory;
+            PropertyType = MelreNix.Model.PropertyType.Subcategory;
             AcquireImageAndName();
         }
 
@@ -214,8 +214,8 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 .GetMappingForAssignment()
                 .Where(x =>
                     !x.IsDeleted.GetValueOrDefault(false)
-                && (x.SourcePropertyIdentifier?.PropertyType == (int)PropertyType.Subcategory
-                || x.SourcePropertyIdentifier?.PropertyType == (int)PropertyType.LineStyle));
+                && (x.SourcePropertyIdentifier?.PropertyType == (int)MelreNix.Model.PropertyType.Subcategory
+                || x.SourcePropertyIdentifier?.PropertyType == (int)MelreNix.Model.PropertyType.LineStyle));
 
             var propertyItemsAll = propertyItems ?? this.GetFlatListOfElementEntities();
 
@@ -447,7 +447,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
         public static void ReplaceSubcategoryInKnownPlaces(PropertyProcessingContext processingContext, Document document, bool isMainDocument, bool incomingOnly, Category sourceSubCategory, Category destSubcategory)
         {
-            RevitKBManager.CheckAndReplace(PropertyType.Subcategory, processingContext, document, isMainDocument, incomingOnly, sourceSubCategory, destSubcategory);
+            RevitKBManager.CheckAndReplace(MelreNix.Model.PropertyType.Subcategory, processingContext, document, isMainDocument, incomingOnly, sourceSubCategory, destSubcategory);
         }
 
         public static List<string> GetTakenSubcategoryNames(IPropertyItem selectedElement, DocumentEntityManagerBase documentEntityManager)
@@ -599,7 +599,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             var skipOnSecondDuplicate = documentEntityManager.InvocationContext?.Should_DuplicateCheck_SkipOnSecondDuplicate() ?? false;
             foreach (IPropertyItem entity in interseptedEntities)
             {
-                if (entity.PropertyType.GetValueOrDefault() == PropertyType.LineStyle
+                if (entity.PropertyType.GetValueOrDefault() == MelreNix.Model.PropertyType.LineStyle
                     || MappingHelper.IsValidForMapping(entity.UPI.AsPropertyIdentifierWithItemElementId(), false))
                 {
                     if (IsPropertyToBeIgnored(document, entity))
@@ -631,10 +631,10 @@ namespace Soap.LoadIntersepter.InterseptedElements
                                     continue;
                                 }
 
-                                if (entity.PropertyType.GetValueOrDefault() == PropertyType.LineStyle
+                                if (entity.PropertyType.GetValueOrDefault() == MelreNix.Model.PropertyType.LineStyle
                                     || MappingHelper.IsValidForMapping(PropertyIdentifierWithItemElementId.CreatePropertyIdentifierWithItemId(
                                         subcategory,
-                                        PropertyType.Subcategory), true))
+                                        MelreNix.Model.PropertyType.Subcategory), true))
                                 {
                                     if (continueScanningCheckFunc is not null)
                                     {
@@ -647,7 +647,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                                     }
 
                                     List<string> includeValidParams = null;
-                                    if (entity.PropertyType.GetValueOrDefault() == PropertyType.LineStyle)
+                                    if (entity.PropertyType.GetValueOrDefault() == MelreNix.Model.PropertyType.LineStyle)
                                     {
                                         // Line styles are compared with the BuiltInCategory
                                         // parameter added to the compared values.
@@ -691,7 +691,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     }
                     else
                     {
-                        AddScannedDuplicateCategories(withDuplicates, documentEntityManager, entity, PropertyType.Subcategory);
+                        AddScannedDuplicateCategories(withDuplicates, documentEntityManager, entity, MelreNix.Model.PropertyType.Subcategory);
                         if (skipOnSecondDuplicate)
                         {
                             break;

@@ -27,7 +27,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         public SoapViewTemplateGroupItem(PropertyExplorerContext context)
         {
             Context = context;
-            PropertyType = PropertyType.ViewTemplate;
+            PropertyType = MelreNix.Model.PropertyType.ViewTemplate;
 
             AcquireImageAndName();
         }
@@ -97,7 +97,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         public static IList<ElementId> GetElementIdsForCleanup(IEnumerable<IPropertyItem> entities, ProcessingResult processingResult)
         {
             var ids = new List<ElementId>();
-            foreach (var item in entities.Where(x => x.PropertyType == PropertyType.ViewTemplate && x.HasProcessingPayload))
+            foreach (var item in entities.Where(x => x.PropertyType == MelreNix.Model.PropertyType.ViewTemplate && x.HasProcessingPayload))
             {
                 // Only items that are neither allowed nor mapped are cleaned up; mapped items are
                 // handled by the mapping pass instead.
@@ -266,7 +266,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
      
         private static void ReplaceViewTemplateInKnownPlacesNEW(PropertyProcessingContext processingContext, Document document, bool isMainDocument, bool replaceOnlyInScope, View sourceElement, View destElement)
         {
-            RevitKBManager.CheckAndReplace(PropertyType.ViewTemplate, processingContext, document, isMainDocument, replaceOnlyInScope, sourceElement, destElement);
+            RevitKBManager.CheckAndReplace(MelreNix.Model.PropertyType.ViewTemplate, processingContext, document, isMainDocument, replaceOnlyInScope, sourceElement, destElement);
         }
 
         public static View GetMatchingViewTemplateTypeFromDocument(Document document, bool isMainDocumnet, PropertyIdentifier propertyIdentifier, bool ignoreCase, out int numberOfMatchForIgnoreCase, DocumentEntityManagerBase documentEntityManager, bool inScopeOnly)
@@ -382,11 +382,11 @@ namespace Soap.LoadIntersepter.InterseptedElements
                             // An entity never matches itself, and elements already claimed as
                             // duplicates are excluded.
                             var matchingDocElements = allRevitViewTemplatesIntersept.Where(x => x.Id != entity.UPI.ElementIdWrapper.ElementId && !allDuplicateCheckedIds.Contains(x.Id.GetIdValue()));//new duplicate strategy 
-                            FindMatchingDuplicates(entity, matchingDocElements, result, PropertyType.ViewTemplate, ProgressHelper, skipOnSecondDuplicate, allDuplicateCheckedIds);
+                            FindMatchingDuplicates(entity, matchingDocElements, result, MelreNix.Model.PropertyType.ViewTemplate, ProgressHelper, skipOnSecondDuplicate, allDuplicateCheckedIds);
                         }
                         else
                         {
-                            AddScannedDuplicateElements(result, entity, PropertyType.ViewTemplate);//new duplicate strategy , this creates guardian duplicate entry for given entity                            
+                            AddScannedDuplicateElements(result, entity, MelreNix.Model.PropertyType.ViewTemplate);//new duplicate strategy , this creates guardian duplicate entry for given entity                            
                             if (skipOnSecondDuplicate) break;
                         }
                         // Two entries are enough in skip mode: one original and one duplicate.

@@ -49,7 +49,7 @@ public partial class RevitEntity
           .Count();
 
         // Only external family instances, not family symbols, mark their consumer set as complete.
-        if ( propertyItem.PropertyType == PropertyType.ExternalFamily
+        if ( propertyItem.PropertyType == MelreNix.Model.PropertyType.ExternalFamily
               && propertyItem.UPI != null 
               && !propertyItem.UPI.IsFamilySymbol 
              )
@@ -72,7 +72,7 @@ public partial class RevitEntity
             var relationOverview = elementRelationInfoStore.GetRelationOverview(RelatedElementInfo.Create(document, 
                                               elementId, 
                                               isRevitObject: true, 
-                                              propertyType: PropertyType.ExternalFamily ) );
+                                              propertyType: MelreNix.Model.PropertyType.ExternalFamily ) );
 
             // Marks the set as complete only once. A set that is already complete is left alone.
             if (relationOverview != null && relationOverview.ConsumerSet_INTEGRATED.IsSetComplete == false)
