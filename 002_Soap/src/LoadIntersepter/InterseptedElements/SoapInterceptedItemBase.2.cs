@@ -79,6 +79,41 @@ namespace Soap.LoadIntersepter.InterseptedElements
             return groupItem;
         }
 
+        /// <summary>
+        /// Finds the element a property identifier names in the document, through the lookup of
+        /// the identifier's property type.
+        /// </summary>
+        public static object GetMatchingElementFromDocument(Document document, bool isMainDocument, PropertyIdentifier propertyIdentifier,
+                                                            bool isForDestination = false, bool ignoreCase = false)
+        {
+            return RevitDocumentEntityManager.GetMatchingElementFromDocument(document, isMainDocument, propertyIdentifier, isForDestination,
+                ignoreCase, out _, null, false);
+        }
+
+        /// <summary>
+        /// Deletes the elements of the given ids that are still in the document.
+        /// </summary>
+        public static void DeleteElements(Document document, IEnumerable<ElementId> elementIds)
+        {
+            foreach (var id in elementIds?.Where(x => x != null).Distinct().ToList() ?? new List<ElementId>())
+            {
+                if (document.GetElement(id)?.IsValidObject == true)
+                {
+                    document.Delete(id);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Deletes the cleanup elements together with the views and view filters that go with them.
+        /// </summary>
+        public static void DeleteElementsAndAssets(Document document, IEnumerable<ElementId> elementIds, IEnumerable<ElementId> views, IEnumerable<ElementId> viewFilters)
+        {
+            DeleteElements(document, elementIds);
+            DeleteElements(document, views);
+            DeleteElements(document, viewFilters);
+        }
+
         public string SecondaryCaption => GetTopNodeSecondaryCaption(PropertyType);
 
         public static string GetTopNodeSecondaryCaption(PropertyType? propertyType)

@@ -223,7 +223,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         public override bool DoesMappingNeedFamilyTraversal (IEnumerable<IPropertyItem> entitiesToProcess, IDocumentWrapper forDocumentWrapper,
                                                                 Func<IPropertyItem, bool> customEntityFilterPredicate = null)
         {
-            return DoesMappingNeedFamilyTraversalGeneric(entitiesToProcess, forDocumentWrapper.GetRevitDocument(),
+            return entitiesToProcess.DoesMappingNeedFamilyTraversalGeneric(forDocumentWrapper.GetRevitDocument(),
                 customEntityFilterPredicate);
         }
 
