@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using MelreNix.Analytics.POCO;
+using ChangeType = MelreNix.Analytics.POCO.ChangeType;
 using Soap.Analytics;
 using Soap.Extensions;
 using Soap.Mapping;

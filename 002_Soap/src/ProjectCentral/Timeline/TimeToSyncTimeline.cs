@@ -35,17 +35,17 @@ namespace Soap.ProjectCentral.Timeline
         {
             if (ProjectInfo != null)
             {
-                if (!SoapApplication.EventAggregator.GetEvent<ActivityFeedReceivedEvent>().Contains((Action<ActivityFeed>)OnSignalRDataReceived))
+                if (!SoapApplication.EventAggregator.GetEvent<ActivityFeedReceivedEvent>().Contains((Action<Models.ActivityFeed>)OnSignalRDataReceived))
                 {
                     // Only feed entries for this project whose ReferredDocumentType is 2 are
                     // accepted. The strong subscription lasts until Dispose, and the Contains
                     // check stops a duplicate subscription on each refresh.
-                    SoapApplication.EventAggregator.GetEvent<ActivityFeedReceivedEvent>().Subscribe((Action<ActivityFeed>)OnSignalRDataReceived, ThreadOption.UIThread, true, (ActivityFeed x) => x.ReferredDocumentType.GetValueOrDefault() == 2 && string.Equals(x.ProjectGuid, ProjectInfo.ProjectCookieGuid));
+                    SoapApplication.EventAggregator.GetEvent<ActivityFeedReceivedEvent>().Subscribe((Action<Models.ActivityFeed>)OnSignalRDataReceived, ThreadOption.UIThread, true, (Models.ActivityFeed x) => x.ReferredDocumentType.GetValueOrDefault() == 2 && string.Equals(x.ProjectGuid, ProjectInfo.ProjectCookieGuid));
                 }
             }
         }
 
-        public void OnSignalRDataReceived(ActivityFeed data)
+        public void OnSignalRDataReceived(Models.ActivityFeed data)
         {
             try
             {
@@ -70,7 +70,7 @@ namespace Soap.ProjectCentral.Timeline
         {
             if (disposing)
             {
-                SoapApplication.EventAggregator.GetEvent<ActivityFeedReceivedEvent>().Unsubscribe((Action<ActivityFeed>)OnSignalRDataReceived);
+                SoapApplication.EventAggregator.GetEvent<ActivityFeedReceivedEvent>().Unsubscribe((Action<Models.ActivityFeed>)OnSignalRDataReceived);
             }
             base.Dispose(disposing);
         }

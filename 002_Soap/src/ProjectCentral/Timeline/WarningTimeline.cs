@@ -64,7 +64,7 @@ namespace Soap.ProjectCentral.Timeline
                 );
         }
 
-        public void OnSignalRDataReceived(ActivityFeed data)
+        public void OnSignalRDataReceived(Models.ActivityFeed data)
         {
             try
             {
