@@ -521,7 +521,7 @@ namespace Soap.Analytics
                                 // A clubbed record is added to this target only if no other target
                                 // already holds an equal record, so each record is added to at
                                 // most one target.
-                                if (!originalCHsToAssimilateTo.Where(x => x != originalCH).SelectMany(x => x.ChRecs).Any(x => crComparer.Equals(x, generatedCR)))
+                                if (!originalCHsToAssimilateTo.Where(x => x != originalCH).SelectMany(x => x.ChangeRecords).Any(x => crComparer.Equals(x, generatedCR)))
                                 {
                                     allChangeRecords.Add(generatedCR.Clone());
                                 }

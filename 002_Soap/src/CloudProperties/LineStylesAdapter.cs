@@ -155,7 +155,7 @@ namespace Soap.CloudProperties
 
             var um = new CloudProperty
             {
-                PropertyType = (int)GuardianPropertyKinds.LineStyle,
+                PropertyType = (int)MelreNix.Model.PropertyType.LineStyle,
                 PropertyBasicInfo = new PropertyBasicInfo(lineStyleCategory?.Name),
                 LineStyleDetails = new LineStylePropertyDetails()
                 {

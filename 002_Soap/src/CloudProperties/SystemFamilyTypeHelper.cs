@@ -31,7 +31,7 @@ namespace Soap.CloudProperties
             // property is still built and handed to the factory.
             var cloudProperty = new CloudProperty
             {
-                PropertyType = (int)GuardianPropertyKinds.SystemFamilyType,
+                PropertyType = (int)MelreNix.Model.PropertyType.SystemFamilyType,
                 ParameterCollection = new List<GuardianParameter>(),
                 PropertyBasicInfo = new PropertyBasicInfo
                 {

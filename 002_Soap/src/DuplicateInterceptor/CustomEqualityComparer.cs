@@ -297,7 +297,7 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
     /// includeProperties is applied last, so it can bring back both fixed and added property names.
     /// Methods have no include list.
     /// </summary>
-    public CustomEqualityComparer(int level, List<string>? additionalIgnoreProperties = null, 
+    public CustomEqualityComparer(int level = 0, List<string>? additionalIgnoreProperties = null, 
             List<string>? additionalIgnoreMethods = null, IEnumerable<string>? includeProperties = null,
             bool excludeMethodComparison = false) {
         this.comparerLevel = level;

@@ -22,6 +22,13 @@ public static class TypeExtensions {
     }
 
     /// <summary>
+    /// The member's attribute of type T, inherited ones included, or null.
+    /// </summary>
+    public static T GetAttribute<T>(this MemberInfo member) where T : Attribute {
+        return member.GetCustomAttribute<T>(true);
+    }
+
+    /// <summary>
     /// Gets the Type of a FieldInfo, PropertyInfo, MethodInfo, EventInfo member.
     /// </summary>
     /// <param name="member">A FieldInfo, PropertyInfo, MethodInfo, EventInfo object</param>

@@ -354,6 +354,11 @@ namespace Soap.Mapping
             return ConvertToCloudPropertyChangesetV2(result);
         }
 
+        private static IList<CloudPropertyChangesetV2> ConvertToCloudPropertyChangesetV2(IList<CloudPropertyChangesetV2SearchModel> searchModels)
+        {
+            return searchModels?.Select(CloudPropertyChangesetV2.Create).ToList() ?? new List<CloudPropertyChangesetV2>();
+        }
+
         /// <summary>
         /// Synchronous wrapper around RefreshBasicCacheDataAsync for callers that cannot await; the
         /// flags choose which parts of the cache are refreshed.

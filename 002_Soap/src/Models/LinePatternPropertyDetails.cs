@@ -35,6 +35,9 @@ namespace Soap.Models
 
       private string unit;
 
+      [JsonIgnore]
+      public Soap.Models.Enums.PropertyUnit? LinePatternUnitEnum => Enum.TryParse(Unit, out Soap.Models.Enums.PropertyUnit u) ? u : (Soap.Models.Enums.PropertyUnit?)null;
+
 
       /// <summary>
       /// Gets or sets the pattern segments.
