@@ -354,6 +354,35 @@ namespace Soap.Mapping
             return ConvertToCloudPropertyChangesetV2(result);
         }
 
+        private static IList<ChangesetV2> ConvertToChangeSetsV2(IList<ChangesetV2SearchModel> searchModels)
+        {
+            return searchModels?.Select(ChangesetV2.Create).ToList() ?? new List<ChangesetV2>();
+        }
+
+        /// <summary>
+        /// Asks the server for the parts of the cache the flags name; the current cache tells it
+        /// the default mapset and the mapsets whose details are loaded.
+        /// </summary>
+        public async Task<BasicCacheData> RefreshBasicCacheDataAsync(BasicCacheData currentCacheData, bool getProjects, bool getMapsets, bool getWorkspaceInfo)
+        {
+            var requestOptions = new RequestOptionsRefreshBasicCacheData()
+            {
+                LicenseGuid = CompanyId,
+                CurrentDefaultMapsetForProjects = currentCacheData?.MappingSetList?.FirstOrDefault(x => x.IsDefault == true)?.Id,
+                MapsetIdsForDetails = currentCacheData?.MappingSetList?.Where(x => x.IsDetailsLoaded).Select(x => x.Id).ToList(),
+                GetProjects = getProjects,
+                GetMapsets = getMapsets,
+                GetWorkspaceInfo = getWorkspaceInfo,
+                IncludeSharedParameterTransitiveMappings = true,
+                IsVersion3O3OrLater = true
+            };
+            OperationTracker ot = OperationTracker.NewEntry();
+            DiagnosticLogging.Instance.LogIfEnabled(() => $"Entering - RefreshBasicCacheDataAsync {Thread.CurrentThread.ManagedThreadId}", () => ot);
+            var result = await Instance.ApiClient.RefreshBasicCacheDataAsync(requestOptions).ConfigureAwait(false);
+            DiagnosticLogging.Instance.LogIfEnabled(() => $"Exiting - RefreshBasicCacheDataAsync {Thread.CurrentThread.ManagedThreadId}", () => ot);
+            return result;
+        }
+
         private static IList<CloudPropertyChangesetV2> ConvertToCloudPropertyChangesetV2(IList<CloudPropertyChangesetV2SearchModel> searchModels)
         {
             return searchModels?.Select(CloudPropertyChangesetV2.Create).ToList() ?? new List<CloudPropertyChangesetV2>();
