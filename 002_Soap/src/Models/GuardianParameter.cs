@@ -35,6 +35,18 @@ namespace Soap.Models
         /// </summary>
         private const string OrdinateDimensionSettingCaption = "Edit...";
 
+        /// <summary>Reads a backing field.</summary>
+        private T Get<T>(ref T field) => field;
+
+        /// <summary>Stores value in the backing field; true when it changed. The caller raises the notification.</summary>
+        private bool Set<T>(ref T field, T value)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+                return false;
+            field = value;
+            return true;
+        }
+
         //----------------------------------------------------------------------
         public GuardianParameter(bool defaultInitialize = true)
         {

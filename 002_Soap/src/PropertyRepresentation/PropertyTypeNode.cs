@@ -64,7 +64,7 @@ namespace Soap.PropertyRepresentation
                 // fall back to the element's own identity.
                 pi = changeRecord.MappingState == null
                     ? (changeRecord?.GetOrCreateElementPIII()?.PI)
-                    : (!isTransactionInsight && changeRecord.IsMappingProcessed == true && changeRecord.MappingState.DestPTI != null && (changeRecord.PostProcessingOrOriginalChangeType_int == (int)Soap.Revit.ChangeType.Modified || changeRecord.PostProcessingOrOriginalChangeType_int == (int)Soap.Revit.ChangeType.Added)
+                    : (!isTransactionInsight && changeRecord.IsMappingProcessed == true && changeRecord.MappingState.DestPTI != null && (changeRecord.PostProcessingOrOriginalChangeType_int == (int)MelreNix.Analytics.POCO.ChangeType.Modified || changeRecord.PostProcessingOrOriginalChangeType_int == (int)MelreNix.Analytics.POCO.ChangeType.Added)
                         ? changeRecord.MappingState.GetDestinationPI(changeRecord?.GetOrCreateElementPIII()?.PI)
                         : (changeRecord?.GetOrCreateElementPIII()?.PI)
                     );
@@ -107,16 +107,16 @@ namespace Soap.PropertyRepresentation
             }
 
 
-            if (propertyType == PropertyType.FillPattern)
+            if (propertyType == MelreNix.Model.PropertyType.FillPattern)
             {
                 var parentName = pi.FillPatternTypeName;
                 propertyNode.CreateItemNode(parentName, null, pi.ItemName, pi, changeRecord.IsUsed, changeRecord.UsageCount, mappingContainerDescription, wasRenameCandidate, mappingContainer, isExistingAndUnchangedMapping, isTransactionInsight: isTransactionInsight);
             }
-            else if (propertyType == PropertyType.LinePattern || propertyType == PropertyType.Material || propertyType == PropertyType.LoadClassification || propertyType == PropertyType.ViewFilter || propertyType == PropertyType.ViewTemplate)
+            else if (propertyType == MelreNix.Model.PropertyType.LinePattern || propertyType == MelreNix.Model.PropertyType.Material || propertyType == MelreNix.Model.PropertyType.LoadClassification || propertyType == MelreNix.Model.PropertyType.ViewFilter || propertyType == MelreNix.Model.PropertyType.ViewTemplate)
             {
                 propertyNode.CreateItemNode(null, null, pi.ItemName, pi, changeRecord.IsUsed, changeRecord.UsageCount, mappingContainerDescription, wasRenameCandidate, mappingContainer, isExistingAndUnchangedMapping, isTransactionInsight: isTransactionInsight);
             }
-            else if (propertyType == PropertyType.Subcategory || propertyType == PropertyType.LineStyle)
+            else if (propertyType == MelreNix.Model.PropertyType.Subcategory || propertyType == MelreNix.Model.PropertyType.LineStyle)
             {
                 var categoryTypeLabel = Soap.Utils.RevitUtils.GetCategoryTypeLabel(pi.CategoryTypeCode);
 
@@ -156,7 +156,7 @@ namespace Soap.PropertyRepresentation
                 {
                     // Line styles are listed flat, even though the same organization check still
                     // decides whether they appear.
-                    if (propertyType == PropertyType.LineStyle)
+                    if (propertyType == MelreNix.Model.PropertyType.LineStyle)
                     {
                         propertyNode.CreateItemNode(null, null, pi.ItemName, pi, changeRecord.IsUsed, changeRecord.UsageCount, mappingContainerDescription, wasRenameCandidate, mappingContainer, isExistingAndUnchangedMapping, isTransactionInsight: isTransactionInsight);
                     }
@@ -169,7 +169,7 @@ namespace Soap.PropertyRepresentation
                     }
                 }
             }
-            else if (propertyType == PropertyType.SharedParameter)
+            else if (propertyType == MelreNix.Model.PropertyType.SharedParameter)
             {
                 string parentName = null;
                 if (pi.ItemForgeTypeIdObject != null)
@@ -182,7 +182,7 @@ namespace Soap.PropertyRepresentation
                     propertyNode.CreateItemNode(parentName, null, pi.ItemName, pi, changeRecord.IsUsed, changeRecord.UsageCount, mappingContainerDescription, wasRenameCandidate, mappingContainer, isExistingAndUnchangedMapping, isTransactionInsight: isTransactionInsight);
                 }
             }
-            else if (propertyType == PropertyType.ExternalFamily)
+            else if (propertyType == MelreNix.Model.PropertyType.ExternalFamily)
             {
                 var familyOrganizationInfo = CustomPropertyOrganizationManager.GetOrganizationalParent_externalType(
                     pi.CategoryTypeCode,
@@ -221,7 +221,7 @@ namespace Soap.PropertyRepresentation
                     propertyNode.CreateItemNode(familyOrganizationInfo.Level1Parent, familyOrganizationInfo.Level2Parent, pi.ItemName, pi, changeRecord.IsUsed, changeRecord.UsageCount, mappingContainerDescription, wasRenameCandidate, mappingContainer, isExistingAndUnchangedMapping, isTransactionInsight: isTransactionInsight);
                 }
             }
-            else if (propertyType == PropertyType.SystemFamily)
+            else if (propertyType == MelreNix.Model.PropertyType.SystemFamily)
             {
                 int familyCategoryTypeInt = -1;
                 if (document?.OwnerFamily?.FamilyCategory?.CategoryType != null)
@@ -297,7 +297,7 @@ namespace Soap.PropertyRepresentation
             {
                 if (familyNames.Any(x => !string.IsNullOrWhiteSpace(x)))
                 {
-                    if (propertyNode.PropertyType == PropertyType.SystemFamily)
+                    if (propertyNode.PropertyType == MelreNix.Model.PropertyType.SystemFamily)
                     {
                         int familyCategoryTypeInt = -1;
                         if (document?.OwnerFamily?.FamilyCategory?.CategoryType != null)
@@ -394,47 +394,47 @@ namespace Soap.PropertyRepresentation
                 Caption = SoapInterceptedItemBase.GetTopNodeCaptionByPropertyType(propertyType),
                 PropertyType = propertyType
             };
-            if (propertyType == PropertyType.FillPattern)
+            if (propertyType == MelreNix.Model.PropertyType.FillPattern)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/FillPatterns16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.LinePattern)
+            else if (propertyType == MelreNix.Model.PropertyType.LinePattern)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/LinePatterns16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.Material)
+            else if (propertyType == MelreNix.Model.PropertyType.Material)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/Materials16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.Subcategory)
+            else if (propertyType == MelreNix.Model.PropertyType.Subcategory)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/ObjectStyles16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.LineStyle)
+            else if (propertyType == MelreNix.Model.PropertyType.LineStyle)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/LineStyles16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.SharedParameter)
+            else if (propertyType == MelreNix.Model.PropertyType.SharedParameter)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/SharedParameter16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.ViewFilter)
+            else if (propertyType == MelreNix.Model.PropertyType.ViewFilter)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/ViewFilter16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.ViewTemplate)
+            else if (propertyType == MelreNix.Model.PropertyType.ViewTemplate)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/ViewTemplate16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.ExternalFamily)
+            else if (propertyType == MelreNix.Model.PropertyType.ExternalFamily)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/Families16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.SystemFamily)
+            else if (propertyType == MelreNix.Model.PropertyType.SystemFamily)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/Families16.png", UriKind.Relative));
             }
-            else if (propertyType == PropertyType.LoadClassification)
+            else if (propertyType == MelreNix.Model.PropertyType.LoadClassification)
             {
                 top.Image = new BitmapImage(new Uri("/Guardian;component/Resources/LoadClassification16.png", UriKind.Relative));
             }
