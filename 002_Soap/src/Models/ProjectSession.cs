@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Soap.MVVM;
+using Soap.Utils;
+using System.Text;
 using Soap.ProjectCentral.DataManipulation;
 
 namespace Soap.Models
@@ -80,5 +82,43 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "LastMRUTime")]
         public DateTime? LastMRUTime { get; set; }
+
+        /// <summary>Milliseconds between two heartbeats of an open session.</summary>
+        public const double HEARTBEAT_INTERVAL = 60000d;
+
+        /// <summary>The last heartbeat of the session (UTC).</summary>
+        [JsonProperty(PropertyName = "LastHeartBeat")]
+        public DateTime? LastHeartBeat { get; set; }
+
+        /// <summary>Until when the session is known to be alive: its close, else its last heartbeat, else its opening.</summary>
+        [JsonIgnore]
+        public DateTime? TimeTillAliveLocal => (ClosedTime ?? LastHeartBeat ?? OpenedTime)?.ToLocalTime();
+
+        /// <summary>Takes the later heartbeat and the closed time of another copy of this session.</summary>
+        public void AcquireSyncHeartbeatAndClosedTime(ProjectSession projectSession)
+        {
+            if (projectSession == null)
+                return;
+            if (projectSession.LastHeartBeat > LastHeartBeat || LastHeartBeat == null)
+                LastHeartBeat = projectSession.LastHeartBeat;
+            ClosedTime = projectSession.ClosedTime ?? ClosedTime;
+            RefreshProperty(nameof(TimeTillAliveLocal));
+        }
+
+        /// <summary>One log line: guid, user, opened, alive till and closed times.</summary>
+        public string Emit()
+        {
+            var sb = new StringBuilder();
+            sb.Append($"{ProjectSessionGuid}");
+            sb.Append("\t");
+            sb.Append($"{StringUtils.FixedWidth(Username, 15)}");
+            sb.Append("\t");
+            sb.Append($"{StringUtils.FixedWidth($"Opened l: {OpenedTimeLocal}", 30)}");
+            sb.Append("\t");
+            sb.Append($"{StringUtils.FixedWidth($"Alive l: {TimeTillAliveLocal}", 30)}");
+            sb.Append("\t");
+            sb.Append($"Closed l: {ClosedTimeLocal}");
+            return sb.ToString();
+        }
     }
 }
