@@ -12,5 +12,11 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "RuleName")]
         public string RuleName { get; set; }
+
+        /// <summary>A new rule with no name and no conditions yet.</summary>
+        public static FileTypeRule CreateDefault()
+        {
+            return new FileTypeRule { Conditions = new List<PathBasedCondition>() };
+        }
     }
 }
