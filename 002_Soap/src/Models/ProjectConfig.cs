@@ -23,6 +23,12 @@ namespace Soap.Models
         [JsonProperty(PropertyName = "IsLocked")]
         public bool? IsLocked { get; set; }
 
+        [JsonProperty(PropertyName = "AdminAssistanceSettings")]
+        public AdminAssistanceSettings AdminAssistanceSettings { get; set; }
+
+        /// <summary>A locked config's settings are not for project admins to take.</summary>
+        public bool IsConfigSettingLockedForCurrentProjectAdmin() => IsLocked == true;
+
         [JsonIgnore]
         public bool IsModelDirty { get; set; }
 
