@@ -38,13 +38,13 @@ namespace Soap.Models
         public string ProjectCookieGuid { get; set; }
 
         [JsonProperty(PropertyName = "ProjectSettingsDetail")]
-        public ProjectSettingsDetailLocal ProjectSettingsDetail { get; set; }
+        public ProjectSettingsDetail ProjectSettingsDetail { get; set; }
     
         /// <summary>Gives the project its own settings detail, with these settings as its parent.</summary>
         public void SetProjectSettingsDetail(ProjectSettingsDetailLocal projectSettingsDetail)
         {
-            projectSettingsDetail?.SetParentProjectSettings(this);
-            ProjectSettingsDetail = projectSettingsDetail;
+            ProjectSettingsDetail = ProjectSettingsDetailLocal.Convert(projectSettingsDetail);
+            ProjectSettingsDetail?.SetParentProjectSettings(this);
             RefreshProperty(nameof(ProjectSettingsDetail));
         }
 

@@ -45,5 +45,22 @@ namespace Soap.Models
         IList<ProjectTransaction> _projectTransactions;
         [JsonProperty(PropertyName = "ProjectTransactions")]
         public IList<ProjectTransaction> ProjectTransactions { get => _projectTransactions; set { if (Equals(_projectTransactions, value)) { return; } _projectTransactions = value; OnPropertyChanged(nameof(ProjectTransactions)); } }
-    }
+    
+        [JsonIgnore]
+        private ProjectSettings parentProjectSettings;
+
+        [JsonIgnore]
+        public bool IsParentProjectSettingsNull => parentProjectSettings == null;
+
+        /// <summary>The project settings this detail belongs to, when it is a project's own.</summary>
+        public void SetParentProjectSettings(ProjectSettings projectSettings)
+        {
+            parentProjectSettings = projectSettings;
+        }
+
+        public void SetProjectTransactions(IList<ProjectTransaction> projectTransactions)
+        {
+            ProjectTransactions = projectTransactions;
+        }
+}
 }

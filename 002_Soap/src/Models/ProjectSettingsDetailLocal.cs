@@ -1,44 +1,29 @@
-using Newtonsoft.Json;
-
 namespace Soap.Models
 {
     /// <summary>
-    /// A project's own settings detail, held in its ProjectSettings and knowing them as its parent.
+    /// A settings detail held as a project's own (set through ProjectSettings.SetProjectSettingsDetail)
+    /// rather than taken from its config. A plain detail converts to it implicitly.
     /// </summary>
-    public class ProjectSettingsDetailLocal : ProjectSettingsDetail
+    public class ProjectSettingsDetailLocal
     {
-        [JsonIgnore]
-        private ProjectSettings parentProjectSettings;
+        private ProjectSettingsDetail detail;
 
-        [JsonIgnore]
-        public bool IsParentProjectSettingsNull => parentProjectSettings == null;
-
-        public void SetParentProjectSettings(ProjectSettings projectSettings)
+        public static implicit operator ProjectSettingsDetailLocal(ProjectSettingsDetail detail)
         {
-            parentProjectSettings = projectSettings;
+            return detail == null ? null : new ProjectSettingsDetailLocal { detail = detail };
         }
 
-        /// <summary>The detail as the plain kind configs hold; null for null.</summary>
+        /// <summary>The detail itself; null for null.</summary>
         public static ProjectSettingsDetail Convert(ProjectSettingsDetailLocal detailLocal)
         {
-            return detailLocal;
+            return detailLocal?.detail;
         }
 
-        /// <summary>
-        /// The detail as the project's own, with parent as its parent; a plain detail is copied
-        /// into a local one by a JSON round trip. Null for null.
-        /// </summary>
+        /// <summary>The detail as parent's own.</summary>
         public static ProjectSettingsDetailLocal Convert(ProjectSettings parent, ProjectSettingsDetail detail)
         {
-            var detailLocal = detail as ProjectSettingsDetailLocal;
-            if (detailLocal == null && detail != null)
-            {
-                detailLocal = JsonConvert.DeserializeObject<ProjectSettingsDetailLocal>(JsonConvert.SerializeObject(detail));
-                // The copy leaves out the runtime-only validators; they are made again.
-                detailLocal?.UserInteractionSettings?.EnsureCompletionValidators();
-            }
-            detailLocal?.SetParentProjectSettings(parent);
-            return detailLocal;
+            detail?.SetParentProjectSettings(parent);
+            return detail;
         }
     }
 }
