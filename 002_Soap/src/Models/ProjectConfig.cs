@@ -46,5 +46,23 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "ProjectSettingsDetail")]
         public ProjectSettingsDetail ProjectSettingsDetail { get; set; }
+
+        /// <summary>Takes the values of another copy of this config, in place.</summary>
+        public void Acquire(ProjectConfig other)
+        {
+            if (other == null)
+                return;
+            Id = other.Id;
+            Name = other.Name;
+            IsDefault = other.IsDefault;
+            IsDeleted = other.IsDeleted;
+            IsLocked = other.IsLocked;
+            ModifiedBy = other.ModifiedBy;
+            ModifiedDateUtc = other.ModifiedDateUtc;
+            AdminAssistanceSettings = other.AdminAssistanceSettings;
+            HasProjectSettingsDetail = other.HasProjectSettingsDetail;
+            ProjectSettingsDetail = other.ProjectSettingsDetail;
+            RefreshAllProperties();
+        }
     }
 }
