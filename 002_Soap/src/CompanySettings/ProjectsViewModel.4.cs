@@ -163,6 +163,11 @@ public partial class ProjectsViewModel : ViewModelBase
     public FilterViewModel CurrentTabFilter => CurrentTab?.Filter;
 
     /// <summary>
+    /// The settings of the current tab; null when no tab is selected.
+    /// </summary>
+    public CustomTabSettings TabSetting => CurrentTab?.CustomSetting;
+
+    /// <summary>
     /// A missing group, or one whose name is empty or only whitespace, shows NoneString.
     /// </summary>
     public string CurrentOpenProjectGroupName =>

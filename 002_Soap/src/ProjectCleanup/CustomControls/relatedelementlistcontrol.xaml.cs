@@ -78,8 +78,8 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(IsExpandedProperty, value);
-                RefreshProperty(_.IsExpandedAndShowExpandedButton);
-                RefreshProperty(_.IsExpanded);
+                RefreshProperty(nameof(IsExpandedAndShowExpandedButton));
+                RefreshProperty(nameof(IsExpanded));
             }
         }
         public static readonly DependencyProperty IsExpandedProperty =
@@ -107,7 +107,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(LastSelectedEntityProperty, value);
-                RefreshProperty(_.LastSelectedEntity);
+                RefreshProperty(nameof(LastSelectedEntity));
             }
         }
         public static readonly DependencyProperty LastSelectedEntityProperty =
@@ -142,7 +142,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(SelectedItemsListProperty, value);
-                RefreshProperty(_.SelectedItemsList);
+                RefreshProperty(nameof(SelectedItemsList));
             }
         }
         public static readonly DependencyProperty SelectedItemsListProperty =
@@ -161,8 +161,8 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(InterseptedElementsProperty, value);
-                RefreshProperty(_.HasInterseptedElements);
-                RefreshProperty(_.InterseptedElements);
+                RefreshProperty(nameof(HasInterseptedElements));
+                RefreshProperty(nameof(InterseptedElements));
             }
         }
         public static readonly DependencyProperty InterseptedElementsProperty =
@@ -190,8 +190,8 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(NoPropertySelectedMessageProperty, value);
-                RefreshProperty(_.NoPropertySelectedMessageWithAngles);
-                RefreshProperty(_.NoPropertySelectedMessage);
+                RefreshProperty(nameof(NoPropertySelectedMessageWithAngles));
+                RefreshProperty(nameof(NoPropertySelectedMessage));
             }
         }
         public static readonly DependencyProperty NoPropertySelectedMessageProperty =
@@ -229,7 +229,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(CollapseButtonRightToContentProperty, value);
-                RefreshProperty(_.CollapseButtonRightToContent);
+                RefreshProperty(nameof(CollapseButtonRightToContent));
             }
         }
         public static readonly DependencyProperty CollapseButtonRightToContentProperty =
@@ -282,8 +282,8 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(NoRelatedElementMessageProperty, value);
-                RefreshProperty(_.NoItemMessage);
-                RefreshProperty(_.NoRelatedElementMessage);
+                RefreshProperty(nameof(NoItemMessage));
+                RefreshProperty(nameof(NoRelatedElementMessage));
             }
         }
         public static readonly DependencyProperty NoRelatedElementMessageProperty =
@@ -306,10 +306,10 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 canSelectedPropertyHaveDependentsFlag = value;
-                RefreshProperty(_.NoItemMessage);
-                RefreshProperty(_.CanAnalyzeElementUsage);
-                RefreshProperty(_.ShowAnalyzeButton);
-                RefreshProperty(_.CanSelectedPropertyHaveDependentsFlag);
+                RefreshProperty(nameof(NoItemMessage));
+                RefreshProperty(nameof(CanAnalyzeElementUsage));
+                RefreshProperty(nameof(ShowAnalyzeButton));
+                RefreshProperty(nameof(CanSelectedPropertyHaveDependentsFlag));
             }
         }
         #endregion
@@ -374,7 +374,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(AllowAnalyzingProperty, value);
-                RefreshProperty(_.AllowAnalyzing);
+                RefreshProperty(nameof(AllowAnalyzing));
             }
         }
         public static readonly DependencyProperty AllowAnalyzingProperty =
@@ -447,9 +447,9 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(RelatedElementsProperty, value);
-                RefreshProperty(_.HasRelatedElements);
-                RefreshProperty(_.RelatedElementsCount);
-                RefreshProperty(_.RelatedElements);
+                RefreshProperty(nameof(HasRelatedElements));
+                RefreshProperty(nameof(RelatedElementsCount));
+                RefreshProperty(nameof(RelatedElements));
             }
         }
         public static readonly DependencyProperty RelatedElementsProperty =
@@ -500,7 +500,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(DeveloperModeProperty, value);
-                RefreshProperty(_.DeveloperMode);
+                RefreshProperty(nameof(DeveloperMode));
             }
         }
         public static readonly DependencyProperty DeveloperModeProperty =
@@ -519,7 +519,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(IsRelatedElementBeingSearchedProperty, value);
-                RefreshProperty(_.IsRelatedElementBeingSearched);
+                RefreshProperty(nameof(IsRelatedElementBeingSearched));
             }
         }
         public static readonly DependencyProperty IsRelatedElementBeingSearchedProperty =
@@ -538,7 +538,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(ExpandedStateCaptionProperty, value);
-                RefreshProperty(_.ExpandedStateCaption);
+                RefreshProperty(nameof(ExpandedStateCaption));
             }
         }
         public static readonly DependencyProperty ExpandedStateCaptionProperty =
@@ -557,7 +557,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(RevitDocumentProperty, value);
-                RefreshProperty(_.RevitDocument);
+                RefreshProperty(nameof(RevitDocument));
             }
         }
         public static readonly DependencyProperty RevitDocumentProperty =
@@ -576,7 +576,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(DocumentEntityManagerProperty, value);
-                RefreshProperty(_.DocumentEntityManager);
+                RefreshProperty(nameof(DocumentEntityManager));
             }
         }
         public static readonly DependencyProperty DocumentEntityManagerProperty =
@@ -595,7 +595,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(LookRelatedInIncomingOnlyProperty, value);
-                RefreshProperty(_.LookRelatedInIncomingOnly);
+                RefreshProperty(nameof(LookRelatedInIncomingOnly));
             }
         }
         public static readonly DependencyProperty LookRelatedInIncomingOnlyProperty =
@@ -614,12 +614,12 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(LookRelatedUsagesProperty, value);
-                RefreshProperty(_.NoItemMessage);
-                RefreshProperty(_.AnalyzeCaption);
-                RefreshProperty(_.CanAnalyzeElementUsage);
-                RefreshProperty(_.ShowAnalyzeButton);
-                RefreshProperty(_.HasInterseptedElements);
-                RefreshProperty(_.LookRelatedUsages);
+                RefreshProperty(nameof(NoItemMessage));
+                RefreshProperty(nameof(AnalyzeCaption));
+                RefreshProperty(nameof(CanAnalyzeElementUsage));
+                RefreshProperty(nameof(ShowAnalyzeButton));
+                RefreshProperty(nameof(HasInterseptedElements));
+                RefreshProperty(nameof(LookRelatedUsages));
             }
         }
         public static readonly DependencyProperty LookRelatedUsagesProperty =
@@ -643,10 +643,10 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(SelectedInterseptedElementProperty, value);
-                RefreshProperty(_.CanSelectedPropertyHaveDependents);
-                RefreshProperty(_.IsSelectedElementRelationDetailSetComplete);
-                RefreshProperty(_.NoItemMessage);
-                RefreshProperty(_.SelectedInterseptedElement);
+                RefreshProperty(nameof(CanSelectedPropertyHaveDependents));
+                RefreshProperty(nameof(IsSelectedElementRelationDetailSetComplete));
+                RefreshProperty(nameof(NoItemMessage));
+                RefreshProperty(nameof(SelectedInterseptedElement));
             }
         }
         public static readonly DependencyProperty SelectedInterseptedElementProperty =
@@ -672,7 +672,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(RelatedElementMessageProperty, value);
-                RefreshProperty(_.RelatedElementMessage);
+                RefreshProperty(nameof(RelatedElementMessage));
             }
         }
         public static readonly DependencyProperty RelatedElementMessageProperty =
@@ -692,7 +692,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(ElementRelationStoreProperty, value);
-                RefreshProperty(_.ElementRelationStore);
+                RefreshProperty(nameof(ElementRelationStore));
             }
         }
         public static readonly DependencyProperty ElementRelationStoreProperty =
@@ -711,8 +711,8 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(ShowExpandButtonProperty, value);
-                RefreshProperty(_.IsExpandedAndShowExpandedButton);
-                RefreshProperty(_.ShowExpandButton);
+                RefreshProperty(nameof(IsExpandedAndShowExpandedButton));
+                RefreshProperty(nameof(ShowExpandButton));
             }
         }
         public static readonly DependencyProperty ShowExpandButtonProperty =
@@ -747,7 +747,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(ShowInProjectCommandProperty, value);
-                RefreshProperty(_.ShowInProjectCommand);
+                RefreshProperty(nameof(ShowInProjectCommand));
             }
         }
         public static readonly DependencyProperty ShowInProjectCommandProperty =
@@ -766,7 +766,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(ExportUsageCommandProperty, value);
-                RefreshProperty(_.ExportUsageCommand);
+                RefreshProperty(nameof(ExportUsageCommand));
             }
         }
         public static readonly DependencyProperty ExportUsageCommandProperty =
@@ -785,7 +785,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(AnalyzeCommandProperty, value);
-                RefreshProperty(_.AnalyzeCommand);
+                RefreshProperty(nameof(AnalyzeCommand));
             }
         }
         public static readonly DependencyProperty AnalyzeCommandProperty =
@@ -804,9 +804,9 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(SelectedElementRelationDetailSetProperty, value);
-                RefreshProperty(_.IsSelectedElementRelationDetailSetComplete);
-                RefreshProperty(_.NoItemMessage);
-                RefreshProperty(_.SelectedElementRelationDetailSet);
+                RefreshProperty(nameof(IsSelectedElementRelationDetailSetComplete));
+                RefreshProperty(nameof(NoItemMessage));
+                RefreshProperty(nameof(SelectedElementRelationDetailSet));
             }
         }
         public static readonly DependencyProperty SelectedElementRelationDetailSetProperty =
@@ -869,9 +869,9 @@ namespace Soap.ProjectCleanup.CustomControls
             // SetValue fires RelatedElementsChanged, which rebuilds the flat list shown in the
             // list box. The setter's own refreshes do not run, hence the explicit ones after it.
             SetValue(RelatedElementsProperty, relatedElements);
-            RefreshProperty(_.NoItemMessage);
-            RefreshProperty(_.CanAnalyzeElementUsage);
-            RefreshProperty(_.ShowAnalyzeButton);
+            RefreshProperty(nameof(NoItemMessage));
+            RefreshProperty(nameof(CanAnalyzeElementUsage));
+            RefreshProperty(nameof(ShowAnalyzeButton));
         }
         #endregion
 
@@ -886,7 +886,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(ShowBottomToolbarProperty, value);
-                RefreshProperty(_.ShowBottomToolbar);
+                RefreshProperty(nameof(ShowBottomToolbar));
             }
         }
         public static readonly DependencyProperty ShowBottomToolbarProperty =
@@ -906,8 +906,8 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(ShowAnalyzeButtonAlwaysProperty, value);
-                RefreshProperty(_.ShowAnalyzeButton);
-                RefreshProperty(_.ShowAnalyzeButtonAlways);
+                RefreshProperty(nameof(ShowAnalyzeButton));
+                RefreshProperty(nameof(ShowAnalyzeButtonAlways));
             }
         }
         public static readonly DependencyProperty ShowAnalyzeButtonAlwaysProperty =
@@ -969,7 +969,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 hasInterseptedEntitiesWithIncompleteRelationCache = value;
-                RefreshProperty(_.HasInterseptedEntitiesWithIncompleteRelationCache);
+                RefreshProperty(nameof(HasInterseptedEntitiesWithIncompleteRelationCache));
             }
         }
         /// <summary>
@@ -1248,7 +1248,7 @@ namespace Soap.ProjectCleanup.CustomControls
             CanSelectedPropertyHaveDependentsFlag = CanSelectedPropertyHaveDependents;
             // The setter above already raises this when the value changes. This also raises it
             // when the value is unchanged.
-            RefreshProperty(_.CanSelectedPropertyHaveDependentsFlag);
+            RefreshProperty(nameof(CanSelectedPropertyHaveDependentsFlag));
 
             (AnalyzeCommand as ActionRelayCommand)?.InvalidateRequerySuggested();
 
@@ -1322,7 +1322,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 registeredPropertyItems = value;
-                RefreshProperty(_.RegisteredPropertyItems);
+                RefreshProperty(nameof(RegisteredPropertyItems));
             }
         }
         #endregion
@@ -1340,14 +1340,14 @@ namespace Soap.ProjectCleanup.CustomControls
 
             // Computed from a fresh enumeration against the current store and mode.
             HasInterseptedEntitiesWithIncompleteRelationCache = GetInterseptedEntitiesWithIncompleteRelationCache()?.Any() == true;
-            RefreshProperty(_.HasInterseptedEntitiesWithIncompleteRelationCache);
-            RefreshProperty(_.CollapsedStateCaption);
-            RefreshProperty(_.HasInterseptedElements);
-            RefreshProperty(_.HasRelatedElements);
-            RefreshProperty(_.RelatedElementsCount);
-            RefreshProperty(_.SelectedInterseptedElement);
-            RefreshProperty(_.CanAnalyzeElementUsage);
-            RefreshProperty(_.ShowAnalyzeButton);
+            RefreshProperty(nameof(HasInterseptedEntitiesWithIncompleteRelationCache));
+            RefreshProperty(nameof(CollapsedStateCaption));
+            RefreshProperty(nameof(HasInterseptedElements));
+            RefreshProperty(nameof(HasRelatedElements));
+            RefreshProperty(nameof(RelatedElementsCount));
+            RefreshProperty(nameof(SelectedInterseptedElement));
+            RefreshProperty(nameof(CanAnalyzeElementUsage));
+            RefreshProperty(nameof(ShowAnalyzeButton));
 
             (AnalyzeCommand as ActionRelayCommand)?.InvalidateRequerySuggested();
         }
@@ -1387,7 +1387,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 SetValue(CollapsedStateCaptionProperty, value);
-                RefreshProperty(_.CollapsedStateCaption);
+                RefreshProperty(nameof(CollapsedStateCaption));
             }
         }
         public static readonly DependencyProperty CollapsedStateCaptionProperty =
@@ -1413,7 +1413,7 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 _relatedElementsFlat = value;
-                RefreshProperty(_.RelatedElementsFlat);
+                RefreshProperty(nameof(RelatedElementsFlat));
                 var temp = _relatedElementsFlat?.Where(x => x.Data != null)?.ToList();
                 if (temp != null)
                 {
@@ -1447,16 +1447,16 @@ namespace Soap.ProjectCleanup.CustomControls
                     return;
 
                 relatedElementsFlat_DataOnly = value;
-                RefreshProperty(_.RelatedElementsFlat_DataOnly);
+                RefreshProperty(nameof(RelatedElementsFlat_DataOnly));
             }
         }
 
         private void HandleRelatedElemenets()
         {
-            RefreshProperty(_.RelatedElementsFlat);
-            RefreshProperty(_.HasRelatedElements);
-            RefreshProperty(_.RelatedElementsCount);
-            RefreshProperty(_.CollapsedStateCaption);
+            RefreshProperty(nameof(RelatedElementsFlat));
+            RefreshProperty(nameof(HasRelatedElements));
+            RefreshProperty(nameof(RelatedElementsCount));
+            RefreshProperty(nameof(CollapsedStateCaption));
 
         }
         #endregion
