@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Linq;
+using Soap.Models;
+
+namespace Soap.CompanySettings
+{
+    /// <summary>
+    /// Tab, search and profile members that the other ProjectsViewModel parts use.
+    /// </summary>
+    public partial class ProjectsViewModel
+    {
+        private List<ProjectFeedInfo> masterFeedGroupsInfo;
+        private string _headerSearchText;
+        private bool _isFilterPanelOpened;
+        private bool _isTabsLoading;
+
+        /// <summary>
+        /// The search box in the dialog's header; a change is pushed into the current tab.
+        /// </summary>
+        public string HeaderSearchText
+        {
+            get => _headerSearchText;
+            set
+            {
+                if (string.Equals(_headerSearchText, value)) return;
+                _headerSearchText = value;
+                OnPropertyChanged(nameof(HeaderSearchText));
+            }
+        }
+
+        public bool IsFilterPanelOpened
+        {
+            get => _isFilterPanelOpened;
+            set
+            {
+                if (_isFilterPanelOpened == value) return;
+                _isFilterPanelOpened = value;
+                OnPropertyChanged(nameof(IsFilterPanelOpened));
+            }
+        }
+
+        /// <summary>
+        /// True while the tabs are being (re)built, so tab changes are not handled meanwhile.
+        /// </summary>
+        public bool IsTabsLoading
+        {
+            get => _isTabsLoading;
+            set
+            {
+                if (_isTabsLoading == value) return;
+                _isTabsLoading = value;
+                OnPropertyChanged(nameof(IsTabsLoading));
+            }
+        }
+
+        /// <summary>
+        /// Makes the open tab with this guid current; an unknown guid leaves the current tab.
+        /// </summary>
+        private void SetCurrentTab(string customTabGuid)
+        {
+            var tab = Tabs.FirstOrDefault(x => string.Equals(x.CustomSetting?.CustomTabGuid, customTabGuid));
+            if (tab == null) return;
+            ProfileManager.CurrentTabGuid = customTabGuid;
+            CurrentTab = tab;
+        }
+
+        private void ClearTab()
+        {
+            Tabs.Clear();
+        }
+
+        public void SaveProfile() => ProfileManager.SaveProfile();
+
+        public void RefreshDialogProfile() => ProfileManager.RefreshDialogProfile();
+
+        /// <summary>
+        /// Stores the dialog's size with the profile when the dialog closes.
+        /// </summary>
+        public void SaveDialogProfile(double height, double width) => ProfileManager.SaveProfileOnClose(height, width);
+    }
+}
