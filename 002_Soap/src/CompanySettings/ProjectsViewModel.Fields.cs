@@ -22,7 +22,7 @@ namespace Soap.CompanySettings
     {
         private Document document;
         private Autodesk.Revit.ApplicationServices.Application application;
-        private Dispatcher UIDispatcher;
+        public Dispatcher UIDispatcher { get; private set; }
 
         private ActionRelayCommand arcv;
         private AsyncCommand<object> arcw;

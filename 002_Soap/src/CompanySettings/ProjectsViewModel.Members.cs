@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using Soap.CompanySettings.ProjectsFeed;
+using Soap.CompanySettings.ProjectsFeed.LocalProfile;
 using Soap.Models;
 
 namespace Soap.CompanySettings
@@ -13,6 +15,11 @@ namespace Soap.CompanySettings
         private string _headerSearchText;
         private bool _isFilterPanelOpened;
         private bool _isTabsLoading;
+
+        /// <summary>
+        /// The user's stored layout of this dialog: its tabs, their order and sorts.
+        /// </summary>
+        public ProfileManager ProfileManager { get; private set; }
 
         /// <summary>
         /// The search box in the dialog's header; a change is pushed into the current tab.
@@ -62,6 +69,16 @@ namespace Soap.CompanySettings
             if (tab == null) return;
             ProfileManager.CurrentTabGuid = customTabGuid;
             CurrentTab = tab;
+        }
+
+        /// <summary>
+        /// Opens a tab for the saved tab unless one is open already; a missing profile is built
+        /// from the tab's settings.
+        /// </summary>
+        private void EnsureCustomTabContext(TabProfile tabProfile, CustomTabSettings customTab)
+        {
+            if (customTab == null || Tabs.Any(x => string.Equals(x.CustomSetting?.CustomTabGuid, customTab.CustomTabGuid))) return;
+            Tabs.Add(new ProjectsTabViewModel(this, customTab, tabProfile ?? ProfileManager.GetTabProfile(customTab)));
         }
 
         private void ClearTab()

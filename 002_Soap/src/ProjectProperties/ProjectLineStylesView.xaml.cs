@@ -147,7 +147,7 @@ namespace Soap.ProjectProperties
             {
                Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option,
                Command = ViewModel.SetSortByOptionsCommand,
-               CommandParam = ProjectLineStylesViewModel.SortOption.Name,
+               CommandParam = CloudProperties.SortPropertiesBy.Name,
                IsCheckable = true,
                IsChecked = true,
                DataContext = ViewModel,
@@ -158,7 +158,7 @@ namespace Soap.ProjectProperties
             {
                Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option,
                Command = ViewModel.SetSortByOptionsCommand,
-               CommandParam = ProjectLineStylesViewModel.SortOption.Author,
+               CommandParam = CloudProperties.SortPropertiesBy.Author,
                IsCheckable = true,
                DataContext = ViewModel,
                DataBindingPath = "IsSortByAuthor"
@@ -168,7 +168,7 @@ namespace Soap.ProjectProperties
             {
                Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option,
                Command = ViewModel.SetSortByOptionsCommand,
-               CommandParam = ProjectLineStylesViewModel.SortOption.DateCreated,
+               CommandParam = CloudProperties.SortPropertiesBy.Date,
                IsCheckable = true,
                DataContext = ViewModel,
                DataBindingPath = "IsSortByDate"

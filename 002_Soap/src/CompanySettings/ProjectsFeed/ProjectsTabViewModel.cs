@@ -1,4 +1,5 @@
 using MelreNix.Model;
+using Soap.CompanySettings.ProjectsFeed.LocalProfile;
 using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
 using Soap.CustomControls;
@@ -379,13 +380,21 @@ namespace Soap.CompanySettings.ProjectsFeed
             }
         }
 
+        /// <summary>
+        /// A tab for a newly made tab setting, with a first-time profile built from it.
+        /// </summary>
+        public static ProjectsTabViewModel CreateProjectsTabViewModel(CustomTabSettings tabSetting, ProjectsViewModel projectsViewModel, ProfileManager profileManager)
+        {
+            return new ProjectsTabViewModel(projectsViewModel, tabSetting, profileManager?.GetTabProfile(tabSetting));
+        }
+
         public ProjectsTabViewModel(
             ProjectsViewModel projectsViewModel,
             CustomTabSettings clonedTabSetting,
             TabProfile tabProfile
         )
             : base(
-                  clonedTabSetting: clonedTabSetting,
+                  customTabSetting: clonedTabSetting,
                   tabProfile: tabProfile
                   )
         {

@@ -40,7 +40,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
             {
                 // A saved quick range takes priority over stored dates. Explicit From/To dates are
                 // used only when the range type is None.
-                if (savedFilter.RangeType.HasValue && savedFilter.RangeType != (int)DateRangeType.None)
+                if (savedFilter.RangeType.HasValue && savedFilter.RangeType != (int)DateRangeType.Custom)
                 {
                     // Range types not offered as checkboxes map to a wider offered range. For
                     // example, Today and Yesterday become Last2Days, and Last3Months becomes
@@ -50,7 +50,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
                 }
                 else if (!string.IsNullOrWhiteSpace(savedFilter.FromRange) &&
                          !string.IsNullOrWhiteSpace(savedFilter.ToRange) &&
-                         savedFilter.RangeType == (int)DateRangeType.None)
+                         savedFilter.RangeType == (int)DateRangeType.Custom)
                 {
                     if (isRegisteredDate)
                     {
@@ -111,7 +111,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
             if (registeredFilter != null &&
                 string.IsNullOrWhiteSpace(registeredFilter.FromRange) &&
                 string.IsNullOrWhiteSpace(registeredFilter.ToRange) &&
-                registeredFilter.RangeType != (int)DateRangeType.None)
+                registeredFilter.RangeType != (int)DateRangeType.Custom)
             {
                 registeredFilter.FromRange = _viewModel.RegisteredFromDate;
                 registeredFilter.ToRange = _viewModel.RegisteredToDate;
@@ -121,7 +121,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
             if (lastSavedFilter != null &&
                 string.IsNullOrWhiteSpace(lastSavedFilter.FromRange) &&
                 string.IsNullOrWhiteSpace(lastSavedFilter.ToRange) &&
-                lastSavedFilter.RangeType != (int)DateRangeType.None)
+                lastSavedFilter.RangeType != (int)DateRangeType.Custom)
             {
                 lastSavedFilter.FromRange = _viewModel.LastSavedFromDate;
                 lastSavedFilter.ToRange = _viewModel.LastSavedToDate;
@@ -147,7 +147,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
                 if (registeredFilter != null &&
                     !string.IsNullOrWhiteSpace(registeredFilter.FromRange) &&
                     !string.IsNullOrWhiteSpace(registeredFilter.ToRange) &&
-                    registeredFilter.RangeType != (int)DateRangeType.None)
+                    registeredFilter.RangeType != (int)DateRangeType.Custom)
                 {
                     isChanged = true;
                     existingFilter = registeredFilter;
@@ -159,7 +159,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
                 if (lastSavedFilter != null &&
                     !string.IsNullOrWhiteSpace(lastSavedFilter.FromRange) &&
                     !string.IsNullOrWhiteSpace(lastSavedFilter.ToRange) &&
-                    lastSavedFilter.RangeType != (int)DateRangeType.None)
+                    lastSavedFilter.RangeType != (int)DateRangeType.Custom)
                 {
                     isChanged = true;
                     existingFilter = lastSavedFilter;
@@ -183,7 +183,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
             // A filter is stored only if it has either a quick range other than None or both
             // dates.
             bool hasValidQuickRange = rangeFilterValue.RangeType.HasValue &&
-                rangeFilterValue.RangeType != (int)DateRangeType.None;
+                rangeFilterValue.RangeType != (int)DateRangeType.Custom;
             bool hasValidDates = !string.IsNullOrWhiteSpace(rangeFilterValue?.FromRange) &&
                 !string.IsNullOrWhiteSpace(rangeFilterValue?.ToRange);
 
