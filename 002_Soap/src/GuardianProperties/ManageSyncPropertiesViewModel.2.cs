@@ -20,7 +20,7 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogr;
+                return _lineStylePrimaryPropertyItems;
             }
             set
             {
@@ -28,9 +28,9 @@ namespace Soap.GuardianProperties
                 // no notifications. Adding or removing items inside an existing collection does
                 // not pass through here, so the dependent members are not re-notified by this
                 // setter.
-                if (Equals(aogr, value)) return;
+                if (Equals(_lineStylePrimaryPropertyItems, value)) return;
 
-                aogr = value;
+                _lineStylePrimaryPropertyItems = value;
                 // Dependent members are notified before the property itself. Bindings to the
                 // visibility flag and the aggregate lists therefore refresh before bindings to the
                 // collection, and the order should be kept consistent across all categories.
@@ -45,13 +45,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogs;
+                return _linePatternProperties;
             }
             set
             {
-                if (Equals(aogs, value)) return;
+                if (Equals(_linePatternProperties, value)) return;
 
-                aogs = value;
+                _linePatternProperties = value;
                 OnPropertyChanged(nameof(LinePatternExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -63,13 +63,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogt;
+                return _arrowheadProperties;
             }
             set
             {
-                if (Equals(aogt, value)) return;
+                if (Equals(_arrowheadProperties, value)) return;
 
-                aogt = value;
+                _arrowheadProperties = value;
                 // The notified name is ArrowheadExpanderVisibile, spelled as it stands, and must
                 // match the property declared elsewhere in the class or the binding never
                 // refreshes.
@@ -84,13 +84,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogu;
+                return _angularDimensionProperties;
             }
             set
             {
-                if (Equals(aogu, value)) return;
+                if (Equals(_angularDimensionProperties, value)) return;
 
-                aogu = value;
+                _angularDimensionProperties = value;
                 OnPropertyChanged(nameof(AngularExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -102,13 +102,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogv;
+                return _linearDimensionProperties;
             }
             set
             {
-                if (Equals(aogv, value)) return;
+                if (Equals(_linearDimensionProperties, value)) return;
 
-                aogv = value;
+                _linearDimensionProperties = value;
                 OnPropertyChanged(nameof(LinearExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -120,13 +120,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogw;
+                return _diameterDimensionProperties;
             }
             set
             {
-                if (Equals(aogw, value)) return;
+                if (Equals(_diameterDimensionProperties, value)) return;
 
-                aogw = value;
+                _diameterDimensionProperties = value;
                 OnPropertyChanged(nameof(DiameterExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -138,13 +138,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogx;
+                return _radialDimensionProperties;
             }
             set
             {
-                if (Equals(aogx, value)) return;
+                if (Equals(_radialDimensionProperties, value)) return;
 
-                aogx = value;
+                _radialDimensionProperties = value;
                 OnPropertyChanged(nameof(RadialExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -156,13 +156,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogy;
+                return _spotElevationDimensionProperties;
             }
             set
             {
-                if (Equals(aogy, value)) return;
+                if (Equals(_spotElevationDimensionProperties, value)) return;
 
-                aogy = value;
+                _spotElevationDimensionProperties = value;
                 OnPropertyChanged(nameof(SpotElevationExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -174,13 +174,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aogz;
+                return _spotCoordinatesDimensionProperties;
             }
             set
             {
-                if (Equals(aogz, value)) return;
+                if (Equals(_spotCoordinatesDimensionProperties, value)) return;
 
-                aogz = value;
+                _spotCoordinatesDimensionProperties = value;
                 OnPropertyChanged(nameof(SpotCoordinateExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -192,13 +192,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoha;
+                return _spotSlopesDimensionProperties;
             }
             set
             {
-                if (Equals(aoha, value)) return;
+                if (Equals(_spotSlopesDimensionProperties, value)) return;
 
-                aoha = value;
+                _spotSlopesDimensionProperties = value;
                 OnPropertyChanged(nameof(SpotSlopeExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -210,13 +210,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohb;
+                return _textProperties;
             }
             set
             {
-                if (Equals(aohb, value)) return;
+                if (Equals(_textProperties, value)) return;
 
-                aohb = value;
+                _textProperties = value;
                 OnPropertyChanged(nameof(TextExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -228,13 +228,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohc;
+                return _revitGridProperties;
             }
             set
             {
-                if (Equals(aohc, value)) return;
+                if (Equals(_revitGridProperties, value)) return;
 
-                aohc = value;
+                _revitGridProperties = value;
                 OnPropertyChanged(nameof(RevitGridExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -246,13 +246,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohd;
+                return _filledRegionProperties;
             }
             set
             {
-                if (Equals(aohd, value)) return;
+                if (Equals(_filledRegionProperties, value)) return;
 
-                aohd = value;
+                _filledRegionProperties = value;
                 OnPropertyChanged(nameof(FilledRegionExpanderVisible));
                 OnPropertyChanged(nameof(PropertyItemsOfAllTypes));
                 OnPropertyChanged(nameof(PropertyItems_AllTypes_UnsyncedCompleteMatch));
@@ -269,13 +269,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohe;
+                return _fillPatternPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohe, value)) return;
+                if (Equals(_fillPatternPropertyItems_AllTypes, value)) return;
 
-                aohe = value;
+                _fillPatternPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllFillPatternPrimaryPropertyItems));
             }
         }
@@ -284,13 +284,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohf;
+                return _lineStylePrimaryPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohf, value)) return;
+                if (Equals(_lineStylePrimaryPropertyItems_AllTypes, value)) return;
 
-                aohf = value;
+                _lineStylePrimaryPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllLineStylePrimaryPropertyItems));
             }
         }
@@ -299,13 +299,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohg;
+                return _linePatternPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohg, value)) return;
+                if (Equals(_linePatternPropertyItems_AllTypes, value)) return;
 
-                aohg = value;
+                _linePatternPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllLinePatternPrimaryPropertyItems));
             }
         }
@@ -314,13 +314,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohh;
+                return _arrowheadPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohh, value)) return;
+                if (Equals(_arrowheadPropertyItems_AllTypes, value)) return;
 
-                aohh = value;
+                _arrowheadPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllArrowheadProperties));
             }
         }
@@ -333,13 +333,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohi;
+                return _angularPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohi, value)) return;
+                if (Equals(_angularPropertyItems_AllTypes, value)) return;
 
-                aohi = value;
+                _angularPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllAngualrDimensionProperties));
             }
         }
@@ -348,13 +348,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohj;
+                return _linearPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohj, value)) return;
+                if (Equals(_linearPropertyItems_AllTypes, value)) return;
 
-                aohj = value;
+                _linearPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllLinearDimensionProperties));
             }
         }
@@ -363,13 +363,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohk;
+                return _diameterPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohk, value)) return;
+                if (Equals(_diameterPropertyItems_AllTypes, value)) return;
 
-                aohk = value;
+                _diameterPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllDiameterDimensionProperties));
             }
         }
@@ -378,13 +378,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohl;
+                return _radialPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohl, value)) return;
+                if (Equals(_radialPropertyItems_AllTypes, value)) return;
 
-                aohl = value;
+                _radialPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllRadialDimensionProperties));
             }
         }
@@ -393,13 +393,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohm;
+                return _spotElevationPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohm, value)) return;
+                if (Equals(_spotElevationPropertyItems_AllTypes, value)) return;
 
-                aohm = value;
+                _spotElevationPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllSpotElevationDimensionProperties));
             }
         }
@@ -408,13 +408,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohn;
+                return _spotCoordinatePropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohn, value)) return;
+                if (Equals(_spotCoordinatePropertyItems_AllTypes, value)) return;
 
-                aohn = value;
+                _spotCoordinatePropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllSpotCoordinatesDimensionProperties));
             }
         }
@@ -423,13 +423,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoho;
+                return _spotSlopePropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aoho, value)) return;
+                if (Equals(_spotSlopePropertyItems_AllTypes, value)) return;
 
-                aoho = value;
+                _spotSlopePropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllSpotSlopesDimensionProperties));
             }
         }
@@ -438,13 +438,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohp;
+                return _textPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohp, value)) return;
+                if (Equals(_textPropertyItems_AllTypes, value)) return;
 
-                aohp = value;
+                _textPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllTextProperties));
             }
         }
@@ -453,13 +453,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohq;
+                return _revitGridPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohq, value)) return;
+                if (Equals(_revitGridPropertyItems_AllTypes, value)) return;
 
-                aohq = value;
+                _revitGridPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllRevitGridProperties));
             }
         }
@@ -468,13 +468,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohr;
+                return _filledRegionPropertyItems_AllTypes;
             }
             set
             {
-                if (Equals(aohr, value)) return;
+                if (Equals(_filledRegionPropertyItems_AllTypes, value)) return;
 
-                aohr = value;
+                _filledRegionPropertyItems_AllTypes = value;
                 OnPropertyChanged(nameof(AllFilledRegionProperties));
             }
         }
@@ -487,13 +487,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohs;
+                return _actionRelayCommand;
             }
             set
             {
-                if (Equals(aohs, value)) return;
+                if (Equals(_actionRelayCommand, value)) return;
 
-                aohs = value;
+                _actionRelayCommand = value;
                 OnPropertyChanged(nameof(AutoSyncAllMatchingPropertiesCommand));
             }
         }
@@ -541,13 +541,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoht;
+                return _stateFlag;
             }
             set
             {
-                if (aoht == value) return;
+                if (_stateFlag == value) return;
 
-                aoht = value;
+                _stateFlag = value;
                 OnPropertyChanged(nameof(StartNewTransactionForChanges));
             }
         }
@@ -556,13 +556,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohu;
+                return _projectToCloudSyncDataProvider;
             }
             set
             {
-                if (Equals(aohu, value)) return;
+                if (Equals(_projectToCloudSyncDataProvider, value)) return;
 
-                aohu = value;
+                _projectToCloudSyncDataProvider = value;
                 OnPropertyChanged(nameof(SyncDataProvider));
             }
         }
@@ -575,13 +575,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohv;
+                return _propertyItemMatcher;
             }
             set
             {
-                if (Equals(aohv, value)) return;
+                if (Equals(_propertyItemMatcher, value)) return;
 
-                aohv = value;
+                _propertyItemMatcher = value;
                 OnPropertyChanged(nameof(PrimaryItemReplacedCallback));
             }
         }
@@ -618,12 +618,12 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohw;
+                return _text1;
             } private set
             {
-                if (string.Equals(aohw, value)) return;
+                if (string.Equals(_text1, value)) return;
 
-                aohw = value;
+                _text1 = value;
                 OnPropertyChanged(nameof(ArrowheadExpanderCaption));
             }
         }
@@ -632,13 +632,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohx;
+                return _text2;
             }
             private set
             {
-                if (string.Equals(aohx, value)) return;
+                if (string.Equals(_text2, value)) return;
 
-                aohx = value;
+                _text2 = value;
                 OnPropertyChanged(nameof(AngularDimensionExpanderCaption));
             }
         }
@@ -647,13 +647,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohy;
+                return _text3;
             }
             private set
             {
-                if (string.Equals(aohy, value)) return;
+                if (string.Equals(_text3, value)) return;
 
-                aohy = value;
+                _text3 = value;
                 OnPropertyChanged(nameof(LinearDimensionExpanderCaption));
             }
         }
@@ -662,13 +662,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aohz;
+                return _text4;
             }
             private set
             {
-                if (string.Equals(aohz, value)) return;
+                if (string.Equals(_text4, value)) return;
 
-                aohz = value;
+                _text4 = value;
                 OnPropertyChanged(nameof(DiameterDimensionExpanderCaption));
             }
         }
@@ -677,13 +677,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoia;
+                return _text5;
             }
             private set
             {
-                if (string.Equals(aoia, value)) return;
+                if (string.Equals(_text5, value)) return;
 
-                aoia = value;
+                _text5 = value;
                 OnPropertyChanged(nameof(RadialDimensionExpanderCaption));
             }
         }
@@ -692,13 +692,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoib;
+                return _text6;
             }
             private set
             {
-                if (string.Equals(aoib, value)) return;
+                if (string.Equals(_text6, value)) return;
 
-                aoib = value;
+                _text6 = value;
                 OnPropertyChanged(nameof(SpotElevationsExpanderCaption));
             }
         }
@@ -707,13 +707,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoic;
+                return _text7;
             }
             private set
             {
-                if (string.Equals(aoic, value)) return;
+                if (string.Equals(_text7, value)) return;
 
-                aoic = value;
+                _text7 = value;
                 OnPropertyChanged(nameof(SpotCoordinatesExpanderCaption));
             }
         }
@@ -722,13 +722,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoid;
+                return _text8;
             }
             private set
             {
-                if (string.Equals(aoid, value)) return;
+                if (string.Equals(_text8, value)) return;
 
-                aoid = value;
+                _text8 = value;
                 OnPropertyChanged(nameof(SpotSlopesExpanderCaption));
             }
         }
@@ -737,13 +737,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoie;
+                return _text9;
             }
             private set
             {
-                if (string.Equals(aoie, value)) return;
+                if (string.Equals(_text9, value)) return;
 
-                aoie = value;
+                _text9 = value;
                 OnPropertyChanged(nameof(TextExpanderCaption));
             }
         }
@@ -752,13 +752,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoif;
+                return _text10;
             }
             private set
             {
-                if (string.Equals(aoif, value)) return;
+                if (string.Equals(_text10, value)) return;
 
-                aoif = value;
+                _text10 = value;
                 OnPropertyChanged(nameof(RevitGridExpanderCaption));
             }
         }
@@ -767,13 +767,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return aoig;
+                return _text11;
             }
             private set
             {
-                if (string.Equals(aoig, value)) return;
+                if (string.Equals(_text11, value)) return;
 
-                aoig = value;
+                _text11 = value;
                 OnPropertyChanged(nameof(FilledRegionExpanderCaption));
             }
         }

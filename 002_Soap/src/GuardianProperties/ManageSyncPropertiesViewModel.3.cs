@@ -537,6 +537,14 @@ namespace Soap.GuardianProperties
                 return items;
             }
         }
+
+        /// <summary>
+        /// Items of every section that are identical to a cloud item but not yet linked. Built-in
+        /// category items are left out.
+        /// </summary>
+        public IEnumerable<IPropertyItem> PropertyItems_AllTypes_UnsyncedCompleteMatch
+            => PropertyItemsOfAllTypes.Where(x => x.IsLinked == false && x.IsMatchPresent == true && !x.IsBuiltInCategotyItem);
+
         /// <summary>
         /// Rebuilds the property lists when the show-non-synced option changes, then rewires the
         /// replacement callback and raises the change notice.

@@ -51,10 +51,10 @@ namespace Soap.GuardianProperties
                 }
 
                 _syncDataProvider = value;
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.SyncDataProvider);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.SyncDataProvider);
             }
         }
 
@@ -72,20 +72,20 @@ namespace Soap.GuardianProperties
                 }
 
                 _primaryPropertyItem = value;
-                NotifyOfPropertyChange(() => this.IsPrimaryCloudProperty);
-                NotifyOfPropertyChange(() => this.InProjectPropertyItem);
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.InCloudPropertyItem);
-                NotifyOfPropertyChange(() => this.IsNameSame);
-                NotifyOfPropertyChange(() => this.IsAddToMappingRuleAllowed);
-                NotifyOfPropertyChange(() => this.IsContentSame);
-                NotifyOfPropertyChange(() => this.AreTheseAlreadyLinkedToEachOther);
-                NotifyOfPropertyChange(() => this.IsShowCompareLink);
-                NotifyOfPropertyChange(() => this.EnableProcessedWithAction);
-                NotifyOfPropertyChange(() => this.IsSelectionValid);
-                NotifyOfPropertyChange(() => this.PrimaryPropertyItem);
+                OnPropertyChanged(() => this.IsPrimaryCloudProperty);
+                OnPropertyChanged(() => this.InProjectPropertyItem);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.InCloudPropertyItem);
+                OnPropertyChanged(() => this.IsNameSame);
+                OnPropertyChanged(() => this.IsAddToMappingRuleAllowed);
+                OnPropertyChanged(() => this.IsContentSame);
+                OnPropertyChanged(() => this.AreTheseAlreadyLinkedToEachOther);
+                OnPropertyChanged(() => this.IsShowCompareLink);
+                OnPropertyChanged(() => this.EnableProcessedWithAction);
+                OnPropertyChanged(() => this.IsSelectionValid);
+                OnPropertyChanged(() => this.PrimaryPropertyItem);
 
                 RefreshProperty(nameof(PrimaryPropertyItem));
             }
@@ -131,16 +131,16 @@ namespace Soap.GuardianProperties
                 }
 
                 _counterpartItem = value;
-                NotifyOfPropertyChange(() => this.InProjectPropertyItem);
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.InCloudPropertyItem);
-                NotifyOfPropertyChange(() => this.IsNameSame);
-                NotifyOfPropertyChange(() => this.IsAddToMappingRuleAllowed);
-                NotifyOfPropertyChange(() => this.IsContentSame);
-                NotifyOfPropertyChange(() => this.AreTheseAlreadyLinkedToEachOther);
-                NotifyOfPropertyChange(() => this.CounterpartItem);
+                OnPropertyChanged(() => this.InProjectPropertyItem);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.InCloudPropertyItem);
+                OnPropertyChanged(() => this.IsNameSame);
+                OnPropertyChanged(() => this.IsAddToMappingRuleAllowed);
+                OnPropertyChanged(() => this.IsContentSame);
+                OnPropertyChanged(() => this.AreTheseAlreadyLinkedToEachOther);
+                OnPropertyChanged(() => this.CounterpartItem);
 
                 RefreshProperty(nameof(CounterpartItem));
             }
@@ -160,12 +160,12 @@ namespace Soap.GuardianProperties
                 }
 
                 _isUseCloud = value;
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.EnableProcessedWithAction);
-                NotifyOfPropertyChange(() => this.IsSelectionValid);
-                NotifyOfPropertyChange(() => this.IsUseCloud);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.EnableProcessedWithAction);
+                OnPropertyChanged(() => this.IsSelectionValid);
+                OnPropertyChanged(() => this.IsUseCloud);
 
                 RefreshProperty(nameof(IsSelectionValid));
                 RefreshProperty(nameof(IsUseCloud));
@@ -245,10 +245,10 @@ namespace Soap.GuardianProperties
                 }
 
                 _saveRenameMapping = value;
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.SaveRenameMapping);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.SaveRenameMapping);
             }
         }
 
@@ -266,11 +266,11 @@ namespace Soap.GuardianProperties
                 }
 
                 _isANonRenameMappingCase = value;
-                NotifyOfPropertyChange(() => this.PrimaryActionCaption);
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.IsANonRenameMappingCase);
+                OnPropertyChanged(() => this.PrimaryActionCaption);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.IsANonRenameMappingCase);
             }
         }
 
@@ -288,8 +288,8 @@ namespace Soap.GuardianProperties
                 }
 
                 _isAdminLoggedIn = value;
-                NotifyOfPropertyChange(() => this.IsAddToMappingRuleAllowed);
-                NotifyOfPropertyChange(() => this.IsAdminLoggedIn);
+                OnPropertyChanged(() => this.IsAddToMappingRuleAllowed);
+                OnPropertyChanged(() => this.IsAdminLoggedIn);
             }
         }
 
@@ -479,10 +479,10 @@ namespace Soap.GuardianProperties
                 }
 
                 _primarySelectionValidationCode = value;
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.PrimarySelectionValidationCode);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.PrimarySelectionValidationCode);
             }
         }
 
@@ -500,10 +500,10 @@ namespace Soap.GuardianProperties
                 }
 
                 _secondarySelectionValidationCode = value;
-                NotifyOfPropertyChange(() => this.DifferenceCaption);
-                NotifyOfPropertyChange(() => this.ProjectPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.CloudPropertyDifferenceOrMatchCaption);
-                NotifyOfPropertyChange(() => this.SecondarySelectionValidationCode);
+                OnPropertyChanged(() => this.DifferenceCaption);
+                OnPropertyChanged(() => this.ProjectPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.CloudPropertyDifferenceOrMatchCaption);
+                OnPropertyChanged(() => this.SecondarySelectionValidationCode);
             }
         }
 
@@ -563,7 +563,7 @@ namespace Soap.GuardianProperties
                 }
 
                 _validationMessage = value;
-                NotifyOfPropertyChange(() => this.ValidationMessage);
+                OnPropertyChanged(() => this.ValidationMessage);
             }
         }
 
@@ -583,7 +583,7 @@ namespace Soap.GuardianProperties
                 }
 
                 _processAction = value;
-                NotifyOfPropertyChange(() => this.ProcessAction);
+                OnPropertyChanged(() => this.ProcessAction);
             }
         }
 
