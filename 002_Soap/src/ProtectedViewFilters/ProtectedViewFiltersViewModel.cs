@@ -32,7 +32,7 @@ namespace Soap.ProtectedViewFilters
                 if (Equals(_context, value)) return;
                 _context = value;
                 // Bindings are notified through the shared name table, not through nameof.
-                RefreshProperty(MainDockMain.vs.Context);
+                RefreshProperty(nameof(Context));
             }
         }
 
@@ -44,8 +44,8 @@ namespace Soap.ProtectedViewFilters
             {
                 if (Equals(_gpm, value)) return;
                 _gpm = value;
-                RefreshProperty(MainDockMain.vs.AllViewFilterEntities);
-                RefreshProperty(MainDockMain.vs.GPM);
+                RefreshProperty(nameof(AllViewFilterEntities));
+                RefreshProperty(nameof(GPM));
             }
         }
 
@@ -57,9 +57,9 @@ namespace Soap.ProtectedViewFilters
             {
                 if (Equals(_applicableUserInteractionSettings, value)) return;
                 _applicableUserInteractionSettings = value;
-                RefreshProperty(MainDockMain.vs.IsModeFeatureTurnedOff);
-                RefreshProperty(MainDockMain.vs.ModeFeatureTurnedOffDescription);
-                RefreshProperty(MainDockMain.vs.ApplicableUserInteractionSettings);
+                RefreshProperty(nameof(IsModeFeatureTurnedOff));
+                RefreshProperty(nameof(ModeFeatureTurnedOffDescription));
+                RefreshProperty(nameof(ApplicableUserInteractionSettings));
             }
         }
         private Func<ProtectedViewFilterExtensibleData,
@@ -73,7 +73,7 @@ namespace Soap.ProtectedViewFilters
             {
                 if (Equals(_targetProtectionSettings, value)) return;
                 _targetProtectionSettings = value;
-                RefreshProperty(MainDockMain.vs.TargetProtectionSettings);
+                RefreshProperty(nameof(TargetProtectionSettings));
             }
         }
 
@@ -114,8 +114,8 @@ namespace Soap.ProtectedViewFilters
             {
                 if (Equals(_selectionHandler_CurrentTab, value)) return;
                 _selectionHandler_CurrentTab = value;
-                RefreshProperty(MainDockMain.vs.SelectedElements);
-                RefreshProperty(MainDockMain.vs.SelectionHandler_CurrentTab);
+                RefreshProperty(nameof(SelectedElements));
+                RefreshProperty(nameof(SelectionHandler_CurrentTab));
                 ContentSelectionChanged();
             }
         }
@@ -142,7 +142,7 @@ namespace Soap.ProtectedViewFilters
                 // again.
                 if (string.Equals(_searchText, value, StringComparison.Ordinal)) return;
                 _searchText = value;
-                RefreshProperty(MainDockMain.vs.SearchText);
+                RefreshProperty(nameof(SearchText));
                 RefreshProperty(nameof(SearchText));
                 FilterContent();
             }
