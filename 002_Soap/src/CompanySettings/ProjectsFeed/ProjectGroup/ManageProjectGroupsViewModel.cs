@@ -130,8 +130,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
 
         // A new group is only kept in memory and in AddedProjectGroups until the gathered lists
         // are saved.
-        var projectGroup = ProjectFeedInfo.CreateGroup(name: viewModel.GroupName,
-                                                       createdBy: ProjectFeedAdapter.UserName);
+        var projectGroup = ProjectFeedInfo.CreateGroup(groupName: viewModel.GroupName,
+                                                       userName: ProjectFeedAdapter.UserName);
         AddedProjectGroups.Add(projectGroup);
         ProjectGroups.Add(projectGroup);
         SelectedProjectGroup = projectGroup;
