@@ -27,7 +27,7 @@ namespace Soap.ProjectCentral
                     return;
 
                 _contentHeightOffset = value;
-                OnPropertyChanged(nameof(ContentHeightOffset));
+                RefreshProperty(nameof(ContentHeightOffset));
 
             }
         }
@@ -51,7 +51,7 @@ namespace Soap.ProjectCentral
                     return;
 
                 SetValue(NonScrollingContentHeightProperty, value);
-                OnPropertyChanged(nameof(NonScrollingContentHeight));
+                RefreshProperty(nameof(NonScrollingContentHeight));
             }
         }
 
@@ -67,7 +67,7 @@ namespace Soap.ProjectCentral
                     return;
                 
                 SetValue(ScrollableContentHeightProperty, value);
-                OnPropertyChanged(nameof(ScrollableContentHeight));
+                RefreshProperty(nameof(ScrollableContentHeight));
             }
         }
 
@@ -85,7 +85,7 @@ namespace Soap.ProjectCentral
         {
             // A ProjectInsightView parent takes priority; the messages view is only asked when
             // there is no insight view above this one.
-            var projectInsightView = this.FindParentOfType<ProjectInsightView>();
+            var projectInsightView = UIUtils.FindParentOfType<ProjectInsightView>(this);
             if (projectInsightView != null)
             {
                 projectInsightView.ReviseDynamicAccorionPermissibleHeight();
@@ -93,7 +93,7 @@ namespace Soap.ProjectCentral
             }
 
 
-            var viewMessagesView = this.FindParentOfType<Messaging.ViewMessagesView>();
+            var viewMessagesView = UIUtils.FindParentOfType<Messaging.ViewMessagesView>(this);
             viewMessagesView?.ReviseDynamicAccorionPermissibleHeight();
         }
 
