@@ -15,6 +15,7 @@ namespace Soap.CompanySettings
         private string _headerSearchText;
         private bool _isFilterPanelOpened;
         private bool _isTabsLoading;
+        private bool _unregisterOpenedProjectInProcess;
 
         /// <summary>
         /// The user's stored layout of this dialog: its tabs, their order and sorts.
@@ -58,6 +59,44 @@ namespace Soap.CompanySettings
                 _isTabsLoading = value;
                 OnPropertyChanged(nameof(IsTabsLoading));
             }
+        }
+
+        /// <summary>
+        /// True while the opened project is being unregistered; the dialog does not close meanwhile.
+        /// </summary>
+        public bool UnregisterOpenedProjectInProcess
+        {
+            get => _unregisterOpenedProjectInProcess;
+            set
+            {
+                if (_unregisterOpenedProjectInProcess == value) return;
+                _unregisterOpenedProjectInProcess = value;
+                OnPropertyChanged(nameof(UnregisterOpenedProjectInProcess));
+            }
+        }
+
+        /// <summary>
+        /// Opens the tabs the stored profile has checked: default tabs, prebuilt tabs, then the
+        /// user's own, in their stored order, and makes the last viewed (else the default, else
+        /// the first) tab current.
+        /// </summary>
+        public void LoadTabs()
+        {
+            IsTabsLoading = true;
+            try
+            {
+                EnsureDefaultCustomTabs();
+                EnsurePrebuildCustomTabs();
+                var otherProfiles = DialogProfile?.TabProfiles?.Where(x => x.IsChecked && !x.IsDefault && !x.IsPrebuild).ToList();
+                otherProfiles?.ForEach(x => EnsureCustomTabContext(x, LocalWorkspaceSetting?.CustomTabsSettings?.FirstOrDefault(t => t.CustomTabGuid == x.TabGuid)));
+                OrderTabsByOrderNumber();
+            }
+            finally
+            {
+                IsTabsLoading = false;
+            }
+            var currentTabGuid = DialogProfile?.GetLastViewedTab()?.TabGuid ?? DialogProfile?.GetDefaultTab()?.TabGuid;
+            SetCurrentTab(Tabs.Any(x => x.CustomSetting?.CustomTabGuid == currentTabGuid) ? currentTabGuid : Tabs.FirstOrDefault()?.CustomSetting?.CustomTabGuid);
         }
 
         /// <summary>
