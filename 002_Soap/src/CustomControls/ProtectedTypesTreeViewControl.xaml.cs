@@ -157,9 +157,9 @@ namespace Soap.CustomControls
         {
             Dictionary<int, string> items = new()
                 {
-                    { (int)CSetRevitCommandModeType.Monitor, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Monitor },
-                    { (int)CSetRevitCommandModeType.Guide, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Guide },
-                    { (int)CSetRevitCommandModeType.Prevent, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Prevent }
+                    { (int)Mapping.InterventionModeType.Monitor, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Monitor },
+                    { (int)Mapping.InterventionModeType.Guide, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Guide },
+                    { (int)Mapping.InterventionModeType.Prevent, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Prevent }
                 };
             InterventionTypes = items;
         }

@@ -37,7 +37,7 @@ namespace Soap.MVVM
         /// Manually trigger PropertyChange event
         /// </summary>
         /// <param name="propertyName"></param>
-        public void RefreshProperty(string? propertyName)
+        public void RefreshProperty([CallerMemberName] string? propertyName = null)
         {            
             if(!(this.SupressPropertyChangedEvent)) PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
@@ -64,6 +64,8 @@ namespace Soap.MVVM
         public void OnPropertyToTransitive([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void OnParameterChange([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void AddChangedState([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void OnPropertyChange([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void RefreshProperty<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
         public void PersistSettings([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void NotifyOfPropertyChange<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
         public void RefreshCommandProperties<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));

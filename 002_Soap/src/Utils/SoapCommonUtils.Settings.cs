@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Soap.Mapping;
 using Soap.Models;
+using ProjectInfo = Soap.Models.ProjectInfo;
 using Soap.Revit.Applications;
 using Soap.SessionCaching;
 
@@ -22,12 +23,12 @@ namespace Soap.Utils
             return string.IsNullOrEmpty(projectInfo?.ProjectConfigGuid) ? null : SessionLightCache.Instance.GetProjectConfigByGuid(projectInfo.ProjectConfigGuid)?.ProjectSettingsDetail;
         }
 
-        public static UserInteractionSettings GetApplicableUserInteractionSettings(Document document, bool addToOpenProjects = false)
+        public static UserInteractionSettings GetApplicableUserInteractionSettings(this Document document, bool addToOpenProjects = false)
         {
             return GetApplicableUserInteractionSettings(MappingHelper.GetSoapDocumentCookie(document), addToOpenProjects);
         }
 
-        public static UserInteractionSettings GetApplicableUserInteractionSettings(string projectCookie, bool addToOpenProjects = false)
+        public static UserInteractionSettings GetApplicableUserInteractionSettings(this string projectCookie, bool addToOpenProjects = false)
         {
             var projectInfo = GetProjectInfo(projectCookie, addToOpenProjects);
             return projectInfo?.ProjectSettings?.UserInteractionSettings

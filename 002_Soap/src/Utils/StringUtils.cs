@@ -31,27 +31,27 @@ namespace Soap.Utils
             }
         }
 
-        public static string SplitCamelCase(string str)
+        public static string SplitCamelCase(this string str)
         {
             str = Regex.Replace(str, @"(\P{Ll})(\P{Ll}\p{Ll})", "$1 $2");
             str = Regex.Replace(str, @"(\p{Ll})(\P{Ll})", "$1 $2");
             return str;
         }
 
-        public static bool StringContainsIgnoreCase(string text, string subtextToFind)
+        public static bool StringContainsIgnoreCase(this string text, string subtextToFind)
         {
             if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(subtextToFind)) return false;
             return CultureInfo.InvariantCulture.CompareInfo.IndexOf(text, subtextToFind, CompareOptions.IgnoreCase) >= 0;
         }
 
-        public static bool StringStartsWith(string strValue1, string strValue2, bool ignoreCase = true)
+        public static bool StringStartsWith(this string strValue1, string strValue2, bool ignoreCase = true)
         {
             if (strValue1 == null)
                 return false;
 
             return strValue1.StartsWith(strValue2, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
         }
-        public static bool StringEndsWith(string str1, string str2, bool ignoreCase = true)
+        public static bool StringEndsWith(this string str1, string str2, bool ignoreCase = true)
         {
             if (str1 == null)
                 return false;
@@ -160,7 +160,7 @@ namespace Soap.Utils
 
         #endregion
         static string ENCRYPTION_KEY_1 = "ENCRYPTION_KEY_PLACEHOLDER";
-        public static string Encrypt(string clearText)
+        public static string Encrypt(this string clearText)
         {
             string EncryptionKey = ENCRYPTION_KEY_1;
             byte[] clearBytes = Encoding.Unicode.GetBytes(clearText);
@@ -182,7 +182,7 @@ namespace Soap.Utils
             return clearText;
         }
 
-        public static string Decrypt(string cipherText)
+        public static string Decrypt(this string cipherText)
         {
             string EncryptionKey = ENCRYPTION_KEY_1;
             byte[] cipherBytes = Convert.FromBase64String(cipherText);

@@ -76,7 +76,7 @@ namespace Soap.Utils
         /// <summary>
         /// The nearest ancestor of type T.
         /// </summary>
-        public static T FindParentOfType<T>(DependencyObject child) where T : DependencyObject
+        public static T FindParentOfType<T>(this DependencyObject child) where T : DependencyObject
         {
             foreach (var parent in GetParents(child))
             {
