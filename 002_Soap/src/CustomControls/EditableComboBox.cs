@@ -440,7 +440,7 @@ namespace Soap.CustomControls
 						// With text selected, only the part before the selection is searched.
 						// Typing "ab" over the auto-completed "abc" searches "ab" rather than the
 						// whole box text.
-						searchText = EditableTextBox?.Text[..EditableTextBox.SelectionStart];
+						searchText = EditableTextBox?.Text.Substring(0, EditableTextBox.SelectionStart);
 					}
 				}
 				// This also covers a selection starting at 0, which leaves an empty prefix, so the

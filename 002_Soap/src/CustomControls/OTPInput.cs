@@ -193,6 +193,22 @@ namespace Soap.CustomControls
             }
         }
 
+        /// <summary>
+        /// Spreads the pasted digits over the boxes from the first; other characters are dropped.
+        /// </summary>
+        private void HandlePaste()
+        {
+            if (container == null || !Clipboard.ContainsText()) return;
+            var digits = Clipboard.GetText().Where(char.IsDigit).ToArray();
+            var textboxes = container.Children.OfType<TextBox>().ToArray();
+            for (int i = 0; i < textboxes.Length; i++)
+            {
+                textboxes[i].Text = i < digits.Length ? digits[i].ToString() : string.Empty;
+            }
+            OTPValue = string.Join("", textboxes.Select(tb => tb.Text));
+            textboxes.ElementAtOrDefault(Math.Min(digits.Length, textboxes.Length) - 1)?.Focus();
+        }
+
         private void OnPreviewExecuted(object sender, ExecutedRoutedEventArgs e)
         {
             if (e.Command == ApplicationCommands.Paste)

@@ -31,7 +31,7 @@ namespace Soap.Utils
         /// The first element of type T below parent, depth first, with the given name when one is
         /// given.
         /// </summary>
-        public static T FindVisualChild<T>(DependencyObject parent, string name = null) where T : DependencyObject
+        public static T FindVisualChild<T>(this DependencyObject parent, string name = null) where T : DependencyObject
         {
             if (parent == null) return null;
 

@@ -90,6 +90,14 @@ namespace Soap.CustomControls.Flyout
         }
 
         /// <summary>
+        /// Opening or closing slides the panel, animated.
+        /// </summary>
+        private static void OnIsOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            (d as FlyoutControl)?.UpdateVisualState(true);
+        }
+
+        /// <summary>
         /// All three template parts must exist; otherwise state changes are ignored. The closed
         /// panel is shifted right by its width, falling back to FlyoutWidth before first layout.
         /// </summary>

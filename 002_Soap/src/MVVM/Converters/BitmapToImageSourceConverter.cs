@@ -30,13 +30,13 @@ public class BitmapToImageSourceConverter : MarkupExtension, IValueConverter
         if (bitmap == null)
             if (parameter is System.Drawing.Bitmap parameterBitmap)
                 // Convert the Bitmap to a BitmapSource.
-                return BitmapSourceConverter.ConvertFromImage(parameterBitmap);
+                return Soap.Utils.BitmapSourceUtils.Convert(parameterBitmap);
 
         // UnsetValue, rather than null, lets the binding use its FallbackValue.
         if (bitmap == null)
             return DependencyProperty.UnsetValue;
 
-        return BitmapSourceConverter.ConvertFromImage(bitmap);
+        return Soap.Utils.BitmapSourceUtils.Convert(bitmap);
     }
 
 
