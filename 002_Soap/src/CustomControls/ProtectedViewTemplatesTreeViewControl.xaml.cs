@@ -149,9 +149,9 @@ namespace Soap.CustomControls
             // names, one entry for each of the three modes.
             var _interventionTypes = new Dictionary<int, string>
             {
-                {(int) ModeTypeEnum.Monitor, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Monitor},
-                {(int) ModeTypeEnum.Guide, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Guide},
-                {(int) ModeTypeEnum.Prevent, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Prevent}
+                {(int) Mapping.InterventionModeType.Monitor, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Monitor},
+                {(int) Mapping.InterventionModeType.Guide, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Guide},
+                {(int) Mapping.InterventionModeType.Prevent, Soap.Properties.Resources.UserInteractionSettings_RevitCommand_ModeType_Prevent}
             };
             InterventionTypes = _interventionTypes;
         }
