@@ -173,7 +173,7 @@ namespace Soap.CustomControls
         {
             if (VisualGroupItem != null)
             {
-                _ = PropertyHierarchyItem.OrganizeItems_smartExpand(VisualGroupItem, false, expandContent, applySmartExpand);
+                PropertyHierarchyItem.OrganizeItems_smartExpand(VisualGroupItem, false, expandContent, applySmartExpand);
                 SoapCommonUtils.RefreshIfNotDeferred(VisualGroupItemList as CollectionView);
                 RefreshProperty(nameof(VisualGroupItemList));
             }

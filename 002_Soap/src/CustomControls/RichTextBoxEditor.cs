@@ -433,7 +433,7 @@ namespace Soap.CustomControls
                     }
                     else
                     {
-                        ProjectCentralMessageDialog.ShowMessage($"The view with the ID {id} cannot be found.");
+                        ProjectCentralMessageDialog.ShowMessage($"The view with the ID {id} cannot be found.", Window.GetWindow(this));
                     }
                 }
             }

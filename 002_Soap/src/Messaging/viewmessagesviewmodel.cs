@@ -127,9 +127,8 @@ public class ViewMessagesViewModel : ViewModelBase
             AssociatedWindow = this.AssociatedWindow,
             DefaultContentHeight = 162,            
         };
-        // Started without waiting, so the unread counts arrive after the panel appears and any
-        // exception stays on the discarded task.
-        _ = allMessageViewModel.FetchUnreadMessageCounts();
+        // Starts the fetch without waiting, so the unread counts arrive after the panel appears.
+        allMessageViewModel.FetchUnreadMessageCounts();
         this.MessagesAccordionItems.Add(allMessageViewModel.BindDataContextToView());
 
         var authoredMessageViewModel = new AuthoredMessageViewModel(CurrentProjectInfo)
