@@ -46,7 +46,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                 .Where(x => x.IsDeleted != true 
                             && x.SourcePropertyIdentifier != null 
                             && x.SourcePropertyIdentifier.PropertyType != null
-                            && x.SourcePropertyIdentifier.PropertyType == this.PropertyGroupItem?.PropertyType); 
+                            && x.SourcePropertyIdentifier.PropertyType == (int?)this.PropertyGroupItem?.PropertyType); 
             // A null item list means the whole group; a non-null empty list applies nothing.
             IEnumerable<IPropertyItem> elementEntityItems = propertyItems ?? GetFlatListOfElementEntities();
 

@@ -45,8 +45,8 @@ namespace Soap.GuardianPropertyContract.Behaviors
                 .Where(x => x.IsDeleted != true
                             && x.SourcePropertyIdentifier != null 
                             && x.SourcePropertyIdentifier.PropertyType != null 
-                            && ((x.SourcePropertyIdentifier.PropertyType == this.PropertyGroupItem?.PropertyType)
-                                || (this.PropertyGroupItem?.PropertyType == PropertyType.LineStyle && x.SourcePropertyIdentifier?.PropertyType == PropertyType.Line_Pattern))); 
+                            && ((x.SourcePropertyIdentifier.PropertyType == (int?)this.PropertyGroupItem?.PropertyType)
+                                || (this.PropertyGroupItem?.PropertyType == PropertyType.LineStyle && x.SourcePropertyIdentifier?.PropertyType == (int)PropertyType.LinePattern))); 
             // A null list means all direct children of the group; an empty list applies nothing.
             IEnumerable<IPropertyItem> elementEntityItems = propertyItems ?? GetFlatListOfElementEntities();
 

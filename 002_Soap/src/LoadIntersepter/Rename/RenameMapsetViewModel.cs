@@ -86,7 +86,7 @@ namespace Soap.LoadIntersepter.Rename
             this.PreviousName = previousName;
             this.NewName = previousName;
             this.AllMapSetList = allMapSetList;
-            RenameCommand = new ActionRelayCommand(RenameItem, canExecuteExpression: () => this.CanRenameItem());
+            RenameCommand = new ActionRelayCommand(RenameItem, canExecute: () => this.CanRenameItem());
 
             RenameView = new RenameMapsetView(parentWindow);
             RenameView.DataContext = this;

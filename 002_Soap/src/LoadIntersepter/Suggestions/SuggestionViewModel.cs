@@ -77,7 +77,7 @@ namespace Soap.LoadIntersepter.Suggestions
             SkipCommand = new ActionRelayCommand(SkipSuggestion);
             // OK stays disabled until the suggestion reports a user selection; a null suggestion
             // counts as no selection.
-            PerformPrimaryActionCommand = new ActionRelayCommand(PerformPrimaryAction, canExecuteExpression: () => SuggestionInfo?.HasUserMadeSelection ?? false);
+            PerformPrimaryActionCommand = new ActionRelayCommand(PerformPrimaryAction, canExecute: () => SuggestionInfo?.HasUserMadeSelection ?? false);
 
         }
 
