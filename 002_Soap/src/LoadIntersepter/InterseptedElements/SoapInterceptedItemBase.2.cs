@@ -114,6 +114,25 @@ namespace Soap.LoadIntersepter.InterseptedElements
             DeleteElements(document, viewFilters);
         }
 
+        /// <summary>
+        /// Looks the group of a category up by its name under the given parent (or this node) and
+        /// creates it there when missing; items without a category go to the others group.
+        /// </summary>
+        protected virtual SoapGroupItem GetOrCreateCategoryGroupItem(Category category, IPropertyBaseItem ParentGroupItem = null)
+        {
+            var owner = ParentGroupItem ?? this;
+            var categoryName = category?.Name ?? NullCategoryNodeName;
+            var groupItem = owner.Dependencies.OfType<SoapGroupItem>().FirstOrDefault(x => x.Caption == categoryName);
+
+            if (groupItem == null)
+            {
+                groupItem = new SoapCategoryGroupItem(category, categoryName) { Context = Context };
+                owner.AddDependency(groupItem);
+            }
+
+            return groupItem;
+        }
+
         public string SecondaryCaption => GetTopNodeSecondaryCaption(PropertyType);
 
         public static string GetTopNodeSecondaryCaption(PropertyType? propertyType)
