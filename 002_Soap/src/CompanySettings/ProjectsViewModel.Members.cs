@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Soap.CompanySettings.ProjectsFeed;
+using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CompanySettings.ProjectsFeed.LocalProfile;
 using Soap.Models;
 
@@ -118,6 +119,39 @@ namespace Soap.CompanySettings
         {
             if (customTab == null || Tabs.Any(x => string.Equals(x.CustomSetting?.CustomTabGuid, customTab.CustomTabGuid))) return;
             Tabs.Add(new ProjectsTabViewModel(this, customTab, tabProfile ?? ProfileManager.GetTabProfile(customTab)));
+        }
+
+        /// <summary>
+        /// Updates the group filter of every open tab for a group that was added, renamed or deleted.
+        /// </summary>
+        private void RefreshGroupFilterForActiveTabs(FilterOperationType operationType, ProjectFeedInfo feedInfo)
+        {
+            foreach (var tab in Tabs.ToList())
+            {
+                tab.Filter?.RefreshGroupFilters(operationType, feedInfo?.ProjectGroup);
+            }
+        }
+
+        /// <summary>
+        /// Updates the mapping configuration filter of every open tab.
+        /// </summary>
+        private void RefreshMappingConfigFilter(MappingSet selectedMappingSet)
+        {
+            foreach (var tab in Tabs.ToList())
+            {
+                tab.Filter?.RefreshMappingConfigFilters(selectedMappingSet);
+            }
+        }
+
+        /// <summary>
+        /// Updates the project configuration filter of every open tab.
+        /// </summary>
+        private void RefreshProjectConfigFilter(ProjectConfig projectConfig)
+        {
+            foreach (var tab in Tabs.ToList())
+            {
+                tab.Filter?.RefreshProjectConfigFilters(projectConfig);
+            }
         }
 
         private void ClearTab()
