@@ -4,6 +4,8 @@ using Soap.CompanySettings.ProjectsFeed;
 using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CompanySettings.ProjectsFeed.LocalProfile;
 using Soap.Models;
+using Soap.MVVM;
+using Soap.MVVM.AyncCommand;
 
 namespace Soap.CompanySettings
 {
@@ -152,6 +154,16 @@ namespace Soap.CompanySettings
             {
                 tab.Filter?.RefreshProjectConfigFilters(projectConfig);
             }
+        }
+
+        private void InitializeTabAndFilterCommands()
+        {
+            ShowFilterPanelCommand = new ActionRelayCommand(ShowFilterPanel);
+            AddTabCommand = AsyncCommand.Create(AddTab, CanAddTab);
+            CloseTabCommand = AsyncParameterCommand.Create(CloseTab, CanCloseTab);
+            ManageTabCommand = new ActionRelayCommand(ShowManageTab);
+            SaveTabFilterCommand = new ActionRelayCommand(SaveTabFilter, CanExecuteSaveTabFilter);
+            DiscardTabFilterCommand = new ActionRelayCommand(DiscardTabFilter, CanExecuteDiscardTabFilter);
         }
 
         private void ClearTab()
