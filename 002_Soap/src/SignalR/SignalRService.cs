@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNet.SignalR.Client;
 using Soap.Events.SignalR;
+using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Revit.Applications;
 using Soap.SignalR;

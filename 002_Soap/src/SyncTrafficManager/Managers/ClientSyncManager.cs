@@ -65,6 +65,14 @@ namespace Soap.SyncTrafficManager.Managers
         }
 
         /// <summary>
+        /// For callers that carry the tracker as its text only.
+        /// </summary>
+        public void AddLog(string ot, string tag, string message)
+        {
+            appendLog(Interlocked.Increment(ref logSequence), new OperationTracker { Guid = ot }, tag, message);
+        }
+
+        /// <summary>
         /// Adds a line that shares the number of the last numbered one, for calls that are not
         /// part of a sync step's order.
         /// </summary>
@@ -402,7 +410,6 @@ namespace Soap.SyncTrafficManager.Managers
                 psm?.ProjectSyncState == null ? null : Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(psm.ProjectSyncState))),
                 $"{LocalClock.Instance.LocalOffset.TotalMilliseconds}s", SoapApplication.RevitVersionInfo, SoapCommonUtils.GetGuardianCurrentVersion(),
                 psm?.ProjectName, MelreNixAppHelper.Instance.Username, SoapApplication.LicenseInfo?.CompanyName, exceptionDetails);
-            AddLog(CreateDefaultOperationTracker(), "CSM", $"SentMailForErrorOnSyncButtonClick(), projectGuid: {projectGuid}, {requestOption.ExceptionDetails}");
             Task.Run(() => MelreNixAppHelper.Instance.LogDiagnosticsForErrorOnSyncButtonClickAsync(requestOption));
         }
 

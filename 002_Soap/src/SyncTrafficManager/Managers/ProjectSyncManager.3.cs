@@ -415,7 +415,7 @@ namespace Soap.SyncTrafficManager.Managers
 				// and simulations are forwarded to subscribers instead.
 				if (isMySignal)
 				{
-					processHealthCheckSignal(ClientSyncManager.Instance.CreateDefaultOperationTracker(), message);
+					processHealthCheckSignal(message, ClientSyncManager.Instance.CreateDefaultOperationTracker());
 				}
                 else
                 {

@@ -52,7 +52,7 @@ namespace Soap.SyncTrafficManager.Managers
                     {
                         // Only 429 responses are retried; any other HTTP error or exception is
                         // logged and rethrown at once.
-                        if (ex is HttpOperationException httpEx && httpEx.Response?.StatusCode == HttpStatusCode.TooManyRequests)
+                        if (ex is HttpOperationException httpEx && httpEx.Response?.StatusCode == (HttpStatusCode)429)
                         {
                             
                             // The count is incremented before it is used, so the fallback passed

@@ -92,6 +92,11 @@ namespace Soap.SyncTrafficManager.Managers
         internal bool DoesMatchCurrentById(SyncIntent syncIntent) => syncIntent != null && CurrentSyncIntent != null && string.Equals(syncIntent.Id, CurrentSyncIntent.Id);
 
         /// <summary>
+        /// An operation matches when it names the current intent.
+        /// </summary>
+        internal bool DoesMatchCurrentById(SyncOperation syncOperation) => syncOperation != null && CurrentSyncIntent != null && string.Equals(syncOperation.SyncIntentGuid, CurrentSyncIntent.Id);
+
+        /// <summary>
         /// True when the operation belongs to this client's project session.
         /// </summary>
         private bool isSignalRMessageForThisSession(SyncOperation syncOperation) =>

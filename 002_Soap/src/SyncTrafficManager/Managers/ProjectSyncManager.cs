@@ -41,10 +41,10 @@ namespace Soap.SyncTrafficManager.Managers
                             return 1;//RetryOnFailure requires return type
                         },
                             "ApproveNextIntentAsync",
-                            retryCount: 2,
-                            delayInMillis: 20000,
-                            isRetryingIfFail: true,
-                            ot: ot).ConfigureAwait(false);
+                            maxRetries: 2,
+                            delayBetweenTries: 20000,
+                            operationTracker: ot,
+                            throwExceptionAtLast: true).ConfigureAwait(false);
                     }
                     else
                     {
