@@ -160,6 +160,7 @@ namespace Soap.SyncTrafficManager.Managers
             }).ConfigureAwait(false);
 
             psm.ProjectSyncState = new ProjectSyncState(psm, projectSession, ot.Forward());
+            psm.Document = document;
             centralModelPaths[projectGuid] = document?.PathName;
 
             if (syncTrafficListener == null)
@@ -330,6 +331,7 @@ namespace Soap.SyncTrafficManager.Managers
                 psm.CurrentSyncIntent = intent;
             }
 
+            psm.ResetIsFromSyncNowCommand(lockDocumentAndSync);
             AddLog(ot, "CSM", $"ShowApprovalWaitIndicator(), waiting for approval of {intent.ShortId}, lock: {lockDocumentAndSync}");
             var wait = approvalWaits.GetOrAdd(projectGuid, _ => new ManualResetEventSlim(false));
             wait.Reset();
@@ -451,6 +453,11 @@ namespace Soap.SyncTrafficManager.Managers
                 StatusEnum = SyncOperationStatus.Started,
             };
             psm.CurrentSyncOperation = operation;
+            Task.Run(async () =>
+            {
+                var started = await MelreNixAppHelper.Instance.UserSyncStartedAsync(operation).ConfigureAwait(false);
+                if (started != null) operation.AcquireAllValues(started);
+            });
 
             DisposeSyncOperationHealthCheckTimer(projectGuid);
             syncOperationHealthCheckTimers[projectGuid] = new Timer(_ =>
@@ -501,16 +508,18 @@ namespace Soap.SyncTrafficManager.Managers
         /// </summary>
         public Task SetSyncUnblockedIfBlockedAsync()
         {
+            var tasks = new List<Task>();
             foreach (var psm in projectSyncManagers.Values)
             {
                 if (psm.CurrentSyncOperation is SyncOperation operation && operation.IsBlocked == true)
                 {
                     operation.IsBlocked = false;
                     operation.LastHeartBeat = DateTime.UtcNow;
+                    tasks.Add(MelreNixAppHelper.Instance.UserSyncBlockedOrUnblockedAsync(operation));
                 }
             }
 
-            return Task.CompletedTask;
+            return Task.WhenAll(tasks);
         }
 
         /// <summary>
