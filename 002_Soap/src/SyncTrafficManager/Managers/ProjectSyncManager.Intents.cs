@@ -304,6 +304,42 @@ namespace Soap.SyncTrafficManager.Managers
             return syncIntent;
         }
 
+        /// <summary>
+        /// Starts (once) a timer that fetches the project's intents at the reminder interval, or
+        /// every minute without one, so intents sent by others reach this client without a
+        /// state of its own.
+        /// </summary>
+        private void enableStateLessManyIntentWatcherThread(bool isProperlyInitiated)
+        {
+            isIntentWatcherProperlyInitiated = isProperlyInitiated;
+            if (_intentWatcherTimer != null) return;
+
+            var intervalMs = GetCurrentSyncReminderSettings()?.Interval ?? 60000;
+            _intentWatcherTimer = new System.Timers.Timer(System.Math.Max(1000, intervalMs)) { AutoReset = true };
+            _intentWatcherTimer.Elapsed += async (sender, e) =>
+            {
+                try
+                {
+                    await fetchAndGetSentOrNewSyncIntents($"{PreviousWindowName} | IntentWatcher, properly initiated: {isIntentWatcherProperlyInitiated}", true).ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    ClientSyncManager.Instance.AddLog(OperationTracker.NewEntry(), ProjectGuidShortened ?? "", $"IntentWatcher, Exception - {ex.Message}");
+                }
+            };
+            _intentWatcherTimer.Start();
+        }
+
+        private System.Timers.Timer _intentWatcherTimer;
+        private bool isIntentWatcherProperlyInitiated;
+
+        private void DisposeIntentWatcher()
+        {
+            _intentWatcherTimer?.Stop();
+            _intentWatcherTimer?.Dispose();
+            _intentWatcherTimer = null;
+        }
+
         #endregion
     }
 }

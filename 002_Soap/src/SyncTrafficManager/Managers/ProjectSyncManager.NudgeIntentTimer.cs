@@ -48,6 +48,7 @@ namespace Soap.SyncTrafficManager.Managers
         public void Dispose()
         {
             DisposeNudgeIntentTimer();
+            DisposeIntentWatcher();
             syncIntentToNudge = null;
         }
     }
