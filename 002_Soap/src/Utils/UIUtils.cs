@@ -31,7 +31,7 @@ namespace Soap.Utils
         /// The first element of type T below parent, depth first, with the given name when one is
         /// given.
         /// </summary>
-        public static T FindVisualChild<T>(DependencyObject parent, string name = null) where T : DependencyObject
+        public static T FindVisualChild<T>(this DependencyObject parent, string name = null) where T : DependencyObject
         {
             if (parent == null) return null;
 
@@ -76,7 +76,7 @@ namespace Soap.Utils
         /// <summary>
         /// The nearest ancestor of type T.
         /// </summary>
-        public static T FindParentOfType<T>(DependencyObject child) where T : DependencyObject
+        public static T FindParentOfType<T>(this DependencyObject child) where T : DependencyObject
         {
             foreach (var parent in GetParents(child))
             {
