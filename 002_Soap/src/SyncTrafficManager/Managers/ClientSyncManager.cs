@@ -65,6 +65,14 @@ namespace Soap.SyncTrafficManager.Managers
         }
 
         /// <summary>
+        /// For callers that carry the tracker as its text only.
+        /// </summary>
+        public void AddLog(string ot, string tag, string message)
+        {
+            appendLog(Interlocked.Increment(ref logSequence), new OperationTracker { Guid = ot }, tag, message);
+        }
+
+        /// <summary>
         /// Adds a line that shares the number of the last numbered one, for calls that are not
         /// part of a sync step's order.
         /// </summary>
@@ -152,6 +160,7 @@ namespace Soap.SyncTrafficManager.Managers
             }).ConfigureAwait(false);
 
             psm.ProjectSyncState = new ProjectSyncState(psm, projectSession, ot.Forward());
+            psm.Document = document;
             centralModelPaths[projectGuid] = document?.PathName;
 
             if (syncTrafficListener == null)
@@ -322,6 +331,7 @@ namespace Soap.SyncTrafficManager.Managers
                 psm.CurrentSyncIntent = intent;
             }
 
+            psm.ResetIsFromSyncNowCommand(lockDocumentAndSync);
             AddLog(ot, "CSM", $"ShowApprovalWaitIndicator(), waiting for approval of {intent.ShortId}, lock: {lockDocumentAndSync}");
             var wait = approvalWaits.GetOrAdd(projectGuid, _ => new ManualResetEventSlim(false));
             wait.Reset();
@@ -402,7 +412,6 @@ namespace Soap.SyncTrafficManager.Managers
                 psm?.ProjectSyncState == null ? null : Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(psm.ProjectSyncState))),
                 $"{LocalClock.Instance.LocalOffset.TotalMilliseconds}s", SoapApplication.RevitVersionInfo, SoapCommonUtils.GetGuardianCurrentVersion(),
                 psm?.ProjectName, MelreNixAppHelper.Instance.Username, SoapApplication.LicenseInfo?.CompanyName, exceptionDetails);
-            AddLog(CreateDefaultOperationTracker(), "CSM", $"SentMailForErrorOnSyncButtonClick(), projectGuid: {projectGuid}, {requestOption.ExceptionDetails}");
             Task.Run(() => MelreNixAppHelper.Instance.LogDiagnosticsForErrorOnSyncButtonClickAsync(requestOption));
         }
 
@@ -444,6 +453,11 @@ namespace Soap.SyncTrafficManager.Managers
                 StatusEnum = SyncOperationStatus.Started,
             };
             psm.CurrentSyncOperation = operation;
+            Task.Run(async () =>
+            {
+                var started = await MelreNixAppHelper.Instance.UserSyncStartedAsync(operation).ConfigureAwait(false);
+                if (started != null) operation.AcquireAllValues(started);
+            });
 
             DisposeSyncOperationHealthCheckTimer(projectGuid);
             syncOperationHealthCheckTimers[projectGuid] = new Timer(_ =>
@@ -494,16 +508,18 @@ namespace Soap.SyncTrafficManager.Managers
         /// </summary>
         public Task SetSyncUnblockedIfBlockedAsync()
         {
+            var tasks = new List<Task>();
             foreach (var psm in projectSyncManagers.Values)
             {
                 if (psm.CurrentSyncOperation is SyncOperation operation && operation.IsBlocked == true)
                 {
                     operation.IsBlocked = false;
                     operation.LastHeartBeat = DateTime.UtcNow;
+                    tasks.Add(MelreNixAppHelper.Instance.UserSyncBlockedOrUnblockedAsync(operation));
                 }
             }
 
-            return Task.CompletedTask;
+            return Task.WhenAll(tasks);
         }
 
         /// <summary>
