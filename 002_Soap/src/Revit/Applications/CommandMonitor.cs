@@ -129,11 +129,13 @@ namespace Soap.Revit.Applications
             if (!string.IsNullOrEmpty(filePath)) data.FilePath = filePath;
         }
 
-        public void CaptureBeforeData(Document document, PostableCommandSettings commandSettings)
+        public void CaptureBeforeData(Document document, PostableCommandSettings commandSettings, string overrideSource = null, string modeOnOverride = null)
         {
             if (document == null || commandSettings == null) return;
             BasicCacheData cacheData = SessionLightCacheSync.Instance.BasicCache;
             UserEventData = UserEventData ?? CreateUserEventData(document, commandSettings);
+            if (overrideSource != null) UserEventData.OverrideSource = overrideSource;
+            if (modeOnOverride != null) UserEventData.ModeOnOverride = modeOnOverride;
             if (cacheData.GetCaptureBeforeSelectedElement(commandSettings))
             {
                 SetBeforeSelectedElements(document, new UIDocument(document).Selection.GetElementIds());
