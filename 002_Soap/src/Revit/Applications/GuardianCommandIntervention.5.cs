@@ -492,13 +492,13 @@ namespace Soap.Revit.Applications
                 InterventionSettings = interventionSettings;
             }
 
-            public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, string revitCommandName, PostableCommandSettings masterPostableCommandSettings, InterventionSettings interventionSettings)
+            public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, string caption, PostableCommandSettings settings, InterventionSettings specialCaseInterventionSettings)
             {
                 App = app;
-                RevitCommandName = revitCommandName;
+                RevitCommandName = caption;
                 PostableCommand = postableCommand;
-                InterventionSettings = interventionSettings;
-                MasterPostableCommandSetting = masterPostableCommandSettings;
+                InterventionSettings = specialCaseInterventionSettings;
+                MasterPostableCommandSetting = settings;
             }
 
             /// <summary>

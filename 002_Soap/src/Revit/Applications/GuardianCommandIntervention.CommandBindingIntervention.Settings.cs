@@ -13,16 +13,17 @@ namespace Soap.Revit.Applications
         public partial class CommandBindingIntervention
         {
             public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, PostableCommandSettings settings)
-                : this(app, postableCommand, settings?.CommandCode, settings) { }
+                : this(app, postableCommand, settings?.CommandCode, settings, false) { }
 
             public CommandBindingIntervention(UIControlledApplication app, string revitCommandName, PostableCommandSettings settings)
                 : this(app, revitCommandName, settings, false) { }
 
             public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, InterventionSettings settings)
-                : this(app, postableCommand, postableCommand.ToString(), settings) { }
+                : this(app, postableCommand, postableCommand.ToString(), null, settings) { }
 
-            public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, string caption, PostableCommandSettings settings = null, InterventionSettings specialCaseInterventionSettings = null)
-                : this(app, postableCommand, caption, settings, specialCaseInterventionSettings) { }
+            public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, string caption)
+                : this(app, postableCommand, caption, null, null) { }
+
         }
     }
 }
