@@ -6,6 +6,8 @@ public enum MappingActionChoice
     /// Cancelled is zero, so the default value of this enum means nothing proceeds.
     /// </summary>
     Cancelled,
+    Abort = Cancelled,
+    Cancel_Operation = Cancelled,
     Proceed_AsOneTime,
     Proceed
 };

@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.Mappings;
+using Soap.Mapping;
 using Soap.Mapping.ClientModel;
 using Soap.Models;
 using Soap.NewDocLoader.Entity;

@@ -32,6 +32,11 @@ namespace Soap.LoadIntersepter.Mappings
 {
     public partial class EntityMappingWorkingSet : NotifyPropertyBase
     {
+        /// <summary>
+        /// This set itself; the change notifications below name their properties through it.
+        /// </summary>
+        private EntityMappingWorkingSet Instance => this;
+
         #region GuardianPropertyManager
 
         /// <summary>
@@ -224,7 +229,7 @@ namespace Soap.LoadIntersepter.Mappings
         /// </summary>
         bool ApplyMappingContainerToEntity(IPropertyItem entity, MappingContainer mappingContainer)
         {            
-            if (!StandardEntityMappingBehavior.ValidateForFamilyMappingCompatibility(entity, mappingContainer?.MappingInfo?.DestinationPropertyIdentifier))
+            if (!StandardEntityMappingBehavior.ValidateForFamilyMappingCompatibility(entity, mappingContainer?.MappingInfo?.DestinationPropertyIdentifier, promptToTheUser: false))
                 return false;
 
             if (RevitEntity.ApplyMappingContainerToItem(entity, mappingContainer))

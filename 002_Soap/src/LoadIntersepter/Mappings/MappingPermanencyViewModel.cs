@@ -9,7 +9,7 @@ namespace Soap.LoadIntersepter.Mappings
         public ActionRelayCommand OneTimeMappingCommand { get; }
 
         private MappingActionChoice _result;
-        public MappingActionChoice Result { get => _result; set => SetPropertyValue(ref _result, value); }
+        public MappingActionChoice Result { get => _result; set => SetProperty(ref _result, value); }
 
         /// <summary>
         /// Blocks until the window closes and returns the choice made, or Cancelled if the window

@@ -20,17 +20,17 @@ namespace Soap.LoadIntersepter.Mappings
     {
         private List<MappingInfo> _permanentMappingInfoList;
         private List<MappingInfo> PermanentMappingInfoList { get => _permanentMappingInfoList; 
-            set => SetPropertyValue(ref _permanentMappingInfoList, value); }
+            set => SetProperty(ref _permanentMappingInfoList, value); }
         /// <summary>
         /// This is an immutable list of the cloned mappings from mapset at the time of assigning 
         /// new mapset from cache
         /// </summary>
         private List<MappingInfo> _mapsetMappingsClonedList;
-        private List<MappingInfo> MapsetMappingsClonedList { get => _mapsetMappingsClonedList; set => SetPropertyValue(ref _mapsetMappingsClonedList, value); }
+        private List<MappingInfo> MapsetMappingsClonedList { get => _mapsetMappingsClonedList; set => SetProperty(ref _mapsetMappingsClonedList, value); }
         private List<MappingInfo> _mapsetMappingsClonedList_ReadOnly;
-        private List<MappingInfo> MapsetMappingsClonedList_ReadOnly { get => _mapsetMappingsClonedList_ReadOnly; set => SetPropertyValue(ref _mapsetMappingsClonedList_ReadOnly, value); }
+        private List<MappingInfo> MapsetMappingsClonedList_ReadOnly { get => _mapsetMappingsClonedList_ReadOnly; set => SetProperty(ref _mapsetMappingsClonedList_ReadOnly, value); }
         private MappingSet _mappingSetInfo;
-        private MappingSet MappingSetInfo { get => _mappingSetInfo; set => SetPropertyValue(ref _mappingSetInfo, value, nameof(MappingSetInfo), nameof(Caption)); }
+        private MappingSet MappingSetInfo { get => _mappingSetInfo; set => SetProperty(ref _mappingSetInfo, value, () => RefreshProperty(nameof(Caption))); }
         /// <summary>
         /// A set with no Id or Id 0 has not been saved to the cloud and is shown as in-session
         /// instead of by name.
@@ -148,7 +148,7 @@ namespace Soap.LoadIntersepter.Mappings
         private IList<MappingInfo> _bufferredChanges;
         private IList<MappingInfo> BufferredChanges { 
             get => this._bufferredChanges; 
-            set => SetPropertyValue(ref this._bufferredChanges, value); 
+            set => SetProperty(ref this._bufferredChanges, value); 
         }
         private void EmptyBuffer()
         {

@@ -37,7 +37,7 @@ namespace Soap.LoadIntersepter.Mappings
             {
                 if (Equals(_transitiveEffectList, value)) return;
                 _transitiveEffectList = value;
-                this.SetAndNotify(() => TransitiveEffectList);
+                this.RefreshProperty(() => TransitiveEffectList);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Soap.LoadIntersepter.Mappings
             {
                 if (Equals(_guardianProjectProperty, value)) return;
                 _guardianProjectProperty = value;
-                this.SetAndNotify(() => GuardianProjectProperty);
+                this.RefreshProperty(() => GuardianProjectProperty);
             }
         }
 
@@ -59,7 +59,7 @@ namespace Soap.LoadIntersepter.Mappings
             {
                 if (Equals(_setWisePropertyTypeNodes, value)) return;
                 _setWisePropertyTypeNodes = value;
-                this.SetAndNotify(() => SetWisePropertyTypeNodes);
+                this.RefreshProperty(() => SetWisePropertyTypeNodes);
             }
         }
 
@@ -71,9 +71,9 @@ namespace Soap.LoadIntersepter.Mappings
             {
                 if (Equals(_selectedElements, value)) return;
                 _selectedElements = value;
-                this.SetAndNotify(() => SelectedElements);
+                this.RefreshProperty(() => SelectedElements);
 
-                // Raised again after SetAndNotify so listeners bound by name also refresh when the
+                // Raised again by name so listeners bound by name also refresh when the
                 // selection collection is replaced.
                 RefreshProperty(nameof(SelectedElements));
             }

@@ -30,7 +30,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 if (_SuggestionRuleType == value)
                     return;
                 _SuggestionRuleType = value;
-                RefreshProperties(nameof(SuggestionRuleType));
+                RefreshProperty(nameof(SuggestionRuleType));
             }
         }
 
@@ -45,7 +45,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 if (Object.Equals(_ConfirmChangesCommand, value))
                     return;
                 _ConfirmChangesCommand = value;
-                RefreshProperties(nameof(ConfirmChangesCommand));
+                RefreshProperty(nameof(ConfirmChangesCommand));
             }
         }
 
@@ -61,7 +61,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 _PropertyType = value;
                 // The captions derive from PropertyType, so bindings to both caption properties
                 // are refreshed along with the type itself.
-                RefreshProperties(nameof(PropertyCaption), nameof(PropertyCaption_lower), nameof(PropertyType));
+                RefreshPropertiesOnUIThread(nameof(PropertyCaption), nameof(PropertyCaption_lower), nameof(PropertyType));
             }
         }
 
@@ -95,7 +95,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 if (Object.Equals(_RelatedEntititesOriginal, value))
                     return;
                 _RelatedEntititesOriginal = value;
-                RefreshProperties(nameof(RelatedEntititesOriginal));
+                RefreshProperty(nameof(RelatedEntititesOriginal));
             }
         }
 
@@ -108,7 +108,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 if (Object.Equals(_RelatedEntititesCloned, value))
                     return;
                 _RelatedEntititesCloned = value;
-                RefreshProperties(nameof(RelatedEntititesCloned));
+                RefreshProperty(nameof(RelatedEntititesCloned));
             }
         }
 
@@ -128,7 +128,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 if (Object.Equals(_SourceContext, value))
                     return;
                 _SourceContext = value;
-                RefreshProperties(nameof(SourceContext));
+                RefreshProperty(nameof(SourceContext));
             }
         }
 
@@ -143,7 +143,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 _ClonedContext = value;
                 // GPM is read through ClonedContext, so replacing the clone must refresh GPM
                 // bindings too.
-                RefreshProperties(nameof(GPM), nameof(ClonedContext));
+                RefreshPropertiesOnUIThread(nameof(GPM), nameof(ClonedContext));
             }
         }
 
@@ -189,7 +189,7 @@ namespace Soap.LoadIntersepter.Suggestions
                 if (Object.Equals(_LoaderItemsContext, value))
                     return;
                 _LoaderItemsContext = value;
-                RefreshProperties(nameof(LoaderItemsContext));
+                RefreshProperty(nameof(LoaderItemsContext));
             }
         }
 
