@@ -301,7 +301,7 @@ namespace Soap.Mapping
         /// Null start or end dates and a null username filter are sent as is; any defaulting is
         /// left to the service. Only this session query forwards a cancellation token.
         /// </summary>
-        public async Task<IList<ProjectSession>> GetProjectSessionAsync(string projectCookieGuid, DateTime? startDate, DateTime? endDate, string usernameFilter, CancellationToken cancellationToken = default)
+        public async Task<IList<ProjectSession>> GetProjectSessionAsync(string projectCookieGuid, DateTime? startDate, DateTime? endDate, string usernameFilter = null, CancellationToken cancellationToken = default)
         {
             OperationTracker operationTracker = OperationTracker.NewEntry();
             RequestOptionProjectRelatedDetails requestOptions = new RequestOptionProjectRelatedDetails
@@ -350,7 +350,7 @@ namespace Soap.Mapping
             return projectSessins;
         }
 
-        public async Task<IList<ActivityFeed>> GetProjectTimeToSyncAsync(string projectCookieGuid, DateTime? startDate, DateTime? endDate, string usernameFilter)
+        public async Task<IList<ActivityFeed>> GetProjectTimeToSyncAsync(string projectCookieGuid, DateTime? startDate, DateTime? endDate, string usernameFilter = null)
         {
             RequestOptionProjectRelatedDetails requestOptions = new RequestOptionProjectRelatedDetails
             {

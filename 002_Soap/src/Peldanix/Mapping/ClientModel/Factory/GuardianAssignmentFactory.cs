@@ -180,7 +180,7 @@ namespace Soap.Mapping.ClientModel.Factory
                 if (DropDownControlParameters.Contains(parameter.ID.Value))
                 {
                     parameter.DropDownSourceType = Models.Enums.DropDownSourceType.IntList;
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.DropDownList);
+                    parameter.SetParameterControlType((int)ParameterControlType.DropDown);
                 }
             }
         }
@@ -190,7 +190,7 @@ namespace Soap.Mapping.ClientModel.Factory
             {
                 if (TextBoxControlParameters.Contains(parameter.ID.Value))
                 {
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.TextBox);
+                    parameter.SetParameterControlType((int)ParameterControlType.TextBox);
                 }
             }
         }
@@ -205,7 +205,7 @@ namespace Soap.Mapping.ClientModel.Factory
                 {
                     parameter.IntegerRangeMax = maxRange;
                     parameter.IntegerRangeMin = minRange;
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.IntegerUpDown);
+                    parameter.SetParameterControlType((int)ParameterControlType.NumericUpDown);
                 }
             }
         }
@@ -215,7 +215,7 @@ namespace Soap.Mapping.ClientModel.Factory
             {
                 if (ColorControlParameters.Contains(parameter.ID.Value))
                 {
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.ColorPicker);
+                    parameter.SetParameterControlType((int)ParameterControlType.ColorButton);
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace Soap.Mapping.ClientModel.Factory
             {
                 if (EllipsisButtonControlParameters.Contains(parameter.ID.Value))
                 {
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.Ellipsis);
+                    parameter.SetParameterControlType((int)ParameterControlType.EllipsisButton);
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace Soap.Mapping.ClientModel.Factory
             {
                 if (DoubleUnitControlParameters.Contains(parameter.ID.Value))
                 {
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.NumericUpDown);
+                    parameter.SetParameterControlType((int)ParameterControlType.DoubleUnitControl);
                 }
             }
             // This runs for every parameter, not only those in DoubleUnitControlParameters. A
@@ -256,20 +256,20 @@ namespace Soap.Mapping.ClientModel.Factory
                 bool isNumberSpecType = specTypeIdForgeType.NameEquals(SpecTypeId.Number);
                 if (isAngleSpecType || isLengthLineSpecType || isNumberSpecType)
                 {
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.NumericUpDown);
+                    parameter.SetParameterControlType((int)ParameterControlType.DoubleUnitControl);
                     if (isAngleSpecType)
                     {
-                        parameter.SetParameterControlBehaviour((int)GuardianParameterControlBehaviour.Angle);
+                        parameter.SetParameterControlBehaviour((int)ControlBehaviour.Angle);
                     }
                     else if (isLengthLineSpecType)
                     {
-                        // Length and SheetLength both get the Integer behaviour, and Number gets
-                        // Slope. Angle is checked first, so it wins if several checks match.
-                        parameter.SetParameterControlBehaviour((int)GuardianParameterControlBehaviour.Integer);
+                        // Length and SheetLength both get the Length behaviour, and Number gets
+                        // Number. Angle is checked first, so it wins if several checks match.
+                        parameter.SetParameterControlBehaviour((int)ControlBehaviour.Length);
                     }
                     else if (isNumberSpecType)
                     {
-                        parameter.SetParameterControlBehaviour((int)GuardianParameterControlBehaviour.Slope);
+                        parameter.SetParameterControlBehaviour((int)ControlBehaviour.Number);
                     }
                 }
             }
@@ -285,7 +285,7 @@ namespace Soap.Mapping.ClientModel.Factory
                 if (specTypeIdForgeType.NameEquals(SpecTypeId.Boolean.YesNo))
                 {
                     parameter.ParameterStorageType = (int)ParameterStorageType.Boolean;
-                    parameter.SetParameterControlType((int)GuardianParameterControlType.CheckBox);
+                    parameter.SetParameterControlType((int)ParameterControlType.CustomCheckBox);
                 }
             }
         }
@@ -313,7 +313,7 @@ namespace Soap.Mapping.ClientModel.Factory
                     parameter.SetSpecialParameterType(SpecialParameterType.Ordinates);
                 }
                 // The control becomes Special only when one of the three special lists matched.
-                parameter.SetParameterControlType((int)GuardianParameterControlType.Special);
+                parameter.SetParameterControlType((int)ParameterControlType.SpecialButton);
             }
         }
 
@@ -782,7 +782,7 @@ namespace Soap.Mapping.ClientModel.Factory
                                 // The ordinate settings take their unit ids from the parameter's
                                 // length format option, and both unit fields get the same TypeId
                                 // string.
-                                FormatOptions lengthFormatOption = SoapCommonUtils.GetFormatOption(parameter);
+                                FormatOptions lengthFormatOption = parameter.GetFormatOption();
                                 parameter.UnitObject_Storage = lengthFormatOption.GetUnitTypeId()?.TypeId;
                                 parameter.UnitTypeIdString = lengthFormatOption.GetUnitTypeId()?.TypeId;
                                 OrdinateDimensionSettingAdapter.PrepareGuardainOrdinateDimensionSettingFromRevit(parameter, ordinateDimensionSetting, cloudProperty, documentEntityManager);
