@@ -17,17 +17,17 @@ namespace Soap.Mapping
 
         private IEnumerable<MappingInfo> mappingInfoList;
 
-        private PropertyTypeMappingCollection _materialMappings;
-        private PropertyTypeMappingCollection _externalFamilyMappings;
-        private PropertyTypeMappingCollection _systemFamilyMappings;
-        private PropertyTypeMappingCollection _subcategoryMappings;
-        private PropertyTypeMappingCollection _lineStyleMappings;
-        private PropertyTypeMappingCollection _fillPatternMappings;
-        private PropertyTypeMappingCollection _linePatternMappings;
-        private PropertyTypeMappingCollection _viewTemplateMappings;
-        private PropertyTypeMappingCollection _viewFilterMappings;
-        private PropertyTypeMappingCollection _loadClassificationMappings;
-        private PropertyTypeMappingCollection _sharedParameterMappings;
+        private PropertyWiseBindableMaterialMappingCollection _materialMappings;
+        private PropertyWiseBindableExternalFamilyMappingCollection _externalFamilyMappings;
+        private PropertyWiseBindableSystemFamilyMappingCollection _systemFamilyMappings;
+        private PropertyWiseBindableSubcategoryMappingCollection _subcategoryMappings;
+        private PropertyWiseBindableLineStyleMappingCollection _lineStyleMappings;
+        private PropertyWiseBindableFillPatternMappingCollection _fillPatternMappings;
+        private PropertyWiseBindableLinePatternMappingCollection _linePatternMappings;
+        private PropertyWiseBindableViewTemplateMappingCollection _viewTemplateMappings;
+        private PropertyWiseBindableViewFilterMappingCollection _viewFilterMappings;
+        private PropertyWiseBindableLoadClassificationMappingCollection _loadClassificationMappings;
+        private PropertyWiseBindableSharedParameterMappingCollection _sharedParameterMappings;
         public List<PropertyTypeMappingCollection> _mappingCollections;
 
         #endregion
@@ -72,19 +72,19 @@ namespace Soap.Mapping
                 // and lands on whichever side that check returns.
                 var lineStyleMappingInfoList = context.mappingInfoList.Where(x => x.MappingPropertyType.Equals(MelreNix.Model.PropertyType.Subcategory) && RevitUtils.IsLineStyleCategory(x.SourcePropertyIdentifier?.CategoryId) == true).ToList();
 
-                context.MaterialMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.Material, context.mappingInfoList);
-                context.ExternalFamilyMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.ExternalFamily, context.mappingInfoList);
-                context.SystemFamilyMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.SystemFamily, context.mappingInfoList);
-                context.SubcategoryMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.Subcategory, subcategoryMappingInfoList);
+                context.MaterialMappings = new PropertyWiseBindableMaterialMappingCollection(document, context.mappingInfoList);
+                context.ExternalFamilyMappings = new PropertyWiseBindableExternalFamilyMappingCollection(document, context.mappingInfoList);
+                context.SystemFamilyMappings = new PropertyWiseBindableSystemFamilyMappingCollection(document, context.mappingInfoList);
+                context.SubcategoryMappings = new PropertyWiseBindableSubcategoryMappingCollection(document, subcategoryMappingInfoList);
                 // The line style group is built with PropertyType.LineStyle but fed mappings whose
                 // own type is Subcategory, taken from the split above.
-                context.LineStyleMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.LineStyle, lineStyleMappingInfoList);
-                context.FillPatternMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.FillPattern, context.mappingInfoList);
-                context.LinePatternMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.LinePattern, context.mappingInfoList);
-                context.ViewTemplateMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.ViewTemplate, context.mappingInfoList);
-                context.ViewFilterMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.ViewFilter, context.mappingInfoList);
-                context.LoadClassificationMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.LoadClassification, context.mappingInfoList);
-                context.SharedParameterMappings = new PropertyTypeMappingCollection(document, MelreNix.Model.PropertyType.SharedParameter, context.mappingInfoList);
+                context.LineStyleMappings = new PropertyWiseBindableLineStyleMappingCollection(document, lineStyleMappingInfoList);
+                context.FillPatternMappings = new PropertyWiseBindableFillPatternMappingCollection(document, context.mappingInfoList);
+                context.LinePatternMappings = new PropertyWiseBindableLinePatternMappingCollection(document, context.mappingInfoList);
+                context.ViewTemplateMappings = new PropertyWiseBindableViewTemplateMappingCollection(document, context.mappingInfoList);
+                context.ViewFilterMappings = new PropertyWiseBindableViewFilterMappingCollection(document, context.mappingInfoList);
+                context.LoadClassificationMappings = new PropertyWiseBindableLoadClassificationMappingCollection(document, context.mappingInfoList);
+                context.SharedParameterMappings = new PropertyWiseBindableSharedParameterMappingCollection(document, context.mappingInfoList);
             }
             return context;
         }
@@ -179,7 +179,7 @@ namespace Soap.Mapping
 
         #region AHK
 
-        public PropertyTypeMappingCollection MaterialMappings
+        public PropertyWiseBindableMaterialMappingCollection MaterialMappings
         {
             get { return _materialMappings; }
             // The equality check stops a repeat assignment from raising change events; each setter
@@ -187,61 +187,61 @@ namespace Soap.Mapping
             set { if (Equals(_materialMappings, value)) return; _materialMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(MaterialMappings)); }
         }
 
-        public PropertyTypeMappingCollection ExternalFamilyMappings
+        public PropertyWiseBindableExternalFamilyMappingCollection ExternalFamilyMappings
         {
             get { return _externalFamilyMappings; }
             set { if (Equals(_externalFamilyMappings, value)) return; _externalFamilyMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(ExternalFamilyMappings)); }
         }
 
-        public PropertyTypeMappingCollection SystemFamilyMappings
+        public PropertyWiseBindableSystemFamilyMappingCollection SystemFamilyMappings
         {
             get { return _systemFamilyMappings; }
             set { if (Equals(_systemFamilyMappings, value)) return; _systemFamilyMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(SystemFamilyMappings)); }
         }
 
-        public PropertyTypeMappingCollection SubcategoryMappings
+        public PropertyWiseBindableSubcategoryMappingCollection SubcategoryMappings
         {
             get { return _subcategoryMappings; }
             set { if (Equals(_subcategoryMappings, value)) return; _subcategoryMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(SubcategoryMappings)); }
         }
 
-        public PropertyTypeMappingCollection LineStyleMappings
+        public PropertyWiseBindableLineStyleMappingCollection LineStyleMappings
         {
             get { return _lineStyleMappings; }
             set { if (Equals(_lineStyleMappings, value)) return; _lineStyleMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(LineStyleMappings)); }
         }
 
-        public PropertyTypeMappingCollection FillPatternMappings
+        public PropertyWiseBindableFillPatternMappingCollection FillPatternMappings
         {
             get { return _fillPatternMappings; }
             set { if (Equals(_fillPatternMappings, value)) return; _fillPatternMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(FillPatternMappings)); }
         }
 
-        public PropertyTypeMappingCollection LinePatternMappings
+        public PropertyWiseBindableLinePatternMappingCollection LinePatternMappings
         {
             get { return _linePatternMappings; }
             set { if (Equals(_linePatternMappings, value)) return; _linePatternMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(LinePatternMappings)); }
         }
 
-        public PropertyTypeMappingCollection ViewTemplateMappings
+        public PropertyWiseBindableViewTemplateMappingCollection ViewTemplateMappings
         {
             get { return _viewTemplateMappings; }
             set { if (Equals(_viewTemplateMappings, value)) return; _viewTemplateMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(ViewTemplateMappings)); }
         }
 
-        public PropertyTypeMappingCollection ViewFilterMappings
+        public PropertyWiseBindableViewFilterMappingCollection ViewFilterMappings
         {
             get { return _viewFilterMappings; }
             set { if (Equals(_viewFilterMappings, value)) return; _viewFilterMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(ViewFilterMappings)); }
         }
 
-        public PropertyTypeMappingCollection LoadClassificationMappings
+        public PropertyWiseBindableLoadClassificationMappingCollection LoadClassificationMappings
         {
             get { return _loadClassificationMappings; }
             set { if (Equals(_loadClassificationMappings, value)) return; _loadClassificationMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(LoadClassificationMappings)); }
         }
 
-        public PropertyTypeMappingCollection SharedParameterMappings
+        public PropertyWiseBindableSharedParameterMappingCollection SharedParameterMappings
         {
             get { return _sharedParameterMappings; }
             set { if (Equals(_sharedParameterMappings, value)) return; _sharedParameterMappings = value;  RefreshProperty(nameof(MappingCollections));  RefreshProperty(nameof(SharedParameterMappings)); }
@@ -255,29 +255,29 @@ namespace Soap.Mapping
         public void RefreshAllMappingProperties(PropertyType propertyType)
         {
             // Update the mapping item source to include only the provided type
-            if (propertyType == MelreNix.Model.PropertyType.Material) MaterialMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-            if (propertyType == MelreNix.Model.PropertyType.ExternalFamily) ExternalFamilyMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-            if (propertyType == MelreNix.Model.PropertyType.SystemFamily) SystemFamilyMappings?.RefreshAllMappingProperties(raisePCEvent: true);
+            if (propertyType == MelreNix.Model.PropertyType.Material) MaterialMappings?.RefreshAllMappingProperties(recreate: true);
+            if (propertyType == MelreNix.Model.PropertyType.ExternalFamily) ExternalFamilyMappings?.RefreshAllMappingProperties(recreate: true);
+            if (propertyType == MelreNix.Model.PropertyType.SystemFamily) SystemFamilyMappings?.RefreshAllMappingProperties(recreate: true);
             // A Subcategory change refreshes both groups, since both are cut from the same
             // Subcategory mappings.
             if (propertyType == MelreNix.Model.PropertyType.Subcategory)
             {
-                SubcategoryMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-                LineStyleMappings?.RefreshAllMappingProperties(raisePCEvent: true);
+                SubcategoryMappings?.RefreshAllMappingProperties(recreate: true);
+                LineStyleMappings?.RefreshAllMappingProperties(recreate: true);
             }
 
             // If Subcategory OR LineStyle
             if (propertyType == MelreNix.Model.PropertyType.Subcategory || propertyType == MelreNix.Model.PropertyType.LineStyle)
             {
-                LineStyleMappings?.RefreshAllMappingProperties(raisePCEvent: true);
+                LineStyleMappings?.RefreshAllMappingProperties(recreate: true);
             }
 
-            if (propertyType == MelreNix.Model.PropertyType.FillPattern) FillPatternMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-            if (propertyType == MelreNix.Model.PropertyType.LinePattern) LinePatternMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-            if (propertyType == MelreNix.Model.PropertyType.ViewTemplate) ViewTemplateMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-            if (propertyType == MelreNix.Model.PropertyType.ViewFilter) ViewFilterMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-            if (propertyType == MelreNix.Model.PropertyType.LoadClassification) LoadClassificationMappings?.RefreshAllMappingProperties(raisePCEvent: true);
-            if (propertyType == MelreNix.Model.PropertyType.SharedParameter) SharedParameterMappings?.RefreshAllMappingProperties(raisePCEvent: true);
+            if (propertyType == MelreNix.Model.PropertyType.FillPattern) FillPatternMappings?.RefreshAllMappingProperties(recreate: true);
+            if (propertyType == MelreNix.Model.PropertyType.LinePattern) LinePatternMappings?.RefreshAllMappingProperties(recreate: true);
+            if (propertyType == MelreNix.Model.PropertyType.ViewTemplate) ViewTemplateMappings?.RefreshAllMappingProperties(recreate: true);
+            if (propertyType == MelreNix.Model.PropertyType.ViewFilter) ViewFilterMappings?.RefreshAllMappingProperties(recreate: true);
+            if (propertyType == MelreNix.Model.PropertyType.LoadClassification) LoadClassificationMappings?.RefreshAllMappingProperties(recreate: true);
+            if (propertyType == MelreNix.Model.PropertyType.SharedParameter) SharedParameterMappings?.RefreshAllMappingProperties(recreate: true);
 
             // Ensure underlying observable collection is also updated
             RefreshAllProperties();

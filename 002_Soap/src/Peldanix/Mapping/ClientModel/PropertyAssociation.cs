@@ -56,7 +56,7 @@ namespace Soap.Mapping.ClientModel
                 {
                     switch (AssociatedPropertyType.Value)
                     {
-                        case ((int)GuardianPropertyKinds.Tick):
+                        case ((int)GuardianPropertyKinds.SystemFamilyType_Arrowhead):
                             if (_guardianParameter != null)
                             {
                                 return _guardianParameter.OrdinateDimensionSettingDetails.OriginTickMarkGuid;
@@ -64,9 +64,9 @@ namespace Soap.Mapping.ClientModel
 
                             break;
 
-                        case ((int)GuardianPropertyKinds.Linestyles):
+                        case ((int)GuardianPropertyKinds.LinePattern):
                             // _cloudProperty is dereferenced here without a guard, so the
-                            // Linestyles kind requires the cloud-property constructor.
+                            // LinePattern kind requires the cloud-property constructor.
                             if (_cloudProperty.PropertyType is (int)PropertyType.PT_LINESTYLE)
                             {
                                 return _cloudProperty?.LineStyleDetails?.LinePatternCloudPropertyGuid;
@@ -91,7 +91,7 @@ namespace Soap.Mapping.ClientModel
             {
                 switch (AssociatedPropertyType.Value)
                 {
-                    case ((int)GuardianPropertyKinds.Tick):
+                    case ((int)GuardianPropertyKinds.SystemFamilyType_Arrowhead):
                         if (_guardianParameter != null)
                         {
                             // OrdinateDimensionSettingDetails must be non-null for the tick kind.
@@ -102,7 +102,7 @@ namespace Soap.Mapping.ClientModel
                         }
                         break;
 
-                    case ((int)GuardianPropertyKinds.Linestyles):
+                    case ((int)GuardianPropertyKinds.LinePattern):
                         {
                             if (_cloudProperty.PropertyType is (int)PropertyType.PT_LINESTYLE)
                             {
