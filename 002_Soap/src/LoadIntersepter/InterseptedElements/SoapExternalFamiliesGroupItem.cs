@@ -665,7 +665,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         /// others but matched nothing gets an empty list. The scanning flag and failure handling
         /// are set for the whole scan and always cleared in finally, even on cancel or exception.
         /// </summary>
-        public static Dictionary<IPropertyItem, List<dynamic>> FindMatchingDuplicateExternalFamilies(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper ProgressHelper, Func<double, bool?> continueScanningCheckFunc = null)
+        public static Dictionary<IPropertyItem, List<dynamic>> FindMatchingDuplicateExternalFamilies(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper progressHelper, Func<double, bool?> continueScanningCheckFunc = null)
         {
 
 
@@ -716,7 +716,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
                 foreach (var entity in interseptedEntities)
                 {
-                    if (ProgressHelper?.IsCancelledByUser() == true)
+                    if (progressHelper?.IsCancelledByUser() == true)
                     {
                         return withDuplicates;
                     }
@@ -733,28 +733,28 @@ namespace Soap.LoadIntersepter.InterseptedElements
                             break;
                         }
                     }
-                    if (ProgressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
+                    if (progressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
                     {
-                        ProgressHelper?.SetProgress(progress2CaptionOrNull: "Families - " + entity.Caption, progress2value: currentIteration++, progress2maxValue: totalCountInProjectToPrepareForDuple);
+                        progressHelper?.SetProgress(progress2CaptionOrNull: "Families - " + entity.Caption, progress2value: currentIteration++, progress2maxValue: totalCountInProjectToPrepareForDuple);
                     }
                     else
                     {
-                        ProgressHelper?.SetProgress(progress1CaptionOrNull: "Families - " + entity.Caption, value: currentIteration++, maxValue: totalCountInProjectToPrepareForDuple);
+                        progressHelper?.SetProgress(progress1CaptionOrNull: "Families - " + entity.Caption, value: currentIteration++, maxValue: totalCountInProjectToPrepareForDuple);
                     }
                     // Ids already placed in a duplicate set are not compared again, which stops
                     // the same pair from being reported from both sides.
                     if (!allDuplicateCheckedIds.Contains(entity.UPI.ElementIdWrapper.ElementId.GetIdValue()))
                     {
-                        if (ProgressHelper != null)
+                        if (progressHelper != null)
                         {
-                            ProgressHelper.SetProgress();
+                            progressHelper.SetProgress();
                         }
                         if (entity.GetRevitElement() is Family fam)
                         {
                             // Families are compared only within the same category.
                             var itemWithSameCategory = interceptedFamilyItems.Where(x => x.UPI?.ParentCategoryId == entity.UPI.ParentCategoryId);
                             FindMatchingDuplicateFamilies(entity, itemWithSameCategory, withDuplicates, MelreNix.Model.PropertyType.ExternalFamily
-                              , ProgressHelper: ProgressHelper, allDuplicateCheckedIds: allDuplicateCheckedIds, continueScanningCheckFunc: continueScanningCheckFunc, continueScanningProgressValue: scanningProgressValue);
+                              , progressHelper: progressHelper, allDuplicateCheckedIds: allDuplicateCheckedIds, continueScanningCheckFunc: continueScanningCheckFunc, continueScanningProgressValue: scanningProgressValue);
                         }
                             
                     }
@@ -1045,7 +1045,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         /// family are compared, excluding the type itself and ids already grouped. Unlike the
         /// family scan, this sets no scanning flag and registers no failure handling.
         /// </summary>
-        public static Dictionary<IPropertyItem, List<dynamic>> FindMatchingDuplicateExternalTypes(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper ProgressHelper, Func<double, bool?> continueScanningCheckFunc = null)
+        public static Dictionary<IPropertyItem, List<dynamic>> FindMatchingDuplicateExternalTypes(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper progressHelper, Func<double, bool?> continueScanningCheckFunc = null)
         {
             var withDuplicates = new Dictionary<IPropertyItem, List<dynamic>>();
             HashSet<long> allDuplicateCheckedIds = new HashSet<long>();
@@ -1058,7 +1058,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
             foreach (var entity in interseptedEntities)
             {
-                if (ProgressHelper?.IsCancelledByUser() == true)
+                if (progressHelper?.IsCancelledByUser() == true)
                 {
                     return withDuplicates;
                 }
@@ -1069,13 +1069,13 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         break;
                     }
                 }
-                if (ProgressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
+                if (progressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
                 {
-                    ProgressHelper?.SetProgress(progress2CaptionOrNull: null, progress2value: currentIteration++, progress2maxValue: totalCountInProjectToPrepareForDuple);
+                    progressHelper?.SetProgress(progress2CaptionOrNull: null, progress2value: currentIteration++, progress2maxValue: totalCountInProjectToPrepareForDuple);
                 }
                 else
                 {
-                    ProgressHelper?.SetProgress(progress1CaptionOrNull: null, value: currentIteration++, maxValue: totalCountInProjectToPrepareForDuple);
+                    progressHelper?.SetProgress(progress1CaptionOrNull: null, value: currentIteration++, maxValue: totalCountInProjectToPrepareForDuple);
                 }
                 if (!allDuplicateCheckedIds.Contains(entity.UPI.ElementIdWrapper.ElementId.GetIdValue()))
                 {
@@ -1088,7 +1088,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         var itemsToScanForDuplicate = familySymbol.Family.GetFamilySymbolIds()
                             .Where(x => x != familySymbol.Id && !allDuplicateCheckedIds.Contains(x.GetIdValue()))
                             .Select(x => entity.DocumentEntityManager.DocumentWrapper.GetRevitDocument().GetElement(x));
-                        FindMatchingDuplicates(entity, itemsToScanForDuplicate, withDuplicates, MelreNix.Model.PropertyType.ExternalFamily, ProgressHelper, skipOnSecondDuplicate, allDuplicateCheckedIds);
+                        FindMatchingDuplicates(entity, itemsToScanForDuplicate, withDuplicates, MelreNix.Model.PropertyType.ExternalFamily, progressHelper, skipOnSecondDuplicate, allDuplicateCheckedIds);
                     }
                 }
                 else

@@ -178,9 +178,9 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     IEnumerable<IPropertyItem> entitiesToProcess,
                     PropertyProcessingContext processingContext,
                     Document revitDocument,
-                    bool isMainDocument, bool incomingOnly)
+                    bool runAll, bool enableUnMappingProcessing)
         {
-            return processMapping(entitiesToProcess, processingContext, revitDocument, isMainDocument, incomingOnly);
+            return processMapping(entitiesToProcess, processingContext, revitDocument, runAll, enableUnMappingProcessing);
         }
         private static PropertyItemProcessingDetails processMapping(
             IEnumerable<IPropertyItem> entitiesToProcess,
@@ -447,7 +447,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
         public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateFillPatterns(
             Document document, DocumentEntityManagerBase documentEntityManager,
-            IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper ProgressHelper, Func<double, bool?> continueScanningCheckFunc = null
+            IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper progressHelper, Func<double, bool?> continueScanningCheckFunc = null
             )
         {
             List<RevitEntity> fillpatternsToConsider;
@@ -504,17 +504,17 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 {
                     foreach (IPropertyItem entity in interseptedEntitiesForCompare)
                     {
-                        if (ProgressHelper?.IsCancelledByUser() == true)
+                        if (progressHelper?.IsCancelledByUser() == true)
                         {
                             break;
                         }
-                        if (ProgressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
+                        if (progressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
                         {
-                            ProgressHelper?.SetProgress(SecondProgressValue: currentCount++, SecondCount: interseptedCount);
+                            progressHelper?.SetProgress(SecondProgressValue: currentCount++, SecondCount: interseptedCount);
                         }
                         else
                         {
-                            ProgressHelper?.SetProgress(FirstProgressValue: currentCount++, FirstCount: interseptedCount);
+                            progressHelper?.SetProgress(FirstProgressValue: currentCount++, FirstCount: interseptedCount);
                         }
 
 
@@ -540,7 +540,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                                                         && !allDuplicateCheckedIds.Contains(x.Id.GetIdValue()));
 
                             FindMatchingDuplicates(entity, materialsToInclude,
-                                returningDictionary, MelreNix.Model.PropertyType.FillPattern, ProgressHelper, duplicateCheckSkipOnSecondDuplicate,
+                                returningDictionary, MelreNix.Model.PropertyType.FillPattern, progressHelper, duplicateCheckSkipOnSecondDuplicate,
                                 allDuplicateCheckedIds);
                         }
                         else

@@ -114,11 +114,11 @@ namespace Soap.LoadIntersepter.InterseptedElements
             IEnumerable<IPropertyItem> entitiesToProcess,
             PropertyProcessingContext processingContext,
             Document document,
-            bool isMainDocument,
-            bool incomingOnly
+            bool runAll,
+            bool enableUnMappingProcessing
             )
         {
-            return ProcessSuppliedMappingForLeafType(MelreNix.Model.PropertyType.LoadClassification, entitiesToProcess, processingContext, document, isMainDocument, incomingOnly);
+            return ProcessSuppliedMappingForLeafType(MelreNix.Model.PropertyType.LoadClassification, entitiesToProcess, processingContext, document, runAll, enableUnMappingProcessing);
         }
 
         public static List<string> GetTakenLoadClassificationNames(IPropertyItem selectedElement, DocumentEntityManagerBase documentEntityManager)
@@ -130,14 +130,14 @@ namespace Soap.LoadIntersepter.InterseptedElements
             return ElementStore.GetAllLoadClassifications(documentEntityManager.DocumentWrapper.GetRevitDocument(), isMainDocument: true, documentEntityManager, false).Where(x => selectedElement.UPI.ElementIdWrapper.ElementId != x.Id).Select(x => x.Name).ToList();
         }
 
-        public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateLoadClassification(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, bool incomingOnly, ProgressViewHelper ProgressHelper,
+        public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateLoadClassification(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, bool incomingOnly, ProgressViewHelper progressHelper,
             Func<double, bool?> continueScanningCheckFunc = null)
         {
             // The fourth argument to GetAllLoadClassifications is inScopeOnly, and incomingOnly is
             // passed there. A sync run therefore compares only against in-scope classifications.
             // The list is built once before scanning so the document isn't queried again for each
             // item.
-            return FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.LoadClassification, ElementStore.GetAllLoadClassifications(document, true, documentEntityManager, incomingOnly).ToList(), documentEntityManager, interseptedEntities, incomingOnly, ProgressHelper, continueScanningCheckFunc);
+            return FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.LoadClassification, ElementStore.GetAllLoadClassifications(document, true, documentEntityManager, incomingOnly).ToList(), documentEntityManager, interseptedEntities, incomingOnly, progressHelper, continueScanningCheckFunc);
         }
     }
 }

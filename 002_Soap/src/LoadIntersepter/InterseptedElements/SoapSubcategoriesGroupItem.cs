@@ -249,15 +249,15 @@ namespace Soap.LoadIntersepter.InterseptedElements
             IEnumerable<IPropertyItem> entitiesToProcess,
             PropertyProcessingContext processingContext,
             Document document,
-            bool isMainDocument,
-            bool incomingOnly)
+            bool runAll,
+            bool enableUnMappingProcessing)
         {
             return processMapping(
                 entitiesToProcess,
                 processingContext,
                 document,
-                isMainDocument,
-                incomingOnly);
+                runAll,
+                enableUnMappingProcessing);
         }
 
         private static PropertyItemProcessingDetails processMapping(IEnumerable<IPropertyItem> entitiesToProcess,

@@ -583,7 +583,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateSystemTypes(Document document,
             DocumentEntityManagerBase documentEntityManager,
             IEnumerable<IPropertyItem> interseptedEntities,
-            ProgressViewHelper ProgressHelper,
+            ProgressViewHelper progressHelper,
             Func<double, bool?> continueScanningCheckFunc = null)
         {
             Dictionary<IPropertyItem, List<object>> allMatchingDuplicates = new Dictionary<IPropertyItem, List<object>>();
@@ -598,19 +598,19 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
             foreach (var intItem in interseptedEntities)
             {
-                if (ProgressHelper?.IsCancelledByUser() == true)
+                if (progressHelper?.IsCancelledByUser() == true)
                     return allMatchingDuplicates;
 
-                if (ProgressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
+                if (progressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
                 {
                     // processedCount is incremented before the callback, so the fraction passed in
                     // reaches 1.0 on the last item. For example, with 4 items the values are 0.25,
                     // 0.5, 0.75 and 1.0.
-                    ProgressHelper?.SetProgress(currentItemCount: processedCount++, totalItemCount: totalCount);
+                    progressHelper?.SetProgress(currentItemCount: processedCount++, totalItemCount: totalCount);
                 }
                 else
                 {
-                    ProgressHelper?.SetProgress(currentGroupCount: processedCount++, totalGroupCount: totalCount);
+                    progressHelper?.SetProgress(currentGroupCount: processedCount++, totalGroupCount: totalCount);
                 }
 
                 if (continueScanningCheckFunc != null)
@@ -636,7 +636,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
                         if (elementsWithNameConflict != null && elementsWithNameConflict.Any())
                         {
-                            FindMatchingDuplicates(intItem, elementsWithNameConflict, allMatchingDuplicates, MelreNix.Model.PropertyType.SystemFamily, ProgressHelper, skipScanningOnNextDuplicate, allDuplicateCheckedIds);
+                            FindMatchingDuplicates(intItem, elementsWithNameConflict, allMatchingDuplicates, MelreNix.Model.PropertyType.SystemFamily, progressHelper, skipScanningOnNextDuplicate, allDuplicateCheckedIds);
                         }
                     }
                 }

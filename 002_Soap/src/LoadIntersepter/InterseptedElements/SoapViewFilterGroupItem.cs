@@ -138,13 +138,13 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
         public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateViewFilter(Document document, DocumentEntityManagerBase documentEntityManager,
                                                                                                 IEnumerable<IPropertyItem> interseptedEntities, bool incomingOnly,
-                                                                                                ProgressViewHelper ProgressHelper,
+                                                                                                ProgressViewHelper progressHelper,
                                                                                                 Func<double, bool?> continueScanningCheckFunc = null)
         {
             // Candidates are always read as if from the main document, and incomingOnly doubles as
             // the in-scope flag for that lookup.
             return FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.ViewFilter, ElementStore.GetAllViewFilters(document, true, documentEntityManager, incomingOnly).ToList(),
-                                                 documentEntityManager, interseptedEntities, incomingOnly, ProgressHelper, continueScanningCheckFunc);
+                                                 documentEntityManager, interseptedEntities, incomingOnly, progressHelper, continueScanningCheckFunc);
         }
 
         /// <summary>

@@ -311,7 +311,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
         #region << Duplicate Cache >>
        
-        public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateViewTemplate(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper ProgressHelper, Func<double, bool?> continueScanningCheckFunc = null)
+        public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateViewTemplate(Document document, DocumentEntityManagerBase documentEntityManager, IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper progressHelper, Func<double, bool?> continueScanningCheckFunc = null)
         {
             var result = new Dictionary<IPropertyItem, List<object>>();
 
@@ -355,7 +355,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     foreach (var entity in interseptViewTemplatesIntersept)
                     {
                         // On cancel, whatever has been found so far is returned.
-                        if (ProgressHelper?.IsCancelledByUser() == true) return result;
+                        if (progressHelper?.IsCancelledByUser() == true) return result;
 
                         // The callback receives the fraction done, from 0 up to just below 1;
                         // returning false stops the scan but still returns the partial result. A
@@ -365,13 +365,13 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         {
                             break;
                         }
-                        else if (ProgressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
+                        else if (progressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
                         {
-                            ProgressHelper?.SetProgress(progressSouce: progress++, progressSouceMax: total);
+                            progressHelper?.SetProgress(progressSouce: progress++, progressSouceMax: total);
                         }
                         else
                         {
-                            ProgressHelper?.SetProgress(progressRegular: progress++, progressRegularMax: total);
+                            progressHelper?.SetProgress(progressRegular: progress++, progressRegularMax: total);
                         }
                       
 
@@ -382,7 +382,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                             // An entity never matches itself, and elements already claimed as
                             // duplicates are excluded.
                             var matchingDocElements = allRevitViewTemplatesIntersept.Where(x => x.Id != entity.UPI.ElementIdWrapper.ElementId && !allDuplicateCheckedIds.Contains(x.Id.GetIdValue()));//new duplicate strategy 
-                            FindMatchingDuplicates(entity, matchingDocElements, result, MelreNix.Model.PropertyType.ViewTemplate, ProgressHelper, skipOnSecondDuplicate, allDuplicateCheckedIds);
+                            FindMatchingDuplicates(entity, matchingDocElements, result, MelreNix.Model.PropertyType.ViewTemplate, progressHelper, skipOnSecondDuplicate, allDuplicateCheckedIds);
                         }
                         else
                         {
