@@ -754,7 +754,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                             // Families are compared only within the same category.
                             var itemWithSameCategory = interceptedFamilyItems.Where(x => x.UPI?.ParentCategoryId == entity.UPI.ParentCategoryId);
                             FindMatchingDuplicateFamilies(entity, itemWithSameCategory, withDuplicates, MelreNix.Model.PropertyType.ExternalFamily
-                              , progressHelper: progressHelper, allDuplicateCheckedIds: allDuplicateCheckedIds, continueScanningCheckFunc: continueScanningCheckFunc, continueScanningProgressValue: scanningProgressValue);
+                              , ProgressHelper: progressHelper, allDuplicateCheckedIds: allDuplicateCheckedIds, continueScanningCheckFunc: continueScanningCheckFunc, continueScanningProgressValue: scanningProgressValue);
                         }
                             
                     }

@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Soap.GuardianPropertyContract;
 using Soap.LoadIntersepter.RevitKnowledgebase;
+using Soap.Mapping;
 using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.NewDocLoader.Processor;

@@ -45,9 +45,9 @@ namespace Soap.LoadIntersepter.Mappings
                 _propertyType = original.MappingPropertyType,
                 _sourcePI = PropertyIdentifierViewModel.Create(original.SourcePropertyIdentifier),
                 _destinationPI = PropertyIdentifierViewModel.Create(original.DestinationPropertyIdentifier),
-                _actionType = original.DestinationPropertyIdentifier != null ? ActionType.Mapping
-                              : original.ActionType == (int)ActionTypes.Create ? ActionType.FamilyParameter
-                              : original.ActionType == null ? (ActionType?)null : ActionType.AlwaysRemove
+                _actionType = original.DestinationPropertyIdentifier != null ? Models.Enums.ActionType.Mapping
+                              : original.ActionType == (int)ActionTypes.Create ? Models.Enums.ActionType.FamilyParameter
+                              : original.ActionType == null ? (Models.Enums.ActionType?)null : Models.Enums.ActionType.AlwaysRemove
             };
         }
 
