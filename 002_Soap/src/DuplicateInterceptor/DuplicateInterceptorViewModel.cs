@@ -38,7 +38,7 @@ namespace Soap.DuplicateInterceptor
                 if (Equals(_duplicatePropertyDictionary, value))
                     return;
                 _duplicatePropertyDictionary = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.duplicatePropertyDictionary);
+                OnPropertyChanged(nameof(duplicatePropertyDictionary));
             }
         }
 
@@ -51,7 +51,7 @@ namespace Soap.DuplicateInterceptor
                 if (Equals(_uiApp, value))
                     return;
                 _uiApp = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.uiApp);
+                OnPropertyChanged(nameof(uiApp));
             }
         }
 
@@ -64,7 +64,7 @@ namespace Soap.DuplicateInterceptor
                 if (Equals(_AssociatedRevitCommandId, value))
                     return;
                 _AssociatedRevitCommandId = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.AssociatedRevitCommandId);
+                OnPropertyChanged(nameof(AssociatedRevitCommandId));
             }
         }
 
@@ -77,7 +77,7 @@ namespace Soap.DuplicateInterceptor
                 if (Equals(_Context, value))
                     return;
                 _Context = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.Context);
+                OnPropertyChanged(nameof(Context));
             }
         }
 
@@ -90,7 +90,7 @@ namespace Soap.DuplicateInterceptor
                 if (Equals(_docStorage, value))
                     return;
                 _docStorage = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.DocStorage);
+                OnPropertyChanged(nameof(DocStorage));
             }
         }
         string _projectGuid;
@@ -102,7 +102,7 @@ namespace Soap.DuplicateInterceptor
                 if (string.Equals(_projectGuid, value))
                     return;
                 _projectGuid = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.ProjectGuid);
+                OnPropertyChanged(nameof(ProjectGuid));
             }
         }
 
@@ -115,7 +115,7 @@ namespace Soap.DuplicateInterceptor
                 if (_ValidNumberOfSourceElements == value)
                     return;
                 _ValidNumberOfSourceElements = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.ValidNumberOfSourceElements);
+                OnPropertyChanged(nameof(ValidNumberOfSourceElements));
             }
         }
         public ActionRelayCommand KeepAndContinueCommand { get; }
@@ -134,9 +134,9 @@ namespace Soap.DuplicateInterceptor
                 _MatchingProperties = value;
                 // The two derived properties read MatchingProperties, so they are raised along
                 // with it.
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.IsDuplicateToSingleProperty);
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.MatchingSingleProperty);
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.MatchingProperties);
+                OnPropertyChanged(nameof(IsDuplicateToSingleProperty));
+                OnPropertyChanged(nameof(MatchingSingleProperty));
+                OnPropertyChanged(nameof(MatchingProperties));
             }
         }
 
@@ -160,7 +160,7 @@ namespace Soap.DuplicateInterceptor
                 if (_IsPrimaryEntityNewlyAdded == value)
                     return;
                 _IsPrimaryEntityNewlyAdded = value;
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.IsPrimaryEntityNewlyAdded);
+                OnPropertyChanged(nameof(IsPrimaryEntityNewlyAdded));
             }
         }
 
@@ -174,8 +174,8 @@ namespace Soap.DuplicateInterceptor
                     return;
                 _PrimaryEntity = value;
                 // NewPropertyName derives from PrimaryEntity, so its change is announced too.
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.NewPropertyName);
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.PrimaryEntity);
+                OnPropertyChanged(nameof(NewPropertyName));
+                OnPropertyChanged(nameof(PrimaryEntity));
             }
         }
 
@@ -191,10 +191,10 @@ namespace Soap.DuplicateInterceptor
                     return;
                 _PropertyType = value;
                 // All three captions derive from PropertyType and are refreshed with it.
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.PropertyCaption);
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.PropertyCaption_lower);
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.PropertyCaption_plural_lower);
-                OnPropertyChanged(Soap.Properties.ResourceDuplicateInterceptorViewModel.PropertyType);
+                OnPropertyChanged(nameof(PropertyCaption));
+                OnPropertyChanged(nameof(PropertyCaption_lower));
+                OnPropertyChanged(nameof(PropertyCaption_plural_lower));
+                OnPropertyChanged(nameof(PropertyType));
             }
         }
 

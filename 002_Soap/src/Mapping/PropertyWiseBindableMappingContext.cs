@@ -252,7 +252,7 @@ namespace Soap.Mapping
 
         #region Public Methods
 
-        public void RefreshAllMappingProperties(PropertyType propertyType)
+        public void RefreshAllMappingProperties(PropertyType? propertyType)
         {
             // Update the mapping item source to include only the provided type
             if (propertyType == MelreNix.Model.PropertyType.Material) MaterialMappings?.RefreshAllMappingProperties(recreate: true);

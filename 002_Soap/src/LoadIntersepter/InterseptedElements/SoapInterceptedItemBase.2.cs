@@ -115,6 +115,14 @@ namespace Soap.LoadIntersepter.InterseptedElements
         }
 
         /// <summary>
+        /// The category group of that name under the given parent (or this node); none when missing.
+        /// </summary>
+        protected SoapCategoryGroupItem GetCategoryGroupItemByCategoryName(string categoryName, IPropertyBaseItem ParentGroupItem)
+        {
+            return (ParentGroupItem ?? this).Dependencies.OfType<SoapCategoryGroupItem>().FirstOrDefault(x => x.Caption == categoryName);
+        }
+
+        /// <summary>
         /// Looks the group of a category up by its name under the given parent (or this node) and
         /// creates it there when missing; items without a category go to the others group.
         /// </summary>

@@ -39,7 +39,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             {
                 if (Equals(visualTree, value)) return;
                 visualTree = value;
-                OnPropertyChanged(x => x.VisualTree);
+                OnPropertyChanged(nameof(VisualTree));
             }
         }
 

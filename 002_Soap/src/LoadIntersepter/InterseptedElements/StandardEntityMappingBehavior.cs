@@ -214,7 +214,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 			// create MappingContainer to be returned
 			var mContainer = Soap.Mapping.ClientModel.MappingContainer.Create(
 				MappableItem, sourcePI, destinationPIWithId, createOneTimeMapping,
-				interactionModeForMappingEstablishment, actionType:actionType);
+				interactionModeForMappingEstablishment, newActionType:actionType);
 
 			// handle mapping stuff
 			if (mContainer != null)
@@ -356,7 +356,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 				{
 					// A mapping whose source equals its destination is removed without saving and
 					// without propagating to related items.
-					MappableItem.RemoveMapping(saveFlag: false, resetCheckState: true, propagate: false);
+					MappableItem.RemoveMapping(withoutSettingDeleteFlag: true, resetCheckState: true, propagating: false);
 				}
 
 				mappingContainer.RefreshAllProperties();

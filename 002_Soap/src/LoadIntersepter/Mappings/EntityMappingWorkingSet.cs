@@ -245,7 +245,7 @@ namespace Soap.LoadIntersepter.Mappings
         /// Passing false stops the update from recursing when UpdateSecondayMapsetsForMappings
         /// calls this on secondary sets.
         /// </summary>
-        public void HandleMappingChanged(MappingInfo mappingInfo, bool updateSecondarySets)
+        public void HandleMappingChanged(MappingInfo mappingInfo, bool updateSecondarySets = true)
         {
             PermanentMappingSet.HandleEntityMappingChanged(mappingInfo);
             if (updateSecondarySets)
@@ -351,7 +351,7 @@ namespace Soap.LoadIntersepter.Mappings
         /// When recording, a clone is stored, so later edits to the live mapping don't change the
         /// record of what was removed. A merge later replays these removals onto another set.
         /// </summary>
-        internal void HandleMappingRemoved(MappingInfo mappingInfo, bool oneTime)
+        internal void HandleMappingRemoved(MappingInfo mappingInfo, bool oneTime = false)
         {
             if (this.RecordSessionMappings)
             {

@@ -228,7 +228,7 @@ namespace Soap.LoadIntersepter.Rename
     /// <summary>
     /// Constructor for Rename via Properties
     /// </summary>
-    public RenameViewModel(IPropertyItem interseptedEntity, string previousName, bool allowSavedMapping, Window parentWindow, bool forReviewChanges)
+    public RenameViewModel(IPropertyItem interseptedEntity, string previousName, bool allowSavedMapping, Window parentWindow, bool forReviewChanges = false)
     {
       // RenameFromProperties is set before NewName, because the NewName setter runs
       // HandleNameUpdated, which reads this flag and ForReviewChanges.
