@@ -442,7 +442,7 @@ namespace Soap.LoadIntersepter {
 			=> PropertyHierarchyItem.CollapseItems(SelectedElements);
 
 		protected void ExpandAll()
-			=> PropertyHierarchyItem.ExpandAll(VisualTree);
+			=> PropertyHierarchyItem.ExpandAll(VisualTree, false);
 
 		protected void CollapseAll()
 			=> PropertyHierarchyItem.CollapseAll(VisualTree);

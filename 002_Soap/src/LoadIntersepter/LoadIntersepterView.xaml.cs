@@ -61,7 +61,7 @@ namespace Soap.LoadIntersepter
         private ActionRelayCommand ContextMenuGearCollapseAllCommand { get; }
         private void ContextMenuGearExpandAll()
         {
-            PropertyHierarchyItem.ExpandAll(ViewModel.VisualTree);
+            PropertyHierarchyItem.ExpandAll(ViewModel.VisualTree, false);
         }
         private void ContextMenuGearCollapseAll()
         {

@@ -728,11 +728,11 @@ namespace Soap.LoadIntersepter
             var workspaceGuid = Soap.Revit.Applications.RevitSessionLocal.Instance.FetchWorkspaceInfo().WorkspaceGuid;
             var wnd = ownerWindow ?? this.AssociatedWindow.GetWindow();
             await ProjectFillPatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.FillPatterns_InScope).ConfigureAwait(false);
-            await ProjectLinePatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LinePatterns_InScope).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SystemFamilies_InScope).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LineStyle_InScope).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.ViewFilter_InScope).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SharedParameter_InScope).ConfigureAwait(false);
+            await ProjectLinePatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LinePatterns_InScope, null).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SystemFamilies_InScope, null).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LineStyle_InScope, null).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.ViewFilter_InScope, null).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SharedParameter_InScope, null).ConfigureAwait(false);
         }
 
         public override void HandleViewClosing()
@@ -790,7 +790,7 @@ namespace Soap.LoadIntersepter
                         // by the old element.
                         updatedPropertyId.ItemElementId = null; // reset ID
                         updatedPropertyId.ItemName = newName;
-                        var rvtElement = item.GetMatchingElementFromDocument(selectedContext.GuardianPropertyManager.MainDocumentWrapper, updatedPropertyId, true, true, out int count);
+                        var rvtElement = item.GetMatchingElementFromDocument(selectedContext.GuardianPropertyManager.MainDocumentWrapper, updatedPropertyId, true, true, out int count, selectedContext.DocumentEntityManager, false);
 
                         IPropertyIdWrapper idWrapper = null;
                         if (rvtElement is Element rvtElementCasted)
@@ -813,12 +813,12 @@ namespace Soap.LoadIntersepter
                             var propertyIdentifier = PropertyIdentifierWithItemElementId.CreatePropertyIdentifierWithItemId(rvtElement, item.PropertyType);
                             if (result == true)
                             {
-                                item.CreateMappingTo(selectedContext.GuardianPropertyManager, propertyIdentifier, Oneway: allowTransientMapping, Confirm: true, parentWindow: parentWindow?.GetWindow());
+                                item.CreateMappingTo(selectedContext.GuardianPropertyManager, propertyIdentifier, createOneTimeMapping: allowTransientMapping, iscalledFromUserAction: true, ownerWindow: parentWindow?.GetWindow(), skipIfMappingConflict: false);
                             }
                         }
                         else
                         {
-                            item.CreateMappingByPropertyIdentifier(selectedContext.GuardianPropertyManager, updatedPropertyId, Oneway: allowTransientMapping, Confirm: true, parentWindow: parentWindow?.GetWindow());
+                            item.CreateMappingByPropertyIdentifier(selectedContext.GuardianPropertyManager, updatedPropertyId, createOneTimeMapping: allowTransientMapping, iscalledFromUserAction: true, ownerWindow: parentWindow?.GetWindow(), skipIfMappingConflict: false);
                         }
 
                         if (item?.MappingContainer?.MappingInfo is not null)

@@ -115,6 +115,26 @@ namespace Soap.LoadIntersepter.InterseptedElements
         }
 
         /// <summary>
+        /// The group an entity is listed under (its family, or the caption of its parent node), for
+        /// captions; empty without one.
+        /// </summary>
+        public static string GetEntityGroupCaptionDetails(IPropertyItem entity, bool withParentheses)
+        {
+            var groupName = entity?.UPI?.ParentName;
+            if (string.IsNullOrEmpty(groupName))
+            {
+                groupName = entity?.Parent?.Caption;
+            }
+
+            if (string.IsNullOrEmpty(groupName))
+            {
+                return string.Empty;
+            }
+
+            return withParentheses ? "(" + groupName + ")" : groupName;
+        }
+
+        /// <summary>
         /// The category group of that name under the given parent (or this node); none when missing.
         /// </summary>
         protected SoapCategoryGroupItem GetCategoryGroupItemByCategoryName(string categoryName, IPropertyBaseItem ParentGroupItem)

@@ -248,10 +248,10 @@ namespace Soap.LoadIntersepter.Suggestions
 				IPropertyTypeGroupItem sourceGroup = SourceContext.GuardianPropertyManager.GetPropertyGroupItemsByType(propertyItem.PropertyType.Value);
 				if (clonedGroup != null && sourceGroup != null)
 				{
-					// The union covers visible and hidden entities, and each one is listed once.
+					// Visible and hidden entities alike, each one listed once.
 					// Entities with no matching original by UPI are skipped and stay out of
 					// RelatedEntititesCloned.
-					foreach (IPropertyItem clonedEntity in clonedGroup.GetFlatListOfElementEntities(onlyVisible: true).Union(clonedGroup.GetFlatListOfElementEntities(onlyVisible: false)))
+					foreach (IPropertyItem clonedEntity in clonedGroup.GetFlatListOfElementEntities())
 					{
 						IPropertyItem originalEntity = RelatedEntititesOriginal.FirstOrDefault((IPropertyItem x) => Soap.Mapping.ClientModel.UniversalPropertyInfo.AreEqual(x.UPI, clonedEntity.UPI));
 						if (originalEntity == null)
@@ -268,7 +268,7 @@ namespace Soap.LoadIntersepter.Suggestions
 							}
 							// Rebuilds the original mapping inside the cloned context, then copies
 							// back the flags and the id that CreateMappingTo does not take.
-							clonedEntity.CreateMappingTo(ClonedContext.GuardianPropertyManager, destination, originalEntity.MappingContainer.IsOneTimeMapping, withoutImplicitMerge: false, OwnerWindow, returnFalseIfNotAllowed: false, originalEntity.MappingContainer.MappingInfo?.ActionType);
+							clonedEntity.CreateMappingTo(ClonedContext.GuardianPropertyManager, destination, originalEntity.MappingContainer.IsOneTimeMapping, iscalledFromUserAction: false, ownerWindow: OwnerWindow, skipIfMappingConflict: false, actionType: originalEntity.MappingContainer.MappingInfo?.ActionType);
 							if (clonedEntity.MappingContainer != null)
 							{
 								clonedEntity.MappingContainer.IsRenameCandidate = originalEntity.MappingContainer.IsRenameCandidate;
@@ -282,7 +282,7 @@ namespace Soap.LoadIntersepter.Suggestions
 				}
 			}
 			PopulateEntitiesWithState();
-			ExplandContentView(ClonedContext.GuardianPropertyManager.PropertyTreeRoot, withChildren: true);
+			ExplandContentView(ClonedContext.GuardianPropertyManager.PropertyTreeRoot, true);
 			// Throws on a duplicate key, so this must run only once for each instance.
 			foreach (IPropertyItem item in ClonedContext.GuardianPropertyManager.GetAllMappablePropertyTypeEntitites().Where((IPropertyItem x) => x.original_SourcePropertyIdentifier != null))
 			{
