@@ -849,7 +849,7 @@ namespace Soap.Mapping.ClientModel.Factory
                 };
                 if (guardianParameter?.DocumentWrapper is not null)
                 {
-                    guardianParameter.RevitDocument = guardianParameter?.DocumentWrapper?.GetRevitDocument();
+                    guardianParameter.RevitDocument = dem.DocumentWrapper.GetRevitDocument();
                 }
                 guardianParameter.SetPropertyKind((int)kind);
                 guardianParameters.Add(guardianParameter);
