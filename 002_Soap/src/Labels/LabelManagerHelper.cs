@@ -580,7 +580,7 @@ namespace Soap.Labels
         /// Opens the create-label dialog. The first item of the returned pair is the server's label
         /// and the second is the local label. Both are null when the dialog is cancelled.
         /// </summary>
-        public static (Label,Label) AddNewLabel(string proposedLabelName = null, LabelCategory defaultCategory = null)
+        public static (Label oldLabel, Label newLabel) AddNewLabel(string proposedLabelName = null, LabelCategory defaultCategory = null)
         {
             List<string> existingNames = new List<string>();
             // Collects names from all categories so the dialog can reject duplicates.

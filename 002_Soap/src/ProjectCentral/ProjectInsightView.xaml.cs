@@ -39,7 +39,7 @@ namespace Soap.ProjectCentral
                     return;
 
                 _dynamicAccordionPermissibleHeight = value;
-                this.RaisePropertyChanged();
+                this.RaisePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(nameof(DynamicAccordionPermissibleHeight)));
                 this.RefreshProperty(nameof(DynamicAccordionPermissibleHeight));
             }
         }

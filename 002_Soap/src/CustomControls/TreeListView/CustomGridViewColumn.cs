@@ -668,15 +668,15 @@ namespace Soap.CustomControls.TreeListView
             {
                 var state = SortOrFilterState.None;
                 // Combines sort direction and filter presence into one state. Example: Descending
-                // with one filter description gives DescendingAndFilter, and None with no filter
+                // with one filter description gives SortDescendingAndFilter, and None with no filter
                 // gives None.
                 switch (SortDirection)
                 {
                     case CustomSortDirection.Ascending:
-                        state = IsFilterActive ? SortOrFilterState.AscendingAndFilter : SortOrFilterState.AscendingOnly;
+                        state = IsFilterActive ? SortOrFilterState.SortAscendingAndFilter : SortOrFilterState.SortAscending;
                         break;
                     case CustomSortDirection.Descending:
-                        state = IsFilterActive ? SortOrFilterState.DescendingAndFilter : SortOrFilterState.DescendingOnly;
+                        state = IsFilterActive ? SortOrFilterState.SortDescendingAndFilter : SortOrFilterState.SortDescending;
                         break;
                     case CustomSortDirection.None:
                         if (IsFilterActive)

@@ -309,7 +309,7 @@ namespace Soap.Labels.UI
             if (obj is bool skipExpand)
                 isSkipExpand = skipExpand;
 
-            var result = LabelManagerHelper.AddNewLabel(label: null, selectedCategory: SelectedLabelCategory);
+            var result = LabelManagerHelper.AddNewLabel(proposedLabelName: null, defaultCategory: SelectedLabelCategory);
             if (result.oldLabel is not null && result.newLabel is not null)
             {
                 var newLabel = result.newLabel;

@@ -235,7 +235,7 @@ namespace Soap.Labels.UI
                 // The label is captured before the create dialog runs, because creating on the
                 // current label can change the selection.
                 var currentSelectedLabel = SelectedLabel;
-                var newlyCreatedCategory = CreateNewLabelCategory(createNewOnCurrentLabel: true);
+                var newlyCreatedCategory = CreateNewLabelCategory(selectNewCategoryInTreeview: true);
 
                 _view.Dispatcher.Invoke(() =>
                 {
@@ -621,7 +621,7 @@ namespace Soap.Labels.UI
 
                         // Local lists and the tree are updated to match the backend move. The
                         // target is read again from the dialog's selection.
-                        MoveLabelsToAnotherCategoryInLocalAndInUI(deleteCategoryViewModel.SelectedNonSharedLinkedLabelCategoryForLabelView.Id.GetValueOrDefault(), oldCategoryId.GetValueOrDefault(), labelsToRepopulate, reselectCategory: true);
+                        MoveLabelsToAnotherCategoryInLocalAndInUI(deleteCategoryViewModel.SelectedNonSharedLinkedLabelCategoryForLabelView.Id.GetValueOrDefault(), oldCategoryId.GetValueOrDefault(), labelsToRepopulate, isSelectLabel: true);
                         
                         // The helper's lazy cache is reset after any structural change so it
                         // reloads from the backend.

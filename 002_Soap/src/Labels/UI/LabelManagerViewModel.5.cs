@@ -117,7 +117,7 @@ namespace Soap.Labels.UI
                     {
                         // Labels are matched by Id rather than by reference, because the caller
                         // passes copies of the labels.
-                        currentCategoryInView.Labels.RemoveAll(x => labelsToMove.Select(x => x.Id).Contains(x.Id));
+                        currentCategoryInView.Labels = currentCategoryInView.Labels.Where(x => !labelsToMove.Select(l => l.Id).Contains(x.Id)).ToList();
                         currentCategoryInView.RefreshProperty("Labels");
                         // The total is recomputed from the labels that remain instead of having
                         // the moved labels' counts subtracted from it.
@@ -136,7 +136,7 @@ namespace Soap.Labels.UI
 
                     // Labels are appended without checking for duplicates, so the same label
                     // passed twice is added twice.
-                    newCategoryInView.Labels.AddRange(labelsToMove);
+                    newCategoryInView.Labels = newCategoryInView.Labels.Concat(labelsToMove).ToList();
                     newCategoryInView.RefreshProperty("Labels");
                     newCategoryInView.UsageCount = newCategoryInView.Labels?.Sum(x => x.UsageCount);
                     newCategoryInView.RefreshProperty("UsageCount");
@@ -343,7 +343,7 @@ namespace Soap.Labels.UI
 
                     if (LabelManagerHelper.Instance != null && LabelManagerHelper.Instance.AllProjectLabelCategories != null)
                     {
-                        var selectedCategoryInAllProjectLabelCategoryList = LabelManagerHelper.Instance.AllProjectLabelCategories.Where(x => x.Id == this.SelectedLabelCategory.Id).FirstOrDefault();
+                        selectedCategoryInAllProjectLabelCategoryList = LabelManagerHelper.Instance.AllProjectLabelCategories.Where(x => x.Id == this.SelectedLabelCategory.Id).FirstOrDefault();
                         if (selectedCategoryInAllProjectLabelCategoryList != null)
                         {
                             selectedCategoryInAllProjectLabelCategoryList.IsSyncEnabled = true;

@@ -59,7 +59,7 @@ namespace Soap.Labels.UI
 			// still see the old LabelCategoryId on the label; the old id is also passed
 			// explicitly. If the target category is not found, the event still goes out, with a
 			// null category.
-			LabelManagerHelper.Instance.PublishLabelUpdated(currentSelectedLabel, newCategory, LabelUpdateType.MovedToAnotherCategory, oldCategoryId: oldCategoryId);
+			LabelManagerHelper.Instance.PublishLabelUpdated(currentSelectedLabel, newCategory, LabelUpdateType.MovedToAnotherCategory, oldCatId: oldCategoryId);
 
 			if (newCategory != null)
 			{
@@ -175,7 +175,7 @@ namespace Soap.Labels.UI
 			   }
 			   if (!string.IsNullOrEmpty(SearchText))
 			   {
-				   _ = UpdateSearchTextAsync(forceSearch: false).ConfigureAwait(continueOnCapturedContext: false);
+				   _ = UpdateSearchTextAsync(refreshCollection: false).ConfigureAwait(continueOnCapturedContext: false);
 			   }
 
 			   foreach (var category in this.AllProjectLabelCategoryList)
@@ -206,7 +206,7 @@ namespace Soap.Labels.UI
 		/// <summary>
 		/// UI Side implementation that can be used for Bulk Move and Single Move label to Category
 		/// </summary>
-		public void UpdateMultipleLabelMovedUI(List<Label> labelsToMove, int currentCategoryId, int newCategoryId)
+		public void UpdateMultipleLabelMovedUI(List<Label> labelsToMove, int currentCategoryId, int newCategoryId, bool isSelectLabel = true)
 		{
 			// Both lookups happen before any label changes. Ids that match no category leave the
 			// UI lists untouched, but the labels are still rewritten.
@@ -219,7 +219,7 @@ namespace Soap.Labels.UI
 				// This uses the cached category, not the UI one, and is published before the
 				// label's fields change, so subscribers still see the old category id on the
 				// label.
-				LabelManagerHelper.Instance.PublishLabelUpdated(label, newCategoryCloned, LabelUpdateType.MovedToAnotherCategory, oldCategoryId: currentCategoryId);
+				LabelManagerHelper.Instance.PublishLabelUpdated(label, newCategoryCloned, LabelUpdateType.MovedToAnotherCategory, oldCatId: currentCategoryId);
 
 				label.LabelCategoryId = newCategoryId;
 				label.CategoryName = newCategory?.Name;
@@ -344,9 +344,9 @@ namespace Soap.Labels.UI
 			this.NonSharedLinkedLabelCategoryListForLabelView.Add(
 				new LabelCategory() { IsDummyCategoryForLabelViewSelectedCategoryCombobox = true });
 
-			// The full re-sort runs only when IsSelectLabel is set. It runs synchronously, unlike
+			// The full re-sort runs only when isSelectLabel is set. It runs synchronously, unlike
 			// the deferred re-sort in the single-label method.
-			if (IsSelectLabel)
+			if (isSelectLabel)
             {
 				//cloned sorted list to recently updated list, and add back to original list			   
 				var clonedSortedListTemp = AllProjectLabelCategoryList.OrderBy(x => x.Id == null).ThenBy(x => x.Name).ToList();
@@ -357,7 +357,7 @@ namespace Soap.Labels.UI
 				}
 				if (!string.IsNullOrEmpty(SearchText))
 				{
-					_ = UpdateSearchTextAsync(forceSearch: false).ConfigureAwait(continueOnCapturedContext: false);
+					_ = UpdateSearchTextAsync(refreshCollection: false).ConfigureAwait(continueOnCapturedContext: false);
 				}
 
 				foreach (var category in this.AllProjectLabelCategoryList)

@@ -40,7 +40,7 @@ namespace Soap.ProjectCentral.ActivityFeed
             await Task.Delay(500).ConfigureAwait(true);
             if (ViewModel != null && ViewModel.ScreenshotsViewModel != null && !ViewModel.ScreenshotsViewModel.IsAfterScreenshotVisible && !ViewModel.ScreenshotsViewModel.IsBeforeScreenshotVisible)
             {
-                await Dispatcher.BeginInvoke(new Action(() => { MinHeight = ActualHeight; })).ConfigureAwait(true);
+                await Dispatcher.BeginInvoke(new Action(() => { MinHeight = ActualHeight; })).Task.ConfigureAwait(true);
             }
         }
 

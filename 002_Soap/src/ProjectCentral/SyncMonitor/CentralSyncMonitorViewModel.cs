@@ -444,7 +444,7 @@ namespace Soap.ProjectCentral.SyncMonitor
             // user. It is refused when the project's settings explicitly leave sync reminders off
             // or unset. Missing settings do not disable it.
             return
-                (activeIntent != null && activeIntent.StatusEnum == AlertStatus.Active
+                (activeIntent != null && activeIntent.StatusEnum == SyncIntentStatus.InQueue
                 && activeIntent.IsInBlockingState != true
                 && activeIntent.IsUserSignedOut != true)
                 && enableSyncIntentManagment;
@@ -470,7 +470,7 @@ namespace Soap.ProjectCentral.SyncMonitor
             // IsInBlockingState and IsUserSignedOut count as clear when null.
             if (activeIntent != null
                 && activeIntent.HasSyncTimePassed
-                && activeIntent.StatusEnum == AlertStatus.Active
+                && activeIntent.StatusEnum == SyncIntentStatus.InQueue
                 && activeIntent.IsInBlockingState != true
                 && activeIntent.IsUserSignedOut != true)
             {

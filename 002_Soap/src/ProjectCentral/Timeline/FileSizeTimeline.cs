@@ -92,7 +92,7 @@ namespace Soap.ProjectCentral.Timeline
 
             // A null response yields null rather than an empty list; unusable sessions are
             // filtered out.
-            return records?.Select(x => ProjectSizeAbstract.Create(x)).WhereNN().ToList();
+            return records?.Select(x => ProjectSizeAbstract.Create(x)).WhereNN().ToList<ITimelineSourceData>();
         }
 
         protected override void PrepareChartData()

@@ -343,12 +343,12 @@ namespace Soap.CustomControls.TreeListView.FilterControl
 
                             if (newTag.TagValues.Any())
                             {
-                                filtersAddedOrModified.Add(new FilterDescription(memberPath: filterOption.FilterDescription.MemberPath, displayText: filterOption.DisplayText, value: newTag, isValueFilter: true));
+                                filtersAddedOrModified.Add(new FilterDescription(memberPath: filterOption.FilterDescription.MemberPath, displayText: filterOption.DisplayText, value: newTag) { IsValueFilter = true });
                             }
 
                             if (removedTag.TagValues.Any())
                             {
-                                filtersRemoved.Add(new FilterDescription(memberPath: filterOption.FilterDescription.MemberPath, displayText: filterOption.DisplayText, value: removedTag, isValueFilter: true));
+                                filtersRemoved.Add(new FilterDescription(memberPath: filterOption.FilterDescription.MemberPath, displayText: filterOption.DisplayText, value: removedTag) { IsValueFilter = true });
                             }
                         }
                     }
@@ -516,8 +516,8 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             {
                 this.SortOrFilterChangedCallback?.Invoke(new SortOrFilterChangedEventArgs(
                     sortDirection: this.SortDirection,
-                    filtersAddedOrModified: filtersAddedOrModified,
-                    filtersRemoved: filtersRemoved
+                    addedFilters: filtersAddedOrModified,
+                    removedFilters: filtersRemoved
                 ));
             }
 
@@ -621,7 +621,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
                                     IsValueFilter = true,
                                     MemberPath = this.SortOrFilterMemberPath,
                                     Type = typeof(DateTime),
-                                    Value = new Soap.Models.RangeFilter(columnReference: this.SortOrFilterMemberPath)
+                                    Value = new Soap.Models.RangeFilter(memberPath: this.SortOrFilterMemberPath)
                                 });
                                 break;
                         }

@@ -31,7 +31,7 @@ namespace Soap.ProjectCentral.BroadcastMessage.Converters
                         // project-targeted ones, and users without admin privileges only for
                         // messages they sent themselves.
                         if (SoapApplication.LicenseInfo?.IsAdminLogged == true ||
-                            (SoapApplication.LicenseInfo?.IsProjectAdminLogged == true && broadcastMessage.TargetType == (int)BroadcastMessageType.Project) ||
+                            (SoapApplication.LicenseInfo?.IsProjectAdminLogged == true && broadcastMessage.TargetType == (int)MelreNix.Model.MessageTargetType.Project) ||
                             ((SoapApplication.LicenseInfo?.HasAdminPriviledges != true) && broadcastMessage.SentBy == SoapApplication.LicenseInfo?.UserName))
                         {
                             visibility = Visibility.Visible;
