@@ -1348,7 +1348,7 @@ namespace Soap.ProjectCleanup
         {
             if (Context?.GuardianPropertyManager?.SessionMappingSet?.GetPermanentMappingList()?.Any(x => !x.IsOneTimeMapping && x.IsModelDirty && (x.MappingId.GetValueOrDefault(0) > 0 || !x.IsDeleted.GetValueOrDefault(false))) == true)
             {
-                MappingPromptResult = MappingPromptActionDialog.ShowMappingPromptActionDialog(AssociatedWindow.GetWindow(), saveMappingOption: false);
+                MappingPromptResult = MappingPromptActionDialog.ShowMappingPromptActionDialog(AssociatedWindow.GetWindow());
                 if (MappingPromptResult == MappingPromptAction.SaveMappingRulesLater)
                 {
                     // The save is started and not awaited, so the window can close while the
@@ -1749,7 +1749,7 @@ namespace Soap.ProjectCleanup
 
             var info = gpm.DocumentLevelElementRelationStore;
 
-            var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCookieGuid, false, operIdentifier: nameof(ExportUsage));
+            var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCookieGuid, false, callerName: nameof(ExportUsage));
             if (projectInfo == null)
             {
                 return;

@@ -132,7 +132,7 @@ namespace Soap.WorksetManager
         }
         private void AddEditSet()
         {
-            if (RevitUtils.IsValidRevitName(this.SetName))
+            if (RevitUtils.IsValidRevitName(this.SetName, null))
             {
                 this.ConfirmDialog();
                 this.AssociatedWindow.GetWindow().Close();

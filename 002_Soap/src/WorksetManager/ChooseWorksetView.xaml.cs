@@ -22,7 +22,7 @@ namespace Soap.WorksetManager
         {
             if (this.ViewModel?.SelectedWorkset == null)
             {
-                MessageDialog.ShowOKDialog(Resources.WorksetManager_ChooseWorksetView_Closing_Message, MessageDialogStyle.Warning);
+                MessageDialog.ShowOKDialog(Properties.Resources.WorksetManager_ChooseWorksetView_Closing_Message, MessageDialogStyle.Warning);
                 e.Cancel = true;
             }
             else

@@ -9,7 +9,7 @@ namespace Soap.WorksetManager
 
         #region Public Constructors
 
-        public ProhibitedWorksetsView(Window parentWindow) : base(parentWindow, toggleTheme: false, setCulture: true)
+        public ProhibitedWorksetsView(Window parentWindow) : base(parentWindow)
         {
             InitializeComponent();
             // PreviewKeyDown sees Enter and Escape before the focused control does, so either key

@@ -10,7 +10,7 @@ namespace Soap.WorksetManager
         /// <summary>
         ///     Initializes the class.
         /// </summary>
-        public SelectWorksetSetView(Window parentWindow) : base(parentWindow, toggleTheme: false, setCulture: true)
+        public SelectWorksetSetView(Window parentWindow) : base(parentWindow)
         {
             InitializeComponent();
         }

@@ -1106,7 +1106,7 @@ namespace Soap.ProjectCleanup.CustomControls
 
                     try
                     {
-                        progress.SetProgress(Properties.Resources.Scanning_selected_properties, value: 0, maximum: totalProgress);
+                        progress.SetProgress(Properties.Resources.Scanning_selected_properties, value: 0, maxValue: totalProgress);
                         // One batch pass over all element ids runs first. The loop then handles
                         // each item in its own direction and splits cloud properties from model
                         // elements.
