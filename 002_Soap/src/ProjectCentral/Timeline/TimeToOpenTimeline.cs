@@ -67,7 +67,7 @@ namespace Soap.ProjectCentral.Timeline
 
         protected override async Task<List<ITimelineSourceData>> InternalFetchDataAsync(Tuple<DateTime?, DateTime?> startDateEndDate)
         {
-            var result = await MelreNixAppHelper.Instance.GetProjectSessionAsync(ProjectInfo.ProjectCookieGuid, startDateEndDate.Item1, startDateEndDate.Item2).ConfigureAwait(false);
+            var result = await MelreNixAppHelper.Instance.GetProjectSessionAsync(ProjectInfo.ProjectCookieGuid, startDateEndDate.Item1, startDateEndDate.Item2, null).ConfigureAwait(false);
             // Sessions without a Duration are dropped because they cannot be plotted.
             return result?.Where(x => x.Duration != null).Select(x => (ITimelineSourceData)x).ToList();
         }

@@ -60,7 +60,7 @@ namespace Soap.ProjectCentral.Timeline
 
         protected override async Task<List<ITimelineSourceData>> InternalFetchDataAsync(Tuple<DateTime?, DateTime?> startDateEndDate)
         {
-            var result = await MelreNixAppHelper.Instance.GetProjectTimeToSyncAsync(ProjectInfo.ProjectCookieGuid, startDateEndDate.Item1, startDateEndDate.Item2).ConfigureAwait(false);
+            var result = await MelreNixAppHelper.Instance.GetProjectTimeToSyncAsync(ProjectInfo.ProjectCookieGuid, startDateEndDate.Item1, startDateEndDate.Item2, null).ConfigureAwait(false);
             // Unlike the open timeline, records are not filtered here, so every returned record is
             // plotted.
             return result?.Select(x => (ITimelineSourceData)x).ToList();

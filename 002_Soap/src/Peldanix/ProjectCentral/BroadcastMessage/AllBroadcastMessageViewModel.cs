@@ -93,7 +93,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
     public IAllMessageViewManager View => AssociatedView as IAllMessageViewManager;
     private bool ShowAllMessages => SelectedFilterOption.ItemValue == (int)MessageFilterOption.AllMessages;
     private bool ShowCompanyMessages => SelectedFilterOption.ItemValue == (int)MessageFilterOption.CompanyMessages;
-    private bool ShowGroupMessages => SelectedFilterOption.ItemValue == (int)MessageFilterOption.GroupMessages;
+    private bool ShowGroupMessages => SelectedFilterOption.ItemValue == (int)MessageFilterOption.ProjectGroupMessages;
     private bool ShowProjectMessages => SelectedFilterOption.ItemValue == (int)MessageFilterOption.ProjectMessages;
 
     private bool ShowScreenshotMessages =>
@@ -600,7 +600,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
             dataProviderOptions, uiDispatcher, newDataArrivedCallback, dataFetchingStatusUpdatedCallback,
             getDataAsyncDeletage);
 
-        AsyncDataProviderMessage.LastUsedIndex(0);
+        AsyncDataProviderMessage.LastUsedIndex(0, false);
     }
 
     /// <summary>
@@ -817,7 +817,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
         if (CurrentProjectInfo?.IsActive == true)
         {
             if (CurrentProjectInfo?.HasGroupInfo == true)
-                dropDownItems.Add(new DropDownItem((int)MessageFilterOption.GroupMessages,
+                dropDownItems.Add(new DropDownItem((int)MessageFilterOption.ProjectGroupMessages,
                     Resources.BroadcastMessage_Filter_ProjectGroupMessage,
                     string.Format(Resources.BroadcastMessage_Filter_ImagePath, groupResourceIcon)));
 
@@ -885,7 +885,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
         else if (ShowGroupMessages)
             newFilterTag = new TaggbleItem
             {
-                Id = (int)MessageFilterOption.GroupMessages,
+                Id = (int)MessageFilterOption.ProjectGroupMessages,
                 Caption = Resources.BroadcastMessage_Filter_ProjectGroupMessage
             };
         else if (ShowProjectMessages)
