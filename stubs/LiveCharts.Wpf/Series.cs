@@ -75,6 +75,12 @@ namespace LiveCharts.Wpf
             Model = new LineAlgorithm(this);
         }
 
+        /// <summary>0 draws straight segments (the only kind this stand-in draws).</summary>
+        public double LineSmoothness { get; set; } = .7;
+
+        /// <summary>The shape drawn at each point; null draws none.</summary>
+        public System.Windows.Media.Geometry PointGeometry { get; set; }
+
         internal override void Erase(ChartCore chart) => chart.View.RemoveFromDrawMargin(_line);
 
         private sealed class LineAlgorithm : SeriesAlgorithm
