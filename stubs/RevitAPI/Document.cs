@@ -109,6 +109,13 @@ namespace Autodesk.Revit.DB
 
         public void Save() { }
 
+        /// <summary>Synchronizes with the central model: the stand-in has no central file, so it raises the application's synchronizing and synchronized events around nothing.</summary>
+        public void SynchronizeWithCentral(TransactWithCentralOptions transactOptions, SynchronizeWithCentralOptions syncOptions)
+        {
+            Application?.Raise(new Autodesk.Revit.DB.Events.DocumentSynchronizingWithCentralEventArgs(this, syncOptions));
+            Application?.Raise(new Autodesk.Revit.DB.Events.DocumentSynchronizedWithCentralEventArgs(this));
+        }
+
         public void SaveAs(string filepath, SaveAsOptions options)
         {
             PathName = filepath;

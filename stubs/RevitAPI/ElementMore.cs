@@ -63,6 +63,10 @@ namespace Autodesk.Revit.DB
         public bool IsConceptualMassFamily { get; set; }
         public bool IsOwnerFamily => Document?.OwnerFamily == this;
         public FamilyPlacementType FamilyPlacementType { get; set; }
+        internal readonly Dictionary<ElementId, ISet<ElementId>> familyTypeParameterValues = new Dictionary<ElementId, ISet<ElementId>>();
+        /// <summary>The element ids a family type parameter of this family may take; none when the family holds no values for it.</summary>
+        public ISet<ElementId> GetFamilyTypeParameterValues(ElementId parameterId) =>
+            familyTypeParameterValues.TryGetValue(parameterId, out var values) ? new HashSet<ElementId>(values) : new HashSet<ElementId>();
         public ISet<ElementId> GetFamilySymbolIds() => new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
     }
 
@@ -70,6 +74,7 @@ namespace Autodesk.Revit.DB
     {
         public Element Host { get; set; }
         public Element SuperComponent { get; set; }
+        public bool Mirrored { get; set; }
     }
 
     public class ElementIsElementTypeFilter : ElementFilter
@@ -91,6 +96,9 @@ namespace Autodesk.Revit.DB
 
         public ElementId GetLinePatternId(GraphicsStyleType graphicsStyleType) => linePatterns.TryGetValue(graphicsStyleType, out var id) ? id : ElementId.InvalidElementId;
         public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) => linePatterns[graphicsStyleType] = linePatternId;
+        /// <summary>Whether the category shows in the view; a view hides only the categories set hidden in it.</summary>
+        public bool get_Visible(View view) => view == null || !view.hiddenCategories.Contains(Id);
+        public void set_Visible(View view, bool visible) { if (visible) view.hiddenCategories.Remove(Id); else view.hiddenCategories.Add(Id); }
         public int? GetLineWeight(GraphicsStyleType graphicsStyleType) => lineWeights.TryGetValue(graphicsStyleType, out var w) ? w : (int?)null;
         public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
 

@@ -36,7 +36,8 @@ namespace Autodesk.Revit.DB
         VIEWER_SHEET_NUMBER = -1029,
         VIEWER_VOLUME_OF_INTEREST_CROP = -1030,
         VIEWPORT_SHEET_SETTING = -1031,
-        VIEW_SCALE = -1032
+        VIEW_SCALE = -1032,
+        VIEW_DISCIPLINE = -1033
     }
 
     public enum BuiltInCategory

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum FailureSeverity { Warning }
+    public enum FailureSeverity { Warning, Error }
     public enum FailureProcessingResult { Continue, ProceedWithRollBack }
 
     public class FailureDefinitionId
@@ -18,10 +18,10 @@ namespace Autodesk.Revit.DB
     {
         private readonly ICollection<ElementId> failing, additional;
 
-        public FailureMessage(FailureDefinitionId id, string description, ICollection<ElementId> failingElements = null, ICollection<ElementId> additionalElements = null)
+        public FailureMessage(FailureDefinitionId id, string description = null, ICollection<ElementId> failingElements = null, ICollection<ElementId> additionalElements = null)
         {
             DefinitionId = id;
-            Description = description;
+            Description = description ?? string.Empty;
             failing = failingElements ?? new List<ElementId>();
             additional = additionalElements ?? new List<ElementId>();
         }
@@ -62,6 +62,8 @@ namespace Autodesk.Revit.DB
 
         public Document GetDocument() => document;
         public IList<FailureMessageAccessor> GetFailureMessages() => messages.ToList();
+        public void DeleteWarning(FailureMessageAccessor failure) { if (failure.GetSeverity() == FailureSeverity.Warning) messages.Remove(failure); }
+        public void DeleteAllWarnings() { foreach (var warning in messages.Where(m => m.GetSeverity() == FailureSeverity.Warning).ToList()) messages.Remove(warning); }
     }
 
     public interface IFailuresPreprocessor

@@ -123,6 +123,8 @@ namespace Autodesk.Revit.DB
         public FamilyParameter FamilyLabel { get; set; }
     }
 
+    public class LinearDimension : Dimension { public LinearDimension(Document document) : base(document) { } }
+
     public enum OrdinateTextOrientation { Horizontal, ParallelToWitnessLine }
     public enum OrdinateTextPosition { Above, NextToWitnessLine }
     public enum OrdinateOriginVisibility { TickOnly, WitnessLineWithText, WitnessLineOnly }
@@ -181,8 +183,9 @@ namespace Autodesk.Revit.DB
     }
 
     public class LevelType : ElementType { public LevelType(Document document) : base(document) { } }
-    public class Level : Element { public Level(Document document) : base(document) { } }
-    public class Grid : Element { public Grid(Document document) : base(document) { } }
+    public class DatumPlane : Element { public DatumPlane(Document document) : base(document) { } }
+    public class Level : DatumPlane { public Level(Document document) : base(document) { } }
+    public class Grid : DatumPlane { public Grid(Document document) : base(document) { } }
 
     public class MultiSegmentGrid : Element
     {
@@ -227,6 +230,7 @@ namespace Autodesk.Revit.DB
             Document.Elements.OfType<FamilyInstance>().Where(i => i.Host == this).Select(i => i.Id).ToList();
     }
     public class Wall : HostObject { public Wall(Document document) : base(document) { } }
+    public class CeilingAndFloor : HostObject { public CeilingAndFloor(Document document) : base(document) { } }
 
     public class WallSweepInfo
     {
@@ -250,14 +254,38 @@ namespace Autodesk.Revit.DB
     public class ImportSymbol : ElementType { public ImportSymbol(Document document) : base(document) { } }
     public class ImageInstance : Element { public ImageInstance(Document document) : base(document) { } }
     public class RevitLinkInstance : Element { public RevitLinkInstance(Document document) : base(document) { } }
-    public class RevitLinkType : ElementType { public RevitLinkType(Document document) : base(document) { } }
+    public class RevitLinkType : ElementType
+    {
+        public RevitLinkType(Document document) : base(document) { }
+        public LinkedFileStatus LinkedFileStatus { get; set; } = LinkedFileStatus.Loaded;
+        public LinkedFileStatus GetLinkedFileStatus() => LinkedFileStatus;
+    }
+
+    public enum PointCloudFoundStatus { Unknown, NotFound, FoundOK, Unloaded }
+    public class PointCloudType : ElementType
+    {
+        public PointCloudType(Document document) : base(document) { }
+        public PointCloudFoundStatus FoundStatus { get; set; } = PointCloudFoundStatus.FoundOK;
+    }
+
+    public enum ImageTypeStatus { Unknown, Loaded, Unloaded, NotFound, BadPath }
+    public class ImageType : ElementType
+    {
+        public ImageType(Document document) : base(document) { }
+        public ImageTypeStatus Status { get; set; } = ImageTypeStatus.Loaded;
+    }
     public class AppearanceAssetElement : Element { public AppearanceAssetElement(Document document) : base(document) { } }
     public class AssemblyType : ElementType { public AssemblyType(Document document) : base(document) { } }
     public class ElevationMarker : Element { public ElevationMarker(Document document) : base(document) { } }
     public class IndependentTag : Element { public IndependentTag(Document document) : base(document) { } }
     public class SpatialElement : Element { public SpatialElement(Document document) : base(document) { } }
     public class SpatialElementTag : Element { public SpatialElementTag(Document document) : base(document) { } }
-    public class ReferencePlane : Element { public ReferencePlane(Document document) : base(document) { } }
+    public class ReferencePlane : DatumPlane { public ReferencePlane(Document document) : base(document) { } }
+    public class BrowserOrganization : Element { public BrowserOrganization(Document document) : base(document) { } }
+    // Element kinds that the add-in tells apart by class: the host's scope boxes, area boundary lines and line styles.
+    public class ScopeBox : Element { public ScopeBox(Document document) : base(document) { } }
+    public class AreaBoundaryLine : ModelCurve { public AreaBoundaryLine(Document document) : base(document) { } }
+    public class LineStyle : Element { public LineStyle(Document document) : base(document) { } }
     public class Sketch : Element { public Sketch(Document document) : base(document) { } }
     public class SketchPlane : Element { public SketchPlane(Document document) : base(document) { } }
     public class TextElement : Element { public TextElement(Document document) : base(document) { } }
@@ -424,6 +452,7 @@ namespace Autodesk.Revit.DB
         private WorksetId active = WorksetId.InvalidWorksetId;
         public WorksetId GetActiveWorksetId() => active;
         public void SetActiveWorksetId(WorksetId worksetId) => active = worksetId;
+        public Workset GetWorkset(WorksetId worksetId) => worksets.FirstOrDefault(w => w.Id == worksetId);
     }
 
     public static class WorksharingUtils
@@ -453,6 +482,8 @@ namespace Autodesk.Revit.DB
         public bool UserWorksets { get; set; }
         public bool ViewWorksets { get; set; }
     }
+
+    public class TransactWithCentralOptions { }
 
     public class SynchronizeWithCentralOptions
     {
@@ -614,4 +645,9 @@ namespace Autodesk.Revit.DB
         /// <summary>A model is transmitted when it was sent out of its central model; the stand-in's models never are.</summary>
         public static bool IsDocumentTransmitted(ModelPath path) => false;
     }
+}
+
+namespace Autodesk.Revit.DB.Mechanical
+{
+    public class SpaceTag : SpatialElementTag { public SpaceTag(Document document) : base(document) { } }
 }

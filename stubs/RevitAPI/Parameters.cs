@@ -143,6 +143,8 @@ namespace Autodesk.Revit.DB
             parameters.FirstOrDefault(p => (p.Definition as InternalDefinition)?.BuiltInParameter == parameterId && parameterId != BuiltInParameter.INVALID);
         public Parameter get_Parameter(Guid guid) => parameters.FirstOrDefault(p => p.IsShared && p.GUID == guid);
         public Parameter get_Parameter(Definition definition) => parameters.FirstOrDefault(p => p.Definition == definition);
+        /// <summary>The first parameter with the given name.</summary>
+        public Parameter LookupParameter(string name) => parameters.FirstOrDefault(p => p.Definition?.Name == name);
         public IList<Parameter> GetParameters(string name) => parameters.Where(p => p.Definition?.Name == name).ToList();
         public IList<Parameter> GetOrderedParameters() => parameters.ToList();
     }

@@ -171,5 +171,14 @@ namespace Autodesk.Revit.DB
             var accuracy = options.Accuracy > 0 ? options.Accuracy : 0.01;
             return (Math.Round(shown / accuracy) * accuracy).ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>Reads a number shown in the units' format for the spec back into internal units.</summary>
+        public static bool TryParse(Units units, ForgeTypeId specTypeId, string stringToParse, out double value)
+        {
+            value = 0;
+            if (!double.TryParse(stringToParse?.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var shown)) return false;
+            value = UnitUtils.ConvertToInternalUnits(shown, units.GetFormatOptions(specTypeId).GetUnitTypeId());
+            return true;
+        }
     }
 }

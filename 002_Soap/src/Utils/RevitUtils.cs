@@ -1,4 +1,4 @@
-using Autodesk.Revit.DB;
+﻿using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Electrical;
 using Microsoft.AspNet.SignalR.Client;
@@ -49,7 +49,7 @@ namespace Soap.Utils
             }
             return result;
         }
-        public static GuardianPropertyKinds GetGuardianPropertyKindEnum(string familyName)
+        public static GuardianPropertyKinds GetGuardianPropertyKindEnum(this string familyName)
         {
             // Names are matched exactly in English, French, German and Spanish. Unlisted languages
             // or spellings give None.
@@ -317,7 +317,7 @@ namespace Soap.Utils
 
             return modelValueWithoutSpace;
         }
-        public static bool IsCategoryNullOrCustom(Category category)
+        public static bool IsCategoryNullOrCustom(this Category category)
         {
             // A category with no id, or the id -1 (invalid), counts as custom. So does any id that
             // BuiltInCategory does not define, such as the positive ids of user-created
@@ -345,7 +345,7 @@ namespace Soap.Utils
             return !Enum.IsDefined(typeof(BuiltInCategory), categoryId);
         }
 
-        public static Category GetCategoryOrNull(Document document, object elementOrCategory)
+        public static Category GetCategoryOrNull(this Document document, object elementOrCategory)
         {
             if (elementOrCategory is Category y)
             {
@@ -368,7 +368,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static Category GetCategoryOrNull(Document document, long categoryIdValue)
+        public static Category GetCategoryOrNull(this Document document, long categoryIdValue)
         {
             Category category = null;
             try
@@ -384,7 +384,7 @@ namespace Soap.Utils
             return category;
         }
 
-        public static Category GetCategoryOrNull(Document document, int categoryIdValue)
+        public static Category GetCategoryOrNull(this Document document, int categoryIdValue)
         {
             Category category = null;
             try
@@ -398,7 +398,7 @@ namespace Soap.Utils
             return category;
         }
 
-        public static Category GetCategoryOrNull(Document document, string categoryName)
+        public static Category GetCategoryOrNull(this Document document, string categoryName)
         {
             Category category = null;
             try
@@ -412,7 +412,7 @@ namespace Soap.Utils
             return category;
         }
 
-        public static ElementId GetElementOrCategoryId(object elementOrCategory)
+        public static ElementId GetElementOrCategoryId(this object elementOrCategory)
         {
             return elementOrCategory.GetIdIfElementOrCategory();
         }
@@ -431,7 +431,7 @@ namespace Soap.Utils
             return false;
         }
 
-        public static bool IsValidBuiltInCategory(ElementId elementId)
+        public static bool IsValidBuiltInCategory(this ElementId elementId)
         {
             // ElementId.Value is a long, so this check relies on BuiltInCategory accepting long
             // values.
@@ -448,7 +448,7 @@ namespace Soap.Utils
             return Enum.IsDefined(typeof(BuiltInParameter), elementId.Value);
         }
 
-        public static bool IsValidBuiltInCategory(LineStylePropertyDetails lineStylePropertyDetails)
+        public static bool IsValidBuiltInCategory(this LineStylePropertyDetails lineStylePropertyDetails)
         {
             var categoryId = lineStylePropertyDetails?.BuiltInCategoryId;
 
@@ -598,7 +598,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static object GetElementOrCategory(Document document, ElementId elementId)
+        public static object GetElementOrCategory(this Document document, ElementId elementId)
         {
             try
             {
@@ -626,7 +626,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static string GetProjectNameWithExtension(Document document, string defaultValue = "-")
+        public static string GetProjectNameWithExtension(this Document document, string defaultValue = "-")
         {
             string value = null;
             if (document?.IsValidObject == true)
@@ -643,7 +643,7 @@ namespace Soap.Utils
             return value;
         }
 
-        public static T GetValidElementOrNull<T>(T element) where T : Element
+        public static T GetValidElementOrNull<T>(this T element) where T : Element
         {
             if (element != null && element.IsValidObject)
             {
@@ -712,7 +712,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static string GetLabelFor(Document document, BuiltInCategory builtInCategory)
+        public static string GetLabelFor(this Document document, BuiltInCategory builtInCategory)
         {
             return GetCategoryName((long)builtInCategory, document);
         }
@@ -754,7 +754,7 @@ namespace Soap.Utils
             return LabelUtils.GetLabelForGroup(definition.GetGroupTypeId());
         }
 
-        public static string GetCategoryTypeLabel(CategoryType categoryType, bool forExternalFamilies = false)
+        public static string GetCategoryTypeLabel(this CategoryType categoryType, bool forExternalFamilies = false)
         {
             switch (categoryType)
             {
@@ -792,7 +792,7 @@ namespace Soap.Utils
             return "Unknown";
         }
 
-        internal static bool IsFamilyOpenInRevitUI(Document document, string familyName)
+        internal static bool IsFamilyOpenInRevitUI(this Document document, string familyName)
         {
             bool familyIsOpen = false;
             string familyNameWithoutEXT = familyName;
@@ -823,7 +823,7 @@ namespace Soap.Utils
             return familyIsOpen;
         }
 
-        internal static string GetUniqueFamilyName(Document document, string seedName)
+        internal static string GetUniqueFamilyName(this Document document, string seedName)
         {
             string newName;
             bool found;
@@ -847,7 +847,7 @@ namespace Soap.Utils
             return newName;
         }
 
-        public static string RemoveElementNameSpecialChars(string newName)
+        public static string RemoveElementNameSpecialChars(this string newName)
         {
             string revitValidName = newName;
 
@@ -859,7 +859,7 @@ namespace Soap.Utils
             return revitValidName;
         }
 
-        public static string GetElementOrCategoryName(object elementOrCat, Document document = null)
+        public static string GetElementOrCategoryName(this object elementOrCat, Document document = null)
         {
             try
             {
@@ -880,7 +880,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static string GetElementName(Element element)
+        public static string GetElementName(this Element element)
         {
             if (element?.IsValidObject == true)
             {
@@ -950,7 +950,7 @@ namespace Soap.Utils
             return false;
         }
 
-        public static bool IsValidDependentType(Element element)
+        public static bool IsValidDependentType(this Element element)
         {
             bool valid = true;
             if (element != null)
@@ -1186,7 +1186,7 @@ namespace Soap.Utils
             return valid;
         }
 
-        public static bool IsValidDependentElementCategoryForRuleBased(Element element, bool showDependentViews, bool isDeletingView, bool isDeletingSheetOrSchedule, bool strikeOutFloors)
+        public static bool IsValidDependentElementCategoryForRuleBased(this Element element, bool showDependentViews, bool isDeletingView, bool isDeletingSheetOrSchedule, bool strikeOutFloors)
         {
             bool valid = false;
 
@@ -1380,7 +1380,7 @@ namespace Soap.Utils
             return false;
         }
 
-        internal static string GetLabelForParameterType(ForgeTypeId parameterTypeId)
+        internal static string GetLabelForParameterType(this ForgeTypeId parameterTypeId)
         {
             try
             {
@@ -1415,7 +1415,7 @@ namespace Soap.Utils
                    || targetType == typeof(FillPatternElement);
         }
 
-        public static bool IsSharedFamily(Family family)
+        public static bool IsSharedFamily(this Family family)
         {
             Parameter sharedParameter = family?.get_Parameter(BuiltInParameter.FAMILY_SHARED);
             // A missing shared parameter, or the value 0, means the family is not shared.
@@ -1439,7 +1439,7 @@ namespace Soap.Utils
             }
             return filePath;
         }
-        public static string GetCentralFilePath_normalized(Document document)
+        public static string GetCentralFilePath_normalized(this Document document)
         {
             string filePath = null;
 
@@ -1466,7 +1466,7 @@ namespace Soap.Utils
             return filePath;
         }
 
-        public static string GetCentralFileName(Document document)
+        public static string GetCentralFileName(this Document document)
         {
             string filePath = GetCentralFilePath(document);
             // An empty path falls back to the document title.
@@ -1477,7 +1477,7 @@ namespace Soap.Utils
             return document.Title;
         }
 
-        public static bool IsValidRevitName(string name, PropertyType? propertyType, bool isBuiltInCategory = false)
+        public static bool IsValidRevitName(this string name, PropertyType? propertyType, bool isBuiltInCategory = false)
         {
             if (!string.IsNullOrEmpty(name))
             {
@@ -1536,7 +1536,7 @@ namespace Soap.Utils
             }
         }
 
-        public static bool AreDocumentSame_ByTitleAndPath(Document document1, Document document2)
+        public static bool AreDocumentSame_ByTitleAndPath(this Document document1, Document document2)
         {
             if (document1?.IsValidObject == true)
             {
@@ -1557,7 +1557,7 @@ namespace Soap.Utils
             return false;
         }
 
-        public static bool IsCalloutView(Element element)
+        public static bool IsCalloutView(this Element element)
         {
             if (element is View view)
             {
@@ -1630,7 +1630,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static WorksharedBasicInfo GetFileDetails_WorksharedDetails(Document document)
+        public static WorksharedBasicInfo GetFileDetails_WorksharedDetails(this Document document)
         {
             if (document?.IsValidObject == true)
             {
@@ -1882,7 +1882,7 @@ namespace Soap.Utils
             }
         }
 
-        public static string GetFamilyFileNameWithExtension(string famName)
+        public static string GetFamilyFileNameWithExtension(this string famName)
         {
             string familyName = famName;
             if (!StringUtils.StringEndsWith(familyName, Resources.Common_FamilySuffix, true))
@@ -1903,7 +1903,7 @@ namespace Soap.Utils
             return famNameWithExtension;
         }
 
-        public static void SaveFamily(Document ownerDocument, Family family, string familyFilePath)
+        public static void SaveFamily(this Document ownerDocument, Family family, string familyFilePath)
         {
             if (family.IsEditable)
             {
@@ -2054,7 +2054,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static Category GetFamilyHostCategory(Document document)
+        public static Category GetFamilyHostCategory(this Document document)
         {
             if (document.IsFamilyDocument)
             {
@@ -2200,7 +2200,7 @@ namespace Soap.Utils
             return element?.IsValidObject == true && string.Equals(element.Name, "Project Phase Information");
         }
 
-        public static bool SkipFamilyFromScanningAndProcessing(string familyName)
+        public static bool SkipFamilyFromScanningAndProcessing(this string familyName)
         {
             if (string.IsNullOrEmpty(familyName))
             {
@@ -2255,7 +2255,7 @@ namespace Soap.Utils
             return false;
         }
 
-        public static bool IsCentralModel(Document document)
+        public static bool IsCentralModel(this Document document)
         {
             if (document?.IsWorkshared == true)
             {
@@ -2283,12 +2283,12 @@ namespace Soap.Utils
             return false;
         }
 
-        public static bool IsCheckedoutByOthers(Document document, ElementId id)
+        public static bool IsCheckedoutByOthers(this Document document, ElementId id)
         {
             return document.IsWorkshared && WorksharingUtils.GetCheckoutStatus(document, id) == CheckoutStatus.OwnedByOtherUser;
         }
 
-        public static IEnumerable<ElementId> TryCheckoutElements(Document document, IEnumerable<ElementId> idList)
+        public static IEnumerable<ElementId> TryCheckoutElements(this Document document, IEnumerable<ElementId> idList)
         {
             if (idList != null && idList.Any())
             {
@@ -2437,7 +2437,7 @@ namespace Soap.Utils
             Legends = 1006,
         }
 
-        public static ViewTypeGroup? GetViewTypeGroup(ViewType viewType)
+        public static ViewTypeGroup? GetViewTypeGroup(this ViewType viewType)
         {
             switch (viewType)
             {
@@ -2493,7 +2493,7 @@ namespace Soap.Utils
             }
         }
 
-        public static string GetViewTypeGroupLabel(ViewTypeGroup viewTypegGroup)
+        public static string GetViewTypeGroupLabel(this ViewTypeGroup viewTypegGroup)
         {
             switch (viewTypegGroup)
             {
@@ -2516,7 +2516,7 @@ namespace Soap.Utils
             }
         }
 
-        public static string GetViewTypeLabel(ViewType viewType)
+        public static string GetViewTypeLabel(this ViewType viewType)
         {
             switch (viewType)
             {
@@ -3013,7 +3013,7 @@ namespace Soap.Utils
             return null;
         }
 
-        public static object GetElementParameterValue(Parameter parameter)
+        public static object GetElementParameterValue(this Parameter parameter)
         {
             if (parameter != null)
             {
