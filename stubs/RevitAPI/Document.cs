@@ -109,6 +109,12 @@ namespace Autodesk.Revit.DB
 
         public void Save() { }
 
+        /// <summary>The hub and project of a cloud model; empty for a model that is not in the cloud.</summary>
+        public string HubId { get; set; } = string.Empty;
+        public string ProjectId { get; set; } = string.Empty;
+        public string GetHubId() => IsModelInCloud ? HubId : string.Empty;
+        public string GetProjectId() => IsModelInCloud ? ProjectId : string.Empty;
+
         /// <summary>Synchronizes with the central model: the stand-in has no central file, so it raises the application's synchronizing and synchronized events around nothing.</summary>
         public void SynchronizeWithCentral(TransactWithCentralOptions transactOptions, SynchronizeWithCentralOptions syncOptions)
         {

@@ -96,9 +96,8 @@ namespace Autodesk.Revit.DB
 
         public ElementId GetLinePatternId(GraphicsStyleType graphicsStyleType) => linePatterns.TryGetValue(graphicsStyleType, out var id) ? id : ElementId.InvalidElementId;
         public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) => linePatterns[graphicsStyleType] = linePatternId;
-        /// <summary>Whether the category shows in the view; a view hides only the categories set hidden in it.</summary>
-        public bool get_Visible(View view) => view == null || !view.hiddenCategories.Contains(Id);
-        public void set_Visible(View view, bool visible) { if (visible) view.hiddenCategories.Remove(Id); else view.hiddenCategories.Add(Id); }
+        /// <summary>Whether the category shows in the view; the stand-in's views hide no category.</summary>
+        public bool get_Visible(View view) => true;
         public int? GetLineWeight(GraphicsStyleType graphicsStyleType) => lineWeights.TryGetValue(graphicsStyleType, out var w) ? w : (int?)null;
         public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
 

@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
     public partial class View
     {
         private readonly List<ElementId> filters = new List<ElementId>();
-        internal readonly HashSet<ElementId> hiddenCategories = new HashSet<ElementId>();
         private readonly Dictionary<ElementId, bool> filterVisibility = new Dictionary<ElementId, bool>();
         private readonly Dictionary<ElementId, OverrideGraphicSettings> filterOverrides = new Dictionary<ElementId, OverrideGraphicSettings>();
         private readonly Dictionary<ElementId, OverrideGraphicSettings> categoryOverrides = new Dictionary<ElementId, OverrideGraphicSettings>();

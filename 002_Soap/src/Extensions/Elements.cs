@@ -1,5 +1,7 @@
 namespace Soap.Extensions
 {
+    using System.Collections.Generic;
+    using System.Linq;
     using Autodesk.Revit.DB;
     using Soap.Utils;
 
@@ -26,6 +28,48 @@ namespace Soap.Extensions
         {
             // Full 64-bit id value.
             return elementId.Value; // Revit 2024's ElementId.Value
+        }
+
+        // The element's own id as a long
+        public static long GetIdValue(this Element element)
+        {
+            return element.Id.GetIdValue();
+        }
+
+        // Hosted by a wall, floor or other element, itself or through any family it is nested in
+        public static bool IsHostedByAnywhereInHierarchy(this Element element)
+        {
+            var current = element as FamilyInstance;
+            while (current != null)
+            {
+                if (current.Host != null)
+                {
+                    return true;
+                }
+                current = current.SuperComponent as FamilyInstance;
+            }
+            return false;
+        }
+
+        // An element that can host others: walls, floors, roofs, ceilings
+        public static bool IsSomeKindOfHost(this Element element)
+        {
+            return element is HostObject;
+        }
+
+        // The marker of a section, elevation or callout view drawn in another view
+        public static bool ViewHandle(this Element element)
+        {
+            var categoryId = element?.Category?.Id?.GetIdValue();
+            return categoryId == (long)BuiltInCategory.OST_Viewers || categoryId == (long)BuiltInCategory.OST_ViewerData;
+        }
+
+        // The element's own parameters, then those of its type
+        public static IEnumerable<Parameter> GetAllParametersForElement(this Element element)
+        {
+            var parameters = element.Parameters.Cast<Parameter>();
+            var elementType = element.Document?.GetElement(element.GetTypeId());
+            return elementType == null ? parameters.ToList() : parameters.Concat(elementType.Parameters.Cast<Parameter>()).ToList();
         }
     }
 }

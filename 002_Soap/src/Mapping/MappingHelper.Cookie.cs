@@ -147,7 +147,7 @@ namespace Soap.Mapping
         /// The model's cookie for the current workspace (a deactivated one too, unless activeOnly);
         /// from the legacy location, the plain cookie of an older version.
         /// </summary>
-        public static string GetSoapDocumentCookie(Document document, bool fromLegacyLocation = false, bool activeOnly = false)
+        public static string GetSoapDocumentCookie(this Document document, bool fromLegacyLocation = false, bool activeOnly = false)
         {
             var stored = GetMultiCookieJson(document);
             if (fromLegacyLocation)

@@ -6,13 +6,13 @@ using System.Threading.Tasks;
 
 namespace Soap.Utils
 {
-    public class AsyncUtils
+    public static class AsyncUtils
     {
         /// <summary>
         /// itemsToProcess is enumerated once for Count and again for each batch. batchSize must be
         /// positive, because zero throws DivideByZeroException. Batches run one after another.
         /// </summary>
-        public static async Task ProcessInBatches<T>(IEnumerable<T> itemsToProcess, Func<T, Task> asyncProcessAction, int batchSize = 8)
+        public static async Task ProcessInBatches<T>(this IEnumerable<T> itemsToProcess, Func<T, Task> asyncProcessAction, int batchSize = 8)
         {
             int totalItemsToProcess = itemsToProcess.Count();
 

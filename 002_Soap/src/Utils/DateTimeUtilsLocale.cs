@@ -13,7 +13,7 @@ namespace Soap.Utils
     {
         private static CultureInfo Culture => CultureInfo.CurrentUICulture;
 
-        public static DateTime ConvertToLocalTime(DateTime dateTimeUtc)
+        public static DateTime ConvertToLocalTime(this DateTime dateTimeUtc)
         {
             return DateTime.SpecifyKind(dateTimeUtc, DateTimeKind.Utc).ToLocalTime();
         }

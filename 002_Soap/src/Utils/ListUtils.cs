@@ -222,6 +222,33 @@ namespace Soap.Utils
 
             return res;
         }
+
+        /// <summary>
+        /// One pass of EliminateConsecutivePairsWithCondition: drops the first two neighbours that
+        /// both meet the predicate and are equal, and tells through proceed whether it did.
+        /// </summary>
+        private static List<TSource> eliminateConsecutivePairsWithCondition<TSource>(out Boolean proceed, List<TSource> list, Func<TSource, Boolean> predicate, IEqualityComparer<TSource> comparer)
+        {
+            proceed = false;
+            if (list == null)
+            {
+                return list;
+            }
+
+            for (int i = 0; i + 1 < list.Count; i++)
+            {
+                var current = list[i];
+                var next = list[i + 1];
+                if (predicate(current) && predicate(next)
+                    && (comparer == null ? current?.Equals(next) : comparer.Equals(current, next)) == true)
+                {
+                    list.RemoveRange(i, 2);
+                    proceed = true;
+                    break;
+                }
+            }
+            return list;
+        }
         public static void AddRange<T>(this ObservableCollection<T> observableCollection, IEnumerable<T> itemsToAdd)
         {
             if (observableCollection == null)
@@ -239,7 +266,7 @@ namespace Soap.Utils
             }
         }
 
-        public static List<List<T>> SplitListByItemWeightage<T>(List<T> crudeList, Func<T, int> weightAccessor, int maxWeight)
+        public static List<List<T>> SplitListByItemWeightage<T>(this List<T> crudeList, Func<T, int> weightAccessor, int maxWeight)
         {
             var res = new List<List<T>>();
             int currentWeight = 0;
@@ -292,7 +319,7 @@ namespace Soap.Utils
 
         }
 
-        public static IEnumerable<T> CastIList<T>(IList uncastedList) where T : class
+        public static IEnumerable<T> CastIList<T>(this IList uncastedList) where T : class
         {
             // Items of other types or null are skipped silently.
             if (uncastedList?.Count > 0)

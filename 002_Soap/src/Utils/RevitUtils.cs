@@ -398,6 +398,11 @@ namespace Soap.Utils
             return category;
         }
 
+        public static Category GetCategoryOrNull(this Document document, BuiltInCategory builtInCategory)
+        {
+            return GetCategoryOrNull(document, (long)builtInCategory);
+        }
+
         public static Category GetCategoryOrNull(this Document document, string categoryName)
         {
             Category category = null;
@@ -624,6 +629,35 @@ namespace Soap.Utils
             }
 
             return null;
+        }
+
+        public static object GetElementOrCategory(this ElementId elementId, Document document)
+        {
+            return GetElementOrCategory(document, elementId);
+        }
+
+        /// <summary>
+        /// The document's top-level categories.
+        /// </summary>
+        public static List<Category> GetCategories(this Document document)
+        {
+            return document?.Settings?.Categories?.Cast<Category>().ToList() ?? new List<Category>();
+        }
+
+        /// <summary>
+        /// The unit as fill and line pattern details store it: the PropertyUnit's name.
+        /// </summary>
+        public static string GetPropertyUnit(Soap.Models.Enums.PropertyUnit propertyUnit)
+        {
+            return propertyUnit.ToString();
+        }
+
+        /// <summary>
+        /// A stored unit name shortened to its initial for display ("Metric" shows as "M").
+        /// </summary>
+        public static string GetPatternUnitInitial(string unit)
+        {
+            return string.IsNullOrWhiteSpace(unit) ? string.Empty : unit.Trim().Substring(0, 1).ToUpperInvariant();
         }
 
         public static string GetProjectNameWithExtension(this Document document, string defaultValue = "-")
@@ -878,6 +912,34 @@ namespace Soap.Utils
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// The name a namesake of an item goes by: the element's or category's name, empty when it
+        /// has none.
+        /// </summary>
+        public static string GetUniquePropertyStringFromObject(this object elementOrCategory)
+        {
+            return GetElementOrCategoryName(elementOrCategory) ?? string.Empty;
+        }
+
+        /// <summary>
+        /// A text that tells the object apart from others of its kind: an element's unique id, a
+        /// category's id, a cloud property's GUID.
+        /// </summary>
+        public static string IdentifyingString(this object dataObject)
+        {
+            switch (dataObject)
+            {
+                case Element element:
+                    return element.UniqueId;
+                case Category category:
+                    return "Category:" + category.Id?.GetIdValue();
+                case CloudProperty cloudProperty:
+                    return cloudProperty.CloudPropertyGuid;
+                default:
+                    return dataObject?.ToString();
+            }
         }
 
         public static string GetElementName(this Element element)

@@ -7,9 +7,9 @@ using System.Windows.Interop;
 
 namespace Soap.Utils
 {
-    public class ScreenUtils
+    public static class ScreenUtils
     {
-        public static Screen GetScreenFrom(Window window)
+        public static Screen GetScreenFrom(this Window window)
         {
             // The handle is zero until the window has been shown or its handle created, so an
             // unshown window gets the screen for handle zero.
@@ -18,7 +18,7 @@ namespace Soap.Utils
             return screen;
         }
 
-        public static Screen GetScreenFromHandle(IntPtr handle)
+        public static Screen GetScreenFromHandle(this IntPtr handle)
         {
             var screen = Screen.FromHandle(handle);
             return screen;

@@ -1,6 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Data;
+using Soap.Mapping;
+using Soap.Properties;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using Newtonsoft.Json;
@@ -33,16 +40,17 @@ namespace Soap.Utils
 
         /// <summary>
         /// A copy made by a JSON round trip, so it holds what the model serializes (its
-        /// [JsonIgnore] members stay at their defaults); none for none.
+        /// [JsonIgnore] members stay at their defaults); none for none. Where Soap.Extensions is
+        /// imported too, its DeepClone (which needs no settings) is the one chosen.
         /// </summary>
-        public static T DeepClone<T>(T source)
+        public static T DeepClone<T>(this T source, JsonSerializerSettings settings = null)
         {
             if (source == null)
             {
                 return default;
             }
 
-            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source));
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source, settings), settings);
         }
 
         public static string GetEnumDescription(Enum value)
@@ -98,7 +106,7 @@ namespace Soap.Utils
         /// Refreshes the view, except while an item of it is being added or edited, when a refresh
         /// is not allowed.
         /// </summary>
-        public static void RefreshIfNotDeferred(ICollectionView collectionView)
+        public static void RefreshIfNotDeferred(this ICollectionView collectionView)
         {
             if (collectionView == null)
             {
@@ -111,6 +119,79 @@ namespace Soap.Utils
             }
 
             collectionView.Refresh();
+        }
+
+        /// <summary>
+        /// Whether the view is inside a DeferRefresh, when a refresh is not allowed.
+        /// </summary>
+        public static bool IsCollectionViewOnDeferredRefresh(CollectionView collectionView)
+        {
+            // CollectionView tells this only to its subclasses.
+            var isRefreshDeferred = typeof(CollectionView).GetProperty("IsRefreshDeferred", BindingFlags.Instance | BindingFlags.NonPublic);
+            return collectionView != null && isRefreshDeferred?.GetValue(collectionView) is true;
+        }
+
+        public static bool IsInterventionModeType_GuideOrPrevent(this InterventionModeType interventionModeType)
+        {
+            return interventionModeType == InterventionModeType.Guide || interventionModeType == InterventionModeType.Prevent;
+        }
+
+        /// <summary>
+        /// A saved transaction name that names one of the add-in's texts shows as that text in the
+        /// current language; any other name stays as it is.
+        /// </summary>
+        public static string GetLocalizedTransactionName(string transactionName)
+        {
+            if (string.IsNullOrWhiteSpace(transactionName))
+            {
+                return transactionName;
+            }
+
+            return Resources.ResourceManager.GetString(transactionName, Resources.Culture) ?? transactionName;
+        }
+
+        /// <summary>
+        /// The name with every character a file name can't hold replaced by '_'.
+        /// </summary>
+        public static string GetFilSystemCompatibleName(this string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return name;
+            }
+
+            var invalidChars = Path.GetInvalidFileNameChars();
+            return new string(name.Select(c => invalidChars.Contains(c) ? '_' : c).ToArray());
+        }
+
+        /// <summary>
+        /// Adds the item unless an item with the same key (a namesake) is there: then, with
+        /// replaceNamesake, the namesake is taken out (given back in removed) and the item added;
+        /// without it nothing changes. Returns the item when it was added, else null.
+        /// </summary>
+        public static T AddToListWithNamesakeOptions<T, TKey>(this ICollection<T> list, T item, Func<T, TKey> keySelector, bool replaceNamesake, out T removed) where T : class
+        {
+            removed = null;
+            if (list == null || item == null)
+            {
+                return null;
+            }
+
+            var key = keySelector(item);
+            var namesake = list.FirstOrDefault(x => x != null && EqualityComparer<TKey>.Default.Equals(keySelector(x), key));
+            if (namesake != null)
+            {
+                if (!replaceNamesake)
+                {
+                    return null;
+                }
+
+                list.Remove(namesake);
+                removed = namesake;
+            }
+
+            list.Add(item);
+            return item;
         }
 
         /// <summary>

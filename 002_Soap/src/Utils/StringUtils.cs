@@ -60,6 +60,28 @@ namespace Soap.Utils
         }
 
 
+        /// <summary>
+        /// The text with its last occurrence of find replaced; unchanged when find is not in it.
+        /// </summary>
+        public static string ReplaceLastOccurrence(this string source, string find, string replace)
+        {
+            if (string.IsNullOrEmpty(source) || string.IsNullOrEmpty(find))
+            {
+                return source;
+            }
+
+            var index = source.LastIndexOf(find, StringComparison.Ordinal);
+            return index < 0 ? source : source.Remove(index, find.Length).Insert(index, replace ?? string.Empty);
+        }
+
+        /// <summary>
+        /// The text with the extension at its end, added when it isn't there already.
+        /// </summary>
+        public static string AppendIfNotPresent(this string mainstring, string extension)
+        {
+            return Soap.Models.ProjectInfo.AppendIfNotPresent(mainstring, extension);
+        }
+
         public static bool StringIsBlank(string inputValue)
         {
             return string.IsNullOrEmpty(inputValue);

@@ -5,9 +5,9 @@ using System.Windows.Data;
 
 namespace Soap.Utils
 {
-    public class TraversalUtils
+    public static class TraversalUtils
     {
-        public static T Traverse_SearchSelfAndChild<T>(T item, Func<T, bool> exitCondition, Func<T, IEnumerable<T>> childAccessor)
+        public static T Traverse_SearchSelfAndChild<T>(this T item, Func<T, bool> exitCondition, Func<T, IEnumerable<T>> childAccessor)
         {
             if (exitCondition(item))
                 return item;
@@ -36,7 +36,7 @@ namespace Soap.Utils
             }
         }
 
-        public static void Traverse_PerformActionSelfAndChildren_Traversable<T>(T item, Action<T> action) where T : ITraversable<T>
+        public static void Traverse_PerformActionSelfAndChildren_Traversable<T>(this T item, Action<T> action) where T : ITraversable<T>
         {
             if (item?.TreeChildren?.Any() == true)
             {
