@@ -189,6 +189,15 @@ namespace Autodesk.Revit.DB
         internal override int Compare(Parameter parameter) => parameter.AsElementId().CompareTo(RuleValue);
     }
 
+    public class FilterCategoryRule : FilterRule
+    {
+        private readonly ICollection<ElementId> categories;
+        public FilterCategoryRule(ICollection<ElementId> categories) { this.categories = categories.ToList(); }
+        public ICollection<ElementId> GetCategories() => categories.ToList();
+        public override ElementId GetRuleParameter() => ElementId.InvalidElementId;
+        internal override bool ElementPasses(Element element) => element.Category != null && categories.Contains(element.Category.Id);
+    }
+
     public class FilterInverseRule : FilterRule
     {
         private readonly FilterRule inner;
@@ -277,6 +286,8 @@ namespace Autodesk.Revit.DB
         public static ParameterFilterElement Create(Document document, string name, ICollection<ElementId> categories) => new ParameterFilterElement(document, name, categories);
         public static ParameterFilterElement Create(Document document, string name, ICollection<ElementId> categories, ElementFilter elementFilter) => new ParameterFilterElement(document, name, categories, elementFilter);
         public static bool ElementFilterIsAcceptableForParameterFilterElement(Document document, ISet<ElementId> categories, ElementFilter elementFilter) => true;
+        public bool ElementFilterIsAcceptableForParameterFilterElement(ElementFilter elementFilter) =>
+            ElementFilterIsAcceptableForParameterFilterElement(Document, new HashSet<ElementId>(categories), elementFilter);
 
         public ICollection<ElementId> GetCategories() => categories.ToList();
         public void SetCategories(ICollection<ElementId> categories) => this.categories = categories.ToList();

@@ -319,6 +319,14 @@ namespace Soap.Utils
 
         }
 
+        /// <summary>
+        /// Hands the value to the function, so a step can follow in a chain of calls.
+        /// </summary>
+        public static TResult Pipe<T, TResult>(this T source, Func<T, TResult> func)
+        {
+            return func(source);
+        }
+
         public static IEnumerable<T> CastIList<T>(this IList uncastedList) where T : class
         {
             // Items of other types or null are skipped silently.

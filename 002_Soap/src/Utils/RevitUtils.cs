@@ -2350,7 +2350,7 @@ namespace Soap.Utils
             return document.IsWorkshared && WorksharingUtils.GetCheckoutStatus(document, id) == CheckoutStatus.OwnedByOtherUser;
         }
 
-        public static IEnumerable<ElementId> TryCheckoutElements(this Document document, IEnumerable<ElementId> idList)
+        public static List<ElementId> TryCheckoutElements(this Document document, IEnumerable<ElementId> idList)
         {
             if (idList != null && idList.Any())
             {
@@ -2361,7 +2361,7 @@ namespace Soap.Utils
                         // For workshared documents, the returned ids are only those actually
                         // checked out. A failure gives null, the same as an empty input.
                         // Non-workshared documents return the input unchanged.
-                        return WorksharingUtils.CheckoutElements(document, idList.ToList());
+                        return WorksharingUtils.CheckoutElements(document, idList.ToList()).ToList();
                     }
                     catch
                     {
@@ -2369,7 +2369,7 @@ namespace Soap.Utils
                 }
                 else
                 {
-                    return idList;
+                    return idList.ToList();
                 }
             }
 
