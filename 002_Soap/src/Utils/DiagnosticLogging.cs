@@ -535,5 +535,14 @@ namespace Soap.Utils
 				Guid = this.Guid
 			};
 		}
+
+		/// <summary>
+		/// The tracker of a step done as part of the parent's operation; a new entry when there
+		/// is no parent.
+		/// </summary>
+		public static OperationTracker StartChildOperation(OperationTracker parent)
+		{
+			return parent?.Forward() ?? NewEntry();
+		}
 	}
 }
