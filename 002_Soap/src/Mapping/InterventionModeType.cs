@@ -7,5 +7,15 @@ public enum InterventionModeType
 {
     Guide,
     Prevent,
-    Monitor
+    Monitor,
+
+    /// <summary>No mode chosen: the protection is off.</summary>
+    None = -1,
+    /// <summary>A mode the settings do not name.</summary>
+    Unknown = -2,
+
+    // Names other versions give the same modes.
+    Inform = Guide,
+    Reject = Guide,
+    Enforce = Prevent,
 };

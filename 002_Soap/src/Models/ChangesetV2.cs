@@ -14,7 +14,7 @@ namespace Soap.Models
         public int AddedElementCount { get; set; }
 
         [JsonProperty(PropertyName = "ChangeDate")]
-        public DateTime ChangeDate { get; set; }
+        public DateTime? ChangeDate { get; set; }
 
         [JsonProperty(PropertyName = "ChangeRecords")]
         public List<ChangeRecordV2> ChangeRecords { get; set; }
@@ -122,7 +122,7 @@ namespace Soap.Models
         public bool IsProcessed => ChangeRecords?.All(x => x.IsMappingProcessed == true) ?? true;
 
         [JsonIgnore]
-        public DateTime? ChangeDateLocalTime => DateTimeUtilsLocale.ConvertToLocalTime(ChangeDate);
+        public DateTime? ChangeDateLocalTime => ChangeDate.HasValue ? DateTimeUtilsLocale.ConvertToLocalTime(ChangeDate.Value) : (DateTime?)null;
 
         [JsonIgnore]
         public string ChangeFriendlyDate => DateTimeUtilsLocale.GetUserFriendlyDate(ChangeDateLocalTime.Value, true);
@@ -194,7 +194,7 @@ namespace Soap.Models
                 LocalFilPath = searchModel.LocalPth,
                 ComputerName = searchModel.CN,
                 IsWorksharedValue = searchModel.IsWS,
-                ChangeDate = searchModel.ChDt ?? default,
+                ChangeDate = searchModel.ChDt,
                 Transactions = searchModel.Ts,
                 ChangeRecords = changeRecords,
                 SubFamilyChangeRecords = searchModel.SFChRecs?.ToList() ?? new List<SubFamilyChangeRecord>(),

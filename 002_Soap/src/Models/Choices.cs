@@ -30,4 +30,7 @@ public enum CustomTabType
 {
     Project,
     Template,
+
+    /// <summary>The standard tab of projects.</summary>
+    Standard = Project,
 }

@@ -7,6 +7,7 @@ using Soap.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Soap.Extensions;
 
 namespace Soap.Models
 {

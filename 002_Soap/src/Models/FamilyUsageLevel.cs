@@ -16,4 +16,7 @@ public enum FamilyUsageLevel
     /// applies only to FamilyInstances: The family instance is used in the project.
     /// </summary>
     IsApplied = 20,
+
+    InFamily = IsPresent,
+    ByUsage = IsApplied,
 }

@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Soap.NestedCondition;
+using Soap.NestedCondition.Evaluation;
 
 namespace Soap.Models
 {
     [Serializable]
     public class FileRegistrationRuleV2
     {
+        [JsonProperty(PropertyName = "NestedConditionHolder")]
+        public NestedConditionHolder NestedConditionHolder { get; set; }
+
         [JsonProperty(PropertyName = "OrderNumber")]
         public int? OrderNumber { get; set; }
 
@@ -18,6 +23,12 @@ namespace Soap.Models
 
         [JsonIgnore]
         public int OrderNumberValue => OrderNumber.GetValueOrDefault();
+
+        /// <summary>A rule with no condition never passes.</summary>
+        public bool DoesPass(ConditionEvaluationContext conditionEvaluationContext, FeatureConditionSet featureSet)
+        {
+            return NestedConditionHolder?.Evaluate(conditionEvaluationContext, featureSet) ?? false;
+        }
 
         /// <summary>A new rule with default registration settings.</summary>
         public static FileRegistrationRuleV2 CreateWithDefaultSettings()
@@ -33,6 +44,7 @@ namespace Soap.Models
             OrderNumber = rule.OrderNumber;
             RuleName = rule.RuleName;
             RegistrationSettings = rule.RegistrationSettings;
+            NestedConditionHolder = rule.NestedConditionHolder;
         }
     }
 }

@@ -5,6 +5,7 @@ using Soap.Properties;
 using Soap.Utils;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
+using Soap.Extensions;
 
 namespace Soap.Models
 {

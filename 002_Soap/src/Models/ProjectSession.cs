@@ -105,6 +105,24 @@ namespace Soap.Models
             RefreshProperty(nameof(TimeTillAliveLocal));
         }
 
+        /// <summary>Marks this session as gone from the back end's list of active sessions.</summary>
+        public void MarkForDelete()
+        {
+            IsMarkedForDelete = true;
+            RefreshProperty(nameof(IsMarkedForDelete));
+        }
+
+        /// <summary>
+        /// Records a heartbeat now and sends it, so the back end keeps the session alive while the
+        /// client reconnects.
+        /// </summary>
+        public void SendHeartbeatBeforeReconnect()
+        {
+            LastHeartBeat = DateTime.UtcNow;
+            RefreshProperty(nameof(TimeTillAliveLocal));
+            _ = Mapping.MelreNixAppHelper.Instance.RecordHeartbeatAsync(new RequestOptionsRecordHeartbeat(null, ProjectSessionGuid, LastHeartBeat));
+        }
+
         /// <summary>One log line: guid, user, opened, alive till and closed times.</summary>
         public string Emit()
         {

@@ -13,6 +13,9 @@ namespace Soap.Models
     [Serializable]
     public class ProjectSettings : NotifyPropertyBase
     {
+        /// <summary>A copy made by a JSON round trip.</summary>
+        public ProjectSettings DeepClone() => SoapCommonUtils.DeepClone(this);
+
         [JsonIgnore]
         public WorkspaceSyncSettings SyncSettings => ProjectSettingsDetail?.SyncSettings;
 

@@ -1,3 +1,4 @@
+using Soap.Utils;
 using Newtonsoft.Json;
 using Soap.MVVM;
 using System;
@@ -10,6 +11,9 @@ namespace Soap.Models
     [DataContract(IsReference = true)]
     public class ProjectSettingsDetail : NotifyPropertyBase
     {
+        /// <summary>A copy made by a JSON round trip; the parent settings are not copied.</summary>
+        public ProjectSettingsDetail DeepClone() => SoapCommonUtils.DeepClone(this);
+
         /// <summary>
         /// Builds a fully populated instance; the constructors leave every section null unless
         /// values are passed in.

@@ -16,13 +16,16 @@ namespace Soap.Models
         [JsonProperty(PropertyName = "ProtectionMode")]
         public int? ProtectionMode { get; set; }
 
+        [JsonProperty(PropertyName = "ProtectionFileType")]
+        public File.ProtectionFileType ProtectionFileType { get; set; }
+
         [JsonProperty(PropertyName = "RTFReference")]
         public RTFReference RTFReference { get; set; }
 
         [JsonProperty(PropertyName = "ReqComment")]
-        public bool ReqComment { get; set; }
+        public bool? ReqComment { get; set; }
 
         [JsonProperty(PropertyName = "SendEmail")]
-        public bool SendEmail { get; set; }
+        public bool? SendEmail { get; set; }
     }
 }

@@ -92,6 +92,30 @@ namespace Soap.Models
             }
         }
 
+        /// <summary>Whether the intent is the signed-in user's own.</summary>
+        [JsonIgnore]
+        public bool IsMyUserId => string.Equals(Username, Mapping.MelreNixAppHelper.Instance.Username, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>Whether the intent is another user's.</summary>
+        [JsonIgnore]
+        public bool IsOthers => !IsMyUserId;
+
+        /// <summary>The intent's place in the project's sync queue, as the server gives it.</summary>
+        [JsonProperty(PropertyName = "Position")]
+        public int? Position { get; set; }
+
+        /// <summary>The last queue position this client received for the intent.</summary>
+        [JsonIgnore]
+        public int? LastProjectPosition { get; set; }
+
+        /// <summary>Times the wait at the current queue position, when one runs.</summary>
+        [JsonIgnore]
+        public SyncIntentPositionTimer PositionTimer { get; set; }
+
+        /// <summary>Where the model stands for the intent, for example "localSave".</summary>
+        [JsonIgnore]
+        public string Modelconst { get; set; }
+
         [JsonIgnore]
         public bool IsInCompletedState
         {
@@ -816,5 +840,19 @@ namespace Soap.Models
         }
 
         #endregion
+    }
+
+    /// <summary>Timer of the wait at one queue position: the position and when it was received.</summary>
+    public class SyncIntentPositionTimer : System.Timers.Timer
+    {
+        public bool SoapWasHere { get; set; }
+        public int? Position { get; set; }
+        public DateTime? WhenUtc { get; set; }
+
+        public void StopProperly()
+        {
+            Stop();
+            Enabled = false;
+        }
     }
 }

@@ -7,6 +7,7 @@ using Soap.MVVM;
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison.Attributes;
 using Soap.Utils;
+using Soap.Extensions;
 
 namespace Soap.Models
 {

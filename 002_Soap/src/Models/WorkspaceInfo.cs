@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Soap.MVVM;
+using Soap.NestedCondition;
+using Soap.NestedCondition.Evaluation;
 
 namespace Soap.Models
 {
@@ -21,7 +24,7 @@ namespace Soap.Models
         public bool IsModelDirty { get; set; }
 
         [JsonProperty(PropertyName = "ShowUpdateNotificationToAdminsOnly")]
-        public bool ShowUpdateNotificationToAdminsOnly { get; set; }
+        public bool? ShowUpdateNotificationToAdminsOnly { get; set; }
 
         [JsonProperty(PropertyName = "WorkspaceGuid")]
         public string WorkspaceGuid { get; set; }
@@ -83,7 +86,7 @@ namespace Soap.Models
             IsModelDirty = true;
         }
 
-        public void ChangeShowUpdateNotificationToAdminsOnly(bool flag)
+        public void ChangeShowUpdateNotificationToAdminsOnly(bool? flag)
         {
             ShowUpdateNotificationToAdminsOnly = flag;
             IsModelDirty = true;
@@ -94,6 +97,86 @@ namespace Soap.Models
             if (WorkspaceSettings.CustomInteractionSettings == null)
                 WorkspaceSettings.CustomInteractionSettings = CustomInteractionSettings.GetDefault();
             return WorkspaceSettings.CustomInteractionSettings;
+        }
+
+        /// <summary>
+        /// Fills the parts a loaded workspace may miss: its settings and the interaction settings
+        /// with their protection sections.
+        /// </summary>
+        public void EnsureDefaults()
+        {
+            if (WorkspaceSettings == null)
+                WorkspaceSettings = WorkspaceSettings.GetDefault(this);
+            var defaults = CustomInteractionSettings.GetDefault();
+            var interactionSettings = EnsureCustomInteractionSettings();
+            interactionSettings.UpgradeRevitFileProtectionSetting ??= defaults.UpgradeRevitFileProtectionSetting;
+            interactionSettings.OpenCentralFileProtectionSetting ??= defaults.OpenCentralFileProtectionSetting;
+            interactionSettings.SaveOnEarlyVersionProtectionSetting ??= defaults.SaveOnEarlyVersionProtectionSetting;
+            interactionSettings.PauseGuardianProtectionSetting ??= defaults.PauseGuardianProtectionSetting;
+            interactionSettings.ProjectCentralAccessSettings ??= defaults.ProjectCentralAccessSettings;
+        }
+
+        /// <summary>
+        /// The registration settings of the first rule, by order number, that the file passes
+        /// among the rules of its kind: family, template, workshared or not workshared. Null when
+        /// none passes. The rules are evaluated on every call, forced or not.
+        /// </summary>
+        public RegistrationSettings EvaluateRulesForFileRegistrationSettingsV2(bool? isFamily, bool isProjectTemplate, bool? isWorkshared,
+            ConditionEvaluationContext evaluationContext, FeatureConditionSet featureSet, bool forceEvaluation = false)
+        {
+            var setup = WorkspaceSettings?.FileRegistrationSetupV2;
+            var rules = isFamily == true ? setup?.FamilyRules
+                : isProjectTemplate ? setup?.TemplateRules
+                : isWorkshared == true ? setup?.WorksharedRules
+                : setup?.NonWorksharedRules;
+
+            return rules?.RuleList?
+                .OrderBy(x => x.OrderNumberValue)
+                .FirstOrDefault(x => x.DoesPass(evaluationContext, featureSet))?
+                .RegistrationSettings;
+        }
+
+        /// <summary>
+        /// The opening protection of the file's kind, or null when that kind has none. The path
+        /// rules of a kind hold no conditions to test, so a kind's protection covers every path.
+        /// </summary>
+        public FileTypeProtectionSetting EvaluateRulesForFileOpening(bool forFamily, bool forTemplate, bool forWorkshared, string pathName)
+        {
+            var setup = WorkspaceSettings?.CustomInteractionSettings?.FileOpeningProtectionSetup;
+            var typeSetup = forFamily ? setup?.FamilyProtectionSetup
+                : forTemplate ? setup?.TemplateProtectionSetup
+                : forWorkshared ? setup?.WorksharedProtectionSetup
+                : setup?.NonWorksharedProtectionSetup;
+            return typeSetup?.ProtectionSetting;
+        }
+
+        /// <summary>
+        /// Points the registration rules that match the lookup at the given mapset (null clears
+        /// it), and at the given project config and workset set when those are given.
+        /// </summary>
+        public void UpdateWorkspaceSettingsForFileRegistrationRuleV2(Func<FileRegistrationRuleV2, bool> whereLookup,
+            string projectConfigGuid, MappingSet mappingSet, string worksetSetGuid)
+        {
+            var setup = WorkspaceSettings?.FileRegistrationSetupV2;
+            if (setup == null || whereLookup == null)
+                return;
+
+            var rules = new[] { setup.FamilyRules, setup.TemplateRules, setup.WorksharedRules, setup.NonWorksharedRules }
+                .Where(x => x?.RuleList != null)
+                .SelectMany(x => x.RuleList)
+                .Where(whereLookup)
+                .ToList();
+            foreach (var rule in rules)
+            {
+                rule.RegistrationSettings ??= new RegistrationSettings();
+                rule.RegistrationSettings.MapsetId = mappingSet?.Id;
+                if (projectConfigGuid != null)
+                    rule.RegistrationSettings.ProjectConfigGuid = projectConfigGuid;
+                if (worksetSetGuid != null)
+                    rule.RegistrationSettings.WorksetSetGuid = worksetSetGuid;
+            }
+            if (rules.Any())
+                IsModelDirty = true;
         }
 
         public CopyRegistrationPreference GetCopyRegistrationPreferenceForFileV2()

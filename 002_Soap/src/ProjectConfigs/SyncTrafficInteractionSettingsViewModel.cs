@@ -7,6 +7,7 @@ using Soap.MVVM;
 using Soap.Properties;
 using Soap.Utils;
 using SW = System.Windows;
+using Soap.Extensions;
 
 namespace Soap.ProjectConfigs;
 

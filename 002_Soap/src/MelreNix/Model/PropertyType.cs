@@ -26,6 +26,7 @@ namespace MelreNix.Model
         LineStyle_Audit = 117,
         PatternField = 118,
         PatternFieldUnitlessMeasure = 119,
+        TemplateParameter = 120,
         LineStyle = 1000,
         PT_SHARED = SharedParameter,
         PT_LINESTYLE = LineStyle

@@ -17,6 +17,29 @@ public class SyncTrafficSignalRMessage
     /// Tells the receiver which of the three payload properties to read.
     /// </summary>
     public SyncTrafficStateChangedAction ActionType { get; set; }
+
+    /// <summary>What changed, as the sender names it; without a name, the action's name.</summary>
+    public string Changed
+    {
+        get => changed ?? ActionType.ToString();
+        set => changed = value;
+    }
+    string changed;
+
+    /// <summary>The sending client.</summary>
+    public SyncTrafficSignalRServer Server { get; set; }
+
+    [Newtonsoft.Json.JsonIgnore]
+    public int CommandId => (int)ActionType;
+
+    [Newtonsoft.Json.JsonIgnore]
+    public SyncTrafficStateChangedAction CommandIdEnum => ActionType;
+
+    [Newtonsoft.Json.JsonIgnore]
+    public string ProjectGuidShortened => ProjectGuid?.Length > 8 ? ProjectGuid.Substring(0, 8) : ProjectGuid;
+
+    /// <summary>The project's sync settings when they come with the notice.</summary>
+    public SyncManagementSettings SyncManagementSettings { get; set; }
     #endregion
 
     #region [Sub SyncIntent/Operation Objects]
@@ -387,4 +410,11 @@ public class SyncTrafficSignalRMessage
         return null;
     }
     #endregion
+}
+
+/// <summary>The client a sync traffic notice comes from.</summary>
+public class SyncTrafficSignalRServer
+{
+    public string ClientId { get; set; }
+    public string AppName { get; set; }
 }

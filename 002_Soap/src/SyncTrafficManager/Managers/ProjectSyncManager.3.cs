@@ -217,7 +217,7 @@ namespace Soap.SyncTrafficManager.Managers
 
 						// The pre-approved intent is remembered so a later save or publish signal
 						// can queue it for backend saving.
-						if (message.SyncIntent.StatusEnum == SyncIntentStatus.PRE_APPROVED)
+						if (message.SyncIntent.StatusEnum == SyncIntentStatus.PreApproval)
 						{
                             this.lastIncomingSyncIntent = message.SyncIntent;
 
@@ -230,7 +230,7 @@ namespace Soap.SyncTrafficManager.Managers
                             }
 						}
 
-						if (message.SyncIntent.StatusEnum == SyncIntentStatus.ACTIVE || message.SyncIntent.StatusEnum == SyncIntentStatus.AWAITING)
+						if (message.SyncIntent.StatusEnum == SyncIntentStatus.InQueue || message.SyncIntent.StatusEnum == SyncIntentStatus.ApprovedAndAwaiting)
 						{
 							if (isMySignal && CurrentSyncIntent != null && DoesMatchCurrentById(message.SyncIntent))
 							{

@@ -106,9 +106,9 @@ namespace Soap.SyncTrafficManager.Managers
 
                 var hadCurrentSyncIntent = CurrentSyncIntent != null;
 
-                // Only New, Initiated and PendingReview count as open intents. A null snapshot or
+                // Only queued, started and pre-approval intents count as open intents. A null snapshot or
                 // intent list gives false.
-                var hadExistingIntents = result?.SyncIntents?.Any(x => x.StatusEnum == SyncIntentStatus.New || x.StatusEnum == SyncIntentStatus.Initiated || x.StatusEnum == SyncIntentStatus.PendingReview) ?? false;
+                var hadExistingIntents = result?.SyncIntents?.Any(x => x.StatusEnum == SyncIntentStatus.InQueue || x.StatusEnum == SyncIntentStatus.SyncStarted || x.StatusEnum == SyncIntentStatus.PreApproval) ?? false;
 
                 var ifApprovedOrSyncStarted = (CurrentSyncIntent?.StatusEnum == SyncIntentStatus.ApprovedAndAwaiting ||
                                                CurrentSyncIntent?.StatusEnum == SyncIntentStatus.SyncStarted);

@@ -103,9 +103,9 @@ namespace Soap.SyncTrafficManager.Managers
             var existingOperation = getSyncOperationById(syncOperation.Id);
             if (existingOperation == null)
             {
-                // Only Pending operations are added as new entries. Operations in any other status
+                // Only Started operations are added as new entries. Operations in any other status
                 // that are not already known are silently ignored.
-                if (syncOperation.Status == (int)SyncOperationStatus.Pending)
+                if (syncOperation.Status == (int)SyncOperationStatus.Started)
                 {
                     AllSyncOperations.Add(syncOperation);
                     ClientSyncManager.Instance.AddLog(ot, ProjectSyncManager.ProjectGuidShortened ?? "", $"added SyncOperation - Status:{syncOperation.StatusEnum}, Intent: {syncOperation.SyncIntentGuid}, operation guid, {syncOperation.Id}");
@@ -269,7 +269,7 @@ namespace Soap.SyncTrafficManager.Managers
             // is the first one that is pending, is due, and is not the caller's own intent, or
             // null when there is none.
             return AllSyncIntents?.Where(x => x.WhenUtc.HasValue)?.OrderBy(x => x.WhenUtc)
-                .FirstOrDefault(x => x.Id != currentIntentId && x.StatusEnum == SyncIntentStatus.Pending && x.HasSyncTimePassed)?.WhenUtc;
+                .FirstOrDefault(x => x.Id != currentIntentId && x.StatusEnum == SyncIntentStatus.InQueue && x.HasSyncTimePassed)?.WhenUtc;
         }
 
         /// <summary>
