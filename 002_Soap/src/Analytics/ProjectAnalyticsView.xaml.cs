@@ -16,7 +16,7 @@ namespace Soap.Analytics
         /// <summary>
         /// The window stays open when it loses focus.
         /// </summary>
-        public ProjectAnalyticsView(Window parentWindow = null) : base(parentWindow, closeOnLostFocus: false)
+        public ProjectAnalyticsView(Window parentWindow = null) : base(parentWindow)
         {
             InitializeComponent();
         }

@@ -50,6 +50,19 @@ namespace Soap.MVVM
         public void OnPropertyChanged(PropertyChangedEventArgs e) => RefreshProperty(e?.PropertyName);
         public void OnPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
         public void RaisePropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+        public void Notify([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
+
+        /// <summary>Raises each named property in turn.</summary>
+        public void OnPropertyChanged(string propertyName, string otherPropertyName, params string[] morePropertyNames) => RefreshProperties(propertyName, otherPropertyName, morePropertyNames);
+        public void RaisePropertyChanged(string propertyName, string otherPropertyName, params string[] morePropertyNames) => RefreshProperties(propertyName, otherPropertyName, morePropertyNames);
+
+        private void RefreshProperties(string propertyName, string otherPropertyName, string[] morePropertyNames)
+        {
+            RefreshProperty(propertyName);
+            RefreshProperty(otherPropertyName);
+            foreach (var name in morePropertyNames ?? Array.Empty<string>())
+                RefreshProperty(name);
+        }
         public void RaisePropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property) => RefreshProperty(GetName(property));
         public void NotifyPropertyChanged([CallerMemberName] string? propertyName = null) => RefreshProperty(propertyName);
         public void NotifyPropertyChanged(PropertyChangedEventArgs e) => RefreshProperty(e?.PropertyName);

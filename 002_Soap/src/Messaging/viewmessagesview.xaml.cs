@@ -18,7 +18,7 @@ public partial class ViewMessagesView : SoapWindow, INotifyPropertyChanged
 {
     #region Constructor
 
-    public ViewMessagesView(System.Windows.Window parentWindow, bool showAsDialog = true) : base(parentWindow, showAsDialog: showAsDialog)
+    public ViewMessagesView(System.Windows.Window parentWindow, bool showAsDialog = true) : base(parentWindow, isModal: showAsDialog)
     {
         InitializeComponent();
         SizeChanged += ViewMessagesView_SizeChanged;

@@ -25,9 +25,7 @@ namespace Soap.Models
                 if (_isModelDirty.Equals(value))
                     return;
                 _isModelDirty = value;
-                // The notification uses the GuardianObject member name, which must stay spelled
-                // the same as this property for bindings to react.
-                this.Notify(nameof(GuardianObject.IsModelDirty));
+                this.Notify(nameof(IsModelDirty));
                 this.RefreshProperty(nameof(IsModelDirty));
             }
         }
@@ -41,7 +39,7 @@ namespace Soap.Models
                 if (_isDeleted.Equals(value))
                     return;
                 _isDeleted = value;
-                this.Notify(nameof(GuardianObject.IsDeleted));
+                this.Notify(nameof(IsDeleted));
             }
         }
 

@@ -29,9 +29,7 @@ namespace Soap.Models
                 if (_companyLicense == value)
                     return;
                 _companyLicense = value;
-                // The nameof refers to another type's member with the same name, so the notified
-                // string is CompanyLicenseGuid, which matches this property.
-                Notify(nameof(AppInstanceOverview.CompanyLicenseGuid));
+                Notify(nameof(CompanyLicenseGuid));
             }
         }
         private string _companyLicense;
@@ -48,9 +46,7 @@ namespace Soap.Models
                 if (_projectGuid == value)
                     return;
                 _projectGuid = value;
-                // Project.ProjectGuid yields the string ProjectGuid, which matches this property;
-                // renaming either side would break the binding.
-                Notify(nameof(Project.ProjectGuid));
+                Notify(nameof(ProjectGuid));
             }
         }
         private string _projectGuid;

@@ -37,7 +37,7 @@ namespace Soap.ProjectConfigs
         {
             // The close button is hidden so that one of the three buttons normally sets the
             // result.
-            this.HideMinimizeMaximizeButton(showCloseButton: false);
+            this.HideMinimizeMaximizeButton(hideCloseButton: true);
 
             // unhook event
             Loaded -= UpdateConfigSelectionDialog_Loaded;

@@ -1095,5 +1095,89 @@ namespace Soap.Properties {
                 return ResourceManager.GetString("WorksetManager_SetActiveWorksetView_Content_Button", resourceCulture);
             }
         }
+        
+        public static string Common_Generic {
+            get {
+                return ResourceManager.GetString("Common_Generic", resourceCulture);
+            }
+        }
+        
+        public static string Common_Imperial {
+            get {
+                return ResourceManager.GetString("Common_Imperial", resourceCulture);
+            }
+        }
+        
+        public static string Common_Metric {
+            get {
+                return ResourceManager.GetString("Common_Metric", resourceCulture);
+            }
+        }
+        
+        public static string WorksetManagerSchema_ApplicationGUID {
+            get {
+                return ResourceManager.GetString("WorksetManagerSchema_ApplicationGUID", resourceCulture);
+            }
+        }
+        
+        public static string WorksetManagerSchema_FieldName {
+            get {
+                return ResourceManager.GetString("WorksetManagerSchema_FieldName", resourceCulture);
+            }
+        }
+        
+        public static string WorksetManagerSchema_Name {
+            get {
+                return ResourceManager.GetString("WorksetManagerSchema_Name", resourceCulture);
+            }
+        }
+        
+        public static string WorksetManagerSchema_SchemaGUID {
+            get {
+                return ResourceManager.GetString("WorksetManagerSchema_SchemaGUID", resourceCulture);
+            }
+        }
+        
+        public static string WorksetManagerView_ProcessAction_TransactionName {
+            get {
+                return ResourceManager.GetString("WorksetManagerView_ProcessAction_TransactionName", resourceCulture);
+            }
+        }
+        
+        public static string WorksetManagerView_UpdateWorkset_TransactionName {
+            get {
+                return ResourceManager.GetString("WorksetManagerView_UpdateWorkset_TransactionName", resourceCulture);
+            }
+        }
+        
+        public static string WorkspaceInfo_Transaction_DefaultClue {
+            get {
+                return ResourceManager.GetString("WorkspaceInfo_Transaction_DefaultClue", resourceCulture);
+            }
+        }
+        
+        public static string ZClipType_Both {
+            get {
+                return ResourceManager.GetString("ZClipType_Both", resourceCulture);
+            }
+        }
+        
+        public static string ZClipType_None {
+            get {
+                return ResourceManager.GetString("ZClipType_None", resourceCulture);
+            }
+        }
+        
+        public static string ZClipType_Side1 {
+            get {
+                return ResourceManager.GetString("ZClipType_Side1", resourceCulture);
+            }
+        }
+        
+        public static string ZClipType_Side2 {
+            get {
+                return ResourceManager.GetString("ZClipType_Side2", resourceCulture);
+            }
+        }
     }
 }

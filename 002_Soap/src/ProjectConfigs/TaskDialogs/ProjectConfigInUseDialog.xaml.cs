@@ -40,7 +40,7 @@ namespace Soap.ProjectConfigs.TaskDialogs
         {
             // Hiding the title bar buttons leaves the IsCancel Close button, which also answers
             // Escape, as the only way to dismiss the dialog.
-            this.HideMinimizeMaximizeButton(showCloseButton: false);
+            this.HideMinimizeMaximizeButton(hideCloseButton: true);
 
             // unhook events
             Loaded -= ProjectConfigInUseDialog_Loaded;
