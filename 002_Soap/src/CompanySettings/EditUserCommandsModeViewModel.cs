@@ -3,6 +3,7 @@ using Soap.MVVM;
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using SnoozeSettingOptions = MelreNix.Model.CommandSnoozeSetting;
 
 namespace Soap.CompanySettings
 {

@@ -46,7 +46,7 @@ namespace Soap.CompanySettings
         bool isWidthCalibrated = false;
 
 
-        public GuardianInterventionView(Window parentWindow, double? width = null,double topOffset = 0) : 
+        public GuardianInterventionView(Window parentWindow = null, double? width = null,double topOffset = 0) : 
             base(parentWindow, false, true, false, false, false,false, true)
         {
             InitializeComponent();

@@ -63,9 +63,8 @@ public partial class SoapApplication : IExternalApplication
 
         private bool ShowGuardianInterventionForFileOpeningProtection(PostableCommandSettings commandSettings)
         {
-            // No document or command id is passed for file opening, and the wider rich-text offset
-            // is set for this dialog only.
-            var guardianInterventionView = new GuardianInterventionView(dataContext: null, rtfViewWidth: null, rtfViewWidthOffset: 100);
+            // No document or command id is passed for file opening.
+            var guardianInterventionView = new GuardianInterventionView(parentWindow: null, width: null);
             var guardianInterventionVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(document: null, commandSettings: commandSettings, revitPostableCommand: null);
             guardianInterventionView.DataContext = guardianInterventionVM;
             guardianInterventionVM.AssociatedWindow = guardianInterventionView;

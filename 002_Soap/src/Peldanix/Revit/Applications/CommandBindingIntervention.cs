@@ -247,7 +247,7 @@ namespace Soap.Revit.Applications
                                     // list of deleted elements.
                                     if (commandCode == ((PostableCommand) 32778).ToString() ||
                                         string.Equals(commandCode, PRJBROWSER_DELETE_ID) || string.Equals(commandCode, SCHEDULE_DELETE_ROW_ID))                                        
-                                        guardianInterventionView = new CompanySettings.GuardianInterventionView(height: 540);
+                                        guardianInterventionView = new CompanySettings.GuardianInterventionView { Height = 540 };
                                     else
                                         guardianInterventionView = new CompanySettings.GuardianInterventionView();
 
