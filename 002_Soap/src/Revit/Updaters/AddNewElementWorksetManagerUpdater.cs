@@ -113,7 +113,7 @@ namespace Soap.Revit.Updaters
                             // automatic-run filter, so rules on other worksets are not prepared
                             // here.
                             var onlyParameterRules = guardianWorksets?.Where(x => x.WorksetRules?.Any() == true)
-                                .SelectMany(x => x?.WorksetRules?.Where(z => z?.ParameterRules?.Any() == true).Select(z => z?.ParameterRules));
+                                .SelectMany(x => x?.WorksetRules?.Where(z => z?.ParameterRules?.Any() == true).SelectMany(z => z?.ParameterRules));
 
                             DiagnosticLogging.Instance.LogIfEnabled(1, () => $"onlyParameterRules: {onlyParameterRules?.Count()}", () => ot);
 
