@@ -41,7 +41,7 @@ namespace Soap.ProtectedViewTemplates
         public ProtectedViewTemplatesViewModel(Document document)
         {
             Document = document;
-            ApplicableUserInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(document, useCache: true);
+            ApplicableUserInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(document);
             Context = PropertyExplorerContextFactory.Create_ForSinglePropertyType_ViewTemplateProtectionDialog(document);
             GPM = Context.GuardianPropertyManager;
             // This selector picks which setting inside the extensible data this dialog works on.

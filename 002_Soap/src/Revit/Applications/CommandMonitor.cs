@@ -129,20 +129,25 @@ namespace Soap.Revit.Applications
             if (!string.IsNullOrEmpty(filePath)) data.FilePath = filePath;
         }
 
-        public void CaptureBeforeData(Document document, PostableCommandSettings commandSettings, string overrideSource = null, string modeOnOverride = null)
+        /// <summary>
+        /// Given selected ids, screenshot or file path are taken as they are; otherwise the
+        /// selection and screenshot are read from Revit when the settings capture them.
+        /// </summary>
+        public void CaptureBeforeData(Document document, PostableCommandSettings commandSettings, IEnumerable<ElementId> selectedElementIds = null, byte[] beforeScreenshot = null, string filePath = null, string overrideSource = null, string modeOnOverride = null)
         {
             if (document == null || commandSettings == null) return;
             BasicCacheData cacheData = SessionLightCacheSync.Instance.BasicCache;
             UserEventData = UserEventData ?? CreateUserEventData(document, commandSettings);
             if (overrideSource != null) UserEventData.OverrideSource = overrideSource;
             if (modeOnOverride != null) UserEventData.ModeOnOverride = modeOnOverride;
+            if (!string.IsNullOrEmpty(filePath)) UserEventData.FilePath = filePath;
             if (cacheData.GetCaptureBeforeSelectedElement(commandSettings))
             {
-                SetBeforeSelectedElements(document, new UIDocument(document).Selection.GetElementIds());
+                SetBeforeSelectedElements(document, selectedElementIds ?? new UIDocument(document).Selection.GetElementIds());
             }
             if (cacheData.GetCaptureBeforeScreenshot(commandSettings))
             {
-                UserEventData.BeforeImageBytes = UIUtils.TakeScreenshotIfEnabled(document, SoapCommonUtils.GetApplicableUserInteractionSettings(document, false));
+                UserEventData.BeforeImageBytes = beforeScreenshot ?? UIUtils.TakeScreenshotIfEnabled(document, SoapCommonUtils.GetApplicableUserInteractionSettings(document, false));
             }
         }
 

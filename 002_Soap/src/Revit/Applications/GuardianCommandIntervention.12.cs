@@ -386,7 +386,7 @@ namespace Soap.Revit.Applications
             /// Records the event in monitor mode with empty comment and model status fields; it
             /// always returns true.
             /// </summary>
-            private bool LogToUserEventAndSendEmail(Document document, string overrideSource, InterventionModeType interventionModeType)
+            private bool LogToUserEventAndSendEmail(Document document, string overrideSource = null, InterventionModeType interventionModeType = InterventionModeType.Monitor)
             {
                 var postableCommandSettingsForLogEvents = MasterPostableCommandSetting;
 

@@ -240,7 +240,7 @@ namespace Soap.Revit.Applications
                             }
                             else
                             {
-                                LogToUserEventAndSendEmail(monitorMsg: null, sessionInfoDetails: null, modeType);
+                                LogToUserEventAndSendEmail(null, null, modeType);
                                 CommandMonitor.Instance.WatchFor(null, MasterPostableCommandSetting);
                             }
                         }

@@ -52,7 +52,7 @@ namespace Soap.Revit.Applications
 
                 try
                 {
-                    DiagnosticLogging.Instance.LogIfEnabled("Entering - Binding_BeforeExecuted", () => ot);
+                    DiagnosticLogging.Instance.LogIfEnabled(() => "Entering - Binding_BeforeExecuted", () => ot);
                     DiagnosticLogging.Instance.LogIfEnabled(() => $"Command: - {e.CommandId?.Id ?? 0}, {e.CommandId?.Name ?? "-"}", () => ot);
 
                     // The document is null when the sender is not a UIApplication or there is no
@@ -67,7 +67,7 @@ namespace Soap.Revit.Applications
 
                     // Rename commands only raise the move flag. They get no rule check, but the
                     // completion block below still runs for them.
-                    if ((PostableCommand?.ToString() == "ID_RENAME" || PostableCommand?.ToString() == "ID_RENAME_GROUP_TYPE")
+                    if ((PostableCommand.ToString() == "ID_RENAME" || PostableCommand.ToString() == "ID_RENAME_GROUP_TYPE")
                         && !SoapApplication.IsMoveCommandActive)
                     {
                         SoapApplication.IsMoveCommandActive = true;
@@ -84,7 +84,7 @@ namespace Soap.Revit.Applications
                         //and focusing directly on the before data capture.
                         CommandMonitor.Instance.CaptureBeforeData(doc, MasterPostableCommandSetting);
                     }
-                    else if ((PostableCommand?.ToString() == "ID_MIRROR_PICK_AXIS" || PostableCommand?.ToString() == "ID_MIRROR_DRAW_AXIS"))
+                    else if ((PostableCommand.ToString() == "ID_MIRROR_PICK_AXIS" || PostableCommand.ToString() == "ID_MIRROR_DRAW_AXIS"))
                     {
                         var prevailingSettings = Soap.Utils.SoapCommonUtils.GetApplicableUserInteractionSettings(doc, false);
                         // Rules are evaluated in ascending OrderNumber, so renumbering rules
@@ -131,7 +131,7 @@ namespace Soap.Revit.Applications
                             CommandMonitor.Instance.LogCancelledCommand(MasterPostableCommandSetting);
                         }
                     }
-                    else if (PostableCommand?.ToString() == "PASTE" || PostableCommand?.ToString() == "PASTEALIGNED" || PostableCommand?.ToString() == "ARRAY")
+                    else if (PostableCommand.ToString() == "PASTE" || PostableCommand.ToString() == "PASTEALIGNED" || PostableCommand.ToString() == "ARRAY")
                     {
                         // Starts as refused; it only becomes true through rule evaluation or the
                         // empty-rules fallback.
@@ -196,7 +196,7 @@ namespace Soap.Revit.Applications
                             }
                         }
                     }
-                    else if ((PostableCommand?.ToString() == "ID_HIDE_ELEMENT_IN_EDIT_VIEW" || PostableCommand?.ToString() == "HideElementInEditView"))
+                    else if ((PostableCommand.ToString() == "ID_HIDE_ELEMENT_IN_EDIT_VIEW" || PostableCommand.ToString() == "HideElementInEditView"))
                     {
                         var isHideElementsInViewRuleEvaluated = false;
 
@@ -240,13 +240,13 @@ namespace Soap.Revit.Applications
                             CommandMonitor.Instance.LogCancelledCommand(MasterPostableCommandSetting);
                         }
                     }
-                    else if (PostableCommand?.ToString() == "ID_NEW_TITLEBLOCK" || PostableCommand?.ToString() == "NewTitleblock")
+                    else if (PostableCommand.ToString() == "ID_NEW_TITLEBLOCK" || PostableCommand.ToString() == "NewTitleblock")
                     {
                         // Title block creation is not checked against rules. It only raises the
                         // warning-dialog flag for later handling.
                         GuardianCommandIntervention.Instance.IsWarningDialogBeingOpened = true;
                     }
-                    else if (PostableCommand?.ToString() == "ID_GROUP_ADD_TO_GROUP")
+                    else if (PostableCommand.ToString() == "ID_GROUP_ADD_TO_GROUP")
                     {
                         var isGroupRuleEvaluated = false;
 
@@ -396,7 +396,7 @@ namespace Soap.Revit.Applications
                                 {
                                     var guardianInterventionView = new GuardianInterventionView();
                                     GuardianInterventionViewModel guardianCommandDialogVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(doc,
-                                         MasterPostableCommandSetting, customContextMenuCommand: null, MasterPostableCommandSetting.CommandCode);
+                                         MasterPostableCommandSetting, null, MasterPostableCommandSetting.CommandCode);
                                     guardianInterventionView.DataContext = guardianCommandDialogVM;                                    
                                     guardianCommandDialogVM.AssociatedWindow = guardianInterventionView;
                                     guardianCommandDialogVM.IsForCompanyLevelCommand = isForCompanyLevelCommand;
@@ -464,7 +464,7 @@ namespace Soap.Revit.Applications
                 {
                     // Runs for the early returns inside the try too, but not for the licence
                     // return above it.
-                    DiagnosticLogging.Instance.LogIfEnabled("Exiting - Binding_BeforeExecuted", () => ot);
+                    DiagnosticLogging.Instance.LogIfEnabled(() => "Exiting - Binding_BeforeExecuted", () => ot);
                 }
             }
         }

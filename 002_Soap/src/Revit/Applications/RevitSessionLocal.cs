@@ -54,10 +54,10 @@ namespace Soap.Revit.Applications
         public void ResetDocumentProjectCookieCache() => documentCookies.Clear();
 
         public bool IsDocumentRegisteredAndActive(Document document)
-        {
-            var cookie = GetCookie(document);
-            return !string.IsNullOrEmpty(cookie) && SessionLightCache.Instance.IsProjectRegistrationActive(cookie);
-        }
+            => IsDocumentRegisteredAndActive(GetCookie(document));
+
+        public bool IsDocumentRegisteredAndActive(string projectCookie)
+            => !string.IsNullOrEmpty(projectCookie) && SessionLightCache.Instance.IsProjectRegistrationActive(projectCookie);
 
         public bool IsDocumentSetToANonNullMapset(string projectCookie)
             => SessionLightCache.Instance.GetMappingSetByProjectCookie(projectCookie) is MappingSet mapset && mapset.Id != -1;

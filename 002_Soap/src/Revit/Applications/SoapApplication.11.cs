@@ -69,10 +69,10 @@ namespace Soap.Revit.Applications
                 
                 #region Logging / Debugging Code
                 DiagnosticLogging.Instance.LogIfEnabled(() => $"Entering - DocumentChanged, {e.Operation}", () => ot);
-                DiagnosticLogging.Instance.LogIfEnabled(() => document.Title ?? "", ot: () => ot);
+                DiagnosticLogging.Instance.LogIfEnabled(() => document.Title ?? "", () => ot);
                 #endregion
 
-                EmitDocumentChangeElements(e, parentTracker: ot.Forward());
+                EmitDocumentChangeElements(e, ot.Forward());
 
                 Models.WorkspaceInfo currentWorkingWorkspaceInEffect = RevitSessionLocal.Instance.FetchWorkspaceInfo();
                 // projectCookie may be null or empty. The sync notice and the analytics print in

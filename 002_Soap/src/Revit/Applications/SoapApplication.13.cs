@@ -429,7 +429,7 @@ namespace Soap.Revit.Applications
                 }
                 else
                 {
-                    DiagnosticLogging.Instance.LogIfEnabled(() => $"Entering - {nameof(DocumentCreating)}()", ot);
+                    DiagnosticLogging.Instance.LogIfEnabled(() => $"Entering - {nameof(DocumentCreating)}()", () => ot);
 
 
                     ClientSyncManager.Instance.AddLog(ot, "---", "Entering - DocumentCreating");
@@ -446,11 +446,11 @@ namespace Soap.Revit.Applications
             catch (Exception ex)
             {
                 DiagnosticLogging.Instance.LogException(ex);
-                DiagnosticLogging.Instance.LogIfEnabled(() => $"Handled Error: {ex.AllDetails()}", ot);
+                DiagnosticLogging.Instance.LogIfEnabled(() => $"Handled Error: {ex.AllDetails()}", () => ot);
             }
             finally
             {
-                DiagnosticLogging.Instance.LogIfEnabled(() => $"Exiting - {nameof(DocumentCreating)}()", ot);
+                DiagnosticLogging.Instance.LogIfEnabled(() => $"Exiting - {nameof(DocumentCreating)}()", () => ot);
                 ClientSyncManager.Instance.AddLog(ot, "---", "Exiting - DocumentCreating");
             }
         }
@@ -468,7 +468,7 @@ namespace Soap.Revit.Applications
                     return;
                 }
 
-                DiagnosticLogging.Instance.LogIfEnabled(() => $"Entering - {nameof(DocumentCreated)}()", ot);
+                DiagnosticLogging.Instance.LogIfEnabled(() => $"Entering - {nameof(DocumentCreated)}()", () => ot);
                 ClientSyncManager.Instance.AddLog(ot, "---", "Entering - DocumentCreated");
 
                 if (e.IsValidObject)
@@ -525,7 +525,7 @@ namespace Soap.Revit.Applications
             }
             catch (Exception ex)
             {
-                DiagnosticLogging.Instance.LogIfEnabled(() => $"Unhandled Error: {ex.AllDetails()}", ot);
+                DiagnosticLogging.Instance.LogIfEnabled(() => $"Unhandled Error: {ex.AllDetails()}", () => ot);
                 DiagnosticLogging.Instance.LogException(ex);
             }
             finally
@@ -536,7 +536,7 @@ namespace Soap.Revit.Applications
                 SkipRegistration = false;
                 if (LicenseInfo_IsAuthorized)
                 {
-                    DiagnosticLogging.Instance.LogIfEnabled(() => $"Exiting - {nameof(DocumentCreated)}()", ot);
+                    DiagnosticLogging.Instance.LogIfEnabled(() => $"Exiting - {nameof(DocumentCreated)}()", () => ot);
                     ClientSyncManager.Instance.AddLog(ot, "---", "Exiting - DocumentCreated");
                 }
             }

@@ -255,7 +255,7 @@ namespace Soap.Revit.Applications
 
                         // In Monitor mode the opening is only watched and logged, with no prompt.
                         // Any other mode shows a dialog.
-                        var completeInterventionType = GuardianCommandIntervention.GetInterventionMode(postableCommandSettings.GetEffectiveModeType());
+                        var completeInterventionType = GuardianCommandIntervention.GetInterventionMode(postableCommandSettings.GetEffectiveModeType(null));
 
                         if (completeInterventionType == InterventionModeType.Monitor)
                         {
@@ -325,7 +325,7 @@ namespace Soap.Revit.Applications
             PostableCommandSettings postableCommandSettings = PostableCommandSettings.CreateOpenCentralFileProtection(null, workspaceInfo?.WorkspaceSettings?.CustomInteractionSettings);
 
             postableCommandSettings.CommandInterventionMessage = "Opening a central file:";
-            var completeInterventionType = GuardianCommandIntervention.GetInterventionMode(postableCommandSettings.GetEffectiveModeType());
+            var completeInterventionType = GuardianCommandIntervention.GetInterventionMode(postableCommandSettings.GetEffectiveModeType(null));
 
             if (completeInterventionType == InterventionModeType.Monitor)
             {
@@ -424,7 +424,7 @@ namespace Soap.Revit.Applications
                     PostableCommandSettings postableCommandSettings = PostableCommandSettings.CreateUpgradeProtection(null, workspaceInfo?.WorkspaceSettings?.CustomInteractionSettings);
                     postableCommandSettings.CommandInterventionMessage = message;
 
-                    var completeInterventionType = GuardianCommandIntervention.GetInterventionMode(postableCommandSettings.GetEffectiveModeType());
+                    var completeInterventionType = GuardianCommandIntervention.GetInterventionMode(postableCommandSettings.GetEffectiveModeType(null));
 
                     if (completeInterventionType == InterventionModeType.Monitor)
                     {

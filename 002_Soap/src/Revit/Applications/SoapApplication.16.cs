@@ -62,7 +62,7 @@ namespace Soap.Revit.Applications
                             
                             if (!String.IsNullOrEmpty(cookie))
                             {
-                                ProjectInfo oldProject = SessionLightCache.Instance.GetProjectInfo(cookie, operationFlow:$"DocumentSavedAs");
+                                ProjectInfo oldProject = SessionLightCache.Instance.GetProjectInfo(cookie, true, "DocumentSavedAs");
                                 
                                 var infoTuple = (Tuple<ProjectInfo, bool, bool, bool>) null;
                                 
@@ -146,7 +146,7 @@ namespace Soap.Revit.Applications
                                     //project has changed now; use the new cookie
                                     LoadParameterPromptSettings(e.Document, newCookie);
 
-                                    var newProject = SessionLightCache.Instance.GetProjectInfo(newCookie, operationFlow:$"DocumentSavedAs");
+                                    var newProject = SessionLightCache.Instance.GetProjectInfo(newCookie, true, "DocumentSavedAs");
                                     if (newProject != null)
                                     {
                                         SubscribeSignalRForMessaging(newProject, _ot );
@@ -215,7 +215,7 @@ namespace Soap.Revit.Applications
 
                                         LoadParameterPromptSettings(e.Document, cookieId);
 
-                                        var newProject = SessionLightCache.Instance.GetProjectInfo(cookieId, operationFlow:$"DocumentSavedAs");
+                                        var newProject = SessionLightCache.Instance.GetProjectInfo(cookieId, true, "DocumentSavedAs");
                                         if (newProject != null)
                                         {
                                             SubscribeSignalRForMessaging(newProject, _ot );
@@ -316,7 +316,7 @@ namespace Soap.Revit.Applications
             WorkspaceInfo workspaceInfo = RevitSessionLocal.Instance.FetchWorkspaceInfo();
             DocumentInformation information = DocumentInformation.Create(revitDocument);
             RegistrationSettings registrationSettingForStatisfyingRule = GetRegistrationSettingForStatisfyingRule(workspaceInfo,
-                information, revitDocument);
+                information, revitDocument, false);
 
             if (registrationSettingForStatisfyingRule != null)
                 _ = UpdateProjectRegistrationSettings(revitDocument, projectCookie,

@@ -100,7 +100,7 @@ namespace Soap.Revit.Applications
             {
                 // e.Document is passed to CollectDocumentProperties without a null check, unlike
                 // the two properties before it.
-                DiagnosticLogging.Instance.LogException(exc, properties: PropertyContainer
+                DiagnosticLogging.Instance.LogException(exc, propertyContainer: PropertyContainer
                    .Create("param: e.Document.Title", RevitUtils.GetProjectNameWithExtension(e?.Document, "-"), "param: e.Document.PathName", e?.Document?.PathName_normalized())
                    .CollectDocumentProperties(e.Document));
             }
@@ -353,7 +353,7 @@ namespace Soap.Revit.Applications
             if (string.IsNullOrEmpty(projectCookie))
                 return;
 
-            var userInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(projectCookie, forceRefresh: true);
+            var userInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(projectCookie);
             if (userInteractionSettings?.EnableWorksetManagerTool == true)
             {
                 ExecuteUpdaterTriggers(revitDocument);
@@ -598,7 +598,7 @@ namespace Soap.Revit.Applications
                 // When verification asks for the cookie to be reassigned, a project matching by
                 // path supplies its guid. Otherwise the document's cookie is removed and the old
                 // value is returned through currentCookieInProject.
-                if (verificationResult.ActionType == VerificationActionType.ReassignCookie)
+                if (verificationResult.ActionType == MelreNix.Enum.DocumentVerificationResultActionType.ReassignCookie)
                 {
                     // if we don't find the project in the cache, but we do find a document with the exact document path! it's probably the old document.
                     if (verificationResult.ProjectInfoMatchingByPath != null)

@@ -66,12 +66,12 @@ namespace Soap.Revit.Applications
                         // existing one, and the settings lookup uses the session cache.
                         if (psm == null)
                         {
-                            var userSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(projectCsi, useSessionUserSettingsCache: true);
+                            var userSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(projectCsi);
                             ClientSyncManager.Instance.AddLog(ot, nameof(DocumentSaved), $"PSM is null, EnableSyncManagement: {userSettings?.EnableSyncManagement ?? false}");
 
                             if (userSettings?.EnableSyncManagement == true)
                             {
-                                var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCsi, refreshCache: true);
+                                var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCsi, true, nameof(DocumentSaved));
                                 ClientSyncManager.Instance.AddLog(ot, nameof(DocumentSaved), $"ProjectGuid: {projectCsi}, starting WorksharedSession");
                                 // ConfigureAwait(false) lets the rest of the method run off the
                                 // Revit thread, so no Revit API calls should follow this line.

@@ -448,7 +448,7 @@ public partial class SoapApplication : IExternalApplication
             #endregion
             #region Developer Controls Panel
 
-            this.signalRMonitorPushButton = ribbonHelpers.CreatePushButton(devToolsPanel, "SignalR\nMonitor", "ProjectCentral", "Revit.Commands.SignalRMonitorCommand", "DEV Mode SignalR monitor", "");
+            signalRMonitorPushButton = ribbonHelpers.CreatePushButton(devToolsPanel, "SignalR\nMonitor", "ProjectCentral", "Revit.Commands.SignalRMonitorCommand", "DEV Mode SignalR monitor", "");
             signalRMonitorPushButton.AvailabilityClassName = AvailabilityAlways;
             // The developer consoles are always available, but are shown only when IsSecretModeOn
             // is true.

@@ -257,7 +257,7 @@ namespace Soap.Revit.Applications
                                                 {
                                                     GuardianInterventionView snoozedView = new GuardianInterventionView();
                                                     GuardianInterventionViewModel viewModel =
-                                                        GuardianInterventionViewModel.CreateForMasterPostableCommand(doc, snoozeSettings);
+                                                        GuardianInterventionViewModel.CreateForMasterPostableCommand(doc, snoozeSettings, null);
 
                                                     snoozedView.DataContext = viewModel;
                                                     viewModel.AssociatedWindow = snoozedView;

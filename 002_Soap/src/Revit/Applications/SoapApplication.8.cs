@@ -43,7 +43,7 @@ namespace Soap.Revit.Applications
         {
             app.ControlledApplication.DocumentOpening -= this.DocumentOpening;
             app.ControlledApplication.DocumentCreating -= this.DocumentCreating;
-            app.ControlledApplication.DocumentChanged -= this.DocumentChanged;
+            app.ControlledApplication.DocumentChanged -= DocumentChanged;
             app.ControlledApplication.DocumentOpened -= this.DocumentOpened;
             app.ControlledApplication.DocumentCreated -= this.DocumentCreated;
             app.ControlledApplication.DocumentSaving -= this.DocumentSaving;
@@ -479,7 +479,7 @@ namespace Soap.Revit.Applications
                 if (interventionMode != InterventionModeType.Monitor)
                 {
                     var guardianInterventionView = new GuardianInterventionView();
-                    GuardianInterventionViewModel guardianInterventionViewModel = GuardianInterventionViewModel.CreateForMasterPostableCommand(document, commandSettings, revitCommandId: primaryGuardianButtonId);
+                    GuardianInterventionViewModel guardianInterventionViewModel = GuardianInterventionViewModel.CreateForMasterPostableCommand(document, commandSettings, null, ribbonButtonId: primaryGuardianButtonId);
 
                     guardianInterventionView.DataContext = guardianInterventionViewModel;
                     guardianInterventionViewModel.AssociatedWindow = guardianInterventionView;
@@ -520,7 +520,7 @@ namespace Soap.Revit.Applications
         private static bool ShowGuardianInterventionForEditFamilyProtection(Document document, string revitCommandId, PostableCommandSettings commandSettings, GuardianCommandIntervention.CommandBindingIntervention.UserEventDataForRules userEventDataForHideElementsInView, List<Tuple<Family, ElementProtectionExtensibleSetting>> selectedRestrictedElements)
         {
             var guardianInterventionView = new GuardianInterventionView();
-            GuardianInterventionViewModel guardianInterventionViewModel = GuardianInterventionViewModel.CreateForMasterPostableCommand(document, commandSettings, revitCommandId: revitCommandId, selectedRestrictedElements: selectedRestrictedElements);
+            GuardianInterventionViewModel guardianInterventionViewModel = GuardianInterventionViewModel.CreateForMasterPostableCommand(document, commandSettings, null, ribbonButtonId: revitCommandId, selectedRestrictedElements: selectedRestrictedElements);
 
             guardianInterventionView.DataContext = guardianInterventionViewModel;
             guardianInterventionViewModel.AssociatedWindow = guardianInterventionView;
@@ -546,7 +546,7 @@ namespace Soap.Revit.Applications
             WorkspaceInfo workspaceInfo = RevitSessionLocal.Instance.FetchWorkspaceInfo();
 
             var guardianInterventionView = new GuardianInterventionView();
-            GuardianInterventionViewModel guardianInterventionViewModel = GuardianInterventionViewModel.CreateForMasterPostableCommand((Document)null, commandSettings, revitCommandId: revitCommandId);
+            GuardianInterventionViewModel guardianInterventionViewModel = GuardianInterventionViewModel.CreateForMasterPostableCommand((Document)null, commandSettings, null, ribbonButtonId: revitCommandId);
 
             guardianInterventionView.DataContext = guardianInterventionViewModel;
             guardianInterventionViewModel.AssociatedWindow = guardianInterventionView;

@@ -25,7 +25,7 @@ public partial class SoapApplication : IExternalApplication
         private bool ShowGuardianInterventionForSaveOverEarlyVersionProtection(string revitCommandId, PostableCommandSettings commandSettings)
         {
             var guardianInterventionView = new GuardianInterventionView();
-            var guardianInterventionVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(document: null, commandSettings: commandSettings, revitPostableCommand: null, revitCommandId: revitCommandId);
+            var guardianInterventionVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(document: null, postableCommandSettings: commandSettings, postableCommand: null, ribbonButtonId: revitCommandId);
             guardianInterventionView.DataContext = guardianInterventionVM;
             guardianInterventionVM.AssociatedWindow = guardianInterventionView;
 
@@ -45,7 +45,7 @@ public partial class SoapApplication : IExternalApplication
         private bool ShowGuardianInterventionForOpenCentralFileProtection(string revitCommandId, PostableCommandSettings commandSettings)
         {
             var guardianInterventionView = new GuardianInterventionView();
-            var guardianInterventionVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(document: null, commandSettings: commandSettings, revitPostableCommand: null, revitCommandId: revitCommandId);
+            var guardianInterventionVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(document: null, postableCommandSettings: commandSettings, postableCommand: null, ribbonButtonId: revitCommandId);
             guardianInterventionView.DataContext = guardianInterventionVM;
             guardianInterventionVM.AssociatedWindow = guardianInterventionView;
 
@@ -65,7 +65,7 @@ public partial class SoapApplication : IExternalApplication
         {
             // No document or command id is passed for file opening.
             var guardianInterventionView = new GuardianInterventionView(parentWindow: null, width: null);
-            var guardianInterventionVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(document: null, commandSettings: commandSettings, revitPostableCommand: null);
+            var guardianInterventionVM = GuardianInterventionViewModel.CreateForMasterPostableCommand(document: null, postableCommandSettings: commandSettings, postableCommand: null);
             guardianInterventionView.DataContext = guardianInterventionVM;
             guardianInterventionVM.AssociatedWindow = guardianInterventionView;
 
@@ -120,7 +120,7 @@ public partial class SoapApplication : IExternalApplication
                 var startDate = string.Empty;
                 var endDate = string.Empty;
                 CommandMonitor.Instance.UpdateIntermediateUserEventInfo(unauthorizedUserName, attemptedActivity, commandSettings?.SendEmail ?? false, projectStatus, startDate, endDate,
-                    interventionMode: interventionModeType);
+                    modeType: interventionModeType);
                 return true;
             }
 

@@ -118,6 +118,8 @@ namespace Soap.Revit.Updaters
             }
 
             public Element Element { get; set; }
+
+            public ElementType ElementType => Element?.Document?.GetElement(Element.GetTypeId()) as ElementType;
         }
 
         /// <summary>

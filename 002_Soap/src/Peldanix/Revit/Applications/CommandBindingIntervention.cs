@@ -384,7 +384,7 @@ namespace Soap.Revit.Applications
                 var guardianInterventionView = new CompanySettings.GuardianInterventionView();
 
                 var guardianInterventionViewModel =
-                    GuardianInterventionViewModel.CreateForMasterPostableCommand(document, postableCommandSettings);
+                    GuardianInterventionViewModel.CreateForMasterPostableCommand(document, postableCommandSettings, null);
                 guardianInterventionView.DataContext = guardianInterventionViewModel;
                 guardianInterventionViewModel.AssociatedWindow = guardianInterventionView;
                 guardianInterventionViewModel.IsForCompanyLevelCommand = false;
