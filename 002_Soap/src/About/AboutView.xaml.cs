@@ -104,7 +104,7 @@ namespace Soap.About
                 bld = attribute.Description;
             }
 
-            this.txtVersion.Text = $"{Resources.Common_Version_WithColon} {version} {bld}";
+            this.txtVersion.Text = $"{Properties.Resources.Common_Version_WithColon} {version} {bld}";
         }
 
         private void WhatsNewHyperlink_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)

@@ -49,6 +49,14 @@ namespace Soap.ProgressDialogs
             ProgressViewModel.SetProcessDetails(mainCaptionOrNull, progress1CaptionOrNull, value, maxValue, progress2CaptionOrNull, progress2value, progress2maxValue);
         }
 
+        /// <summary>
+        /// Shows progressText over the first bar at currentIndex of totalNumber.
+        /// </summary>
+        public void SetProgress(string progressText, int? currentIndex, int? totalNumber)
+        {
+            SetProgress(null, progressText, currentIndex, totalNumber);
+        }
+
         public bool IsCancelledByUser()
         {
             return ProgressViewModel.IsCancellationRequested;

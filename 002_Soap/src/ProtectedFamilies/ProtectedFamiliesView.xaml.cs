@@ -13,7 +13,7 @@ namespace Soap.ProtectedFamilies
     {
         public ProtectedFamiliesViewModel ViewModel => this.DataContext as ProtectedFamiliesViewModel;
 
-        public ProtectedFamiliesView(Window parentWindow) : base(parentWindow, useWindowBlur: false, allowTransparency: true, enableTheming: true, isModal: false, disableMinMaxButtons: false, createHelpButton: false, popup: false)
+        public ProtectedFamiliesView(Window parentWindow) : base(parentWindow, false, true, true, false, false, false, false)
         {
             this.InitializeComponent();
             this.Closing += ProtectedFamiliesView_Closing;

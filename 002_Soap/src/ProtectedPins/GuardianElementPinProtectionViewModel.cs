@@ -185,22 +185,22 @@ namespace Soap.ProtectedPins
 			var commandTitle = Resources.GuardianInterventionView_CommandMessage_Unpin;
 			var messageType = UserMessageSettingsType.PinProtection;
 
-			var userInteractionSettingsView = new UserMessageInteractionSettingsView(userInteractionSettings: null,
+			var userInteractionSettingsView = new UserMessageInteractionSettingsView(null,
 				UserMessageSettingsType.PinProtection);
 			var settingsViewModel = UserMessageInteractionSettingsViewModel.Create(
-				message: AdminPreferencesForUnpin.AdminComment,
-				messageRtf: AdminPreferencesForUnpin.AdminCommentRtf,
-				rtfReference: AdminPreferencesForUnpin.RTFReference,
-				messageUrl: string.Empty,
-				isRequiredFlag: AdminPreferencesForUnpin.IsRequireCommentForUnpin,
-				isEnabled: false,
-				isEnabledNotify: AdminPreferencesForUnpin.IsInstantlyNotifyOnUnpin,
-				enabledRadioState: messageType,
-				modeRadioState: AdminPreferencesForUnpin.ProtectionMode,
-				pinProtection: pinProtection,
-				frameProtection: frameProtection,
+				adminComment: AdminPreferencesForUnpin.AdminComment,
+				adminCommentRtf: AdminPreferencesForUnpin.AdminCommentRtf,
+				rtfRef: AdminPreferencesForUnpin.RTFReference,
+				deleteOrWarningText: string.Empty,
+				isRequireComment: AdminPreferencesForUnpin.IsRequireCommentForUnpin,
+				isRequirePassword: false,
+				isNotify: AdminPreferencesForUnpin.IsInstantlyNotifyOnUnpin,
+				messageSettingsType: messageType,
+				modeValue: AdminPreferencesForUnpin.ProtectionMode,
+				title: pinProtection,
+				tooltip: frameProtection,
 				description: description,
-				unpinText: commandTitle
+				commandMessage: commandTitle
 				);
 			userInteractionSettingsView.DataContext = settingsViewModel;
 			settingsViewModel.AssociatedWindow = userInteractionSettingsView;

@@ -15,7 +15,7 @@ namespace Soap.ProtectedPins
     /// </summary>
     public partial class ProtectedPinnedElementsView : SoapWindow
     {
-        public ProtectedPinnedElementsView(Window parentWindow) : base(parentWindow, isMinWindow: false, canResize: true, showInTaskbar: true, topMost: false, isModal: false, presetLocation: false, maximized: false)
+        public ProtectedPinnedElementsView(Window parentWindow) : base(parentWindow, false, true, true, false, false, false, false)
         {
             this.InitializeComponent();
         }

@@ -378,7 +378,7 @@ namespace Soap.ProtectedViewFilters
                     //set view filter's from forSet
                     forSet.ForEach(x =>
                     {
-                        ProtectedViewFilterExtensibleStorageHelper.SetProtectedViewFilterInfoObject(x.GetRevitElement(), x.ProtectedViewFilterExtensibleData, setForSingleElement: true);
+                        ProtectedViewFilterExtensibleStorageHelper.SetProtectedViewFilterInfoObject(x.GetRevitElement(), x.ProtectedViewFilterExtensibleData, true);
                     });
                 }
 
@@ -407,7 +407,7 @@ namespace Soap.ProtectedViewFilters
                 selectedItems.AddRange(selectedItems?.Where(x => x?.Dependencies != null)
                     ?.SelectMany(x => x?.Dependencies)?.WhereNN()?.ToList() ?? new List<PropertyHierarchyItem>());
                 selectedItems = selectedItems?.Distinct()?.ToList();
-                item.Propagate(null, selectedItems, state, isSettingBySelection: false);
+                item.Propagate(null, selectedItems, state, false);
             }
         }
 

@@ -455,7 +455,7 @@ namespace Soap.ProtectedViewTemplates
                 // No parent is passed, so propagation runs down over the gathered items. The
                 // Entity_PropertyChanged handler then creates or marks the protection data for
                 // each one.
-                selectedObjectAsPhI.Propagate(parent: null, lazyChildren: selectedItems, isAllowed: checkValue, forceSetting: false);
+                selectedObjectAsPhI.Propagate(null, selectedItems, checkValue, false);
             }
         }
         

@@ -571,7 +571,7 @@ namespace Soap.ProtectedFamilies
                 // through its group.
                 propagateItems = propagateItems.Distinct().ToList();
 
-                propertyHierarchyItem.Propagate(null, propagateItems, checkValue);
+                propertyHierarchyItem.Propagate(null, propagateItems, checkValue, false);
             }
         }
 

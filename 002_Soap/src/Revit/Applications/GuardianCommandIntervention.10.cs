@@ -14,6 +14,12 @@ namespace Soap.Revit.Applications
 		public partial class CommandBindingIntervention
 		{
 			/// <summary>
+			/// Categories whose selected elements carry their members with them, so the members
+			/// are not listed as dependents of their own delete.
+			/// </summary>
+			private static readonly string[] HostingExclusionCategories = { "Model Groups", "Detail Groups" };
+
+			/// <summary>
 			/// Intercepts a delete of the given selection; returns true only when nothing remains
 			/// to delete after filtering, and false on every other path, including when an
 			/// exception is caught and logged.
@@ -216,7 +222,7 @@ namespace Soap.Revit.Applications
 									// Rules are tried in priority order; the first rule that
 									// passes removes that dependent from the set, and the rest are
 									// skipped for it.
-									var deleteProtectionRules = userInteractionSettings?.DeleteProtectionSettings?.Rules?.OrderBy(r => r.GetRulePriority()).ToList();
+									var deleteProtectionRules = userInteractionSettings?.DeleteProtectionSettings?.Rules?.OrderBy(r => r.OrderNumberValue).ToList();
 									if (deleteProtectionRules?.Any() == true)
 									{
 										var featureSet = Soap.NestedCondition.FeatureConditionSet.GetFeatureSetFor(Soap.NestedCondition.NestedConditionFeatureSetTypes.DeleteProtectionOnlyDeleteOther, userControlledFilterSet: false, version: 1);

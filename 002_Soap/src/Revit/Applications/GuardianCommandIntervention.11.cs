@@ -234,7 +234,7 @@ namespace Soap.Revit.Applications
 
                 if (document.IsWorkshared)
                 {
-                    List<ElementId> checkedOutElementIds = RevitUtils.TryCheckoutElements(document, filteredElementIds) ?? new List<ElementId>();
+                    List<ElementId> checkedOutElementIds = RevitUtils.TryCheckoutElements(document, filteredElementIds)?.ToList() ?? new List<ElementId>();
                     // Counts are compared rather than contents, so a checkout that returns as many
                     // ids as were asked for counts as full success. An empty input gives 0 == 0
                     // and goes on to the per-element checkouts.

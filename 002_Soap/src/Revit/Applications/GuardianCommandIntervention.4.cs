@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
 using Soap.CompanySettings;
+using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping;
 using Soap.Models;
@@ -27,6 +28,21 @@ namespace Soap.Revit.Applications
         /// and false comes back with an empty list, unless PromptUserForCopyInPlaceFamily is true
         /// and both the document and the settings are present.
         /// </summary>
+        /// <summary>
+        /// An area boundary line is a model curve in the area scheme lines category.
+        /// </summary>
+        private static bool CheckAndGetAreaBoundaryLine(Document document, Element element)
+            => IsCurveOfCategory(element, BuiltInCategory.OST_AreaSchemeLines);
+
+        private static bool IsRoomSeparationLine(Element element)
+            => IsCurveOfCategory(element, BuiltInCategory.OST_RoomSeparationLines);
+
+        private static bool IsSpaceSeparationLine(Element element)
+            => IsCurveOfCategory(element, BuiltInCategory.OST_MEPSpaceSeparationLines);
+
+        private static bool IsCurveOfCategory(Element element, BuiltInCategory category)
+            => element is CurveElement && element.Category?.Id.GetIdValue() == (long)category;
+
         public bool IsRestrictedElementSelectedForCopyOrArray(UserInteractionSettings userInteraction, Document document, out List<string> restrictedCommandNames)
         {
             restrictedCommandNames = new List<string>();

@@ -7,6 +7,7 @@ namespace Soap.Revit.Commands
     using Soap.Revit.Applications;
     using Soap.Utils;
     using Soap.ProjectCleanup;
+    using Soap.Models;
 
     /// <summary>
     /// Opens the project properties (project cleanup) for the active document; nothing opens without a licence or an active document.
@@ -26,6 +27,25 @@ namespace Soap.Revit.Commands
             {
                 return;
             }
+            ShowProjectCleanup(document, null);
+        }
+
+        /// <summary>
+        /// Opens the project cleanup with the given changeset preselected in its history; a null
+        /// document opens nothing. The licence is checked by the caller that raised the event.
+        /// </summary>
+        public static void ExecuteProjectCleanupCommand(Document document, ChangesetV2 changeset, OperationTracker ot)
+        {
+            if (document == null)
+            {
+                return;
+            }
+            DiagnosticLogging.Instance.LogIfEnabled(() => $"{nameof(ProjectCleanupCommand)}: changeset {changeset?.ChangesetCustomGuid}", () => ot);
+            ShowProjectCleanup(document, changeset);
+        }
+
+        private static void ShowProjectCleanup(Document document, ChangesetV2 changesetToPreselect)
+        {
             try
             {
                 var view = new ProjectCleanupView(null);
@@ -33,6 +53,7 @@ namespace Soap.Revit.Commands
                 {
                     viewModel.AssociatedWindow = view;
                     view.DataContext = viewModel;
+                    viewModel.Init(view, changesetToPreselect);
                     view.ShowDialog();
                     view.DataContext = null;
                 }

@@ -210,7 +210,7 @@ namespace Soap.Revit.ExternalEvents
                                         {
                                             current += 1;
 
-                                            _windowViewModel.SetProgress(prim: Soap.Properties.Resources.WorksetManager_Running_workset_rules, subtitle: "Workset " + worksetItem.WorksetName, currentCount: current, leastCount: count);
+                                            _windowViewModel.SetProgress(Soap.Properties.Resources.WorksetManager_Running_workset_rules, "Workset " + worksetItem.WorksetName, current, count);
 
                                             var foundElements = WorksetManagerHelper.EvaluateElementsManually(worksetItem?.WorksetRules, _allProjectCategories, _elementStore, doc);
 

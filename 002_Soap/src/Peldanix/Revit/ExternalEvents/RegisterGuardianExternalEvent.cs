@@ -73,7 +73,7 @@ namespace Soap.Revit.ExternalEvents
                         // by the save can be detected.
                         var oldProjectCookie = MappingHelper.GetSoapDocumentCookie(projectDocument);
 
-                        SoapApplication.ValidateDocumentCookie(projectDocument, cacheOnly: true);
+                        SoapApplication.ValidateDocumentCookie(projectDocument, true);
 
                         var newProjectCookie = MappingHelper.GetSoapDocumentCookie(projectDocument);
                         bool isNewAndOldSame = string.Equals(oldProjectCookie, newProjectCookie);

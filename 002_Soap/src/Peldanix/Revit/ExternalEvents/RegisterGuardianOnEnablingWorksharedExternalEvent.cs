@@ -70,7 +70,7 @@ namespace Soap.Revit.ExternalEvents
                             // alone.
                             if (string.IsNullOrEmpty(projectCookie))
                             {
-                                SoapApplication.ValidateDocumentCookie(matchingDocument, cacheOnly: true);
+                                SoapApplication.ValidateDocumentCookie(matchingDocument, true);
 
                                 projectCookie = MappingHelper.GetSoapDocumentCookie(matchingDocument);
 

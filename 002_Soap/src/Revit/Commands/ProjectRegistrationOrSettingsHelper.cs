@@ -1,0 +1,44 @@
+namespace Soap.Revit.Commands
+{
+    using System.Windows;
+    using Autodesk.Revit.DB;
+    using Soap.CompanySettings;
+    using Soap.Models;
+    using Soap.MVVM;
+    using Application = Autodesk.Revit.ApplicationServices.Application;
+
+    /// <summary>
+    /// Opens the settings or the registration of the document's project from outside the projects
+    /// window, through the projects view model that holds both flows and saves their results.
+    /// </summary>
+    public static class ProjectRegistrationOrSettingsHelper
+    {
+        /// <summary>
+        /// Shows the settings of the project open in the document; the projects view model reads
+        /// that project itself, so the given project info is only the caller's copy of it.
+        /// </summary>
+        public static void ShowProjectSettings(Document document, Application application, ProjectInfo projectInfo)
+        {
+            using (var viewModel = new ProjectsViewModel(application, document))
+            {
+                viewModel.OpenCurrentProjectSettingsCommand.Execute(null);
+            }
+        }
+
+        /// <summary>
+        /// Starts the registration of the document as a new project; it runs on after this
+        /// returns, so the view model is not disposed here.
+        /// </summary>
+        public static void RegisterNewProject(Document document, Application application, Window parentWindow)
+        {
+            var viewModel = new ProjectsViewModel(application, document)
+            {
+                AssociatedWindow = parentWindow as IAssociatedWindow
+            };
+            if (viewModel.RegisterNewProjectCommand.CanExecute(null))
+            {
+                viewModel.RegisterNewProjectCommand.Execute(null);
+            }
+        }
+    }
+}
