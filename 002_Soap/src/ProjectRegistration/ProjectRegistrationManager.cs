@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.Properties;
+using ProjectInfo = Soap.Models.ProjectInfo;
 
 namespace Soap.ProjectRegistration
 {

@@ -6,6 +6,7 @@ namespace Soap.Revit.Commands
     using Soap.Models;
     using Soap.MVVM;
     using Application = Autodesk.Revit.ApplicationServices.Application;
+    using ProjectInfo = Soap.Models.ProjectInfo;
 
     /// <summary>
     /// Opens the settings or the registration of the document's project from outside the projects
