@@ -129,7 +129,7 @@ namespace Soap.CompanySettings
 					{
 						// Dependency links must be dropped while the item still knows its parent,
 						// before the item is removed from the tree.
-						if (genericHierarchyItem.Payload is ProjectGroup.ProjectFeedHierarchyItem projectFeedHierarchyItem)
+						if (genericHierarchyItem.Payload is ProjectsFeed.ProjectGroup.ProjectFeedHierarchyItem projectFeedHierarchyItem)
 						{
 							projectFeedHierarchyItem?.RemoveFromDependencies(genericHierarchyItem.Parent);
 						}
@@ -194,7 +194,7 @@ namespace Soap.CompanySettings
 			{
 				// Enabled only when exactly one project or child project is selected and no group
 				// is selected; a null selection counts as zero.
-				result = (CurrentTab.SelectedHierarchyItems?.Count((ProjectGroup.ProjectFeedHierarchyItem x) => x.ProjectFeedInfo != null && x.ProjectFeedInfo.ProjectFeedTypeEnum == ProjectFeedTypeEnum.Project || x.IsChildProject)).GetValueOrDefault() == 1 && !CurrentTab.IsGroupSelected;
+				result = (CurrentTab.SelectedHierarchyItems?.Count((ProjectsFeed.ProjectGroup.ProjectFeedHierarchyItem x) => x.ProjectFeedInfo != null && x.ProjectFeedInfo.ProjectFeedTypeEnum == MelreNix.Model.ProjectFeedType.Project || x.IsChildProject)).GetValueOrDefault() == 1 && !CurrentTab.IsGroupSelected;
 			}
 			return result;
 		}

@@ -33,7 +33,7 @@ namespace Soap.CompanySettings
                               return;
                         }
                         this.ardg = value;
-                        this.adjk(nameof(AddNewProjectsToProjectGroupCommand));
+                        this.RaisePropertyChanged(nameof(AddNewProjectsToProjectGroupCommand));
                   }
             }
 
@@ -50,7 +50,7 @@ namespace Soap.CompanySettings
                               return;
                         }
                         this.ardh = value;
-                        this.adjk(nameof(AssignLabelToProjectCommand));
+                        this.RaisePropertyChanged(nameof(AssignLabelToProjectCommand));
                   }
             }
 
@@ -67,7 +67,7 @@ namespace Soap.CompanySettings
                               return;
                         }
                         this.ardi = value;
-                        this.adjk(nameof(RemoveProjectsFromProjectGroupCommand));
+                        this.RaisePropertyChanged(nameof(RemoveProjectsFromProjectGroupCommand));
                   }
             }
 
@@ -493,7 +493,7 @@ namespace Soap.CompanySettings
 
             private async Task OpenManageProjectGroupAsync()
             {
-                  await OpenManageProjectGroupAsync(false).ConfigureAwait(false);
+                  await EditProjectGroupsAsync(false).ConfigureAwait(false);
             }
 
             private bool CanExecuteOpenManageProjectGroup()
@@ -680,6 +680,119 @@ namespace Soap.CompanySettings
                   }
 
                   return projectAdded;
+            }
+
+            private bool CanExecuteDeleteGroup(object parameter)
+            {
+                  var canExec = false;
+                  // Deleting needs a project tab with no project selected and only unlinked
+                  // groups selected.
+                  if (this.CurrentTab?.CustomSetting?.CustomTabType == CustomTabType.Project &&
+                      !this.CurrentTab.IsProjectSelected && this.CurrentTab.IsGroupSelected)
+                  {
+                        canExec = this.CurrentTab.SelectedGroups.All(x => x?.ACCProjectId == null);
+                  }
+                  if (!canExec && parameter is List<object> extraParams && extraParams.Count > 0 &&
+                      extraParams[0] is MenuItemMetaData menuItemMetaData)
+                  {
+                        menuItemMetaData.DisabledToolTip = this.CurrentTab?.IsGroupSelected == true
+                              ? Soap.Properties.Resources.ProjectsView_Rename_Delete_Project_Group_DisabledTooltip
+                              : Soap.Properties.Resources.Common_Not_Available;
+                  }
+                  return canExec;
+            }
+
+            private bool CanAddProjectToGroup()
+            {
+                  // Projects of the open group stay where they are, as for Remove from Group.
+                  return this.CurrentTab != null && this.CurrentTab.IsProjectSelected &&
+                         !this.CurrentTab.IsGroupSelected &&
+                         !this.CurrentTab.SelectedProjects.Any(x => x.HasProjectInOpenGroup);
+            }
+
+            private bool CanExecuteAddProjectToGroup(object parameter)
+            {
+                  return this.CanAddProjectToGroup() && this.CanProjectAdminExecuteModelAction(parameter);
+            }
+
+            private async Task AddProjectsToGroupView(object parameter)
+            {
+                  var selectedProjects = this.CurrentTab?.SelectedProjects?.ToList();
+                  if (selectedProjects == null || !selectedProjects.Any())
+                  {
+                        return;
+                  }
+                  ProjectFeedInfo selectedGroup = null;
+                  await this.UIDispatcher.InvokeAsync(() => { selectedGroup = this.ShowAddToGroupView(); });
+                  if (selectedGroup?.ProjectGroup == null)
+                  {
+                        return;
+                  }
+                  var added = await Soap.CompanySettings.ProjectsFeed.ProjectGroup.ProjectFeedAdapter
+                        .AddProjectsToGroup(selectedGroup.GroupGuid, selectedProjects).ConfigureAwait(false);
+                  if (!added)
+                  {
+                        return;
+                  }
+                  await this.UIDispatcher.InvokeAsync(() =>
+                  {
+                        foreach (var prj in selectedProjects)
+                        {
+                              if (prj.GroupInfo != null)
+                              {
+                                    this.UpdateBasicCacheOnRemoveFromGroup(prj, prj.GroupInfo);
+                              }
+                              prj.GroupInfo = selectedGroup.ProjectGroup;
+                              prj.GroupId = selectedGroup.ProjectGroup.GroupId;
+                        }
+                        this.CurrentTab.LoadItemsAsync(true, true);
+                  });
+            }
+
+            private bool CanExecuteRemoveChildProjectFromGroup(object parameter)
+            {
+                  var canExec = this.CurrentTab != null && this.CurrentTab.SelectedChildProjects.Any() &&
+                                !this.CurrentTab.IsGroupSelected &&
+                                !this.CurrentTab.SelectedChildProjects.Any(x => x.HasProjectInOpenGroup);
+                  return canExec && this.CanProjectAdminExecuteModelAction(parameter);
+            }
+
+            private async Task RemoveProjectsFromGroup(object parameter)
+            {
+                  var childProjects = this.CurrentTab?.SelectedChildProjects?.Where(x => x.GroupInfo != null).ToList();
+                  if (childProjects == null || !childProjects.Any())
+                  {
+                        return;
+                  }
+                  var groupGuids = childProjects.Select(x => x.GroupInfo.GroupGuid).Distinct().ToList();
+                  var projectGuids = childProjects.Select(x => x.ProjectCookieGuid).ToList();
+                  await Soap.CompanySettings.ProjectsFeed.ProjectGroup.ProjectFeedAdapter
+                        .RemoveProjectsFromGroupAsync(groupGuids, projectGuids).ConfigureAwait(false);
+                  await this.UIDispatcher.InvokeAsync(() =>
+                  {
+                        // Each project leaves its group and comes back as a single project.
+                        var feedsToBeAdded = new List<ProjectFeedInfo>();
+                        foreach (var prj in childProjects)
+                        {
+                              var groupInfo = prj.GroupInfo;
+                              this.UpdateBasicCacheOnRemoveFromGroup(prj, groupInfo);
+                              this.CurrentTab.RemoveChildProjectFromMasterAndTreeview(groupInfo, prj);
+                              prj.GroupInfo = null;
+                              prj.GroupId = null;
+                              var indProjectFeedInfo = ProjectFeedInfo.CreateProject(prj);
+                              if (indProjectFeedInfo != null)
+                              {
+                                    this.CurrentTab.MasterProjectsFeedInfo?.Add(indProjectFeedInfo);
+                                    feedsToBeAdded.Add(indProjectFeedInfo);
+                              }
+                        }
+                        this.AddIndividualProjectsToTreeview(feedsToBeAdded);
+                  });
+            }
+
+            private void UpdateBasicCacheOnRemoveFromGroup(ProjectInfo projectInfo, ProjectGroupInfo groupInfo)
+            {
+                  SessionLightCache.Instance.Delete_GroupBasedOnOpenProject(projectInfo.ProjectCookieGuid, groupInfo);
             }
       }
 }

@@ -79,7 +79,7 @@ namespace Soap.CompanySettings
             OpenSyncMonitorCommand = new ActionRelayParameterCommand(OpenSyncMonitor, CanExecuteOpenSyncMonitor);
             ArchiveProjectItemsCommand = new ActionRelayParameterCommand(ArchiveProjectsInfo, CanExecuteArchiveProjectItems);
             UnarchiveProjectItemsCommand = new ActionRelayParameterCommand(UnarchiveProjectsInfo, CanExecuteUnarchiveProjectItems);
-            UnregisterProjectCommand = AsyncParameterCommand.Create(UnregisterSelectedProjects, CanExecuteUnregisterProject);
+            UnregisterProjectCommand = AsyncParameterCommand.Create(_ => UnregisterProjectsCommand(), CanExecuteUnregisterProject);
             OpenProjectCentralCommand = new ActionRelayParameterCommand(OpenProjectCentral, CanExecuteOpenProjectCentral);
             SendMessageCommand = new ActionRelayParameterCommand(SendMessage, CanExecuteSendMessage);
             OpenLabelManagerCommand = new ActionRelayCommand(OpenLabelManager, CanExecuteOpenLabelManager);

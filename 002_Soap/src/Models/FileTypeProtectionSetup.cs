@@ -11,6 +11,6 @@ namespace Soap.Models
         public FileTypeProtectionSetting ProtectionSetting { get; set; }
 
         [JsonProperty(PropertyName = "Rules")]
-        public List<FileTypeRule> Rules { get; set; }
+        public FileTypeRules Rules { get; set; }
     }
 }

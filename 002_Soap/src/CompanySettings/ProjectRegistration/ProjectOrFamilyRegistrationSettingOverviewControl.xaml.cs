@@ -231,7 +231,7 @@ namespace Soap.CompanySettings.ProjectRegistration
                 ruleSetToEdit = FileRegistrationRulesV2.Create();
 
             var window = Window.GetWindow(this);
-            RuleListView dialog = new RuleListView(window);
+            RegistrationRulesView dialog = new RegistrationRulesView(window);
             // A Revit document is optional: without a valid application or open document, doc
             // stays null and the condition context is prepared without it.
             var app = SoapApplication.TryGettingRevitApplication();
@@ -241,7 +241,7 @@ namespace Soap.CompanySettings.ProjectRegistration
                 doc = (new Autodesk.Revit.UI.UIApplication(app)).ActiveUIDocument?.Document;
             }
             var dTCxt = DesignTimeContext.PrepateFor_ParameterCondition(doc);
-            var vm = RuleListViewModel.Create(ruleSetToEdit, IsForFamilyRegistration, ruleIndex, Soap.Properties.Resources.ProjectOrFamilyRegistrationSettingOverviewControl_Registration_Settings, NestedConditionFeatureSetTypes.FileRegistration, dTCxt);
+            var vm = RegistrationRulesViewModel.Create(ruleSetToEdit, IsForFamilyRegistration, ruleIndex);
             dialog.DataContext = vm;
             vm.View = dialog; //viewmodel knows about view
             vm.AssociatedWindow = dialog; //viewmodel knows about view's window

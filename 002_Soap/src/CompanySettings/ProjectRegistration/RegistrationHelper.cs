@@ -17,8 +17,8 @@ namespace Soap.CompanySettings.ProjectRegistration
         public static MappingSet ShowMappingConfigDialog(MappingSet mappingSet, Window window)
         {
             MappingSet result = null;
-            var vm = new MapsetsSelectionViewModel(mappingSet: mappingSet, allowSelectingNone: true);
-            var view = new MapsetSelectionView(window);
+            var vm = new MapsetsSelectionViewModel(null, mappingSet, addNoneOption: true);
+            var view = new MapsetsSelectionView(window);
             vm.View = view;
             vm.AssociatedWindow = view;
 
@@ -44,7 +44,7 @@ namespace Soap.CompanySettings.ProjectRegistration
         public static ProjectConfig ShowProjectConfigDialog(ProjectConfig projectConfig, Window window)
         {
             ProjectConfig result = null;
-            var vm = new SelectProjectConfigViewModel(preSelectedItem: projectConfig, allowOnlyShared: false, allowOnlyForFamily: false);
+            var vm = new SelectProjectConfigViewModel(projectConfig, addNoneOption: false);
             var view = new SelectProjectConfigView(window);
             vm.AssociatedWindow = view;
 
