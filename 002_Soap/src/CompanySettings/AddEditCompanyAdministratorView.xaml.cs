@@ -13,7 +13,7 @@ namespace Soap.CompanySettings
     {
         #region Constructers
         public AddEditCompanyAdministratorView(Window parentWindow = null)
-            : base(parentWindow: parentWindow)
+            : base(parentWindow)
         {
             InitializeComponent();
         }

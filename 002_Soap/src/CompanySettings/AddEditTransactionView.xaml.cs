@@ -65,7 +65,7 @@ namespace Soap.CompanySettings
 			// Replaces the current selection with the placeholder, or inserts it at the caret if
 			// nothing is selected. Because focus selects all, clicking right after focusing
 			// replaces the whole name.
-			transactionNameTextbox.SelectedText = Resources.AddEditTransactionView_VariableText;
+			transactionNameTextbox.SelectedText = Properties.Resources.AddEditTransactionView_VariableText;
 		}
 	}
 }

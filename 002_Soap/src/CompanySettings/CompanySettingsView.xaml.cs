@@ -25,7 +25,7 @@ namespace Soap.CompanySettings
         private Dispatcher UIDispatcher;
 
         public CompanySettingsView(Window parentWindow = null) 
-            : base(parentWindow, resizeableWindow: false)
+            : base(true, parentWindow, false)
         {
             
             this.InitializeComponent();

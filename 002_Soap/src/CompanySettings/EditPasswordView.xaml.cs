@@ -6,7 +6,7 @@ namespace Soap.CompanySettings
 {
 	public partial class EditPasswordView : SoapWindow
 	{
-		public EditPasswordView(Window parentWindow) : base(parentWindow, false, showSitcon:true, showHelp:true)
+		public EditPasswordView(Window parentWindow) : base(parentWindow, false)
 		{
 			InitializeComponent();
 		}

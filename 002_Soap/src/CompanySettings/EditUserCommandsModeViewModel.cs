@@ -1,3 +1,4 @@
+using SnoozeSettingOptions = MelreNix.Model.CommandSnoozeSetting;
 using Soap.Mapping;
 using Soap.MVVM;
 using System;

@@ -23,13 +23,13 @@ namespace Soap.CompanySettings
         public AsyncCommand<object> GenerateOTPCommand
         {
             get { return _generateOTPCommand; }
-            set { SetValue(ref _generateOTPCommand, value, nameof(GenerateOTPCommand)); }
+            set { SetProperty(ref _generateOTPCommand, value, propertyName: nameof(GenerateOTPCommand)); }
         }
 
         public ActionRelayCommand CopyOTPCommand
         {
             get { return _copyOTPCommand; }
-            set { SetValue(ref _copyOTPCommand, value, nameof(CopyOTPCommand)); }
+            set { SetProperty(ref _copyOTPCommand, value, propertyName: nameof(CopyOTPCommand)); }
         }
 
         private AsyncOperationStatus generateOTPStatus;

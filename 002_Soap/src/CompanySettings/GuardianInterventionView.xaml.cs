@@ -75,12 +75,12 @@ namespace Soap.CompanySettings
                 UIApplication uiApp = new UIApplication(application);
                 // Prefer the Revit main window's screen so the dialog centres on the monitor Revit
                 // is on; the window's own screen is the fallback.
-                screen = uiApp.MainWindowHandle.GetScreenFromHandle();
+                screen = ScreenUtils.GetScreenFromHandle(uiApp.MainWindowHandle);
             }
 
             if (screen == null)
             {
-                screen = this.GetScreenFrom();
+                screen = ScreenUtils.GetScreenFrom(this);
             }
         }
 

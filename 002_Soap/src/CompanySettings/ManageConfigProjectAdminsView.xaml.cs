@@ -18,7 +18,7 @@ namespace Soap.CompanySettings
         /// The window is fixed-size, shows in the taskbar and is constrained by the base window to
         /// its parent.
         /// </summary>
-        public ManageConfigProjectAdminsView(Window parentWindow) : base(parentWindow, isResizable: false, showInTaskbar: true, isConstrainedToMDT: true)
+        public ManageConfigProjectAdminsView(Window parentWindow) : base(true, parentWindow, false)
         {
             InitializeComponent();
         }

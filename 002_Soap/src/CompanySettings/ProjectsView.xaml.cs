@@ -13,13 +13,7 @@ namespace Soap.CompanySettings
         public ProjectsViewModel ViewModel => this.DataContext as ProjectsViewModel;
 
         public ProjectsView(Window parentWindow = null)
-            : base(parentWindow, isBrowser: false,
-                                 isMinMaxButtonVisible: true,
-                                 isResizable: true,
-                                 isSaveLocation: false,
-                                 isSaveSize: false,
-                                 showSoapLogo: false,
-                                 forceSaveSizeOnFirstTimeOpen: false)
+            : base(parentWindow, hideMinMaxButton: false, useSizeAndLocation: false)
         {
             InitializeComponent();
         }

@@ -12,13 +12,7 @@ namespace Soap.CompanySettings
         public ProjectsViewModel ViewModel => this.DataContext as ProjectsViewModel;
 
         public ProjectsView1(Window parentWindow = null)
-            : base(parentWindow, isBrowser: false,
-                                 isMinMaxButtonVisible: true,
-                                 isResizable: true,
-                                 isSaveLocation: false,
-                                 isSaveSize: false,
-                                 showSoapLogo: false,
-                                 forceSaveSizeOnFirstTimeOpen: false)
+            : base(parentWindow, hideMinMaxButton: false, useSizeAndLocation: false)
         {
             InitializeComponent();
             // Preview handling sees Enter and Ctrl+R before focused child controls can consume

@@ -33,7 +33,7 @@ namespace Soap.CompanySettings
             await Utils.UIUtils.UIDispatcher.InvokeAsync(() =>
             {
                 customTabSettingView = new(AssociatedWindow.GetWindow());
-                CustomTabSettingOperationViewModel viewModel = new(tabType, CustomTabSettingOperationType.New, operationView: null)
+                CustomTabSettingOperationViewModel viewModel = new(tabType, CustomTabSettingOperationType.New)
                 {
                     AssociatedWindow = customTabSettingView,
                     CloneCustomTabs = LocalWorkspaceSetting?.CustomTabsSettings?.ToList()
@@ -65,7 +65,7 @@ namespace Soap.CompanySettings
                 // The call runs with ConfigureAwait(false), so the code after it may run off the
                 // UI thread. For that reason, collection and selection changes below are
                 // marshalled back through the dispatcher.
-                var savedTabsSettings = await CustomTabSettingAdapter.NewCustomTabsSettingsAsync(LocalWorkspaceInfo?.WorkspaceGuid, clonedNewTabsSettings, printLog: false).ConfigureAwait(false);
+                var savedTabsSettings = await CustomTabSettingAdapter.NewCustomTabsSettingsAsync(LocalWorkspaceInfo?.WorkspaceGuid, clonedNewTabsSettings).ConfigureAwait(false);
                 if (savedTabsSettings?.Any() ?? false)
                 {
                     CurrentTabFilter.SetCustomDateIfQuickRangeExists();

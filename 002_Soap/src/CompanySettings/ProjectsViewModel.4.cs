@@ -613,7 +613,7 @@ public partial class ProjectsViewModel : ViewModelBase
         
         
         
-        // Add to Group is offered only on Standard tabs. It does not check the owner item's type,
+        // Add to Group is offered only on project tabs. It does not check the owner item's type,
         // unlike most project entries.
         var addToGroupMenu = new MenuItemMetaData
         {
@@ -624,7 +624,7 @@ public partial class ProjectsViewModel : ViewModelBase
             {
                 var visibility = Visibility.Collapsed;
 
-                if (CurrentTab is not null && CurrentTab.CustomSetting.CustomTabType == CustomTabType.Standard &&
+                if (CurrentTab is not null && CurrentTab.CustomSetting.CustomTabType == CustomTabType.Project &&
                     this.CanAddProjectToGroup())
                 {
                     visibility = Visibility.Visible;
@@ -647,7 +647,7 @@ public partial class ProjectsViewModel : ViewModelBase
                 // Remove from Group needs three things: at least one selected child project, no
                 // whole group selected, and no selected project that belongs to the currently open
                 // group.
-                if (CurrentTab is not null && CurrentTab.CustomSetting.CustomTabType == CustomTabType.Standard)
+                if (CurrentTab is not null && CurrentTab.CustomSetting.CustomTabType == CustomTabType.Project)
                 {
                     var isSelectedProjectsNotEmpty = CurrentTab.SelectedChildProjects?.Any() ?? false;
                     var allProjectGroupSelected = CurrentTab.IsGroupSelected;

@@ -354,7 +354,7 @@ namespace Soap.CompanySettings
             // changed.
             if (document?.IsValidObject ?? false)
             {
-                var projectInformation = SessionLightCache.Instance.GetProjectInfo(document);
+                var projectInformation = SessionLightCache.Instance.GetProjectInfo(document, false, nameof(SetCurrentDocumentInfo));
                 if (projectInformation != null)
                 {
                     // A cached project info wins over the cookie stored in the document.
@@ -512,7 +512,7 @@ namespace Soap.CompanySettings
 
                     if (selectedProjectConfig != null)
                     {
-                        action = UpdateConfigSelectionDialog.ShowUpdateConfigSelectionDialog();
+                        action = UpdateConfigSelectionDialog.ShowUpdateConfigSelectionDialog(AssociatedWindow?.GetWindow());
                     }
                 }
                 

@@ -395,13 +395,13 @@ namespace Soap.CompanySettings
                     var removedTabVm = Tabs.FirstOrDefault(x => string.Equals(x.CustomSetting.CustomTabGuid, removeCustomTab.CustomTabGuid));
                     if (removedTabVm != null)
                     {
-                        ProfileManager.DeleteTabProfile(removeCustomTab.CustomTabId, removeCustomTab.CustomTabGuid);
+                        ProfileManager.DeleteTabProfile(removeCustomTab.CustomTabGuid);
                         RemoveTab(removedTabVm);
                         isSaveProfileReq = true;
                     }
                     else
                     {
-                        isSaveProfileReq = ProfileManager.DeleteTabProfile(removeCustomTab.CustomTabId, removeCustomTab.CustomTabGuid);
+                        isSaveProfileReq = ProfileManager.DeleteTabProfile(removeCustomTab.CustomTabGuid);
                     }
                 }
 
@@ -420,7 +420,7 @@ namespace Soap.CompanySettings
                 // the dialog has just created.
                 this.RefreshDialogProfile();
 
-                Logger.Log($"[ID:{newCustomTabs.Display(x => x.CustomTabId)}][GUID:{newCustomTabs.Display(x => x.CustomTabGuid)}][NAME:{newCustomTabs.Display(x => x.Name)}]", "Manage Tab Multiple New Tab ");
+                DiagnosticLogging.Instance.LogIfEnabled(() => $"Manage Tab Multiple New Tab [GUID:{string.Join(",", newCustomTabs.Select(x => x.CustomTabGuid))}][NAME:{string.Join(",", newCustomTabs.Select(x => x.Name))}]");
 
                 foreach (var newCustomTab in newCustomTabs)
                 {
@@ -465,7 +465,7 @@ namespace Soap.CompanySettings
                     {
                         // The tab's profile is stored as unchecked before the tab view model is
                         // removed, so the tab stays closed the next time the profile is loaded.
-                        ProfileManager.EnsureLocalTabProfile(removedTabVm, isChecked: false);
+                        ProfileManager.EnsureLocalTabProfile(removedTabVm);
                         RemoveTab(removedTabVm);
                     }
                 }

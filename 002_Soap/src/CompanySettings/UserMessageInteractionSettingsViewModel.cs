@@ -611,7 +611,7 @@ namespace Soap.CompanySettings
             Resources.UserMessageInteractionSettingsView_IsNotify_Checkbox_Edited_Part);
         }
 
-        if (this.MessageType == UserMessageSettingsType.FamilyMirrored)
+        if (this.MessageType == UserMessageSettingsType.MirrorFamily)
         {
           return string.Format(Resources.UserMessageInteractionSettingsView_IsNotify_Checkbox,
             Resources.UserMessageInteractionSettingsView_IsNotify_Checkbox_Mirrored_Part);

@@ -13,7 +13,7 @@ namespace Soap.CompanySettings.FileOpeningProtectionSettings
         /// <summary>
         /// Unlike ValueRulesetView, closing without OK performs no cache cleanup here.
         /// </summary>
-        public FileOpeningProtectionSettingView(Window parentWindow) : base(parentWindow, resizable: false, mimimizable: true, maximizable: true, showInTaskbar: false, keepAbove: false, isModal: false)
+        public FileOpeningProtectionSettingView(Window parentWindow) : base(parentWindow, hideMinMaxButton: false, isModal: false)
         {
             InitializeComponent();
         }

@@ -16,7 +16,7 @@ namespace Soap.CompanySettings.FileOpeningProtectionSettings
         /// <summary>
         /// Setting DialogResult in BtnOk_Click needs the window to be opened with ShowDialog.
         /// </summary>
-        public FileTypeRuleSetView(Window parentWindow) : base(parentWindow, resizable: false, mimimizable: true, maximizable: true, showInTaskbar: false, keepAbove: false, isModal: false)
+        public FileTypeRuleSetView(Window parentWindow) : base(parentWindow, hideMinMaxButton: false, isModal: false)
         {
             InitializeComponent();
         }

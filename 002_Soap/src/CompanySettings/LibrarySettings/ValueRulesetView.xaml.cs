@@ -18,7 +18,7 @@ namespace Soap.CompanySettings.LibrarySettings
         /// Non-modal by construction options, yet DialogResult is set on OK, which requires the
         /// window to have been shown with ShowDialog.
         /// </summary>
-        public ValueRulesetView(Window parentWindow = null) : base(parentWindow, resizable: false, mimimizable: true, maximizable: true, showInTaskbar: false, keepAbove: false, isModal: false)
+        public ValueRulesetView(Window parentWindow = null) : base(parentWindow, hideMinMaxButton: false, isModal: false)
         {
             InitializeComponent();
             Closing += ValueRulesetView_Closing;

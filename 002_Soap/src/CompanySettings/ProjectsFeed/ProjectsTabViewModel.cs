@@ -405,8 +405,8 @@ namespace Soap.CompanySettings.ProjectsFeed
 
             /// before CustomSetting property gets initialized.
             LoadOriginalCustomSetting();
-            // Pagination is set up before the commands, with page width calculation disabled.
-            _paginationAction.InitializePagination(allowPageWidthCalculation: false);
+            // Pagination is set up before the commands, without notifying the view yet.
+            _paginationAction.InitializePagination(isInitializing: true);
 
             ProjectsColumnSelectionCommand = new ActionRelayParameterCommand(ColumnSelectionChanged);
             ExpandAllProjectFeedsCommand = new ActionRelayCommand(
@@ -578,7 +578,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                 GetPagedProjectFeedInfo);
 
             // Loading starts from the first item.
-            AsyncDataProvider.LastUsedIndex(0);
+            AsyncDataProvider.LastUsedIndex(0, true);
         }
 
         /// <summary>
@@ -832,7 +832,7 @@ namespace Soap.CompanySettings.ProjectsFeed
             }
             catch (OperationCanceledException ex)
             {
-                LogHelper.Instance.LogException(ex);
+                DiagnosticLogging.Instance.LogException(ex);
             }
             finally
             {
@@ -1145,18 +1145,18 @@ namespace Soap.CompanySettings.ProjectsFeed
         public void ExpandAllProjectFeeds()
         {
             GenericHierarchyItem.OrganizeItems(
-                hierarchicalItem: VisualRoot,
-                enumerateRecursively: false,
-                setAsExpanded: true // expand or collapse all
+                hierachyitem: VisualRoot,
+                alphabetize: false,
+                expand: true // expand or collapse all
             );
         }
 
         public void CollapseAllProjectFeeds()
         {
             GenericHierarchyItem.OrganizeItems(
-                hierarchicalItem: VisualRoot,
-                enumerateRecursively: false,
-                setAsExpanded: false // expand or collapse all
+                hierachyitem: VisualRoot,
+                alphabetize: false,
+                expand: false // expand or collapse all
             );
         }
 
@@ -1934,8 +1934,8 @@ namespace Soap.CompanySettings.ProjectsFeed
         public GenericHierarchyItem FindGroupInTreeView(string groupGuid)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-                self: VisualRoot,
-                findClause: x =>
+                item: VisualRoot,
+                exitCondition: x =>
                 {
                     bool isFeedGroup = false;
                     if (x != null
@@ -1956,15 +1956,15 @@ namespace Soap.CompanySettings.ProjectsFeed
                     }
                     return isFeedGroup;
                 },
-                nextEnumerable: x => x?.Dependencies
+                childAccessor: x => x?.Dependencies
             );
         }
 
         public GenericHierarchyItem FindIndividualProjectInTreeView(string projectGuid, GenericHierarchyRoot hierarchyRoot)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-               self: hierarchyRoot,
-               findClause: x =>
+               item: hierarchyRoot,
+               exitCondition: x =>
                {
                    bool isFeedProject = false;
                    if (x != null
@@ -1985,15 +1985,15 @@ namespace Soap.CompanySettings.ProjectsFeed
                    }
                    return isFeedProject;
                },
-               nextEnumerable: x => x?.Dependencies
+               childAccessor: x => x?.Dependencies
            );
         }
 
         public GenericHierarchyItem FindChildProjectInTreeView(string childProjectGuid)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-               self: VisualRoot,
-               findClause: x =>
+               item: VisualRoot,
+               exitCondition: x =>
                {
                    bool isFeedChildProject = false;
                    if (x != null
@@ -2012,7 +2012,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                    }
                    return isFeedChildProject;
                },
-               nextEnumerable: x => x?.Dependencies
+               childAccessor: x => x?.Dependencies
            );
         }
 
@@ -2152,8 +2152,8 @@ namespace Soap.CompanySettings.ProjectsFeed
         private GenericHierarchyItem GetExistingFirstLevelHierarchyItem(GenericHierarchyRoot hierarchyRoot, ProjectFeedInfo projectFeedInfo)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-                self: hierarchyRoot,
-                findClause: x =>
+                item: hierarchyRoot,
+                exitCondition: x =>
                 {
                     bool match = false;
                     if (x != null && x.Payload is ProjectFeedHierarchyItem payload && payload.ProjectFeedInfo != null)
@@ -2180,7 +2180,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                     }
                     return match;
                 },
-                nextEnumerable: x => x?.Dependencies
+                childAccessor: x => x?.Dependencies
             );
         }
 
@@ -2439,7 +2439,7 @@ namespace Soap.CompanySettings.ProjectsFeed
             var currentSelection = GetCurrentSelection();
 
             // refresh now
-            colView.RefreshIfNotDeferred();
+            SoapCommonUtils.RefreshIfNotDeferred(colView);
 
             // seting tree view item selections
             if (currentSelection != null && currentSelection.Any())

@@ -376,7 +376,7 @@ namespace Soap.CompanySettings.ProjectsFeed
             ProjectsTabContentView projectsTabContent = AssociatedView as ProjectsTabContentView;
             if (projectsTabContent != null)
             {
-                extendedTreeView = projectsTabContent.FindLogicalChild<ExtendedTreeListView>();
+                extendedTreeView = UIUtils.FindLogicalChild<ExtendedTreeListView>(projectsTabContent);
             }
 
             return extendedTreeView;

@@ -33,6 +33,18 @@ namespace Soap.CompanySettings.ProjectsFeed
         /// The hook is attached on the first size change, because the window handle only exists
         /// once the view is inside a window.
         /// </summary>
+        /// <summary>
+        /// The page size follows the height the view has when it is loaded, once for each height.
+        /// </summary>
+        private void ProjectsTabContentView_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel != null && ActualHeight > 0 && ActualHeight != _lastDataLoadHeight)
+            {
+                _lastDataLoadHeight = ActualHeight;
+                ViewModel.PaginationAction.CalculateAndUpdatePageSize(ActualHeight, ActualWidth);
+            }
+        }
+
         private void ProjectsTabContentView_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (_hwndSource == null)

@@ -57,7 +57,7 @@ namespace Soap.CompanySettings.ProjectsFeed.EditLabelsPopup
 			get
 			{
 				return new ActionRelayCommand(
-				   action: new Action(AddNewLabel));
+				   execute: new Action(AddNewLabel));
 			}
 		}
 	
@@ -66,7 +66,7 @@ namespace Soap.CompanySettings.ProjectsFeed.EditLabelsPopup
 			get
 			{
 				return new ActionRelayParameterCommand(
-				   action: new Action<object>(OpenLabelManager)
+				   execute: new Action<object>(OpenLabelManager)
 				   );
 			}
 		}
@@ -75,7 +75,7 @@ namespace Soap.CompanySettings.ProjectsFeed.EditLabelsPopup
 			get
 			{
 				return new ActionRelayParameterCommand(
-				   action: new Action<object>(AssignDeassignLabelToSelectedProjects)
+				   execute: new Action<object>(AssignDeassignLabelToSelectedProjects)
 				   );
 			}
 		}
@@ -84,7 +84,7 @@ namespace Soap.CompanySettings.ProjectsFeed.EditLabelsPopup
 			get
 			{
 				return new ActionRelayParameterCommand(
-				   action: new Action<object>(MoveBackToFilterLabelsPopup)
+				   execute: new Action<object>(MoveBackToFilterLabelsPopup)
 				   );
 			}
 		}
@@ -93,7 +93,7 @@ namespace Soap.CompanySettings.ProjectsFeed.EditLabelsPopup
 			get
 			{
 				return new ActionRelayParameterCommand(
-				   action: new Action<object>(ClosePopup)
+				   execute: new Action<object>(ClosePopup)
 				  );
 			}
 		}

@@ -1296,7 +1296,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
                 EnsureFilterState();
                 
                 // Changing a text filter even only one char should show the loading panel & disable filter control
-                Tab.LoadItemsAsync(isFilterChanged: true, showLoading: true);
+                Tab.LoadItemsAsync(true, true);
             }
         }
 
@@ -1725,7 +1725,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
         public void FilterChanged()
         {
             EnsureFilterState();
-            Tab.LoadItemsAsync(isFilterChanged: true, showLoading: true);
+            Tab.LoadItemsAsync(true, true);
             SetToolTipVisibility();
         }
 
@@ -1763,7 +1763,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
 
             // This reload runs after the flag is cleared, so it is not blocked by the
             // _isDisposingOrDiscarding check.
-            Tab.LoadItemsAsync(isFilterChanged: true, showLoading: true);
+            Tab.LoadItemsAsync(true, true);
         }
         
         /// <summary>
@@ -2060,7 +2060,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
             if (clearRegisteredDate)
             {
                 SuppressRegisterDateQuickRangeChanges = true;
-                _dateFilterActions?.ClearDate(isRegisteredDate: true);
+                _dateFilterActions?.ClearDate(clearRegisteredDate: true);
                 SuppressRegisterDateQuickRangeChanges = false;
                 if (resetAndLoad)
                 {
@@ -2070,7 +2070,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
             else
             {
                 SuppressLastSavedDateQuickRangeChanges = true;
-                _dateFilterActions?.ClearDate(isRegisteredDate: false);
+                _dateFilterActions?.ClearDate(clearRegisteredDate: false);
                 SuppressLastSavedDateQuickRangeChanges = false;
                 if (resetAndLoad)
                 {
@@ -2143,8 +2143,8 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
 
         public void ClearCustomDateIfQuickRangeSelected()
         {
-            _dateFilterActions?.ClearCustomDateIfQuickRangeSelected(isRegisteredDate: true);
-            _dateFilterActions?.ClearCustomDateIfQuickRangeSelected(isRegisteredDate: false);
+            _dateFilterActions?.ClearCustomDateIfQuickRangeSelected(resetRegisteredDate: true);
+            _dateFilterActions?.ClearCustomDateIfQuickRangeSelected(resetRegisteredDate: false);
         }
 
         /// <summary>
@@ -2645,7 +2645,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
 
                 SetLabelFilter("Tags", savedLabelFilterData);
 
-                Tab.LoadItemsAsync(isFilterChanged: true, showLoading: true);
+                Tab.LoadItemsAsync(true, true);
             }
         }
 

@@ -47,7 +47,7 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
                     return;
 
                 _horizontalOffset = value;
-                Refresh(() => HorizontalOffset);
+                RefreshProperty(() => HorizontalOffset);
                 RefreshProperty(nameof(HorizontalOffset));
             }
         }
@@ -61,7 +61,7 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
                     return;
 
                 _verticalOffset = value;
-                Refresh(() => VerticalOffset);
+                RefreshProperty(() => VerticalOffset);
                 RefreshProperty(nameof(VerticalOffset));
             }
         }
@@ -77,8 +77,8 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
                 _isFiltersChanged = value;
                 // The edit button is enabled only while no filter change was made since the popup
                 // opened, so both properties are raised together.
-                Refresh(() => IsEditButtonEnabled);
-                Refresh(() => IsFiltersChanged);
+                RefreshProperty(() => IsEditButtonEnabled);
+                RefreshProperty(() => IsFiltersChanged);
                 RefreshProperty(nameof(IsFiltersChanged));
                 RefreshProperty(nameof(IsEditButtonEnabled));
             }
@@ -107,8 +107,8 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
                     return;
 
                 _editLabelsPopupViewModel = value;
-                Refresh(() => ClosePopupCommand);
-                Refresh(() => EditLabelsPopupViewModel);
+                RefreshProperty(() => ClosePopupCommand);
+                RefreshProperty(() => EditLabelsPopupViewModel);
                 RefreshProperty(nameof(EditLabelsPopupViewModel));
             }
         }
@@ -123,7 +123,7 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
                     return;
 
                 _headerText = value;
-                Refresh(() => HeaderText);
+                RefreshProperty(() => HeaderText);
                 RefreshProperty(nameof(HeaderText));
             }
         }
@@ -137,7 +137,7 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
                     return;
 
                 _isFilterLabelsPopupOpen = value;
-                Refresh(() => IsFilterLabelsPopupOpen);
+                RefreshProperty(() => IsFilterLabelsPopupOpen);
                 RefreshProperty(nameof(IsFilterLabelsPopupOpen));
             }
         }
@@ -151,8 +151,8 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
                     return;
 
                 _placementTargetForFilterLabelsPopup = value;
-                Refresh(() => ClosePopupCommand);
-                Refresh(() => PlacementTargetForFilterLabelsPopup);
+                RefreshProperty(() => ClosePopupCommand);
+                RefreshProperty(() => PlacementTargetForFilterLabelsPopup);
                 RefreshProperty(nameof(PlacementTargetForFilterLabelsPopup));
             }
         }
@@ -193,9 +193,9 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
 
                 _labels = value;
 
-                Refresh(() => ClearAllFilterCommand);
-                Refresh(() => RemoveLabelFromFilterCommand);
-                Refresh(() => Labels);
+                RefreshProperty(() => ClearAllFilterCommand);
+                RefreshProperty(() => RemoveLabelFromFilterCommand);
+                RefreshProperty(() => Labels);
                 RefreshProperty(nameof(Labels));
 
                 // Subscriptions and the filtered view are rebuilt for every new collection;
@@ -214,10 +214,10 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
 
                 _availableLabelsView = value;
 
-                Refresh(() => ClearAllFilterCommand);
-                Refresh(() => AddLabelToFilterCommand);
-                Refresh(() => RemoveLabelFromFilterCommand);
-                Refresh(() => AvailableLabelsView);
+                RefreshProperty(() => ClearAllFilterCommand);
+                RefreshProperty(() => AddLabelToFilterCommand);
+                RefreshProperty(() => RemoveLabelFromFilterCommand);
+                RefreshProperty(() => AvailableLabelsView);
                 RefreshProperty(nameof(AvailableLabelsView));
             }
         }

@@ -53,6 +53,26 @@ namespace Soap.CompanySettings.ProjectsFeed.LocalProfile
         }
         
         /// <summary>
+        /// The order a new tab gets: after every tab of the stored profile.
+        /// </summary>
+        public int DefaultTabOrder => (DialogProfile?.TabProfiles?.Select(x => x.TabOrder).DefaultIfEmpty(0).Max() ?? 0) + 1;
+
+        /// <summary>
+        /// "New Tab", or "New Tab (n)" with the first n no open tab uses yet.
+        /// </summary>
+        public string GenerateCustomTabName()
+        {
+            const string baseName = "New Tab";
+            var usedNames = new HashSet<string>(ActiveTabs?.Select(x => x?.CustomSetting?.Name).Where(x => x != null) ?? Enumerable.Empty<string>(), StringComparer.OrdinalIgnoreCase);
+            var name = baseName;
+            for (int i = 2; usedNames.Contains(name); i++)
+            {
+                name = $"{baseName} ({i})";
+            }
+            return name;
+        }
+
+        /// <summary>
         /// Replaces the in-memory profile with what is stored, discarding any unsaved edits.
         /// </summary>
         public void RefreshDialogProfile()

@@ -142,9 +142,9 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
         /// <param name="basicCacheData"></param>
         public static void UpdateBasicCache(BasicCacheData basicCacheData)
         {
-            // All cache writes funnel through here so the profile-updated flag is set on every
-            // save.
-            SessionLightCache.Instance.AcquireBasicDataOnSave(basicCacheData, updateProfileDataUpdated: true);
+            // All cache writes funnel through here; custom tabs are workspace settings, so only the
+            // workspace part is taken.
+            SessionLightCache.Instance.AcquireBasicDataOnSave(basicCacheData, true, false, false, null);
         }
 
         /// <summary>

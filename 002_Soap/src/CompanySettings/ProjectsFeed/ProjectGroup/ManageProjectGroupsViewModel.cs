@@ -72,7 +72,7 @@ public class ManageProjectGroupsViewModel : ViewModelBase
 
         // ConfigureAwait(false) lets the rest run off the UI thread, so every collection and
         // IsLoading change after this point is marshalled back through the view's dispatcher.
-        var allProjectGroups = await ProjectFeedAdapter.GetAllFeedGroup(includeProjectGroup: true).ConfigureAwait(false);
+        var allProjectGroups = await ProjectFeedAdapter.GetAllFeedGroup(showArchived: false).ConfigureAwait(false);
         await view.Dispatcher.InvokeAsync(() =>
         {
             // On a null or empty result _allProjectGroups keeps its previous value and the list
@@ -107,11 +107,7 @@ public class ManageProjectGroupsViewModel : ViewModelBase
     {
         var newGroupWindow = new NewOrRenameProjectGroup(AssociatedWindow.GetWindow());
 
-        NewOrRenameProjectGroupViewModel viewModel = new(isRenameMode: false,
-                                                         selectedGroup: null,
-                                                         isSoapOnCloudProject: true,
-                                                         accTopLevelFolders: null,
-                                                         isV360EnabledProject: false) { AssociatedWindow = newGroupWindow };
+        NewOrRenameProjectGroupViewModel viewModel = new(isEdit: false, feedInfo: null, requiredInit: false) { AssociatedWindow = newGroupWindow };
 
         // Current names are passed so the dialog can check the new name against the groups already
         // listed.
@@ -146,11 +142,7 @@ public class ManageProjectGroupsViewModel : ViewModelBase
     {
         var newGroupWindow = new NewOrRenameProjectGroup(AssociatedWindow.GetWindow());
 
-        NewOrRenameProjectGroupViewModel viewModel = new(isRenameMode: true,
-                                                         selectedGroup: SelectedProjectGroup,
-                                                         isSoapOnCloudProject: true,
-                                                         accTopLevelFolders: null,
-                                                         isV360EnabledProject: false) { AssociatedWindow = newGroupWindow };
+        NewOrRenameProjectGroupViewModel viewModel = new(isEdit: true, feedInfo: SelectedProjectGroup, requiredInit: false) { AssociatedWindow = newGroupWindow };
         viewModel.GroupNames = ProjectGroups?.Select(x => x.Name)
                                              .ToList();
         newGroupWindow.DataContext = viewModel;
@@ -279,24 +271,24 @@ public class ManageProjectGroupsViewModel : ViewModelBase
 
     #region Properties, Indexers
 
-    public AsyncCommand<object> NewProjectGroupCommand { get; set => SetProperty(property: ref field,
-                                                                                 newValue: value); }
+    public AsyncCommand<object> NewProjectGroupCommand { get; set => SetProperty(storage: ref field,
+                                                                                 value: value); }
 
-    public AsyncCommand<object> RenameProjectGroupCommand { get; set => SetProperty(property: ref field,
-                                                                                    newValue: value); }
+    public AsyncCommand<object> RenameProjectGroupCommand { get; set => SetProperty(storage: ref field,
+                                                                                    value: value); }
 
-    public AsyncCommand<object> DeleteProjectGroupCommand { get; set => SetProperty(property: ref field,
-                                                                                    newValue: value); }
+    public AsyncCommand<object> DeleteProjectGroupCommand { get; set => SetProperty(storage: ref field,
+                                                                                    value: value); }
 
-    public AsyncCommand<object> OkCommand { get; set => SetProperty(property: ref field,
-                                                                    newValue: value); }
+    public AsyncCommand<object> OkCommand { get; set => SetProperty(storage: ref field,
+                                                                    value: value); }
 
-    public List<ProjectFeedInfo> AddedProjectGroups { get; set => SetProperty(property: ref field,
-                                                                              newValue: value); } = [];
-    public List<ProjectFeedInfo> EditedProjectGroups { get; set => SetProperty(property: ref field,
-                                                                               newValue: value); } = [];
-    public List<ProjectFeedInfo> DeletedProjectGroups { get; set => SetProperty(property: ref field,
-                                                                                newValue: value); } = [];
+    public List<ProjectFeedInfo> AddedProjectGroups { get; set => SetProperty(storage: ref field,
+                                                                              value: value); } = [];
+    public List<ProjectFeedInfo> EditedProjectGroups { get; set => SetProperty(storage: ref field,
+                                                                               value: value); } = [];
+    public List<ProjectFeedInfo> DeletedProjectGroups { get; set => SetProperty(storage: ref field,
+                                                                                value: value); } = [];
 
     public bool IsFromSelection { get => field;
         set
@@ -306,8 +298,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
         }
     }
 
@@ -321,8 +313,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
         }
     }
 
@@ -334,8 +326,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
         }
     }
 
@@ -349,8 +341,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
 
             // The filter reads SearchText, so the view is refreshed after each change to reapply
             // it.
@@ -358,8 +350,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
         }
     }
 
-    public ObservableCollection<ProjectFeedInfo> ProjectGroups { get; set => SetProperty(property: ref field,
-                                                                                          newValue: value); } = [];
+    public ObservableCollection<ProjectFeedInfo> ProjectGroups { get; set => SetProperty(storage: ref field,
+                                                                                          value: value); } = [];
 
     public ICollectionView ProjectGroupsCollectionView { get => field;
         set
@@ -370,8 +362,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
         }
     }
 
@@ -384,8 +376,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
         }
     }
 
@@ -399,8 +391,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
         }
     } = Resources.Common_Rename;
 
@@ -414,8 +406,8 @@ public class ManageProjectGroupsViewModel : ViewModelBase
                 return;
             }
 
-            SetProperty(property: ref field,
-                        newValue: value);
+            SetProperty(storage: ref field,
+                        value: value);
         }
     } = Resources.Common_Delete;
 

@@ -14,7 +14,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ProjectGroup
         /// The base window gets the parent and maxWidthAppliesWithoutSideBar set to false; the list
         /// box and its card template are declared in the XAML.
         /// </summary>
-        public ProjectGroupSelection(Window parent) : base(parent, maxWidthAppliesWithoutSideBar: false)
+        public ProjectGroupSelection(Window parent) : base(parent)
         {
             InitializeComponent();
         }

@@ -254,7 +254,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
             if (needsRefresh)
             {
                 // Items are reloaded only when the stored filter actually changed.
-                _viewModel.Tab.LoadItemsAsync(checkCache: true, checkAllRevitVersions: true);
+                _viewModel.Tab.LoadItemsAsync(true, true);
             }
         }
 

@@ -103,7 +103,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
             // Filter description uses unique string value (GroupGuid) for API, while group DisplayText (group_name) remains visible to the user
             var newFilterItem = new FilterDescriptionViewModel(
 
-                new FilterDescription("Group", newGroupName, groupInfo.GroupGuid, isModelCountVisible: true));
+                new FilterDescription("Group", newGroupName, groupInfo.GroupGuid));
 
             // The same handler is unhooked on delete; every item added here must stay subscribed
             // until it is removed, or selection changes on it would go unnoticed.

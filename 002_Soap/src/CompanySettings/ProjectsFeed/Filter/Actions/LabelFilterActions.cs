@@ -209,7 +209,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
             _viewModel.EnsureFilterState();
             // Passes forceLoad and cache invalidation so a filter change is never served from
             // stale cached results.
-            _viewModel.Tab.LoadItemsAsync(forceLoad: true, invalidateObjectIdsIdCache: true);
+            _viewModel.Tab.LoadItemsAsync(true, true);
         }
     }
 }

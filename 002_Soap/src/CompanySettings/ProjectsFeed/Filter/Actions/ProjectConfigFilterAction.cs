@@ -120,7 +120,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
                         // applied.
                         _viewModel.Parent.SaveTabFilterCommand.Execute(null);
                         _viewModel.SetSelectedProjectConfig(null);
-                        _viewModel.Tab.LoadItemsAsync(forceLoad: true, invalidateObjectIdsIdCache: true);
+                        _viewModel.Tab.LoadItemsAsync(true, true);
                     }
                     else
                     {
