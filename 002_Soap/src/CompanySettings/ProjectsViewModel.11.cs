@@ -89,7 +89,7 @@ namespace Soap.CompanySettings
 			// Blocks the calling thread until the server returns the updated archive flags;
 			// ConfigureAwait(false) keeps the continuation off the captured context, so waiting
 			// here on the UI thread does not wait on itself.
-			List<ProjectInfo> projectInfoList = MelreNixAppHelper.Instance.UpdateArchiveFlagByProjectCookieAsync(projectCookieIds?.ToList(), isArchive: !unArchive).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter().GetResult();
+			List<ProjectInfo> projectInfoList = MelreNixAppHelper.Instance.UpdateArchiveFlagByProjectCookieAsync(projectCookieIds?.ToList(), setArchived: !unArchive).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter().GetResult();
 			if (projectInfoList?.Any() == true)
 			{
 				foreach (ProjectInfo updatedProjectInfoItem in projectInfoList)
@@ -395,7 +395,7 @@ namespace Soap.CompanySettings
 						if (registrationSettings != null)
 						{
 							WorkspaceInfo workspaceInfo = SessionLightCache.Instance.GetWorkspaceInfo();
-							CurrentOpenProject = SoapApplication.RegisterAsANewProject(workspaceInfo, document, registrationSettings, CurrentProjectDocInfo, isCloudModel: false, "-");
+							CurrentOpenProject = SoapApplication.RegisterAsANewProject(workspaceInfo, document, registrationSettings, CurrentProjectDocInfo, false, "-", false, true);
 							// The cookie is written to the document after RegisterAsANewProject,
 							// so it uses the project info of the newly registered project.
 							document.SetOrGenerateSoapDocumentCookie(true, CurrentOpenProjectInfo.ProjectCookieGuid);

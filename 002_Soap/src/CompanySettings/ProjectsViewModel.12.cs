@@ -108,7 +108,7 @@ namespace Soap.CompanySettings
                     if (CurrentOpenProjectInfo != null && RevitSessionLocal.Instance.FetchWorkspaceInfo() != null)
                     {
                         RegisterProjectAfterChecks(choice);
-                        SoapApplication.EnsureAdminToProject(CurrentOpenProjectInfo);
+                        SoapApplication.EnsureAdminToProject(CurrentOpenProjectInfo, false);
                     }
                 }
 

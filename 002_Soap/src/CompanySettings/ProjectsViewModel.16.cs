@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Soap.CompanySettings.ProjectsFeed.ManageCustomTab;
+using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CompanySettings.ProjectsFeed.ProjectGroup;
 using Soap.MessageDialogs;
 using Soap.Messaging;
@@ -150,21 +151,14 @@ namespace Soap.CompanySettings
                             // dialog opened, matched on CompositeGuid ignoring case. The dialog
                             // and the save can change the tab, and group assignment must apply to
                             // the same projects the user chose.
-                            CurrentTab.SelectedHierarchyItems.Clear();
-                            CurrentTab.SourceProjects.ForEach(p =>
-                            {
-                                var projectFeedInfo = p.ProjectFeedInfo as ProjectFeedInfo;
-                                if (projectFeedInfo != null && originallySelectedProjectFeedsInfo.Any(x => string.Equals(projectFeedInfo.CompositeGuid, x.CompositeGuid, StringComparison.OrdinalIgnoreCase)))
-                                {
-                                    p.IsSelected = true;
-                                    if (!CurrentTab.SelectedHierarchyItems.Contains(p))
-                                        CurrentTab.SelectedHierarchyItems.Add(p);
-                                }
-                            });
+                            var itemsToSelect = CurrentTab.SourceProjects
+                                .Where(p => p.ProjectFeedInfo != null && originallySelectedProjectFeedsInfo.Any(x => string.Equals(p.ProjectFeedInfo.CompositeGuid, x.CompositeGuid, StringComparison.OrdinalIgnoreCase)))
+                                .ToList();
+                            CurrentTab.SetTreeViewItemSeletion(itemsToSelect, CurrentTab.VisualRoot);
 
-                            foreach (var selectedP in CurrentTab.SelectedProjects)
+                            foreach (var selectedP in itemsToSelect.Select(x => x.ProjectFeedInfo.Project).Where(x => x != null))
                             {
-                                var c = OperationTracker.StartChildOperation(ot);
+                                var c = ot.Forward();
                                 var result = Expanders.AddProjectToGroup(selectedP, selectedProjectGroup, ot: c, openProjectInfo: CurrentOpenProjectInfo);
                                 // Each failed addition shows its own message, and the remaining
                                 // projects are still processed.
@@ -230,5 +224,60 @@ namespace Soap.CompanySettings
             }
         }
 
+        /// <summary>
+        /// Brings the tree and the master list in line with the groups saved in the manage-groups
+        /// dialog: new groups are added, renamed ones take their new name, and deleted ones give
+        /// their projects back as single projects.
+        /// </summary>
+        private void ManageProjectGroupTabCollection(IEnumerable<ProjectFeedInfo> addedProjectGroups, IEnumerable<ProjectFeedInfo> editedProjectGroups, IEnumerable<ProjectFeedInfo> deletedProjectGroups)
+        {
+            if (CurrentTab == null)
+                return;
+
+            foreach (var addedGroup in addedProjectGroups ?? Enumerable.Empty<ProjectFeedInfo>())
+            {
+                AddNewGroupToMasterAndTree(addedGroup, setSelected: false);
+                RefreshGroupFilterForActiveTabs(FilterOperationType.New, addedGroup);
+            }
+
+            foreach (var editedGroup in editedProjectGroups ?? Enumerable.Empty<ProjectFeedInfo>())
+            {
+                var existing = CurrentTab.MasterProjectsFeedInfo?.FirstOrDefault(x => x.ProjectFeedTypeEnum == MelreNix.Model.ProjectFeedType.ProjectGroup && string.Equals(x.GroupGuid, editedGroup.GroupGuid));
+                if (existing?.ProjectGroup != null && editedGroup.ProjectGroup != null)
+                {
+                    existing.Name = editedGroup.Name;
+                    existing.ProjectGroup.Name = editedGroup.ProjectGroup.Name;
+                    UpdateGroupInLocalBasicData(editedGroup.ProjectGroup);
+                }
+                RefreshGroupFilterForActiveTabs(FilterOperationType.Modify, editedGroup);
+            }
+
+            var deleted = deletedProjectGroups?.ToList();
+            if (deleted?.Any() == true)
+            {
+                var individualProjectsFeeds = DeleteGroup(deleted, canCallApi: false);
+                if (individualProjectsFeeds?.Any() == true)
+                    AddIndividualProjectsToTreeview(individualProjectsFeeds, false);
+                RefreshGroupFilterOnDelete(deleted);
+            }
+            else
+            {
+                CurrentTab.FilterAndSorting(CurrentTab.VisualRoot, CurrentTab.RequestOption);
+            }
+        }
+
+        /// <summary>
+        /// Recounts the models of every group shown in the open tabs.
+        /// </summary>
+        private static void RecalculateProjectGroupsCount(ProjectsViewModel viewModel)
+        {
+            foreach (var tab in viewModel?.Tabs ?? Enumerable.Empty<ProjectsTabViewModel>())
+            {
+                foreach (var feed in tab.MasterProjectsFeedInfo?.Where(x => x.ProjectFeedTypeEnum == MelreNix.Model.ProjectFeedType.ProjectGroup) ?? Enumerable.Empty<ProjectFeedInfo>())
+                {
+                    feed.ProjectGroup?.RefreshModelCount();
+                }
+            }
+        }
     }
 }

@@ -595,7 +595,7 @@ namespace Soap.CompanySettings
                         // the value now saved on projectInfo.
                         if (projSettingViewModel.IsProjectSettingsDirty)
                         {
-                            GuardianCommandIntervention.Instance.ReviseAllCommandBinding();
+                            GuardianCommandIntervention.Instance.ReviseAllCommandBinding(true);
                         }
                         {
                             if (prevEnableSyncManagement !=
@@ -614,7 +614,7 @@ namespace Soap.CompanySettings
                                 prevNotifyForDeleteWithDependents !=
                                 projectInfo?.ProjectSettings?.ProjectSettingsDetail?.UserInteractionSettings
                                     ?.IsNotifyOnDeleteWithDependents)
-                                GuardianCommandIntervention.Instance.ReviseDeleteCommandBinding();
+                                GuardianCommandIntervention.Instance.ReviseDeleteCommandBinding(true);
 
                             if (isForProjectsViewModel) selectedProjectsInfo?.ForEach(x => { x.RefreshProperty("AppliedConfigName"); });
 
@@ -646,7 +646,7 @@ namespace Soap.CompanySettings
                         }
 
                         ProjectHelper.RefreshProjectConfig(selectedProjectsInfo);
-                        GuardianCommandIntervention.Instance.ReviseAllCommandBinding();
+                        GuardianCommandIntervention.Instance.ReviseAllCommandBinding(true);
                     }
                 }
             }

@@ -20,7 +20,7 @@ namespace Soap.CompanySettings
     /// </summary>
     public partial class ProjectsViewModel
     {
-        private Document document;
+        internal Document document;
         private Autodesk.Revit.ApplicationServices.Application application;
         public Dispatcher UIDispatcher { get; private set; }
 

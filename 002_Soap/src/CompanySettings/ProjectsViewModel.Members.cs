@@ -14,7 +14,7 @@ namespace Soap.CompanySettings
     /// </summary>
     public partial class ProjectsViewModel
     {
-        private List<ProjectFeedInfo> masterFeedGroupsInfo;
+        internal List<ProjectFeedInfo> masterFeedGroupsInfo;
         private string _headerSearchText;
         private bool _isFilterPanelOpened;
         private bool _isTabsLoading;

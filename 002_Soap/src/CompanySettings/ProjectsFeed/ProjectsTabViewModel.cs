@@ -273,6 +273,26 @@ namespace Soap.CompanySettings.ProjectsFeed
         /// </summary>
         public bool IsGroupSelected => SelectedGroups?.AnyNN() == true;
 
+        /// <summary>
+        /// Every project feed item in the tree, groups and their child projects included.
+        /// </summary>
+        public List<ProjectFeedHierarchyItem> SourceProjects
+        {
+            get
+            {
+                var items = new List<ProjectFeedHierarchyItem>();
+                if (VisualRoot != null)
+                {
+                    TraversalUtils.Traverse_PerformActionSelfAndChildren<GenericHierarchyItem>(VisualRoot, x => x?.Dependencies, x =>
+                    {
+                        if (x?.Payload is ProjectFeedHierarchyItem item)
+                            items.Add(item);
+                    });
+                }
+                return items;
+            }
+        }
+
         public IEnumerable<ProjectInfo> SelectedProjects => GetSelectedIndividualOrChildProjects();
 
         /// <summary>
