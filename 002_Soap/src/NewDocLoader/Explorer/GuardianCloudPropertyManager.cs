@@ -112,7 +112,7 @@ namespace Soap.NewDocLoader.Explorer
         {
             if (SessionMappingSet == null)
             {
-                SessionMappingSet = new global::Soap.LoadIntersepter.Mappings.EntityMappingWorkingSet(this, new MappingSet(0, mappingInfoList: new List<MappingInfo>()));
+                SessionMappingSet = new global::Soap.LoadIntersepter.Mappings.EntityMappingWorkingSet(this, new MappingSet(0, mappings: new List<MappingInfo>()));
             }
         }
 
@@ -250,7 +250,7 @@ namespace Soap.NewDocLoader.Explorer
 
             // A set of one does not count. At least two items must share a set for the flag to
             // become true.
-            Context.GuardianPropertyManager.PropertySummaries.HasDuplicateProperties = GetAllMappablePropertyTypeEntitites().Any(x => (x.DuplicatePropertyItemSet?.Count() ?? 0) > 1);
+            Context.GuardianPropertyManager.PropertySummaries.HasDuplicateProperties = GetAllMappablePropertyTypeEntitites().Any(x => (x.DuplicatePropertyItemSet?.Count ?? 0) > 1);
 
             #region Local Function
 
