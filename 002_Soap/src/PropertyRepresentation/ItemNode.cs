@@ -23,6 +23,8 @@ namespace Soap.PropertyRepresentation
     /// </summary>
     public class ItemNode : SoapNonElementItemBase
     {
+        protected void ON(string propertyName) => OnPropertyChanged(propertyName);
+
 		#region Derived
 
         public bool IsParentItem
@@ -225,7 +227,7 @@ namespace Soap.PropertyRepresentation
                 if (!string.IsNullOrEmpty(ExplicitCaptionSuffix))
                     return ExplicitCaptionSuffix;
                 // Only top-level parameters (no ParentName) get the family suffix.
-                if (PI != null && PI.PropertyType == MelreNix.Model.PropertyType.Parameter && string.IsNullOrEmpty(PI.ParentName))
+                if (PI != null && PI.PropertyType == (int)MelreNix.Model.PropertyType.Parameter && string.IsNullOrEmpty(PI.ParentName))
                     return L.Common_FamilySuffix;
                 return string.Empty;
             }

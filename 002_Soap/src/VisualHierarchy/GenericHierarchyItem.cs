@@ -689,7 +689,7 @@ namespace Soap.VisualHierarchy
         /// <param name="selectedElements"></param>
         /// <param name="check"></param>
         /// <returns></returns>
-        public List<GenericHierarchyItem> PreviewPropagate(IEnumerable<GenericHierarchyItem> selectedElements, bool? check)
+        public List<GenericHierarchyItem> PreviewPropagate(IEnumerable<GenericHierarchyItem> selectedElements, bool? check = null)
         {
 
             List<GenericHierarchyItem> returnValue = new List<GenericHierarchyItem>();
@@ -873,7 +873,7 @@ namespace Soap.VisualHierarchy
 
         private GenericHierarchyItem GetRelatedHierarchyItem(IGenericHierarchyBaseData propertyBaseItem)
         {
-            var firstItem = this.Traverse_SearchSelfAndChild((x) => x.Payload == propertyBaseItem, x => x?.Dependencies);
+            var firstItem = TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(this, (x) => x.Payload == propertyBaseItem, x => x?.Dependencies);
             return firstItem;
         }
 

@@ -232,7 +232,7 @@ namespace Soap.VisualHierarchy
         /// </summary>
         public void PropagateCheckedStateInTheHierarchy()
         {
-            TraversalUtils.Traverse_PerformActionSelfAndChildren_Traversable(this, item =>
+            TraversalUtils.Traverse_PerformActionSelfAndChildren_Traversable<GenericHierarchyItem>(this, item =>
             {
                 if (item?.Dependencies?.Any() == true)
                 {

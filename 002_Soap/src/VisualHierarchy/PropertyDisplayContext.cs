@@ -6,6 +6,8 @@ namespace Soap.VisualHierarchy
 {
     public class PropertyDisplayContext : NotifyPropertyBase
     {
+        private void SoapProperty(string propertyName) => OnPropertyChanged(propertyName);
+
         private bool showFilteredItems;
 
         public bool ShowFilteredItems

@@ -898,7 +898,7 @@ namespace Soap.VisualHierarchy
 				//Manually call property changed, to ensure Binding is not lazy.
 				this.RefreshProperty(nameof(this.TemporaryVisible));
 				// The parent's view re-runs its filter so this node appears or disappears.
-				this.Parent?.ChildrenCollectionView.RefreshIfNotDeferred();
+				SoapCommonUtils.RefreshIfNotDeferred(this.Parent?.ChildrenCollectionView);
 			}
 		}
 
@@ -937,7 +937,7 @@ namespace Soap.VisualHierarchy
 
 				//Manually call property changed, to ensure Binding is not lazy.
 				this.RefreshProperty(nameof(this.Visible));
-				this.Parent?.ChildrenCollectionView.RefreshIfNotDeferred();
+				SoapCommonUtils.RefreshIfNotDeferred(this.Parent?.ChildrenCollectionView);
 			}
 		}
 
@@ -1038,7 +1038,7 @@ namespace Soap.VisualHierarchy
 			this.RefreshProperty(nameof(PropertyHierarchyItem.HasVisibleDependencies));
 			this.RefreshProperty(nameof(PropertyHierarchyItem.IsItemVisible));
 			this.RefreshProperty(nameof(PropertyHierarchyItem.Visible));
-			this.Parent?.ChildrenCollectionView.RefreshIfNotDeferred();
+			SoapCommonUtils.RefreshIfNotDeferred(this.Parent?.ChildrenCollectionView);
 		}
 
 		#region IEditableObject Support
@@ -1168,7 +1168,7 @@ namespace Soap.VisualHierarchy
 			}
 		}
 
-		public static void ExpandAll(PropertyHierarchyItem selectedItem, bool sortNodes)
+		public static void ExpandAll(PropertyHierarchyItem selectedItem, bool sortNodes = false)
 		{
 			try
 			{
@@ -1216,7 +1216,7 @@ namespace Soap.VisualHierarchy
 					}
 					if (alphabetize)
 					{
-						hierachyitem.ChildrenCollectionView.RefreshIfNotDeferred();
+						SoapCommonUtils.RefreshIfNotDeferred(hierachyitem.ChildrenCollectionView);
 					}
 
 					if (hierachyitem.Dependencies?.Any() == true)
@@ -1290,7 +1290,7 @@ namespace Soap.VisualHierarchy
 		/// item, its visible descendants that are unlocked and have a manager, and the previews of
 		/// the other selected items. Duplicates are removed.
 		/// </summary>
-		public List<PropertyHierarchyItem> PreviewPropagate(IEnumerable<PropertyHierarchyItem> selectedElements, bool? check)
+		public List<PropertyHierarchyItem> PreviewPropagate(IEnumerable<PropertyHierarchyItem> selectedElements, bool? check = null)
 		{
 			List<PropertyHierarchyItem> ret = [];
 
@@ -1390,7 +1390,7 @@ namespace Soap.VisualHierarchy
 			return ret;
 		}
 
-		public void Propagate(GuardianPropertyManager guardianPropertyManager, IEnumerable<PropertyHierarchyItem> allOtherItemsToBeAffected, bool? check, bool oneTimeMapping)
+		public void Propagate(GuardianPropertyManager guardianPropertyManager, IEnumerable<PropertyHierarchyItem> allOtherItemsToBeAffected, bool? check, bool oneTimeMapping = false)
 			=> performPropagate(this, guardianPropertyManager, allOtherItemsToBeAffected, check, oneTimeMapping);
 
 		/// <summary>

@@ -91,7 +91,7 @@ namespace Soap.VisualHierarchy
             IPropertyBaseItem propertyBaseItem = mainSystemFamily?.Dependencies?.FirstOrDefault(x => string.Equals(x.Caption, caption));
             if (propertyBaseItem == null) { return; }
 
-            PropertyHierarchyItem propertyHierarchyItem = new PropertyHierarchyItem(propertyBaseItem, displayContext, isForPrimay: true)
+            PropertyHierarchyItem propertyHierarchyItem = new PropertyHierarchyItem(propertyBaseItem, displayContext, isForPrimary: true)
             {
                 IsExpanded = true,
                 Parent = topLevelPropertyHierarchyItem,
@@ -105,7 +105,7 @@ namespace Soap.VisualHierarchy
                 {
                     // The child is built for every dependency but kept only if its kind passes the
                     // same preview/syncable rule used above.
-                    PropertyHierarchyItem childPropertyHierarchyItem = new(innerPropertyBaseItem, displayContext, isForPrimay: true)
+                    PropertyHierarchyItem childPropertyHierarchyItem = new(innerPropertyBaseItem, displayContext, isForPrimary: true)
                     { 
                         Parent = propertyHierarchyItem,                        
                         Children = new ObservableCollection<PropertyHierarchyItem>()

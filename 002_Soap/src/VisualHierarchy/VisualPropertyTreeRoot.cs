@@ -81,7 +81,7 @@ namespace Soap.VisualHierarchy
 
         private PropertyHierarchyItem GetRelatedHierarchyItem(IPropertyBaseItem propertyBaseItem)
         {
-            return this.Traverse_SearchSelfAndChild(x => x.Payload == propertyBaseItem, x => x?.Dependencies);
+            return TraversalUtils.Traverse_SearchSelfAndChild<PropertyHierarchyItem>(this, x => x.Payload == propertyBaseItem, x => x?.Dependencies);
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace Soap.VisualHierarchy
             {
                 List<PropertyHierarchyItem> itemsToRemove = new List<PropertyHierarchyItem>();
 
-                this.Traverse_PerformActionSelfAndChildren_Traversable(
+                TraversalUtils.Traverse_PerformActionSelfAndChildren_Traversable<PropertyHierarchyItem>(this, 
                     (item) =>
                     {
                         if (!item.PassesFilterFunc(payloadFilterFunction)) { itemsToRemove.Add(item); }
@@ -235,7 +235,7 @@ namespace Soap.VisualHierarchy
         /// </summary>
         public void PropagateCheckedStateInTheHierarchy()
         {
-            this.Traverse_PerformActionSelfAndChildren_Traversable(
+            TraversalUtils.Traverse_PerformActionSelfAndChildren_Traversable<PropertyHierarchyItem>(this, 
                 (item) =>
                 {
                     if (item.Dependencies?.Any() == true)
@@ -268,7 +268,7 @@ namespace Soap.VisualHierarchy
 
             // The filter funcs are set before this traversal so that ReevaluateTempVisibility sees
             // the new ones.
-            this.Traverse_PerformActionSelfAndChildren_Traversable(
+            TraversalUtils.Traverse_PerformActionSelfAndChildren_Traversable<PropertyHierarchyItem>(this, 
                 (item) =>
                 {
                     item.ReevaluateTempVisibility();

@@ -744,7 +744,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
        clickedItem.RefreshProperty(nameof(clickedItem.IsAllowed));
        return;
       }
-      clickedItem.Propagate(guardianPropertyManager, propagateList,isDirectCHAccquisitionRequired:isDirectCHRequired);
+      clickedItem.Propagate(guardianPropertyManager, propagateList, null, oneTimeMapping: isDirectCHRequired);
      }
      else
      {

@@ -232,7 +232,7 @@ namespace Soap.NewDocLoader.Entity
 
             if (maChoice != MappingActionChoice.Cancel_Operation)
             {
-                IEnumerable<IPropertyItem> augItems = primaryEntity?.PreviewPropagate(entities)?.OfType<IPropertyItem>();
+                IEnumerable<IPropertyItem> augItems = primaryEntity?.PreviewPropagate(entities, null)?.OfType<IPropertyItem>();
 
                 // AddRange throws when augItems is null, for example when the primary entity is
                 // missing.
