@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Soap.NewDocLoader.DocumentLevel;
+using Soap.RevitKnowledgebase.Tuples;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,5 +111,143 @@ namespace Soap.LoadIntersepter.RevitKnowledgebase
             Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(BuiltInCategory.OST_ProfileFamilies).WhereElementIsElementType());
         public static IEnumerable<FamilySymbol> GetRebarTags(Document document) =>
             Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(BuiltInCategory.OST_RebarTags).WhereElementIsElementType());
+
+        public static IEnumerable<Material> GetAllMaterials(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
+            Collect<Material>(document, documentEntityManager, incomingOnly, PropertyType.Material, c => c.OfClass(typeof(Material)));
+
+        /// <summary>
+        /// The elements or categories that are properties of the given type; external families
+        /// give their families and their types.
+        /// </summary>
+        public static IEnumerable<object> GetPropertyElementOrCategorysByPropertyType(Document document, bool isMainDocument, DocumentEntityManagerBase documentEntityManager, PropertyType propertyType)
+        {
+            switch (propertyType)
+            {
+                case PropertyType.ExternalFamily:
+                    return GetAllExternalFamily(document, isMainDocument, documentEntityManager).Cast<object>().Concat(GetAllFamilySymbols(document, isMainDocument, documentEntityManager));
+                case PropertyType.SystemFamily:
+                case PropertyType.SystemFamilyType:
+                    return GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager);
+                case PropertyType.Subcategory:
+                    return GetAllSubcategories(document, isMainDocument, documentEntityManager, false, false).Except(GetAllLineStyles(document, isMainDocument, documentEntityManager));
+                case PropertyType.LineStyle:
+                    return GetAllLineStyles(document, isMainDocument, documentEntityManager);
+                case PropertyType.FillPattern:
+                    return GetAllFillPatterns(document, isMainDocument, documentEntityManager);
+                case PropertyType.LinePattern:
+                    return GetAllLinePatterns(document, isMainDocument, documentEntityManager);
+                case PropertyType.Material:
+                    return GetAllMaterials(document, isMainDocument, documentEntityManager);
+                case PropertyType.SharedParameter:
+                    return GetAllSharedParameters(document, isMainDocument, documentEntityManager);
+                case PropertyType.ProjectParameter:
+                    return GetAllProjectParameters(document, isMainDocument, documentEntityManager);
+                case PropertyType.ViewFilter:
+                    return GetAllViewFilters(document, isMainDocument, documentEntityManager);
+                case PropertyType.ViewTemplate:
+                    return GetAllViewTemplates(document, isMainDocument, documentEntityManager);
+                case PropertyType.LoadClassification:
+                    return GetAllLoadClassifications(document, isMainDocument, documentEntityManager);
+                default:
+                    return Enumerable.Empty<object>();
+            }
+        }
+
+        public static IEnumerable<ElementType> GetAllSystemFamilyTypesByFamilyName(Document document, bool isMainDocument, DocumentEntityManagerBase documentEntityManager, bool incomingOnly, string familyName) =>
+            GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager, incomingOnly).Where(x => string.Equals(x.FamilyName, familyName)).ToList();
+
+        /// <summary>System family types whose family name stands for the given kind.</summary>
+        public static IEnumerable<ElementType> GetSystemFamiliesBaseOnType(Document document, Soap.Models.GuardianPropertyKinds kind) =>
+            GetAllSystemFamilyTypes(document).Where(x => Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.FamilyName) == kind).ToList();
+
+        public static IEnumerable<ElementType> GetAllViewportTypes(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
+            GetAllSystemFamilyTypesByFamilyName(document, isMainDocument, documentEntityManager, incomingOnly, Soap.LoadIntersepter.InterseptedElements.InterceptedTransactionConfiguration.FamilyName_Viewport);
+
+        private static IEnumerable<FamilySymbol> SymbolsOf(Document document, BuiltInCategory category) =>
+            Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(category).WhereElementIsElementType());
+
+        public static IEnumerable<FamilySymbol> GetSpotSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_SpotElevSymbols);
+        public static IEnumerable<FamilySymbol> GetGridSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_GridHeads);
+        public static IEnumerable<FamilySymbol> GetLevelSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_LevelHeads);
+        public static IEnumerable<FamilySymbol> GetSectionHeads(Document document) => SymbolsOf(document, BuiltInCategory.OST_SectionHeads);
+        public static IEnumerable<FamilySymbol> GetElevationMarks(Document document) => SymbolsOf(document, BuiltInCategory.OST_ElevationMarks);
+        public static IEnumerable<FamilySymbol> GetCalloutHeads(Document document) => SymbolsOf(document, BuiltInCategory.OST_CalloutHeads);
+        public static IEnumerable<FamilySymbol> GetReferenceViewerSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_ReferenceViewerSymbol);
+        public static IEnumerable<FamilySymbol> GetViewportLabels(Document document) => SymbolsOf(document, BuiltInCategory.OST_ViewportLabel);
+
+        public static IEnumerable<PointCloudType> GetPointClouds(Document document) => OfClass<PointCloudType>(document);
+        public static IEnumerable<ImageType> GetAllRasterImages(Document document) => OfClass<ImageType>(document);
+
+        /// <summary>
+        /// Model elements whose workset can be set: placed elements with a category that belong
+        /// to no single view.
+        /// </summary>
+        public static IEnumerable<Element> GetProjectElementsForWorksetManager(Document document) =>
+            Collect<Element>(document, null, false, null, c => c.WhereElementIsNotElementType().Where(x => x.Category != null && !x.ViewSpecific));
+
+        /// <summary>
+        /// Overrides a view holds for single elements, for the elements that it shows.
+        /// </summary>
+        public static IEnumerable<ElementVisibilityGraphicsOverrideTuple> GetViewSpecificElementOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null)
+        {
+            var result = new List<ElementVisibilityGraphicsOverrideTuple>();
+            foreach (var view in views ?? GetAllViewInstances(document, isMainDocument, documentEntityManager))
+            {
+                if (!view.AreGraphicsOverridesAllowed()) continue;
+                foreach (var element in new FilteredElementCollector(document, view.Id).WhereElementIsNotElementType())
+                {
+                    var tuple = new ElementVisibilityGraphicsOverrideTuple(document, view, view.Id, element.Id, view.GetElementOverrides(element.Id));
+                    if (UsesAnyPattern(tuple)) result.Add(tuple);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Overrides a view or template holds for categories; with no categories given, every
+        /// category and subcategory of the document is checked.
+        /// </summary>
+        public static IEnumerable<CategoryVisibilityGraphicsOverrideTuple> GetViewSpecificCategoryOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null, IEnumerable<Category> categories = null)
+        {
+            var result = new List<CategoryVisibilityGraphicsOverrideTuple>();
+            var categoriesToCheck = (categories ?? document.Settings.Categories.Cast<Category>().Concat(GetAllSubcategories(document, isMainDocument, documentEntityManager))).ToList();
+            foreach (var view in views ?? GetAllViewInstances(document, isMainDocument, documentEntityManager).Concat(GetAllViewTemplates(document, isMainDocument, documentEntityManager)))
+            {
+                if (!view.AreGraphicsOverridesAllowed()) continue;
+                foreach (var category in categoriesToCheck)
+                {
+                    var tuple = new CategoryVisibilityGraphicsOverrideTuple(document, view, view.Id, category.Id, view.GetCategoryOverrides(category.Id));
+                    if (UsesAnyPattern(tuple)) result.Add(tuple);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Overrides a view or template holds for the filters applied to it.
+        /// </summary>
+        public static IEnumerable<FilterVisibilityGraphicsOverrideTuple> GetViewSpecificFilterOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null)
+        {
+            var result = new List<FilterVisibilityGraphicsOverrideTuple>();
+            foreach (var view in views ?? GetAllViewInstances(document, isMainDocument, documentEntityManager).Concat(GetAllViewTemplates(document, isMainDocument, documentEntityManager)))
+            {
+                if (!view.AreGraphicsOverridesAllowed()) continue;
+                foreach (var filterId in view.GetFilters())
+                {
+                    result.Add(new FilterVisibilityGraphicsOverrideTuple(document, view, view.Id, filterId, view.GetFilterOverrides(filterId)));
+                }
+            }
+            return result;
+        }
+
+        private static bool UsesAnyPattern(VisibilityGraphicsOverrideTuple tuple)
+        {
+            return new[]
+            {
+                tuple.GetProjectionLinePatternId(), tuple.GetCutLinePatternId(),
+                tuple.GetSurfaceBackgroundFillPatternId(), tuple.GetSurfaceForegroundFillPatternId(),
+                tuple.GetCutBackgroundFillPatternId(), tuple.GetCutForegroundFillPatternId()
+            }.Any(x => x != null && x != ElementId.InvalidElementId);
+        }
     }
 }

@@ -56,7 +56,7 @@ namespace Soap.VisualHierarchy
                 {
                     foreach (string thirdLevelPropertyName in ThirdLevelHeads)
                     {
-                        Models.GuardianPropertyKinds propertyKind = thirdLevelPropertyName.GetGuardianPropertyKindEnum();
+                        Models.GuardianPropertyKinds propertyKind = Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(thirdLevelPropertyName);
                         // A non-empty preview list restricts the nodes to those kinds. A null or
                         // empty list falls back to the syncable kinds.
                         if ((previewPropertyKinds != null && previewPropertyKinds.Any() ? previewPropertyKinds.Contains(propertyKind) : GlobalSync.IsSyncablePropertyKind(propertyKind)))
@@ -111,7 +111,7 @@ namespace Soap.VisualHierarchy
                         Children = new ObservableCollection<PropertyHierarchyItem>()
                     };
 
-                    var preferredKind = innerPropertyBaseItem.Caption.GetGuardianPropertyKindEnum();
+                    var preferredKind = Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(innerPropertyBaseItem.Caption);
                     if (previewPropertyKinds?.Any() == true ? previewPropertyKinds.Contains(preferredKind) : GlobalSync.IsSyncablePropertyKind(preferredKind))
                     {
                         propertyHierarchyItem.Children.Add(childPropertyHierarchyItem);

@@ -166,7 +166,7 @@ namespace Soap.NewDocLoader.Entity
                                     {
                                         var associatedPropertyList = DocumentEntityManager.SystemFamilies_All.Where(
                                             x => Equals(
-                                                x.UniversalPropertyInfo.ParentName.GetGuardianPropertyKindEnum(),
+                                                Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.UniversalPropertyInfo.ParentName),
                                                 GuardianPropertyKinds.SystemFamilyType_Arrowhead));
 
                                         AddOrUpdateAssociatedProperties(associatedPropertyList,
@@ -191,7 +191,7 @@ namespace Soap.NewDocLoader.Entity
 
                                     associatedPropertyList = DocumentEntityManager.SystemFamilies_All.Where(
                                         x => Equals(
-                                            x.UniversalPropertyInfo.ParentName.GetGuardianPropertyKindEnum(),
+                                            Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.UniversalPropertyInfo.ParentName),
                                             GuardianPropertyKinds.SystemFamilyType_Arrowhead));
 
                                     break;
@@ -200,7 +200,7 @@ namespace Soap.NewDocLoader.Entity
 
                                     associatedPropertyList = DocumentEntityManager.SystemFamilies_All.Where(
                                         x => Equals(
-                                            x.UniversalPropertyInfo.ParentName.GetGuardianPropertyKindEnum(),
+                                            Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.UniversalPropertyInfo.ParentName),
                                             GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear));
 
                                     break;

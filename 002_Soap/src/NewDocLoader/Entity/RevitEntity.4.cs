@@ -195,7 +195,7 @@ namespace Soap.NewDocLoader.Entity
                             return null;
                         }
                     }
-                    else if (dialogResult.Value == SyncAction.AddInANotherDocument)
+                    else if (dialogResult.Value == SyncAction.SyncToDifferent)
                     {
                         var selectedPropertyDailogResult = SyncToExistingPropertyDialogViewModel.ShowDialogAndGetSyncResults(this, syncDataProvider, ownerWindow, processAction);
                         if (selectedPropertyDailogResult != null)
@@ -800,6 +800,124 @@ namespace Soap.NewDocLoader.Entity
                 }
             }
         }
+        #endregion
+
+        #region Mapping, duplicates and sync state
+
+        /// <summary>
+        /// The mapping state is rebuilt from scratch each time. The destination identity is copied
+        /// field by field so that the record does not share the mapping's identifier.
+        /// </summary>
+        public void UpdateChangeRecord_MappingInfo(bool isMappingBeingProcessed)
+        {
+            if (ChangeRecord != null && IsMapped)
+            {
+                ChangeRecord.IsMappingProcessed = isMappingBeingProcessed;
+                ChangeRecord.MappingState = new Soap.Models.MappingStateV2();
+                var pi = MappingContainer.MappingInfo?.DestinationPropertyIdentifier;
+                if (pi != null)
+                {
+                    ChangeRecord.MappingState.SetDestinationPI(new Soap.Models.PropertyIdentity()
+                    {
+                        ItemForgeTypeId = pi.ItemForgeTypeId,
+                        ItemName = pi.ItemName,
+                        ParentName = pi.ParentName,
+                        PropertyType = pi.PropertyType,
+                        CategoryId = pi.CategoryId,
+                        CloudPropertyGuid = pi.CloudPropertyGuid
+                    });
+                }
+
+                ChangeRecord.MappingState.EntityDBMappingId = MappingContainer.MappingId ?? 0;
+                ChangeRecord.MappingState.OneTimeMapping = MappingContainer.IsOneTimeMapping;
+                ChangeRecord.MappingState.ActionType = MappingContainer.MappingInfo?.ActionType;
+                ChangeRecord.MappingState.WasRenameCandidate = MappingContainer.IsRenameCandidate;
+                ChangeRecord.MappingState.IsExistingAndUnchangedMapping = IsExistingAndUnchangedMapping;
+            }
+        }
+
+        public void RefreshDescriptionProperties()
+        {
+            RefreshProperty(nameof(Description));
+            RefreshProperty(nameof(DescriptionTooltip));
+        }
+
+        /// <summary>
+        /// Duplicates are resolved by id in the entity's document, as an element or else as a
+        /// category; ids that resolve to neither are dropped.
+        /// </summary>
+        public List<object> GetDuplicateElementOrCategories()
+        {
+            var document = DocumentEntityManager?.DocumentWrapper?.GetRevitDocument();
+            if (DuplicateElementIds == null || document == null)
+            {
+                return null;
+            }
+
+            return DuplicateElementIds.OfType<Soap.LoadIntersepter.ElementIdWrapper>().Where(x => x.ElementId != null)
+                .Select(x => (object)document.GetElement(x.ElementId) ?? Category.GetCategory(document, x.ElementId))
+                .Where(x => x != null).ToList();
+        }
+
+        /// <summary>
+        /// A proposed link never counts as in sync. When resetSyncCounterpartItem is false, the
+        /// existing counterpart is kept and only the mismatch flags change.
+        /// </summary>
+        public void Set_IsInSync(IPropertyItem counterpartItem, bool isNameMatch, bool isContentMatch, bool isProposedLink = false, bool resetSyncCounterpartItem = true)
+        {
+            if (resetSyncCounterpartItem) CounterpartSyncableItem = counterpartItem;
+            IsNotInSync_NameMismatch = !isNameMatch;
+            IsNotInSync_ContentMismatch = !isContentMatch;
+            IsInSync = (CounterpartSyncableItem != null) && !IsNotInSync_NameMismatch && !IsNotInSync_ContentMismatch && !isProposedLink;
+        }
+
+        public void RefreshSyncProperties()
+        {
+            RefreshProperty(nameof(IsMatchPresent));
+            RefreshProperty(nameof(IsLinked));
+            RefreshProperty(nameof(IsInSync));
+            RefreshProperty(nameof(MatchingNames));
+            RefreshProperty(nameof(SyncCookieGuid));
+            RefreshProperty(nameof(CounterpartSyncableItem));
+            RefreshProperty(nameof(DuplicateCounterpartItems));
+            RefreshProperty(nameof(CounterpartWithSameName));
+            RefreshProperty(nameof(SyncAttemptInProcess));
+            RefreshProperty(nameof(SyncValidationFailed));
+            RefreshProperty(nameof(SyncValidationMessage));
+            RefreshProperty(nameof(IsSyncablePopulated));
+            RefreshProperty(nameof(IsSyncableOperationGoingOn));
+            RefreshProperty(nameof(PreviewImage));
+        }
+
+        /// <summary>
+        /// Lets the user pick the existing counterpart property to sync to, then syncs to it.
+        /// </summary>
+        public async Task SyncToExistingAsync(PropertyExplorerContext context, ISyncDataProvider syncDataProvider, Window ownerWindow, bool startNewTransaction, Func<IPropertyItem, IPropertyItem, bool> primaryItemReplacedCallback)
+        {
+            if (syncDataProvider == null)
+            {
+                return;
+            }
+
+            var userData = SyncToExistingPropertyDialogViewModel.ShowDialogAndGetSyncResults(this, syncDataProvider, ownerWindow, (op, w) =>
+            {
+                SyncPropertyAsync(Context, op, syncDataProvider, w ?? ownerWindow, startNewTransaction, primaryItemReplacedCallback).ConfigureAwait(false).GetAwaiter().GetResult();
+            });
+            if (userData != null)
+            {
+                await SyncPropertyAsync(Context, new Tuple<PropertyUnit?, PropertySyncOptions, IPropertyItem>(PropertyUnit.Generic, userData.Item1, userData.Item2),
+                    syncDataProvider, ownerWindow, startNewTransaction, primaryItemReplacedCallback).ConfigureAwait(false);
+            }
+        }
+
+        /// <summary>
+        /// Blocks the calling thread until the async sync finishes.
+        /// </summary>
+        public void SyncProperty(PropertyExplorerContext context, Tuple<PropertyUnit?, PropertySyncOptions, IPropertyItem> userOptions, ISyncDataProvider syncDataProvider, Window ownerWindow, bool startNewTransaction, Func<IPropertyItem, IPropertyItem, bool> primaryItemReplacedCallback)
+        {
+            SyncPropertyAsync(Context, userOptions, syncDataProvider, ownerWindow, startNewTransaction, primaryItemReplacedCallback).ConfigureAwait(false).GetAwaiter().GetResult();
+        }
+
         #endregion
     }
 }
