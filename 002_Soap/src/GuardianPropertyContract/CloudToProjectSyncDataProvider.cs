@@ -114,10 +114,10 @@ namespace Soap.GuardianPropertyContract
             return PrimaryPropertyListRef?.Where(x => string.Equals(x.GetCloudPropertyUniqueId(), cloudGuid));
         }
 
-        public override Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll)
+        public override Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll = false)
         {
             // Items are processed in batches of 8, each item on its own task.
-            var t = propertyItems.ProcessInBatches(p => PopulateSyncItemAsync(p), 8);
+            var t = AsyncUtils.ProcessInBatches(propertyItems, p => PopulateSyncItemAsync(p), 8);
             var configTask = t.ConfigureAwait(false);
             // When awaitAll is true, this call blocks until every batch has finished; the same
             // task is returned either way.
@@ -227,7 +227,7 @@ namespace Soap.GuardianPropertyContract
             //so even if the property item has a sync match, if the match has a different name and the new name now provided by the user already exists in the project
             //export will be terminated
             //bur for rvt file items, it should be allowed
-            if (RevitDocument.GetAllFillPatterns().Any(x => (forElementIDWrapper == null || x.Id.GetIdValue() != forElementIDWrapper.ElementIdInt) && string.Equals(x.Name, newName, StringComparison.OrdinalIgnoreCase)))
+            if (ElementStore.GetAllFillPatterns(RevitDocument).Any(x => (forElementIDWrapper == null || x.Id.GetIdValue() != forElementIDWrapper.ElementIdInt) && string.Equals(x.Name, newName, StringComparison.OrdinalIgnoreCase)))
                 return "NAMEEXISTS";
             return null;
         }

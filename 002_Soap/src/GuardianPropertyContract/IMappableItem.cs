@@ -67,9 +67,9 @@ namespace Soap.GuardianPropertyContract
         /// The two Create overloads share one parameter list. actionType defaults to null, and
         /// skipIfMappingConflict lets batch callers pass over conflicts.
         /// </summary>
-        MappingContainer CreateMappingByPropertyIdentifier(GuardianPropertyManager guardianPropertyManager, PropertyIdentifierWithItemElementId destinationPIWithId, bool createOneTimeMapping, bool iscalledFromUserAction, Window ownerWindow, bool skipIfMappingConflict, int? actionType = null);
+        MappingContainer CreateMappingByPropertyIdentifier(GuardianPropertyManager guardianPropertyManager, PropertyIdentifierWithItemElementId destinationPIWithId, bool createOneTimeMapping, bool iscalledFromUserAction = false, Window ownerWindow = null, bool skipIfMappingConflict = false, int? actionType = null);
 
-        MappingContainer CreateMappingTo(GuardianPropertyManager guardianPropertyManager, PropertyIdentifierWithItemElementId destinationPIWithId, bool createOneTimeMapping, bool iscalledFromUserAction, Window ownerWindow, bool skipIfMappingConflict, int? actionType = null);
+        MappingContainer CreateMappingTo(GuardianPropertyManager guardianPropertyManager, PropertyIdentifierWithItemElementId destinationPIWithId, bool createOneTimeMapping, bool iscalledFromUserAction = false, Window ownerWindow = null, bool skipIfMappingConflict = false, int? actionType = null);
 
         PropertyIdentifier CreatePropertyIdentifier(string newItemName = null);
 

@@ -26,7 +26,7 @@ namespace Soap.GuardianPropertyContract
         /// <summary>
         /// With awaitAll set, the returned task finishes only after every item has been filled.
         /// </summary>
-        Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll);
+        Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll = false);
 
         // should be a safe call as Dispatcher is always initialized and RevitDocument is set to elementDocument always
         void PopulateSyncItem(IPropertyItem propertyItem);

@@ -130,7 +130,7 @@ public class ProjectToCloudSyncDataProvider : SyncDataProviderBase
         // one.
         cloudPropertyTask = perform_FetchCloudData().ConfigureAwait(false);
 
-        await cloudPropertyTask;
+        await cloudPropertyTask.Value;
 
         return 1;
     }
@@ -253,7 +253,7 @@ public class ProjectToCloudSyncDataProvider : SyncDataProviderBase
         return list.Where(x => x.EnsureIsValidItem())?.Where(x => string.Equals(x.EnsureSyncCookieGuid(WorkspaceGuid), cloudGuid));
     }
 
-    public override Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll)
+    public override Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll = false)
     {
         // The sync cookie and Guardian representation are resolved here one item at a time, before
         // batching starts, so the parallel batch below finds them already created.
@@ -476,7 +476,7 @@ public class ProjectToCloudSyncDataProvider : SyncDataProviderBase
     public override IPropertyItem RefreshDestinationElementByName(string propertyName, int propertyType)
     {
         IPropertyItem retItem = null;
-        var entities = CloudPropertyHelper.GetCloudPropertiesByName(new List<string> { propertyName }, propertyType);
+        var entities = CloudPropertyHelper.GetCloudPropertiesByName(new List<string> { propertyName }, propertyType, false);
         if (entities != null && entities.Any())
         {
             foreach (var entity in entities)

@@ -27,7 +27,7 @@ namespace Soap.GuardianPropertyContract
         public abstract IEnumerable<IPropertyItem> PrimaryPropertyListRef { get; set; }
         public virtual PropertyExplorerContext CounterpartContext { get; set; }
 
-        public abstract Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll);
+        public abstract Task PopulateSyncItems(IEnumerable<IPropertyItem> propertyItems, bool awaitAll = false);
         public abstract void PopulateSyncItem(IPropertyItem propertyItem);
         /// <summary>
         /// Default argument values are bound from the type the caller sees. Calls through this base

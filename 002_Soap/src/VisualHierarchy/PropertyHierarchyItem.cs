@@ -1672,7 +1672,7 @@ namespace Soap.VisualHierarchy
 					// AllowThisTime is only reset on a permanent removal.
 					if (!oneTimeMapping)
 					{
-						propertyItem.RemoveMapping(deferRenameValidation: true, propagating: propagating);
+						propertyItem.RemoveMapping(false, false, propagating);
 						propertyItem.AllowThisTime = false;
 					}
 					else
@@ -1686,7 +1686,7 @@ namespace Soap.VisualHierarchy
 					// stays unmapped, while removal above still runs.
 					if (guardianPropertyManager != null)
 					{
-						propertyItem.CreateMappingTo(guardianPropertyManager, null, oneTimeMapping, false, propagating: propagating);
+						propertyItem.CreateMappingTo(guardianPropertyManager, null, oneTimeMapping, false);
 					}
 				}
 			}

@@ -616,7 +616,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                     // element into the analytics buffer under the document cookie. They are read
                     // back on the next line.
                     Soap.Revit.Applications.SoapApplication.GetEventChangest(syncDataProvider.RevitDocument, soapCookie, new List<string> { transasctionName }, null, elementIds, null, Utils.OperationTracker.NewEntry());
-                    var bufferedChangesets = Analytics.AnalyticsBuffer.Instance.GetBufferredChangests(soapCookie);
+                    var bufferedChangesets = Analytics.AnalyticsBuffer.Instance.GetBufferredChangests(soapCookie, false, false);
 
                     if (bufferedChangesets != null && bufferedChangesets.Any())
                     {
@@ -749,7 +749,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
             {
                 string soapCookie = Mapping.MappingHelper.GetSoapDocumentCookie(syncDataProvider.RevitDocument);
 
-                itemToUpdate.AcquireElementHistoryFromChangesetList(Analytics.AnalyticsBuffer.Instance.GetBufferredChangests(soapCookie)?.Select(x => (IChangeset)x).ToList());
+                itemToUpdate.AcquireElementHistoryFromChangesetList(Analytics.AnalyticsBuffer.Instance.GetBufferredChangests(soapCookie, false, false)?.Select(x => (IChangeset)x).ToList());
             }
 
             if (syncToCloudPropertyItem != null)

@@ -205,7 +205,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                             Entity.Context.GuardianPropertyManager?.SessionMappingSet?.HandleMappingChanged(mappingInfo);
                     }
                     else
-                        Entity.RemoveMapping();
+                        Entity.RemoveMapping(false, false, false);
                 }
 
                 if (propertyName == nameof(IMappingContainer.IsRenameCandidate))

@@ -197,9 +197,9 @@ namespace Soap.GuardianPropertyContract.Behaviors
    // reaching here has a data type whenever the choice is Renamed.
    var dataType = interseptedEntity.GuardianPropertyRepresentation?.ParameterDetails?.GuardianParameterDefinition?.DataType;
 
-   var obtainedActionChoice = mappingInfo.MappingInfo.ActionType == UserActionType.None ? UserActionType.Renamed : UserActionType.None;
+   var obtainedActionChoice = mappingInfo.MappingInfo.ActionType == (int)Soap.LoadIntersepter.InterseptedElements.Actions.ActionTypes.Nothing ? (int)Soap.LoadIntersepter.InterseptedElements.Actions.ActionTypes.Rename : (int)Soap.LoadIntersepter.InterseptedElements.Actions.ActionTypes.Nothing;
 
-   if (obtainedActionChoice == UserActionType.Renamed
+   if (obtainedActionChoice == (int)Soap.LoadIntersepter.InterseptedElements.Actions.ActionTypes.Rename
        && !dataType.Contains("autodesk.spec:spec.string")
        && !dataType.Contains("autodesk.spec.string:url")
        && !dataType.Contains("autodesk.spec.aec:costPerArea")
@@ -303,7 +303,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
      RevertMappingToOriginalSavedMapping(excludeMappingRestoreList,context,parentWindow,false);
      foreach (var i_ent in selectedItems)
      {
-      i_ent?.RemoveMapping(preservePrevMapping: false, isBatchProcess: true, propagating: propagating);
+      i_ent?.RemoveMapping(false, false, propagating);
      }
      // Parents are propagated for every selected element, including the reverted ones, so their
      // aggregated state follows the children.

@@ -472,12 +472,12 @@ namespace Soap.GuardianPropertyContract.Behaviors
                     // With a one-time choice it is only detached, so the saved mapping stays.
                     if (!oneTimeMapping)
                     {
-                        propertyItem.RemoveMapping(byUser: false, manualTriggerOnly: true, propagating: propagating);
+                        propertyItem.RemoveMapping(false, false, propagating);
                         propertyItem.AllowThisTime = false;
                     }
                     else
                     {
-                        propertyItem.DetachMapping(guardianPropertyManager, byUser: true, propagating: propagating);
+                        propertyItem.DetachMapping(guardianPropertyManager, true, propagating);
                     }
                 }
                 else

@@ -34,8 +34,8 @@ namespace Soap.NewDocLoader.DocumentLevel
         public abstract void RemoveFromBag(MelreNix.Model.PropertyType propertyType, List<ElementIdWrapper> idList);
         public abstract void ClearAllElement();
         public abstract IPropertyItem AddEntityToBag(ElementIdWrapper idWrapper, bool markAsInScope, bool validateForMappingRules = true);
-        public abstract IPropertyItem GetItem(object propertyObject, bool markAsInScope);
-        public abstract IPropertyItem AddEntityToBag(object propertyObject, bool markAsInScope, bool replaceNamesake, bool validateForMappingRules, bool skipAddingIfHardUsed = false);
+        public abstract IPropertyItem GetItem(object propertyObject, bool markAsInScope = false);
+        public abstract IPropertyItem AddEntityToBag(object propertyObject, bool markAsInScope = true, bool replaceNamesake = false, bool validateForMappingRules = true, bool skipAddingIfHardUsed = false);
         public abstract bool EnsureIsValidObject(ElementIdWrapper elementIdWrapper);
         public abstract IPropertyItem CreateEntity(UniversalPropertyInfo upi, bool validateForMappingRules);
         public abstract IPropertyItem CreateEntity(UniversalPropertyInfo upi, Soap.Models.CloudProperty cloudProperty);
@@ -96,7 +96,7 @@ namespace Soap.NewDocLoader.DocumentLevel
             }
         }
 
-        public virtual IPropertyItem ReplaceOrAddEntityToBag(object propertyObject, bool markAsInScope, bool replaceNamesake, bool validateForMappingRules)
+        public virtual IPropertyItem ReplaceOrAddEntityToBag(object propertyObject, bool markAsInScope = true, bool replaceNamesake = false, bool validateForMappingRules = true)
         {
             // The old entry is removed first, so the add cannot meet a duplicate of the same
             // object. Note that skipAddingIfHardUsed keeps its default of false.
@@ -485,7 +485,7 @@ namespace Soap.NewDocLoader.DocumentLevel
                     // edited mappings stay attached. The search phase flag is left as it is.
                     if (prop?.IsExistingAndUnchangedMapping == true)
                     {
-                        prop.DetachMapping(GPM, setAllowThisTime: setAllowThisTime, unsetSkipSearchPhase: false);
+                        prop.DetachMapping(GPM, setAllowThisTime, false);
                     }
                 }
             }
@@ -508,7 +508,7 @@ namespace Soap.NewDocLoader.DocumentLevel
                 {
                     // unsetSkipSearchPhase is true here, so detached items take part in the search
                     // phase again.
-                    prop?.DetachMapping(GPM, setAllowThisTime: setAllowThisTime, unsetSkipSearchPhase: true);
+                    prop?.DetachMapping(GPM, setAllowThisTime, false);
                 }
             }
             finally
@@ -586,9 +586,7 @@ namespace Soap.NewDocLoader.DocumentLevel
                     }
                     if (newUPI != null)
                     {
-                        // markAsModified is set so a changed identity is picked up as a
-                        // modification.
-                        pi.ReplaceUPI(newUPI, markAsModified: true);
+                        pi.ReplaceUPI(newUPI);
                     }
                     else
                     {
@@ -628,7 +626,7 @@ namespace Soap.NewDocLoader.DocumentLevel
         /// Each item keeps a change record it already has. The kind of document comes from the
         /// subclass type, so it is neither Revit nor cloud and nothing happens.
         /// </summary>
-        public virtual void EnsureChangeRecords(IEnumerable<IPropertyItem> entitiesToEnsure, List<IChangeset> fromExistingChangesets)
+        public virtual void EnsureChangeRecords(IEnumerable<IPropertyItem> entitiesToEnsure, List<IChangeset> fromExistingChangesets = null)
         {
             if (this is RevitDocumentEntityManager)
             {
@@ -644,7 +642,7 @@ namespace Soap.NewDocLoader.DocumentLevel
                         }
 
                         // Items without a record are treated as newly added to the document.
-                        var changeRecord = global::Soap.Revit.Applications.SoapApplication.GetChangeRecordForElement(DocumentWrapper.GetRevitDocument(), pi.GetElementOrCategoryId(), MelreNix.Analytics.POCO.ChangeType.Added);
+                        var changeRecord = global::Soap.Revit.Applications.SoapApplication.GetChangeRecordForElement(DocumentWrapper.GetRevitDocument(), pi.GetElementOrCategoryId(), MelreNix.Analytics.POCO.ChangeType.Added, true, null, false);
                         if (changeRecord != null)
                         {
                             (pi as RevitEntity).ChangeRecord = changeRecord;

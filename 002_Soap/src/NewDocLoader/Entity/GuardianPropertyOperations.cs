@@ -65,7 +65,7 @@ namespace Soap.NewDocLoader.Entity
                                 // other provider yields null, and null is what goes to
                                 // Set_IsInSync.
                                 var CloudItemAddedToBag = (SyncDataProvider as ProjectToCloudSyncDataProvider)?.CloudDEM?.AddEntityToBag(matchInSyncedCloudPropertyList);
-                                item.Set_IsInSync(CloudItemAddedToBag);
+                                item.Set_IsInSync(CloudItemAddedToBag, true, true);
                             }
                         }
                     }
@@ -113,7 +113,7 @@ namespace Soap.NewDocLoader.Entity
             // a null Context throws here.
             bool isOneTimeMapping = Context.InvocationContext.InteractionMode_Mapping != MelreNix.Model.GuardianInteractionMode.Readonly && Context?.GuardianPropertyManager?.SessionMappingSet?.GetPermanentMappingSet()?.IsMappingConfigLockedForCurrentProjectAdmin() != true;
 
-            var renameVM = new RenameViewModel(propertyItemToRename, initRenameName, isOneTimeMapping, View);
+            var renameVM = new RenameViewModel(propertyItemToRename, initRenameName, isOneTimeMapping, View, false);
             var newName = renameVM.NewName;
             // The dialog reports whether to save the mapping, and a one-time mapping is the
             // opposite of that.
@@ -230,7 +230,7 @@ namespace Soap.NewDocLoader.Entity
             MappingActionChoice maChoice = MappingHelper.CheckForMappingPermanency(false,
                 entities.ToList(), interactionMode, associatedWindow?.GetWindow(), context.GuardianPropertyManager);
 
-            if (maChoice != MappingActionChoice.Cancel_Operation)
+            if (maChoice != MappingActionChoice.Cancelled)
             {
                 IEnumerable<IPropertyItem> augItems = primaryEntity?.PreviewPropagate(entities, null)?.OfType<IPropertyItem>();
 
@@ -267,7 +267,7 @@ namespace Soap.NewDocLoader.Entity
             var propertyItem = parameterPropertyItem as IPropertyItem;
             if (propertyItem is not null)
             {
-                ((ISyncable)propertyItem).SyncPropertyAsync(propertyItem.Context, null, syncDataProvider, View, refreshList: true, primaryItemReplacedCallback: primaryItemReplacedCallback).ConfigureAwait(false);
+                ((ISyncable)propertyItem).SyncPropertyAsync(propertyItem.Context, null, syncDataProvider, View, startNewTransaction: true, primaryItemReplacedCallback: primaryItemReplacedCallback).ConfigureAwait(false);
                 (propertyItem as RevitEntity)?.RefreshUpdatedItemMapping(propertyItem.GPM);
             }
         }
@@ -329,7 +329,7 @@ namespace Soap.NewDocLoader.Entity
             HistoryBehavior.DocumentWrapper = gpm.MainDocumentWrapper;
             // Changesets still held in the local buffer are given to the history behavior, so
             // changes made in this session can be shown before they are stored remotely.
-            HistoryBehavior.InMemoryChangesets = AnalyticsStorageHelper.GetBufferredChangesets(projectCookie)?.Select(x=> (IChangeset)x).ToList();
+            HistoryBehavior.InMemoryChangesets = AnalyticsStorageHelper.GetBufferredChangesets(projectCookie, false, false)?.Select(x=> (IChangeset)x).ToList();
             ProjectHistoryDataProvider m_DataProvider = new ProjectHistoryDataProvider(null, ownerWindow, HistoryBehavior.NewChangesetArrived);
             HistoryBehavior.HistoryDataProvider = m_DataProvider;
 

@@ -589,7 +589,7 @@ namespace Soap.NewDocLoader.Entity
                                         transactionName);
 
                                     var inMemoryList =
-                                        AnalyticsBuffer.Instance.GetBufferredChangests(soapDocCookie);
+                                        AnalyticsBuffer.Instance.GetBufferredChangests(soapDocCookie, false, false);
 
                                     if (inMemoryList?.Any() == true)
                                     {

@@ -66,7 +66,7 @@ namespace Soap.NewDocLoader.Explorer
             var displayContext = new PropertyDisplayContext { ShowFilteredItems = false };
             Context.MainThreadDispatcher.InvokeAsync(() =>
             {
-                this.VisualTreePrimary = VisualPropertyTreeRoot.Create(displayContext, PropertyTreeRoot);
+                this.VisualTreePrimary = VisualPropertyTreeRoot.Create(displayContext, PropertyTreeRoot, true);
 
                 this.RefreshHasProperties();
             });
@@ -505,14 +505,14 @@ namespace Soap.NewDocLoader.Explorer
             {
                 MainDocument.AddProperty(cloudProperty);
 
-                return DEM.AddEntityToBag(cloudProperty, doNotScan: true) as CloudEntity;
+                return DEM.AddEntityToBag(cloudProperty, true, false, false) as CloudEntity;
             }
             if (replaceIfExisting)
             {
                 var existingCloudProperty = entityItem.GetCloudProperty();
                 // No replacement happens for the same instance, or for a property that is a
                 // duplicate of the current one, so equivalent data does not rebind the entity.
-                if (existingCloudProperty != cloudProperty && !CloudProperty.IsDuplicate(existingCloudProperty, cloudProperty))
+                if (existingCloudProperty != cloudProperty && !CloudProperty.IsDuplicate(existingCloudProperty, cloudProperty, false))
                 {
                     if (resetPreviewURL)
                     {

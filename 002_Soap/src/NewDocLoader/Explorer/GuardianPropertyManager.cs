@@ -488,10 +488,10 @@ namespace Soap.NewDocLoader.Explorer
 		public virtual void ApplyMapSetToContentTree(bool reassessAllElementsForRename)
 		{
 			// Only sets that hold permanent mappings are applied. A null set, or one without
-			// permanent mappings, leaves the tree as it is. Duplicate checking is always off here.
+			// permanent mappings, leaves the tree as it is. Earlier mapping containers are kept.
 			if (SessionMappingSet?.HasPermanentMappings() ?? false)
 			{
-				PropertyTreeRoot.ApplyMapping(SessionMappingSet, checkDuplicates: false, reassessAllElementsForRename);
+				PropertyTreeRoot.ApplyMapping(SessionMappingSet, false, reassessAllElementsForRename);
 			}
 		}
 
@@ -692,10 +692,10 @@ namespace Soap.NewDocLoader.Explorer
 			// Without a document cookie, nothing is looked up and the result is null.
 			if (!string.IsNullOrEmpty(sDocumentCookie))
 			{
-				// The project info is reinitialised on every call. Only an active project replaces
+				// The project info is looked up and kept among the open projects. Only an active project replaces
 				// SessionMappingSet. Otherwise the previous session set is kept and null is
 				// returned.
-				if (SessionLightCache.Instance.GetProjectInfo(sDocumentCookie, reinitialize: true, "GetMappingAndProjectMapsetInfoAsync")?.IsActive == true)
+				if (SessionLightCache.Instance.GetProjectInfo(sDocumentCookie, true, "GetMappingAndProjectMapsetInfoAsync")?.IsActive == true)
 				{
 					mapSet = SessionLightCache.Instance.GetMappingSetByProjectCookie(sDocumentCookie);
 					SessionMappingSet = new EntityMappingWorkingSet(Context.GuardianPropertyManager, mapSet);
@@ -856,7 +856,7 @@ namespace Soap.NewDocLoader.Explorer
 			if (this.InvocationContext.Should_OnItemUpdate_RepopulateSyncInfo())
 			{
 				// The existing sync cache is kept, and only these items are repopulated.
-				SyncDataProvider?.PopulateSyncItems(propertyItems, invalidateCache: false);
+				SyncDataProvider?.PopulateSyncItems(propertyItems);
 			}
 
 			// Update the engaged properties on the display
@@ -1016,7 +1016,7 @@ namespace Soap.NewDocLoader.Explorer
 				if (added)
 				{
 					// Update the Visual Tree - if mapping info is not validated at this point - dont do the in-lining
-					this.VisualTreePrimary?.AppendToTree(propertyItem, originatingItemUpi: null, forceSort: true, treatDestinationIncrementAsAllowed: false);
+					this.VisualTreePrimary?.AppendToTree(propertyItem, setIsAllowed: false);
 				}
 			}
 		}
@@ -1029,7 +1029,7 @@ namespace Soap.NewDocLoader.Explorer
 		public void AppendToTree(IPropertyBaseItem propertyItem, bool setIsAllowed)
 		{
 			// The primary visual tree is updated only; the data tree is not touched.
-			this.VisualTreePrimary?.AppendToTree(propertyItem, originatingItemUpi: null, forceSort: true, treatDestinationIncrementAsAllowed: setIsAllowed);
+			this.VisualTreePrimary?.AppendToTree(propertyItem, setIsAllowed: setIsAllowed);
 		}
 
 		/// <summary>
@@ -1413,7 +1413,7 @@ namespace Soap.NewDocLoader.Explorer
 			{
 				// In other contexts, records are made only for items that are currently mapped,
 				// without changesets.
-				this.DEM.EnsureChangeRecords(this.GetAllMappablePropertyTypeEntitites().Where(x => x.IsMapped), loadedChangesetEnities_null: null);
+				this.DEM.EnsureChangeRecords(this.GetAllMappablePropertyTypeEntitites().Where(x => x.IsMapped), null);
 			}
 		}
 
@@ -1431,7 +1431,7 @@ namespace Soap.NewDocLoader.Explorer
             if (entity.IsMapped && (entity.IsCleanupMapping || (removeTransitiveAsWellNonRename && renameCandidate == false)))
 			{
 				// Remove mapping updating the primary tree
-				(entity as IMappableItem).DetachMapping(entity.GPM, removeUsedSetCompartmentOnly: true);
+				(entity as IMappableItem).DetachMapping(entity.GPM, false, false);
                 return true;
 			}
 

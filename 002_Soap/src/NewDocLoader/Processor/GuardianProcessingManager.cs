@@ -38,6 +38,18 @@ namespace Soap.NewDocLoader.Processor
             ProgressHelper?.SetProgress(mainCaptionOrNull, progress1CaptionOrNull, value, maxValue, progress2CaptionOrNull, progress2value, progress2maxValue);
         }
 
+        /// <summary>
+        /// Moves the main bar to completeSteps of 100.
+        /// </summary>
+        public void SetProgress(string mainCaptionOrNull, string progress1CaptionOrNull, int completeSteps)
+            => SetProgress(mainCaptionOrNull, progress1CaptionOrNull, completeSteps, 100);
+
+        /// <summary>
+        /// Sets the second bar: its caption, when given, and its progress out of maximum.
+        /// </summary>
+        public void SetProgress(string progressDescription = null, int? progress = null, int? maximum = null)
+            => SetProgress(null, null, null, null, progressDescription, progress, maximum);
+
 
         public abstract ProcessingResult ProcessCleanup_ENTRYONLY(ProcessingOptions processingOptions, IEnumerable<IPropertyItem> entitiesToProcess, bool showProgressbar = false, Window ownerWindow = null);
 

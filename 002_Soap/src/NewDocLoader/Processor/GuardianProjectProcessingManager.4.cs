@@ -92,7 +92,7 @@ namespace Soap.NewDocLoader.Processor
                     {
                         var res = SoapExternalFamiliesGroupItem.ProcessMergeFamily(
                             ProcessingContext, processingOptions, familiesEdited, familiesWithPropertyToMap, destFamily, doc,
-                            runAll: true, RevitDocumentEntityManager.ProjectParameterDetail, FamilyWiseUsage, tempZipFolder);
+                            true, RevitDocumentEntityManager.ProjectParameterDetail, FamilyWiseUsage, tempZipFolder);
                         // The results are merged even when the commit failed, as long as the
                         // document was edited, so edits made before a failure are still reported.
                         if (res.WasDocumentEdited || res.CommittedSuccessfully)
@@ -179,10 +179,10 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(progressDescription: strProgress + " : " + externalFamily.Item1, progress: progressCounter, maximum: relatedInfoListCount);
                     var subDocumentPropertyValueStore = DocumentPropertyValueStore?.NesetedFamilyValueStoreList?.FirstOrDefault(x => string.Equals(x.FamilyName, externalFamily.Item1));
-                    var tempFam = ProcessCleanupForFamily(processingOptions, documentCookieGuid, externalFamily.Item3.RevitObject.Element as Family, externalFamily.Item1, doc, familiesEdited, familiesToBeSaved, runAll: true,
-                      isDirectRelation: true,
+                    var tempFam = ProcessCleanupForFamily(processingOptions, documentCookieGuid, externalFamily.Item3.RevitObject.Element as Family, externalFamily.Item1, doc, familiesEdited, familiesToBeSaved, true,
+                      true,
                       out mSucceeded,
-                      processingResult, documentPropertyValueStore: subDocumentPropertyValueStore);
+                      processingResult, familyStore: subDocumentPropertyValueStore);
                     if (tempFam != null)
                     {
                         wasAnyChange = true;
@@ -218,8 +218,8 @@ namespace Soap.NewDocLoader.Processor
                     
                     var setDirty = isDirectlyApplied != Models.FamilyUsageLevel.IsApplied;
                     var subDocumentPropertyValueStore = DocumentPropertyValueStore?.NesetedFamilyValueStoreList?.FirstOrDefault(x => string.Equals(x.FamilyName, externalFamily.Item1));
-                    var tempFam = ProcessCleanupForFamily(processingOptions, documentCookieGuid, externalFamily.Item3.RevitObject.Element as Family, externalFamily.Item1, doc, familiesEdited, familiesToBeSaved, runAll: true,
-                      isDirectRelation: false,
+                    var tempFam = ProcessCleanupForFamily(processingOptions, documentCookieGuid, externalFamily.Item3.RevitObject.Element as Family, externalFamily.Item1, doc, familiesEdited, familiesToBeSaved, true,
+                      false,
                       out mSucceeded2,
                       processingResult, 
                       true,
@@ -268,7 +268,7 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(null, null, null, null, Resources.Common_External_Family_Types, 30, 100);
                     var res = SoapExternalFamiliesGroupItem.ProcessMappingExternalFamilies(GetPendingPropertyItems(PropertyType.ExternalFamily), ProcessingContext,
-                        doc, runAll: true, enableUnMappingProcessing: InScopeOnly, isDirectRelation: true);
+                        doc, true, InScopeOnly, true);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;
@@ -284,7 +284,7 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(null, null, null, null, Resources.ContentLoader_View_FillPatterns, 40, 100);
                     var res = SoapFillPatternsGroupItem.ProcessMapping(GetPendingPropertyItems(PropertyType.FillPattern), ProcessingContext,
-                            doc, runAll: true, enableUnMappingProcessing: InScopeOnly);
+                            doc, true, InScopeOnly);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;
@@ -301,7 +301,7 @@ namespace Soap.NewDocLoader.Processor
                     var strProgDesc = Resources.ContentLoader_View_LinePatterns;
                     SetProgress(null, null, null, null, strProgDesc, 40, 100);
                     var res = SoapLinePatternsGroupItem.ProcessMappingNEW(GetPendingPropertyItems(PropertyType.LinePattern), ProcessingContext,
-                            doc, runAll: true, enableUnMappingProcessing: InScopeOnly);
+                            doc, true, InScopeOnly);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;
@@ -317,7 +317,7 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(null, null, null, null, Resources.ContentLoader_View_Materials, 50, 100);
                     var res = SoapMaterialsGroupItem.ProcessMapping(GetPendingPropertyItems(PropertyType.Material), ProcessingContext,
-                            doc, runAll: true, enableUnMappingProcessing: InScopeOnly);
+                            doc, true, InScopeOnly);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;
@@ -332,7 +332,7 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(null, null, null, null, Resources.ContentLoader_View_LoadClassifications, 50, 100);
                     var res = SoapLoadClassificationGroupItem.ProcessMapping(GetPendingPropertyItems(PropertyType.LoadClassification), ProcessingContext,
-                            doc, runAll: true, enableUnMappingProcessing: InScopeOnly);
+                            doc, true, InScopeOnly);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;
@@ -348,7 +348,7 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(null, null, null, null, Resources.ContentLoader_View_Subcategories, 60, 100);
                     var res = SoapSubcategoriesGroupItem.ProcessMapping(GetPendingPropertyItems(PropertyType.Subcategory), ProcessingContext,
-                            doc, runAll: true, enableUnMappingProcessing: InScopeOnly);
+                            doc, true, InScopeOnly);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;
@@ -364,7 +364,7 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(null, null, null, null, Resources.ContentLoader_View_LineStyles, 70, 100);
                     var res = SoapLineStyleGroupItem.ProcessMapping(GetPendingPropertyItems(PropertyType.LineStyle),
-                        ProcessingContext, doc, runAll: true, enableUnMappingProcessing: InScopeOnly);
+                        ProcessingContext, doc, true, InScopeOnly);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;
@@ -380,7 +380,7 @@ namespace Soap.NewDocLoader.Processor
                 {
                     SetProgress(null, null, null, null, Resources.ContentLoader_View_SharedParameters, 80, 100);
                     var res = SoapSharedParametersGroupItem.ProcessMappingSharedParameter(GetPendingPropertyItems(PropertyType.SharedParameter),
-                        ProcessingContext, doc, runAll: true, enableUnMappingProcessing: InScopeOnly, DocumentPropertyValueStore, null);
+                        ProcessingContext, doc, true, InScopeOnly, DocumentPropertyValueStore, null);
                     if (res.HasMappingEdits)
                     {
                         wasAnyChange = true;

@@ -166,7 +166,7 @@ namespace Soap.NewDocLoader.Processor
                                         // Shared parameter mapping is the only kind that receives
                                         // familyStore, which carries the values stored for this
                                         // family.
-                                        var processingDetails = SoapSharedParametersGroupItem.ProcessMappingSharedParameter(entitiesToBeProcessed, ProcessingContext, famDoc, false, InScopeOnly, familyStore: familyStore);
+                                        var processingDetails = SoapSharedParametersGroupItem.ProcessMappingSharedParameter(entitiesToBeProcessed, ProcessingContext, famDoc, false, InScopeOnly, documentPropertyValueStore: familyStore);
                                         hasMappingEdits = processingDetails.HasMappingEdits;
 
                                         if (hasMappingEdits)

@@ -99,7 +99,7 @@ namespace Soap.NewDocLoader.Processor
             var docCookie = document.GetSoapDocumentCookie();
             // Only changesets recorded while processing was on and not yet assimilated are used;
             // the result can be null, which is checked below.
-            var changeits = AnalyticsBuffer.Instance.GetBufferredChangests(docCookie)
+            var changeits = AnalyticsBuffer.Instance.GetBufferredChangests(docCookie, false, false)
                 ?.Where(x => x.IsTriggeredWhileGuardianProcessingIsOn && !x.IsAssimilationDone);
             if(changeits !=null && changeits.Any())
             {

@@ -64,7 +64,7 @@ namespace Soap.NewDocLoader.Processor
             // items fall out of cleanup.
             if (intraDuplicateMappedList != null && intraDuplicateMappedList.Any())
             {
-                intraDuplicateMappedList.ForEach(x => x.RemoveMapping(false));
+                intraDuplicateMappedList.ForEach(x => x.RemoveMapping(false, false, false));
                 entitiesToProcess = entitiesToProcess.Where(x => x.HasProcessingPayload).ToList();
             }
 
@@ -246,7 +246,7 @@ namespace Soap.NewDocLoader.Processor
 
                 //We need to refer to a null parant in order to make the active mapping todo sequence null
                 //Since null propefrty will either be deleted or created?
-                processingResult.ModifiedItems.ForEach(x => x.RemoveMapping(true));
+                processingResult.ModifiedItems.ForEach(x => x.RemoveMapping(true, false, false));
                 processingResult.ModifiedItems.ForEach(x => x.AdditionalProcessingPayload = null);
 
                 // The invalidation handlers run twice, once with false before new items are added
