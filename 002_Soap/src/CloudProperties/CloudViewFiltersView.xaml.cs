@@ -150,9 +150,9 @@ namespace Soap.CloudProperties
             {
                 // Sort by name starts checked; the bound property keeps the check marks in step
                 // with the view model afterwards.
-                menuItems.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = IndexFilterBy.Name, IsCheckable = true, IsChecked = true, DataContext = ViewModel, DataBindingPath = "IsSortByName" });
-                menuItems.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = IndexFilterBy.Creator, IsCheckable = true, DataContext = ViewModel, DataBindingPath = "IsSortByAuthor" });
-                menuItems.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = IndexFilterBy.CreatedDateTime, IsCheckable = true, DataContext = ViewModel, DataBindingPath = "IsSortByCreatedDate" });
+                menuItems.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Name, IsCheckable = true, IsChecked = true, DataContext = ViewModel, DataBindingPath = "IsSortByName" });
+                menuItems.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Author, IsCheckable = true, DataContext = ViewModel, DataBindingPath = "IsSortByAuthor" });
+                menuItems.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Date, IsCheckable = true, DataContext = ViewModel, DataBindingPath = "IsSortByCreatedDate" });
                 menuItems.Add(new MenuItemMetaData() { IsSeparator = true });
                 menuItems.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.CloudFillPatternsView_FilterMenu_HidePropertiesInProject_Option, Command = ViewModel.FilterForHideProjectPropertiesCommand, IsCheckable = true, DataContext = ViewModel, DataBindingPath = "HideViewFiltersInProject" });
 

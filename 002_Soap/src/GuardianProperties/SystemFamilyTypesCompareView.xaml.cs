@@ -159,7 +159,7 @@ namespace Soap.GuardianProperties
             var cloudParameters = cloudPropertyItem.GuardianPropertyRepresentation.ParameterCollection;
             var projectParameters = projectPropertyItem.GuardianPropertyRepresentation.ParameterCollection;
 
-            var customEqualityComparer = new CustomEqualityComparer(excludingDescriptionList: filteredParameterDescription);
+            var customEqualityComparer = new CustomEqualityComparer(additionalIgnoreProperties: filteredParameterDescription);
 
             foreach (var projectParameter in projectParameters)
             {

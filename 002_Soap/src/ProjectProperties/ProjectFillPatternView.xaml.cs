@@ -8,6 +8,7 @@ using System.Windows.Media;
 using Soap.CustomControls;
 using Soap.Windows;
 using Soap.Properties;
+using Soap.CloudProperties;
 using System.Windows.Input;
 
 namespace Soap.ProjectProperties
@@ -46,9 +47,9 @@ namespace Soap.ProjectProperties
                 List<MenuItemMetaData> menuItemsMetaData = new List<MenuItemMetaData>();
                 // Sort by name starts checked; each item's check state then comes from the
                 // ViewModel property named in DataBindingPath.
-                menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = CommonSortByCriteria.Name, IsCheckable = true, IsChecked = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByName) });
-                menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = CommonSortByCriteria.Author, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByAuthor) });
-                menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = CommonSortByCriteria.Date, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByDate) });
+                menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Name, IsCheckable = true, IsChecked = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByName) });
+                menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Author, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByAuthor) });
+                menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Date, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByDate) });
                 menuItemsMetaData.Add(new MenuItemMetaData() { IsSeparator = true });
                 menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.ProjectFillPatternView_FilterMenu_HidePropertiesInCloud_Option, Command = ViewModel.FilterForHideCloudPropertiesCommand, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.HideFillPatternsInCloud) });
                 menuItemsMetaData.Add(new MenuItemMetaData() { Caption = Soap.Properties.Resources.FilterMenu_ShowOnly_OutOfSync_Properties, Command = ViewModel.ApplyShowOnlyOutOfSyncPropertiesFilterCommand, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.ShowOnlyOutOfSyncProperties) });

@@ -447,7 +447,7 @@ public partial class ProjectLinePatternViewModel : ViewModelBase
     /// property are re-pointed to the property that replaced it, when it is in the synced list.
     /// </summary>
     public static async Task PopulateSyncInfoForAllElementsAsync(ISyncDataProvider SyncDataProvider, 
-        IEnumerable<IPropertyItem> AllLinePatternsInProject, SyncedCloudPropertyState SyncedCloudPropertyState)
+        IEnumerable<IPropertyItem> AllLinePatternsInProject, SyncedCloudPropertyState SyncedCloudPropertyState = null)
     {
         if (AllLinePatternsInProject?.Any() == true)
         {

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using Soap.MVVM;
 using Soap.Properties;
 using Soap.Utils;
+using Soap.CloudProperties;
 using System.Windows.Forms;
 using System.Drawing;
 using System;
@@ -149,19 +150,19 @@ namespace Soap.ProjectProperties
                 {
                     // Delete runs only while the command allows it; a null command is treated as
                     // not executable.
-                    if (ViewModel.DeleteSharedParameterCommand?.CanExecute() == true)
+                    if (ViewModel.DeleteSharedParameterCommand?.CanExecute(null) == true)
                     {
 
-                        ViewModel.DeleteSharedParameterCommand.Execute();
+                        ViewModel.DeleteSharedParameterCommand.Execute(null);
                     }
                 }
                 // execute command Rename Shared parameter if F2 key pressed
                 else if (e.Key == Key.F2)
                 {
-                    if (ViewModel.RenameSharedParameterCommand?.CanExecute() == true)
+                    if (ViewModel.RenameSharedParameterCommand?.CanExecute(null) == true)
                     {
 
-                        ViewModel.RenameSharedParameterCommand.Execute();
+                        ViewModel.RenameSharedParameterCommand.Execute(null);
                     }
                 }
                 // Every key release is marked handled while a view model is present, not only
@@ -173,9 +174,9 @@ namespace Soap.ProjectProperties
         private void PropertyItemPreviewControl_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             // invoke the needed command on double click - upload or sync shared parameter
-            if (ViewModel?.UploadOrSyncSharedParametersCommand?.CanExecute() == true)
+            if (ViewModel?.UploadOrSyncSharedParametersCommand?.CanExecute(null) == true)
             {
-                ViewModel.UploadOrSyncSharedParametersCommand.Execute();
+                ViewModel.UploadOrSyncSharedParametersCommand.Execute(null);
             }
         }
 
@@ -207,7 +208,7 @@ namespace Soap.ProjectProperties
                 {
                     Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option,
                     Command = ViewModel.SetSortByOptionsCommand,
-                    CommandParam = (int)SortByOptions.ByName,
+                    CommandParam = (int)SortPropertiesBy.Name,
                     IsCheckable = true,
                     IsChecked = true,
                     DataContext = ViewModel,
@@ -217,7 +218,7 @@ namespace Soap.ProjectProperties
                 {
                     Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option,
                     Command = ViewModel.SetSortByOptionsCommand,
-                    CommandParam = (int)SortByOptions.ByAuthors,
+                    CommandParam = (int)SortPropertiesBy.Author,
                     IsCheckable = true,
                     DataContext = ViewModel,
                     DataBindingPath = nameof(ViewModel.IsSortByAuthor)
@@ -226,7 +227,7 @@ namespace Soap.ProjectProperties
                 {
                     Caption = Soap.Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option,
                     Command = ViewModel.SetSortByOptionsCommand,
-                    CommandParam = (int)SortByOptions.ByDate,
+                    CommandParam = (int)SortPropertiesBy.Date,
                     IsCheckable = true,
                     DataContext = ViewModel,
                     DataBindingPath = nameof(ViewModel.IsSortByDate)

@@ -19,7 +19,7 @@ namespace Soap.CloudProperties
    {
       double? item_height = null;
       int itemHeightQueryCount = 0;
-      public CloudFillPatternsView(Window parentWindow) : base(parentWindow, isCancellable: false, isWindowBlurred: true, isFormWorldMainWindow: true)
+      public CloudFillPatternsView(Window parentWindow) : base(parentWindow, false, true, true)
       {
          InitializeComponent();
       }
@@ -36,7 +36,7 @@ namespace Soap.CloudProperties
             {
                Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option,
                Command = ViewModel.SortByFilterOptionCommand,
-               CommandParam = (int)SortBy.ByName,
+               CommandParam = (int)SortPropertiesBy.Name,
                IsCheckable = true,
                IsChecked = true,
                DataContext = ViewModel,
@@ -46,7 +46,7 @@ namespace Soap.CloudProperties
             {
                Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option,
                Command = ViewModel.SortByFilterOptionCommand,
-               CommandParam = (int)SortBy.ByAuthor,
+               CommandParam = (int)SortPropertiesBy.Author,
                IsCheckable = true,
                DataContext = ViewModel,
                DataBindingPath = nameof(ViewModel.IsSortByAuthor)
@@ -55,7 +55,7 @@ namespace Soap.CloudProperties
             {
                Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option,
                Command = ViewModel.SortByFilterOptionCommand,
-               CommandParam = (int)SortBy.ByDate,
+               CommandParam = (int)SortPropertiesBy.Date,
                IsCheckable = true,
                DataContext = ViewModel,
                DataBindingPath = nameof(ViewModel.IsSortByCreatedDate)

@@ -816,7 +816,7 @@ namespace Soap.CloudProperties
                             break;
 
                         case PropertyType.SharedParameter:
-                            CloudSharedParametersView sharedParametersView = new CloudSharedParametersView(AssociatedWindow.GetWindow(), isActiveDocFamilyFile: this.ActiveRevitDocument?.IsFamilyDocument ?? false);
+                            CloudSharedParametersView sharedParametersView = new CloudSharedParametersView(AssociatedWindow.GetWindow(), isFamilyDocument: this.ActiveRevitDocument?.IsFamilyDocument ?? false);
                             CloudSharedParametersViewModel sharedParametersViewModel = CloudSharedParametersViewModel.Create_forPreview(
                                 this.Context, this.ActiveRevitDocument, elementInfoList, sharedParametersView, allCloudProperties);
                             sharedParametersViewModel.AssociatedWindow = sharedParametersView;
