@@ -369,19 +369,19 @@ namespace Soap.CloudProperties
                     // the cloud property it is compared against.
                     if (cloudProperty.PropertyType == (int)PropertyType.FillPattern)
                     {
-                        elementCloudProperty = (element as FillPatternElement)?.GetFillPattern()?.GetCloudPropertyForRevitFillPattern();
+                        elementCloudProperty = FillPatternHelper.GetCloudPropertyForRevitFillPattern((element as FillPatternElement)?.GetFillPattern());
                     }
                     else if (cloudProperty.PropertyType == (int)PropertyType.LineStyle)
                     {
-                        elementCloudProperty = document.GetCategoryOrNull(element)?.GetCloudPropertyForRevitLineStyle(documentEntityManager);
+                        elementCloudProperty = LineStylesAdapter.GetCloudPropertyForRevitLineStyle(document.GetCategoryOrNull(element), documentEntityManager);
                     }
                     else if (cloudProperty.PropertyType == (int)PropertyType.LinePattern)
                     {
-                        elementCloudProperty = (element as LinePatternElement)?.GetLinePattern()?.GetCloudPropertyForRevitLinePattern();
+                        elementCloudProperty = LinePatternHelper.GetCloudPropertyForRevitLinePattern((element as LinePatternElement)?.GetLinePattern());
                     }
                     else if (cloudProperty.PropertyType == (int)PropertyType.SystemFamily)
                     {
-                        elementCloudProperty = (element as ElementType).GetCloudPropertyForRevitSystemFamilyType(documentEntityManager);
+                        elementCloudProperty = SystemFamilyTypeHelper.GetCloudPropertyForRevitSystemFamilyType(element as ElementType, documentEntityManager);
                     }
                     else if (cloudProperty.PropertyType == (int)PropertyType.ViewFilter)
                     {

@@ -215,28 +215,28 @@ namespace Soap.CloudProperties
             IEnumerable<KeyValuePair<long, int>?> controllingParameters = null;
             switch (guardianParameter.PropertyKind)
             {
-                case (int)GuardianPropertyKinds.DimensionAngular:
+                case (int)GuardianPropertyKinds.SystemFamilyType_DimensionType_Angular:
                     controllingParameters = AngularDimensionTypeDetail.GetControllingParameters(guardianParameter);
                     break;
 
-                case (int)GuardianPropertyKinds.Arrowhead:
+                case (int)GuardianPropertyKinds.SystemFamilyType_Arrowhead:
                     controllingParameters = ArrowheadPropertyTypeDetails.GetControllingParameters(guardianParameter);
                     break;
 
-                case (int)GuardianPropertyKinds.DimensionDiameter:
+                case (int)GuardianPropertyKinds.SystemFamilyType_DimensionType_Diameter:
                     controllingParameters = DiameterDimensionTypeDetail.GetControllingParameters(guardianParameter);
                     break;
 
-                case (int)GuardianPropertyKinds.DimensionLinear:
+                case (int)GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear:
                     controllingParameters = LinearDimensionTypeDetail.GetControllingParameters(guardianParameter);
                     break;
 
-                case (int)GuardianPropertyKinds.DimensionRadial:
+                case (int)GuardianPropertyKinds.SystemFamilyType_DimensionType_Radial:
                     controllingParameters = RadialDimensionTypeDetail.GetControllingParameters(guardianParameter);
                     break;
 
-                case (int)GuardianPropertyKinds.SpotCoordinate:
-                case (int)GuardianPropertyKinds.SpotElevation:
+                case (int)GuardianPropertyKinds.SystemFamilyType_SpotDimensionType_Coordinates:
+                case (int)GuardianPropertyKinds.SystemFamilyType_SpotDimensionType_Elevations:
                     controllingParameters = SpotDimensionTypeBase.GetControllingParameters(guardianParameter);
                     break;
             }

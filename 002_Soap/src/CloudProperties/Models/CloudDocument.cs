@@ -311,7 +311,7 @@ namespace Soap.CloudProperties.Models
             return AllCloudProperties
                 ?.Where((x) => (x.PropertyType == (int)PropertyType.SystemFamilyType))
                 ?.SelectMany((x) => x?.ParameterCollection)
-                ?.Where((x) => (x.PropertyKind == (int)GuardianPropertyKinds.Image))
+                ?.Where((x) => (x.PropertyKind == (int)GuardianPropertyKinds.RasterImage))
                 ?.Where((x) => (x.AssociatedPropertyType == (int)GuardianPropertyKinds.RasterImage) && !string.IsNullOrWhiteSpace(x.AssociatedPropertyGuid))
                 ?.Select((x) => x.AssociatedPropertyGuid)
                 ?.Where(x => !object.Equals(x, Resources.NoneWithBrackets) && !object.Equals(x, Resources.None))
