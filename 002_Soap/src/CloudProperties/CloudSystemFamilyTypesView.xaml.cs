@@ -43,11 +43,11 @@ namespace Soap.CloudProperties
             var menuItems = new List<MenuItemMetaData>();
             if (ViewModel != null)
             {
-                menuItems.Add(new MenuItemMetaData { Caption = Resources.FillPatternsView_FilterMenu_Sortby_Name_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Name, IsCheckable = true, IsChecked = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByName) });
-                menuItems.Add(new MenuItemMetaData { Caption = Resources.FillPatternsView_FilterMenu_Sortby_Author_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Author, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByAuthor) });
-                menuItems.Add(new MenuItemMetaData { Caption = Resources.FillPatternsView_FilterMenu_Sortby_Date_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Date, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByCreatedDate) });
+                menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Name_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Name, IsCheckable = true, IsChecked = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByName) });
+                menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Author_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Author, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByAuthor) });
+                menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.FillPatternsView_FilterMenu_Sortby_Date_Option, Command = ViewModel.SortByFilterOptionCommand, CommandParam = SortPropertiesBy.Date, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsSortByCreatedDate) });
                 menuItems.Add(new MenuItemMetaData { IsSeparator = true });
-                menuItems.Add(new MenuItemMetaData { Caption = Resources.CloudFillPatternsView_FilterMenu_HidePropertiesInProject_Option, Command = ViewModel.FilterForHideProjectPropertiesCommand, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.HideSystemFamilyTypesInProject) });
+                menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.CloudFillPatternsView_FilterMenu_HidePropertiesInProject_Option, Command = ViewModel.FilterForHideProjectPropertiesCommand, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.HideSystemFamilyTypesInProject) });
                 cloudSystemFamilyTypeFilterOptions.MenuItemMetaDataList = menuItems;
             }
             return menuItems;
@@ -60,11 +60,11 @@ namespace Soap.CloudProperties
             var menuItems = AddSystemFamilyTypeMenuOptions();
             menuItems.Add(new MenuItemMetaData { IsSeparator = true });
             if (addGeneric)
-                menuItems.Add(new MenuItemMetaData { Caption = Resources.FillPatternsView_FilterMenu_Unit_General_Option, Command = ViewModel.FilterForGenericPatternCommand, IsChecked = ViewModel.IsIncludeGenericSystemFamilyTypes, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsIncludeGenericSystemFamilyTypes) });
+                menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.FillPatternsView_FilterMenu_Unit_General_Option, Command = ViewModel.FilterForGenericPatternCommand, IsChecked = ViewModel.IsIncludeGenericSystemFamilyTypes, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsIncludeGenericSystemFamilyTypes) });
             if (addMetric)
-                menuItems.Add(new MenuItemMetaData { Caption = Resources.FillPatternsView_FilterMenu_Unit_Metric_Option, Command = ViewModel.FilterForMetricPatternCommand, IsChecked = ViewModel.IsIncludeMetricSystemFamilyTypes, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsIncludeMetricSystemFamilyTypes) });
+                menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.FillPatternsView_FilterMenu_Unit_Metric_Option, Command = ViewModel.FilterForMetricPatternCommand, IsChecked = ViewModel.IsIncludeMetricSystemFamilyTypes, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsIncludeMetricSystemFamilyTypes) });
             if (addImperial)
-                menuItems.Add(new MenuItemMetaData { Caption = Resources.FillPatternsView_FilterMenu_Unit_Imperial_Option, Command = ViewModel.FilterForImperialPatternCommand, IsChecked = ViewModel.IsIncludeImperialSystemFamilyTypes, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsIncludeImperialSystemFamilyTypes) });
+                menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.FillPatternsView_FilterMenu_Unit_Imperial_Option, Command = ViewModel.FilterForImperialPatternCommand, IsChecked = ViewModel.IsIncludeImperialSystemFamilyTypes, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.IsIncludeImperialSystemFamilyTypes) });
             cloudSystemFamilyTypeFilterOptions.MenuItemMetaDataList = menuItems;
         }
     }
