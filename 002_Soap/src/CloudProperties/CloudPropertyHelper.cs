@@ -1211,7 +1211,7 @@ namespace Soap.CloudProperties
                                         // stop the run. A rename is applied as a one-time mapping.
                                         tuple.Item2.Item2.SkipIfMappingConflict = true;
                                         tuple.Item2.Item2.RenameAsOneTimeMapping = true;
-                                        iPropRevit.SyncProperty(iPropRevit.Context, tuple.Item2, syncDataProvider, null, true);
+                                        iPropRevit.SyncProperty(iPropRevit.Context, tuple.Item2, syncDataProvider, null, true, null);
                                     }
                                 }
                             }

@@ -541,8 +541,7 @@ namespace Soap.GuardianProperties
                             Soap.Mapping.MappingHelper.GetSoapDocumentCookie(this.SyncDataProvider.RevitDocument);
                         AnalyticsStorageHelper.PushToGroup_Assimilate(cookie, transactionName);
                         var changesetList =
-                            AnalyticsBuffer.Instance.GetBufferredChangests(cookie, acquireUnregistered: false,
-                                clearBuffer: false);
+                            AnalyticsBuffer.Instance.GetBufferredChangests(cookie, false, false);
                         if (changesetList != null && changesetList.Any())
                         {
                             var list = this.PropertyItems_UnsyncedNoMatch.ToList();

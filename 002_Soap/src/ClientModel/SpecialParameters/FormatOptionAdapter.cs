@@ -35,7 +35,7 @@ namespace Soap.ClientModel.SpecialParameters
             {
                 guardianParameter.UnitObject_Storage = formatOptionInfo?.UnitTypeIdString;
             }
-            var caption = guardianParameter.ConvertUnitToString(true, true, false);
+            var caption = SoapCommonUtils.ConvertUnitToString(guardianParameter, true, true, false);
 
             // UseDefault must have a value here, or this throws.
             if (formatOptionInfo.UseDefault.Value)
@@ -386,7 +386,7 @@ namespace Soap.ClientModel.SpecialParameters
                     guardianParameter.UnitTypeIdString = null;
                 }
 
-                formatOption = guardianParameter.GetFormatOption();
+                formatOption = SoapCommonUtils.GetFormatOption(guardianParameter);
                 UpdateFormatOptions(guardianParameterFormatoption, formatOption, decimalRounding);
             }
             else if (!guardianParameterFormatoption.UseDefault.GetValueOrDefault())
@@ -415,6 +415,23 @@ namespace Soap.ClientModel.SpecialParameters
             // value.
             accuracy = GetFormatOptionCaptionValue(formatOption.GetUnitTypeId().TypeId, formatOption.Accuracy);
             return new Tuple<FormatOptions, double>(formatOption, accuracy);
+        }
+
+        /// <summary>
+        /// 1'-5" plus one step of the accuracy (a fraction of a foot), so the preview shows the
+        /// chosen fraction.
+        /// </summary>
+        private static double GetFeetAndFractionalInchesCaptionValue(double accuracy)
+        {
+            return 1.0 + 5.0 / 12.0 + accuracy;
+        }
+
+        /// <summary>
+        /// 5" plus one step of the accuracy (a fraction of an inch), in feet.
+        /// </summary>
+        private static double GetFractionalInchesCaptionValue(double accuracy)
+        {
+            return (5.0 + accuracy) / 12.0;
         }
 
         /// <summary>

@@ -1269,7 +1269,7 @@ namespace Soap.CloudProperties.Models
             if (DuplicateElementIds != null)
             {
                 var doc = Context.DocumentEntityManager.DocumentWrapper.GetCloudDocument();
-                if (doc != null) return DuplicateElementIds.Select(y => doc.GetCloudPropertyById(y.CloudPropertyGuid)).Where(x => x != null).ToList();
+                if (doc != null) return DuplicateElementIds.Select(y => doc.GetCloudPropertyById(y.CloudPropertyGuid)).Where(x => x != null).Cast<object>().ToList();
             }
             return null;
         }
@@ -1717,7 +1717,7 @@ namespace Soap.CloudProperties.Models
                     await Task.Factory.StartNew(() =>
 #pragma warning restore 4014
                     {
-                        bitmap = new Bitmap(Image.FromStream(client.OpenRead(previewImageUrl)));
+                        bitmap = new Bitmap(System.Drawing.Image.FromStream(client.OpenRead(previewImageUrl)));
                     }).ConfigureAwait(false);
 
                     return bitmap;
@@ -2377,7 +2377,7 @@ namespace Soap.CloudProperties.Models
                                     // Changesets buffered for this document cookie are copied into
                                     // each one-way-synced associated item so that their history
                                     // and last-modified data show the change without a refetch.
-                                    var inMemoryList = Analytics.AnalyticsBuffer.Instance.GetBufferredChangests(cookie, continueWithDocumentAssociation: false);
+                                    var inMemoryList = Analytics.AnalyticsBuffer.Instance.GetBufferredChangests(cookie, false, false);
                                     if (inMemoryList?.Any() == true)
                                     {
                                         propertyList.ForEach(x =>
@@ -2883,7 +2883,7 @@ namespace Soap.CloudProperties.Models
                             return null;
                         }
                     }
-                    else if (syncUserChoice.Value == SyncAction.SelectDestination)
+                    else if (syncUserChoice.Value == SyncAction.SyncToDifferent)
                     {
                         var tuple = SyncToExistingPropertyDialogViewModel.ShowDialogAndGetSyncResults(this, syncDataProvider, ownerWindow, processAction);
                         if(tuple != null)

@@ -42,7 +42,7 @@ namespace Soap.CloudProperties.Models
         /// </summary>
         public CloudFillPatternsGroupItem(PropertyExplorerContext Context)
         {
-            PropertyType = PropertyType.FillPattern;
+            PropertyType = MelreNix.Model.PropertyType.FillPattern;
             this.Context = Context;
             GuardianContext = Context.GuardianContext;
             AcquireImageAndName();
@@ -58,7 +58,7 @@ namespace Soap.CloudProperties.Models
             var companyProperty = mappableItem as CloudEntity;
 
             var companyPropertyData = companyProperty.GetDataObject() as CloudProperty;
-            if (companyProperty.PropertyType == PropertyType.FillPattern)
+            if (companyProperty.PropertyType == MelreNix.Model.PropertyType.FillPattern)
             {
                 if (null != companyPropertyData?.FillPatternDetails)
                 {

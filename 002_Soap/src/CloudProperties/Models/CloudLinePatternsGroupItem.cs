@@ -30,7 +30,7 @@ namespace Soap.CloudProperties.Models
         /// </summary>
         public CloudLinePatternsGroupItem(PropertyExplorerContext Context)
         {
-            PropertyType = PropertyType.LinePattern;
+            PropertyType = MelreNix.Model.PropertyType.LinePattern;
             this.Context = Context;
             GuardianContext = Context.GuardianContext;
             AcquireImageAndName();
@@ -44,7 +44,7 @@ namespace Soap.CloudProperties.Models
             var companyProperty = mappableItem as CloudEntity;
 
             var companyPropertyData = companyProperty.GetDataObject() as CloudProperty;
-            if (companyProperty.PropertyType == PropertyType.LinePattern)
+            if (companyProperty.PropertyType == MelreNix.Model.PropertyType.LinePattern)
             {
                 if (null != companyPropertyData?.LinePatternDetails)
                 {

@@ -40,7 +40,7 @@ namespace Soap.CloudProperties.Models
         /// </summary>
         public CloudLineStylesGroupItem(PropertyExplorerContext context)
         {
-            PropertyType = PropertyType.LineStyle;
+            PropertyType = MelreNix.Model.PropertyType.LineStyle;
             this.Context = context;
             GuardianContext = context.GuardianContext;
             AcquireImageAndName();
@@ -58,7 +58,7 @@ namespace Soap.CloudProperties.Models
             var companyProperty = propertyItem as CloudEntity;
 
             var companyPropertyData = companyProperty.GetDataObject() as CloudProperty;
-            if (companyProperty.PropertyType == PropertyType.LineStyle)
+            if (companyProperty.PropertyType == MelreNix.Model.PropertyType.LineStyle)
             {
                 if (null != companyPropertyData?.LineStyleDetails)
                 {

@@ -78,7 +78,7 @@ namespace Soap.CloudProperties.Models
                 // The sync task is started and not awaited, so this method returns before the sync
                 // finishes and any exception stays on the task, not with the caller.
                 propertyItem.SyncPropertyAsync(Context, null,
-                                                    SyncDataProvider, AssociatedView.GetWindow()).ConfigureAwait(false);
+                                                    SyncDataProvider, AssociatedView.GetWindow(), true, null).ConfigureAwait(false);
             }
         }
         public IEnumerable<IPropertyItem> SearchPropertyFilter(IEnumerable<IPropertyItem> propertyItems, string searchPhrase)
