@@ -104,7 +104,7 @@ namespace Soap.CloudProperties
             // Every chunk appends into the same returnList. The order of the combined result
             // follows batch completion, not the order of itemNames.
             await AsyncUtils.ProcessInBatches(
-                itemNames.WhereNN().ToList().SplitListByItemWeightage(t => 1, 100),
+                ListUtils.SplitListByItemWeightage(itemNames.WhereNN().ToList(), t => 1, 100),
                 ns => GetCloudPropertiesByNameInto(returnList, ns, propertyType, ignoreCase), 2).ConfigureAwait(false);
 
             return returnList;
@@ -373,7 +373,7 @@ namespace Soap.CloudProperties
                     }
                     else if (cloudProperty.PropertyType == (int)PropertyType.LineStyle)
                     {
-                        elementCloudProperty = LineStylesAdapter.GetCloudPropertyForRevitLineStyle(document.GetCategoryOrNull(element), documentEntityManager);
+                        elementCloudProperty = LineStylesAdapter.GetCloudPropertyForRevitLineStyle(RevitUtils.GetCategoryOrNull(document, element), documentEntityManager);
                     }
                     else if (cloudProperty.PropertyType == (int)PropertyType.LinePattern)
                     {
@@ -902,7 +902,7 @@ namespace Soap.CloudProperties
 
             // Items checked out by other users are skipped, because their elements cannot be
             // edited in a workshared model.
-            List<IPropertyItem> checkedOutProperties = allEntityWOSyncCookie.Where(x => !document.IsCheckedoutByOthers(x.GetElementOrCategoryId())).ToList();
+            List<IPropertyItem> checkedOutProperties = allEntityWOSyncCookie.Where(x => !RevitUtils.IsCheckedoutByOthers(document, x.GetElementOrCategoryId())).ToList();
             if (allEntityWOSyncCookie != null && allEntityWOSyncCookie.Any())
             {
                 if (cloudPropertyList == null)
@@ -962,7 +962,7 @@ namespace Soap.CloudProperties
 
                     // Only elements this user managed to check out get the cookie. The others are
                     // silently left unlinked.
-                    var checkedOutElements = document.TryCheckoutElements(elementWithGuidList.Select(x => x.Item1.Id));
+                    var checkedOutElements = RevitUtils.TryCheckoutElements(document, elementWithGuidList.Select(x => x.Item1.Id));
 
                     totalCount = checkedOutElements?.Count() ?? 0;
                     if (totalCount > 0)
@@ -1104,7 +1104,7 @@ namespace Soap.CloudProperties
 
             // Only newly added items with a cookie qualify, and only when no other user holds
             // their element.
-            var allWithValidGuid = allSyncedEntities.Where(x => x.IsNewlyAddedItem && !string.IsNullOrEmpty(x.SyncCookieGuid)).Where(x => !document.IsCheckedoutByOthers(x.GetElementOrCategoryId())).ToList();
+            var allWithValidGuid = allSyncedEntities.Where(x => x.IsNewlyAddedItem && !string.IsNullOrEmpty(x.SyncCookieGuid)).Where(x => !RevitUtils.IsCheckedoutByOthers(document, x.GetElementOrCategoryId())).ToList();
 
             if (allWithValidGuid != null && allWithValidGuid.Any())
             {
@@ -1188,7 +1188,7 @@ namespace Soap.CloudProperties
                                 }
                             }
 
-                            var checkedOutElements = document.TryCheckoutElements(revitElementSyncRelType.Select(x => x.Item1.GetElementOrCategoryId()).ToList());
+                            var checkedOutElements = RevitUtils.TryCheckoutElements(document, revitElementSyncRelType.Select(x => x.Item1.GetElementOrCategoryId()).ToList());
 
                             totalCount = checkedOutElements?.Count() ?? 0;
 

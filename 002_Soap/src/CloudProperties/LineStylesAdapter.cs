@@ -148,7 +148,7 @@ namespace Soap.CloudProperties
 
             // Only built-in categories carry an id, which UpdateBuiltInLineStyleNames later uses
             // to refresh the localized name.
-            if (lineStyleCategory.Id.IsValidBuiltInCategory())
+            if (RevitUtils.IsValidBuiltInCategory(lineStyleCategory.Id))
             {
                 builtInCategoryId = lineStyleCategory.Id.GetIdValue();
             }
@@ -156,7 +156,7 @@ namespace Soap.CloudProperties
             var um = new CloudProperty
             {
                 PropertyType = (int)MelreNix.Model.PropertyType.LineStyle,
-                PropertyBasicInfo = new PropertyBasicInfo(lineStyleCategory?.Name),
+                PropertyBasicInfo = new PropertyBasicInfo { PropertyName = lineStyleCategory?.Name },
                 LineStyleDetails = new LineStylePropertyDetails()
                 {
                     LineWeight = weight,
@@ -299,11 +299,11 @@ namespace Soap.CloudProperties
                 foreach (var lineStyle in lineStyles?.Where(x => x != null && x.LineStyleDetails?.BuiltInCategoryId != null))
                 {
                     var id = (long)lineStyle.LineStyleDetails.BuiltInCategoryId;
-                    if (lineStyle.PropertyBasicInfo != null && lineStyle.LineStyleDetails.IsValidBuiltInCategory())
+                    if (lineStyle.PropertyBasicInfo != null && RevitUtils.IsValidBuiltInCategory(lineStyle.LineStyleDetails))
                     {
                         // The name is replaced with the document's label for the built-in
                         // category.
-                        lineStyle.PropertyBasicInfo.PropertyName = revitDocument.GetLabelFor((BuiltInCategory)id);
+                        lineStyle.PropertyBasicInfo.PropertyName = RevitUtils.GetLabelFor(revitDocument, (BuiltInCategory)id);
                     }
                 }
             }

@@ -409,7 +409,7 @@ namespace Soap.CloudProperties
 
         private static int? GetSystemFamilyKind(string familyName)
         {
-            var guardianKind = familyName.GetGuardianPropertyKindEnum();
+            var guardianKind = RevitUtils.GetGuardianPropertyKindEnum(familyName);
             return (int?)guardianKind;
         }
 

@@ -68,7 +68,7 @@ namespace Soap.CloudProperties
                     PropertyName = parameterFilterElement?.Name ?? null,
                     IsDeleted = false
                 },
-                PropertyType = (int?)Soap.Mapping.ClientModel.PropertyType.ViewFilter,
+                PropertyType = (int?)MelreNix.Model.PropertyType.ViewFilter,
                 ViewFilterDetails = GetViewFilterPropertyDetails(document, parameterFilterElement),
                 ParameterCollection = new()
             };
@@ -608,7 +608,7 @@ namespace Soap.CloudProperties
                 guardianFilterRuleSet = CreateDefaultGuardianFilterRuleSet(categories);
             else if (elementFilter is LogicalAndFilter logicalAndFilter)
             {
-                filterRuleSetType = (int)FilterRuleSetType.Logical_And;
+                filterRuleSetType = (int)FilterRuleSetType.LogicalAnd;
                 elementFilters = logicalAndFilter.GetFilters();
             }
             else if (elementFilter is LogicalOrFilter logicalOrFilter)
@@ -654,7 +654,7 @@ namespace Soap.CloudProperties
             var categoryId = GetCategoryId(categories);
             GuardianFilterRuleSet guardianFilterRuleSet = new GuardianFilterRuleSet()
             {
-                FilterRuleSetType = (int)FilterRuleSetType.Logical_And
+                FilterRuleSetType = (int)FilterRuleSetType.LogicalAnd
             };
             guardianFilterRuleSet.FilterRules = new List<GuardianFilterRule>()
             {
@@ -1655,7 +1655,7 @@ namespace Soap.CloudProperties
                     // A parameter is treated as shared either when it is marked shared or when the
                     // document element is a SharedParameterElement, even if the stored type says
                     // otherwise.
-                    if (propertyAssociation.AssociatedPropertyType == (int)Soap.Mapping.ClientModel.PropertyType.SharedParameter ||
+                    if (propertyAssociation.AssociatedPropertyType == (int)MelreNix.Model.PropertyType.SharedParameter ||
                         sharedParameter != null)
                     {
                         allRegisteredPropertyItems = documentEntityManager?.SharedParameter_All;
@@ -1689,10 +1689,10 @@ namespace Soap.CloudProperties
                         switch (matchingPropItemInDocument.PropertyType)
                         {
                             case MelreNix.Model.PropertyType.SharedParameter:
-                                guardianModelPropertyType = (int)Soap.Mapping.ClientModel.PropertyType.SharedParameter;
+                                guardianModelPropertyType = (int)MelreNix.Model.PropertyType.SharedParameter;
                                 break;
                             case MelreNix.Model.PropertyType.ProjectParameter:
-                                guardianModelPropertyType = (int)Soap.Mapping.ClientModel.PropertyType.ProjectParameter;
+                                guardianModelPropertyType = (int)MelreNix.Model.PropertyType.ProjectParameter;
                                 break;
                         }
                         // Any other PropertyType leaves the association type null.
@@ -1718,7 +1718,7 @@ namespace Soap.CloudProperties
                 IEnumerable<IPropertyItem> allRegisteredPropertyItems;
                 // Any type other than shared, including null, is searched among the project
                 // parameters.
-                if (propertyAssociation.AssociatedPropertyType == (int)Soap.Mapping.ClientModel.PropertyType.SharedParameter)
+                if (propertyAssociation.AssociatedPropertyType == (int)MelreNix.Model.PropertyType.SharedParameter)
                 {
                     allRegisteredPropertyItems = documentEntityManager?.SharedParameter_All;
                 }
@@ -1733,7 +1733,7 @@ namespace Soap.CloudProperties
 
                 if (matchingPropItemInCloud != null)
                 {
-                    propertyAssociation.SetAssociatedProperty(matchingPropItemInCloud.GuardianPropertyRepresentation);
+                    propertyAssociation.SetAssociatedProperty(matchingPropItemInCloud.GuardianPropertyRepresentation, matchingPropItemInCloud.GuardianPropertyRepresentation.CloudPropertyGuid);
 
                     ((GuardianFilterRule)propertyAssociation).AssociatedProperty =
                         matchingPropItemInCloud.GuardianPropertyRepresentation;

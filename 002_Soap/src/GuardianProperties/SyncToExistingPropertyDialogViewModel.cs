@@ -579,7 +579,7 @@ namespace Soap.GuardianProperties
 				MainPropertyItems = primaryPropertyItem.Context.DocumentEntityManager.SystemFamilies_InScope;
 				// System family candidates are matched to the primary by the kind parsed from
 				// their parent name.
-				counterPartItemsAvailable = counterPartItemsAvailable.Where(x => x.UniversalPropertyInfo.ParentName.GetGuardianPropertyKindEnum() == primaryCloudProperty.SystemFamilyTypeDetails.GuardianPropertyKind);
+				counterPartItemsAvailable = counterPartItemsAvailable.Where(x => RevitUtils.GetGuardianPropertyKindEnum(x.UniversalPropertyInfo.ParentName) == primaryCloudProperty.SystemFamilyTypeDetails.GuardianPropertyKind);
 			}
 
 			// Sync data for the in-scope project items is filled before PrimaryPropertyItem is
@@ -886,7 +886,7 @@ namespace Soap.GuardianProperties
 				// isMatchPresnt stays false when no item is selected. The IsDuplicate result
 				// becomes the IsSelected state of the item passed on.
 				if (itemToSync != null)
-					isMatchPresnt = CloudProperty.IsDuplicate(this.PrimaryPropertyItem.GuardianPropertyRepresentation, itemToSync.GuardianPropertyRepresentation);
+					isMatchPresnt = CloudProperty.IsDuplicate(this.PrimaryPropertyItem.GuardianPropertyRepresentation, itemToSync.GuardianPropertyRepresentation, SyncDataProvider?.RevitDocument?.IsFamilyDocument == true);
 
 				var automaticPropertySyncInfo = new List<PropertyItemSyncInfo>();
 				automaticPropertySyncInfo.Add(new PropertyItemSyncInfo

@@ -42,7 +42,7 @@ namespace Soap.ProjectProperties
             {
                 try
                 {
-                    (CollectionViewSource.GetDefaultView(this.dimensionEqualityFormulaDataGrid.ItemsSource) as CollectionView).RefreshIfNotDeferred();
+                    SoapCommonUtils.RefreshIfNotDeferred(CollectionViewSource.GetDefaultView(this.dimensionEqualityFormulaDataGrid.ItemsSource) as CollectionView);
                 }
                 catch (Exception ex) { DiagnosticLogging.Instance.LogException(ex, "Ex while refreshing list"); }
             }

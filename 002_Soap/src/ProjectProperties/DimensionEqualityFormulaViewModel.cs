@@ -267,8 +267,8 @@ namespace Soap.ProjectProperties
                 {
                     // Only distance and area entries carry unit formatting; other types are added
                     // without format options.
-                    case ParameterLabelType.FormattedLinearDistance:
-                    case ParameterLabelType.FormattedAreaDistance:
+                    case ParameterLabelType.LengthOfSegment:
+                    case ParameterLabelType.TotalLength:
                         newLabelparameter.ValidFormatOption = true;
                         newLabelparameter.FormatOptionDetails = new FormatOptionInfo();
                         Units revitUnits = null;

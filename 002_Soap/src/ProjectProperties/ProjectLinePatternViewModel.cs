@@ -94,7 +94,7 @@ public partial class ProjectLinePatternViewModel : ViewModelBase
         if (performInitOperations) {
             SyncedCloudPropertyState = CloudPropertyHelper.CleanupInvalidCloudPropertyCookies(RevitDocument,
                 Context.GuardianContext.WorkspaceInfo.WorkspaceGuid, ListUtils.New(PropertyType.LinePattern),
-                syncedCloudPropertyState: null, docEntityManager: null);
+                syncedPropertyState: null, documentEntityManager: null);
             fetchHistoryInBatchesAsync(AllLinePatternsInScope?.ToList());
         }
 
@@ -406,9 +406,9 @@ public partial class ProjectLinePatternViewModel : ViewModelBase
 
         // Changesets still buffered locally are included so recent edits appear before they reach
         // the server.
-        var HistoryBehavior = new StandardHistoryBehavior(ownerWindow: ownerWindow) {
+        var HistoryBehavior = new StandardHistoryBehavior(propertyExplorerViewModel: null, ownerWindow: ownerWindow) {
             DocumentWrapper = gpm.MainDocumentWrapper,
-            InMemoryChangesets = AnalyticsStorageHelper.GetBufferredChangesets(projectCookie)?
+            InMemoryChangesets = AnalyticsStorageHelper.GetBufferredChangesets(projectCookie, false, false)?
                 .Select(x => (IChangeset)x).ToList()
         };
         var HistoryDataProvider = new ProjectHistoryDataProvider(null, ownerWindow,
@@ -451,7 +451,7 @@ public partial class ProjectLinePatternViewModel : ViewModelBase
     {
         if (AllLinePatternsInProject?.Any() == true)
         {
-            var populateTask = SyncDataProvider.PopulateSyncItems(AllLinePatternsInProject);
+            var populateTask = SyncDataProvider.PopulateSyncItems(AllLinePatternsInProject, false);
             if (populateTask != null)
                 await populateTask.ConfigureAwait(false);
             // update the items that are matched to a deleted cloud property
@@ -473,7 +473,7 @@ public partial class ProjectLinePatternViewModel : ViewModelBase
                             // The replacement is added to the cloud bag only for a
                             // ProjectToCloudSyncDataProvider; other providers pass null to
                             // Set_IsInSync.
-                            var cloudItemInBag = (SyncDataProvider as ProjectToCloudSyncDataProvider)?.CloudDEM?.AddEntityToBag(replacedProperty);
+                            var cloudItemInBag = (SyncDataProvider as ProjectToCloudSyncDataProvider)?.CloudDEM?.AddEntityToBag(replacedProperty, true, false, false);
                             item.Set_IsInSync(cloudItemInBag, false, false, false, true);
                         }
                     }

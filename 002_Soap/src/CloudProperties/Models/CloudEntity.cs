@@ -229,7 +229,7 @@ namespace Soap.CloudProperties.Models
             {
                 if (PropertyType == MelreNix.Model.PropertyType.SystemFamily)
                 {
-                    Soap.Models.Factory.ManageGuardianParameterFactory.UpdateParameter(this, newParameterValue, dropDownSelectionItem);
+                    Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.UpdateParameterValue(this, newParameterValue, dropDownSelectionItem);
                 }
             }
         }

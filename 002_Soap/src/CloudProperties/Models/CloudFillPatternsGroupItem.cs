@@ -218,7 +218,7 @@ namespace Soap.CloudProperties.Models
                                 // this call creates if the thread has none.
                                 System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(() =>
                                 {
-                                    destEntity = cloudProcessingManager.ProcessingContext.DocumentEntityManager.AddEntityToBag(destElement, true) as CloudEntity;
+                                    destEntity = cloudProcessingManager.ProcessingContext.DocumentEntityManager.AddEntityToBag(destElement, true, false, false) as CloudEntity;
                                 });
 
                                 // If the bag does not return a CloudEntity, the deletion still

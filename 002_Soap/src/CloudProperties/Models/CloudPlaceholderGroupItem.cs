@@ -22,7 +22,7 @@ namespace Soap.CloudProperties.Models
                 // VisualTree is notified only on a real change.
                 if (Equals(visualTree, value)) return;
                 visualTree = value;
-                OnAppPropertyChanged(nameof(VisualTree));
+                RefreshProperty(nameof(VisualTree));
             }
         }
         /// <summary>

@@ -224,15 +224,15 @@ namespace Soap.CloudProperties.Models
                                                                             ownerWindow,
                                                                             out hasUserConfirmedMappingStandpoint,
                                                                             processingOptions,
-                                                                            new IPropertyItem[] { entityToRename }.New());
+                                                                            ListUtils.New<IPropertyItem>(entityToRename));
                 }
                 if (replaceInBatch)
                 {
                     var processingResult = (ProcessingResult)PropertyProcessingContextFactory
-                                                                        .Create(Context).Process_CloudProperties(processingOptions: processingOptions,
-                                                                                                    guardianPropertyManager: Context.GuardianPropertyManager,
-                                                                                                    new[] { entityToRename }.New(),
-                                                                                                    useSessionErrorCache: false, ownerWindow: AssociatedView.GetWindow());
+                                                                        .Create(Context).Process_CloudProperties(processingOptions,
+                                                                                                    Context.GuardianPropertyManager,
+                                                                                                    ListUtils.New(entityToRename),
+                                                                                                    ownerWindow: AssociatedView.GetWindow());
 
                     // This can be null when processing returns no result. The history call below
                     // passes null through the conditional chain in that case.
@@ -255,8 +255,8 @@ namespace Soap.CloudProperties.Models
             // Usage counts are computed only for the given properties before they are read below.
             // Without this call PropertyUsageCount may be stale or zero.
             context.DocumentEntityManager.EnsureUsageForGivenProperties(ownerWindow,
-                                                ensureUsageForAll: false,
-                                                explicitlyTriggeredByUser: false,
+                                                false,
+                                                false,
                                                 propertyItems,
                                                 context.ElementRelationStore,
                                                 context.DocumentEntityManager,
@@ -322,9 +322,9 @@ namespace Soap.CloudProperties.Models
                 var processingOptions = ProcessingOptions.Create_Sync(processName);
 
                 var processingResult = (ProcessingResult)PropertyProcessingContextFactory
-                                                                    .Create(context).Process_CloudProperties(processingOptions: processingOptions,
-                                                                                                guardianPropertyManager: context.GuardianPropertyManager, entitiesToDelete,
-                                                                                                    useSessionErrorCache: false, ownerWindow: associatedWindow.GetWindow());
+                                                                    .Create(context).Process_CloudProperties(processingOptions,
+                                                                                                context.GuardianPropertyManager, entitiesToDelete,
+                                                                                                    ownerWindow: associatedWindow.GetWindow());
 
                 // On success the changeset list can still be null when processing gives no result.
                 // Callers check for null before using it.
@@ -389,7 +389,7 @@ namespace Soap.CloudProperties.Models
             // By default only the clicked item is changed. If it is part of a multi-selection, the
             // whole selection is changed instead. A click outside the selection affects only the
             // clicked item.
-            var paramList = new[] { param as IPropertyItem }.New();
+            var paramList = ListUtils.New(param as IPropertyItem);
             if (selectedPropertyItems?.Count > 1 && selectedPropertyItems.Contains(propertyItem))
             {
                 paramList = selectedPropertyItems;
@@ -505,8 +505,7 @@ namespace Soap.CloudProperties.Models
                 {
                     masterCollection?.Add(newRecord);
                 }
-                // A null propertyItems list marks the call as coming from the background.
-                var propertyItem = Context.DocumentEntityManager.AddEntityToBag(newRecord, fromBackground: propertyItems == null, forceExecution: false, fromSync: false, restrictSync: false);
+                var propertyItem = Context.DocumentEntityManager.AddEntityToBag(newRecord, true, false, false);
                 if (propertyItem != null)
                 {
                     newlyAddedPropertyItems.Add(propertyItem);
@@ -640,7 +639,7 @@ namespace Soap.CloudProperties.Models
                     {
                         continue;
                     }
-                    var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudLinePattern, fromBackground: propertyItems == null, forceExecution: false, fromSync: false, restrictSync: false);
+                    var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudLinePattern, true, false, false);
                     if (propertyItem != null)
                     {
                         associatedPropertyItems.Add(propertyItem);
@@ -655,7 +654,7 @@ namespace Soap.CloudProperties.Models
                 {
                     continue;
                 }
-                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudFillPattern, fromBackground: propertyItems == null, forceExecution: false, fromSync: false, restrictSync: false);
+                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudFillPattern, true, false, false);
                 if (propertyItem != null)
                 {
                     associatedPropertyItems.Add(propertyItem);
@@ -669,7 +668,7 @@ namespace Soap.CloudProperties.Models
                 {
                     continue;
                 }
-                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudSharedParameter, fromBackground: propertyItems == null, forceExecution: false, fromSync: false, restrictSync: false);
+                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudSharedParameter, true, false, false);
                 if (propertyItem != null)
                 {
                     associatedPropertyItems.Add(propertyItem);
@@ -683,7 +682,7 @@ namespace Soap.CloudProperties.Models
                 {
                     continue;
                 }
-                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudProjectParameter, fromBackground: propertyItems == null, forceExecution: false, fromSync: false, restrictSync: false);
+                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudProjectParameter, true, false, false);
                 if (propertyItem != null)
                 {
                     associatedPropertyItems.Add(propertyItem);

@@ -28,6 +28,7 @@ using Soap.ClientModel.SystemFamilyKinds;
 using Soap.RevitKnowledgebase;
 using Soap.Revit.Applications;
 using MelreNix.Analytics.POCO;
+using ChangeType = MelreNix.Analytics.POCO.ChangeType;
 using MelreNix.Model;
 using Soap.Utils;
 using Soap.VisualHierarchy;
@@ -640,7 +641,7 @@ namespace Soap.CloudProperties
             // The provider gets NewChangesetArrived as its callback and is then handed to the
             // behavior. Both must be set before history loading starts.
             HistoryBehavior = new StandardHistoryBehavior(this, ownerWindow);
-            HistoryDataProvider = new CloudHistoryDataProvider(allCloudPropertiesContext: this, ownerWindow: ownerWindow, NewChangesetArrived);
+            HistoryDataProvider = new CloudHistoryDataProvider(vm: this, ownerWindow: ownerWindow, NewChangesetArrived);
             HistoryBehavior.HistoryDataProvider = HistoryDataProvider;
         }
 
@@ -665,7 +666,7 @@ namespace Soap.CloudProperties
         {
             // Shows the layer dialog. On OK it pushes the chosen layers to the manager and
             // persists them only if the manager accepts them. Returns true only in that case.
-            MapsetsSelectionViewModel mapsetsSelectionViewModel = new MapsetsSelectionViewModel(SelectedMapsets);
+            MapsetsSelectionViewModel mapsetsSelectionViewModel = new MapsetsSelectionViewModel(SelectedMapsets, null);
             MapsetsSelectionView mapsetsSelectionView = new MapsetsSelectionView(AssociatedWindow.GetWindow());
 
             mapsetsSelectionViewModel.View = mapsetsSelectionView;
@@ -679,7 +680,7 @@ namespace Soap.CloudProperties
             if (mapsetsSelectionView.DialogResult == true)
             {
                 SelectedMapsets = mapsetsSelectionViewModel.SelectedMapsets;
-                if (GPM.UpdateSecondaryMapsets(GetDestinationMappingset(), updateMainWindow: true))
+                if (GPM.UpdateSecondaryMapsets(GetDestinationMappingset()))
                 {
                     SaveMapsetSelection();
                     return true;
@@ -1763,7 +1764,7 @@ namespace Soap.CloudProperties
 
         public void FilterHistoryStack()
         {
-            HistoryBehavior?.FilterHistoryStack();
+            HistoryBehavior?.FilterHistoryStack(ProjectCookie);
         }
 
         public void RefreshHistoryTabSelection()
@@ -1778,7 +1779,7 @@ namespace Soap.CloudProperties
             this.InitPropertiesAsync(ownerWindow, null).ConfigureAwait(false);
 
             var cfg = Context.GuardianContext?.WorkspaceInfo?.WorkspaceGuid;
-            CloudPropertyHelper.CleanupInvalidCloudPropertyCookies(ActiveRevitDocument,cfg, new List<PropertyType>() { SelectedPropertyType.Value }, manualProperties: null, null, SyncDataProvider?.CounterpartDEM);
+            CloudPropertyHelper.CleanupInvalidCloudPropertyCookies(ActiveRevitDocument,cfg, new List<PropertyType>() { SelectedPropertyType.Value }, loadedCloudProperties: null, null, SyncDataProvider?.CounterpartDEM);
         }
 
         public void HandleTreeNodeExpanded(Window ownerWindow = null)
@@ -1906,13 +1907,13 @@ namespace Soap.CloudProperties
 
                     if (propertiesToProcess?.Any() == true)
                     {
-                            ownerWindow = ownerWindow.IsNull() && (this != null) ? this.AssociatedWindow?.GetWindow() : null;
+                            ownerWindow = ownerWindow == null && (this != null) ? this.AssociatedWindow?.GetWindow() : null;
 
                             this.EnsureCounterpartBagIsComplete(propertyType);
 
                         if (this.CloudGPM.SyncDataProvider != null)
                         {
-                            await this.CloudGPM.SyncDataProvider.PopulateSyncItems(propertiesToProcess.OrderBy(x => x.Caption), loadFresh: false);
+                            await this.CloudGPM.SyncDataProvider.PopulateSyncItems(propertiesToProcess.OrderBy(x => x.Caption), false);
                         }
 
                         // Preview images are requested in batches so the whole list is not fetched
@@ -1975,7 +1976,7 @@ namespace Soap.CloudProperties
                     }
 
                     CloudPropertyOperations.EnsureNewCloudAssociatedPropertiesInDocumentLoader(null, associatedCloudPropertyGuidList,
-                        this.CloudDocument, this.UIDispatcher, this.Context, this.SyncDataProvider, multiLevelExpand: false);
+                        this.CloudDocument, this.UIDispatcher, this.Context, this.SyncDataProvider);
                 }
 
             }
@@ -2056,7 +2057,7 @@ namespace Soap.CloudProperties
             // saved or not deleted. SaveMappingRulesLater starts a save without awaiting it.
             if (Context?.GuardianPropertyManager?.SessionMappingSet?.SecondaryMappingSets?.Where(x => x != null)?.SelectMany(x => x.GetPermanentMappingList())?.Any(x => x != null && !x.IsOneTimeMapping && x.IsModelDirty && /*mapping with value is never saved, named*/ (x.MappingId > 0 || x.IsDeleted != true) /*not deleted mapping. required for when all layers are removed*/) == true)
             {
-                MappingPromptResult = MappingPromptActionDialog.ShowMappingPromptActionDialog(AssociatedWindow.GetWindow(), showHybridModeOption: false, showProjectProperty: false);
+                MappingPromptResult = MappingPromptActionDialog.ShowMappingPromptActionDialog(AssociatedWindow.GetWindow());
                 if (MappingPromptResult == MappingPromptAction.SaveMappingRulesLater)
                 {
                     SaveMapping().ConfigureAwait(false);
@@ -2109,7 +2110,7 @@ namespace Soap.CloudProperties
         /// </summary>
         private async Task SaveMapping()
         {
-            await Context.GuardianPropertyManager.SaveMappingAsync(withFreshData: false).ConfigureAwait(false);
+            await Context.GuardianPropertyManager.SaveMappingAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -2138,7 +2139,7 @@ namespace Soap.CloudProperties
             // expanded.
             var context = new PropertyDisplayContext { HideLeafLevelItems = true };
 
-            var topLevelPropertyHierarchyItem = new PropertyHierarchyItem(propertyTypeGroup, context, addToParent: true);
+            var topLevelPropertyHierarchyItem = new PropertyHierarchyItem(propertyTypeGroup, context, true);
 
             if (topLevelPropertyHierarchyItem.Children == null)
             {
@@ -2174,7 +2175,7 @@ namespace Soap.CloudProperties
 
             var context = new PropertyDisplayContext { HideLeafLevelItems = true };
 
-            var topLevelPropertyHierarchyItem = new PropertyHierarchyItem(propertyTypeGroup, context, addToParent: true);
+            var topLevelPropertyHierarchyItem = new PropertyHierarchyItem(propertyTypeGroup, context, true);
 
             if (topLevelPropertyHierarchyItem.Children == null)
             {
@@ -2199,7 +2200,7 @@ namespace Soap.CloudProperties
                 return;
             }
 
-            var item = new PropertyHierarchyItem(iPropertyItem, displayContext, addToParent: true)
+            var item = new PropertyHierarchyItem(iPropertyItem, displayContext, true)
             {
                 IsExpanded = true,
                 Parent = topLevelPropertyHierarchyItem,

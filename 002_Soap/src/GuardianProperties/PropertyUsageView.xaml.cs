@@ -1,0 +1,16 @@
+using System.Windows;
+using Soap.Windows;
+
+namespace Soap.GuardianProperties
+{
+    /// <summary>
+    /// Interaction logic for PropertyUsageView.xaml
+    /// </summary>
+    public partial class PropertyUsageView : SoapWindow
+    {
+        public PropertyUsageView(Window parentWindow) : base(parentWindow, false, true, true, false, false, false, false)
+        {
+            InitializeComponent();
+        }
+    }
+}
