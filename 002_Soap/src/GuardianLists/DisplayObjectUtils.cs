@@ -21,9 +21,9 @@ namespace Soap.GuardianLists
         public static List<IDisplayObject> GetGuardianListFromElements(IEnumerable<Element> elementList, string prefix = null, bool useElementNameAsValue = false)
         {
             return useElementNameAsValue ?
-                elementList.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{prefix ?? String.Empty}{x.Name}"))).ToList()
+                elementList.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{prefix ?? String.Empty}{x.Name}"))).ToList<IDisplayObject>()
             :
-                elementList.Select(x => ElementBasedDisplayObject.Create(x, prefix)).ToList();
+                elementList.Select(x => ElementBasedDisplayObject.Create(x, prefix)).ToList<IDisplayObject>();
 
         }
 
@@ -33,22 +33,22 @@ namespace Soap.GuardianLists
         /// </summary>
         public static List<IDisplayObject> GetGuardianListFromLoadCases(IEnumerable<LoadCase> loadCases)
         {
-            return loadCases.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{x.Name} ({x.Number})"))).ToList();
+            return loadCases.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{x.Name} ({x.Number})"))).ToList<IDisplayObject>();
         }
 
         public static List<IDisplayObject> GetGuardianListFromInsulationMaterials(IEnumerable<InsulationMaterial> insulationMaterials)
         {
-            return insulationMaterials.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, x.Name))).ToList();
+            return insulationMaterials.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, x.Name))).ToList<IDisplayObject>();
         }
 
         public static List<IDisplayObject> GetGuardianListFromConductorMaterials(IEnumerable<ConductorMaterial> conductorMaterials)
         {
-            return conductorMaterials.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, x.Name))).ToList();
+            return conductorMaterials.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, x.Name))).ToList<IDisplayObject>();
         }
 
         public static List<IDisplayObject> GetGuardianListFromTemperatureRatings(IEnumerable<TemperatureRating> temperatureRatings)
         {
-            return temperatureRatings.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, x.Name))).ToList();
+            return temperatureRatings.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, x.Name))).ToList<IDisplayObject>();
         }
 
         /// <summary>
@@ -58,9 +58,9 @@ namespace Soap.GuardianLists
         public static List<IDisplayObject> GetGuardianListFromRebarCoverType(IEnumerable<RebarCoverType> elementList, Units units, ForgeTypeId specTypeId, bool isCalculatedParameter, string prefix = null, bool useElementNameAsValue = false)
         {
             return useElementNameAsValue ?
-                elementList.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{prefix ?? String.Empty}{x.Name} <{SoapCommonUtils.RevitConvertUnitToString(units, specTypeId, x.CoverDistance, false, isCalculatedParameter, false)}>"))).ToList()
+                elementList.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{prefix ?? String.Empty}{x.Name} <{SoapCommonUtils.RevitConvertUnitToString(units, specTypeId, x.CoverDistance, false, isCalculatedParameter, false)}>"))).ToList<IDisplayObject>()
             :
-                elementList.Select(x => ElementBasedDisplayObject.Create(x, prefix)).ToList();
+                elementList.Select(x => ElementBasedDisplayObject.Create(x, prefix)).ToList<IDisplayObject>();
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Soap.GuardianLists
         /// </summary>
         public static List<IDisplayObject> GetGuardianListFromElementTypes(IEnumerable<ElementType> elementTypeList, string separatorStart, string separatorEnd)
         {
-            return elementTypeList.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{x.FamilyName}s{(x.FamilyName == x.Name ? String.Empty : $"{separatorStart ?? String.Empty}{x.Name}{separatorEnd ?? String.Empty}")}"))).ToList();
+            return elementTypeList.Select(x => KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(x.Name, $"{x.FamilyName}s{(x.FamilyName == x.Name ? String.Empty : $"{separatorStart ?? String.Empty}{x.Name}{separatorEnd ?? String.Empty}")}"))).ToList<IDisplayObject>();
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Soap.GuardianLists
 
             var pairs = idTextPairs.Select(x => KeyValueBasedDisplayObject.Create(x));
 
-            return pairs is null ? null : pairs.ToList();
+            return pairs is null ? null : pairs.ToList<IDisplayObject>();
         }
 
         internal static List<IDisplayObject> GetGuardianListFromStringList(List<string> stringList)
@@ -192,7 +192,7 @@ namespace Soap.GuardianLists
 
             var pairs = stringList.Select(x => StringDisplayObject.Create(x));
 
-            return pairs is null ? null : pairs.ToList();
+            return pairs is null ? null : pairs.ToList<IDisplayObject>();
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace Soap.GuardianLists
         /// </summary>
         public static List<IDisplayObject> GetGuardianListFromWorksets(IEnumerable<Workset> elementList, string prefix = null)
         {
-            return elementList.Select(x => KeyValueBasedDisplayObject.Create(new KeyValuePair<int, string>(x.Id.IntegerValue, x.Name))).ToList();
+            return elementList.Select(x => KeyValueBasedDisplayObject.Create(new KeyValuePair<int, string>(x.Id.IntegerValue, x.Name))).ToList<IDisplayObject>();
         }
     }
 }

@@ -1,6 +1,9 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
+using Soap.Extensions;
+using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
+using Soap.RevitKnowledgebase.Tuples;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,5 +113,88 @@ namespace Soap.LoadIntersepter.RevitKnowledgebase
             Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(BuiltInCategory.OST_ProfileFamilies).WhereElementIsElementType());
         public static IEnumerable<FamilySymbol> GetRebarTags(Document document) =>
             Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(BuiltInCategory.OST_RebarTags).WhereElementIsElementType());
+
+        public static IEnumerable<FamilySymbol> GetSpotSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_SpotElevSymbols);
+        public static IEnumerable<FamilySymbol> GetGridSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_GridHeads);
+        public static IEnumerable<FamilySymbol> GetLevelSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_LevelHeads);
+        public static IEnumerable<FamilySymbol> GetSectionHeads(Document document) => SymbolsOf(document, BuiltInCategory.OST_SectionHeads);
+        public static IEnumerable<FamilySymbol> GetElevationMarks(Document document) => SymbolsOf(document, BuiltInCategory.OST_ElevationMarks);
+        public static IEnumerable<FamilySymbol> GetCalloutHeads(Document document) => SymbolsOf(document, BuiltInCategory.OST_CalloutHeads);
+        public static IEnumerable<FamilySymbol> GetReferenceViewerSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_ReferenceViewerSymbol);
+        public static IEnumerable<FamilySymbol> GetViewportLabels(Document document) => SymbolsOf(document, BuiltInCategory.OST_ViewportLabel);
+
+        private static IEnumerable<FamilySymbol> SymbolsOf(Document document, BuiltInCategory category) =>
+            Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(category).WhereElementIsElementType());
+
+        public static IEnumerable<ImageType> GetAllRasterImages(Document document) => OfClass<ImageType>(document);
+        public static IEnumerable<PointCloudType> GetPointClouds(Document document) => OfClass<PointCloudType>(document);
+
+        /// <summary>System family types whose family name is the given one.</summary>
+        public static IEnumerable<ElementType> GetAllSystemFamilyTypesByFamilyName(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, string familyName = null) =>
+            GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager, incomingOnly).Where(x => x.FamilyName == familyName);
+
+        public static IEnumerable<ElementType> GetAllViewportTypes(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
+            GetAllSystemFamilyTypesByFamilyName(document, isMainDocument, documentEntityManager, incomingOnly, Properties.Resources.Revit_SystemFamily_Viewport);
+
+        /// <summary>
+        /// The types of one kind: raster images are image types, every other kind is the system
+        /// family whose name the kind's description gives.
+        /// </summary>
+        public static IEnumerable<ElementType> GetSystemFamiliesBaseOnType(Document document, GuardianPropertyKinds guardianPropertyKind) =>
+            guardianPropertyKind == GuardianPropertyKinds.RasterImage
+                ? GetAllRasterImages(document)
+                : GetAllSystemFamilyTypesByFamilyName(document, true, null, false, guardianPropertyKind.GetDescription());
+
+        /// <summary>The model elements a workset can hold: placed, not view-specific, of a model category.</summary>
+        public static IEnumerable<Element> GetProjectElementsForWorksetManager(Document document) =>
+            Collect<Element>(document, null, false, null, c => c.WhereElementIsNotElementType()
+                .Where(x => !x.ViewSpecific && x.Category?.CategoryType == CategoryType.Model));
+
+        /// <summary>The elements or categories of one property type, as the store lists them.</summary>
+        public static IEnumerable<object> GetPropertyElementOrCategorysByPropertyType(Document document, bool isMainDocument, DocumentEntityManagerBase documentEntityManager, PropertyType propertyType, bool incomingOnly = false)
+        {
+            switch (propertyType)
+            {
+                case PropertyType.ExternalFamily: return GetAllExternalFamily(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.SharedParameter: return GetAllSharedParameters(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.ProjectParameter: return GetAllProjectParameters(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.Material: return Collect<Material>(document, documentEntityManager, incomingOnly, PropertyType.Material, c => c.OfClass(typeof(Material)));
+                case PropertyType.FillPattern: return GetAllFillPatterns(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.LinePattern: return GetAllLinePatterns(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.Subcategory: return GetAllSubcategories(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.LineStyle: return GetAllLineStyles(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.ViewTemplate: return GetAllViewTemplates(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.ViewFilter: return GetAllViewFilters(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.LoadClassification: return GetAllLoadClassifications(document, isMainDocument, documentEntityManager, incomingOnly);
+                case PropertyType.SystemFamilyType: return GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager, incomingOnly);
+                default: return Enumerable.Empty<object>();
+            }
+        }
+
+        /// <summary>Views (templates too) whose graphics can be overridden; all of them when none are given.</summary>
+        private static IEnumerable<View> OverridableViews(Document document, IEnumerable<View> views) =>
+            (views ?? OfClass<View>(document)).Where(x => x != null && x.AreGraphicsOverridesAllowed());
+
+        /// <summary>The element overrides each given view (not template) holds for the elements it shows.</summary>
+        public static IEnumerable<ElementVisibilityGraphicsOverrideTuple> GetViewSpecificElementOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null) =>
+            OverridableViews(document, views).Where(x => !x.IsTemplate)
+                .SelectMany(view => new FilteredElementCollector(document, view.Id).WhereElementIsNotElementType()
+                    .Select(e => new ElementVisibilityGraphicsOverrideTuple(document, view, view.Id, e.Id, view.GetElementOverrides(e.Id))))
+                .ToList();
+
+        /// <summary>The category overrides each given view holds, for the given categories or every category and subcategory.</summary>
+        public static IEnumerable<CategoryVisibilityGraphicsOverrideTuple> GetViewSpecificCategoryOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null, IEnumerable<Category> categories = null)
+        {
+            var categoryList = (categories ?? document.Settings.Categories.SelectMany(x => new[] { x }.Concat(x.SubCategories))).ToList();
+            return OverridableViews(document, views)
+                .SelectMany(view => categoryList.Select(c => new CategoryVisibilityGraphicsOverrideTuple(document, view, view.Id, c.Id, view.GetCategoryOverrides(c.Id))))
+                .ToList();
+        }
+
+        /// <summary>The filter overrides each given view holds for the filters applied to it.</summary>
+        public static IEnumerable<FilterVisibilityGraphicsOverrideTuple> GetViewSpecificFilterOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null) =>
+            OverridableViews(document, views)
+                .SelectMany(view => view.GetFilters().Select(f => new FilterVisibilityGraphicsOverrideTuple(document, view, view.Id, f, view.GetFilterOverrides(f))))
+                .ToList();
     }
 }

@@ -19,6 +19,9 @@ namespace Soap.RevitKnowledgebase
         private bool _passedByDeleteAndCheck;        
         private bool _isPassedByGetDependentElementsMethod;
 
+        /// <summary>Raises the change of the named property.</summary>
+        private void NPC(string propertyName) => RefreshProperty(propertyName);
+
         public static RelationDetail CreateDefault()
         {
             // The Revit API returns some/all dependent elements without specifying the details.

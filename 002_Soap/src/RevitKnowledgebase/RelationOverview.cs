@@ -25,6 +25,12 @@ namespace Soap.RevitKnowledgebase
 
         public RelationDetailSet ConsumerSet_INTEGRATED { get; } = new RelationDetailSet(false);
 
+        /// <summary>
+        /// Whether any user of this element uses it in a way that cannot be redirected to another
+        /// element (a relation without detail, or one that is not replaceable).
+        /// </summary>
+        public bool HasAnyReadonlyUsage => ConsumerSet_INTEGRATED.RelationResultList.Any(x => x.RelationDetail == null || !x.RelationDetail.IsReplacable);
+
         public void SetRelationSetsCompleteStatus(bool isComplete)
         {
             ConsumedSet_INTEGRATED.IsSetComplete = isComplete;
