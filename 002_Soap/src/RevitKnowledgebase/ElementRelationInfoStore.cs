@@ -1079,7 +1079,7 @@ namespace Soap.RevitKnowledgebase
 
         public bool DoesFamilyUsesSuppliedProperty(Autodesk.Revit.DB.Document document, RelatedElementInfo elementInfo, Models.PropertyIdentifier mappingDest)
         {
-            if (mappingDest?.PropertyType == MelreNix.Model.PropertyType.SharedParameter)
+            if (mappingDest?.PropertyType == (int)MelreNix.Model.PropertyType.SharedParameter)
             {
                 var usedBy = GetAllConsumedForElement_ifExists(document, elementInfo);
                 // The family's consumed entries are matched by shared parameter GUID against the

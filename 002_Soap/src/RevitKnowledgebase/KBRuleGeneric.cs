@@ -287,8 +287,8 @@ namespace Soap.RevitKnowledgebase
                     // The source and destination info are built once and shared by every consumer
                     // and property. Every property function on every consumer is asked to replace,
                     // and each one decides for itself whether it matches.
-                    var oldElementInfo = RevitObject.Create(sourceElement, document, includeItemBox: true);
-                    var newElementInfo = RevitObject.Create(destElement, document, includeItemBox: true);
+                    var oldElementInfo = RevitObject.Create(sourceElement, document, skipUPI: false);
+                    var newElementInfo = RevitObject.Create(destElement, document, skipUPI: false);
                     if (consumerTypes != null)
                     {
                         foreach (var x in consumerTypes)
@@ -317,8 +317,8 @@ namespace Soap.RevitKnowledgebase
                     // ElementFunc call happen here. Items of other types are dropped silently by
                     // OfType.
                     var consumerTypesLocalized = consumerTypes.OfType<ConsumerType>();
-                    RevitObject oldElementInfo = RevitObject.Create(sourceElement, document, includeItemBox: true);
-                    RevitObject newElementInfo = RevitObject.Create(destElement, document, includeItemBox: true);
+                    RevitObject oldElementInfo = RevitObject.Create(sourceElement, document, skipUPI: false);
+                    RevitObject newElementInfo = RevitObject.Create(destElement, document, skipUPI: false);
                     if (consumerTypesLocalized != null)
                     {
                         foreach (var x in consumerTypesLocalized)

@@ -221,7 +221,7 @@ namespace Soap.RevitKnowledgebase
         /// An existing RelatedElementInfo is returned as is, and then determineCaption,
         /// propertyType and customName are all ignored for it.
         /// </summary>
-        public static RelatedElementInfo Create(Document document, object o, bool determineCaption, PropertyType? propertyType = null, string customName = null, bool includeCategoyForInstance = true)
+        public static RelatedElementInfo Create(Document document, object o, bool determineCaption = true, PropertyType? propertyType = null, string customName = null, bool includeCategoyForInstance = true)
         {
             RelatedElementInfo relatedElement = null;
             if (o is RelatedElementInfo)
@@ -290,7 +290,7 @@ namespace Soap.RevitKnowledgebase
         /// In the non-Revit branch RevitObject is not cleared and IsCloudObject and PropertyType
         /// are not changed, so a Revit object set earlier still drives MainObject and equality.
         /// </summary>
-        public void ReplaceMainObject(Document document, object Obj, string customName, PropertyType? propertyType = null)
+        public void ReplaceMainObject(Document document, object Obj, string customName = null, PropertyType? propertyType = null)
         {
             if (Obj is Element || Obj is Category)
             {
@@ -786,7 +786,7 @@ namespace Soap.RevitKnowledgebase
                         // "-1" when there is no id at all.
                         mainName = revitObject?.CustomName ??
                             revitObject.Element?.Name ??
-                            revitObject.DerivedId?.GetIdValue()?.ToString() ?? "-1";
+                            revitObject.DerivedId?.GetIdValue().ToString() ?? "-1";
                         elementCaption = mainName;
                         groupCaption = propertyTypeLabel;
 
@@ -826,7 +826,7 @@ namespace Soap.RevitKnowledgebase
                         break;
                     case MelreNix.Model.PropertyType.LoadClassification:
 
-                        mainName = revitObject?.CustomName ?? revitObject.Element?.Name ?? revitObject.DerivedId?.GetIdValue()?.ToString() ?? "-1";
+                        mainName = revitObject?.CustomName ?? revitObject.Element?.Name ?? revitObject.DerivedId?.GetIdValue().ToString() ?? "-1";
                         elementCaption = mainName ?? string.Empty;
                         groupCaption = propertyTypeLabel;
                         break;

@@ -99,7 +99,7 @@ namespace Soap.RevitKnowledgebase
         {
             // Only the AllElement group type gathers dependents. Any other type returns an empty
             // list with no non-deletables.
-            if (forElementGroupType == UserElementGroupType.AllElement)
+            if (forElementGroupType == UserElementGroupType.AllElements)
             {
                 List<ElementId> elemIds = new List<ElementId>();
                 elemIds.AddRange(RevitUtils.GetDependentElements(document, forPropertyScope, skipDeletingCheckedoutElements, out anyNonDeletable, out nonDeletables, true));

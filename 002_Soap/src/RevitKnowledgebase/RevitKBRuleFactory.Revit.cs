@@ -13,6 +13,17 @@ public partial class RevitKBRuleFactory
     static List<IKBRuleIGeneric> _allRules;
 
     /// <summary>
+    /// The knowledge-base rules: every rule the factory declares, read once.
+    /// </summary>
+    internal static List<IKBRuleIGeneric> AllRules() =>
+        _allRules ??= typeof(RevitKBRuleFactory)
+            .GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .Where(x => typeof(IKBRuleIGeneric).IsAssignableFrom(x.FieldType))
+            .Select(x => x.GetValue(null) as IKBRuleIGeneric)
+            .Where(x => x != null)
+            .ToList();
+
+    /// <summary>
     /// Builds the rule list once, when the type is first used, so every query below reads the same
     /// list.
     /// </summary>
@@ -25,7 +36,7 @@ public partial class RevitKBRuleFactory
     /// ce n'est pas un find par prority d'execution. <br></br>
     /// C'est consciemement un query simple <br></br>
     /// </summary>
-    public static IEnumerable<IKBRuleIGeneric> GetKBRules(Document document, bool? rulesPreferredForGroupProcessing_nullForAll)
+    public static IEnumerable<IKBRuleIGeneric> GetKBRules(Document document, bool? rulesPreferredForGroupProcessing_nullForAll = null)
     {
         // A null filter means no filtering on grouped processing: every rule that applies to the
         // document is returned.
@@ -39,7 +50,7 @@ public partial class RevitKBRuleFactory
         && rulesPreferredForGroupProcessing_nullForAll == x.PreferGroupProcessingForUserElement);
     }
 
-    public static IEnumerable<IKBRuleIGeneric> GetKBRules(Document document, MelreNix.Model.PropertyType propertyType, bool? rulesPreferredForGroupProcessing_nullForAll)
+    public static IEnumerable<IKBRuleIGeneric> GetKBRules(Document document, MelreNix.Model.PropertyType propertyType, bool? rulesPreferredForGroupProcessing_nullForAll = null)
     {
         if (!rulesPreferredForGroupProcessing_nullForAll.HasValue)
         {

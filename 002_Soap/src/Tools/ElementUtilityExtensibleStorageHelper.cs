@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
+using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.Properties;
 using Soap.Revit.Applications;

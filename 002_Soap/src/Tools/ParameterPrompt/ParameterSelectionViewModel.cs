@@ -213,7 +213,7 @@ namespace Soap.Tools.ParameterPrompt
                 clickedItem.IsAllowedActiveOperation = true;
                 try
                 {
-                    var propagatedItems = clickedItem.PreviewPropagate(selectedHierarchyItems);
+                    var propagatedItems = clickedItem.PreviewPropagate(selectedHierarchyItems, null);
                     // The new state is the inverse of the clicked item's current state, with unset
                     // treated as false, so an unset item becomes checked; the same state goes to
                     // the other selected items.
@@ -340,6 +340,10 @@ namespace Soap.Tools.ParameterPrompt
         }
 
         #endregion
+
+        /// <summary>Stores the value and raises its change when it differs.</summary>
+        private void SetValueCore<T>(ref T storage, T value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null) =>
+            SetProperty(ref storage, value, null, propertyName);
 
         public void ContentSelectionChanged()
         {

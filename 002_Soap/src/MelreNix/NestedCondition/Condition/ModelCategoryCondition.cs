@@ -165,19 +165,19 @@ namespace MelreNix.NestedCondition.Condition
                 {
                     var catName = string.Empty;
 
-                    catName = RevitUtils.GetLabelFor(categoryId: (BuiltInCategory)allCategoriesWithDetail.BuiltInCategoryId);
+                    catName = RevitUtils.GetLabelFor(null, (BuiltInCategory)allCategoriesWithDetail.BuiltInCategoryId);
                     // These two categories get the stair-railing label as a prefix so their names
                     // stay distinct in the list.
                     if (allCategoriesWithDetail.BuiltInCategoryId is -2000948L or -2000947L)
                     {
-                        var railing = RevitUtils.GetLabelFor(categoryId: (BuiltInCategory)(long)BuiltInCategory.OST_StairsRailing);
+                        var railing = RevitUtils.GetLabelFor(null, (BuiltInCategory)(long)BuiltInCategory.OST_StairsRailing);
                         catName = railing + " " + catName;
                     }
 
                     // The lines category is labelled with a "<Model>" suffix to set it apart from
                     // detail lines.
                     if (allCategoriesWithDetail.BuiltInCategoryId is -2000051L)
-                        catName = RevitUtils.GetLabelFor(categoryId: (BuiltInCategory)(long)BuiltInCategory.OST_Lines) + " " + "<Model>";
+                        catName = RevitUtils.GetLabelFor(null, (BuiltInCategory)(long)BuiltInCategory.OST_Lines) + " " + "<Model>";
 
 
                     // Unnamed categories and repeated built-in IDs are skipped.
@@ -201,7 +201,7 @@ namespace MelreNix.NestedCondition.Condition
                     var revitLinkCategory = BuiltInCategory.OST_RvtLinks;
                     // The Revit links category is added only when its ID is not already listed.
                     if (categoryRuleList.All(x => x.Id != revitLinkCategory.GetHashCode()))
-                        categoryRuleList.Add(new MultiChoiceConditionData { Id = (long)revitLinkCategory, Name = RevitUtils.GetLabelFor(categoryId: revitLinkCategory), HasChecked = false });
+                        categoryRuleList.Add(new MultiChoiceConditionData { Id = (long)revitLinkCategory, Name = RevitUtils.GetLabelFor(null, revitLinkCategory), HasChecked = false });
 
                     // Placeholder entries such as the CAD import and link categories are always
                     // appended. Evaluate matches against them.

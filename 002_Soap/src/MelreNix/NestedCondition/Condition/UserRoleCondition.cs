@@ -26,8 +26,8 @@ namespace MelreNix.NestedCondition.Condition
 
             this.Options = new ObservableCollection<MultiChoiceConditionData> 
             { 
-                new MultiChoiceConditionData { Id = (int)GuardianUserRole.CompanyAdmin, Name = Resources.CompanyAdmin_Previlage }, 
-                new MultiChoiceConditionData { Id = (int)GuardianUserRole.ProjectAdmin, Name = Resources.ProjectAdmin_Previlage }, 
+                new MultiChoiceConditionData { Id = (int)GuardianUserRole.CompanyAdministrator, Name = Resources.CompanyAdmin_Previlage }, 
+                new MultiChoiceConditionData { Id = (int)GuardianUserRole.ProjectAdministrator, Name = Resources.ProjectAdmin_Previlage }, 
                 new MultiChoiceConditionData { Id = (int)GuardianUserRole.NormalUser, Name = Resources.AutomaticRegistrationSettings_UserRole_NormalUser },
             };
         }
@@ -48,7 +48,7 @@ namespace MelreNix.NestedCondition.Condition
                     {
                         // A project admin login takes precedence; any other admin privilege counts
                         // as company admin.
-                        role = license.IsProjectAdminLogged ? GuardianUserRole.ProjectAdmin : GuardianUserRole.CompanyAdmin;
+                        role = license.IsProjectAdminLogged ? GuardianUserRole.ProjectAdministrator : GuardianUserRole.CompanyAdministrator;
                     }
                     else
                     {
