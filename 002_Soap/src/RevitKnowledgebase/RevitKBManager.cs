@@ -185,7 +185,7 @@ namespace Soap.RevitKnowledgebase
                         // The fixed percentages mark which bucket is running. Per-item progress
                         // inside a bucket is reported separately by
                         // PerformDeleteForScopeScanForAllInBucket.
-                        uiSettings?.SetProgress(progressValue: 10);
+                        uiSettings?.SetProgress(null, null, 10, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.ExternalFamilies_InScope_OnlyTypes_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
@@ -199,7 +199,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.FillPattern;
-                        uiSettings?.SetProgress(progressValue: 20);
+                        uiSettings?.SetProgress(null, null, 20, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.FillPatterns_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
 
                     }
@@ -210,7 +210,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.LinePattern;
-                        uiSettings?.SetProgress(progressValue: 30);
+                        uiSettings?.SetProgress(null, null, 30, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.LinePatterns_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
@@ -220,7 +220,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.LineStyle;
-                        uiSettings?.SetProgress(progressValue: 35);
+                        uiSettings?.SetProgress(null, null, 35, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.LineStyle_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
@@ -230,7 +230,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.Material;
-                        uiSettings?.SetProgress(progressValue: 45);
+                        uiSettings?.SetProgress(null, null, 45, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.Material_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
@@ -240,7 +240,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.SharedParameter;
-                        uiSettings?.SetProgress(progressValue: 55);
+                        uiSettings?.SetProgress(null, null, 55, 100);
                         var sharedParams = documentEntityManager.SharedParameter_InScope.Select(x => x.GetElementOrCategoryId()).ToList();
                         // Shared parameters first get a per-element consumer pass, but only if the
                         // user chose it. That pass runs before the bucket scan below.
@@ -261,7 +261,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.Subcategory;
-                        uiSettings?.SetProgress(progressValue: 65);
+                        uiSettings?.SetProgress(null, null, 65, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.Subcategory_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
@@ -271,7 +271,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.SystemFamily;
-                        uiSettings?.SetProgress(progressValue: 80);
+                        uiSettings?.SetProgress(null, null, 80, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.SystemFamilies_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
@@ -281,7 +281,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.ViewFilter;
-                        uiSettings?.SetProgress(progressValue: 90);
+                        uiSettings?.SetProgress(null, null, 90, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.ViewFilter_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
@@ -291,7 +291,7 @@ namespace Soap.RevitKnowledgebase
                     if (continueScanningCheckFunc == null || (continueScanningCheckFunc(runningDoneCount) ?? true))
                     {
                         currType = PropertyType.ViewTemplate;
-                        uiSettings?.SetProgress(progressValue: 95);
+                        uiSettings?.SetProgress(null, null, 95, 100);
                         PerformDeleteForScopeScanForAllInBucket(currType, document, true, context, documentEntityManager.ViewTemplate_InScope_WherePresentInVisualTree(context.GuardianPropertyManager), incomingOnly, evaluateForConsumedSideAsWell, myFunc, calledForInit);
                     }
                 }
