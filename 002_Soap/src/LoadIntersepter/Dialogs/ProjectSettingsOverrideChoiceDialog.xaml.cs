@@ -1,10 +1,12 @@
-using Soap.MVVM;
 using System.Windows;
+using Soap.CompanySettings;
+using Soap.MVVM;
 
 namespace Soap.LoadIntersepter.Dialogs
 {
     /// <summary>
-    /// Interaction logic for ProjectSettingsOverrideChoiceDialog.xaml
+    /// Asks where edited project settings go: an override on the project, the project's config,
+    /// or a new config. Closing without a choice leaves the view model's choice null.
     /// </summary>
     public partial class ProjectSettingsOverrideChoiceDialog : Window, IAssociatedWindow
     {
@@ -17,10 +19,30 @@ namespace Soap.LoadIntersepter.Dialogs
             }
             else
             {
-                Owner = parentWindow;
+                this.Owner = parentWindow;
             }
         }
 
-        public Window GetWindow() => this;
+        public ProjectSettingsOverrideChoiceDialogViewModel ViewModel => this.DataContext as ProjectSettingsOverrideChoiceDialogViewModel;
+
+        private void Choose(ProjectSettingsOverrideChoice choice)
+        {
+            if (this.ViewModel != null)
+            {
+                this.ViewModel.SettingsOverrideChoice = choice;
+            }
+            this.Close();
+        }
+
+        private void OverrideSettingsButton_Click(object sender, RoutedEventArgs e) => Choose(ProjectSettingsOverrideChoice.OverrideSettings);
+
+        private void UpdateConfigButton_Click(object sender, RoutedEventArgs e) => Choose(ProjectSettingsOverrideChoice.UpdateConfig);
+
+        private void MakeNewConfigButton_Click(object sender, RoutedEventArgs e) => Choose(ProjectSettingsOverrideChoice.MakeNewConfig);
+
+        public Window GetWindow()
+        {
+            return this;
+        }
     }
 }

@@ -1,43 +1,41 @@
 using Soap.CompanySettings;
 using Soap.MVVM;
+using Soap.Revit.Applications;
 
 namespace Soap.LoadIntersepter.Dialogs
 {
     /// <summary>
-    /// The project's settings differ from its config's: keep them for the project only, write them
-    /// into the config (not when the config is locked for project admins) or save them as a new
-    /// config. No choice when the dialog is closed otherwise.
+    /// The choice made in the project settings override dialog; null when it was cancelled.
     /// </summary>
     public class ProjectSettingsOverrideChoiceDialogViewModel : ViewModelBase
     {
-        private ProjectSettingsOverrideChoice? _settingsOverrideChoice;
-
-        public string ConfigName { get; }
-        public bool CanUpdateConfig { get; }
-
-        public ProjectSettingsOverrideChoice? SettingsOverrideChoice
-        {
-            get => _settingsOverrideChoice;
-            set => SetProperty(ref _settingsOverrideChoice, value);
-        }
-
-        public ActionRelayCommand OverrideSettingsCommand { get; }
-        public ActionRelayCommand UpdateConfigCommand { get; }
-        public ActionRelayCommand MakeNewConfigCommand { get; }
+        private ProjectSettingsOverrideChoice? settingsOverrideChoice;
 
         public ProjectSettingsOverrideChoiceDialogViewModel(string configName, bool isConfigSettingLockForProjectAdmins)
         {
             ConfigName = configName;
-            CanUpdateConfig = !isConfigSettingLockForProjectAdmins;
-            OverrideSettingsCommand = new ActionRelayCommand(() => Choose(ProjectSettingsOverrideChoice.OverrideSettings));
-            UpdateConfigCommand = new ActionRelayCommand(() => Choose(ProjectSettingsOverrideChoice.UpdateConfig), () => CanUpdateConfig);
-            MakeNewConfigCommand = new ActionRelayCommand(() => Choose(ProjectSettingsOverrideChoice.MakeNewConfig));
+            IsConfigSettingLockForProjectAdmins = isConfigSettingLockForProjectAdmins;
         }
 
-        private void Choose(ProjectSettingsOverrideChoice choice)
+        public string ConfigName { get; }
+
+        public bool IsConfigSettingLockForProjectAdmins { get; }
+
+        /// <summary>
+        /// A config locked for project admins takes no per-project override from a project admin;
+        /// a company admin may still override it.
+        /// </summary>
+        public bool CanOverrideSettings => !IsConfigSettingLockForProjectAdmins || (SoapApplication.LicenseInfo?.IsAdminLogged ?? false);
+
+        public ProjectSettingsOverrideChoice? SettingsOverrideChoice
         {
-            SettingsOverrideChoice = choice;
-            AttemptCloseAssociatedWindow(true);
+            get => settingsOverrideChoice;
+            set
+            {
+                if (settingsOverrideChoice == value) return;
+                settingsOverrideChoice = value;
+                RefreshProperty(nameof(SettingsOverrideChoice));
+            }
         }
     }
 }
