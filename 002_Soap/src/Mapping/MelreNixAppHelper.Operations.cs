@@ -180,5 +180,30 @@ namespace Soap.Mapping
             Instance.ApiClient.GetAllBroadcastMessagesPagedAsync(CompanyId, requestOption, cancellationToken);
 
         #endregion
+
+        #region History
+
+        public Task<PagedTokenResponseChangesetV2SearchModel> GetProjectAnalyticsPagedAsync(string projectGuid, NewDocLoader.DocumentLevel.RevitDocumentEntityManager documentEntityManager,
+            string continuationToken, string customaPagingContinuationCode, int pageSize) =>
+            Instance.ApiClient.GetProjectAnalyticsV2PagedAsync(CompanyId, projectGuid, new RequestOptionsGetProjectAnalytics
+            {
+                IsWorkshared = documentEntityManager?.DocumentWrapper?.GetRevitDocument()?.IsWorkshared,
+                UserName = Username,
+                ContinuationToken = continuationToken,
+                CustomaPagingContinuationCode = customaPagingContinuationCode,
+                PageSize = pageSize
+            });
+
+        public Task<CustomPagedSearchResultCloudPropertyChangesetV2SearchModel> GetCloudPropertyChangesetsPagedAsyncV2(string continuationToken, string customPagingContinuationCode, int pageSize, int skip) =>
+            Instance.ApiClient.GetCloudPropertyChangesetsPagedV2FromSearchIndexAsync(CompanyId, new RequestOptionsGetCloudPropertyChangesetV2Data
+            {
+                ContinuationToken = continuationToken,
+                CustomPagingContinuationCode = customPagingContinuationCode,
+                PageSize = pageSize,
+                Top = pageSize,
+                Skip = skip
+            });
+
+        #endregion
     }
 }

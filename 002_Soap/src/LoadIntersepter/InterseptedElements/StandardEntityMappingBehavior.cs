@@ -487,7 +487,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 				}
 				
 
-				((IMappableItem)MappableItem).RefreshProperty("MappingDestination");
+				(MappableItem as Soap.MVVM.NotifyPropertyBase)?.RefreshProperty("MappingDestination");
 				
 				((IMappableItem)MappableItem).RefreshDescriptionProperties();
 			}

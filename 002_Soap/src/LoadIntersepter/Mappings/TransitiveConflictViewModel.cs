@@ -182,7 +182,7 @@ namespace Soap.LoadIntersepter.Mappings
                     {
                         // Only type parameters with an empty parent name go straight under the
                         // property type node; every other applicable type is grouped by parent.
-                        if (mappingPreview.OldMappingInfo.SourcePropertyIdentifier.PropertyType == PropertyType.TemplateParameter
+                        if (mappingPreview.OldMappingInfo.SourcePropertyIdentifier.PropertyType == (int)PropertyType.TemplateParameter
                             && string.IsNullOrEmpty(mappingPreview.OldMappingInfo.SourcePropertyIdentifier.ParentName))
                         {
                             //Work around: Type parameters parent name is EMPTY. They have the `static null` parent node (i.e.

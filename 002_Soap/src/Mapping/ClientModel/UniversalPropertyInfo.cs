@@ -401,7 +401,7 @@ namespace Soap.Mapping.ClientModel
                                                 // category, not by the style element. Its id, name
                                                 // and unique id are all replaced, and it is marked
                                                 // built-in.
-                                                if (builtInCategoryId.IsLineStyleCategory())
+                                                if (RevitUtils.IsLineStyleCategory(builtInCategoryId))
                                                 {
                                                     upi.ElementIdWrapper = new ElementIdWrapper(category.Id);
                                                     upi.Name = category.Name;
