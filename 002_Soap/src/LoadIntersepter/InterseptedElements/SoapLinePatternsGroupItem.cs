@@ -1,8 +1,11 @@
 using Autodesk.Revit.DB;
 using Soap.GuardianPropertyContract;
+using Soap.GuardianPropertyContract.Behaviors;
+using Soap.LoadIntersepter.Mappings;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
+using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.Processor;
 using Soap.ProgressDialogs;
 using Soap.Utils;
@@ -13,21 +16,46 @@ using System.Linq;
 namespace Soap.LoadIntersepter.InterseptedElements
 {
     /// <summary>
-    /// Line patterns: their mappings applied to a document, their lookup by name and their
-    /// duplicates. Processing is that of the leaf types (replace by the destination, rename, or
-    /// delete).
+    /// The line patterns of a document: their mappings applied to it, their lookup by name and
+    /// their duplicates. Processing is that of the leaf types (replace by the destination, rename,
+    /// or delete); the group's own work goes through its line pattern behavior.
     /// </summary>
-    public class SoapLinePatternsGroupItem
+    public class SoapLinePatternsGroupItem : SoapLeafTypeItemBase<LinePatternElement>, IConcretePropertyTypeGroupItem
     {
+        private ILinePatternGroupItemBehavior _behavior;
+        private ILinePatternGroupItemBehavior Behavior => _behavior ??= new LinePatternGroupItemBehavior(this);
+
+        public SoapLinePatternsGroupItem(PropertyExplorerContext context)
+        {
+            Context = context;
+            PropertyType = MelreNix.Model.PropertyType.LinePattern;
+            AcquireImageAndName();
+        }
+
+        public override void AcquireImageAndName() => Behavior.AcquireImageAndName();
+
+        public override IEnumerable<IPropertyItem> GetFlatListOfElementEntities(bool lowestLevelElementEntities = true) => Behavior.GetFlatListOfElementEntities(lowestLevelElementEntities);
+
+        public override IList<ElementId> GetElementIdsForCleanup(ProcessingResult processingResult) => Behavior.GetElementIdsForCleanup(processingResult);
+
+        public override void ApplyMappingFromMapset(EntityMappingWorkingSet entityMappingWorkingSet, bool ignorePrevMappingContainer, IEnumerable<IPropertyItem> propertyItems) =>
+            Behavior.ApplyMappingFromMapset(entityMappingWorkingSet, ignorePrevMappingContainer, propertyItems);
+
+        protected override LinePatternElement GetMatchingElementFromDocument(Document document, bool isMainDocument, PropertyIdentifier propertyIdentifier, bool isForDestination,
+            DocumentEntityManagerBase documentEntityManager, bool inScopeOnly)
+        {
+            return GetMatchingLinePatternFromDocument(document, isMainDocument, propertyIdentifier, false, out _, documentEntityManager, inScopeOnly);
+        }
+
         public static IList<ElementId> GetElementIdsForCleanup(IEnumerable<IPropertyItem> entitiesToProcess, ProcessingResult processingResult)
         {
-            return SoapLeafTypeItemBase<LinePatternElement>.GetElementIdsForCleanup(entitiesToProcess, processingResult, MelreNix.Model.PropertyType.LinePattern);
+            return GetElementIdsForCleanup(entitiesToProcess, processingResult, MelreNix.Model.PropertyType.LinePattern);
         }
 
         public static PropertyItemProcessingDetails ProcessMappingNEW(IEnumerable<IPropertyItem> entitiesToProcess, PropertyProcessingContext processingContext,
             Document document, bool runAll, bool enableUnMappingProcessing)
         {
-            return SoapLeafTypeItemBase<LinePatternElement>.ProcessSuppliedMappingForLeafType(MelreNix.Model.PropertyType.LinePattern, entitiesToProcess, processingContext,
+            return ProcessSuppliedMappingForLeafType(MelreNix.Model.PropertyType.LinePattern, entitiesToProcess, processingContext,
                 document, runAll, enableUnMappingProcessing);
         }
 
@@ -68,7 +96,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateLinePatterns(Document document, DocumentEntityManagerBase documentEntityManager,
             IEnumerable<IPropertyItem> interseptedEntities, ProgressViewHelper progressHelper, Func<double, bool?> continueScanningCheckFunc = null)
         {
-            return SoapLeafTypeItemBase<LinePatternElement>.FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.LinePattern, ElementStore.GetAllLinePatterns(document, true, documentEntityManager, false).ToList(),
+            return FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.LinePattern, ElementStore.GetAllLinePatterns(document, true, documentEntityManager, false).ToList(),
                 documentEntityManager, interseptedEntities, false, progressHelper, continueScanningCheckFunc);
         }
     }

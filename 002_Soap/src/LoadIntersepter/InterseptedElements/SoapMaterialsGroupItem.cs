@@ -4,21 +4,43 @@ using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
+using Soap.NewDocLoader.Explorer;
 using Soap.NewDocLoader.Processor;
 using Soap.ProgressDialogs;
 using Soap.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Media.Imaging;
 
 namespace Soap.LoadIntersepter.InterseptedElements
 {
     /// <summary>
-    /// Materials: their mappings applied to a document, their lookup by name and their duplicates.
-    /// Processing is that of the leaf types (replace by the destination, rename, or delete).
+    /// The materials of a document: their mappings applied to it, their lookup by name and their
+    /// duplicates. Processing is that of the leaf types (replace by the destination, rename, or
+    /// delete).
     /// </summary>
-    public class SoapMaterialsGroupItem
+    public class SoapMaterialsGroupItem : SoapLeafTypeItemBase<Material>, IConcretePropertyTypeGroupItem
     {
+        public SoapMaterialsGroupItem(PropertyExplorerContext context)
+        {
+            Context = context;
+            PropertyType = MelreNix.Model.PropertyType.Material;
+            AcquireImageAndName();
+        }
+
+        public override void AcquireImageAndName()
+        {
+            Image = new BitmapImage(new Uri("/Guardian;component/Resources/Materials16.png", UriKind.Relative));
+            Caption = GetTopNodeCaptionByPropertyType(PropertyType, false);
+        }
+
+        protected override Material GetMatchingElementFromDocument(Document document, bool isMainDocument, PropertyIdentifier propertyIdentifier, bool isForDestination,
+            DocumentEntityManagerBase documentEntityManager, bool inScopeOnly)
+        {
+            return GetMatchingMaterialFromDocument(document, isMainDocument, propertyIdentifier, false, out _, documentEntityManager, inScopeOnly);
+        }
+
         private static IEnumerable<Material> GetAllMaterials(Document document, DocumentEntityManagerBase documentEntityManager, bool inScopeOnly)
         {
             if (inScopeOnly && documentEntityManager != null)
@@ -31,13 +53,13 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
         public static IList<ElementId> GetElementIdsForCleanup(IEnumerable<IPropertyItem> entitiesToProcess, ProcessingResult processingResult)
         {
-            return SoapLeafTypeItemBase<Material>.GetElementIdsForCleanup(entitiesToProcess, processingResult, MelreNix.Model.PropertyType.Material);
+            return GetElementIdsForCleanup(entitiesToProcess, processingResult, MelreNix.Model.PropertyType.Material);
         }
 
         public static PropertyItemProcessingDetails ProcessMapping(IEnumerable<IPropertyItem> entitiesToProcess, PropertyProcessingContext processingContext,
             Document document, bool runAll, bool enableUnMappingProcessing)
         {
-            return SoapLeafTypeItemBase<Material>.ProcessSuppliedMappingForLeafType(MelreNix.Model.PropertyType.Material, entitiesToProcess, processingContext,
+            return ProcessSuppliedMappingForLeafType(MelreNix.Model.PropertyType.Material, entitiesToProcess, processingContext,
                 document, runAll, enableUnMappingProcessing);
         }
 
@@ -99,7 +121,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         public static Dictionary<IPropertyItem, List<object>> FindMatchingDuplicateMaterials(Document document, DocumentEntityManagerBase documentEntityManager,
             IEnumerable<IPropertyItem> interseptedEntities, bool incomingOnly, ProgressViewHelper progressHelper, Func<double, bool?> continueScanningCheckFunc = null)
         {
-            return SoapLeafTypeItemBase<Material>.FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.Material, GetAllMaterials(document, documentEntityManager, incomingOnly).ToList(),
+            return FindMatchingDuplicateLeafType(MelreNix.Model.PropertyType.Material, GetAllMaterials(document, documentEntityManager, incomingOnly).ToList(),
                 documentEntityManager, interseptedEntities, incomingOnly, progressHelper, continueScanningCheckFunc);
         }
     }
