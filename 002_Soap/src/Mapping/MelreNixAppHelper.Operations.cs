@@ -1,6 +1,7 @@
 using Soap.Models;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -135,6 +136,21 @@ namespace Soap.Mapping
 
         public async Task<bool> DeleteLabelsByGuidAsync(int categoryId, List<string> labelGuids) =>
             await Instance.ApiClient.DeleteLabelsByGuidAsync(CompanyId, new RequestOptionsForDeleteLabels { LabelCateogryId = categoryId, LabelGuidList = labelGuids, Username = Username }).ConfigureAwait(false) == true;
+
+        /// <summary>
+        /// Deletes every label of the category as the cloud holds it; true when there is none left.
+        /// </summary>
+        public async Task<bool> RemoveLabelsFromCategoryAsync(int categoryId, string categoryGuid)
+        {
+            var category = await Instance.ApiClient.GetCategoryWithDetailByIdAsync(CompanyId, new RequestOptionsForGetCategoryWithDetailById { CategoryId = categoryId }).ConfigureAwait(false);
+            var labelGuids = category?.Labels?.Select(x => x.Guid).ToList();
+            if (labelGuids == null || labelGuids.Count == 0)
+            {
+                return true;
+            }
+
+            return await DeleteLabelsByGuidAsync(categoryId, labelGuids).ConfigureAwait(false);
+        }
 
         public async Task<bool> DeleteLabelCategoryAsync(string categoryGuid) =>
             await Instance.ApiClient.DeleteCategoryByGuidAsync(CompanyId, new RequestOptionsForDeleteCategory { CategoryGuid = categoryGuid, Username = Username }).ConfigureAwait(false) == true;
