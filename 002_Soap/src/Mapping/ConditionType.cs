@@ -28,5 +28,15 @@ public enum ConditionType
     [Description("Is blank")]
     String_IsBlank,
     [Description("Is not blank")]
-    String_IsNotBlank
+    String_IsNotBlank,
+    [Description("Parameter")]
+    Parameter,
+    [Description("Category")]
+    Category,
+    [Description("File name")]
+    FileName,
+    [Description("Family")]
+    Family,
+    [Description("Family type")]
+    FamilyType
 };
