@@ -40,6 +40,7 @@ namespace Soap.CloudProperties
         public void AddFilterForPreviewFillPattern() => AddFilterForPreview();
 
         public List<IPropertyItem> FillPatternsList => PropertyItemList;
+        protected override string ListAliasName => nameof(FillPatternsList);
 
         public bool HideFillPatternsInProject { get => HideInProject; set => HideInProject = value; }
         public bool IsIncludeGenericFillPatterns { get => IsIncludeGeneric; set => IsIncludeGeneric = value; }

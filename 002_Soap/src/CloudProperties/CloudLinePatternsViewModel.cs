@@ -40,6 +40,7 @@ namespace Soap.CloudProperties
         public void AddFilterForPreviewLinePattern() => AddFilterForPreview();
 
         public List<IPropertyItem> LinePatternsList => PropertyItemList;
+        protected override string ListAliasName => nameof(LinePatternsList);
 
         public bool HideLinePatternsInProject { get => HideInProject; set => HideInProject = value; }
         public bool IsIncludeGenericLinePatterns { get => IsIncludeGeneric; set => IsIncludeGeneric = value; }

@@ -40,6 +40,7 @@ namespace Soap.CloudProperties
         public void AddFilterForPreviewLineStyle() => AddFilterForPreview();
 
         public List<IPropertyItem> LineStylesList => PropertyItemList;
+        protected override string ListAliasName => nameof(LineStylesList);
 
         public bool HideLineStylesInProject { get => HideInProject; set => HideInProject = value; }
         public bool IsIncludeGenericLineStyles { get => IsIncludeGeneric; set => IsIncludeGeneric = value; }

@@ -65,7 +65,7 @@ namespace Soap.CloudProperties
             PrimaryItemReplacedCallback = (oldItem, newItem) =>
             {
                 _previewItems?.Remove(oldItem);
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
                 return true;
             };
 
@@ -130,7 +130,7 @@ namespace Soap.CloudProperties
         public string SearchText
         {
             get => _searchText;
-            set { _searchText = value; OnPropertyChanged(nameof(SearchText)); RefreshProperty(nameof(PropertyItemList)); }
+            set { _searchText = value; OnPropertyChanged(nameof(SearchText)); RefreshList(); }
         }
 
         public bool HideInProject
@@ -161,6 +161,18 @@ namespace Soap.CloudProperties
             SelectedItemList?.OfType<IPropertyItem>().Distinct().ToList() ?? new List<IPropertyItem>();
 
         public IPropertyItem SelectedItem => SelectedPropertyItems.FirstOrDefault();
+
+        /// <summary>
+        /// The name the view binds the list under; raised along with PropertyItemList.
+        /// </summary>
+        protected virtual string ListAliasName => null;
+
+        protected void RefreshList()
+        {
+            RefreshProperty(nameof(PropertyItemList));
+            if (ListAliasName != null)
+                RefreshProperty(ListAliasName);
+        }
 
         public bool IsDirty => _isDirty;
         public bool IsEditing { get; set; }
@@ -194,7 +206,7 @@ namespace Soap.CloudProperties
         {
             if (IsPreview)
             {
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
                 return;
             }
             CloudProperties.Clear();
@@ -202,7 +214,7 @@ namespace Soap.CloudProperties
                 AsyncDataProvider.UIDispatcher, NewCloudPropertiesArrived, AsyncDataProvider.DataFetchingStatusUpdated, GetPagedData);
             OnPropertyChanged(nameof(AsyncDataProvider));
             AsyncDataProvider.LastUsedIndex(0, false);
-            RefreshProperty(nameof(PropertyItemList));
+            RefreshList();
         }
 
         /// <summary>
@@ -216,7 +228,7 @@ namespace Soap.CloudProperties
             Operations.HasImperialPatterns = units.Any(x => x == 2);
             (AssociatedWindow as ICloudFilterExplorerView)?.AddUnitFilters(Operations.HasGenericPatterns,
                 Operations.HasMetricPatterns, Operations.HasImperialPatterns);
-            RefreshProperty(nameof(PropertyItemList));
+            RefreshList();
         }
 
         public void SetIsDirty()
@@ -262,7 +274,7 @@ namespace Soap.CloudProperties
         {
             if (newRecords == null) return;
             Operations.EnsureNewCloudPropertiesInDocLoader(newRecords.ToList(), CloudProperties, AllItems.ToList());
-            RefreshProperty(nameof(PropertyItemList));
+            RefreshList();
         }
 
         private void SortBySelectedFilterOption(object value)
@@ -289,7 +301,7 @@ namespace Soap.CloudProperties
         private void FilterChanged()
         {
             if (IsPreview)
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
             else
                 LoadPagedData();
         }
@@ -297,13 +309,13 @@ namespace Soap.CloudProperties
         private void Download()
         {
             Operations.DownloadRevitPropertyFromCloud(SelectedPropertyItems, IsAdminUser, PrimaryItemReplacedCallback);
-            RefreshProperty(nameof(PropertyItemList));
+            RefreshList();
         }
 
         private void Rename()
         {
             if (Operations.RenameCloudPropertyItem(SelectedPropertyItems, AllItems.ToList()))
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
         }
 
         private void Delete()
@@ -312,7 +324,7 @@ namespace Soap.CloudProperties
             {
                 foreach (var item in SelectedPropertyItems)
                     _previewItems?.Remove(item);
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
             }
         }
     }

@@ -40,6 +40,7 @@ namespace Soap.CloudProperties
         public void AddFilterForPreviewSharedParameter() => AddFilterForPreview();
 
         public List<IPropertyItem> SharedParametersList => PropertyItemList;
+        protected override string ListAliasName => nameof(SharedParametersList);
 
         public bool HideSharedParametersInProject { get => HideInProject; set => HideInProject = value; }
         public bool IsIncludeGenericSharedParameters { get => IsIncludeGeneric; set => IsIncludeGeneric = value; }

@@ -39,6 +39,7 @@ namespace Soap.CloudProperties
 
 
         public List<IPropertyItem> SystemFamilyTypesList => PropertyItemList;
+        protected override string ListAliasName => nameof(SystemFamilyTypesList);
 
         public bool HideSystemFamilyTypesInProject { get => HideInProject; set => HideInProject = value; }
         public bool IsIncludeGenericSystemFamilyTypes { get => IsIncludeGeneric; set => IsIncludeGeneric = value; }

@@ -40,6 +40,7 @@ namespace Soap.CloudProperties
         public void AddFilterForPreviewViewFilter() => AddFilterForPreview();
 
         public List<IPropertyItem> ViewFiltersList => PropertyItemList;
+        protected override string ListAliasName => nameof(ViewFiltersList);
 
         public bool HideViewFiltersInProject { get => HideInProject; set => HideInProject = value; }
         public bool IsIncludeGenericViewFilters { get => IsIncludeGeneric; set => IsIncludeGeneric = value; }

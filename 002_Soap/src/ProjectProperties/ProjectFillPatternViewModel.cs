@@ -42,6 +42,7 @@ namespace Soap.ProjectProperties
         }
 
         public List<IPropertyItem> FillPatternList => PropertyItemList;
+        protected override string ListAliasName => nameof(FillPatternList);
         public IPropertyItem SelectedFillPattern => SelectedPropertyItem;
 
         public bool HideFillPatternsInCloud

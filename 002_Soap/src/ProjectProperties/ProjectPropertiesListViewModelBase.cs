@@ -135,13 +135,13 @@ namespace Soap.ProjectProperties
         public bool HideInCloud
         {
             get => _hideInCloud;
-            set { _hideInCloud = value; OnPropertyChanged(nameof(HideInCloud)); RefreshProperty(nameof(PropertyItemList)); }
+            set { _hideInCloud = value; OnPropertyChanged(nameof(HideInCloud)); RefreshList(); }
         }
 
         public bool ShowOnlyOutOfSyncProperties
         {
             get => _showOnlyOutOfSyncProperties;
-            set { _showOnlyOutOfSyncProperties = value; OnPropertyChanged(nameof(ShowOnlyOutOfSyncProperties)); RefreshProperty(nameof(PropertyItemList)); }
+            set { _showOnlyOutOfSyncProperties = value; OnPropertyChanged(nameof(ShowOnlyOutOfSyncProperties)); RefreshList(); }
         }
 
         public bool IsSortByName
@@ -202,6 +202,18 @@ namespace Soap.ProjectProperties
             private set { _selectedPropertyItem = value; OnPropertyChanged(nameof(SelectedPropertyItem)); }
         }
 
+        /// <summary>
+        /// The name the view binds the list under; raised along with PropertyItemList.
+        /// </summary>
+        protected virtual string ListAliasName => null;
+
+        protected void RefreshList()
+        {
+            RefreshProperty(nameof(PropertyItemList));
+            if (ListAliasName != null)
+                RefreshProperty(ListAliasName);
+        }
+
         public bool IsDirty => _isDirty;
         public bool IsEditing { get; set; }
         public bool IsSelectionChanging { get; set; }
@@ -245,13 +257,13 @@ namespace Soap.ProjectProperties
         private void RenameSelected()
         {
             if (PropertyOperations.RenameRevitPropertyItem(SelectedItem, SelectedPropertyItems))
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
         }
 
         private void DeleteSelected()
         {
             if (PropertyOperations.DeleteRevitPropertyItems(SelectedPropertyItems))
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
         }
 
         private void ProceedWithPrimaryAction()
@@ -261,7 +273,7 @@ namespace Soap.ProjectProperties
                 PropertyOperations.UploadRevitPropertyItemsToCloud(SelectedPropertyItems.Where(x => x.IsSyncablePopulated).ToList(),
                     SyncDataProvider, PrimaryItemReplacedCallback);
                 if (HideInCloud || ShowOnlyOutOfSyncProperties)
-                    RefreshProperty(nameof(PropertyItemList));
+                    RefreshList();
             }
             else
             {
@@ -283,7 +295,7 @@ namespace Soap.ProjectProperties
         private void SyncAction(object param)
         {
             PropertyOperations.RevitPropertyItemSyncAction(param, SyncDataProvider, PrimaryItemReplacedCallback);
-            RefreshProperty(nameof(PropertyItemList));
+            RefreshList();
         }
 
         private void SortBySelectedFilterOption(object value)
@@ -304,7 +316,7 @@ namespace Soap.ProjectProperties
                     IsSortByDate = true;
                     break;
             }
-            RefreshProperty(nameof(PropertyItemList));
+            RefreshList();
         }
 
         private void HideCloudProperties()
@@ -340,7 +352,7 @@ namespace Soap.ProjectProperties
             if (ShowOnlyOutOfSyncProperties)
                 chips.Add(new TaggbleItem { Caption = Resources.FilterMenu_ShowOnly_OutOfSync_Properties, IsDeletable = true, DeleteAction = ApplyShowOnlyOutOfSyncPropertiesFilter });
             ActiveFilterInfo = chips;
-            RefreshProperty(nameof(PropertyItemList));
+            RefreshList();
         }
 
         /// <summary>
@@ -355,7 +367,7 @@ namespace Soap.ProjectProperties
                     _previewItems.Remove(oldItem);
                     GPM?.DEM?.RemoveFromBag(oldItem);
                 }
-                RefreshProperty(nameof(PropertyItemList));
+                RefreshList();
             });
             return true;
         }

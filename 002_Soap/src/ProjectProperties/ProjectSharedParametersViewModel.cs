@@ -41,6 +41,7 @@ namespace Soap.ProjectProperties
         public double WindowWidth { get; set; } = 600;
 
         public List<IPropertyItem> SharedParameterProperties => PropertyItemList;
+        protected override string ListAliasName => nameof(SharedParameterProperties);
 
         public bool HideSharedParametersInCloud
         {

@@ -33,6 +33,7 @@ namespace Soap.ProjectProperties
         }
 
         public List<IPropertyItem> SystemFamilyTypeList => PropertyItemList;
+        protected override string ListAliasName => nameof(SystemFamilyTypeList);
 
         public bool HideSystemFamilyTypesInCloud
         {

@@ -42,7 +42,8 @@ namespace Soap.ProjectProperties
             return new ProjectViewFiltersViewModel(context, associatedWindow, previewViewFilters, false);
         }
 
-        public List<IPropertyItem> ViewFilterProperties => PropertyItemList;
+        public List<IPropertyItem> PropertyItemPreviewListView => PropertyItemList;
+        protected override string ListAliasName => nameof(PropertyItemPreviewListView);
 
         public bool HideViewFiltersInCloud
         {
