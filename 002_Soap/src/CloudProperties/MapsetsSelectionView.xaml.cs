@@ -1,24 +1,33 @@
+using Soap.MVVM;
 using System.Windows;
-using Soap.Windows;
 
 namespace Soap.CloudProperties
 {
     /// <summary>
     /// Interaction logic for MapsetsSelectionView.xaml
     /// </summary>
-    public partial class MapsetsSelectionView : SoapWindow
+    public partial class MapsetsSelectionView : Window, IAssociatedWindow
     {
-        public MapsetsSelectionView(Window parentWindow) : base(parentWindow, false, true, true, false, false, false, false)
+        public MapsetsSelectionView(Window parentWindow = null)
         {
             InitializeComponent();
+            if (parentWindow == null)
+            {
+                RevitParentWindow.SetRevitAsParent(this);
+            }
+            else
+            {
+                Owner = parentWindow;
+            }
         }
 
+        public Window GetWindow() => this;
+
         /// <summary>
-        /// OK collects the ticked mapsets into the view model, then closes with a positive result.
+        /// Runs after the command has collected the chosen mapping sets.
         /// </summary>
-        private void OkButton_Click(object sender, RoutedEventArgs e)
+        private void BtnOk_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MapsetsSelectionViewModel)?.ProceedWithActionCommand?.Execute(null);
             DialogResult = true;
         }
     }

@@ -4,7 +4,7 @@ using Soap.Windows;
 namespace Soap.GuardianProperties
 {
     /// <summary>
-    /// Interaction logic for PropertyHistoryView.xaml
+    /// Interaction logic for PropertyHistoryView.xaml: lists the changesets of one property.
     /// </summary>
     public partial class PropertyHistoryView : SoapWindow
     {

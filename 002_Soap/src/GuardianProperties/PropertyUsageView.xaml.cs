@@ -4,7 +4,7 @@ using Soap.Windows;
 namespace Soap.GuardianProperties
 {
     /// <summary>
-    /// Interaction logic for PropertyUsageView.xaml
+    /// Interaction logic for PropertyUsageView.xaml: lists the properties in use and their usage.
     /// </summary>
     public partial class PropertyUsageView : SoapWindow
     {

@@ -1,19 +1,21 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using Autodesk.Revit.DB;
+using Soap.GuardianParameters;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping.ClientModel.Factory;
 using Soap.Models;
 using Soap.Models.Enums;
+using Soap.NewDocLoader.DocumentLevel;
 using Soap.Properties;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Soap.CloudProperties.DynamicParameters
 {
     /// <summary>
-    /// Fills the parameters of system family types: values read from a Revit type, the control,
-    /// drop-down source, associated property and display text of each parameter, and the dirty
-    /// marks against an earlier copy. Also holds the placeholder texts the parameter lists use.
+    /// Fills the Guardian parameters of system family types: their values from a Revit type, their
+    /// controls and drop-down sources, and the values carried between a property and its
+    /// counterpart in a sync.
     /// </summary>
     public static class GuardianParameterAdapator
     {
@@ -25,216 +27,217 @@ namespace Soap.CloudProperties.DynamicParameters
         public static string NoString => Resources.Common_No;
 
         /// <summary>
-        /// Line weights are the pen numbers 1 to 16.
+        /// Pen weights: the range of the numeric up-down parameters.
         /// </summary>
-        private const int MaxLineWeight = 16;
-        private const int MinLineWeight = 1;
+        private const int PenWeightMax = 16;
+        private const int PenWeightMin = 1;
 
         /// <summary>
-        /// The ids of every parameter the kinds' parameter lists hold.
+        /// The parameter is dirty when its value or visibility differs from the original one with
+        /// the same id; without an original it is left as it is.
         /// </summary>
-        private static IEnumerable<long> SystemFamilyParameterIds => new[]
+        public static void CheckAndUpdateDirtyParameter(GuardianParameter parameter, IEnumerable<GuardianParameter> originalParameters)
         {
-            GuardianParameterFactory.ArrowheadParameterList, GuardianParameterFactory.AngularDimensionParameterList,
-            GuardianParameterFactory.LinearDimensionParameterList, GuardianParameterFactory.DiameterDimensionParameterList,
-            GuardianParameterFactory.RadialDimensionParameterList, GuardianParameterFactory.SpotElevationDimensionParameterList,
-            GuardianParameterFactory.SpotCoordinateDimensionParameterList, GuardianParameterFactory.SpotSlopeDimensionParameterList,
-            GuardianParameterFactory.TextParameterList, GuardianParameterFactory.GridParameterList, GuardianParameterFactory.LevelParameterList,
-            GuardianParameterFactory.SectionTagParameterList, GuardianParameterFactory.ElevationTagParameterList,
-            GuardianParameterFactory.CalloutTagParameterList, GuardianParameterFactory.ViewReferenceParameterList,
-            GuardianParameterFactory.MultiRebarAnnotationParameterList, GuardianParameterFactory.TagLabelParameterList,
-            GuardianParameterFactory.ViewportParameterList
-        }.SelectMany(x => x).Select(x => x.Key).Distinct();
+            var original = originalParameters?.FirstOrDefault(x => x.ID == parameter?.ID);
+            if (parameter == null || original == null)
+            {
+                return;
+            }
+
+            var isDirty = !string.Equals(parameter.ValueAsString, original.ValueAsString) || parameter.ParameterVisible != original.ParameterVisible;
+            parameter.SetIsDirtyParameter(isDirty);
+        }
 
         /// <summary>
-        /// The parameter-name column of the parameter grid: one name-only parameter per name.
+        /// The parameter rows of a system family: one parameter per name.
         /// </summary>
         public static IList<GuardianParameter> GetDefaultPropertyParameters(IEnumerable<string> parameterNames)
         {
-            return parameterNames?.Select(name => new GuardianParameter(true) { Name = name }).ToList();
+            return parameterNames?.Select(x => new GuardianParameter { Name = x }).ToList();
         }
 
         /// <summary>
-        /// Marks the parameter dirty when its value differs from the parameter with the same id in
-        /// the original collection.
-        /// </summary>
-        public static void CheckAndUpdateDirtyParameter(GuardianParameter newParameter, IEnumerable<GuardianParameter> originalParameters)
-        {
-            var original = originalParameters?.FirstOrDefault(x => x?.ID == newParameter?.ID);
-            if (newParameter == null || original == null)
-                return;
-            newParameter.SetIsDirtyParameter(!string.Equals(original.ValueAsString, newParameter.ValueAsString));
-        }
-
-        /// <summary>
-        /// Sets up parameters of a cloud type that were not read from Revit.
+        /// A cloud type read without a Revit type: its parameters get their controls and drop-down
+        /// sources.
         /// </summary>
         public static void EnsureDataInitialize(CloudProperty cloudProperty)
         {
-            if (cloudProperty?.ParameterCollection == null)
-                return;
-            foreach (var parameter in cloudProperty.ParameterCollection.Where(x => x?.ID != null))
-                InitializeParameter(parameter, null);
+            foreach (var parameter in cloudProperty?.ParameterCollection ?? new List<GuardianParameter>())
+            {
+                parameter.IsCloudPropertyParameter = true;
+                InitializeParameterControls(parameter, null);
+            }
         }
 
         /// <summary>
-        /// Gives the parameters of a cloud or project system family type their kind, type name
-        /// and GUID (tuple items 1 to 3). With populateValues the controls, drop-down sources,
-        /// associated properties and display texts are set up again from the document entity
-        /// manager; with resetDirty the dirty marks are cleared.
+        /// The parameters a cloud or project type already holds, filled in place for the kind and
+        /// type name of the tuple (kind, type name, cloud property GUID).
         /// </summary>
-        public static void PopulateGuardianParameterForCloudOrProject(Tuple<GuardianPropertyKinds, string, string> guardianParamTuple,
-            CloudProperty cloudProperty, object documentEntityManager, bool populateValues, bool resetDirty)
+        public static void PopulateGuardianParameterForCloudOrProject(Tuple<GuardianPropertyKinds, string, string> guardianParamTuple, CloudProperty cloudProperty,
+            object documentEntityManager, bool takePrimary, bool takeSecondary)
         {
-            if (cloudProperty?.ParameterCollection == null)
-                return;
-            foreach (var parameter in cloudProperty.ParameterCollection.Where(x => x?.ID != null))
+            var documentWrapper = (documentEntityManager as DocumentEntityManagerBase)?.DocumentWrapper;
+            foreach (var parameter in cloudProperty?.ParameterCollection ?? new List<GuardianParameter>())
             {
+                if (documentWrapper != null)
+                {
+                    parameter.DocumentWrapper = documentWrapper;
+                    parameter.RevitDocument = documentWrapper.GetRevitDocument();
+                }
+
+                parameter.PropertyName = guardianParamTuple?.Item2;
                 if (guardianParamTuple != null)
                 {
                     parameter.SetPropertyKind((int)guardianParamTuple.Item1);
-                    parameter.SetPropertyName(guardianParamTuple.Item2);
-                    parameter.SetPropertyGuid(guardianParamTuple.Item3);
                 }
-                if (populateValues)
-                    InitializeParameter(parameter, documentEntityManager);
-                if (resetDirty)
-                    parameter.ResetIsDirty();
+
+                parameter.IsCloudPropertyParameter = takePrimary && !takeSecondary;
+                InitializeParameterControls(parameter, documentEntityManager);
             }
         }
 
         /// <summary>
-        /// Reads each parameter's value, spec and read-only state from the Revit type, then sets
-        /// up the parameter and reads its special settings (format options, equality formula,
-        /// ordinates). A parameter the type does not have is hidden.
+        /// Reads each parameter's value, storage and spec from the same parameter of the Revit type
+        /// (hidden ones too), then sets its control.
         /// </summary>
-        public static List<GuardianParameter> PopulateGuardianParameterFromRevit(ElementType elementType, CloudProperty cloudProperty,
-            List<GuardianParameter> guardianParameters, object documentEntityManager)
+        public static List<GuardianParameter> PopulateGuardianParameterFromRevit(ElementType elementType, CloudProperty cloudProperty, List<GuardianParameter> guardianParameters,
+            object documentEntityManager)
         {
-            if (elementType == null || guardianParameters == null)
-                return guardianParameters;
-            var revitParameters = elementType.Parameters?.Cast<Parameter>().ToList() ?? new List<Parameter>();
+            var revitParameters = elementType?.Parameters?.Cast<Parameter>().ToList() ?? new List<Parameter>();
             AddHiddenParametersForSystemFamilyType(elementType, revitParameters);
-            foreach (var guardianParameter in guardianParameters.Where(x => x?.ID != null))
+
+            foreach (var parameter in guardianParameters ?? new List<GuardianParameter>())
             {
-                var parameterId = SystemFamilyTypeHelper.GetForegroundDraftPatternParameterId(guardianParameter);
-                var revitParameter = revitParameters.FirstOrDefault(x => Soap.Extensions.Elements.GetIdValue(x?.Id) == parameterId);
-                if (revitParameter == null)
+                var revitParameter = GetRevitParameter(revitParameters, parameter);
+                if (revitParameter != null)
                 {
-                    guardianParameter.SetControlVisibleParameter(false);
-                    continue;
+                    var specTypeId = revitParameter.Definition?.GetDataType();
+                    parameter.ParameterStorageType = (int)GuardianParameterHelper.ConvertToParameterStorageType(revitParameter.StorageType, specTypeId);
+                    parameter.SpecTypeIdString = specTypeId?.TypeId;
+                    parameter.SetIsReadOnlyParameter(revitParameter.IsReadOnly);
+                    switch (revitParameter.StorageType)
+                    {
+                        case StorageType.Double:
+                            parameter.DoubleValue = revitParameter.AsDouble();
+                            break;
+                        case StorageType.Integer:
+                            parameter.LongValue = revitParameter.AsInteger();
+                            break;
+                        case StorageType.String:
+                            parameter.StringValue = revitParameter.AsString();
+                            break;
+                        case StorageType.ElementId:
+                            parameter.AssociatedElementId = Soap.Extensions.Elements.GetIdValue(revitParameter.AsElementId());
+                            break;
+                    }
                 }
-                guardianParameter.ParameterStorageType = (int)revitParameter.StorageType;
-                guardianParameter.SpecTypeIdString = revitParameter.Definition?.GetDataType()?.TypeId;
-                guardianParameter.SetIsReadOnlyParameter(revitParameter.IsReadOnly);
-                switch (revitParameter.StorageType)
+
+                InitializeParameterControls(parameter, documentEntityManager);
+                if (parameter.ControlTypeEnum == ParameterControlType.SpecialButton)
                 {
-                    case StorageType.Double:
-                        guardianParameter.SetParameter(revitParameter.AsDouble());
-                        break;
-                    case StorageType.Integer:
-                        guardianParameter.SetParameter(revitParameter.AsInteger());
-                        break;
-                    case StorageType.String:
-                        guardianParameter.SetParameter(revitParameter.AsString());
-                        break;
-                    case StorageType.ElementId:
-                        guardianParameter.SetParameter(revitParameter.AsElementId());
-                        break;
+                    GuardianAssignmentFactory.AssignSpecialParameterFromRevit(parameter, elementType, cloudProperty, documentEntityManager);
                 }
-                InitializeParameter(guardianParameter, documentEntityManager);
-                GuardianAssignmentFactory.AssignSpecialParameterFromRevit(guardianParameter, elementType, cloudProperty, documentEntityManager);
             }
-            if (cloudProperty != null)
-                cloudProperty.ParameterCollection = guardianParameters;
+
             return guardianParameters;
         }
 
         /// <summary>
-        /// Adds the type's parameters that Revit does not list in Parameters but that the
-        /// guardian parameter lists of its kind hold, so values can be matched against them too.
+        /// The project's values of the item's parameters go into the given collection (sync that
+        /// keeps the project side).
+        /// </summary>
+        public static void PopulateProjectParametersForSync(IList<GuardianParameter> parameterCollection, IPropertyItem projectItem, object documentEntityManager)
+        {
+            CopyParameterValues(projectItem?.GuardianPropertyRepresentation?.ParameterCollection, parameterCollection, documentEntityManager);
+        }
+
+        /// <summary>
+        /// After a sync the counterpart's parameters take the values of the synced item.
+        /// </summary>
+        public static void EnsureAndUpdateCounterPart(CloudProperty counterpartRepresentation, IPropertyItem syncedItem)
+        {
+            CopyParameterValues(syncedItem?.GuardianPropertyRepresentation?.ParameterCollection, counterpartRepresentation?.ParameterCollection, null);
+        }
+
+        /// <summary>
+        /// Adds the type's hidden parameters (those not listed among its parameters) to the list.
         /// </summary>
         public static void AddHiddenParametersForSystemFamilyType(ElementType elementType, List<Parameter> revitParameters)
         {
             if (elementType == null || revitParameters == null)
-                return;
-            var listedIds = new HashSet<long>(revitParameters.Select(x => Soap.Extensions.Elements.GetIdValue(x?.Id)));
-            foreach (var parameterId in SystemFamilyParameterIds)
             {
-                if (listedIds.Contains(parameterId) || !Enum.IsDefined(typeof(BuiltInParameter), parameterId))
-                    continue;
-                var hiddenParameter = elementType.get_Parameter((BuiltInParameter)parameterId);
-                if (hiddenParameter != null)
+                return;
+            }
+
+            foreach (var builtInParameter in GridTypeDetail.HiddenParameters.Union(LinearDimensionTypeDetail.HiddenParameters))
+            {
+                var hiddenParameter = elementType.get_Parameter(builtInParameter);
+                if (hiddenParameter != null && !revitParameters.Any(x => Soap.Extensions.Elements.GetIdValue(x?.Id) == Soap.Extensions.Elements.GetIdValue(hiddenParameter.Id)))
                 {
                     revitParameters.Add(hiddenParameter);
-                    listedIds.Add(parameterId);
                 }
             }
         }
 
-        /// <summary>
-        /// A system family type synced from the cloud keeps the project's own element references:
-        /// each parameter that refers to another property is pointed at the project's property of
-        /// the same name.
-        /// </summary>
-        public static void PopulateProjectParametersForSync(IList<GuardianParameter> parameterCollection, IPropertyItem projectPropertyItem,
-            object documentEntityManager)
+        private static Parameter GetRevitParameter(IEnumerable<Parameter> revitParameters, GuardianParameter parameter)
         {
-            if (parameterCollection == null)
-                return;
-            var projectParameters = projectPropertyItem?.GuardianPropertyRepresentation?.ParameterCollection;
-            foreach (var parameter in parameterCollection.Where(x => x?.ID != null))
-            {
-                var projectParameter = projectParameters?.FirstOrDefault(x => x?.ID == parameter.ID);
-                if (projectParameter != null)
-                {
-                    parameter.DocumentWrapper = projectParameter.DocumentWrapper;
-                    parameter.RevitDocument = projectParameter.RevitDocument;
-                    parameter.SetPropertyName(projectParameter.PropertyName);
-                }
-                parameter.IsCloudPropertyParameter = false;
-                parameter.SetAssociatedProperty(documentEntityManager);
-            }
+            var parameterId = SystemFamilyTypeHelper.GetForegroundDraftPatternParameterId(parameter);
+            return revitParameters.FirstOrDefault(x => Soap.Extensions.Elements.GetIdValue(x?.Id) == parameter.ID || Soap.Extensions.Elements.GetIdValue(x?.Id) == parameterId
+                                                    || (x.IsShared && x.GUID.ToString() == parameter.AssociatedPropertyGuid));
         }
 
-        /// <summary>
-        /// After a sync the counterpart's parameters take the primary's values, so both sides
-        /// show the same parameters.
-        /// </summary>
-        public static void EnsureAndUpdateCounterPart(CloudProperty counterpartCloudProperty, IPropertyItem primaryPropertyItem)
+        private static void InitializeParameterControls(GuardianParameter parameter, object documentEntityManager)
         {
-            var primaryParameters = primaryPropertyItem?.GuardianPropertyRepresentation?.ParameterCollection;
-            if (counterpartCloudProperty?.ParameterCollection == null || primaryParameters == null)
-                return;
-            foreach (var counterpartParameter in counterpartCloudProperty.ParameterCollection.Where(x => x?.ID != null))
+            if (parameter?.ID == null)
             {
-                var primaryParameter = primaryParameters.FirstOrDefault(x => x?.ID == counterpartParameter.ID);
-                if (primaryParameter == null)
-                    continue;
-                counterpartParameter.ParameterValue = primaryParameter.ParameterValue;
-                counterpartParameter.SetAsStringParameter(primaryParameter.ValueAsString);
-                counterpartParameter.SetAssociatedGuid(primaryParameter.AssociatedPropertyGuid);
-                counterpartParameter.IsCounterPartDifferent = false;
+                return;
             }
-        }
 
-        /// <summary>
-        /// The control, drop-down source, associated property and display text of one parameter.
-        /// </summary>
-        private static void InitializeParameter(GuardianParameter parameter, object documentEntityManager)
-        {
             GuardianAssignmentFactory.SetDropDrownControl(parameter);
             GuardianAssignmentFactory.SetTextBoxControl(parameter);
-            GuardianAssignmentFactory.SetNumericUpDownControl(parameter, MaxLineWeight, MinLineWeight);
+            GuardianAssignmentFactory.SetNumericUpDownControl(parameter, PenWeightMax, PenWeightMin);
             GuardianAssignmentFactory.SetColorControl(parameter);
             GuardianAssignmentFactory.SetEllipsisButtonControl(parameter);
-            GuardianAssignmentFactory.SetDoubleUnitControl(parameter);
             GuardianAssignmentFactory.SetCheckBoxControlAndStorageType(parameter);
+            GuardianAssignmentFactory.SetDoubleUnitControl(parameter);
             GuardianAssignmentFactory.SetSpecialButtonControl(parameter);
-            GuardianAssignmentFactory.PopulateElementValues(parameter, documentEntityManager);
             GuardianAssignmentFactory.PopulateNonElementValues(parameter);
-            GuardianAssignmentFactory.SetAsStringValue(parameter);
-            parameter.SetAssociatedProperty(documentEntityManager);
+            GuardianAssignmentFactory.PopulateElementValues(parameter, documentEntityManager);
+        }
+
+        /// <summary>
+        /// Values, associations and visibility of each source parameter go to the target parameter
+        /// with the same id; an association is looked up again in the target's document.
+        /// </summary>
+        private static void CopyParameterValues(IEnumerable<GuardianParameter> sourceParameters, IEnumerable<GuardianParameter> targetParameters, object documentEntityManager)
+        {
+            if (sourceParameters == null || targetParameters == null)
+            {
+                return;
+            }
+
+            foreach (var target in targetParameters)
+            {
+                var source = sourceParameters.FirstOrDefault(x => x.ID == target.ID);
+                if (source == null)
+                {
+                    continue;
+                }
+
+                target.LongValue = source.LongValue;
+                target.DoubleValue = source.DoubleValue;
+                target.StringValue = source.StringValue;
+                target.AssociatedPropertyGuid = source.AssociatedPropertyGuid;
+                target.SetAssociatedPropertyName(source.AssociatedPropertyName);
+                target.FormatOptionDetails = source.FormatOptionDetails;
+                target.DimensionEqualityFormulaDetails = source.DimensionEqualityFormulaDetails;
+                target.ParameterVisible = source.ParameterVisible;
+                target.ControlVisible = source.ControlVisible;
+                if (documentEntityManager != null)
+                {
+                    target.SetAssociatedProperty(documentEntityManager);
+                }
+            }
         }
     }
 }
