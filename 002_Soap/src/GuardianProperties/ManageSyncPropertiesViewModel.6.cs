@@ -48,6 +48,18 @@ namespace Soap.GuardianProperties
         }
 
         /// <summary>
+        /// A view model over the document's syncable fill patterns, line styles, line patterns and
+        /// system family types, as the ribbon command opens it.
+        /// </summary>
+        public static ManageSyncPropertiesViewModel Create(Document document)
+        {
+            var context = PropertyExplorerContextFactory.Create_ForMultiplePropertyType(document,
+                new List<PropertyType> { PropertyType.FillPattern, PropertyType.LineStyle, PropertyType.LinePattern, PropertyType.SystemFamily });
+            var gpm = context.GuardianPropertyManager;
+            return new ManageSyncPropertiesViewModel(LoadProperties(gpm), gpm?.SyncDataProvider as ProjectToCloudSyncDataProvider, true);
+        }
+
+        /// <summary>
         /// Opens the dialog over the project's syncable fill patterns, line styles, line patterns
         /// and system family types. Without showDialog nothing is shown.
         /// </summary>
