@@ -193,9 +193,9 @@ public class ProjectHistoryDataProvider : HistoryDataProviderBase
         out IEnumerable<IChangeset> newChangesetHistory_added, out IEnumerable<IChangeset> newChangesetHistory_modified,
         out IEnumerable<IChangeset> newChangesetHistory_deleted)
     {
-        newChangesetHistory_added = newChangesetList?.Where(x => x.HasContentForChangeType(ChangeType.Added));
-        newChangesetHistory_modified = newChangesetList?.Where(x => x.HasContentForChangeType(ChangeType.Modified));
-        newChangesetHistory_deleted = newChangesetList?.Where(x => x.HasContentForChangeType(ChangeType.Deleted));
+        newChangesetHistory_added = newChangesetList?.Where(x => Soap.Analytics.AnalyticsStorageHelper.HasContentForChangeType(x, ChangeType.Added));
+        newChangesetHistory_modified = newChangesetList?.Where(x => Soap.Analytics.AnalyticsStorageHelper.HasContentForChangeType(x, ChangeType.Modified));
+        newChangesetHistory_deleted = newChangesetList?.Where(x => Soap.Analytics.AnalyticsStorageHelper.HasContentForChangeType(x, ChangeType.Deleted));
     }
 
     /// <summary>
@@ -274,7 +274,7 @@ public class ProjectHistoryDataProvider : HistoryDataProviderBase
     {
         var requestOptions = new RequestOptionsGetChangesetData();
         requestOptions.ProjectGuid = projectCookie;
-        requestOptions.PropertyIdentities = new();
+        requestOptions.PropertyIdentities = new List<PropertyIdentityInfo>();
         foreach (var prop in interseptedEntities)
         {
             var pIdentity = prop.GetPropertyIdentityForEntity();
@@ -340,9 +340,9 @@ public class CloudHistoryDataProvider : HistoryDataProviderBase
         out IEnumerable<IChangeset> newChangesetHistory_modified,
         out IEnumerable<IChangeset> newChangesetHistory_deleted)
     {
-        newChangesetHistory_added = newChangesetList?.Where(x => x.HasContentForChangeType(ChangeType.Added));
-        newChangesetHistory_modified = newChangesetList?.Where(x => x.HasContentForChangeType(ChangeType.Modified));
-        newChangesetHistory_deleted = newChangesetList?.Where(x => x.HasContentForChangeType(ChangeType.Deleted));
+        newChangesetHistory_added = newChangesetList?.Where(x => Soap.Analytics.AnalyticsStorageHelper.HasContentForChangeType(x, ChangeType.Added));
+        newChangesetHistory_modified = newChangesetList?.Where(x => Soap.Analytics.AnalyticsStorageHelper.HasContentForChangeType(x, ChangeType.Modified));
+        newChangesetHistory_deleted = newChangesetList?.Where(x => Soap.Analytics.AnalyticsStorageHelper.HasContentForChangeType(x, ChangeType.Deleted));
     }
 
     public override void UpdateChangesetCountsForProcessingResults(IDocumentWrapper doumnetWrapper, string projectCookie, ProcessingResult result)
@@ -364,7 +364,7 @@ public class CloudHistoryDataProvider : HistoryDataProviderBase
         // The request is scoped to the current workspace. The guid is null when no workspace info
         // is available.
         requestOptions.WorkspaceGuid = Soap.Revit.Applications.RevitSessionLocal.Instance.FetchWorkspaceInfo()?.WorkspaceGuid;
-        requestOptions.CloudPropertyGuids = new();
+        requestOptions.CloudPropertyGuids = new List<string>();
         foreach (var prop in interseptedEntities)
         {
             var guid = prop.GetCloudPropertyUniqueId();

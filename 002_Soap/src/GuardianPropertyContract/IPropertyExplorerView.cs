@@ -15,7 +15,7 @@ namespace Soap.GuardianPropertyContract
         /// <summary>
         /// The tab passed in keeps its selection; selection is cleared on all other main tabs.
         /// </summary>
-        void ClearMainTabSelection(System.Windows.Controls.TabItem tabItem_toPreserveSelection);
+        void ClearMainTabSelection(System.Windows.Controls.TabItem tabItem_toPreserveSelection = null);
 
         void HandleHistoryListBoxItemChanged();
 
@@ -27,7 +27,7 @@ namespace Soap.GuardianPropertyContract
         /// we need to be sure that if -that- tab is selected, then
         /// the history item should be created
         /// </summary>
-        void EnsureHistoryTab(bool keepSameTabIfPossible);
+        void EnsureHistoryTab(bool keepSameTabIfPossible = false);
 
         void SetSelectedHistoryItems(System.Collections.IList selectedHistoryItems);
 

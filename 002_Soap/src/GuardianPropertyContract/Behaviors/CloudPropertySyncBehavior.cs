@@ -1693,7 +1693,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
         {
             // This clears all sync state, including the cookie and the validation flags. The
             // same-name counterpart is kept when resetWithoutSyncCounterpart is false.
-            MainOrAssociatedPropertyItem.Set_IsInSync(inSync: null, isCounterpartWithSameNameAlsoInSync: false, isIdentical: false, isIdenticalExcludingName: false, resetCounterpartSyncProperty: resetSyncCounterpart);
+            MainOrAssociatedPropertyItem.Set_IsInSync(null, false, false, false, resetSyncCounterpart);
             MainOrAssociatedPropertyItem.SyncCookieGuid = null;
             MainOrAssociatedPropertyItem.DuplicateCounterpartItems = null;
             if (resetWithoutSyncCounterpart)

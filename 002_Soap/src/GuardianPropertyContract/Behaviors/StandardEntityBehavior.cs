@@ -202,7 +202,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
 
                         // Only a change to the one-time flag is sent to the session mapping set.
                         if (propertyName == nameof(IMappingContainer.IsOneTimeMapping) && mappingInfo != null)
-                            Entity.Context.GuardianPropertyManager?.SessionMappingSet?.HandleMappingChanged(mappingInfo);
+                            Entity.Context.GuardianPropertyManager?.SessionMappingSet?.HandleMappingChanged(mappingInfo, true);
                     }
                     else
                         Entity.RemoveMapping(false, false, false);

@@ -331,7 +331,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
   /// Asks about transitive effects for each item separately and restores its original destination
   /// and action type. A null list does nothing.
   /// </summary>
-  public static void RevertMappingToOriginalSavedMapping(List<IPropertyItem>? interseptedEntities, PropertyExplorerContext context, Window? ownerWindow,bool alreadyAskedForUserChoice)
+  public static void RevertMappingToOriginalSavedMapping(List<IPropertyItem>? interseptedEntities, PropertyExplorerContext context, Window? ownerWindow = null,bool alreadyAskedForUserChoice = false)
   {
    if (interseptedEntities != null)
    {
@@ -516,7 +516,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
    if(limitedList==null)
     limitedList=context.DocumentEntityManager.GetAllPropertyItems(true).Where(x=>x.HasProcessingPayload).ToList();
    
-   return Soap.RevitKnowledgebase.ElementRelationInfoStore.EnsureUsageForGivenProperties(ownerWindow, silent: true,suspendCpuWrap:true, referenceForHardUsed:limitedList,EntityRelationMappingStore: context.ElementRelationStore,documentEntityManager:context.DocumentEntityManager,context.InvocationContext,context.UISettings);
+   return Soap.RevitKnowledgebase.ElementRelationInfoStore.EnsureUsageForGivenProperties(ownerWindow, false, false, limitedList, context.ElementRelationStore, context.DocumentEntityManager, context.InvocationContext, context.UISettings);
   }
 
   public bool HasItemsWithSavedUnchangedMapping()
@@ -651,7 +651,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
     ResetAllEntitiesForAllowOneTime(context);
     DetachAllMappings(context,false);
     context.GuardianPropertyManager.SessionMappingSet.RestoreUnmodifiedMappings();
-    context.GuardianPropertyManager.ApplyMapSetToContentTree(isBatchProcess: false);
+    context.GuardianPropertyManager.ApplyMapSetToContentTree(true);
    }
   }
  
@@ -791,7 +791,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                         );
    
    VM.RefreshHistoryTabSelection();
-   (VM.AssociatedWindow?.GetWindow() as IPropertyExplorerView)?.EnsureHistoryTab(forceRefresh:true);
+   (VM.AssociatedWindow?.GetWindow() as IPropertyExplorerView)?.EnsureHistoryTab(false);
   }
   public bool? IsFirstSelectedElementOneTimeMapping
   {
@@ -1147,9 +1147,9 @@ namespace Soap.GuardianPropertyContract.Behaviors
   {
    if (param is IPropertyItem entity)
    {
-    entity.SyncPropertyAsync(Context, null, VM.GuardianPropertyManager.SyncDataProvider,VM.AssociatedWindow.GetWindow(), isInteractive:true,PrimaryItemReplacedCallback);
+    entity.SyncPropertyAsync(Context, null, VM.GuardianPropertyManager.SyncDataProvider,VM.AssociatedWindow.GetWindow(), true, PrimaryItemReplacedCallback);
     (entity as RevitEntity)?.RefreshUpdatedItemMapping(entity.GPM);
-    VM.populateInMemoryChangsets(historyStack: null);
+    VM.populateInMemoryChangsets(null);
     if(VM is Soap.CloudProperties.CloudPropertiesViewModel)
     {
      entity.SetElementChangesets(null);
@@ -1184,7 +1184,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
   {
    get
    {
-    return OtherUsingSelectedProperties_SelectedItems.CastIList<GroupedFlatWrapper<RelationResult>>();
+    return ListUtils.CastIList<GroupedFlatWrapper<RelationResult>>(OtherUsingSelectedProperties_SelectedItems);
    }
   }
   

@@ -121,7 +121,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                     // System family types are only updated once their associated property can be
                     // ensured; otherwise the element stays as it is and the call reports failure.
                     if(SystemFamilyOperations.EnsureAndCreateNewAssociatedPropertyIfNotExists(sdp, cpTupleToUpdateFrom.Item1, false))
-                        SystemFamilyTypeHelper.UpdateSystemFamilyInProject(sdp.RevitDocument, element as ElementType, cpTupleToUpdateFrom, newName: setName, uKocContents: setContent, uiKocGuid: setGuid, includeMissing: false);
+                        SystemFamilyTypeHelper.UpdateSystemFamilyInProject(sdp.RevitDocument, element as ElementType, cpTupleToUpdateFrom, setName, setContent, setGuid);
                     else
                         success = false;
                     break;
@@ -224,7 +224,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
             var upi = entity.UPI.AsPropertyIdentifierWithItemElementId();
             upi.ItemElementId = null;
             upi.ItemName = newName;
-            var destinationEntity = entity.GetMatchingElementFromDocument(docWrapper, upi, startNewTransaction: true, isPopulated: false, out _);
+            var destinationEntity = entity.GetMatchingElementFromDocument(docWrapper, upi, true, false, out _, demToUse, false);
             // Cloud entities are compared by cloud GUID and document entities by element or
             // category id. A match means the name already belongs to the entity itself, so no
             // mapping to another target is made.
@@ -426,7 +426,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                     // synchronously, so the action returns only after it finishes.
                     if(uo != null)
                     propertyItem.SyncPropertyAsync(propertyItem.Context, uo, syncDataProvider,
-                        w??ownerWindow, true).ConfigureAwait(false).GetAwaiter().GetResult();
+                        w??ownerWindow, true, null).ConfigureAwait(false).GetAwaiter().GetResult();
                 }
             };
         }

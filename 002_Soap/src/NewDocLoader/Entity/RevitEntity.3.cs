@@ -25,6 +25,7 @@ using Soap.Properties;
 using Soap.SignalR;
 using MelreNix.Model;
 using System;
+using Soap.Extensions;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -804,6 +804,63 @@ namespace Soap.NewDocLoader.Entity
 
         #region Mapping, duplicates and sync state
 
+        private PropertySyncOptions _selectionSyncOption;
+
+        /// <summary>
+        /// The options the user chose for the last sync of this item.
+        /// </summary>
+        public PropertySyncOptions SelectionSyncOption
+        {
+            get => _selectionSyncOption;
+            set
+            {
+                if (Equals(_selectionSyncOption, value)) return;
+                _selectionSyncOption = value;
+                RefreshProperty(nameof(SelectionSyncOption));
+            }
+        }
+
+        /// <summary>
+        /// Raises the change notice only; the mapping is not re-evaluated for these bookkeeping
+        /// values.
+        /// </summary>
+        private void OnPropertyChangedIgnoringMapping([CallerMemberName] string propertyName = null) => RefreshProperty(propertyName);
+
+        /// <summary>
+        /// Syncs the items together with the same options. The sync attempt is flagged on every
+        /// item before the batch starts; the finally block clears the flag and refreshes all items
+        /// even when the batch throws. SyncAttemptFinished is raised only on success.
+        /// </summary>
+        public static async Task SyncMultiplePropertyAsync(PropertyExplorerContext context, Tuple<PropertyUnit?, PropertySyncOptions, IPropertyItem> userOptions, List<IPropertyItem> propertyList, ISyncDataProvider syncDataProvider, Window ownerWindow, bool startNewTransaction, IPropertyItem mainPropertyItem)
+        {
+            if (syncDataProvider == null || userOptions == null || propertyList == null)
+            {
+                return;
+            }
+
+            try
+            {
+                propertyList.ForEach(x => x.SyncAttemptInProcess = true);
+                SoapCommonUtils.DoEvents(10);
+
+                await ProjectPropertySyncBehavior.SyncMultipleProperty_woLinking(context, propertyList, userOptions.Item2, syncDataProvider, startNewTransaction, ownerWindow,
+                    mainPropertyItem?.UPI?.ElementIdWrapper).ConfigureAwait(false);
+                propertyList.ForEach(item =>
+                {
+                    item.SyncAttemptInProcess = false;
+                    (item as RevitEntity)?.SyncAttemptFinished?.Invoke(item);
+                });
+            }
+            finally
+            {
+                propertyList.ForEach(x =>
+                {
+                    x.SyncAttemptInProcess = false;
+                    x.RefreshAllProperties();
+                });
+            }
+        }
+
         /// <summary>
         /// The mapping state is rebuilt from scratch each time. The destination identity is copied
         /// field by field so that the record does not share the mapping's identifier.

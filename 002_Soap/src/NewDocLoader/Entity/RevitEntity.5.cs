@@ -104,7 +104,7 @@ namespace Soap.NewDocLoader.Entity
             {
                 case MelreNix.Model.PropertyType.FillPattern:
 
-                    return SoapFillPatternsGroupItem.GetMatchingFillPatternsFromDocument(doc, true, propertyIdentifier, true, out int fpnfimcCount).Select(x => (object)x).ToList() ;
+                    return SoapFillPatternsGroupItem.GetMatchingFillPatternsFromDocument(doc, true, propertyIdentifier, true, out int fpnfimcCount, DocumentEntityManager, false).Select(x => (object)x).ToList() ;
                 case MelreNix.Model.PropertyType.LineStyle:
 
                     return SoapLineStyleGroupItem.GetMatchingLineStylesFromDocument(doc, true, propertyIdentifier, true, out int lsnfimcCount).Select(x => (object)x).ToList() ;

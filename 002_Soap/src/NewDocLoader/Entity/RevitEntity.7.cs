@@ -44,7 +44,7 @@ public partial class RevitEntity
         // give 4.
         PropertyUsageCount = propertyItem?.Dependencies?
           .Select(static x => (x as IPropertyItem)?.UsageDetails?.UsageRelationResultList_relevant)
-          .Pipe(static x => x.WhereNN()).SelectMany(static x => x)
+          .WhereNN().SelectMany(static x => x)
           .DistinctBy(static x => x.RelatedElementInfo)
           .Count();
 
@@ -71,7 +71,7 @@ public partial class RevitEntity
           {
             var relationOverview = elementRelationInfoStore.GetRelationOverview(RelatedElementInfo.Create(document, 
                                               elementId, 
-                                              isRevitObject: true, 
+                                              determineCaption: true, 
                                               propertyType: MelreNix.Model.PropertyType.ExternalFamily ) );
 
             // Marks the set as complete only once. A set that is already complete is left alone.

@@ -8,6 +8,7 @@ using Soap.GuardianPropertyContract;
 using Soap.GuardianPropertyContract.Behaviors;
 using Soap.LoadIntersepter;
 using Soap.LoadIntersepter.InterseptedElements;
+using Soap.Mapping;
 using Soap.Mapping.ClientModel;
 using Soap.Models;
 using Soap.Models.Factory;
@@ -397,6 +398,20 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
     }
 
     
+    /// <summary>
+    /// Custom rules are applied when the property info is created; here, when asked, the property
+    /// must also pass the mapping restrictions.
+    /// </summary>
+    private static bool IsValidPerCustomRuleAndMappingRestriction(Document document, UniversalPropertyInfo universalPropertyInfo, bool validateForMappingRules, bool isForCreationCheck)
+    {
+        if (universalPropertyInfo == null || document == null)
+        {
+            return false;
+        }
+
+        return !validateForMappingRules || MappingHelper.IsValidForMapping(universalPropertyInfo.AsPropertyIdentifierWithItemElementId(), null, isForCreationCheck);
+    }
+
     public static RevitEntity Create(PropertyExplorerContext context, UniversalPropertyInfo universalPropertyInfo, bool validateForMappingRules)
     {
         // Validation against custom rules and mapping restrictions only runs when a document
@@ -563,7 +578,7 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
     /// </summary>
     public IPropertyEntityBehavior EntityBehavior => this._entityBehavior ?? (this._entityBehavior = new StandardEntityBehavior(this));
 
-    public override DocumentEntityManagerBase DocumentEntityManager
+    public new DocumentEntityManagerBase DocumentEntityManager
     {
         get => this._documentEntityManager;
         set

@@ -58,7 +58,7 @@ namespace Soap.NewDocLoader.FamilyMapper
         public Boolean IsMatchByNameAndStorageType(FamilyParameterWrapper comparisonParameter,
             Boolean considerValue = false)
         {
-            return base.ParameterComparer(comparisonParameter, considerValue: false);
+            return base.ParameterComparer(comparisonParameter, false);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Soap.NewDocLoader.FamilyMapper
         /// </summary>
         public Boolean FamilyParameterComparer(FamilyParameterWrapper comparisonParameter, Boolean considerValue = false)
         {
-            if (base.ParameterComparer(comparisonParameter, considerValue: false) == false)
+            if (base.ParameterComparer(comparisonParameter, false) == false)
             {
                 return false;
             }

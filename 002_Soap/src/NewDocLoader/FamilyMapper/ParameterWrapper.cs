@@ -67,6 +67,27 @@ namespace Soap.NewDocLoader.FamilyMapper
 
         //.................Methods...............................
 
+        /// <summary>
+        /// Element id values are compared by what they name, because ids differ between
+        /// documents; all other values are compared as text.
+        /// </summary>
+        public static bool CompareParamWrapperValue(ParameterWrapper one, ParameterWrapper two)
+        {
+            if (one == null || two == null)
+                return one == two;
+
+            if (one.ParameterStorageType == StorageType.ElementId)
+            {
+                var first = one.BroadParameterValuePIwId;
+                var second = two.BroadParameterValuePIwId;
+                if (first == null || second == null)
+                    return first == null && second == null;
+                return first.PropertyType == second.PropertyType && string.Equals(first.ItemName, second.ItemName) && string.Equals(first.ParentName, second.ParentName);
+            }
+
+            return string.Equals(one.ParameterValue_premitive, two.ParameterValue_premitive);
+        }
+
         protected bool ParameterComparer(ParameterWrapper comparisonParameter, bool considerValueAsWell)
         {
             // check parameter name

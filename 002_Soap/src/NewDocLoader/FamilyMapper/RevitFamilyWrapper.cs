@@ -312,7 +312,7 @@ namespace Soap.NewDocLoader.FamilyMapper
 
                         foreach (var typeParam in firstParamValuesDic.Where(x => !x.IsInstanceParam))
                         {
-                            var matchingParam = currFamType_ParamList.FirstOrDefault(x => x.FamilyParameterComparer(typeParam, isComparingValue: false));
+                            var matchingParam = currFamType_ParamList.FirstOrDefault(x => x.FamilyParameterComparer(typeParam, considerValue: false));
                             if (matchingParam != null)
                             {
                                 paramList_perCurrType.Add(matchingParam);
@@ -633,7 +633,7 @@ namespace Soap.NewDocLoader.FamilyMapper
                 {
                     // Family parameter wrappers are always compared by definition here, whatever
                     // compareValues says.
-                    if (!familyParamWrapper.FamilyParameterComparer(ParamInCompFam as FamilyParameterWrapper, isComparingValue: false))
+                    if (!familyParamWrapper.FamilyParameterComparer(ParamInCompFam as FamilyParameterWrapper, considerValue: false))
                     {
                         return false;
                     }
@@ -909,12 +909,12 @@ namespace Soap.NewDocLoader.FamilyMapper
         /// </summary>
         private FamilyTypeMappingAction DetermineActionAndStoreMatchingTypeInDestFamily(RevitFamilyWrapper destinationFamiyWrapper, ProjectParameterDetail projectParameterDetail, List<string> typesInDestFamily, string sourceTypeName, List<FamilyParameterWrapper> sourceFamTypeParams)
         {
-            var typeNameWithRenumber = typesInDestFamily.Select(x => new Tuple<string, Tuple<string, int>>(x, SoapExternalFamiliesGroupItem.SplitRenumeredFamilyIfMatch(x, stripOutBraces: true, stripOutLRSpace: true))).ToList();
+            var typeNameWithRenumber = typesInDestFamily.Select(x => new Tuple<string, Tuple<string, int>>(x, SoapExternalFamiliesGroupItem.SplitRenumeredFamilyIfMatch(x, true, false))).ToList();
 
             // Splits off a renumbering suffix so that, for example, a source type that was
             // renumbered on an earlier import can still match the destination's plain type. A name
             // without a suffix gives null and is used as is.
-            Tuple<string, int> sourceTypeName_BasePart_Extn = SoapExternalFamiliesGroupItem.SplitRenumeredFamilyIfMatch(sourceTypeName, stripOutBraces: true, stripOutLRSpace: true);
+            Tuple<string, int> sourceTypeName_BasePart_Extn = SoapExternalFamiliesGroupItem.SplitRenumeredFamilyIfMatch(sourceTypeName, true, false);
             var sourceType_BasePart = sourceTypeName;
             if (sourceTypeName_BasePart_Extn != null)
             {
@@ -1403,7 +1403,7 @@ namespace Soap.NewDocLoader.FamilyMapper
             }
             else if (piWithId.PropertyType == (int)MelreNix.Model.PropertyType.Family)
             {
-                var fam = SoapExternalFamiliesGroupItem.GetMatchingExternalFamilyFromDocument(document, isMainDocument, piWithId, interseptNewlyCreated: false, out int changedByIntersepter, fallbackMappingDic: null, fallBackOnRenamed: false);
+                var fam = SoapExternalFamiliesGroupItem.GetMatchingExternalFamilyFromDocument(document, isMainDocument, piWithId, false, out int changedByIntersepter, null, false);
                 return fam;
             }
             else if (!piWithId.PropertyType.HasValue && piWithId.IsNestedFamilyTypeReference) //This will work only for family params

@@ -45,7 +45,7 @@ namespace Soap.NewDocLoader.FamilyMapper
                 {
                     foreach (var destTypeParam in fps)
                     {
-                        if (sourceTypeParam.FamilyParameterComparer(destTypeParam, isComparingValue: true))
+                        if (sourceTypeParam.FamilyParameterComparer(destTypeParam, considerValue: true))
                         {
                             matchFound = true;
                             break;

@@ -100,7 +100,7 @@ namespace Soap.NewDocLoader.Processor {
 
                 //Transfer results
                 var cdem = DocumentEntityManager as CloudDocumentEntityManager;
-                List<IPropertyItem> findings = AddedOrModifiedProperties.Values.Select(x => x.MainObject).ToList();
+                List<IPropertyItem> findings = AddedOrModifiedProperties.Values.Select(x => (IPropertyItem)x.MainObject).ToList();
                 // Usage transfer runs only after the commit, for both modified and deleted items,
                 // so elements follow their merge targets.
                 TransferScanResultsFromSourceToDest(
@@ -109,7 +109,7 @@ namespace Soap.NewDocLoader.Processor {
                     null,
                     ProcessingContext.ElementRelationStore);
 
-                findings = DeletedProperties.Values.Select(x => x).ToList();
+                findings = DeletedProperties.Values.Select(x => (IPropertyItem)x).ToList();
                 TransferScanResultsFromSourceToDest(
                     findings,
                     cdem,

@@ -141,7 +141,7 @@ namespace Soap.NewDocLoader.Processor
 					var mainDocument = this.ProcessingContext.DocumentEntityManager.DocumentWrapper.GetRevitDocument();
 					//We have to make sure the validity is not corrupted after the editing operation
 					var familyName = externalSharedFamily.Item1;
-					var freshFamily = InterseptedElements.SoapExternalFamiliesGroupItem.GetMatchingElementFromDocument(mainDocument, rei.RevitObject.FamilyCategoryId?.GetIdValue(), familyName); //note these are not exactly same - instance based. 
+					var freshFamily = SoapExternalFamiliesGroupItem.GetMatchingElementFromDocument(mainDocument, rei.RevitObject.FamilyCategoryId?.GetIdValue(), familyName); //note these are not exactly same - instance based. 
 					if (freshFamily != null)
 					{
 						//this will apply the new element to ReferencedElement property
@@ -168,7 +168,7 @@ namespace Soap.NewDocLoader.Processor
 			!familyToReRefer.IsValidObject)
 			{
 				//We have to make sure the validity is not corrupted after the editing operation
-				var freshFamily = InterseptedElements.SoapExternalFamiliesGroupItem.GetMatchingElementFromDocument(mainDocument, famiylCategoryId?.GetIdValue(), familyName); //note these are not exactly same - instance based. 
+				var freshFamily = SoapExternalFamiliesGroupItem.GetMatchingElementFromDocument(mainDocument, famiylCategoryId?.GetIdValue(), familyName); //note these are not exactly same - instance based. 
 				if (freshFamily != null)
 				{
 					//OFc performance may be affected -  but we have no other way
@@ -198,7 +198,7 @@ namespace Soap.NewDocLoader.Processor
 					// Family symbols are excluded by the condition above, so only family-level
 					// identifiers reach this lookup.
 					var pi = propertyItem.UPI.AsPropertyIdentifier(); // could be family / symbol - no difference
-					var matchingElement = InterseptedElements.SoapInterceptedItemBase.GetMatchingElementFromDocument(mainDocument, true, pi);
+					var matchingElement = SoapInterceptedItemBase.GetMatchingElementFromDocument(mainDocument, true, pi);
 					if (matchingElement != null)
 					{
 						//Creating new UPI here
@@ -222,7 +222,7 @@ namespace Soap.NewDocLoader.Processor
 																		FirstOrDefault(x => string.Equals(x?.UPI?.Name, extPI.ItemName));
 				if (matchingInterceptedItem != null)
 				{
-					var matchingElement = InterseptedElements.SoapInterceptedItemBase.GetMatchingElementFromDocument(mainDocument, true, matchingInterceptedItem.UPI.AsPropertyIdentifier());
+					var matchingElement = SoapInterceptedItemBase.GetMatchingElementFromDocument(mainDocument, true, matchingInterceptedItem.UPI.AsPropertyIdentifier());
 					if (matchingElement != null)
 					{
 						// This rebind goes through the same Create call with SignalResults false

@@ -96,7 +96,7 @@ namespace Soap.NewDocLoader.Processor
 
         private void AcquireAddedElementsFromTrasactionsDuringProcessing(Document document, ProcessingResult processingResult)
         {
-            var docCookie = document.GetSoapDocumentCookie();
+            var docCookie = MappingHelper.GetSoapDocumentCookie(document);
             // Only changesets recorded while processing was on and not yet assimilated are used;
             // the result can be null, which is checked below.
             var changeits = AnalyticsBuffer.Instance.GetBufferredChangests(docCookie, false, false)
@@ -171,6 +171,88 @@ namespace Soap.NewDocLoader.Processor
                 }
             }
 
+            return processingResult;
+        }
+
+        /// <summary>
+        /// Processes the document in one transaction group: change records first, then namesake
+        /// cleanup, renames, family merges, family and family-dependent cleanup, family-independent
+        /// cleanup and finally the update or export of the edited families. The group is kept
+        /// only when every step committed; otherwise, or on an exception, it is rolled back.
+        /// </summary>
+        private ProcessingResult processProcessCleanupDocument(ProcessingOptions processingOptions, bool showProgressbar, Window ownerWindow)
+        {
+            var processingResult = new ProcessingResult();
+            if (!EntitiesWrappersToProcess?.Any() ?? true)
+            {
+                return processingResult;
+            }
+
+            var document = DocumentEntityManager.DocumentWrapper.GetRevitDocument();
+            ProgressHelper = processingOptions.ProgressHelper;
+            if (ProgressHelper == null && showProgressbar)
+            {
+                ProgressHelper = ProgressDialogs.ProgressViewHelper.SetupNewProgressDialog(ownerWindow, Resources.LoadIntersepterManager_Progressbar_Title, Resources.Common_Initializing_Cleanup, 100);
+                ProgressHelper.ProgressViewModel.ShowDoubleProgressBar = true;
+            }
+
+            var documentCookieGuid = MappingHelper.GetSoapDocumentCookie(document);
+            var familiesEdited = new List<Tuple<string, bool>>();
+            var familiesToBeSaved = new List<Tuple<string, bool>>();
+            var propertyItems = EntitiesWrappersToProcess.Select(x => x.PropertyItem).ToList();
+
+            using (var transactionGroup = new TransactionGroup(document, processingOptions.TransactionGroupName))
+            {
+                transactionGroup.Start();
+                try
+                {
+                    DocumentEntityManager.EnsureChangeRecords(propertyItems);
+                    UpdateEntitiesForChangeRecordAndMapState(true);
+
+                    var sourceSharedParameterGuids = GetPendingPropertyItems(PropertyType.SharedParameter)
+                        .Select(x => (x.GetDataObject() as SharedParameterElement)?.GuidValue.ToString()).Where(x => x != null).ToList();
+                    DocumentPropertyValueStore = CaptureDocumentValueForReassignment(document, GetPendingPropertyItems(), sourceSharedParameterGuids);
+
+                    if (processingOptions.CleanupNamesakes)
+                    {
+                        processingResult.WasDocumentEdited |= CleanupNamesakes2(processingOptions, document, ownerWindow);
+                    }
+
+                    bool allCommitted = true;
+                    processingResult.WasDocumentEdited |= ProcessFamiliesForRenamePossibility(processingOptions, familiesEdited, out bool committed, processingResult);
+                    allCommitted &= committed;
+                    processingResult.WasDocumentEdited |= ProcessPropertiesForRenamePossibility(processingOptions, out committed, processingResult);
+                    allCommitted &= committed;
+                    processingResult.WasDocumentEdited |= ProcessFamilyMappings(processingOptions, documentCookieGuid, familiesEdited, familiesToBeSaved, out committed, processingResult);
+                    allCommitted &= committed;
+                    processingResult.WasDocumentEdited |= ProcessFamiliesAndFamilyDependentCleanup(processingOptions, documentCookieGuid, familiesEdited, familiesToBeSaved, out committed, processingResult);
+                    allCommitted &= committed;
+                    processingResult.WasDocumentEdited |= ProcessFamilyIndependentCleanup(out committed, processingResult);
+                    allCommitted &= committed;
+
+                    if (allCommitted)
+                    {
+                        UpdateOrExportSharedOrRemainingFamilies(processingOptions, familiesEdited, familiesToBeSaved, processingResult);
+                        UpdateEntitiesForChangeRecordPostProcessing(propertyItems);
+                        transactionGroup.Assimilate();
+                    }
+                    else
+                    {
+                        transactionGroup.RollBack();
+                    }
+
+                    processingResult.CommittedSuccessfully = allCommitted;
+                    ProgressHelper?.ProgressViewModel.SetProcessSuccessFullyFinished();
+                }
+                catch
+                {
+                    transactionGroup.RollBack();
+                    ProgressHelper?.ProgressViewModel.SetProcessSuccessFullyCancelled();
+                    throw;
+                }
+            }
+
+            processingResult.FilterAllForDistincts();
             return processingResult;
         }
 

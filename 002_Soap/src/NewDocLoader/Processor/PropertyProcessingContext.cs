@@ -416,7 +416,7 @@ namespace Soap.NewDocLoader.Processor
                         // When the item has no id list, one is rebuilt from the remaining
                         // references, excluding the item itself.
                         item.DuplicateElementIds = item.DuplicatePropertyItemSet?.DuplicatePropertyItemReferences?
-                            .Select(x => x.UPI.ElementIdWrapper)?.Where(x => x.GetConcreteId().Equals(item.UPI.ElementIdWrapper.GetConcreteId()) == false)?.ToList();
+                            .Select(x => x.UPI.ElementIdWrapper)?.Where(x => x.GetConcreteId().Equals(item.UPI.ElementIdWrapper.GetConcreteId()) == false)?.ToList<IPropertyIdWrapper>();
                     }
 
 
@@ -452,12 +452,12 @@ namespace Soap.NewDocLoader.Processor
                         if (destPI != null)
                         {
                             var modItm = dem.GetAllPropertyItems().FirstOrDefault(x =>
-                                x.UPI.AsPropertyIdentifier().AreConceptuallyEqual(destPI, includeUserScope: false));
+                                x.UPI.AsPropertyIdentifier().AreConceptuallyEqual(destPI));
                             if (modItm != null)
                             {
                                 var oldRel = elStore.CachedElementInfo.FirstOrDefault(x => x.RevitObject?.DerivedId == item.UPI.ElementIdWrapper.ElementId);
                                 var newRel = RelatedElementInfo.Create(dem.RevitDocument, modItm.GetDataObject(),
-                                    forceLoadDependencies: true, item.PropertyType);
+                                    determineCaption: true, item.PropertyType);
 
                                 if (oldRel != null && newRel != null)
                                 {
