@@ -89,7 +89,7 @@ namespace Soap.CompanySettings
 			// Blocks the calling thread until the server returns the updated archive flags;
 			// ConfigureAwait(false) keeps the continuation off the captured context, so waiting
 			// here on the UI thread does not wait on itself.
-			List<ProjectInfo> projectInfoList = MelreNixAppHelper.Instance.UpdateArchiveFlagByProjectCookieAsync(projectCookieIds?.ToList(), isArchive: !unArchive).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter().GetResult();
+			List<ProjectInfo> projectInfoList = MelreNixAppHelper.Instance.UpdateArchiveFlagByProjectCookieAsync(projectCookieIds?.ToList(), setArchived: !unArchive).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter().GetResult();
 			if (projectInfoList?.Any() == true)
 			{
 				foreach (ProjectInfo updatedProjectInfoItem in projectInfoList)
@@ -129,7 +129,7 @@ namespace Soap.CompanySettings
 					{
 						// Dependency links must be dropped while the item still knows its parent,
 						// before the item is removed from the tree.
-						if (genericHierarchyItem.Payload is ProjectGroup.ProjectFeedHierarchyItem projectFeedHierarchyItem)
+						if (genericHierarchyItem.Payload is ProjectsFeed.ProjectGroup.ProjectFeedHierarchyItem projectFeedHierarchyItem)
 						{
 							projectFeedHierarchyItem?.RemoveFromDependencies(genericHierarchyItem.Parent);
 						}
@@ -194,7 +194,7 @@ namespace Soap.CompanySettings
 			{
 				// Enabled only when exactly one project or child project is selected and no group
 				// is selected; a null selection counts as zero.
-				result = (CurrentTab.SelectedHierarchyItems?.Count((ProjectGroup.ProjectFeedHierarchyItem x) => x.ProjectFeedInfo != null && x.ProjectFeedInfo.ProjectFeedTypeEnum == ProjectFeedTypeEnum.Project || x.IsChildProject)).GetValueOrDefault() == 1 && !CurrentTab.IsGroupSelected;
+				result = (CurrentTab.SelectedHierarchyItems?.Count((ProjectsFeed.ProjectGroup.ProjectFeedHierarchyItem x) => x.ProjectFeedInfo != null && x.ProjectFeedInfo.ProjectFeedTypeEnum == MelreNix.Model.ProjectFeedType.Project || x.IsChildProject)).GetValueOrDefault() == 1 && !CurrentTab.IsGroupSelected;
 			}
 			return result;
 		}
@@ -395,7 +395,7 @@ namespace Soap.CompanySettings
 						if (registrationSettings != null)
 						{
 							WorkspaceInfo workspaceInfo = SessionLightCache.Instance.GetWorkspaceInfo();
-							CurrentOpenProject = SoapApplication.RegisterAsANewProject(workspaceInfo, document, registrationSettings, CurrentProjectDocInfo, isCloudModel: false, "-");
+							CurrentOpenProject = SoapApplication.RegisterAsANewProject(workspaceInfo, document, registrationSettings, CurrentProjectDocInfo, false, "-", false, true);
 							// The cookie is written to the document after RegisterAsANewProject,
 							// so it uses the project info of the newly registered project.
 							document.SetOrGenerateSoapDocumentCookie(true, CurrentOpenProjectInfo.ProjectCookieGuid);
