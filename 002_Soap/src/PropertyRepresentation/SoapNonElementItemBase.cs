@@ -210,11 +210,20 @@ public abstract class SoapNonElementItemBase : Soap.MVVM.NotifyPropertyBase, ITr
 	}
 
 
+	private DocumentEntityManagerBase _documentEntityManager;
+
+	/// <summary>
+	/// The manager set on the item, or else the one of its context.
+	/// </summary>
 	public virtual DocumentEntityManagerBase DocumentEntityManager
 	{
 		get
 		{
-			return Context?.DocumentEntityManager;
+			return _documentEntityManager ?? Context?.DocumentEntityManager;
+		}
+		set
+		{
+			_documentEntityManager = value;
 		}
 	}
 

@@ -8,6 +8,7 @@ using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.Properties;
 using Soap.RevitKnowledgebase;
+using Soap.Utils;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.SessionCaching;
 using Soap.VisualHierarchy;

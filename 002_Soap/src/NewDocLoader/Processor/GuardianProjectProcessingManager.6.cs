@@ -225,9 +225,9 @@ namespace Soap.NewDocLoader.Processor
 					var matchingElement = SoapInterceptedItemBase.GetMatchingElementFromDocument(mainDocument, true, matchingInterceptedItem.UPI.AsPropertyIdentifier());
 					if (matchingElement != null)
 					{
-						// This rebind goes through the same Create call with SignalResults false
-						// and replaces without propagation, unlike the first pass.
-						var upi = UniversalPropertyInfo.Create(matchingElement, mainDocument, true, SignalResults: false);
+						// This rebind goes through the same Create call as the first pass and
+						// replaces without propagation.
+						var upi = UniversalPropertyInfo.Create(matchingElement, mainDocument, true);
 						if (upi != null)
 							matchingInterceptedItem.ReplaceUPI(upi);
 					}
