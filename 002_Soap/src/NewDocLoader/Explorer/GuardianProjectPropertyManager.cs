@@ -154,8 +154,37 @@ namespace Soap.NewDocLoader.Explorer
                 CheckScannedItemsForHardUsed(null);
             }
 
+            if (InvocationContext.Should_OnInit_SetMappingForRenumberedDuplicateFamilies(Context.GuardianContext, this))
+            {
+                SetMappingForRenumberedDuplicateFamilies();
+            }
+
+            if (InvocationContext.Should_OnInit_SetunusedToOneTimeRemoval(Context.GuardianContext))
+            {
+                PropertyTreeRoot.SetAllUnmappedToCleanupMapping(this, true);
+            }
+
             RefreshVisibilityProperties();
             PerformSummaryCounts();
+        }
+
+        /// <summary>
+        /// An incoming family whose name is that of a project family plus a trailing number (the
+        /// copy Revit makes of a family loaded twice) gets a one-time mapping onto that family.
+        /// </summary>
+        private void SetMappingForRenumberedDuplicateFamilies()
+        {
+            var families = GetExternalFamiliesEntities(false).Where(x => x.UPI != null && !x.UPI.IsFamilySymbol).ToList();
+            foreach (var family in families.Where(x => x.IsNewlyAddedItem && !x.IsMapped))
+            {
+                var split = SoapExternalFamiliesGroupItem.SplitRenumeredFamilyIfMatch(family.Name, false, false);
+                var original = split == null ? null : DEM.GetAllPropertyItems(false)
+                    .FirstOrDefault(x => x.PropertyType == PropertyType.ExternalFamily && x.UPI != null && !x.UPI.IsFamilySymbol && x != family && string.Equals(x.Name, split.Item1));
+                if (original != null)
+                {
+                    family.CreateMappingTo(this, original.UPI.AsPropertyIdentifierWithItemElementId(), true);
+                }
+            }
         }
 
         /// <summary>
@@ -170,6 +199,32 @@ namespace Soap.NewDocLoader.Explorer
                 {
                     propertyItem.PropertyItemUsageUpdated(relationDetailSet);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Items found in use become hard-used; cleanup mappings of such items, and mappings the
+        /// marking removed, are reported in a single message.
+        /// </summary>
+        public override void CheckScannedItemsForHardUsed(List<IPropertyItem> limitedList)
+        {
+            var mappingRemoved = false;
+            foreach (var item in PropertyTreeRoot.MarkItemsForHardUse_all(UISettings, limitedList))
+            {
+                if (item.Item1.IsCleanupMapping && item.Item1.original_SourcePropertyIdentifier != null)
+                {
+                    RemoveMappingOnToBeHardUsed(item.Item1);
+                    mappingRemoved = true;
+                }
+                else if (item.Item2)
+                {
+                    mappingRemoved = true;
+                }
+            }
+
+            if (mappingRemoved)
+            {
+                MessageDialogs.MessageDialog.ShowOKDialog(Resources.GuardianPropertyManager_MappingRemovedMessage, MessageDialogs.MessageDialogStyle.Information);
             }
         }
 
