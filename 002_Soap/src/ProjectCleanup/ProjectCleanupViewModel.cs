@@ -881,7 +881,7 @@ namespace Soap.ProjectCleanup
             {
                 if (!IsFamilyDuplicateChecked)
                 {
-                    if (ScanProjectSuggestions(PropertyType.ExternalFamily.New(),true))
+                    if (ScanProjectSuggestions(ListUtils.New(PropertyType.ExternalFamily),true))
                     {
                         IsFamilyDuplicateChecked = true;
                     }
@@ -899,7 +899,7 @@ namespace Soap.ProjectCleanup
                 PropertyType propertyType = (PropertyType)propertyTypeObject;
                 if (!IsPropertyTypeDuplicatesChecked(propertyType))
                 {
-                    if (ScanProjectSuggestions(((PropertyType)propertyTypeObject).New(),false))
+                    if (ScanProjectSuggestions(ListUtils.New((PropertyType)propertyTypeObject),false))
                     {
                         if (!this.DuplicateCheckFinished.Contains(propertyType))
                             this.DuplicateCheckFinished.Add(propertyType);
@@ -1105,7 +1105,7 @@ namespace Soap.ProjectCleanup
         /// </summary>
         public void populateInMemoryChangsets(IChangeset changesetToPreselect = null)
         {
-             List<IChangeset> scannedChangesets = AnalyticsStorageHelper.GetBufferredChangesets(this.ProjectCookie)?.Select(x=> (IChangeset)x)?.ToList();
+             List<IChangeset> scannedChangesets = AnalyticsStorageHelper.GetBufferredChangesets(this.ProjectCookie, false, false)?.Select(x=> (IChangeset)x)?.ToList();
             this.InMemoryChangesets = scannedChangesets;
             List<IChangeset> newChangesets = new List<IChangeset>();
             if (changesetToPreselect != null)

@@ -762,7 +762,7 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
         Task.Run(async () =>
             {
                 var unreadMessageCount = await MessageManager.Instance
-                    .FetchUnreadBroadcastMessageCount(targetType, CurrentProjectInfo)
+                    .FetchUnreadBroadcastMessageCount((MelreNix.Model.MessageTargetType)targetType, CurrentProjectInfo)
                     .ConfigureAwait(false);
                 UnreadMessageCount = unreadMessageCount;
             })
