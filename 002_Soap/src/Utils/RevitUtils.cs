@@ -746,6 +746,11 @@ namespace Soap.Utils
             return null;
         }
 
+        public static string GetLabelFor(BuiltInCategory categoryId)
+        {
+            return GetCategoryName((long)categoryId);
+        }
+
         public static string GetLabelFor(this Document document, BuiltInCategory builtInCategory)
         {
             return GetCategoryName((long)builtInCategory, document);
@@ -1539,7 +1544,7 @@ namespace Soap.Utils
             return document.Title;
         }
 
-        public static bool IsValidRevitName(this string name, PropertyType? propertyType, bool isBuiltInCategory = false)
+        public static bool IsValidRevitName(this string name, PropertyType? propertyType = null, bool isBuiltInCategory = false)
         {
             if (!string.IsNullOrEmpty(name))
             {

@@ -7,17 +7,17 @@ namespace Soap.Utils
 {
     public static class TraversalUtils
     {
-        public static T Traverse_SearchSelfAndChild<T>(this T item, Func<T, bool> exitCondition, Func<T, IEnumerable<T>> childAccessor)
+        public static T Traverse_SearchSelfAndChild<T>(this T self, Func<T, bool> findClause, Func<T, IEnumerable<T>> nextEnumerable)
         {
-            if (exitCondition(item))
-                return item;
+            if (findClause(self))
+                return self;
 
-            var childCollection = childAccessor(item);
+            var childCollection = nextEnumerable(self);
             if (childCollection is not null && childCollection.Any())
             {
                 foreach (var childItem in childCollection)
                 {
-                    var traversedItem = Traverse_SearchSelfAndChild(childItem, exitCondition, childAccessor);
+                    var traversedItem = Traverse_SearchSelfAndChild(childItem, findClause, nextEnumerable);
                     if (traversedItem is not null)
                         return traversedItem;
                 }
