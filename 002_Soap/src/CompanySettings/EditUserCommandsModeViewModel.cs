@@ -1,8 +1,10 @@
+using SnoozeSettingOptions = MelreNix.Model.CommandSnoozeSetting;
 using Soap.Mapping;
 using Soap.MVVM;
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using SnoozeSettingOptions = MelreNix.Model.CommandSnoozeSetting;
 
 namespace Soap.CompanySettings
 {

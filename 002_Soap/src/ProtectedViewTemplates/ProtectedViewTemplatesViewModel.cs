@@ -41,7 +41,7 @@ namespace Soap.ProtectedViewTemplates
         public ProtectedViewTemplatesViewModel(Document document)
         {
             Document = document;
-            ApplicableUserInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(document, useCache: true);
+            ApplicableUserInteractionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(document);
             Context = PropertyExplorerContextFactory.Create_ForSinglePropertyType_ViewTemplateProtectionDialog(document);
             GPM = Context.GuardianPropertyManager;
             // This selector picks which setting inside the extensible data this dialog works on.
@@ -455,7 +455,7 @@ namespace Soap.ProtectedViewTemplates
                 // No parent is passed, so propagation runs down over the gathered items. The
                 // Entity_PropertyChanged handler then creates or marks the protection data for
                 // each one.
-                selectedObjectAsPhI.Propagate(parent: null, lazyChildren: selectedItems, isAllowed: checkValue, forceSetting: false);
+                selectedObjectAsPhI.Propagate(null, selectedItems, checkValue, false);
             }
         }
         

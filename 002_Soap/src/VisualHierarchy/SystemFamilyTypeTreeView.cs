@@ -56,7 +56,7 @@ namespace Soap.VisualHierarchy
                 {
                     foreach (string thirdLevelPropertyName in ThirdLevelHeads)
                     {
-                        Models.GuardianPropertyKinds propertyKind = thirdLevelPropertyName.GetGuardianPropertyKindEnum();
+                        Models.GuardianPropertyKinds propertyKind = Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(thirdLevelPropertyName);
                         // A non-empty preview list restricts the nodes to those kinds. A null or
                         // empty list falls back to the syncable kinds.
                         if ((previewPropertyKinds != null && previewPropertyKinds.Any() ? previewPropertyKinds.Contains(propertyKind) : GlobalSync.IsSyncablePropertyKind(propertyKind)))
@@ -91,7 +91,7 @@ namespace Soap.VisualHierarchy
             IPropertyBaseItem propertyBaseItem = mainSystemFamily?.Dependencies?.FirstOrDefault(x => string.Equals(x.Caption, caption));
             if (propertyBaseItem == null) { return; }
 
-            PropertyHierarchyItem propertyHierarchyItem = new PropertyHierarchyItem(propertyBaseItem, displayContext, isForPrimay: true)
+            PropertyHierarchyItem propertyHierarchyItem = new PropertyHierarchyItem(propertyBaseItem, displayContext, isForPrimary: true)
             {
                 IsExpanded = true,
                 Parent = topLevelPropertyHierarchyItem,
@@ -105,13 +105,13 @@ namespace Soap.VisualHierarchy
                 {
                     // The child is built for every dependency but kept only if its kind passes the
                     // same preview/syncable rule used above.
-                    PropertyHierarchyItem childPropertyHierarchyItem = new(innerPropertyBaseItem, displayContext, isForPrimay: true)
+                    PropertyHierarchyItem childPropertyHierarchyItem = new(innerPropertyBaseItem, displayContext, isForPrimary: true)
                     { 
                         Parent = propertyHierarchyItem,                        
                         Children = new ObservableCollection<PropertyHierarchyItem>()
                     };
 
-                    var preferredKind = innerPropertyBaseItem.Caption.GetGuardianPropertyKindEnum();
+                    var preferredKind = Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(innerPropertyBaseItem.Caption);
                     if (previewPropertyKinds?.Any() == true ? previewPropertyKinds.Contains(preferredKind) : GlobalSync.IsSyncablePropertyKind(preferredKind))
                     {
                         propertyHierarchyItem.Children.Add(childPropertyHierarchyItem);
