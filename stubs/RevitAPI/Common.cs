@@ -33,6 +33,7 @@ namespace Autodesk.Revit.DB
         public string TypeId { get; }
 
         public bool Empty() => TypeId.Length == 0;
+        public bool IsValidObject => true;
 
         /// <summary>True when both ids name the same thing, whatever their version suffix ("-2.0.0").</summary>
         public bool NameEquals(ForgeTypeId other) => other is object && Unversioned(TypeId) == Unversioned(other.TypeId);

@@ -90,6 +90,9 @@ namespace Autodesk.Revit.DB
         private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
 
         public bool IsValidObject => true;
+        public bool CanAddSubcategory { get; set; } = true;
+        public bool IsVisibleInUI { get; set; } = true;
+        public bool IsCuttable { get; set; }
         public Color LineColor { get; set; } = new Color(0, 0, 0);
         public Material Material { get; set; }
         public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), (int)Id.Value) ? (BuiltInCategory)(int)Id.Value : BuiltInCategory.INVALID;

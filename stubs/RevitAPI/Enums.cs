@@ -37,7 +37,8 @@ namespace Autodesk.Revit.DB
         VIEWER_VOLUME_OF_INTEREST_CROP = -1030,
         VIEWPORT_SHEET_SETTING = -1031,
         VIEW_SCALE = -1032,
-        VIEW_DISCIPLINE = -1033
+        VIEW_DISCIPLINE = -1033,
+        RBS_DUCT_PIPE_SYSTEM_TYPE_PARAM = -1034
     }
 
     public enum BuiltInCategory
@@ -234,7 +235,22 @@ namespace Autodesk.Revit.DB
         OST_WallTags = -1187,
         OST_Walls = -1188,
         OST_WindowTags = -1189,
-        OST_Windows = -1190
+        OST_Windows = -1190,
+        OST_VolumeOfInterest = -1191,
+        OST_GuideGrid = -1192,
+        OST_AreaSchemeLines = -1193,
+        OST_RoomSeparationLines = -1194,
+        OST_MEPSpaceSeparationLines = -1195,
+        OST_SketchLines = -1196,
+        OST_Callouts = -1197,
+        OST_SpotElevSymbols = -1198,
+        OST_GridHeads = -1199,
+        OST_LevelHeads = -1200,
+        OST_SectionHeads = -1201,
+        OST_ElevationMarks = -1202,
+        OST_CalloutHeads = -1203,
+        OST_ReferenceViewerSymbol = -1204,
+        OST_ViewportLabel = -1205
     }
 
     public enum StorageType

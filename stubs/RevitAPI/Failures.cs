@@ -62,6 +62,7 @@ namespace Autodesk.Revit.DB
 
         public Document GetDocument() => document;
         public IList<FailureMessageAccessor> GetFailureMessages() => messages.ToList();
+        public void DeleteWarning(FailureMessageAccessor failure) { if (failure.GetSeverity() == FailureSeverity.Warning) messages.Remove(failure); }
         public void DeleteAllWarnings() { foreach (var warning in messages.Where(m => m.GetSeverity() == FailureSeverity.Warning).ToList()) messages.Remove(warning); }
     }
 

@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
     public enum CheckoutStatus { OwnedByCurrentUser, OwnedByOtherUser }
     public enum ModelUpdatesStatus { CurrentWithCentral }
     public enum RoundingMethod { Nearest }
-    public enum ProfileFamilyUsage { Any }
+    public enum ProfileFamilyUsage { Any, SlabEdge, Fascia, Gutter }
     public enum RoutingPreferenceRuleGroupType { Segments, Elbows, Junctions, Crosses, Transitions, Unions, MechanicalJoints, TransitionsRectangularToRound, TransitionsRectangularToOval, TransitionsOvalToRound, Caps }
 
     public class DocumentSet : IEnumerable<Document>
@@ -383,7 +383,13 @@ namespace Autodesk.Revit.DB
         private readonly Dictionary<int, Tuple<string, string>> materials = new Dictionary<int, Tuple<string, string>>();
         private readonly Dictionary<int, Tuple<string, string>> specifications = new Dictionary<int, Tuple<string, string>>();
 
+        private readonly List<FabricationService> services = new List<FabricationService>();
+
         public static FabricationConfiguration GetFabricationConfiguration(Document document) => new FabricationConfiguration();
+        public IList<FabricationService> GetAllLoadedServices() => services.ToList();
+        /// <summary>The ids of the configuration's specifications (or materials); the stand-in's apply to every part.</summary>
+        public IList<int> GetAllSpecifications(FabricationPart part) => specifications.Keys.ToList();
+        public IList<int> GetAllMaterials(FabricationPart part) => materials.Keys.ToList();
         public string GetMaterialGroup(int materialId) => materials.TryGetValue(materialId, out var m) ? m.Item1 : string.Empty;
         public string GetMaterialName(int materialId) => materials.TryGetValue(materialId, out var m) ? m.Item2 : string.Empty;
         public string GetSpecificationGroup(int specificationId) => specifications.TryGetValue(specificationId, out var s) ? s.Item1 : string.Empty;
@@ -436,11 +442,18 @@ namespace Autodesk.Revit.DB
         internal Workset(WorksetId id, string name) { Id = id; Name = name; }
         public WorksetId Id { get; }
         public string Name { get; set; }
+        public WorksetKind Kind { get; internal set; } = WorksetKind.UserWorkset;
+        public bool IsOpen { get; set; } = true;
+        /// <summary>The first user workset of a model (the one enabling worksharing makes) is its default.</summary>
+        public bool IsDefaultWorkset { get; internal set; }
 
         public static Workset Create(Document document, string name)
         {
             var table = document.GetWorksetTable();
-            var workset = new Workset(new WorksetId(table.worksets.Count + 1), name);
+            var workset = new Workset(new WorksetId(table.worksets.Count + 1), name)
+            {
+                IsDefaultWorkset = !table.worksets.Any(w => w.Kind == WorksetKind.UserWorkset)
+            };
             table.worksets.Add(workset);
             return workset;
         }
@@ -453,6 +466,12 @@ namespace Autodesk.Revit.DB
         public WorksetId GetActiveWorksetId() => active;
         public void SetActiveWorksetId(WorksetId worksetId) => active = worksetId;
         public Workset GetWorkset(WorksetId worksetId) => worksets.FirstOrDefault(w => w.Id == worksetId);
+
+        public static void RenameWorkset(Document document, WorksetId worksetId, string name)
+        {
+            var workset = document.GetWorksetTable().GetWorkset(worksetId);
+            if (workset != null) workset.Name = name;
+        }
     }
 
     public static class WorksharingUtils
@@ -538,6 +557,7 @@ namespace Autodesk.Revit.DB
     public class BasicFileInfo
     {
         public bool IsWorkshared { get; set; }
+        public bool IsCentral { get; set; }
         public bool AllLocalChangesSavedToCentral { get; set; } = true;
         public Guid LatestCentralEpisodeGUID { get; set; }
         public int LatestCentralVersion { get; set; }

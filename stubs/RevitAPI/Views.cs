@@ -19,6 +19,7 @@ namespace Autodesk.Revit.DB
         public Level GenLevel { get; set; }
 
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) => elementOverrides[elementId] = overrideGraphicSettings;
+        public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => elementOverrides.TryGetValue(elementId, out var o) ? o : new OverrideGraphicSettings();
 
         public ICollection<ElementId> GetFilters() => filters.ToList();
         private void AddFilter(ElementId filterElementId) { if (!filters.Contains(filterElementId)) filters.Add(filterElementId); }
@@ -39,7 +40,7 @@ namespace Autodesk.Revit.DB
         public bool AreGraphicsOverridesAllowed() => !(this is ViewSchedule) && ViewType != ViewType.DrawingSheet;
     }
 
-    public enum ViewDiscipline { }
+    public enum ViewDiscipline { Architectural = 1, Structural = 2, Mechanical = 4, Electrical = 8, Plumbing = 16, Coordination = 4095 }
 
     public class ViewSheet : View
     {
@@ -189,11 +190,37 @@ namespace Autodesk.Revit.DB
 
     public class FillPattern
     {
+        private IList<FillGrid> grids = new List<FillGrid>();
+
         public FillPattern(string name, FillPatternTarget target) { Name = name; Target = target; }
+        public FillPattern(string name, FillPatternTarget target, FillPatternHostOrientation hostOrientation) : this(name, target) { HostOrientation = hostOrientation; }
         public string Name { get; set; }
         public FillPatternTarget Target { get; set; }
         public bool IsSolidFill { get; set; }
         public FillPatternHostOrientation HostOrientation { get; set; }
+
+        public IList<FillGrid> GetFillGrids() => grids.ToList();
+        public void SetFillGrids(IList<FillGrid> fillGrids) => grids = fillGrids.ToList();
+
+        // Each grid draws parallel lines Offset apart; a grid with segments draws them dashed
+        // (dash, space, dash, ...), a grid without segments draws them solid.
+        private IEnumerable<FillGrid> LineGrids => grids.Where(g => g.Offset > 0);
+        private static double DashFraction(FillGrid g)
+        {
+            var segments = g.GetSegments();
+            var period = segments.Sum(Math.Abs);
+            return period > 0 ? segments.Where((s, i) => i % 2 == 0).Sum(Math.Abs) / period : 1;
+        }
+        private static double DashesPerLength(FillGrid g)
+        {
+            var segments = g.GetSegments();
+            var period = segments.Sum(Math.Abs);
+            return period > 0 ? (segments.Count + 1) / 2 / period : 0;
+        }
+
+        public double LinesPerLength => LineGrids.Sum(g => 1 / g.Offset);
+        public double LengthPerArea => LineGrids.Sum(g => DashFraction(g) / g.Offset);
+        public double StrokesPerArea => LineGrids.Sum(g => DashesPerLength(g) / g.Offset);
     }
 
     public class FillPatternElement : Element
@@ -224,6 +251,7 @@ namespace Autodesk.Revit.DB
         private IList<LinePatternSegment> segments = new List<LinePatternSegment>();
         public LinePattern(string name) { Name = name; }
         public string Name { get; set; }
+        public IList<LinePatternSegment> GetSegments() => segments.ToList();
         public void SetSegments(IList<LinePatternSegment> segments) => this.segments = segments.ToList();
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the application classes of Revit's RevitAPIUI.dll (Autodesk.Revit.UI
-// IExternalApplication, IExternalCommand, ExternalCommandData, Result, UIControlledApplication,
+// IExternalApplication, IExternalCommand, IExternalCommandAvailability, ExternalCommandData, Result, UIControlledApplication,
 // UIApplication, UIDocument, UIView). The host starts an add-in with a UIControlledApplication made
 // for its Application and raises the UI events with Raise, which hands the handlers a UIApplication
 // as sender, as Revit does. The active document is the one the application opened last.
@@ -28,6 +28,11 @@ namespace Autodesk.Revit.UI
     public interface IExternalCommand
     {
         Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
+    }
+
+    public interface IExternalCommandAvailability
+    {
+        bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories);
     }
 
     public class ExternalCommandData

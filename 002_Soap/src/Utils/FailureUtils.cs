@@ -45,35 +45,4 @@ namespace Soap.Utils
                 : FailureProcessingResult.Continue;
         }
     }
-
-    /// <summary>
-    /// Dismisses the warnings that deleting or unplacing a feature (such as a room) raises.
-    /// </summary>
-    public class DeleteFeatureFailureProcessor : IFailuresPreprocessor
-    {
-        public FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor)
-        {
-            failuresAccessor.DeleteAllWarnings();
-            return FailureProcessingResult.Continue;
-        }
-    }
-
-    /// <summary>
-    /// Loads a family over the one already in the document, overwriting its parameter values.
-    /// </summary>
-    public class FamilyLoadOptions : IFamilyLoadOptions
-    {
-        public bool OnFamilyFound(bool familyInUse, out bool overwriteParameterValues)
-        {
-            overwriteParameterValues = true;
-            return true;
-        }
-
-        public bool OnSharedFamilyFound(Family sharedFamily, bool familyInUse, out FamilySource source, out bool overwriteParameterValues)
-        {
-            source = FamilySource.Family;
-            overwriteParameterValues = true;
-            return true;
-        }
-    }
 }

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Data;
-using Soap.Mapping;
 using Soap.Properties;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
@@ -129,11 +128,6 @@ namespace Soap.Utils
             // CollectionView tells this only to its subclasses.
             var isRefreshDeferred = typeof(CollectionView).GetProperty("IsRefreshDeferred", BindingFlags.Instance | BindingFlags.NonPublic);
             return collectionView != null && isRefreshDeferred?.GetValue(collectionView) is true;
-        }
-
-        public static bool IsInterventionModeType_GuideOrPrevent(this InterventionModeType interventionModeType)
-        {
-            return interventionModeType == InterventionModeType.Guide || interventionModeType == InterventionModeType.Prevent;
         }
 
         /// <summary>
