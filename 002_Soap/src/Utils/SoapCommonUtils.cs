@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Data;
+using Soap.Mapping;
 using Soap.Properties;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
@@ -128,6 +129,12 @@ namespace Soap.Utils
             // CollectionView tells this only to its subclasses.
             var isRefreshDeferred = typeof(CollectionView).GetProperty("IsRefreshDeferred", BindingFlags.Instance | BindingFlags.NonPublic);
             return collectionView != null && isRefreshDeferred?.GetValue(collectionView) is true;
+        }
+
+        /// <summary>Whether the mode steps in with a prompt: Guide or Prevent.</summary>
+        public static bool IsInterventionModeType_GuideOrPrevent(this InterventionModeType interventionModeType)
+        {
+            return interventionModeType == InterventionModeType.Guide || interventionModeType == InterventionModeType.Prevent;
         }
 
         /// <summary>
