@@ -920,6 +920,14 @@ namespace Soap.Utils
         }
 
         /// <summary>
+        /// The Revit document of a document wrapper held untyped; none for anything else.
+        /// </summary>
+        public static Document GetRevitDocument(this object documentWrapper)
+        {
+            return (documentWrapper as IDocumentWrapper)?.GetRevitDocument();
+        }
+
+        /// <summary>
         /// The name a namesake of an item goes by: the element's or category's name, empty when it
         /// has none.
         /// </summary>
