@@ -131,6 +131,7 @@ namespace Soap.Utils
             return collectionView != null && isRefreshDeferred?.GetValue(collectionView) is true;
         }
 
+        /// <summary>Whether the mode steps in with a prompt: Guide or Prevent.</summary>
         public static bool IsInterventionModeType_GuideOrPrevent(this InterventionModeType interventionModeType)
         {
             return interventionModeType == InterventionModeType.Guide || interventionModeType == InterventionModeType.Prevent;
