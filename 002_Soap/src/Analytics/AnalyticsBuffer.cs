@@ -60,7 +60,7 @@ namespace Soap.Analytics
             return null;
         }
 
-        public IEnumerable<ChangesetV2> GetBufferredChangests(string projectGuid, bool includeUndoneChangeset, bool includeDeleted)
+        public IEnumerable<ChangesetV2> GetBufferredChangests(string projectGuid, bool includeUndoneChangeset, bool includeDeleted = false)
         {
             Stack<ChangesetV2> bufferedChangesets = GetAnalyticsData(projectGuid);
             if (bufferedChangesets != null)
@@ -75,7 +75,7 @@ namespace Soap.Analytics
 
         public ChangesetV2 GetLatestBufferedChangeset(string projectGuid, bool includeUndoneChangeset, bool includeDeleted)
         {
-            SortedList<DateTime, ChangesetV2> orderedBuffer = AnalyticsElementsManager.GetSortedChangesetList(this.GetBufferredChangests(projectGuid, includeUndoneChangeset, includeDeleted), ascending: true);
+            SortedList<DateTime, ChangesetV2> orderedBuffer = AnalyticsElementsManager.GetSortedChangesetList(this.GetBufferredChangests(projectGuid, includeUndoneChangeset, includeDeleted), descending: false);
             return orderedBuffer?.Count > 0 ? orderedBuffer.FirstOrDefault().Value : null;
         }
 
@@ -532,7 +532,7 @@ namespace Soap.Analytics
 
                                 // On an equal generic-family record that has no mapping yet, the
                                 // clubbed change type replaces the recorded one.
-                                if (generatedCR.ElementPIInfo.PropertyType == (int)RevitEnums.GCPropertyType.GenericFamily && matchingCR.MappingState == null && generatedCR.ChangeType != matchingCR.ChTy)
+                                if (generatedCR.ElementPIInfo.PropertyType == (int)MelreNix.Model.PropertyType.ExternalFamily && matchingCR.MappingState == null && generatedCR.ChangeType != matchingCR.ChTy)
                                 {
                                     matchingCR.ChTy = generatedCR.ChangeType;
                                 }
@@ -590,7 +590,7 @@ namespace Soap.Analytics
 
             if (changesetV2?.ChangeRecords?.Any() == true)
             {
-                var allDeletedFamilyRecords = changesetV2.ChangeRecords.Where(x => (x.IsChangeTypeDeleted && x.PIII?.PI?.PropertyType == (int)RevitEnums.GCPropertyType.GenericFamily && string.IsNullOrEmpty(x.PIII.PI.ParentName))).ToList();
+                var allDeletedFamilyRecords = changesetV2.ChangeRecords.Where(x => (x.IsChangeTypeDeleted && x.PIII?.PI?.PropertyType == (int)MelreNix.Model.PropertyType.ExternalFamily && string.IsNullOrEmpty(x.PIII.PI.ParentName))).ToList();
 
                 var reexaminedAndRemovedGenericFamRecords = new List<ChangeRecordV2>();
 
@@ -621,7 +621,7 @@ namespace Soap.Analytics
 
                 reexaminedAndRemovedGenericFamRecords.ForEach(x => allDeletedFamilyRecords.Remove(x));
 
-                var allDeletedFamilyTypeRecords = changesetV2.ChangeRecords.Where(x => (x.IsChangeTypeDeleted && x.PIII?.PI?.PropertyType == (int)RevitEnums.GCPropertyType.GenericFamily && !string.IsNullOrEmpty(x.PIII.PI.ParentName)));
+                var allDeletedFamilyTypeRecords = changesetV2.ChangeRecords.Where(x => (x.IsChangeTypeDeleted && x.PIII?.PI?.PropertyType == (int)MelreNix.Model.PropertyType.ExternalFamily && !string.IsNullOrEmpty(x.PIII.PI.ParentName)));
 
                 DiagnosticLogging.Instance.LogIfEnabled(1, () => $"RemoveFamilyDeletionRecordIfNoneOfItsTypesAreReportedAsDeleted() - 307 - {allDeletedFamilyTypeRecords != null}", () => ot);
 

@@ -89,8 +89,7 @@ namespace Soap.Analytics
                         foreach (var changeRecord in changeset.ChangeRecords)
                         {
                             changesetFamPropType = changeRecord.ElementPIInfo?.PropertyType;
-                            if (changesetFamPropType == (int)FtPropertyType.FamilyTypeParameter ||
-                                changesetFamPropType == (int)FtPropertyType.FamilyInstanceParameter)
+                            if (changesetFamPropType == (int)MelreNix.Model.PropertyType.Parameter)
                             {
                                 accumulatingChangesets = new List<ChangesetV2>();
                                 accumulatingChangesets.Add(changeset);
@@ -113,8 +112,7 @@ namespace Soap.Analytics
                             if (lastPriorityFamilyCatId == (changeRecord.ElementPIInfo.FamilyCategoryId ?? -1) &&
                                 string.Equals(lastPriorityUsername, changeset.Username))
                             {
-                                if (changesetFamPropType == (int)FtPropertyType.FamilyTypeParameter ||
-                                    changesetFamPropType == (int)FtPropertyType.FamilyInstanceParameter)
+                                if (changesetFamPropType == (int)MelreNix.Model.PropertyType.Parameter)
                                 {
                                     accumulatingChangesets.Add(changeset);
                                     bFoundMatchingCatIdusername = true;
@@ -134,8 +132,7 @@ namespace Soap.Analytics
                             foreach (var changeRecord in changeset.ChangeRecords)
                             {
                                 changesetFamPropType = changeRecord.ElementPIInfo?.PropertyType;
-                                if (changesetFamPropType == (int)FtPropertyType.FamilyTypeParameter ||
-                                changesetFamPropType == (int)FtPropertyType.FamilyInstanceParameter)
+                                if (changesetFamPropType == (int)MelreNix.Model.PropertyType.Parameter)
                                 {
                                     accumulatingChangesets = new List<ChangesetV2>();
                                     accumulatingChangesets.Add(changeset);

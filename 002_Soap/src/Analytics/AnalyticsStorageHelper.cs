@@ -394,7 +394,7 @@ namespace Soap.Analytics
             var changesets = AnalyticsBuffer.Instance.GetBufferredChangests(projectGuid, includeUndoneChangesets, includeDeleted);
             if(changesets != null)
             {
-                changesets = AnalyticsCaching.AltaZaCleanupAdjustedChangesets_projectProperties(changesets);
+                changesets = AnalyticsCaching.GetGuardianCleanupAdjustedChangesets_projectProperties(changesets);
                 foreach(var ch in changesets.ToList().Select(x => x)) // there was a bug in having X2 the same thing as a result of the october render update
                 {
                     changesetList.Add(ch);

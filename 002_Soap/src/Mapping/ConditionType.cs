@@ -28,5 +28,17 @@ public enum ConditionType
     [Description("Is blank")]
     String_IsBlank,
     [Description("Is not blank")]
-    String_IsNotBlank
+    String_IsNotBlank,
+
+    // The kinds of rule a workset rule can be made of.
+    [Description("Parameter")]
+    Parameter,
+    [Description("Category")]
+    Category,
+    [Description("File Name")]
+    FileName,
+    [Description("Family")]
+    Family,
+    [Description("Family Type")]
+    FamilyType
 };

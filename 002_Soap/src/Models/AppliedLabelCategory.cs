@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Soap.Models
 {
@@ -18,6 +19,14 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = nameof(Labels))]
         public IList<AppliedLabels> Labels { get; set; }
+
+        /// <summary>The category as a tag: its guid.</summary>
+        [JsonIgnore]
+        public string TagGuid => CategoryGuid;
+
+        /// <summary>The tag's values: the names of the labels applied under the category.</summary>
+        [JsonIgnore]
+        public IList<string> Values => Labels?.Select(x => x.LabelName).ToList();
 
         public AppliedLabelCategory() { }
 

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Soap.MVVM;
 
 namespace Soap.Models
 {
     [Serializable]
-    public class AuthoredMessage
+    public class AuthoredMessage : NotifyPropertyBase
     {
         [JsonProperty(PropertyName = "ActiveViewInfo")]
         public ViewInfo ActiveViewInfo { get; set; }
@@ -69,5 +70,32 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "Title")]
         public string Title { get; set; }
+    
+        /// <summary>Takes every value of another copy of this message, as an edit of it arrives.</summary>
+        public void Acquire(AuthoredMessage other)
+        {
+            if (other == null)
+                return;
+            ActiveViewInfo = other.ActiveViewInfo;
+            AuthorNameTitle = other.AuthorNameTitle;
+            AuthoredMessageGuid = other.AuthoredMessageGuid;
+            CompanyLicenseGuid = other.CompanyLicenseGuid;
+            CreatedBy = other.CreatedBy;
+            CreatedDate = other.CreatedDate;
+            ExpiryUTC = other.ExpiryUTC;
+            ExtentHeight = other.ExtentHeight;
+            ExtentWidth = other.ExtentWidth;
+            IsEdited = other.IsEdited;
+            IsMessageEdited = other.IsMessageEdited;
+            IsTargetMultiple = other.IsTargetMultiple;
+            LastModifiedBy = other.LastModifiedBy;
+            MessageViewTitle = other.MessageViewTitle;
+            MinWidth = other.MinWidth;
+            PlainText = other.PlainText;
+            RTFMessage = other.RTFMessage;
+            Subject = other.Subject;
+            TargetType = other.TargetType;
+            Title = other.Title;
+        }
     }
 }

@@ -102,6 +102,10 @@ namespace Soap.Models
             }
         }
 
+        /// <summary>The mode as the ordering sees it: a missing or None mode reads as Monitor.</summary>
+        [JsonIgnore]
+        public InterventionModeType ExplicitProtectionModeEnum => ((IOrderableRule)this).ProtectionModeEnum;
+
         /// <summary>
         /// The interface view never returns None: a missing or None mode is reported as Monitor, so
         /// ordering and sorting code always gets a real mode.

@@ -4,7 +4,9 @@ using Newtonsoft.Json;
 
 namespace Soap.Models
 {
-    /// <summary>The path rules of one file kind's opening protection.</summary>
+    /// <summary>
+    /// The rule list of a file type protection setup.
+    /// </summary>
     [Serializable]
     public class FileTypeRules
     {

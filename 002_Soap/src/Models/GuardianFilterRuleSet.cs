@@ -13,6 +13,10 @@ namespace Soap.Models
     [Serializable]
     public class GuardianFilterRuleSet : NotifyPropertyBase
     {
+        /// <summary>Whether the view lets the user delete this rule set; a read-only copy turns it off.</summary>
+        [JsonIgnore]
+        public bool AllowFilterRuleSetDelete { get; set; } = true;
+
         [JsonProperty(PropertyName = "FilterRuleSetType")]
         public int? FilterRuleSetType { get; set; }
 

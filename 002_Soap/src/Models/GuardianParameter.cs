@@ -1368,6 +1368,9 @@ namespace Soap.Models
             return isElementParameter;
         }
 
+        /// <summary>Whether the parameter points at an associated property by its guid.</summary>
+        public bool ContainsAssociatedGuid() => !string.IsNullOrWhiteSpace(AssociatedPropertyGuid);
+
         public bool SetPropertyKind(int? kindValue)
         {
             bool isSet = false;

@@ -97,21 +97,9 @@ public enum GuardianPropertyKinds
     [Description("Viewport")]
     SystemFamilyType_Viewport,
 
-    [Description("Image")]
-    Image,
-
     [Description("Tick Mark")]
     Tick,
 
     [Description("Line Styles")]
     Linestyles,
-
-    // Short names of the system family type kinds above.
-    Arrowhead = SystemFamilyType_Arrowhead,
-    DimensionAngular = SystemFamilyType_DimensionType_Angular,
-    DimensionDiameter = SystemFamilyType_DimensionType_Diameter,
-    DimensionLinear = SystemFamilyType_DimensionType_Linear,
-    DimensionRadial = SystemFamilyType_DimensionType_Radial,
-    SpotElevation = SystemFamilyType_SpotDimensionType_Elevations,
-    SpotCoordinate = SystemFamilyType_SpotDimensionType_Coordinates,
 }

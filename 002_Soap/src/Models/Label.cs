@@ -18,6 +18,10 @@ namespace Soap.Models
         /// <summary>
         /// Gets the display name for the label. Falls back to the name.
         /// </summary>
+        /// <summary>The label's text as a category lists its values: its name.</summary>
+        [JsonIgnore]
+        public string DescriptionWithTrackerOrIndex => Name;
+
         [JsonIgnore]
         public string DisplayName 
         { 

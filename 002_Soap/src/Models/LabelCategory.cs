@@ -173,9 +173,9 @@ namespace Soap.Models
             }
         }
         [JsonIgnore]
-        public string CreatedDateFriendly => CreatedDate is null ? string.Empty : DateTimeUtils.GetUserFriendlyDate(date: CreatedDate.Value, includeTime: true);
+        public string CreatedDateFriendly => CreatedDate is null ? string.Empty : DateTimeUtilsLocale.GetUserFriendlyDateAndTime(CreatedDate.Value, true);
         [JsonIgnore]
-        public string ModifiedDateFriendly => ModifiedDate is null ? string.Empty : DateTimeUtils.GetUserFriendlyDate(date: ModifiedDate.Value, includeTime: true);
+        public string ModifiedDateFriendly => ModifiedDate is null ? string.Empty : DateTimeUtilsLocale.GetUserFriendlyDateAndTime(ModifiedDate.Value, true);
 
         /// <summary>
         /// The items are shared Label instances plus MoreLabel placeholders, so code that reads
@@ -200,6 +200,18 @@ namespace Soap.Models
                 RefreshProperty(propertyName: nameof(VisibleLabels));
             }
         }
+
+        /// <summary>How often the category's labels are used, summed over its labels.</summary>
+        [JsonProperty(PropertyName = "UsageCount")]
+        public int? UsageCount { get; set; }
+
+        /// <summary>Whether the category is linked to a shared parameter, so its values follow the model.</summary>
+        [JsonIgnore]
+        public bool IsLinkedForWorkshareCategories => !string.IsNullOrEmpty(SharedParameterGuid);
+
+        /// <summary>Whether the category is the cloud shared parameter's own.</summary>
+        [JsonIgnore]
+        public bool IsSharedFromCloud => IsSharedParameter;
 
         private bool _isSharedParameter;
         [JsonIgnore]

@@ -23,6 +23,16 @@ namespace Soap.Models
         [JsonProperty(PropertyName = "DestinationPropertyIdentifier")]
         public PropertyIdentifier DestinationPropertyIdentifier { get; set; }
 
+        /// <summary>The mapping's earlier versions, as the back end keeps them.</summary>
+        [JsonProperty(PropertyName = "History")]
+        public IList<MappingChangeHistoryDetailInfo> History { get; set; }
+
+        [JsonIgnore]
+        public string SourceParentSuffix => SourcePropertyIdentifier?.ParentItemSuffix;
+
+        [JsonIgnore]
+        public string DestParentSuffix => DestinationPropertyIdentifier?.ParentItemSuffix;
+
         [JsonProperty(PropertyName = "IsDeleted")]
         public bool? IsDeleted { get; set; }
 

@@ -240,7 +240,7 @@ namespace Soap.Models
 
         [JsonIgnore]
         public bool IsRuleBasedSettingsWithModeFrequency
-            => settingsType != Mapping.UserInteractionSettingsType.Revit;
+            => settingsType != Mapping.UserInteractionSettingsType.Command;
 
         /// <summary>
         /// The projectCookie argument does not affect the result. The stored ModeType is always

@@ -8,6 +8,9 @@ namespace Soap.Models
     [Serializable]
     public class ProjectConfig : NotifyPropertyBase
     {
+        [JsonProperty(PropertyName = "ConfigAdministrators")]
+        public IList<ProjectAdministrator> ConfigAdministrators { get; set; }
+
         [JsonProperty(PropertyName = "HasProjectSettingsDetail")]
         public bool HasProjectSettingsDetail { get; set; }
 

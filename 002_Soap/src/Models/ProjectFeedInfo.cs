@@ -163,6 +163,24 @@ namespace Soap.Models
         /// <summary>
         /// 0 unless this entry is a single project with a lookup id set.
         /// </summary>
+        /// <summary>The id of the feed entry: the project's for a project, the group's for a group.</summary>
+        [JsonIgnore]
+        public int Id => ProjectFeedTypeEnum == ProjectFeedType.Project ? ProjectIdIndividual : GroupId;
+
+        /// <summary>
+        /// Whether the other entry is the same project or group by kind, company and name, and by
+        /// guid when asked (a group not yet saved has none).
+        /// </summary>
+        public bool DeepEquals(ProjectFeedInfo other, bool compareGuid)
+        {
+            if (other == null)
+                return false;
+            return FeedType == other.FeedType
+                && string.Equals(CompanyLicenseGuid, other.CompanyLicenseGuid)
+                && string.Equals(Name, other.Name)
+                && (!compareGuid || (string.Equals(GroupGuid, other.GroupGuid) && string.Equals(ProjectGuidIndividual, other.ProjectGuidIndividual)));
+        }
+
         [JsonIgnore]
         public int ProjectIdIndividual
         {

@@ -1391,6 +1391,21 @@ public class ProjectInfo : NotifyPropertyBase
         return matched;
     }
 
+    /// <summary>
+    /// Whether the signed-in user is an administrator of this project, as a project admin must be
+    /// to act on its model.
+    /// </summary>
+    public bool CheckRoleForModelAction()
+    {
+        var email = SoapApplication.LicenseInfo?.UserEmail;
+        return !string.IsNullOrEmpty(email)
+            && (ProjectSettingsAbstract?.Administrators?.Any(admin => string.Equals(admin.Email, email, StringComparison.OrdinalIgnoreCase)) ?? false);
+    }
+
+    /// <summary>The filter column that lets archived projects in: true for an archived project.</summary>
+    [JsonIgnore]
+    public bool IncludeArchivedProjects => IsArchieved == true;
+
     public void ChangeArchiveFlag(bool setArchieve)
     {
         // The model is marked dirty even when the flag already had this value.

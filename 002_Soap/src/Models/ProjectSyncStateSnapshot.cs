@@ -81,5 +81,9 @@ namespace Soap.Models
         /// </summary>
         [JsonProperty(PropertyName = "UncompactedSyncCount")]
         public int? UncompactedSyncCount { get; set; }
+
+        /// <summary>The operation running now (started), if any.</summary>
+        [JsonIgnore]
+        public SyncOperation CurrentOperation => SyncOperations?.FirstOrDefault(x => x?.StatusEnum == SyncOperationStatus.Started);
     }
 }

@@ -7,6 +7,10 @@ namespace Soap.Models
     [Serializable]
     public class PropertyBasicInfo
     {
+        /// <summary>The modification date as users read it; empty without one.</summary>
+        [JsonIgnore]
+        public string FriendlyModifiedDate => ModifiedDateUtc.HasValue ? Soap.Utils.DateTimeUtilsLocale.GetUserFriendlyDate(ModifiedDateUtc.Value, true) : string.Empty;
+
         [JsonProperty(PropertyName = "IsDeleted")]
         public bool IsDeleted { get; set; }
 

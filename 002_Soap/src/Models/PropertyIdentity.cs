@@ -117,7 +117,7 @@ namespace Soap.Models
                 {
                     // FillPatternDetails may be missing, and the null-conditional turns that into
                     // a null type, so the code stays -1.
-                    MelreNix.ViewPatterns.FillPatternType? fillPatternType = cloudEntity.CloudProperty.FillPatternDetails?.FillPatternType;
+                    MelreNix.ViewPatterns.FillPatternType? fillPatternType = (MelreNix.ViewPatterns.FillPatternType?)cloudEntity.CloudProperty.FillPatternDetails?.FillPatternType;
                     //General avenue
                     this.FillPatternTypeCode = -1;
                     // The cloud GUID is copied only for fill patterns. Other entity types leave

@@ -75,5 +75,28 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "UserName")]
         public string UserName { get; set; }
+
+        [JsonProperty(PropertyName = "WarningInfoList")]
+        public List<WarningInfo> WarningInfoList { get; set; }
+
+        /// <summary>
+        /// The event of tracked warnings that arose in the document: who, when, which project,
+        /// the warnings and whether they are mailed at once.
+        /// </summary>
+        public static RequestOptionsLogUserEventWithAdditionalInfo Create_Warning(Autodesk.Revit.DB.Document document, List<WarningInfo> warnings,
+            bool sendEmail, UserInteractionSettings settings, Mapping.InterventionModeType mode)
+        {
+            return new RequestOptionsLogUserEventWithAdditionalInfo
+            {
+                EventCaption = "AdminControlledCommandExecuted",
+                EventCategory = 100,
+                EventDateUtc = DateTime.UtcNow,
+                UserName = Mapping.MelreNixAppHelper.Instance.Username,
+                ProjectGuid = Mapping.MappingHelper.GetSoapDocumentCookie(document),
+                ProjectName = Utils.RevitUtils.GetProjectNameWithExtension(document, "-"),
+                IsInstantlyNotify = sendEmail,
+                WarningInfoList = warnings ?? new List<WarningInfo>(),
+            };
+        }
     }
 }

@@ -34,5 +34,11 @@ namespace Soap.Models
         [JsonProperty(PropertyName = "AddedProjectGroups")]
         public IList<ProjectFeedInfo> AddedProjectGroups { get; set; }
 
+        [JsonProperty(PropertyName = "EditedProjectGroups")]
+        public IList<ProjectFeedInfo> EditedProjectGroups { get; set; }
+
+        [JsonProperty(PropertyName = "DeletedProjectGroups")]
+        public IList<string> DeletedProjectGroups { get; set; }
+
     }
 }

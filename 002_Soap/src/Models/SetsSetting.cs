@@ -9,6 +9,9 @@ namespace Soap.Models
     [Serializable]
     public class SetsSetting
     {
+        [JsonProperty(PropertyName = "Worksets")]
+        public System.Collections.Generic.IList<Worksets> Worksets { get; set; }
+
         [JsonProperty(PropertyName = "SetGuid")]
         public string SetGuid { get; set; }
 

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Collections.Generic;
 /**********************************************************************************************************************/
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison;
@@ -13,6 +15,18 @@ namespace Soap.Models
     [System.Serializable]
     public class SyncReminderSettings : NotifyPropertyBase
     {
+        /// <summary>Whether both lists hold the same reminders: the same intervals in the same order.</summary>
+        public static bool AreEqual(IList<SyncReminderSettings> one, IList<SyncReminderSettings> two)
+        {
+            if (one == null || two == null)
+                return one == two;
+            if (one.Count != two.Count)
+                return false;
+            var orderedOne = one.OrderBy(x => x?.OrderNo ?? int.MaxValue).ToList();
+            var orderedTwo = two.OrderBy(x => x?.OrderNo ?? int.MaxValue).ToList();
+            return orderedOne.Zip(orderedTwo, (a, b) => a?.Interval == b?.Interval && a?.OrderNo == b?.OrderNo).All(x => x);
+        }
+
         /// -------------------------------------------------------------------------------------------------------
         public SyncReminderSettings()
         {

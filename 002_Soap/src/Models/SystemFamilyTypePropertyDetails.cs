@@ -28,6 +28,12 @@ namespace Soap.Models
         [JsonProperty(PropertyName = "AngularDimensionType")]
         public AngularDimensionTypeDetail AngularDimensionType { get; set; }
 
+        [JsonProperty(PropertyName = "DiameterDimensionType")]
+        public DiameterDimensionTypeDetail DiameterDimensionType { get; set; }
+
+        [JsonProperty(PropertyName = "ArrowheadType")]
+        public ArrowheadPropertyTypeDetails ArrowheadType { get; set; }
+
         [JsonProperty(PropertyName = "LinearDimensionType")]
         public LinearDimensionTypeDetail LinearDimensionType { get; set; }
 

@@ -1367,7 +1367,7 @@ namespace Soap.Models
                 // AppVersion is null and only the entries with null DontShowAfter survive.
                 foreach (var masterPostableCommandInfo in MasterPostableCommandInfosList?.Where(x => x.DontShowAfter == null || string.Equals(x.DontShowAfter, SoapApplication.LicenseInfo?.AppVersion)))
                 {
-                    var model = PostableCommandSettings.Create(masterPostableCommandInfo);
+                    var model = Soap.Models.PostableCommandSettings.Create(masterPostableCommandInfo);
                     list.Add(model);
                 }                
             }
@@ -1387,7 +1387,7 @@ namespace Soap.Models
             {
                 foreach (var masterPostableCommandInfo in MasterPostableCommandInfosList?.Where(x => x.DontShowAfter != null))
                 {
-                    var model = PostableCommandSettings.Create(masterPostableCommandInfo);
+                    var model = Soap.Models.PostableCommandSettings.Create(masterPostableCommandInfo);
                     list.Add(model);
                 }
                 return list;

@@ -81,7 +81,7 @@ namespace Soap.SessionCaching
         /// <param name="acquireMapsets">if set to <c>true</c> [acquire mapsets].</param>
         /// <param name="acquireProjects">if set to <c>true</c> [acquire registered projects].</param>
         /// <param name="acquireProjectInformationForExistingProjects">if set to <c>true</c> [acquire project information for existing projects].</param>
-        public void AcquireBasicDataOnSave(BasicCacheData updatedCopy, bool acquireWorkspace, bool acquireMapsets, bool acquireProjects, UpdateCompanySummary updateSummary, bool acquireProjectInformationForExistingProjects = false, bool forRefreshCache = false)
+        public void AcquireBasicDataOnSave(BasicCacheData updatedCopy, bool acquireWorkspace, bool acquireMapsets, bool acquireProjects, UpdateCompanySummary updateSummary, bool acquireProjectInformationForExistingProjects = false, bool forRefreshCache = false, bool silentMode = false)
         {
             SessionLightCacheSync.Instance?.AcquireBasicDataOnSave(updatedCopy, acquireWorkspace, acquireMapsets, acquireProjects, updateSummary, acquireProjectInformationForExistingProjects, forRefreshCache);
         }
@@ -161,13 +161,13 @@ namespace Soap.SessionCaching
         /// </summary>
         /// <param name="projectCookie">The project cookie.</param>
         /// <param name="addToOpenProjects">if set to <c>true</c> [add to open projects].</param>
-        /// <param name="callerName">method that is calling this</param>
+        /// <param name="operationFlow">the flow (method) that is calling this</param>
         /// <returns>Soap.Models.ProjectInfo.</returns>
-        public ProjectInfo GetProjectInfo(string projectCookie, bool addToOpenProjects, string callerName)
+        public ProjectInfo GetProjectInfo(string projectCookie, bool addToOpenProjects = true, string operationFlow = null)
         {
             // Blocks the calling thread on the async lookup. ConfigureAwait(false) inside keeps
             // continuations off the calling context.
-            return GetProjectInfoAsync(projectCookie, addToOpenProjects, callerName).ConfigureAwait(false).GetAwaiter().GetResult();
+            return GetProjectInfoAsync(projectCookie, addToOpenProjects, operationFlow).ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
         /// <summary>

@@ -12,6 +12,8 @@ namespace Soap.Models.Enums
         [LocalizedDescription("SymbolLocation_BeforeValue")]
         BeforeValue = 1,
         [LocalizedDescription("SymbolLocation_AfterValue")]
-        AfterValue = 2
+        AfterValue = 2,
+        /// <summary>The symbol at the arc's center point.</summary>
+        CenterPoint = 3
     }
 }
