@@ -29,14 +29,16 @@ public enum ConditionType
     String_IsBlank,
     [Description("Is not blank")]
     String_IsNotBlank,
+
+    // The kinds of rule a workset rule can be made of.
     [Description("Parameter")]
     Parameter,
     [Description("Category")]
     Category,
-    [Description("File name")]
+    [Description("File Name")]
     FileName,
     [Description("Family")]
     Family,
-    [Description("Family type")]
+    [Description("Family Type")]
     FamilyType
 };
