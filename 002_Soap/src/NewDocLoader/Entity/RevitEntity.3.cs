@@ -166,7 +166,7 @@ namespace Soap.NewDocLoader.Entity
                                     {
                                         var associatedPropertyList = DocumentEntityManager.SystemFamilies_All.Where(
                                             x => Equals(
-                                                x.UniversalPropertyInfo.ParentName.GetGuardianPropertyKindEnum(),
+                                                Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.UniversalPropertyInfo.ParentName),
                                                 GuardianPropertyKinds.SystemFamilyType_Arrowhead));
 
                                         AddOrUpdateAssociatedProperties(associatedPropertyList,
@@ -191,7 +191,7 @@ namespace Soap.NewDocLoader.Entity
 
                                     associatedPropertyList = DocumentEntityManager.SystemFamilies_All.Where(
                                         x => Equals(
-                                            x.UniversalPropertyInfo.ParentName.GetGuardianPropertyKindEnum(),
+                                            Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.UniversalPropertyInfo.ParentName),
                                             GuardianPropertyKinds.SystemFamilyType_Arrowhead));
 
                                     break;
@@ -200,7 +200,7 @@ namespace Soap.NewDocLoader.Entity
 
                                     associatedPropertyList = DocumentEntityManager.SystemFamilies_All.Where(
                                         x => Equals(
-                                            x.UniversalPropertyInfo.ParentName.GetGuardianPropertyKindEnum(),
+                                            Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.UniversalPropertyInfo.ParentName),
                                             GuardianPropertyKinds.SystemFamilyType_DimensionType_Linear));
 
                                     break;
@@ -589,7 +589,7 @@ namespace Soap.NewDocLoader.Entity
                                         transactionName);
 
                                     var inMemoryList =
-                                        AnalyticsBuffer.Instance.GetBufferredChangests(soapDocCookie);
+                                        AnalyticsBuffer.Instance.GetBufferredChangests(soapDocCookie, false, false);
 
                                     if (inMemoryList?.Any() == true)
                                     {
