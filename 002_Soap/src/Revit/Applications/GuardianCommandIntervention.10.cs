@@ -14,12 +14,6 @@ namespace Soap.Revit.Applications
 		public partial class CommandBindingIntervention
 		{
 			/// <summary>
-			/// Categories whose selected elements carry their members with them, so the members
-			/// are not listed as dependents of their own delete.
-			/// </summary>
-			private static readonly string[] HostingExclusionCategories = { "Model Groups", "Detail Groups" };
-
-			/// <summary>
 			/// Intercepts a delete of the given selection; returns true only when nothing remains
 			/// to delete after filtering, and false on every other path, including when an
 			/// exception is caught and logged.

@@ -7,9 +7,10 @@ namespace Soap.Revit.Commands
     using Soap.Revit.Applications;
     using Soap.Utils;
     using Soap.GuardianProperties;
+    using Soap.NewDocLoader.Explorer;
 
     /// <summary>
-    /// Opens the sync management of the company properties; nothing opens without a licence or an active document.
+    /// Opens the sync management of the active document's properties; nothing opens without a licence or an active document.
     /// </summary>
     public class ManageSyncCommand
     {
@@ -28,13 +29,13 @@ namespace Soap.Revit.Commands
             }
             try
             {
-                var view = new ManageSyncPropertiesView(null);
-                using (var viewModel = new ManageSyncPropertiesViewModel())
+                // The project's property tree with its sync data, as the sync after opening
+                // builds it; the manage-sync dialog lists its syncable properties.
+                using (var context = PropertyExplorerContextFactory.Create_ForMultiplePropertyType(document, GlobalSync.SyncablePropertyTypes, true))
                 {
-                    viewModel.AssociatedWindow = view;
-                    view.DataContext = viewModel;
-                    view.ShowDialog();
-                    view.DataContext = null;
+                    var projectGPM = context.GuardianPropertyManager;
+                    ManageSyncPropertiesViewModel.ShowManageSync(document, RevitSessionLocal.Instance.FetchWorkspaceInfo()?.WorkspaceGuid,
+                        projectGPM, projectGPM?.SyncDataProvider, null, true);
                 }
             }
             catch (Exception ex)

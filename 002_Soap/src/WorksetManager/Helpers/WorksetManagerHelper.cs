@@ -226,7 +226,7 @@ namespace Soap.WorksetManager
         /// parameter values pass the rule's comparisons. A rule without conditions matches
         /// nothing.
         /// </summary>
-        public static bool GetWorksetRuleElementFilters(Document document, WorksetRules rule, Element element, List<Category> categories)
+        public static bool GetWorksetRuleElementFilters(Document document, WorksetRules rule, Element element, IEnumerable<Category> categories)
         {
             if (document == null || rule == null || element?.IsValidObject != true)
                 return false;
@@ -274,7 +274,7 @@ namespace Soap.WorksetManager
         /// <summary>
         /// The elements that match at least one of the rules.
         /// </summary>
-        public static List<Element> EvaluateElementsManually(IList<WorksetRules> rules, List<Category> categories, IEnumerable<Element> elements, Document document)
+        public static List<Element> EvaluateElementsManually(IList<WorksetRules> rules, IEnumerable<Category> categories, IEnumerable<Element> elements, Document document)
         {
             if (rules == null || !rules.Any() || elements == null)
                 return new List<Element>();
@@ -282,7 +282,7 @@ namespace Soap.WorksetManager
             return elements.Where(element => rules.Any(rule => GetWorksetRuleElementFilters(document, rule, element, categories))).ToList();
         }
 
-        private static bool CategoryMatches(IEnumerable<CategoryRules> categoryRules, Element element, List<Category> categories)
+        private static bool CategoryMatches(IEnumerable<CategoryRules> categoryRules, Element element, IEnumerable<Category> categories)
         {
             var category = element.Category;
             if (category == null)
