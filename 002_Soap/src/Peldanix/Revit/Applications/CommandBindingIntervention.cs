@@ -79,7 +79,7 @@ namespace Soap.Revit.Applications
                             // suggests the cookie depends on it. It is done once per rule group.
                             RevitSessionLocal.Instance.FetchWorkspaceInfo();
 
-                            var projectCookie = GetSoapDocumentCookie(document);
+                            var projectCookie = MappingHelper.GetSoapDocumentCookie(document);
 
                             // Elements are collected by RuleName rather than by the group key. Two
                             // rule objects that share a name would therefore each pick up the
