@@ -4,6 +4,7 @@ using Soap.Mapping;
 using Soap.MessageDialogs;
 using Soap.Models;
 using Soap.Properties;
+using ProjectInfo = Soap.Models.ProjectInfo;
 
 namespace Soap.ProjectRegistration
 {
