@@ -52,7 +52,7 @@ namespace Soap.CompanySettings
                         var masterProjectFeedInfo = this.CurrentTab.MasterProjectsFeedInfo;
                         foreach (var projectIdItem in summary.ProjetInfoUpdated)
                         {
-                            var projfeedInfo = masterProjectFeedInfo.FirstOrDefault(x => x.Id == projectIdItem);
+                            var projfeedInfo = masterProjectFeedInfo.FirstOrDefault(x => x.ProjectIdIndividual == projectIdItem);
                             if (projfeedInfo != null)
                             {
                                 // This blocks on the backend call for each updated project in the

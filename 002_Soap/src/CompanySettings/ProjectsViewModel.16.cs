@@ -148,11 +148,11 @@ namespace Soap.CompanySettings
                         await UIDispatcher.InvokeAsync(() =>
                         {
                             // The selection is rebuilt from the projects captured before the
-                            // dialog opened, matched on CompositeGuid ignoring case. The dialog
+                            // dialog opened, matched on the project guid ignoring case. The dialog
                             // and the save can change the tab, and group assignment must apply to
                             // the same projects the user chose.
                             var itemsToSelect = CurrentTab.SourceProjects
-                                .Where(p => p.ProjectFeedInfo != null && originallySelectedProjectFeedsInfo.Any(x => string.Equals(p.ProjectFeedInfo.CompositeGuid, x.CompositeGuid, StringComparison.OrdinalIgnoreCase)))
+                                .Where(p => p.ProjectFeedInfo != null && originallySelectedProjectFeedsInfo.Any(x => string.Equals(p.ProjectFeedInfo.ProjectGuidIndividual, x.ProjectGuidIndividual, StringComparison.OrdinalIgnoreCase)))
                                 .ToList();
                             CurrentTab.SetTreeViewItemSeletion(itemsToSelect, CurrentTab.VisualRoot);
 
