@@ -1,8 +1,8 @@
 namespace Soap.CompanySettings
 {
     /// <summary>
-    /// Values stored in InterventionSettings.Mode2: a warning that needs no password, or the
-    /// command disabled unless a password is entered.
+    /// The stored InterventionSettings.Mode2 values: 1 warns without a password, 2 disables the
+    /// command unless the password is given.
     /// </summary>
     public enum EInterventionMode
     {

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text;
 using System.Windows;
 using System.Windows.Documents;
 using Soap.Windows;
@@ -7,53 +5,32 @@ using Soap.Windows;
 namespace Soap.CompanySettings
 {
     /// <summary>
-    /// Edits a command message as rich text; ShowDialog returns true on OK.
+    /// Edits a command's admin message; OK hands the edited text to the view model and returns
+    /// true, Cancel and the close box return false.
     /// </summary>
     public partial class PostableCommandMessageView : SoapWindow
     {
         public PostableCommandMessageView(Window parentWindow) : base(parentWindow, false, true, true, false, false, false, false)
         {
             InitializeComponent();
-            DataContextChanged += (s, e) => LoadMessage();
+            Loaded += PostableCommandMessageView_Loaded;
         }
 
         public PostableCommandMessageViewModel ViewModel => DataContext as PostableCommandMessageViewModel;
 
-        private TextRange Content => new TextRange(MessageRichTextBox.Document.ContentStart, MessageRichTextBox.Document.ContentEnd);
-
-        private void LoadMessage()
+        private async void PostableCommandMessageView_Loaded(object sender, RoutedEventArgs e)
         {
-            if (ViewModel == null)
-                return;
-            if (!string.IsNullOrWhiteSpace(ViewModel.MessageTextRtf))
+            Loaded -= PostableCommandMessageView_Loaded;
+            if (ViewModel != null)
             {
-                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(ViewModel.MessageTextRtf)))
-                {
-                    Content.Load(stream, DataFormats.Rtf);
-                }
-            }
-            else
-            {
-                Content.Text = ViewModel.MessageText ?? string.Empty;
+                MessageEditor.SetRTFString(await ViewModel.GetRTFMessageAsync());
             }
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
         {
-            if (ViewModel != null)
-            {
-                var text = Content.Text.Trim();
-                string rtf = null;
-                if (text.Length > 0)
-                {
-                    using (var stream = new MemoryStream())
-                    {
-                        Content.Save(stream, DataFormats.Rtf);
-                        rtf = Encoding.UTF8.GetString(stream.ToArray());
-                    }
-                }
-                ViewModel.Confirm(text, rtf);
-            }
+            var plainText = new TextRange(MessageEditor.Document.ContentStart, MessageEditor.Document.ContentEnd).Text?.Trim();
+            ViewModel?.SetEditedMessage(plainText, string.IsNullOrWhiteSpace(plainText) ? null : MessageEditor.GetRTFString(false));
             DialogResult = true;
             Close();
         }

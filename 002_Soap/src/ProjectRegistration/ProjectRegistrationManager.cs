@@ -1,7 +1,7 @@
 using System;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using Soap.Mapping;
-using Soap.MessageDialogs;
 using Soap.Models;
 using Soap.Properties;
 using ProjectInfo = Soap.Models.ProjectInfo;
@@ -9,41 +9,44 @@ using ProjectInfo = Soap.Models.ProjectInfo;
 namespace Soap.ProjectRegistration
 {
     /// <summary>
-    /// Checks, before a document is registered as a new project, whether the server already holds
-    /// a registration that matches it.
+    /// Before a model is registered as a new project, the back end is asked whether a registered
+    /// project already matches it.
     /// </summary>
     public static class ProjectRegistrationManager
     {
         /// <summary>
-        /// Returns the matching registration to use instead of a new one, or null to register the
-        /// document as new. A match the server marks for automatic use is returned without asking;
-        /// otherwise the user chooses, and cancelling throws ApplicationException so that no
-        /// registration happens.
+        /// The matching registered project the model should take, or null to register it as new.
+        /// A match marked for automatic use is taken without asking; otherwise the user chooses.
+        /// Throws ApplicationException when the user cancels, so nothing is registered.
         /// </summary>
         public static ProjectInfo PreRegistrationConfirmation(Document document)
         {
             var docInfo = DocumentInformation.Create(document);
             var match = MelreNixAppHelper.Instance.GetMatchingRegistrationRecord(docInfo);
             if (match?.ProjectInfo == null)
-            {
                 return null;
-            }
 
             if (match.AutoApplyProjectGuid == true)
-            {
                 return match.ProjectInfo;
-            }
 
-            var message = $"{Resources.PreRegistrationConfirmationTaskDialogTitle}{Environment.NewLine}{Environment.NewLine}" +
-                          $"{Resources.Common_Yes}: {Resources.PreRegistrationCheck_Option_UseExisting} ({match.ProjectInfo.ProjectName}){Environment.NewLine}{Resources.PreRegistrationCheck_Option_UseExistingSubText}{Environment.NewLine}{Environment.NewLine}" +
-                          $"{Resources.Common_No}: {Resources.PreRegistrationCheck_Option_RegisterNew}{Environment.NewLine}{Resources.PreRegistrationCheck_Option_RegisterNewSubtext}";
-            var useExisting = MessageDialog.ShowYesNoCancelDialog(message, MessageDialogStyle.Question);
-            if (useExisting == null)
+            var taskDialog = new TaskDialog(Resources.PreRegistrationConfirmationTaskDialogTitle)
             {
-                throw new ApplicationException("Registration cancelled by the user.");
-            }
+                MainInstruction = $"{Resources.PreRegistraionCheck_MessagePART1} {match.ProjectInfo.ProjectName}",
+                MainContent = Resources.PreRegistraionCheck_MessagePART2,
+                CommonButtons = TaskDialogCommonButtons.Cancel
+            };
+            taskDialog.AddCommandLink(TaskDialogCommandLinkId.CommandLink1, Resources.PreRegistrationCheck_Option_UseExisting, Resources.PreRegistrationCheck_Option_UseExistingSubText);
+            taskDialog.AddCommandLink(TaskDialogCommandLinkId.CommandLink2, Resources.PreRegistrationCheck_Option_RegisterNew, Resources.PreRegistrationCheck_Option_RegisterNewSubtext);
 
-            return useExisting.Value ? match.ProjectInfo : null;
+            switch (taskDialog.Show())
+            {
+                case TaskDialogResult.CommandLink1:
+                    return match.ProjectInfo;
+                case TaskDialogResult.CommandLink2:
+                    return null;
+                default:
+                    throw new ApplicationException(Resources.PreRegistrationConfirmationTaskDialogTitle);
+            }
         }
     }
 }
