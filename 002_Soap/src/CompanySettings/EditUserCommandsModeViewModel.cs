@@ -1,4 +1,3 @@
-using SnoozeSettingOptions = MelreNix.Model.CommandSnoozeSetting;
 using Soap.Mapping;
 using Soap.MVVM;
 using System;

@@ -512,7 +512,7 @@ namespace Soap.CompanySettings
             var activeUsers = await MelreNixAppHelper.Instance.FetchRevitActiveUsersAsync().ConfigureAwait(false);
             if (activeUsers != null && activeUsers.Any())
             {
-                ActiveUsers = activeUsers;
+                ActiveUsers = activeUsers.ToList();
             }
 
             EnsureProjectActiveUser();

@@ -307,7 +307,7 @@ namespace Soap.CompanySettings
         /// Any click events may lead to exceptions if the <see cref="IsRevitDocumentAvailable"/> property is false.
         /// Take note not to create any event triggers that depend on this property.
         /// </remarks>
-        public bool DoesUnsavedProjectNeedsSyncing => IsRevitDocumentAvailable && (document.IsWorkshared && !document.IsDetached && !IsCentralModel(document));
+        public bool DoesUnsavedProjectNeedsSyncing => IsRevitDocumentAvailable && (document.IsWorkshared && !document.IsDetached && !document.IsCentralModel());
 
         /// <summary>
         /// Currently registered Model is set here
