@@ -24,6 +24,19 @@ namespace Soap.ProjectConfigs
         private readonly ProjectInfo _currentProjectInfo;
         private ProjectConfig _selectedProjectConfig;
 
+        /// <summary>
+        /// The company's configs, with the project open in the document (if registered) as the one
+        /// that may move to the selected config.
+        /// </summary>
+        public static ProjectConfigViewModel Create(Autodesk.Revit.DB.Document document, ProjectConfigView view)
+        {
+            var currentProjectInfo = document != null ? SessionLightCache.Instance.GetProjectInfo(document, false, nameof(ProjectConfigViewModel)) : null;
+            return new ProjectConfigViewModel(SessionLightCache.Instance.GetAllProjectConfig(), currentProjectInfo)
+            {
+                AssociatedWindow = view
+            };
+        }
+
         public ProjectConfigViewModel(IEnumerable<ProjectConfig> projectConfigs, ProjectInfo currentProjectInfo = null)
         {
             _currentProjectInfo = currentProjectInfo;
