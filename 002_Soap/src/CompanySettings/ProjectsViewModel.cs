@@ -166,7 +166,9 @@ namespace Soap.CompanySettings
             var newTabName = ProfileManager.GenerateCustomTabName();
             // The new tab is derived from the current tab's settings, so CurrentTab must not be
             // null here.
-            var juniorNewTab = CurrentTab.CustomSetting.CreateJuniorTab(newTabName, ProfileManager.DefaultTabOrder);
+            var currentSetting = CurrentTab.CustomSetting;
+            var juniorNewTab = CustomTabSettings.NewWithClone(currentSetting.CustomTabType, newTabName, ProfileManager.DefaultTabOrder, currentSetting.SearchText,
+                currentSetting.Code, currentSetting.IsPrivateTab, currentSetting.Sorts?.ToList(), currentSetting.Filter);
             var newCustomTabViewModel = ProjectsTabViewModel.CreateProjectsTabViewModel(juniorNewTab, this, ProfileManager);
 
             OnPropertyChanged(() => this.CurrentTab);
