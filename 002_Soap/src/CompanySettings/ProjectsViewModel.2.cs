@@ -751,7 +751,7 @@ namespace Soap.CompanySettings
 
             private bool CanExecuteRemoveChildProjectFromGroup(object parameter)
             {
-                  var canExec = this.CurrentTab != null && this.CurrentTab.SelectedChildProjects.Any() &&
+                  var canExec = this.CurrentTab?.SelectedChildProjects?.Any() == true &&
                                 !this.CurrentTab.IsGroupSelected &&
                                 !this.CurrentTab.SelectedChildProjects.Any(x => x.HasProjectInOpenGroup);
                   return canExec && this.CanProjectAdminExecuteModelAction(parameter);
