@@ -1,6 +1,7 @@
 using Soap.Models;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -136,6 +137,21 @@ namespace Soap.Mapping
         public async Task<bool> DeleteLabelsByGuidAsync(int categoryId, List<string> labelGuids) =>
             await Instance.ApiClient.DeleteLabelsByGuidAsync(CompanyId, new RequestOptionsForDeleteLabels { LabelCateogryId = categoryId, LabelGuidList = labelGuids, Username = Username }).ConfigureAwait(false) == true;
 
+        /// <summary>
+        /// Deletes every label of the category as the cloud holds it; true when there is none left.
+        /// </summary>
+        public async Task<bool> RemoveLabelsFromCategoryAsync(int categoryId, string categoryGuid)
+        {
+            var category = await Instance.ApiClient.GetCategoryWithDetailByIdAsync(CompanyId, new RequestOptionsForGetCategoryWithDetailById { CategoryId = categoryId }).ConfigureAwait(false);
+            var labelGuids = category?.Labels?.Select(x => x.Guid).ToList();
+            if (labelGuids == null || labelGuids.Count == 0)
+            {
+                return true;
+            }
+
+            return await DeleteLabelsByGuidAsync(categoryId, labelGuids).ConfigureAwait(false);
+        }
+
         public async Task<bool> DeleteLabelCategoryAsync(string categoryGuid) =>
             await Instance.ApiClient.DeleteCategoryByGuidAsync(CompanyId, new RequestOptionsForDeleteCategory { CategoryGuid = categoryGuid, Username = Username }).ConfigureAwait(false) == true;
 
@@ -178,6 +194,31 @@ namespace Soap.Mapping
 
         public Task<PagedSearchResultBroadcastMessageWithContent> GetAllBroadcastMessagePagedAsync(RequestOptionPagedAllBroadcastMessage requestOption, CancellationToken cancellationToken) =>
             Instance.ApiClient.GetAllBroadcastMessagesPagedAsync(CompanyId, requestOption, cancellationToken);
+
+        #endregion
+
+        #region History
+
+        public Task<PagedTokenResponseChangesetV2SearchModel> GetProjectAnalyticsPagedAsync(string projectGuid, NewDocLoader.DocumentLevel.RevitDocumentEntityManager documentEntityManager,
+            string continuationToken, string customaPagingContinuationCode, int pageSize) =>
+            Instance.ApiClient.GetProjectAnalyticsV2PagedAsync(CompanyId, projectGuid, new RequestOptionsGetProjectAnalytics
+            {
+                IsWorkshared = documentEntityManager?.DocumentWrapper?.GetRevitDocument()?.IsWorkshared,
+                UserName = Username,
+                ContinuationToken = continuationToken,
+                CustomaPagingContinuationCode = customaPagingContinuationCode,
+                PageSize = pageSize
+            });
+
+        public Task<CustomPagedSearchResultCloudPropertyChangesetV2SearchModel> GetCloudPropertyChangesetsPagedAsyncV2(string continuationToken, string customPagingContinuationCode, int pageSize, int skip) =>
+            Instance.ApiClient.GetCloudPropertyChangesetsPagedV2FromSearchIndexAsync(CompanyId, new RequestOptionsGetCloudPropertyChangesetV2Data
+            {
+                ContinuationToken = continuationToken,
+                CustomPagingContinuationCode = customPagingContinuationCode,
+                PageSize = pageSize,
+                Top = pageSize,
+                Skip = skip
+            });
 
         #endregion
     }

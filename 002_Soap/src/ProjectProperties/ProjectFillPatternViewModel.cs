@@ -27,7 +27,7 @@ namespace Soap.ProjectProperties
             return new ProjectFillPatternViewModel(context, associatedWindow, previewFillPatterns, false);
         }
 
-        public static ProjectFillPatternViewModel Create_forAllFillPatterns(Document document,
+        public static ProjectFillPatternViewModel Create(Document document,
             IAssociatedWindow associatedWindow, bool isForUploadAndSync = true)
         {
             return new ProjectFillPatternViewModel(
@@ -42,6 +42,7 @@ namespace Soap.ProjectProperties
         }
 
         public List<IPropertyItem> FillPatternList => PropertyItemList;
+        protected override string ListAliasName => nameof(FillPatternList);
         public IPropertyItem SelectedFillPattern => SelectedPropertyItem;
 
         public bool HideFillPatternsInCloud
