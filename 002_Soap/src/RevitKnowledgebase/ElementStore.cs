@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
-using Soap.Extensions;
-using Soap.Models;
 using Soap.NewDocLoader.DocumentLevel;
 using Soap.RevitKnowledgebase.Tuples;
 using System;
@@ -114,6 +112,60 @@ namespace Soap.LoadIntersepter.RevitKnowledgebase
         public static IEnumerable<FamilySymbol> GetRebarTags(Document document) =>
             Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(BuiltInCategory.OST_RebarTags).WhereElementIsElementType());
 
+        public static IEnumerable<Material> GetAllMaterials(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
+            Collect<Material>(document, documentEntityManager, incomingOnly, PropertyType.Material, c => c.OfClass(typeof(Material)));
+
+        /// <summary>
+        /// The elements or categories that are properties of the given type; external families
+        /// give their families and their types.
+        /// </summary>
+        public static IEnumerable<object> GetPropertyElementOrCategorysByPropertyType(Document document, bool isMainDocument, DocumentEntityManagerBase documentEntityManager, PropertyType propertyType)
+        {
+            switch (propertyType)
+            {
+                case PropertyType.ExternalFamily:
+                    return GetAllExternalFamily(document, isMainDocument, documentEntityManager).Cast<object>().Concat(GetAllFamilySymbols(document, isMainDocument, documentEntityManager));
+                case PropertyType.SystemFamily:
+                case PropertyType.SystemFamilyType:
+                    return GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager);
+                case PropertyType.Subcategory:
+                    return GetAllSubcategories(document, isMainDocument, documentEntityManager, false, false).Except(GetAllLineStyles(document, isMainDocument, documentEntityManager));
+                case PropertyType.LineStyle:
+                    return GetAllLineStyles(document, isMainDocument, documentEntityManager);
+                case PropertyType.FillPattern:
+                    return GetAllFillPatterns(document, isMainDocument, documentEntityManager);
+                case PropertyType.LinePattern:
+                    return GetAllLinePatterns(document, isMainDocument, documentEntityManager);
+                case PropertyType.Material:
+                    return GetAllMaterials(document, isMainDocument, documentEntityManager);
+                case PropertyType.SharedParameter:
+                    return GetAllSharedParameters(document, isMainDocument, documentEntityManager);
+                case PropertyType.ProjectParameter:
+                    return GetAllProjectParameters(document, isMainDocument, documentEntityManager);
+                case PropertyType.ViewFilter:
+                    return GetAllViewFilters(document, isMainDocument, documentEntityManager);
+                case PropertyType.ViewTemplate:
+                    return GetAllViewTemplates(document, isMainDocument, documentEntityManager);
+                case PropertyType.LoadClassification:
+                    return GetAllLoadClassifications(document, isMainDocument, documentEntityManager);
+                default:
+                    return Enumerable.Empty<object>();
+            }
+        }
+
+        public static IEnumerable<ElementType> GetAllSystemFamilyTypesByFamilyName(Document document, bool isMainDocument, DocumentEntityManagerBase documentEntityManager, bool incomingOnly, string familyName) =>
+            GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager, incomingOnly).Where(x => string.Equals(x.FamilyName, familyName)).ToList();
+
+        /// <summary>System family types whose family name stands for the given kind.</summary>
+        public static IEnumerable<ElementType> GetSystemFamiliesBaseOnType(Document document, Soap.Models.GuardianPropertyKinds kind) =>
+            GetAllSystemFamilyTypes(document).Where(x => Soap.Utils.RevitUtils.GetGuardianPropertyKindEnum(x.FamilyName) == kind).ToList();
+
+        public static IEnumerable<ElementType> GetAllViewportTypes(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
+            GetAllSystemFamilyTypesByFamilyName(document, isMainDocument, documentEntityManager, incomingOnly, Soap.LoadIntersepter.InterseptedElements.InterceptedTransactionConfiguration.FamilyName_Viewport);
+
+        private static IEnumerable<FamilySymbol> SymbolsOf(Document document, BuiltInCategory category) =>
+            Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(category).WhereElementIsElementType());
+
         public static IEnumerable<FamilySymbol> GetSpotSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_SpotElevSymbols);
         public static IEnumerable<FamilySymbol> GetGridSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_GridHeads);
         public static IEnumerable<FamilySymbol> GetLevelSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_LevelHeads);
@@ -123,78 +175,79 @@ namespace Soap.LoadIntersepter.RevitKnowledgebase
         public static IEnumerable<FamilySymbol> GetReferenceViewerSymbols(Document document) => SymbolsOf(document, BuiltInCategory.OST_ReferenceViewerSymbol);
         public static IEnumerable<FamilySymbol> GetViewportLabels(Document document) => SymbolsOf(document, BuiltInCategory.OST_ViewportLabel);
 
-        private static IEnumerable<FamilySymbol> SymbolsOf(Document document, BuiltInCategory category) =>
-            Collect<FamilySymbol>(document, null, false, null, c => c.OfCategory(category).WhereElementIsElementType());
-
-        public static IEnumerable<ImageType> GetAllRasterImages(Document document) => OfClass<ImageType>(document);
         public static IEnumerable<PointCloudType> GetPointClouds(Document document) => OfClass<PointCloudType>(document);
-
-        /// <summary>System family types whose family name is the given one.</summary>
-        public static IEnumerable<ElementType> GetAllSystemFamilyTypesByFamilyName(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, string familyName = null) =>
-            GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager, incomingOnly).Where(x => x.FamilyName == familyName);
-
-        public static IEnumerable<ElementType> GetAllViewportTypes(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
-            GetAllSystemFamilyTypesByFamilyName(document, isMainDocument, documentEntityManager, incomingOnly, Properties.Resources.Revit_SystemFamily_Viewport);
+        public static IEnumerable<ImageType> GetAllRasterImages(Document document) => OfClass<ImageType>(document);
 
         /// <summary>
-        /// The types of one kind: raster images are image types, every other kind is the system
-        /// family whose name the kind's description gives.
+        /// Model elements whose workset can be set: placed elements with a category that belong
+        /// to no single view.
         /// </summary>
-        public static IEnumerable<ElementType> GetSystemFamiliesBaseOnType(Document document, GuardianPropertyKinds guardianPropertyKind) =>
-            guardianPropertyKind == GuardianPropertyKinds.RasterImage
-                ? GetAllRasterImages(document)
-                : GetAllSystemFamilyTypesByFamilyName(document, true, null, false, guardianPropertyKind.GetDescription());
-
-        /// <summary>The model elements a workset can hold: placed, not view-specific, of a model category.</summary>
         public static IEnumerable<Element> GetProjectElementsForWorksetManager(Document document) =>
-            Collect<Element>(document, null, false, null, c => c.WhereElementIsNotElementType()
-                .Where(x => !x.ViewSpecific && x.Category?.CategoryType == CategoryType.Model));
+            Collect<Element>(document, null, false, null, c => c.WhereElementIsNotElementType().Where(x => x.Category != null && !x.ViewSpecific));
 
-        /// <summary>The elements or categories of one property type, as the store lists them.</summary>
-        public static IEnumerable<object> GetPropertyElementOrCategorysByPropertyType(Document document, bool isMainDocument, DocumentEntityManagerBase documentEntityManager, PropertyType propertyType, bool incomingOnly = false)
+        /// <summary>
+        /// Overrides a view holds for single elements, for the elements that it shows.
+        /// </summary>
+        public static IEnumerable<ElementVisibilityGraphicsOverrideTuple> GetViewSpecificElementOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null)
         {
-            switch (propertyType)
+            var result = new List<ElementVisibilityGraphicsOverrideTuple>();
+            foreach (var view in views ?? GetAllViewInstances(document, isMainDocument, documentEntityManager))
             {
-                case PropertyType.ExternalFamily: return GetAllExternalFamily(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.SharedParameter: return GetAllSharedParameters(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.ProjectParameter: return GetAllProjectParameters(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.Material: return Collect<Material>(document, documentEntityManager, incomingOnly, PropertyType.Material, c => c.OfClass(typeof(Material)));
-                case PropertyType.FillPattern: return GetAllFillPatterns(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.LinePattern: return GetAllLinePatterns(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.Subcategory: return GetAllSubcategories(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.LineStyle: return GetAllLineStyles(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.ViewTemplate: return GetAllViewTemplates(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.ViewFilter: return GetAllViewFilters(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.LoadClassification: return GetAllLoadClassifications(document, isMainDocument, documentEntityManager, incomingOnly);
-                case PropertyType.SystemFamilyType: return GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager, incomingOnly);
-                default: return Enumerable.Empty<object>();
+                if (!view.AreGraphicsOverridesAllowed()) continue;
+                foreach (var element in new FilteredElementCollector(document, view.Id).WhereElementIsNotElementType())
+                {
+                    var tuple = new ElementVisibilityGraphicsOverrideTuple(document, view, view.Id, element.Id, view.GetElementOverrides(element.Id));
+                    if (UsesAnyPattern(tuple)) result.Add(tuple);
+                }
             }
+            return result;
         }
 
-        /// <summary>Views (templates too) whose graphics can be overridden; all of them when none are given.</summary>
-        private static IEnumerable<View> OverridableViews(Document document, IEnumerable<View> views) =>
-            (views ?? OfClass<View>(document)).Where(x => x != null && x.AreGraphicsOverridesAllowed());
-
-        /// <summary>The element overrides each given view (not template) holds for the elements it shows.</summary>
-        public static IEnumerable<ElementVisibilityGraphicsOverrideTuple> GetViewSpecificElementOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null) =>
-            OverridableViews(document, views).Where(x => !x.IsTemplate)
-                .SelectMany(view => new FilteredElementCollector(document, view.Id).WhereElementIsNotElementType()
-                    .Select(e => new ElementVisibilityGraphicsOverrideTuple(document, view, view.Id, e.Id, view.GetElementOverrides(e.Id))))
-                .ToList();
-
-        /// <summary>The category overrides each given view holds, for the given categories or every category and subcategory.</summary>
+        /// <summary>
+        /// Overrides a view or template holds for categories; with no categories given, every
+        /// category and subcategory of the document is checked.
+        /// </summary>
         public static IEnumerable<CategoryVisibilityGraphicsOverrideTuple> GetViewSpecificCategoryOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null, IEnumerable<Category> categories = null)
         {
-            var categoryList = (categories ?? document.Settings.Categories.SelectMany(x => new[] { x }.Concat(x.SubCategories))).ToList();
-            return OverridableViews(document, views)
-                .SelectMany(view => categoryList.Select(c => new CategoryVisibilityGraphicsOverrideTuple(document, view, view.Id, c.Id, view.GetCategoryOverrides(c.Id))))
-                .ToList();
+            var result = new List<CategoryVisibilityGraphicsOverrideTuple>();
+            var categoriesToCheck = (categories ?? document.Settings.Categories.Cast<Category>().Concat(GetAllSubcategories(document, isMainDocument, documentEntityManager))).ToList();
+            foreach (var view in views ?? GetAllViewInstances(document, isMainDocument, documentEntityManager).Concat(GetAllViewTemplates(document, isMainDocument, documentEntityManager)))
+            {
+                if (!view.AreGraphicsOverridesAllowed()) continue;
+                foreach (var category in categoriesToCheck)
+                {
+                    var tuple = new CategoryVisibilityGraphicsOverrideTuple(document, view, view.Id, category.Id, view.GetCategoryOverrides(category.Id));
+                    if (UsesAnyPattern(tuple)) result.Add(tuple);
+                }
+            }
+            return result;
         }
 
-        /// <summary>The filter overrides each given view holds for the filters applied to it.</summary>
-        public static IEnumerable<FilterVisibilityGraphicsOverrideTuple> GetViewSpecificFilterOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null) =>
-            OverridableViews(document, views)
-                .SelectMany(view => view.GetFilters().Select(f => new FilterVisibilityGraphicsOverrideTuple(document, view, view.Id, f, view.GetFilterOverrides(f))))
-                .ToList();
+        /// <summary>
+        /// Overrides a view or template holds for the filters applied to it.
+        /// </summary>
+        public static IEnumerable<FilterVisibilityGraphicsOverrideTuple> GetViewSpecificFilterOverrides(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false, IEnumerable<View> views = null)
+        {
+            var result = new List<FilterVisibilityGraphicsOverrideTuple>();
+            foreach (var view in views ?? GetAllViewInstances(document, isMainDocument, documentEntityManager).Concat(GetAllViewTemplates(document, isMainDocument, documentEntityManager)))
+            {
+                if (!view.AreGraphicsOverridesAllowed()) continue;
+                foreach (var filterId in view.GetFilters())
+                {
+                    result.Add(new FilterVisibilityGraphicsOverrideTuple(document, view, view.Id, filterId, view.GetFilterOverrides(filterId)));
+                }
+            }
+            return result;
+        }
+
+        private static bool UsesAnyPattern(VisibilityGraphicsOverrideTuple tuple)
+        {
+            return new[]
+            {
+                tuple.GetProjectionLinePatternId(), tuple.GetCutLinePatternId(),
+                tuple.GetSurfaceBackgroundFillPatternId(), tuple.GetSurfaceForegroundFillPatternId(),
+                tuple.GetCutBackgroundFillPatternId(), tuple.GetCutForegroundFillPatternId()
+            }.Any(x => x != null && x != ElementId.InvalidElementId);
+        }
     }
 }

@@ -1,11 +1,13 @@
 namespace Soap.VisualHierarchy
 {
     /// <summary>
-    /// Names shared by the hierarchy items that raise the changes of their hierarchy members.
+    /// Names shared by the items of a generic hierarchy.
     /// </summary>
     public static class BaseVisualHierarchyExtensions
     {
-        /// <summary>The name under which an item raises the change of its parent.</summary>
+        /// <summary>
+        /// The property name raised when an item's parent changes.
+        /// </summary>
         public const string ParentPropertyName = nameof(IGenericHierarchyBaseData.Parent);
     }
 }
