@@ -173,9 +173,7 @@ namespace Soap.RevitKnowledgebase
                 // parameter; progress runs from 0 to count minus 1.
                 foreach (var sharedParamAndUsage in sharedParamAndUsageList)
                 {
-                    gppm.SetProgress(elementName: sharedParamAndUsage.Item1.GetElementName(),
-                                     progressCurrentStep: progress,
-                                     progressMaxStep: count);
+                    gppm.SetProgress(null, sharedParamAndUsage.Item1.GetElementName(), progress, count);
 
                     CaptureElementParameterValues(mainDocument, sourceSharedParameterGuidList,
                                                   ListUtils.New(sharedParamAndUsage));

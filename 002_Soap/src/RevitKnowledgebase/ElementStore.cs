@@ -74,13 +74,13 @@ namespace Soap.LoadIntersepter.RevitKnowledgebase
         }
 
         /// <summary>Loaded, not in-place families.</summary>
-        public static IEnumerable<Family> GetAllExternalFamily(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
+        public static IEnumerable<Family> GetAllExternalFamily(this Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
             Collect<Family>(document, documentEntityManager, incomingOnly, PropertyType.ExternalFamily, c => c.OfClass(typeof(Family)).Where(x => !((Family)x).IsInPlace));
 
         public static IEnumerable<FamilySymbol> GetAllFamilySymbols(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
             Collect<FamilySymbol>(document, documentEntityManager, incomingOnly, PropertyType.ExternalFamily, c => c.OfClass(typeof(FamilySymbol)));
 
-        public static IEnumerable<SharedParameterElement> GetAllSharedParameters(Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
+        public static IEnumerable<SharedParameterElement> GetAllSharedParameters(this Document document, bool isMainDocument = true, DocumentEntityManagerBase documentEntityManager = null, bool incomingOnly = false) =>
             Collect<SharedParameterElement>(document, documentEntityManager, incomingOnly, PropertyType.SharedParameter, c => c.OfClass(typeof(SharedParameterElement)));
 
         /// <summary>Parameter elements that are not shared parameters.</summary>

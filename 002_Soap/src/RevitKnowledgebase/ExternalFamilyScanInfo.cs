@@ -84,7 +84,7 @@ namespace Soap.RevitKnowledgebase
             {
                 subFamilyInfoAnalytics.PathName = subFamilyInfoAnalytics.PathName.ReplaceLastOccurrence(parentDocfamily.Name, originalFamilyName);
                 var docTitle = famDoc.Title.ReplaceLastOccurrence(parentDocfamily.Name, originalFamilyName);
-                subFamilyInfoAnalytics.Title = ProjectInfo.GetProjectNameWithExtension(docTitle);
+                subFamilyInfoAnalytics.Title = ProjectInfo.GetProjectNameWithExtension(docTitle, true, false);
                 subFamilyInfoAnalytics.FamilyNameInMainDoc = originalFamilyName;
             }
 
