@@ -272,7 +272,7 @@ namespace Soap.RevitKnowledgebase
                                 // The name is given back only when no other family has taken the
                                 // original name, with a case-insensitive check, to avoid a
                                 // duplicate name.
-                                bool isFamilyWithOriginalNameNowAvailable = document.GetAllExternalFamily(defaultBaseTypeFilter: false).Any(x => String.Equals(originalFamilyName, x.Name, StringComparison.OrdinalIgnoreCase));
+                                bool isFamilyWithOriginalNameNowAvailable = document.GetAllExternalFamily().Any(x => String.Equals(originalFamilyName, x.Name, StringComparison.OrdinalIgnoreCase));
 
                                 if (!isFamilyWithOriginalNameNowAvailable)
                                 {
