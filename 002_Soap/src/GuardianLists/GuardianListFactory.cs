@@ -58,19 +58,20 @@ namespace Soap.GuardianLists
             IEnumerable<BuiltInCategory> builtInCategories = null)
         {
             List<IDisplayObject> items;
+            string noneText = null;
             bool allowCustomInput = false;
             switch (guardianListType)
             {
                 case GuardianListType.Query_Materials: items = Elements<Material>(document, useElementNameAsValue); break;
                 case GuardianListType.Query_Levels:
                 case GuardianListType.Query_Levels_forWallTopConstraint: items = Elements<Level>(document, useElementNameAsValue); break;
-                case GuardianListType.Query_Levels_WithNone: items = WithNone(Elements<Level>(document, useElementNameAsValue), Resources.None, useElementNameAsValue); break;
+                case GuardianListType.Query_Levels_WithNone: items = Elements<Level>(document, useElementNameAsValue); noneText = Resources.None; break;
                 case GuardianListType.Query_Levels_forWallTopConstraintWithUnconnected:
-                    items = WithNone(Elements<Level>(document, useElementNameAsValue), Resources.AnalyticalNodeConnectionStatus_Unconnected, useElementNameAsValue); break;
+                    items = Elements<Level>(document, useElementNameAsValue); noneText = Resources.AnalyticalNodeConnectionStatus_Unconnected; break;
                 case GuardianListType.Query_Images: items = DisplayObjectUtils.GetGuardianListFromElements(ElementStore.GetAllRasterImages(document), null, useElementNameAsValue); break;
                 case GuardianListType.Query_Phases: items = Elements<Phase>(document, useElementNameAsValue); break;
-                case GuardianListType.Query_Phases_WithNone: items = WithNone(Elements<Phase>(document, useElementNameAsValue), Resources.None, useElementNameAsValue); break;
-                case GuardianListType.Query_PhaseFilters_WithNone: items = WithNone(Elements<PhaseFilter>(document, useElementNameAsValue), Resources.None, useElementNameAsValue); break;
+                case GuardianListType.Query_Phases_WithNone: items = Elements<Phase>(document, useElementNameAsValue); noneText = Resources.None; break;
+                case GuardianListType.Query_PhaseFilters_WithNone: items = Elements<PhaseFilter>(document, useElementNameAsValue); noneText = Resources.None; break;
                 case GuardianListType.Query_Worksets:
                     items = DisplayObjectUtils.GetGuardianListFromWorksets(new FilteredWorksetCollector(document).OfKind(WorksetKind.UserWorkset)); break;
                 case GuardianListType.Query_DuctSystems: items = Elements<MechanicalSystemType>(document, useElementNameAsValue); break;
@@ -95,7 +96,7 @@ namespace Soap.GuardianLists
                 case GuardianListType.Query_Conduit_StandardNames:
                     items = DisplayObjectUtils.GetGuardianListFromStringList(ConduitSizeSettings.GetConduitSizeSettings(document)?.Select(x => x.Key).ToList()); break;
                 case GuardianListType.Query_Electrical_LoadSets: items = Elements<ElectricalLoadSet>(document, useElementNameAsValue); break;
-                case GuardianListType.Query_PowerSources_WithNone: items = WithNone(Elements<ElectricalPowerSource>(document, useElementNameAsValue), Resources.None, useElementNameAsValue); break;
+                case GuardianListType.Query_PowerSources_WithNone: items = Elements<ElectricalPowerSource>(document, useElementNameAsValue); noneText = Resources.None; break;
                 case GuardianListType.Query_SlabEdge_Profiles: return GetProfileGuardianList(document, guardianListType, ProfileFamilyUsage.SlabEdge);
                 case GuardianListType.Query_Fascia_Profiles: return GetProfileGuardianList(document, guardianListType, ProfileFamilyUsage.Fascia);
                 case GuardianListType.Query_Gutter_Profiles: return GetProfileGuardianList(document, guardianListType, ProfileFamilyUsage.Gutter);
@@ -224,7 +225,13 @@ namespace Soap.GuardianLists
                 case GuardianListType.Custom_Weld_Type: items = Pairs(PreDefinedGuardianLists.Revit_Weld_Type); break;
                 default: items = new List<IDisplayObject>(); allowCustomInput = true; break;
             }
-            return GuardianList.Create(items ?? new List<IDisplayObject>(), allowCustomInput, guardianListType);
+            var guardianList = GuardianList.Create(items ?? new List<IDisplayObject>(), allowCustomInput, guardianListType);
+            // The entry for no element is put first after sorting, as the profile lists put their default.
+            if (noneText != null)
+                guardianList.DisplayObjects.Insert(0, useElementNameAsValue
+                    ? KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(string.Empty, noneText))
+                    : ElementBasedDisplayObject.Create(ElementId.InvalidElementId, noneText));
+            return guardianList;
         }
 
         private static List<IDisplayObject> Elements<T>(Document document, bool useElementNameAsValue) where T : Element =>
@@ -237,15 +244,6 @@ namespace Soap.GuardianLists
 
         private static List<IDisplayObject> LongPairs(List<KeyValuePair<long, string>> pairs) =>
             pairs.Select(x => (IDisplayObject)Key64ValueBasedDisplayObject.Create(x)).ToList();
-
-        /// <summary>Adds the entry that stands for no element (an invalid id, or an empty name).</summary>
-        private static List<IDisplayObject> WithNone(List<IDisplayObject> items, string noneText, bool useElementNameAsValue)
-        {
-            items.Add(useElementNameAsValue
-                ? KeyValueBasedDisplayObject<string>.Create(new KeyValuePair<string, string>(string.Empty, noneText))
-                : ElementBasedDisplayObject.Create(ElementId.InvalidElementId, noneText));
-            return items;
-        }
 
         /// <summary>
         /// The system types of the kind asked for; with prompted elements, only those of the
