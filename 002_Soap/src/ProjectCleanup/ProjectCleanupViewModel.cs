@@ -1749,7 +1749,7 @@ namespace Soap.ProjectCleanup
 
             var info = gpm.DocumentLevelElementRelationStore;
 
-            var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCookieGuid, false, callerName: nameof(ExportUsage));
+            var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCookieGuid, false, operationFlow: nameof(ExportUsage));
             if (projectInfo == null)
             {
                 return;

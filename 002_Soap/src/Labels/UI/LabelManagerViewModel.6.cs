@@ -180,7 +180,7 @@ namespace Soap.Labels.UI
 
 			   foreach (var category in this.AllProjectLabelCategoryList)
 			   {
-				   category.InitializeVisibleValues();
+				   category.InitializeVisibleValues(category.LabelDisplayLimit);
 			   }
 		   }), DispatcherPriority.Background);
 
@@ -362,7 +362,7 @@ namespace Soap.Labels.UI
 
 				foreach (var category in this.AllProjectLabelCategoryList)
 				{
-					category.InitializeVisibleValues();
+					category.InitializeVisibleValues(category.LabelDisplayLimit);
 				}
 			}
 		}

@@ -20,6 +20,16 @@ namespace Soap.MVVM.Converters
             return Visibility.Visible;
         }
 
+        /// <summary>
+        /// Visible when the value and the parameter are the same number.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return BoolToVisibility(double.TryParse(System.Convert.ToString(value, culture), NumberStyles.Any, culture, out var number)
+                && double.TryParse(System.Convert.ToString(parameter, culture), NumberStyles.Any, culture, out var expected)
+                && number == expected);
+        }
+
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return null;
