@@ -180,7 +180,7 @@ namespace Soap.Mapping
         /// Stores the given cookie as the current workspace's active one. Without one, the existing
         /// cookie is reactivated, or with forceToCreate a new one is made. Returns the stored cookie.
         /// </summary>
-        public static string SetOrGenerateSoapDocumentCookie(Document document, bool forceToCreate, string cookieGuid = null)
+        public static string SetOrGenerateSoapDocumentCookie(this Document document, bool forceToCreate, string cookieGuid = null)
         {
             var cookie = !string.IsNullOrEmpty(cookieGuid) ? cookieGuid : GetSoapDocumentCookie(document);
             if (string.IsNullOrEmpty(cookie))

@@ -16,7 +16,7 @@ namespace Soap.ProtectedPins
 	/// Reads, writes and removes each element's protection data in extensible storage. Access is
 	/// keyed by the current company id, so every company's data on an element is kept apart.
 	/// </summary>
-	public class PinExtensibleStorageHelper
+	public static class PinExtensibleStorageHelper
     {
 		#region Constants
 		private static string SCHEMA_PROTECTEDPININFO_FIELD_NAME = Resources.ProtectedPinInfoSchema_ProtectedPinFieldName;
@@ -79,7 +79,7 @@ namespace Soap.ProtectedPins
 			return GetProtectedPinInfoObject(element) != null;
 		}
 
-		public static ProtectedPinInfo GetProtectedPinInfoObject(Element element)
+		public static ProtectedPinInfo GetProtectedPinInfoObject(this Element element)
 		{
 			var protectedPinInfo = GetEntityOfProtectedPinInfo(element);
 			return GetProtectedPinInfoObject(protectedPinInfo, element);

@@ -13,7 +13,7 @@ namespace Soap.Tools
     /// Reads, writes and removes per-element utility data kept in one string field of an
     /// extensible-storage schema, keyed by the current licence's company id.
     /// </summary>
-    public class ElementUtilityExtensibleStorageHelper
+    public static class ElementUtilityExtensibleStorageHelper
     {
         private static string SCHEMA_ELEMENT_UTILITY_FIELD_NAME = "ElementUtilityInfo";
         /// <summary>
@@ -22,7 +22,7 @@ namespace Soap.Tools
         /// </summary>
         private static string CompanyGuid => SoapApplication.LicenseInfo?.CompanyId;
 
-        public static ElementUtilityExtensibleData GetElementUtilityInfo(Element selectedElement)
+        public static ElementUtilityExtensibleData GetElementUtilityInfo(this Element selectedElement)
         {
             var pfiDocumentSchema = CreateElementUtilityInfoSchema();
             return GetElementUtilityInfo(selectedElement, pfiDocumentSchema);
