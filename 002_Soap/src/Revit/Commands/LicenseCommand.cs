@@ -38,7 +38,7 @@ namespace Soap.Revit.Commands
                     RevitVersionBuid = app?.Application?.VersionBuild,
                     AppVersion = licenseInfo?.AppVersion
                 };
-                var loginView = new LoginView(licenseInfo, userInfo, new LicenseViewModel());
+                var loginView = new LoginView(licenseInfo, userInfo, new LicenseViewModel(licenseInfo));
                 loginView.ShowDialog();
             }
             catch (Exception ex)
