@@ -87,7 +87,7 @@ namespace Soap.Analytics
             {
                 // -1 means the size is unknown, not an empty file.
                 changeset.FileSizeInBytes = -1; // can't compute it because this might be a family, we set it to -1
-                changeset.FilePath = GetCentralFilePath_normalized(document);
+                changeset.FilePath = document.GetCentralFilePath_normalized();
                 changeset.LocalFilPath = document?.PathName_normalized();
                 changeset.FileModifiedDateUtc = null;
             }
@@ -96,7 +96,7 @@ namespace Soap.Analytics
             // and replace the values set above. Working and synced version start out equal.
             if (document.IsWorkshared)
             {
-                var worksharedInfo = GetFileDetails_WorksharedDetails(document);
+                var worksharedInfo = document.GetFileDetails_WorksharedDetails();
                 if (worksharedInfo != null)
                 {
                     changeset.WorksharedWorkingVersionGuid = worksharedInfo.LocalFileVersionInfo?.VersionGuid;
@@ -133,7 +133,7 @@ namespace Soap.Analytics
                 var subFamily = new SubFamily()
                 {
                     AnalyticsDBParentProjectId = "",
-                    IsShared = IsSharedFamily(famDoc.OwnerFamily),
+                    IsShared = famDoc.OwnerFamily.IsSharedFamily(),
                     PathName = famDoc.PathName,
                     Title = famDoc.GetProjectNameWithExtension(),
                     FamilyNameInMainDoc = familyNameInMainDoc,

@@ -29,16 +29,14 @@ public enum ConditionType
     String_IsBlank,
     [Description("Is not blank")]
     String_IsNotBlank,
-
-    // The kinds of rule a workset rule can be made of.
     [Description("Parameter")]
     Parameter,
     [Description("Category")]
     Category,
-    [Description("File Name")]
+    [Description("File name")]
     FileName,
     [Description("Family")]
     Family,
-    [Description("Family Type")]
+    [Description("Family type")]
     FamilyType
 };

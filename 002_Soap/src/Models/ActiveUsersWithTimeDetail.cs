@@ -8,7 +8,7 @@ namespace Soap.Models
     public class ActiveUsersWithTimeDetail
     {
         [JsonProperty(PropertyName = "ActiveTime")]
-        public DateTime? ActiveTime { get; set; }
+        public TimeSpan? ActiveTime { get; set; }
 
         [JsonProperty(PropertyName = "HasMultipleSessions")]
         public bool HasMultipleSessions { get; set; }

@@ -50,6 +50,25 @@ namespace Soap.Models
             return copy;
         }
 
+        /// <summary>The authored message of this broadcast, fetched from the back end when not loaded yet.</summary>
+        public async Task<AuthoredMessage> GetAuthoredMessageAsync()
+        {
+            if (AuthoredMessage != null && ContentLoaded)
+                return AuthoredMessage;
+
+            var authoredMessageGuid = AuthoredMessage?.AuthoredMessageGuid ?? BroadcastMessage?.AuthoredMessageGuid;
+            if (string.IsNullOrEmpty(authoredMessageGuid))
+                return AuthoredMessage;
+
+            var authoredMessage = await Mapping.MelreNixAppHelper.Instance.GetAuthoredMessageAsync(authoredMessageGuid).ConfigureAwait(false);
+            if (authoredMessage != null)
+            {
+                AuthoredMessage = authoredMessage;
+                ContentLoaded = true;
+            }
+            return AuthoredMessage;
+        }
+
         [JsonProperty(PropertyName = "IsDeleted")]
         public bool IsDeleted { get; set; }
     }

@@ -63,9 +63,10 @@ namespace Soap.Models
         /// The two setters can each rebuild the list before VisibleLabels is replaced. The final
         /// call fills the new collection, collapsed and unfiltered.
         /// </summary>
-        public void InitializeVisibleValues(int limit)
+        public void InitializeVisibleValues(int? limit = null)
         {
-            LabelDisplayLimit = limit;
+            // Without a limit the current one (6 by default) is kept.
+            LabelDisplayLimit = limit ?? LabelDisplayLimit;
             IsExpandedForValues = false;
             VisibleLabels = new ObservableCollection<Label>();
             UpdateVisibleLabels(isForSearchedCat: false);

@@ -163,6 +163,10 @@ namespace Soap.Models
         /// <summary>
         /// 0 unless this entry is a single project with a lookup id set.
         /// </summary>
+        /// <summary>The entry's identity across feeds: its group's guid and its project's guid.</summary>
+        [JsonIgnore]
+        public string CompositeGuid => $"{ProjectGroup?.GroupGuid}|{Project?.ProjectCookieGuid}";
+
         /// <summary>The id of the feed entry: the project's for a project, the group's for a group.</summary>
         [JsonIgnore]
         public int Id => ProjectFeedTypeEnum == ProjectFeedType.Project ? ProjectIdIndividual : GroupId;

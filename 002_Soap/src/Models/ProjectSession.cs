@@ -77,6 +77,10 @@ namespace Soap.Models
         [JsonProperty(PropertyName = "TimeTakenToOpen")]
         public double? TimeTakenToOpen { get; set; }
 
+        /// <summary>How long the project took to open; null when that was not measured.</summary>
+        [JsonIgnore]
+        public TimeSpan? Duration => TimeTakenToOpen.HasValue ? TimeSpan.FromMilliseconds(TimeTakenToOpen.Value) : (TimeSpan?)null;
+
         [JsonProperty(PropertyName = "WasUpgradedOnOpening")]
         public bool? WasUpgradedOnOpening { get; set; }
 

@@ -38,7 +38,7 @@ namespace Soap.Models
         public IList<ProjectFeedInfo> EditedProjectGroups { get; set; }
 
         [JsonProperty(PropertyName = "DeletedProjectGroups")]
-        public IList<string> DeletedProjectGroups { get; set; }
+        public IList<ProjectFeedInfo> DeletedProjectGroups { get; set; }
 
     }
 }

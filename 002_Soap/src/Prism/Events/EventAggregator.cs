@@ -31,9 +31,22 @@ namespace Soap.Prism.Events
     /// <summary>
     /// Identifies one subscription, to unsubscribe it or ask whether it is still there.
     /// </summary>
-    public class SubscriptionToken : IEquatable<SubscriptionToken>
+    public class SubscriptionToken : IEquatable<SubscriptionToken>, IDisposable
     {
         private readonly Guid token = Guid.NewGuid();
+        private Action<SubscriptionToken> unsubscribeAction;
+
+        public SubscriptionToken(Action<SubscriptionToken> unsubscribeAction = null)
+        {
+            this.unsubscribeAction = unsubscribeAction;
+        }
+
+        /// <summary>Ends the subscription this token stands for; a second call does nothing.</summary>
+        public void Dispose()
+        {
+            unsubscribeAction?.Invoke(this);
+            unsubscribeAction = null;
+        }
 
         public bool Equals(SubscriptionToken other) => other != null && token == other.token;
 
@@ -54,7 +67,7 @@ namespace Soap.Prism.Events
 
         protected SubscriptionToken InternalSubscribe(IEventSubscription eventSubscription)
         {
-            eventSubscription.SubscriptionToken = new SubscriptionToken();
+            eventSubscription.SubscriptionToken = new SubscriptionToken(Unsubscribe);
             lock (subscriptions)
             {
                 subscriptions.Add(eventSubscription);
