@@ -161,14 +161,17 @@ namespace Soap.SessionCaching
         /// </summary>
         /// <param name="projectCookie">The project cookie.</param>
         /// <param name="addToOpenProjects">if set to <c>true</c> [add to open projects].</param>
-        /// <param name="operationFlow">the flow (method) that is calling this</param>
+        /// <param name="callerName">method that is calling this</param>
         /// <returns>Soap.Models.ProjectInfo.</returns>
-        public ProjectInfo GetProjectInfo(string projectCookie, bool addToOpenProjects = true, string operationFlow = null)
+        public ProjectInfo GetProjectInfo(string projectCookie, bool addToOpenProjects = true, string callerName = null)
         {
             // Blocks the calling thread on the async lookup. ConfigureAwait(false) inside keeps
             // continuations off the calling context.
-            return GetProjectInfoAsync(projectCookie, addToOpenProjects, operationFlow).ConfigureAwait(false).GetAwaiter().GetResult();
+            return GetProjectInfoAsync(projectCookie, addToOpenProjects, callerName).ConfigureAwait(false).GetAwaiter().GetResult();
         }
+
+        /// <summary>The form that names the calling flow; the project is added to the open ones.</summary>
+        public ProjectInfo GetProjectInfo(string projectCookie, string operationFlow) => GetProjectInfo(projectCookie, true, operationFlow);
 
         /// <summary>
         /// Gets the project information asynchronous.
