@@ -1749,7 +1749,7 @@ namespace Soap.ProjectCleanup
 
             var info = gpm.DocumentLevelElementRelationStore;
 
-            var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCookieGuid, false, operationFlow: nameof(ExportUsage));
+            var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCookieGuid, false, nameof(ExportUsage));
             if (projectInfo == null)
             {
                 return;

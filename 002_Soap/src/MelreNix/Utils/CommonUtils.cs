@@ -83,13 +83,13 @@ namespace MelreNix.Utils
         {
             if (typeof(T).IsEnum)
             {
-                if (Enum.IsDefined(typeof(T), enumValue))
+                if (System.Enum.IsDefined(typeof(T), enumValue))
                 {
-                    return (T)Enum.ToObject(typeof(T), enumValue);
+                    return (T)System.Enum.ToObject(typeof(T), enumValue);
                 }
-                else if (Enum.IsDefined(typeof(T), defaultEnumValue))
+                else if (System.Enum.IsDefined(typeof(T), defaultEnumValue))
                 {
-                    return (T)Enum.ToObject(typeof(T), defaultEnumValue);
+                    return (T)System.Enum.ToObject(typeof(T), defaultEnumValue);
                 }
                 else
                 {
