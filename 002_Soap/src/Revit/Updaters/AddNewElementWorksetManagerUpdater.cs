@@ -119,7 +119,7 @@ namespace Soap.Revit.Updaters
 
                             WorksetManagerHelper.EnsureGuardainParameterTypeInParameterRule(document, onlyParameterRules, true);
 
-                            var categories = CategoryRuleHelper.GetCategories(document);
+                            var categories = CategoryRuleHelper.GetCategories(document).ToList();
                             DiagnosticLogging.Instance.LogIfEnabled(1, () => $"categories: {categories?.Count()}", () => ot);
 
                             List<Element> parameterSyncCache = new();

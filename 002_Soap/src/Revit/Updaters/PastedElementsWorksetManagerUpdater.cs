@@ -132,7 +132,7 @@ namespace Soap.Revit.Updaters
 						}
 
 						//Apply for active workset
-						ExecuteRuleHelper.ManageElementsForActiveWorkset(document, appliedSet.Worksets, addedPasteElements,originTransactionName:null, ot.Forward());
+						ExecuteRuleHelper.ManageElementsForActiveWorkset(document, appliedSet.Worksets, addedPasteElements, null, ot.Forward());
 					}
 
 					// Cleared even when the set has no worksets, so pasted elements never carry
