@@ -229,7 +229,7 @@ namespace Soap.CompanySettings
         /// dialog: new groups are added, renamed ones take their new name, and deleted ones give
         /// their projects back as single projects.
         /// </summary>
-        private void ManageProjectGroupTabCollection(IEnumerable<ProjectFeedInfo> addedProjectGroups, IEnumerable<ProjectFeedInfo> editedProjectGroups, IEnumerable<ProjectFeedInfo> deletedProjectGroups)
+        private void ManageProjectGroupTabCollection(IEnumerable<ProjectFeedInfo> addedProjectGroups, IEnumerable<ProjectFeedInfo> editedProjectGroups, IEnumerable<string> deletedProjectGroupGuids)
         {
             if (CurrentTab == null)
                 return;
@@ -252,7 +252,10 @@ namespace Soap.CompanySettings
                 RefreshGroupFilterForActiveTabs(FilterOperationType.Modify, editedGroup);
             }
 
-            var deleted = deletedProjectGroups?.ToList();
+            var deleted = deletedProjectGroupGuids?
+                .Select(guid => CurrentTab.MasterProjectsFeedInfo?.FirstOrDefault(x => x.ProjectFeedTypeEnum == MelreNix.Model.ProjectFeedType.ProjectGroup && string.Equals(x.GroupGuid, guid)))
+                .Where(x => x != null)
+                .ToList();
             if (deleted?.Any() == true)
             {
                 var individualProjectsFeeds = DeleteGroup(deleted, canCallApi: false);

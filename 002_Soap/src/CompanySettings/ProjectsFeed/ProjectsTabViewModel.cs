@@ -1954,8 +1954,8 @@ namespace Soap.CompanySettings.ProjectsFeed
         public GenericHierarchyItem FindGroupInTreeView(string groupGuid)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-                item: VisualRoot,
-                exitCondition: x =>
+                self: VisualRoot,
+                findClause: x =>
                 {
                     bool isFeedGroup = false;
                     if (x != null
@@ -1976,15 +1976,15 @@ namespace Soap.CompanySettings.ProjectsFeed
                     }
                     return isFeedGroup;
                 },
-                childAccessor: x => x?.Dependencies
+                nextEnumerable: x => x?.Dependencies
             );
         }
 
         public GenericHierarchyItem FindIndividualProjectInTreeView(string projectGuid, GenericHierarchyRoot hierarchyRoot)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-               item: hierarchyRoot,
-               exitCondition: x =>
+               self: hierarchyRoot,
+               findClause: x =>
                {
                    bool isFeedProject = false;
                    if (x != null
@@ -2005,15 +2005,15 @@ namespace Soap.CompanySettings.ProjectsFeed
                    }
                    return isFeedProject;
                },
-               childAccessor: x => x?.Dependencies
+               nextEnumerable: x => x?.Dependencies
            );
         }
 
         public GenericHierarchyItem FindChildProjectInTreeView(string childProjectGuid)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-               item: VisualRoot,
-               exitCondition: x =>
+               self: VisualRoot,
+               findClause: x =>
                {
                    bool isFeedChildProject = false;
                    if (x != null
@@ -2032,7 +2032,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                    }
                    return isFeedChildProject;
                },
-               childAccessor: x => x?.Dependencies
+               nextEnumerable: x => x?.Dependencies
            );
         }
 
@@ -2172,8 +2172,8 @@ namespace Soap.CompanySettings.ProjectsFeed
         private GenericHierarchyItem GetExistingFirstLevelHierarchyItem(GenericHierarchyRoot hierarchyRoot, ProjectFeedInfo projectFeedInfo)
         {
             return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(
-                item: hierarchyRoot,
-                exitCondition: x =>
+                self: hierarchyRoot,
+                findClause: x =>
                 {
                     bool match = false;
                     if (x != null && x.Payload is ProjectFeedHierarchyItem payload && payload.ProjectFeedInfo != null)
@@ -2200,7 +2200,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                     }
                     return match;
                 },
-                childAccessor: x => x?.Dependencies
+                nextEnumerable: x => x?.Dependencies
             );
         }
 
