@@ -702,7 +702,7 @@ namespace Soap.RevitKnowledgebase
                         {
                             RevitKBManager.GetConsumedElements(item.PropertyType.Value, item.GetDataObject(), document, true, demToUse, elementRelationInfo, isIncomingSide);
                         }
-                        item.RefreshProperty(nameof(IPropertyBaseItem.PropertyUsageCount));
+                        item.RefreshProperty(nameof(IPropertyItem.PropertyUsageCount));
 
                         if (progress == null)
                         {
@@ -774,7 +774,7 @@ namespace Soap.RevitKnowledgebase
                         {
                             RevitKBManager.GetConsumedElements(item.PropertyType.Value, item.GetDataObject(), document, true, demToUse, elementRelationInfo, isIncomingSide);
                         }
-                        item.RefreshProperty(nameof(IPropertyBaseItem.PropertyUsageCount));
+                        item.RefreshProperty(nameof(IPropertyItem.PropertyUsageCount));
                     }
 
                     if (progress?.IsCancelledByUser() != true)
@@ -897,7 +897,7 @@ namespace Soap.RevitKnowledgebase
                         {
                             Soap.CloudProperties.CloudKBManager.GetConsumedCloudPropertiesSetAsync(item.GetCloudProperty(), elementRelationInfo).ConfigureAwait(true).GetAwaiter().GetResult();
                         }
-                        item.RefreshProperty(nameof(IPropertyBaseItem.PropertyUsageCount));
+                        item.RefreshProperty(nameof(IPropertyItem.PropertyUsageCount));
                     }
                 }
 

@@ -256,8 +256,7 @@ namespace Soap.RevitKnowledgebase
                     uiSettings?.SetProgress(null, null, null, null, null, 35, 100);
                     List<ElementId> modifiedIds = new List<ElementId>();
                     modifiedIds.AddRange(RevitUtils.GetDependentElements(document, usedIds, true, out var incompleteResults,
-                        out IList<ElementId> elementsWithIncompleteResultsOut,
-                        includeFamilyParameterNestedNestedInProcess: true));
+                        out IList<ElementId> elementsWithIncompleteResultsOut));
                     // This replaces the out list assigned at the start. It stays empty whenever
                     // the view section does not run.
                     elementsWithIncompleteResults = elementsWithIncompleteResultsOut;

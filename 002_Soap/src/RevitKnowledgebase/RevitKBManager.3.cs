@@ -15,7 +15,7 @@ namespace Soap.RevitKnowledgebase
             // The dependent-element query also returns uncatalogued dependants, and duplicates are
             // removed. A null result would fail in the foreach below, so the helper is expected to
             // return a list.
-            var result = Soap.Utils.RevitUtils.GetDependentElements(document, new List<ElementId>() { elementIdToInspect }, true, out isIncompleteList, out elementWithIncompleteResults, retunUncataloguedDependentElements: true)
+            var result = Soap.Utils.RevitUtils.GetDependentElements(document, new List<ElementId>() { elementIdToInspect }, true, out isIncompleteList, out elementWithIncompleteResults)
                 ?.Distinct();
 
             List<ElementAndRelationDetail> returnRelationDetailList = new List<ElementAndRelationDetail>();
