@@ -1,0 +1,27 @@
+// Compiled once the License classes are in 002's build set: define SOAP_PRODAPI_IN_BUILD in Soap.Tests.csproj then.
+#if SOAP_PRODAPI_IN_BUILD
+using Soap.License;
+using Soap.Utils;
+using Xunit;
+
+namespace Soap.Tests
+{
+    // The login window's steps (sign in, then validate) with the sign-in service out of reach: the licence stays closed.
+    public class LicenseInfoTests
+    {
+        [Fact]
+        public void AFailedSignInLeavesTheLicenceUnauthorized()
+        {
+            var ot = OperationTracker.NewEntry();
+            var licenseInfo = new LicenseInfo { CompanyId = "company-1" };
+
+            var user = licenseInfo.BackendlessLogin(ot, "user@example.com", "secret");
+            licenseInfo.InitAndValidate(ot, "user@example.com", user, "1.0", "2024", null);
+
+            Assert.Null(user);
+            Assert.False(licenseInfo.IsAuthorized);
+            Assert.False(licenseInfo.IsInPeriod);
+        }
+    }
+}
+#endif
