@@ -263,7 +263,7 @@ public class ProjectHistoryDataProvider : HistoryDataProviderBase
     {
         // Blocks on the asynchronous call until the page arrives. skipCount is not passed on here,
         // so this call pages by continuation token only.
-        return MelreNixAppHelper.Instance.GetProjectAnalyticsPagedAsync(VM?.ProjectCookie, VM?.DEM as Soap.NewDocLoader.DocumentLevel.RevitDocumentEntityManager, continuationToken, customaPagingContinuationCode, pageSize).ConfigureAwait(false).GetAwaiter().GetResult();
+        return PagedTokenResponseChangesetV2.Create(MelreNixAppHelper.Instance.GetProjectAnalyticsPagedAsync(VM?.ProjectCookie, VM?.DEM as Soap.NewDocLoader.DocumentLevel.RevitDocumentEntityManager, continuationToken, customaPagingContinuationCode, pageSize).ConfigureAwait(false).GetAwaiter().GetResult());
     }
 
     /// <summary>
@@ -383,6 +383,6 @@ public class CloudHistoryDataProvider : HistoryDataProviderBase
     public override IPagedDataResponse<IChangeset> GetPagedProjectHistoryData(string continuationToken, string customaPagingContinuationCode, int skipCount, int pageSize)
     {
         // Blocks until the page arrives. Unlike the project variant, skipCount is passed on.
-        return MelreNixAppHelper.Instance.GetCloudPropertyChangesetsPagedAsyncV2(continuationToken, customaPagingContinuationCode, pageSize, skipCount).ConfigureAwait(false).GetAwaiter().GetResult();
+        return CustomPagedSearchResultCloudPropertyChangesetV2.Create(MelreNixAppHelper.Instance.GetCloudPropertyChangesetsPagedAsyncV2(continuationToken, customaPagingContinuationCode, pageSize, skipCount).ConfigureAwait(false).GetAwaiter().GetResult());
     }
 }

@@ -327,9 +327,9 @@ namespace Soap.LoadIntersepter
             {
                 ShowDuplicatesColumnData = true;
 
-                // The sync column is shown only when the mapping interaction mode is New, and
+                // The sync column is shown only when the mapping interaction mode is Normal, and
                 // never in review mode.
-                if (ViewModel.Context.GuardianPropertyManager.InteractionMode_Mapping == Soap.Models.InteractionMode.New)
+                if (ViewModel.Context.GuardianPropertyManager.InteractionMode_Mapping == MelreNix.Model.GuardianInteractionMode.Normal)
                     ShowSynColumnData = true;
             }
             else
@@ -419,7 +419,7 @@ namespace Soap.LoadIntersepter
                                                   context.GuardianPropertyManager.MainDocumentWrapper.GetRevitDocument()
                                                 , ws
                                                 , context.GuardianPropertyManager
-                                                    .GetFillPatternEntities(includeDisposables: true)
+                                                    .GetFillPatternEntities()
                                                     .Where(x => x.EnsureIsValidItem() && string.IsNullOrEmpty(((ISyncable)x).EnsureSyncCookieGuid(ws?.WorkspaceGuid))).ToList()
                                                 , context.GuardianPropertyManager
                                             );
@@ -567,7 +567,7 @@ namespace Soap.LoadIntersepter
             // does not refilter here.
             if (ViewModel?.SelectedFamilies?.Count > 0)
             {
-                ViewModel?.FilterContent(filterForFamilyToo: false);
+                ViewModel?.FilterContent();
             }
         }
 

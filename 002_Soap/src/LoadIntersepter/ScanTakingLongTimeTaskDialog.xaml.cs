@@ -8,8 +8,7 @@ namespace Soap.LoadIntersepter
     public partial class ScanTakingLongTimeTaskDialog : SoapWindow
     {
         public ScanTakingLongTimeTaskDialog(Window parentWindow = null)
-            : base(parentWindow: parentWindow, showMinimizeButton: false, showMaximizeButton: true, showCloseButton: true,
-                isToolWindow: false, showInTaskbar: true, resizeable: false, allowTransparency: false)
+            : base(noResize: true, parent: parentWindow, hideCloseButton: false)
         {
             InitializeComponent();
             this.Loaded += ScanTakingLongTimeTaskDialog_Loaded;

@@ -13,6 +13,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Soap.Preview;
 using Autodesk.Revit.DB;
+using FillGrid = Soap.Models.FillGrid;
 
 
 namespace Soap.ProjectProperties

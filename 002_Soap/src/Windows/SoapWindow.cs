@@ -185,6 +185,31 @@ namespace Soap.Windows {
             return isChanged;
         }
 
+        /// <summary>
+        /// True when a size and location of this window were stored earlier.
+        /// </summary>
+        public bool WindowSizeLocationExists() {
+            return Utils.PersistentUIStateManager.Instance.GetWindowRect(this, null) != null;
+        }
+
+        /// <summary>
+        /// Centres the window on the work area of its screen (the owner's screen before it is shown).
+        /// </summary>
+        public void PositionWindowToScreenCenter() {
+            Window placed = IsLoaded || Owner == null ? this : Owner;
+            var screen = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(placed).Handle);
+            var area = screen.WorkingArea;
+            // The work area is in device pixels; the window's position is in device-independent units.
+            var toDip = PresentationSource.FromVisual(placed)?.CompositionTarget?.TransformFromDevice ?? System.Windows.Media.Matrix.Identity;
+            var origin = toDip.Transform(new Point(area.Left, area.Top));
+            var size = toDip.Transform(new Vector(area.Width, area.Height));
+            double windowWidth = double.IsNaN(Width) ? ActualWidth : Width;
+            double windowHeight = double.IsNaN(Height) ? ActualHeight : Height;
+            WindowStartupLocation = WindowStartupLocation.Manual;
+            Left = origin.X + (size.X - windowWidth) / 2;
+            Top = origin.Y + (size.Y - windowHeight) / 2;
+        }
+
         public Window GetWindow() { 
             return this;
         }

@@ -236,7 +236,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                             // below is tried.
                             if (!catSg.Dependencies.Any(x => (x as IPropertyItem).UniversalPropertyInfo?.ElementIdWrapper?.ElementId == familyId))
                             {                                
-                                familyParentOfFamilySymbolSg = DocumentEntityManager.AddEntityToBag(new ElementIdWrapper(familyOrSymbolEntity.UniversalPropertyInfo.ParentId), isReferenceApplicable: true, setNewlyGeneratedGUIDForEntity: true);
+                                familyParentOfFamilySymbolSg = DocumentEntityManager.AddEntityToBag(new ElementIdWrapper(familyOrSymbolEntity.UniversalPropertyInfo.ParentId), true);
                             }                            
                         }
 
@@ -279,7 +279,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     {
                         if (!catSg.Dependencies.Any(x => (x as IPropertyItem).UniversalPropertyInfo?.ElementIdWrapper?.ElementId == familyId))
                         {
-                            familyParentOfFamilySymbolSg = DocumentEntityManager.AddEntityToBag(new ElementIdWrapper(familyOrSymbolEntity.UniversalPropertyInfo.ParentId), isReferenceApplicable: true, setNewlyGeneratedGUIDForEntity: true);
+                            familyParentOfFamilySymbolSg = DocumentEntityManager.AddEntityToBag(new ElementIdWrapper(familyOrSymbolEntity.UniversalPropertyInfo.ParentId), true);
                         }
                     }
 
@@ -1478,7 +1478,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     {
                         if (destinationUsageForIndividualFamilySymbol.RelatedEntity != null)
                         {
-                            destinationUsageForIndividualFamilySymbol.RelatedEntity.UPI = UniversalPropertyInfo.Create(destinationUsageForIndividualFamilySymbol.FamilyRelationOverview.ElementInfo.RevitObject.DerivedId, mainDocument);
+                            destinationUsageForIndividualFamilySymbol.RelatedEntity.ReplaceUPI(UniversalPropertyInfo.Create(destinationUsageForIndividualFamilySymbol.FamilyRelationOverview.ElementInfo.RevitObject.DerivedId, mainDocument));
                             destinationFamilyItemWrapper = new RevitFamilyWrapper(destinationUsageForIndividualFamilySymbol.RelatedEntity);
                         }
                         else

@@ -510,11 +510,11 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         }
                         if (progressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
                         {
-                            progressHelper?.SetProgress(SecondProgressValue: currentCount++, SecondCount: interseptedCount);
+                            progressHelper?.SetProgress(progress2value: currentCount++, progress2maxValue: interseptedCount);
                         }
                         else
                         {
-                            progressHelper?.SetProgress(FirstProgressValue: currentCount++, FirstCount: interseptedCount);
+                            progressHelper?.SetProgress(value: currentCount++, maxValue: interseptedCount);
                         }
 
 

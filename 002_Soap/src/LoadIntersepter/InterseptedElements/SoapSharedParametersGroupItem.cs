@@ -544,7 +544,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 {
                     if (null == shardParamElement) continue;
                     var element = shardParamElement;
-                    if (RevitUtils.IsValidRevitName(element.Name, PropertyType, alreadyTruncated: false)) continue;
+                    if (RevitUtils.IsValidRevitName(element.Name, PropertyType)) continue;
                     var mappingDeleted = GuardianPropertyManager.RemoveMappingOnToBeHardUsed(element);
                     element.IsHardUsed_Rules = true;
                     yield return new Tuple<IPropertyItem, bool>(shardParamElement, mappingDeleted);

@@ -606,11 +606,11 @@ namespace Soap.LoadIntersepter.InterseptedElements
                     // processedCount is incremented before the callback, so the fraction passed in
                     // reaches 1.0 on the last item. For example, with 4 items the values are 0.25,
                     // 0.5, 0.75 and 1.0.
-                    progressHelper?.SetProgress(currentItemCount: processedCount++, totalItemCount: totalCount);
+                    progressHelper?.SetProgress(progress2value: processedCount++, progress2maxValue: totalCount);
                 }
                 else
                 {
-                    progressHelper?.SetProgress(currentGroupCount: processedCount++, totalGroupCount: totalCount);
+                    progressHelper?.SetProgress(value: processedCount++, maxValue: totalCount);
                 }
 
                 if (continueScanningCheckFunc != null)

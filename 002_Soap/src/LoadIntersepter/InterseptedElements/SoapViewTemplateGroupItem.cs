@@ -367,11 +367,11 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         }
                         else if (progressHelper?.ProgressViewModel?.ShowDoubleProgressBar == true)
                         {
-                            progressHelper?.SetProgress(progressSouce: progress++, progressSouceMax: total);
+                            progressHelper?.SetProgress(progress2value: progress++, progress2maxValue: total);
                         }
                         else
                         {
-                            progressHelper?.SetProgress(progressRegular: progress++, progressRegularMax: total);
+                            progressHelper?.SetProgress(value: progress++, maxValue: total);
                         }
                       
 

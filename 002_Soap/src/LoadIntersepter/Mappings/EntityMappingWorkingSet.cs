@@ -367,7 +367,7 @@ namespace Soap.LoadIntersepter.Mappings
 
         /// <summary>
         /// Only the first mapped item whose source property conceptually equals the given one is
-        /// unmapped. Family type mappings are kept; material asset mappings are removed.
+        /// unmapped.
         /// </summary>
         internal void RemoveMappingFromSessionSet(MappingInfo mappingInfo, bool oneTime)
         {
@@ -375,9 +375,7 @@ namespace Soap.LoadIntersepter.Mappings
                 return;
 
             var oldMappedItem = LocalMappedEntitiesList.FirstOrDefault(x => x.IsMapped && x.MappingContainer.MappingInfo.SourcePropertyIdentifier?.AreConceptuallyEqual(mappingInfo?.SourcePropertyIdentifier) == true);
-            oldMappedItem?.RemoveMapping(removeFamilyTypeMapping: false,
-                removeMaterialAssetMappng: true,
-                isOneTimeMapping: false);
+            oldMappedItem?.RemoveMapping(withoutSettingDeleteFlag: false, resetCheckState: false, propagating: false);
         }
         #endregion RecordSessionMappings
 

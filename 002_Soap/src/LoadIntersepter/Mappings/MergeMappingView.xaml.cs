@@ -11,8 +11,10 @@ namespace Soap.LoadIntersepter.Mappings
     public partial class MergeMappingView : SoapWindow
     {
         public MergeMappingView(Window parentWindow) : 
-            base(parentWindow, topMostOnOpen: false, centerOverParent: true, hideMinimizeAndMaximize: true, hideExtraButtons: false, setStartupLocationManually: false, showInTaskbar: false)
+            base(parentWindow)
         {
+            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            ShowInTaskbar = false;
 
             InitializeComponent();
         }

@@ -9,9 +9,7 @@ namespace Soap.LoadIntersepter.Rename
     /// </summary>
     public partial class RenameMapsetView : SoapWindow
     {
-        public RenameMapsetView(Window parentWindow) : base(parentWindow, showMaxRestoreButton: false,
-            showInTaskbar: true, addCloseConfirmation: true, showHelpButton: false, showMinimizeButton: false, showMaximizeButton: false,
-            showMinRestoreButton: false)
+        public RenameMapsetView(Window parentWindow) : base(parentWindow)
         {
             InitializeComponent();
             // Handlers are removed on Closing so the text box holds no references to this window

@@ -11,13 +11,7 @@ namespace Soap.LoadIntersepter.Rename
     /// </summary>
     public partial class RenameView : SoapWindow
     {
-        /// <summary>
-        /// Close confirmation is on, so closing from the title bar goes through the base window's
-        /// confirmation path.
-        /// </summary>
-        public RenameView(Window parentWindow) : base(parentWindow, showMaxRestoreButton: false,
-            showInTaskbar: true, addCloseConfirmation: true, showHelpButton: false, showMinimizeButton: false, showMaximizeButton: false,
-            showMinRestoreButton: false)
+        public RenameView(Window parentWindow) : base(parentWindow)
         {
             InitializeComponent();
             // Handlers are detached on Closing so the text box keeps no references to this window

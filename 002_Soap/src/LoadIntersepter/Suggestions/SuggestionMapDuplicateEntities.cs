@@ -471,7 +471,7 @@ namespace Soap.LoadIntersepter.Suggestions
 		private bool CanToggleOneTimeMapping()
 		{
 			// One-time mapping applies only while content is being loaded into a document.
-			if (ClonedContext.InvocationContext?.InteractionMode != NewDocLoader.Explorer.InvocationContext.Ecosystem.Intersepted_LoadedDocument)
+			if (ClonedContext.InvocationContext?.IsIncomingContext != true)
 			{
 				return false;
 			}

@@ -20,11 +20,7 @@ namespace Soap.LoadIntersepter.Suggestions
         /// </summary>
         public int InitialPositionOffset { get; set; }
 
-        /// <summary>
-        /// Close confirmation is on, so closing from the title bar goes through the base window's
-        /// confirmation path.
-        /// </summary>
-        public SuggestionView(Window parentWindow) : base(parentWindow, showMaxRestoreButton: false, showInTaskbar: true, addCloseConfirmation: true, showHelpButton: false, showMinimizeButton: false, showMaximizeButton: false, showMinRestoreButton: false)
+        public SuggestionView(Window parentWindow) : base(parentWindow)
         {
             InitializeComponent();
             this.Loaded += SuggestionView_Loaded;

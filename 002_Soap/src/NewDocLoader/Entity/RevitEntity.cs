@@ -143,7 +143,7 @@ public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBase
         {
             if (this.PropertyType is MelreNix.Model.PropertyType.SystemFamily)
             {
-                ManageGuardianParameterFactory.UpdateParameter(this, newParameter, dropDownSelectedItem);
+                Soap.ClientModel.SystemFamilyKinds.SystemFamilyOperations.UpdateParameterValue(this, newParameter, dropDownSelectedItem);
             }
         }
     }

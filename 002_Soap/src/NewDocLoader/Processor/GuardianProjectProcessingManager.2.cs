@@ -160,7 +160,7 @@ namespace Soap.NewDocLoader.Processor
 						}
 					}
 				}
-				ElementRelationInfoStore.EnsureUsageForGivenProperties(ownerWindow, true, false, pendingItems.Where(x => x.NeedsRelationstoreUpdate), firstContext.ElementRelationStore, firstContext.DocumentEntityManager, firstContext.InvocationContext, new PropertyExplorerUISettings(false));
+				ElementRelationInfoStore.EnsureUsageForGivenProperties(ownerWindow, true, false, pendingItems.Where(x => x.IsScannableForUsage), firstContext.ElementRelationStore, firstContext.DocumentEntityManager, firstContext.InvocationContext, new PropertyExplorerUISettings(false));
 				// The success flag of the first pass is discarded; only the second pass decides
 				// the return value.
 				_ = firstContext.Process_ProjectProperties(firstOptions, null, remappedDuplicates, false, ownerWindow, true).ProcessingSuccessful;
@@ -189,7 +189,7 @@ namespace Soap.NewDocLoader.Processor
 						remappedVisibleItems.Add(visibleItem);
 					}
 				}
-				ElementRelationInfoStore.EnsureUsageForGivenProperties(ownerWindow, true, false, pendingItems.Where(x => x.NeedsRelationstoreUpdate), secondContext.ElementRelationStore, secondContext.DocumentEntityManager, secondContext.InvocationContext, new PropertyExplorerUISettings(false));
+				ElementRelationInfoStore.EnsureUsageForGivenProperties(ownerWindow, true, false, pendingItems.Where(x => x.IsScannableForUsage), secondContext.ElementRelationStore, secondContext.DocumentEntityManager, secondContext.InvocationContext, new PropertyExplorerUISettings(false));
 				var secondResult = secondContext.Process_ProjectProperties(secondOptions, null, remappedVisibleItems, false, ownerWindow, true).ProcessingSuccessful;
 				return secondResult;
 			}
