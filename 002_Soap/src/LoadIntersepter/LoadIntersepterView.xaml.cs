@@ -133,7 +133,7 @@ namespace Soap.LoadIntersepter
             // Centring happens only when no saved size and location were applied, so a remembered
             // position is never overridden.
             if (!sizeSetFromRegistry)
-                this.PositionWindowToScreenCenter();
+                Soap.Windows.SoapWindow.PositionWindowToScreenCenter(this);
         }
 
         private void LoadIntersepterView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)

@@ -197,6 +197,21 @@ namespace Soap.Mapping
 
         #endregion
 
+        #region Project configs
+
+        public Task<IList<AddOrUpdatedProjectConfigsDetail>> UpdateProjectConfigs3Async(IList<ProjectConfig> updatedProjectConfigs, IList<string> deletedProjectConfigGuids,
+            IList<ProjectConfigReplacementInfo> deleteAndReplaceProjectConfigGuids, string selectedConfigGuid, string selectedConfigName, IList<string> openProjectCookies, string userName) =>
+            Instance.ApiClient.UpdateProjectConfigs3Async(CompanyId, new RequestOptionsUpdateProjectConfigs(null, updatedProjectConfigs, deletedProjectConfigGuids,
+                deleteAndReplaceProjectConfigGuids, null, selectedConfigGuid, selectedConfigName, openProjectCookies, userName));
+
+        /// <summary>
+        /// Copies the chosen settings of one config onto the given configs on the server.
+        /// </summary>
+        public Task<int?> PropagateProjectConfigSettingsAsync(ProjectConfig sourceProjectConfig, IList<ProjectConfig> destinationProjectConfigs, PropagateSettingsOptions propagateSettingsOptions) =>
+            Instance.ApiClient.PropagateProjectConfigSettingsAsync(CompanyId, new RequestOptionsPropagateProjectConfigSettings(null, destinationProjectConfigs, Username, sourceProjectConfig, propagateSettingsOptions));
+
+        #endregion
+
         #region History
 
         public Task<PagedTokenResponseChangesetV2SearchModel> GetProjectAnalyticsPagedAsync(string projectGuid, NewDocLoader.DocumentLevel.RevitDocumentEntityManager documentEntityManager,

@@ -27,7 +27,7 @@ namespace Soap.ProjectProperties
             return new ProjectFillPatternViewModel(context, associatedWindow, previewFillPatterns, false);
         }
 
-        public static ProjectFillPatternViewModel Create(Document document,
+        public static ProjectFillPatternViewModel Create_forAllFillPatterns(Document document,
             IAssociatedWindow associatedWindow, bool isForUploadAndSync = true)
         {
             return new ProjectFillPatternViewModel(

@@ -195,19 +195,21 @@ namespace Soap.Windows {
         /// <summary>
         /// Centres the window on the work area of its screen (the owner's screen before it is shown).
         /// </summary>
-        public void PositionWindowToScreenCenter() {
-            Window placed = IsLoaded || Owner == null ? this : Owner;
+        public void PositionWindowToScreenCenter() => PositionWindowToScreenCenter(this);
+
+        public static void PositionWindowToScreenCenter(Window window) {
+            Window placed = window.IsLoaded || window.Owner == null ? window : window.Owner;
             var screen = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(placed).Handle);
             var area = screen.WorkingArea;
             // The work area is in device pixels; the window's position is in device-independent units.
             var toDip = PresentationSource.FromVisual(placed)?.CompositionTarget?.TransformFromDevice ?? System.Windows.Media.Matrix.Identity;
             var origin = toDip.Transform(new Point(area.Left, area.Top));
             var size = toDip.Transform(new Vector(area.Width, area.Height));
-            double windowWidth = double.IsNaN(Width) ? ActualWidth : Width;
-            double windowHeight = double.IsNaN(Height) ? ActualHeight : Height;
-            WindowStartupLocation = WindowStartupLocation.Manual;
-            Left = origin.X + (size.X - windowWidth) / 2;
-            Top = origin.Y + (size.Y - windowHeight) / 2;
+            double windowWidth = double.IsNaN(window.Width) ? window.ActualWidth : window.Width;
+            double windowHeight = double.IsNaN(window.Height) ? window.ActualHeight : window.Height;
+            window.WindowStartupLocation = WindowStartupLocation.Manual;
+            window.Left = origin.X + (size.X - windowWidth) / 2;
+            window.Top = origin.Y + (size.Y - windowHeight) / 2;
         }
 
         public Window GetWindow() { 
