@@ -118,7 +118,7 @@ namespace Soap.CompanySettings
                     {
                         await UIDispatcher.InvokeAsync(() =>
                         {
-                            ManageProjectGroupTabCollection(saveResult.AddedProjectGroups, saveResult.EditedProjectGroups, saveResult.DeletedProjectGroups);
+                            ManageProjectGroupTabCollection(saveResult.AddedProjectGroups, saveResult.EditedProjectGroups, saveResult.DeletedProjectGroups?.Select(x => x.GroupGuid));
                             RecalculateProjectGroupsCount(this);
                         });
                     }

@@ -31,7 +31,7 @@ namespace Soap.Models
         public string Username { get; set; }
 
         /// <summary>The mail entry for a project admin added to or (isRemoved) removed from a project.</summary>
-        public static AdminEmailInfo Create(AdminEmailInfo projectAdminInfo, string projectName, string companyName, string userName, bool isRemoved)
+        public static AdminEmailInfo Create(Soap.CompanySettings.AdminInfo projectAdminInfo, string projectName, string companyName, string userName, bool isRemoved)
         {
             return new AdminEmailInfo
             {

@@ -35,7 +35,7 @@ namespace Soap.Models
         public int? EntityDBOwnerCompanyId { get; set; }
 
         [JsonProperty(PropertyName = "ProjectAdminInfoListForAddedOrRemovedSendEmail")]
-        public List<AdminEmailInfo> ProjectAdminInfoListForAddedOrRemovedSendEmail { get; set; }
+        public List<Soap.CompanySettings.AdminInfo> ProjectAdminInfoListForAddedOrRemovedSendEmail { get; set; }
 
         [JsonProperty(PropertyName = "ProjectCookieGuid")]
         public string ProjectCookieGuid { get; set; }

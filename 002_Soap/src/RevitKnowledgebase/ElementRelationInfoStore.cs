@@ -510,9 +510,8 @@ namespace Soap.RevitKnowledgebase
                     {
                         // A mapped, non-cleanup external family also counts the family its mapping
                         // destination resolves to. If that cannot be resolved, the entity's own
-                        // element is used while it is still valid. obtainNewIfNotExists is off on
-                        // the incoming side.
-                        var mappedIDResult = SoapExternalFamiliesGroupItem.GetMatchingExternalFamilyFromDocument(document, true, entity.MappingContainer.MappingInfo.DestinationPropertyIdentifier, false, out _, dem: dem, obtainNewIfNotExists: !dem.InvocationContext.IsIncomingContext);
+                        // element is used while it is still valid.
+                        var mappedIDResult = SoapExternalFamiliesGroupItem.GetMatchingExternalFamilyFromDocument(document, true, entity.MappingContainer.MappingInfo.DestinationPropertyIdentifier, false, out _, dem, false);
                         if (mappedIDResult != null)
                         {
                             AddToFamilyUsage(document, dem, familyWithUsage, mappedIDResult);

@@ -29,7 +29,7 @@ namespace Soap.Revit.Commands
             try
             {
                 var view = new ProjectFillPatternView(null);
-                using (var viewModel = ProjectFillPatternViewModel.Create(document, view))
+                using (var viewModel = ProjectFillPatternViewModel.Create_forAllFillPatterns(document, view))
                 {
                     viewModel.AssociatedWindow = view;
                     view.DataContext = viewModel;
