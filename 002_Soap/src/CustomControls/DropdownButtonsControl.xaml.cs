@@ -379,6 +379,14 @@ namespace Soap.CustomControls
                 previousValue.NotifyPropertyChanged(new PropertyChangedEventArgs(nameof(DropdownAlignRight)));
             }
         }
+        /// <summary>
+        /// Shows or hides the whole control (its sort and filter buttons).
+        /// </summary>
+        public Visibility ShowSortAndFilterControls
+        {
+            get { return (Visibility)this.GetValue(ShowSortAndFilterControlsProperty); }
+            set { this.SetValue(ShowSortAndFilterControlsProperty, value); }
+        }
         #region DropDown
         private void DropDownButton_Click(object sender, RoutedEventArgs e)
         {
@@ -458,5 +466,6 @@ namespace Soap.CustomControls
         /// </summary>
         public static readonly DependencyProperty MenuItemMetaDataListProperty = DependencyProperty.Register(nameof(MenuItemMetaDataList), typeof(List<MenuItemMetaData>), typeof(DropdownButtonsControl), new PropertyMetadata(null, MenuItemMetaDataList_PropertyChangedCallback));
         public static readonly DependencyProperty DropdownAlignRightProperty = DependencyProperty.Register(nameof(DropdownAlignRight), typeof(bool), typeof(DropdownButtonsControl), new PropertyMetadata(true));
+        public static readonly DependencyProperty ShowSortAndFilterControlsProperty = DependencyProperty.Register(nameof(ShowSortAndFilterControls), typeof(Visibility), typeof(DropdownButtonsControl), new PropertyMetadata(Visibility.Visible));
     }
 }

@@ -11,6 +11,19 @@ namespace Soap.CustomControls
 {
     public class EnhancedListBox : ListBox
     {
+        /// <summary>
+        /// True lets a click toggle an item's selection, as a checkbox list does.
+        /// </summary>
+        public static readonly DependencyProperty AllowCheckboxMultiSelectProperty =
+            DependencyProperty.Register(nameof(AllowCheckboxMultiSelect), typeof(bool), typeof(EnhancedListBox),
+                new PropertyMetadata(false, (d, e) => { if ((bool)e.NewValue) ((EnhancedListBox)d).SelectionMode = SelectionMode.Multiple; }));
+
+        public bool AllowCheckboxMultiSelect
+        {
+            get => (bool)GetValue(AllowCheckboxMultiSelectProperty);
+            set => SetValue(AllowCheckboxMultiSelectProperty, value);
+        }
+
         public static readonly DependencyProperty SelectedItemsListProperty =
             DependencyProperty.Register(nameof(SelectedItemsList), typeof(IList), typeof(EnhancedListBox), new PropertyMetadata(null, SourceSelectedItemChanged));
 
