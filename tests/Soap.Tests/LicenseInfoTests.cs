@@ -1,5 +1,3 @@
-// Compiled once the License classes are in 002's build set: define SOAP_PRODAPI_IN_BUILD in Soap.Tests.csproj then.
-#if SOAP_PRODAPI_IN_BUILD
 using Soap.License;
 using Soap.Utils;
 using Xunit;
@@ -24,4 +22,3 @@ namespace Soap.Tests
         }
     }
 }
-#endif

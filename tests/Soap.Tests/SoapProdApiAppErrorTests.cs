@@ -1,5 +1,3 @@
-// Compiled once SoapProdApiApp is in 002's build set: define SOAP_PRODAPI_IN_BUILD in Soap.Tests.csproj then.
-#if SOAP_PRODAPI_IN_BUILD
 using System;
 using System.Net;
 using System.Net.Http;
@@ -45,4 +43,3 @@ namespace Soap.Tests
         }
     }
 }
-#endif

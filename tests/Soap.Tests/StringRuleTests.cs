@@ -1,5 +1,3 @@
-// Compiled once the Models are in 002's build set: define SOAP_PRODAPI_IN_BUILD in Soap.Tests.csproj then.
-#if SOAP_PRODAPI_IN_BUILD
 using Soap.Mapping;
 using Soap.Models;
 using Xunit;
@@ -36,4 +34,3 @@ namespace Soap.Tests
         }
     }
 }
-#endif

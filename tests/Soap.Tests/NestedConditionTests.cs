@@ -1,0 +1,49 @@
+using Autodesk.Revit.DB;
+using MelreNix.Model.NestedCondition.Comparison;
+using MelreNix.Model.NestedCondition.Condition;
+using MelreNix.NestedCondition.Condition;
+using Soap.Models;
+using Soap.NestedCondition;
+using Soap.NestedCondition.Evaluation;
+using Xunit;
+
+namespace Soap.Tests
+{
+    // A rule's condition set evaluated against a stand-in element: the family name conditions read
+    // the element's name through the feature set's value provider.
+    public class NestedConditionTests
+    {
+        private static readonly FeatureConditionSet FeatureSet = new FeatureConditionSet(
+            NestedConditionFeatureSetTypes.DeleteProtection,
+            new[] { new ConditionConfig(MasterConditionType.FamilyName, new StringValueProvider(x => x.SelectedElement?.Name)) },
+            new[] { MasterConditionType.FamilyName });
+
+        private static SingleStringCondition NameCondition(ComparisonOperatorType operatorType, string value)
+        {
+            var condition = new SingleStringCondition { MasterConditionType = (int)MasterConditionType.FamilyName };
+            condition.LoadCondition();
+            condition.Operator = operatorType;
+            condition.Value = value;
+            return condition;
+        }
+
+        private static bool Evaluate(LogicalOperatorType logicalOperator, string elementName)
+        {
+            var holder = new NestedConditionHolder(logicalOperator);
+            holder.SingleConditions.Add(NameCondition(ComparisonOperatorType.String_BeginsWith, "door"));
+            holder.SingleConditions.Add(NameCondition(ComparisonOperatorType.String_Contains, "Fire"));
+            var document = new Document();
+            var context = ConditionEvaluationContext.PrepareFor_DeleteProtectionEvaluation(new Element(document) { Name = elementName }, document);
+            return holder.Evaluate(context, FeatureSet);
+        }
+
+        [Fact]
+        public void AndNeedsEveryConditionOrAnyOne()
+        {
+            Assert.True(Evaluate(LogicalOperatorType.AND, "Door - Fire Rated"));
+            Assert.False(Evaluate(LogicalOperatorType.AND, "Door - Single"));
+            Assert.True(Evaluate(LogicalOperatorType.OR, "Door - Single"));
+            Assert.False(Evaluate(LogicalOperatorType.OR, "Window"));
+        }
+    }
+}
