@@ -34,6 +34,7 @@ namespace Soap.CloudProperties
         {
             var context = PropertyExplorerContextFactory.Create_ForCloudProperties(document, ListUtils.New(PropertyType.FillPattern),
                 associatedWindow.GetWindow().Dispatcher, withRedraw: false);
+            PropertyExplorerContextFactory.PopulateData_CloudPropertiesContext(context, new CloudDocument(null, null), document, null);
             return new CloudFillPatternsViewModel(context, document, null, associatedWindow, null);
         }
 

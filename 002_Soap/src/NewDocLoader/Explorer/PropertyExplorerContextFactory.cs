@@ -101,7 +101,7 @@ namespace Soap.NewDocLoader.Explorer
         {
             context.MainThreadDispatcher = dispatcher ?? context.MainThreadDispatcher;
             context.Init(CloudDocumentEntityManager.Create_Regular(cloudDocument, context));
-            GuardianCloudPropertyManager.Create(context, () => CreateCloudSyncDataProvider(context));
+            GuardianCloudPropertyManager.Create(context, () => CreateCloudSyncDataProvider(context, document));
         }
 
         /// <summary>
@@ -134,10 +134,16 @@ namespace Soap.NewDocLoader.Explorer
                 dem, null, context.GuardianContext?.WorkspaceInfo?.WorkspaceGuid, context.MainThreadDispatcher);
         }
 
-        private static ISyncDataProvider CreateCloudSyncDataProvider(PropertyExplorerContext context)
+        private static ISyncDataProvider CreateCloudSyncDataProvider(PropertyExplorerContext context, Document document)
         {
+            var counterpartContext = new PropertyExplorerContext(InvocationContext.CreateContextFor_AsSyncCounterpart(context.InvocationContext.ForPropertyTypes, document), context.GuardianContext, context.MainThreadDispatcher)
+            {
+                IsCounterpartContext = true
+            };
+            counterpartContext.Init(new RevitDocumentEntityManager(document, counterpartContext));
+            GuardianProjectPropertyManager.Create(counterpartContext, null);
             return new CloudToProjectSyncDataProvider(context.InvocationContext.ForPropertyTypes, context.DocumentEntityManager, context.GuardianPropertyManager.GetAllPropertyTypeEntitites(true),
-                null, context.GuardianContext?.WorkspaceInfo?.WorkspaceGuid, context.MainThreadDispatcher);
+                counterpartContext, context.GuardianContext?.WorkspaceInfo?.WorkspaceGuid, context.MainThreadDispatcher);
         }
     }
 }
