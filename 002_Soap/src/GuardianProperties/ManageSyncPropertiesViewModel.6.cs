@@ -6,6 +6,7 @@ using MelreNix.Model;
 using Soap.GuardianPropertyContract;
 using Soap.Models;
 using Soap.MVVM;
+using Soap.NewDocLoader.Entity;
 using Soap.NewDocLoader.Explorer;
 
 namespace Soap.GuardianProperties
@@ -48,20 +49,8 @@ namespace Soap.GuardianProperties
         }
 
         /// <summary>
-        /// A view model over the document's syncable fill patterns, line styles, line patterns and
-        /// system family types, as the ribbon command opens it.
-        /// </summary>
-        public static ManageSyncPropertiesViewModel Create(Document document)
-        {
-            var context = PropertyExplorerContextFactory.Create_ForMultiplePropertyType(document,
-                new List<PropertyType> { PropertyType.FillPattern, PropertyType.LineStyle, PropertyType.LinePattern, PropertyType.SystemFamily });
-            var gpm = context.GuardianPropertyManager;
-            return new ManageSyncPropertiesViewModel(LoadProperties(gpm), gpm?.SyncDataProvider as ProjectToCloudSyncDataProvider, true);
-        }
-
-        /// <summary>
         /// Opens the dialog over the project's syncable fill patterns, line styles, line patterns
-        /// and system family types. Without showDialog nothing is shown.
+        /// and system family types, with their sync data. Without showDialog nothing is shown.
         /// </summary>
         public static void ShowManageSync(Document document, string workspaceId, GuardianPropertyManager projectGPM,
             ISyncDataProvider syncDataProvider, SyncedCloudPropertyState syncedCloudPropertyState, bool showDialog)
@@ -69,6 +58,10 @@ namespace Soap.GuardianProperties
             if (!showDialog || projectGPM == null)
                 return;
             var properties = LoadProperties(projectGPM);
+            // The lists keep only linked items, so the items' cloud counterparts (and the state of
+            // deleted cloud properties) are loaded first.
+            if (syncDataProvider != null)
+                GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(syncDataProvider, properties, syncedCloudPropertyState).GetAwaiter().GetResult();
             using (var viewModel = new ManageSyncPropertiesViewModel(properties, syncDataProvider as ProjectToCloudSyncDataProvider, true))
             {
                 var view = new ManageSyncPropertiesView(null);

@@ -43,7 +43,6 @@ namespace Soap.ProjectProperties
 
         public List<IPropertyItem> FillPatternList => PropertyItemList;
         protected override string ListAliasName => nameof(FillPatternList);
-        public IPropertyItem SelectedFillPattern => SelectedPropertyItem;
 
         public bool HideFillPatternsInCloud
         {

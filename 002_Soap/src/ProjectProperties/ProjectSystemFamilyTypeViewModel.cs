@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
 using Soap.GuardianPropertyContract;
+using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
 
@@ -32,7 +34,11 @@ namespace Soap.ProjectProperties
             return new ProjectSystemFamilyTypeViewModel(context, associatedWindow, previewSystemFamilyTypes, false);
         }
 
-        public List<IPropertyItem> SystemFamilyTypeList => PropertyItemList;
+        /// <summary>
+        /// Only the kinds that can be synced are listed.
+        /// </summary>
+        public List<IPropertyItem> SystemFamilyTypeList => PropertyItemList.Where(x =>
+            GlobalSync.IsSyncablePropertyKind(x.GuardianPropertyRepresentation?.SystemFamilyTypeDetails?.GuardianPropertyKind ?? GuardianPropertyKinds.None)).ToList();
         protected override string ListAliasName => nameof(SystemFamilyTypeList);
 
         public bool HideSystemFamilyTypesInCloud

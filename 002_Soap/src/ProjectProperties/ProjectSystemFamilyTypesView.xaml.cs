@@ -32,5 +32,19 @@ namespace Soap.ProjectProperties
                 new MenuItemMetaData { Caption = Properties.Resources.FilterMenu_ShowOnly_OutOfSync_Properties, Command = ViewModel.ApplyShowOnlyOutOfSyncPropertiesFilterCommand, IsCheckable = true, DataContext = ViewModel, DataBindingPath = nameof(ViewModel.ShowOnlyOutOfSyncProperties) }
             };
         }
+
+        /// <summary>
+        /// Delete and F2 run the view model's delete and rename when they may run, as in the fill
+        /// pattern view.
+        /// </summary>
+        private void Window_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (ViewModel == null) return;
+            if (e.Key == System.Windows.Input.Key.Delete && (ViewModel.DeleteSystemFamilyTypeCommand?.CanExecute(null) ?? false))
+                ViewModel.DeleteSystemFamilyTypeCommand.Execute(null);
+            else if (e.Key == System.Windows.Input.Key.F2 && (ViewModel.RenameSystemFamilyTypeCommand?.CanExecute(null) ?? false))
+                ViewModel.RenameSystemFamilyTypeCommand.Execute(null);
+            e.Handled = true;
+        }
     }
 }

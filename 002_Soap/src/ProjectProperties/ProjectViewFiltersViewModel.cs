@@ -1,11 +1,18 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Windows;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
+using Soap.CloudProperties;
+using Soap.Extensions;
 using Soap.GuardianPropertyContract;
+using Soap.Mapping;
+using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
+using Soap.Revit.BuiltInItemCollection;
 
 namespace Soap.ProjectProperties
 {
@@ -22,11 +29,16 @@ namespace Soap.ProjectProperties
         private bool _selectedElectrical = true;
         private bool _selectedPlumbing = true;
         private bool _selectedCoordination = true;
+        private bool _includeHostCategoriesOnly;
+        private bool _includeSubcategories;
+        private List<ViewFilterCategoryNode> _groupNodes;
 
         ProjectViewFiltersViewModel(PropertyExplorerContext context, IAssociatedWindow associatedWindow,
             List<IPropertyItem> previewViewFilters, bool performInitOperations)
             : base(PropertyType.ViewFilter, context, associatedWindow, previewViewFilters, performInitOperations)
         {
+            ApplyChangeOnlyViewFilterCommand = new ActionRelayCommand(ApplyViewFilterChanges, () => IsDirty);
+            ChangeViewFilterCommand = new ActionRelayCommand(() => { ApplyViewFilterChanges(); AssociatedWindow?.GetWindow()?.Close(); });
         }
 
         public static ProjectViewFiltersViewModel Create(Document document, IAssociatedWindow associatedWindow)
@@ -57,13 +69,74 @@ namespace Soap.ProjectProperties
         public ActionRelayCommand UploadOrSyncViewFiltersCommand => ProceedWithPrimaryActionCommand;
         public ActionRelayCommand ShowViewFilterHistoryCommand => HistoryCommand;
         public ActionRelayParameterCommand ViewFilterSyncCommand => SyncActionCommand;
+        /// <summary>
+        /// OK writes the edited filters into the project and closes; Apply only writes them.
+        /// </summary>
+        public ActionRelayCommand ChangeViewFilterCommand { get; }
+        public ActionRelayCommand ApplyChangeOnlyViewFilterCommand { get; }
 
-        public bool SelectedArchitectural { get => _selectedArchitectural; set { _selectedArchitectural = value; OnPropertyChanged(nameof(SelectedArchitectural)); } }
-        public bool SelectedStructural { get => _selectedStructural; set { _selectedStructural = value; OnPropertyChanged(nameof(SelectedStructural)); } }
-        public bool SelectedMechanical { get => _selectedMechanical; set { _selectedMechanical = value; OnPropertyChanged(nameof(SelectedMechanical)); } }
-        public bool SelectedElectrical { get => _selectedElectrical; set { _selectedElectrical = value; OnPropertyChanged(nameof(SelectedElectrical)); } }
-        public bool SelectedPlumbing { get => _selectedPlumbing; set { _selectedPlumbing = value; OnPropertyChanged(nameof(SelectedPlumbing)); } }
-        public bool SelectedCoordination { get => _selectedCoordination; set { _selectedCoordination = value; OnPropertyChanged(nameof(SelectedCoordination)); } }
+        public bool SelectedArchitectural { get => _selectedArchitectural; set { _selectedArchitectural = value; OnPropertyChanged(nameof(SelectedArchitectural)); HandleDisciplineChanged(); } }
+        public bool SelectedStructural { get => _selectedStructural; set { _selectedStructural = value; OnPropertyChanged(nameof(SelectedStructural)); HandleDisciplineChanged(); } }
+        public bool SelectedMechanical { get => _selectedMechanical; set { _selectedMechanical = value; OnPropertyChanged(nameof(SelectedMechanical)); HandleDisciplineChanged(); } }
+        public bool SelectedElectrical { get => _selectedElectrical; set { _selectedElectrical = value; OnPropertyChanged(nameof(SelectedElectrical)); HandleDisciplineChanged(); } }
+        public bool SelectedPlumbing { get => _selectedPlumbing; set { _selectedPlumbing = value; OnPropertyChanged(nameof(SelectedPlumbing)); HandleDisciplineChanged(); } }
+        public bool SelectedCoordination { get => _selectedCoordination; set { _selectedCoordination = value; OnPropertyChanged(nameof(SelectedCoordination)); HandleDisciplineChanged(); } }
+        public bool IncludeHostCategoriesOnly { get => _includeHostCategoriesOnly; set { _includeHostCategoriesOnly = value; RefreshProperty(nameof(FilterRuleTreeViewRootItems)); } }
+        public bool IncludeSubcategories { get => _includeSubcategories; set { _includeSubcategories = value; RefreshProperty(nameof(FilterRuleTreeViewRootItems)); } }
+
+        /// <summary>
+        /// A single linked filter syncs with its cloud counterpart; otherwise the selection is
+        /// uploaded or synced.
+        /// </summary>
+        public Visibility ViewFilterSyncVisibility => SelectedPropertyItems.Count == 1 && SelectedItem.IsLinked ? Visibility.Visible : Visibility.Collapsed;
+        public Visibility ViewFilterSingleSyncVisibility => ViewFilterSyncVisibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
+        public string EditSyncTotalTimeString { get; private set; }
+        public string EditSyncNetWorkTimeString { get; private set; }
+        public Visibility ShowFullUploadDownloadTimes => EditSyncTotalTimeString == null ? Visibility.Collapsed : Visibility.Visible;
+
+        /// <summary>
+        /// The discipline groups of RevitCategories ("AS" is Architecture and Structure, "*" every
+        /// discipline) that hold a checked discipline; Coordination takes them all, Plumbing is
+        /// Piping.
+        /// </summary>
+        public List<ViewFilterCategoryNode> CategoryGroupNodes
+        {
+            get
+            {
+                var names = RevitCategories.DisciplinewiseCategoryList.Keys.Where(x => x.Length > 1 && !x.All(char.IsUpper)).ToList();
+                string Letters(string key) => key == "*" ? string.Concat(names.Select(x => x[0])) : key.All(char.IsUpper) ? key : key.Substring(0, 1);
+                if (_groupNodes == null)
+                {
+                    _groupNodes = RevitCategories.DisciplinewiseCategoryList.Keys.Select(key => new ViewFilterCategoryNode(0, key,
+                        string.Join(", ", names.Where(x => Letters(key).Contains(x[0]))), true)).ToList();
+                    _groupNodes.ForEach(x => x.PropertyChanged += (s, e) => RefreshProperty(nameof(FilterRuleTreeViewRootItems)));
+                }
+                var checkedLetters = SelectedCoordination ? Letters("*") : string.Concat(new[] { SelectedArchitectural ? "A" : "", SelectedStructural ? "S" : "",
+                    SelectedMechanical ? "M" : "", SelectedElectrical ? "E" : "", SelectedPlumbing ? "P" : "" });
+                return _groupNodes.Where(x => Letters(x.Name).Any(checkedLetters.Contains)).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The project's filterable categories in a checked group (or in none), checked where the
+        /// first selected filter holds them.
+        /// </summary>
+        public List<ViewFilterCategoryNode> FilterRuleTreeViewRootItems
+        {
+            get
+            {
+                var groups = CategoryGroupNodes.Where(x => x.IsSelected).Select(x => RevitCategories.DisciplinewiseCategoryList[x.Name]).ToList();
+                var filterable = new HashSet<long>(ParameterFilterUtilities.GetAllFilterableCategories().Select(x => x.GetIdValue()));
+                var held = SelectedItem?.GuardianPropertyRepresentation?.ViewFilterDetails?.Categories?.Select(x => x.CategoryId).ToList() ?? new List<long?>();
+                ViewFilterCategoryNode Node(Category c) => new ViewFilterCategoryNode(c.Id.GetIdValue(), c.Name, c.Name, held.Contains(c.Id.GetIdValue()));
+                return RevitDocument?.Settings.Categories.Cast<Category>()
+                    .Where(c => filterable.Contains(c.Id.GetIdValue()) && (!IncludeHostCategoriesOnly || c.CategoryType == CategoryType.Model))
+                    .Where(c => groups.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())) || !RevitCategories.DisciplinewiseCategoryList.Values.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())))
+                    .OrderBy(c => c.Name)
+                    .Select(c => { var node = Node(c); if (IncludeSubcategories) node.Children.AddRange(c.SubCategories.Cast<Category>().Select(Node)); return node; })
+                    .ToList();
+            }
+        }
 
         /// <summary>
         /// Filters that lost the selection while edited keep their pending edits only while they
@@ -77,20 +150,78 @@ namespace Soap.ProjectProperties
             if (!EditedItems.Any())
                 ResetIsDirty();
             RefreshProperty(nameof(SelectedItem));
+            OnPropertyChanged(nameof(FilterRuleTreeViewRootItems), nameof(ViewFilterSyncVisibility), nameof(ViewFilterSingleSyncVisibility));
         }
 
         public void HandleDisciplineChanged()
         {
-            RefreshProperty(nameof(SelectedItem));
+            OnPropertyChanged(nameof(CategoryGroupNodes), nameof(FilterRuleTreeViewRootItems));
         }
 
         /// <summary>
-        /// A checked or unchecked category changes the selected filters.
+        /// A checked or unchecked category is added to or removed from the selected filters.
         /// </summary>
         public void HandleCategorySelectionChange(object sender)
         {
-            if (!IsSelectionChanging && sender != null)
-                SetIsDirty();
+            if (IsSelectionChanging || !(sender is System.Windows.Controls.CheckBox box) || !(box.DataContext is ViewFilterCategoryNode node) || node.IsSelected == (box.IsChecked == true))
+                return;
+            node.IsSelected = box.IsChecked == true;
+            foreach (var details in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ViewFilterDetails).Where(x => x != null))
+            {
+                details.Categories = details.Categories?.Where(x => x.CategoryId != node.Id).ToList() ?? new List<GuardianCategory>();
+                if (node.IsSelected)
+                    details.Categories.Add(new GuardianCategory(node.Id, node.Name));
+            }
+            SetIsDirty();
         }
+
+        /// <summary>
+        /// Writes the edited filters' categories and rules into the project in one transaction,
+        /// then reloads their sync state.
+        /// </summary>
+        private void ApplyViewFilterChanges()
+        {
+            var total = Stopwatch.StartNew();
+            var edited = EditedItems.ToList();
+            if (!edited.Any()) return;
+            using (var tran = new Transaction(RevitDocument))
+            {
+                tran.Start(Properties.Resources.Guardian_Transaction_ViewFilters);
+                foreach (var item in edited)
+                    ViewFiltersAdapter.UpdateViewFilterInProject(RevitDocument, item.GetRevitElement() as ParameterFilterElement, item.GuardianPropertyRepresentation,
+                        null, new PropertySaveOptions { SaveContent = true });
+                tran.Commit();
+            }
+            var network = Stopwatch.StartNew();
+            edited.ForEach(x => ((ISyncable)x).ResetSyncItems(true, true));
+            SyncDataProvider?.PopulateSyncItems(edited, true);
+            EditSyncNetWorkTimeString = network.Elapsed.ToString();
+            EditSyncTotalTimeString = total.Elapsed.ToString();
+            OnPropertyChanged(nameof(EditSyncNetWorkTimeString), nameof(EditSyncTotalTimeString), nameof(ShowFullUploadDownloadTimes));
+            ResetIsDirty();
+            RefreshList();
+        }
+    }
+
+    /// <summary>
+    /// A category (or discipline group) of the view filter editor with its check state.
+    /// </summary>
+    public class ViewFilterCategoryNode : NotifyPropertyBase
+    {
+        private bool _isSelected;
+
+        public ViewFilterCategoryNode(long id, string name, string extendedGroupByName, bool isSelected)
+        {
+            Id = id;
+            Name = name;
+            ExtendedGroupByName = extendedGroupByName;
+            _isSelected = isSelected;
+        }
+
+        public long Id { get; }
+        public string Name { get; }
+        public string ExtendedGroupByName { get; }
+        public List<ViewFilterCategoryNode> Children { get; } = new List<ViewFilterCategoryNode>();
+        public bool IsSelected { get => _isSelected; set { _isSelected = value; RefreshProperty(nameof(IsSelected)); } }
     }
 }
