@@ -204,10 +204,8 @@ namespace Soap
             var commandSettings = PostableCommandSettings.CreatePauseGuardianProtection(document,
                                                                                                  currentWorkspaceInfo?.WorkspaceSettings?.CustomInteractionSettings);
             commandSettings.CommandInterventionMessage = "Pausing the Guardian:";
-            // The cast from the nullable protection mode throws when any part of the settings
-            // chain is null; Execute's catch then aborts the click.
             InterventionModeType? modeType =
-                            GuardianCommandIntervention.GetInterventionMode((InterventionModeType)currentWorkspaceInfo?.WorkspaceSettings?.CustomInteractionSettings?.PauseGuardianProtectionSetting?.ProtectionMode);
+                            GuardianCommandIntervention.GetInterventionMode(commandSettings.ModeType);
 
             // Monitor mode logs the pause and allows it without showing the intervention dialog.
             if (modeType == InterventionModeType.Monitor)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading.Tasks;
 using Autodesk.Revit.ApplicationServices;
 using SOAPBackendlessAPI;
@@ -11,8 +12,8 @@ using Soap.Utils;
 namespace Soap.License
 {
     /// <summary>
-    /// The signed-in user's licence as the add-in holds it. IsAuthorized and IsInPeriod are set
-    /// only from the licence service's answer; without an answer they stay false.
+    /// The signed-in user's licence as the add-in holds it. IsAuthorized, IsInPeriod and the admin
+    /// flags are set only from the licence service's answer; without an answer they stay false.
     /// </summary>
     public class LicenseInfo
     {
@@ -106,6 +107,9 @@ namespace Soap.License
         {
             CompanyId = LoadCompanyIdFromDisk() ?? CompanyId;
             DefaultCompanyId = DefaultCompanyId ?? CompanyId;
+            AppVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            // The board id as NotificationManager.AdsClicks reads it (WMI); it stays unset where WMI can't be asked.
+            try { MotherboardId = MotherboardId ?? new Notifications.NotificationManager.AdsClicks().MotherboardId; } catch (Exception) { }
             if (fromAdminToken)
                 UserEmail = UserProfileSetting.Instance.LastRememberedAdminEmail ?? UserEmail;
             Validate(OperationTracker.NewEntry());
@@ -148,6 +152,7 @@ namespace Soap.License
         {
             IsAuthorized = false;
             IsInPeriod = false;
+            UpdateAdminFlags(true, false, false, false);
             if (string.IsNullOrEmpty(CompanyId))
                 return;
             try
@@ -157,6 +162,8 @@ namespace Soap.License
                     new object[] { CompanyId, UserEmail, MotherboardId, AppVersion });
                 IsInPeriod = answer != null && answer.TryGetValue("isInPeriod", out var inPeriod) && inPeriod is bool p && p;
                 IsAuthorized = IsInPeriod && answer.TryGetValue("isAuthorized", out var authorized) && authorized is bool a && a;
+                bool Read(string key) => IsAuthorized && answer.TryGetValue(key, out var value) && value is bool b && b;
+                UpdateAdminFlags(!Read("isAdmin"), Read("isProjectAdmin"), Read("autoAddAsAdminToProjects"), Read("allowAddAsAdminToProjects"));
             }
             catch (Exception ex)
             {

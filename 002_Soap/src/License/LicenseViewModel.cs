@@ -20,17 +20,21 @@ namespace Soap.License
         public LicenseInfo LicenseInfo { get; }
 
         /// <summary>
-        /// After a sign-in: a licensed user's company data starts loading, and the bindings read
-        /// the licence again.
+        /// After a sign-in, on the caller's (UI) thread: a licensed user's company data starts
+        /// loading and an admin is added to the open projects; the ribbon and the bindings read the
+        /// licence again.
         /// </summary>
         public Task PerformOnLicenseUpdate()
         {
-            return Task.Run(() =>
+            if (LicenseInfo?.IsAuthorized == true)
             {
-                if (LicenseInfo?.IsAuthorized == true)
-                    SessionLightCache.Instance.InitBasicCacheLoading();
-                RefreshAllProperties();
-            });
+                SessionLightCache.Instance.InitBasicCacheLoading();
+                Revit.Applications.SoapApplication.AddAdminToProjectOnLoginEvent.Raise();
+            }
+            Revit.Applications.SoapApplication.IsLicenseInitialized = true;
+            Revit.Applications.SoapApplication.SetCommandButtonVisibilityForLicense();
+            RefreshAllProperties();
+            return Task.CompletedTask;
         }
     }
 }

@@ -835,16 +835,17 @@ namespace Soap.Models
         }
 
         /// <summary>
-        /// Same shape as the central-file protection. A mode must be stored for the pause setting.
+        /// Same shape as the central-file protection. Without a stored pause mode the pause is
+        /// monitored only, as a protection without a mode is elsewhere.
         /// </summary>
         public static PostableCommandSettings CreatePauseGuardianProtection(Document document, CustomInteractionSettings customInteractionSettings)
         {
-            var mode = (Mapping.InterventionModeType)customInteractionSettings?.PauseGuardianProtectionSetting?.ProtectionMode.Value;
+            var mode = (Mapping.InterventionModeType)(customInteractionSettings?.PauseGuardianProtectionSetting?.ProtectionMode ?? (int)Mapping.InterventionModeType.Monitor);
             var protectionSettings = new PostableCommandSettings
             {
                 Message = customInteractionSettings?.PauseGuardianProtectionSetting?.Message ?? string.Empty,
                 MessageRtf = customInteractionSettings?.PauseGuardianProtectionSetting?.MessageRtf ?? string.Empty,
-                RTFReference = customInteractionSettings?.PauseGuardianProtectionSetting.RTFReference,
+                RTFReference = customInteractionSettings?.PauseGuardianProtectionSetting?.RTFReference,
                 ModeType = mode,
                 Mode = (int)mode,
                 ReqComment = customInteractionSettings?.PauseGuardianProtectionSetting?.ReqComment == true,

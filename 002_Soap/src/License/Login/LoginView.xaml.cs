@@ -388,8 +388,9 @@ namespace Soap.License.Login
                         Dispatcher.Invoke(new Action(() => { ShowMFA(); }));
                         return;
                     }
-                    // Runs on the UI thread because OnLoginSucceeded switches panels.
-                    await Dispatcher.InvokeAsync(async () => await OnLoginSucceeded().ConfigureAwait(false));
+                    // Runs on the UI thread because OnLoginSucceeded switches panels; its errors come
+                    // back here through the inner task.
+                    await await Dispatcher.InvokeAsync(async () => await OnLoginSucceeded().ConfigureAwait(false));
                 }
             }
             catch (Exception e)
@@ -523,7 +524,7 @@ namespace Soap.License.Login
                     {
                         // The timer is torn down before the licence step so its Elapsed handler
                         // cannot show the resend link after the code has been accepted.
-                        await Dispatcher.InvokeAsync(async () => 
+                        await await Dispatcher.InvokeAsync(async () => 
                         {
                             HideMFAOnSuccess();
                             await OnLoginSucceeded().ConfigureAwait(false);

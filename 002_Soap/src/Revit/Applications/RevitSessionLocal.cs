@@ -43,7 +43,9 @@ namespace Soap.Revit.Applications
 
         public void ResetWorkspaceInfo() => workspaceInfo = null;
 
-        public bool HasAdminPriviledgesForThisProject(string projectGuid) => SoapApplication.LicenseInfo?.HasAdminPriviledges ?? false;
+        /// <summary>A company admin administers every project; a project admin those whose admin emails hold theirs.</summary>
+        public bool HasAdminPriviledgesForThisProject(string projectGuid) => SoapApplication.LicenseInfo?.IsAdminLogged == true
+            || SoapApplication.LicenseInfo?.IsProjectAdminLogged == true && SessionLightCache.Instance.GetProjectInfoIfOpen(projectGuid)?.ProjectAdminEmails?.Contains(SoapApplication.LicenseInfo.UserEmail) == true;
 
         private string GetCookie(Document document)
         {

@@ -100,6 +100,7 @@ public partial class SoapApplication : IExternalApplication
                 // LicenseInfo_IsAuthorized below depends on whatever state LicenseInfo already
                 // has.
                 LicenseInfo.Initialize(app.ControlledApplication, true);
+                IsLicenseInitialized = true;
             }
 
             // The cache and calibration run only for an authorized license. The basic cache also

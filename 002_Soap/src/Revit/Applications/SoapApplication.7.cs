@@ -406,6 +406,7 @@ namespace Soap.Revit.Applications
                 if (!LicenseInfo.AdminTokenExists())
                 {
                     LicenseInfo.Initialize(app);
+                    IsLicenseInitialized = true;
                     if (LicenseInfo_IsAuthorized)
                     {
                         SessionCaching.SessionLightCache.Instance.InitBasicCacheLoading();

@@ -244,7 +244,7 @@ namespace Soap.Revit.Applications
         /// </summary>
         internal static bool IsLicenseInitialized { get; set; }
 
-        internal static Soap.License.LicenseInfo LicenseInfo { get; set; }
+        internal static Soap.License.LicenseInfo LicenseInfo { get; set; } = new Soap.License.LicenseInfo();
         /// <summary>
         /// Null-safe. The result is false when no LicenseInfo has been set yet or when IsAuthorized
         /// is not true, so callers can read it before licensing has finished.

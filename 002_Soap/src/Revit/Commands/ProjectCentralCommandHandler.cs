@@ -31,6 +31,8 @@ namespace Soap.Revit.Commands
             else if (options?.uIApplication != null)
             {
                 ProjectCentralCommand.ExecuteProjectCentralCommand(options.uIApplication, true);
+                if (ProjectCentralViewModel.IsProjectInsightOpen)
+                    ProjectCentralViewModel.Instance.ChangeDocumentAsync(options.uIApplication.ActiveUIDocument?.Document);
             }
             else
             {

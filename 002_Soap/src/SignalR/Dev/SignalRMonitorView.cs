@@ -2,11 +2,14 @@ namespace Soap.SignalR.Dev
 {
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
     using System.Windows.Data;
+    using Newtonsoft.Json.Linq;
+    using Soap.Models;
 
     /// <summary>
-    /// Window of the activity monitor: the activities of its DataContext's ActivityList, one a
-    /// line.
+    /// Window of the activity monitor: the activities its listener receives (its DataContext's
+    /// ActivityList, one a line) above the connection manager's log. Closing it drops the listener.
     /// </summary>
     public class SignalRMonitorView : Window
     {
@@ -17,7 +20,19 @@ namespace Soap.SignalR.Dev
             Height = 400;
             var activities = new ListBox();
             activities.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(SignalRMonitorViewModel.ActivityList)));
-            Content = activities;
+            var panel = new UniformGrid { Rows = 2 };
+            panel.Children.Add(activities);
+            panel.Children.Add(new ListBox { ItemsSource = SignalRConnectionManager.Instance.LogList });
+            Content = panel;
+            if (listener == null)
+                return;
+            listener.SignalRDataReceived += (message, ot, isSimulated) =>
+            {
+                var activity = (message?.Data as JObject)?.ToObject<ActivityFeed>() ?? message?.Data as ActivityFeed;
+                if (activity != null)
+                    Dispatcher.Invoke(() => (DataContext as SignalRMonitorViewModel)?.ActivityList.Add(activity));
+            };
+            Closed += (sender, e) => listener.Dispose();
         }
     }
 }

@@ -35,10 +35,9 @@ namespace Soap.SignalR.Dev
         /// </summary>
         public static void ShowMonitor()
         {
-            var vm = new SignalRMonitorViewModel();
-            // The view is built with a null argument and gets this view model as DataContext, so
-            // DemoListener stays unset here.
-            var currentWindow = new SignalRMonitorView(null)
+            var vm = new SignalRMonitorViewModel { DemoListener = SignalListener.Create("SignalRMonitor", Soap.Utils.OperationTracker.NewEntry()) };
+            // The view shows what the listener receives and gets this view model as DataContext.
+            var currentWindow = new SignalRMonitorView(vm.DemoListener)
             {
                 DataContext = vm
             };
