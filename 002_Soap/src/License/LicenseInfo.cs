@@ -163,7 +163,7 @@ namespace Soap.License
                 IsInPeriod = answer != null && answer.TryGetValue("isInPeriod", out var inPeriod) && inPeriod is bool p && p;
                 IsAuthorized = IsInPeriod && answer.TryGetValue("isAuthorized", out var authorized) && authorized is bool a && a;
                 bool Read(string key) => IsAuthorized && answer.TryGetValue(key, out var value) && value is bool b && b;
-                UpdateAdminFlags(!Read("isAdmin"), Read("isProjectAdmin"), Read("autoAddAsAdminToProjects"), Read("allowAddAsAdminToProjects"));
+                UpdateAdminFlags(!Read("isAdmin") && !Read("isProjectAdmin"), Read("isProjectAdmin"), Read("autoAddAsAdminToProjects"), Read("allowAddAsAdminToProjects"));
             }
             catch (Exception ex)
             {
