@@ -76,6 +76,7 @@ namespace Soap.CompanySettings
                             SessionLightCache.Instance.AwaitBasicData();
                             SessionLightCache.Instance.AddOrReplace_ProjectInfo(updatedOpenProject);
                             AddProjectToMasterAndVisualRoot(updatedOpenProject, option);
+                            CurrentOpenProject = updatedOpenProject;
                             RevitSessionLocal.Instance.UserSession.AddProjectSession(SoapApplication.LicenseInfo.CompanyId, CurrentOpenProjectInfo.ProjectCookieGuid);
                         }
                         else
@@ -99,11 +100,12 @@ namespace Soap.CompanySettings
                     if (choice == null)
                         return;
 
-                    // A temporary entry is placed in the feed right away. The full registration
-                    // only happens when a current project and workspace info are both available.
+                    // A temporary entry is placed in the feed right away and becomes the current
+                    // project, which the registration below sends when workspace info is available.
                     var temporary = LocalBasicData.Action_CreateNewProjectRegistration(document);
                     if (temporary != null)
                         AddProjectToMasterAndVisualRoot(temporary, option);
+                    CurrentOpenProject = temporary ?? CurrentOpenProject;
 
                     if (CurrentOpenProjectInfo != null && RevitSessionLocal.Instance.FetchWorkspaceInfo() != null)
                     {

@@ -327,9 +327,9 @@ namespace Soap.Models
         #region Save and acquire
 
         /// <summary>
-        /// Sends the changed parts the flags ask for: the workspace (company), the new and edited
-        /// mapsets, the new and edited projects, and the user's settings. Null when nothing of the
-        /// company changed. The cache holds no SAML data, so nothing is sent for it.
+        /// Sends the parts the flags ask for: the workspace (company), the new and edited mapsets,
+        /// the new and edited projects, and the user's settings. Null when nothing of the company
+        /// is to be sent. The cache holds no SAML data, so nothing is sent for it.
         /// </summary>
         public async Task<UpdateCompanySummary> Save(bool saveCompany = false, bool saveMapsets = false, bool saveProjects = false,
             List<MappingConfigReplacementInfo> deleteAndReplaceMappingSetIdList = null, bool saveUser = false, bool saveSamlBlob = false)
@@ -338,7 +338,7 @@ namespace Soap.Models
                 await MelreNixAppHelper.Instance.AddUpdateOrRemoveUserSnoozeSettingInfoAsync(UserSettings).ConfigureAwait(false);
 
             var configContainer = new CompanyConfigContainer();
-            if (saveCompany && PrimaryWorkspace?.IsModelDirty == true)
+            if (saveCompany)
                 configContainer.WorkspaceInfo = PrimaryWorkspace;
             if (saveMapsets)
             {

@@ -421,6 +421,9 @@ namespace Soap.CompanySettings.ProjectsFeed
             // original view model
             _projectsViewModel = projectsViewModel;
             UIDispatcher = projectsViewModel.UIDispatcher;
+            // The tab's content view and the dialog window, which the columns and paging look up.
+            AssociatedWindow = projectsViewModel.AssociatedWindow;
+            AssociatedView = new ProjectsTabContentView { DataContext = this };
             _paginationAction = new PaginationAction(this, UIDispatcher);
 
             /// before CustomSetting property gets initialized.

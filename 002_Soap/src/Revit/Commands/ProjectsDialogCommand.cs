@@ -27,7 +27,7 @@ namespace Soap.Revit.Commands
             Document document = app?.ActiveUIDocument_safe()?.Document;
             try
             {
-                var view = new ProjectsView(null);
+                var view = new ProjectsView1(null);
                 using (var viewModel = new ProjectsViewModel(app?.Application, document))
                 {
                     viewModel.AssociatedWindow = view;
