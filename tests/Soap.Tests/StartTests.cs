@@ -8,6 +8,9 @@ using Soap.Revit.Applications;
 using Soap.SessionCaching;
 using Xunit;
 
+// Tests here share the start's static state (SoapApplication.LicenseInfo, the back-end helper, the session cache).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Soap.Tests
 {
     // The start's licence (SoapApplication.LicenseInfo, internal, read here by reflection) as OnStartup and
