@@ -82,7 +82,7 @@ public partial class ProtectedTypesView
     {
         // Each tab's DockPanel must hold the tree control as its first child; a null tab or other
         // content throws a null reference exception here.
-        return ((tabItem?.Content as DockPanel).Children[0] as PropertyItemTreeView);
+        return ((tabItem?.Content as DockPanel).Children[0] as ProtectedTypesTreeViewControl)?.commonBucketTreeControl;
     }
 
 
