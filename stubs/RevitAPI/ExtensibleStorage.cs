@@ -93,7 +93,9 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Guid SchemaGUID => Schema?.GUID ?? Guid.Empty;
 
         public FieldType Get<FieldType>(Field field) => Get<FieldType>(field.FieldName);
-        public FieldType Get<FieldType>(string fieldName) => values.TryGetValue(fieldName, out var v) ? (FieldType)v : default(FieldType);
+        /// <summary>A field never set reads as its default, as in Revit: empty for a string.</summary>
+        public FieldType Get<FieldType>(string fieldName) => values.TryGetValue(fieldName, out var v) ? (FieldType)v
+            : typeof(FieldType) == typeof(string) ? (FieldType)(object)string.Empty : default(FieldType);
         public void Set<FieldType>(Field field, FieldType value) => Set(field.FieldName, value);
         public void Set<FieldType>(string fieldName, FieldType value) => values[fieldName] = value;
     }
