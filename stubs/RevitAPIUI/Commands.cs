@@ -1,9 +1,11 @@
 // Stand-in for the command classes of Revit's RevitAPIUI.dll (Autodesk.Revit.UI.RevitCommandId,
-// AddInCommandBinding, PostableCommand). A posted command id carries the PostableCommand's number;
-// other looked-up names get their own numbers past those. Bindings are kept for the session, and
-// UIApplication.PostCommand runs a bound command's handlers.
+// AddInCommandBinding, PostableCommand). A posted command id carries the PostableCommand's number
+// and, like Revit's, the command's id name (Revit's ID_ name for the mirror commands, which the add-in
+// names); other looked-up names get their own numbers past those. Bindings are kept for the session,
+// and UIApplication.PostCommand runs a bound command's handlers.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Events;
 
@@ -13,6 +15,11 @@ namespace Autodesk.Revit.UI
     {
         private static readonly Dictionary<string, RevitCommandId> ids = new Dictionary<string, RevitCommandId>();
         private static int nextId = 100000;
+        private static readonly Dictionary<PostableCommand, string> idNames = new Dictionary<PostableCommand, string>
+        {
+            { PostableCommand.MirrorPickAxis, "ID_MIRROR_PICK_AXIS" },
+            { PostableCommand.MirrorDrawAxis, "ID_MIRROR_DRAW_AXIS" },
+        };
 
         private RevitCommandId(int id, string name)
         {
@@ -34,14 +41,16 @@ namespace Autodesk.Revit.UI
                 {
                     ids[name] = id = Enum.TryParse(name, out PostableCommand command) && Enum.IsDefined(typeof(PostableCommand), command)
                         ? new RevitCommandId((int)command, name)
-                        : new RevitCommandId(nextId++, name);
+                        : idNames.ContainsValue(name)
+                            ? new RevitCommandId((int)idNames.First(x => x.Value == name).Key, name)
+                            : new RevitCommandId(nextId++, name);
                 }
                 return id;
             }
         }
 
         public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) =>
-            LookupCommandId(postableCommand.ToString());
+            LookupCommandId(idNames.TryGetValue(postableCommand, out var idName) ? idName : postableCommand.ToString());
     }
 
     public class AddInCommandBinding
@@ -110,15 +119,12 @@ namespace Autodesk.Revit.UI
         LevelMultiColumn,
         LinkConversionDialog,
         LinkRevit,
-        Mirror,
         MirrorDrawAxis,
         MirrorPickAxis,
         ModelInPlace,
-        ModelMirrorPickAxis,
         Move,
         NewEditWorksetDialog,
         Pin,
-        PinElement,
         PurgeUnused,
         Rotate,
         SynchronizeAndModifySettings,
@@ -127,7 +133,6 @@ namespace Autodesk.Revit.UI
         Undo,
         UnloadFamily,
         Unpin,
-        UnpinElement,
         ViewProjectBrowser,
         Warning,
         WarningPage,

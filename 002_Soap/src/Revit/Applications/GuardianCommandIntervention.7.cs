@@ -84,7 +84,7 @@ namespace Soap.Revit.Applications
                         //and focusing directly on the before data capture.
                         CommandMonitor.Instance.CaptureBeforeData(doc, MasterPostableCommandSetting);
                     }
-                    else if ((PostableCommand.ToString() == "ID_MIRROR_PICK_AXIS" || PostableCommand.ToString() == "ID_MIRROR_DRAW_AXIS"))
+                    else if ((RevitCommandName == "ID_MIRROR_PICK_AXIS" || RevitCommandName == "ID_MIRROR_DRAW_AXIS"))
                     {
                         var prevailingSettings = Soap.Utils.SoapCommonUtils.GetApplicableUserInteractionSettings(doc, false);
                         // Rules are evaluated in ascending OrderNumber, so renumbering rules
@@ -121,7 +121,7 @@ namespace Soap.Revit.Applications
                         // runs and no cancellation is logged.
                         if (!isMPRuleEvaluated && e.Cancellable)
                         {
-                            if ((PostableCommand.ToString() == "ID_MIRROR_PICK_AXIS" || PostableCommand.ToString() == "ID_MIRROR_DRAW_AXIS") && e.Cancellable)
+                            if ((RevitCommandName == "ID_MIRROR_PICK_AXIS" || RevitCommandName == "ID_MIRROR_DRAW_AXIS") && e.Cancellable)
                             {
                                 e.Cancel = true;
                             }

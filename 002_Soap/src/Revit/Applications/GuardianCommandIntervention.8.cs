@@ -71,14 +71,14 @@ namespace Soap.Revit.Applications
                                         e.CommandId?.Name);
                                 }
                             }
-                            else if (PostableCommand == PostableCommand.PinElement)
+                            else if (PostableCommand == PostableCommand.Pin)
                             {
                                 if ((document = (sender as UIApplication)?.ActiveUIDocument?.Document) != null)
                                 {
                                     isPostable = Binding_Execute_Pin(document);
                                 }
                             }
-                            else if (PostableCommand == PostableCommand.UnpinElement)
+                            else if (PostableCommand == PostableCommand.Unpin)
                             {
                                 if ((document = (sender as UIApplication)?.ActiveUIDocument?.Document) != null)
                                 {

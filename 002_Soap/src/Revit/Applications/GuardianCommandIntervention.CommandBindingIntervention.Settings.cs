@@ -19,7 +19,7 @@ namespace Soap.Revit.Applications
                 : this(app, revitCommandName, settings, false) { }
 
             public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, InterventionSettings settings)
-                : this(app, postableCommand, postableCommand.ToString(), null, settings) { }
+                : this(app, postableCommand, RevitCommandId.LookupPostableCommandId(postableCommand)?.Name, null, settings) { }
 
             public CommandBindingIntervention(UIControlledApplication app, PostableCommand postableCommand, string caption)
                 : this(app, postableCommand, caption, null, null) { }

@@ -171,16 +171,18 @@ namespace Soap.Revit.Applications
                     {
                         var elementsUserSelected = GetSelectedElements(document);
                         var dependentElementsToDelete = elementsUserSelected?.ToList();
-                        // For Move and Rotate, elements hosted by the selected host objects are
-                        // added to the selection, since they move with their host.
-                        if (commandCode == PostableCommand.Move.ToString() || commandCode == PostableCommand.Rotate.ToString())
+                        // For Move, Rotate and Mirror, elements hosted by the selected host objects
+                        // are added to the selection, since they move with their host.
+                        if (commandCode == PostableCommand.Move.ToString() || commandCode == PostableCommand.Rotate.ToString() ||
+                            commandCode == PostableCommand.MirrorPickAxis.ToString() || commandCode == PostableCommand.MirrorDrawAxis.ToString())
                             GetDependentElem(document, dependentElementsToDelete);
                         if (dependentElementsToDelete?.Any() == true)
                         {
                             foreach (var cachedElement in dependentElementsToDelete?.DistinctBy(x => x.Id))
                             {
                                 var elementAndRuleDetail = new ElementAndMatchedRulesDetail();
-                                if (commandCode == PostableCommand.Move.ToString() || commandCode == PostableCommand.Rotate.ToString())
+                                if (commandCode == PostableCommand.Move.ToString() || commandCode == PostableCommand.Rotate.ToString() ||
+                                    commandCode == PostableCommand.MirrorPickAxis.ToString() || commandCode == PostableCommand.MirrorDrawAxis.ToString())
                                 {
                                     // A family's mirror protection setting is read only for the
                                     // first instance of that family met. Later instances of the

@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Soap.Extensions;
+using Soap.GuardianParameters;
 using Soap.Models;
 using Soap.Revit.Applications;
 using Soap.Revit.ExternalEvents;
@@ -51,11 +52,6 @@ namespace Soap.Revit.Updaters
                 {
                     return;
                 }
-                var settings = ParameterPromptExtensibleStorage.GetParameterSelectionSettings(document)?.ParameterList;
-                if (settings == null || !settings.Any())
-                {
-                    return;
-                }
                 var newElements = data.GetAddedElementIds()?.Select(x => document.GetElement(x))
                     .Where(x => x != null && x is not ElementType && x.IsValidObject)
                     .ToList();
@@ -63,9 +59,16 @@ namespace Soap.Revit.Updaters
                 {
                     return;
                 }
+                // The document's choices apply to every new element; those saved on a family only
+                // to the new instances of that family.
+                var settings = ParameterPromptExtensibleStorage.GetParameterSelectionSettings(document).ParameterList
+                    .Select(setting => Tuple.Create(setting, newElements))
+                    .Concat(newElements.OfType<FamilyInstance>().Where(x => x.Symbol?.Family != null).GroupBy(x => x.Symbol.Family.Id)
+                        .SelectMany(family => ParameterPromptExtensibleStorage.GetParameterSelectionSettings(family.First().Symbol.Family).ParameterList
+                            .Select(setting => Tuple.Create(setting, family.ToList<Element>()))));
                 var settingAndInstances = settings
-                    .Select(setting => new ParameterSettingAndInstances(document, setting,
-                        newElements.Where(x => setting.IsUsedInInstance(x, false)).Select(x => new AddedElementInfo(x)).ToList()))
+                    .Select(x => new ParameterSettingAndInstances(document, x.Item1,
+                        x.Item2.Where(y => x.Item1.IsUsedInInstance(y, false)).Select(y => new AddedElementInfo(y)).ToList()))
                     .Where(x => x.AddedElements.Any())
                     .ToList();
                 if (settingAndInstances.Any())
@@ -137,9 +140,12 @@ namespace Soap.Revit.Updaters
                 {
                     paramSettings.ParameterType = parameter.Definition?.GetDataType();
                 }
+                var storageType = GuardianParameterHelper.ConvertToParameterStorageType(parameter?.StorageType ?? StorageType.None, parameter?.Definition?.GetDataType());
                 GuardianParameter = new GuardianParameter
                 {
-                    PropertyName = paramSettings?.ParameterName ?? parameter?.Definition?.Name
+                    PropertyName = paramSettings?.ParameterName ?? parameter?.Definition?.Name,
+                    ParameterStorageType = (int)storageType,
+                    ControlType = (int)GuardianParameterHelper.GetControlTypeBasedOnDataType(storageType)
                 };
             }
 

@@ -42,8 +42,8 @@ namespace Soap.Revit.Applications
                 if (elementAndMatchedRuleList != null && elementAndMatchedRuleList.Any())
                 {
                     //check for mirror protection and family prtoection settings
-                    if (commandCode == ((PostableCommand) 49000).ToString() ||
-                        commandCode == ((PostableCommand)32936).ToString())//copy and mirror
+                    if (commandCode == PostableCommand.MirrorPickAxis.ToString() ||
+                        commandCode == PostableCommand.MirrorDrawAxis.ToString())//mirror
                     {
 
                         // This replaces the empty list, so any records the mirror/family check
