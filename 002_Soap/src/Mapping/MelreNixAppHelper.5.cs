@@ -316,6 +316,12 @@ namespace Soap.Mapping
             await Instance.ApiClient.UserSyncBlockedOrUnblockedAsync(CompanyId, options).ConfigureAwait(false);
         }
 
+        /// <summary>Tells the back end that the sync operation is still running.</summary>
+        public async Task<bool?> SyncOperationAliveAsync(SyncOperation syncOperation)
+        {
+            return await Instance.ApiClient.SyncOperationAliveAsync(CompanyId, new SyncOperationIdentity(CompanyId, syncOperation?.ProjectGuid, syncOperation?.Id)).ConfigureAwait(false);
+        }
+
         public async Task<IList<SyncOperation>> GetActiveSyncOperationsAsync(string projectGuid)
         {
             IList<SyncOperation> result = null;

@@ -5,8 +5,11 @@ using MelreNix.Model;
 using MelreNix.SignalR;
 using Newtonsoft.Json.Linq;
 using Soap.Events.BroadcastMessage;
+using Soap.Events.General;
 using Soap.Mapping;
 using Soap.MessageDialogs;
+using Soap.Model;
+using Soap.Model.Notifications;
 using Soap.Models;
 using Soap.Properties;
 using Soap.Revit.Applications;
@@ -56,6 +59,7 @@ namespace Soap.Messaging
             {
                 listener = SignalListener.Create(ListenerName, ot.Forward());
                 listener.SignalRDataReceived += Listener_SignalRDataReceived;
+                SoapApplication.EventAggregator.GetEvent<WindowToastNotificationActivatedEvent>().Subscribe(ToastNotification_Activated, true);
                 listener.SubscribeToGroup(GetGroupName(companyId, MessageTargetType.Company, null), ot.Forward());
             }
             listener.SubscribeToGroup(groupName, ot.Forward());
@@ -98,7 +102,10 @@ namespace Soap.Messaging
             }
         }
 
-        /// <summary>Hands a message that arrives with its content on to MessageReceivedEvent.</summary>
+        /// <summary>
+        /// Hands a message that arrives with its content on to MessageReceivedEvent; a new message
+        /// from another user also becomes a toast.
+        /// </summary>
         private void Listener_SignalRDataReceived(SignalRMessageInfo signalRMessageInfo, OperationTracker ot, bool isSimulated)
         {
             var messageWithContent = signalRMessageInfo?.Data as BroadcastMessageWithContent;
@@ -112,6 +119,18 @@ namespace Soap.Messaging
 
             messageWithContent.SetIsIngestedFromSignalR();
             SoapApplication.EventAggregator.GetEvent<MessageReceivedEvent>().Publish(new MessageReceivedEventArgs { MessageWithContent = messageWithContent });
+
+            var message = messageWithContent.BroadcastMessage;
+            if (message != null && !messageWithContent.IsDeleted && !message.IsEdited && !string.Equals(message.SentBy?.ToLowerInvariant(), CurrentUserName))
+                _ = SoapApplication.WindowsToastNotificationService?.AddNotificationAsync((int)Modules.Messages, message.CompanyLicenseGuid,
+                    message.TargetGuid, messageWithContent.AuthoredMessage?.AuthorNameTitle ?? message.SentBy, message.Subject, messageWithContent);
+        }
+
+        /// <summary>A click on a message's toast opens the message.</summary>
+        private void ToastNotification_Activated(WindowToastNotification notification)
+        {
+            if (notification?.ModuleID == (int)Modules.Messages && notification.Data is BroadcastMessageWithContent messageWithContent)
+                UIUtils.UIDispatcher?.Invoke(() => ShowMessageViewPopup(messageWithContent, false));
         }
 
         #endregion

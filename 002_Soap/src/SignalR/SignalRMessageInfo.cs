@@ -29,6 +29,8 @@ namespace Soap.SignalR
             {
                 case ProjectSessionMessageType:
                     return typeof(ProjectSession);
+                case SignalRMessageType.ActivityFeed:
+                    return typeof(ActivityFeed);
                 default:
                     return Data is JToken || Data == null ? null : Data.GetType();
             }

@@ -7,6 +7,7 @@ using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Revit.Applications;
 using Soap.SignalR;
+using Soap.SyncTrafficManager.Managers;
 using Soap.Utils;
 using static Soap.SignalR.SignalRConnectionManager;
 
@@ -56,7 +57,8 @@ namespace Soap.Syncing.SignalR
                     hubProxy = connection.CreateHubProxy(HubName);
                     hubProxy.On<SignalRMessageInfo>(ReceiveMethodName, OnMessageReceived);
                     connection.Closed += () => OnClosed(OperationTracker.NewEntry());
-                    connection.Reconnected += () => _ = SubscribeAllGroups(OperationTracker.NewEntry());
+                    connection.Reconnecting += () => ClientSyncManager.Instance.IsReconnectingInProgress = true;
+                    connection.Reconnected += () => _ = OnReconnected(OperationTracker.NewEntry());
                 }
                 if (connection.State != ConnectionState.Disconnected)
                 {
@@ -115,6 +117,23 @@ namespace Soap.Syncing.SignalR
             var groups = Instance.GetAllGroupsToSubscribe();
             if (groups == null || !IsConnected) return;
             await Task.WhenAll(groups.Select(x => SubscribeGroup(x, ot.Forward()))).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// After a reconnect the groups are subscribed again; then the sync signals buffered
+        /// meanwhile are replayed.
+        /// </summary>
+        private async Task OnReconnected(OperationTracker ot)
+        {
+            try
+            {
+                await SubscribeAllGroups(ot.Forward()).ConfigureAwait(false);
+            }
+            finally
+            {
+                ClientSyncManager.Instance.IsReconnectingInProgress = false;
+                ClientSyncManager.Instance.RelayBufferedSignals(ot.Forward());
+            }
         }
 
         private void OnMessageReceived(SignalRMessageInfo signalRMessageInfo)

@@ -557,6 +557,8 @@ namespace Soap.License.Login
             // The licence is initialised before the password-reset flag is read, so a user forced
             // to change password already has a validated licence.
             LicenseInfo.InitAndValidate(ot.Forward(), EmailTextBox.Text, BackendlessUser, LicenseInfo.AppVersion, LicenseInfo.RevitVersion, UserInfo);
+            if (LicenseInfo.IsAuthorized)
+                _ = Revit.Applications.RevitSessionLocal.Instance.LogNewRevitAndUserSessionAsync(UserInfo, LicenseInfo.CompanyId);
 
             // Verify if reset password is needed
             object prop = BackendlessUser.GetProperty("needsToResetPassword");

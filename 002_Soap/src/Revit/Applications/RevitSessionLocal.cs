@@ -34,6 +34,9 @@ namespace Soap.Revit.Applications
 
         public UserSession UserSession { get; set; } = new UserSession();
 
+        /// <summary>This Revit run as logged to the back end; null until it is logged.</summary>
+        public RevitSession RevitSession { get; private set; }
+
         /// <summary>
         /// Ids of elements waiting for pin protection, by project cookie.
         /// </summary>
@@ -195,11 +198,35 @@ namespace Soap.Revit.Applications
         }
 
         /// <summary>
-        /// Logs the end of the Revit session and, as asked, clears the session's project data.
+        /// Logs this Revit run (the first time) and the signed-in user's session to the back end.
+        /// </summary>
+        public async Task LogNewRevitAndUserSessionAsync(License.UserInfo userInfo, string licenseGuid)
+        {
+            if (RevitSession == null)
+            {
+                RevitSession = RevitSession.Create(userInfo, licenseGuid);
+                if (RevitSession == null) return;
+                await MelreNixAppHelper.Instance.LogNewRevitSessionAsync(RevitSession).ConfigureAwait(false);
+            }
+            if (RevitSession.UserSessions.Contains(UserSession)) return;
+            RevitSession.UserSessions.Add(UserSession);
+            await MelreNixAppHelper.Instance.LogNewUserSessionAsync(RevitSession, UserSession).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Logs the end of the Revit session (and of the user session unless it is kept) and waits
+        /// for the back end; then, as asked, clears the session's project data.
         /// </summary>
         public void LogEndOfRevitSessionSynchronously(bool clearProjects, bool clearWorkspace, bool keepUserSession, string reason)
         {
             DiagnosticLogging.Instance.LogLine(1, $"End of Revit session{(string.IsNullOrEmpty(reason) ? string.Empty : ": " + reason)}", OperationTracker.NewEntry());
+            if (RevitSession != null)
+            {
+                RevitSession.EndTime = DateTime.UtcNow;
+                if (!keepUserSession) UserSession.EndTime = RevitSession.EndTime;
+                var requestOptions = new RequestOptionsEndRevitAndUserSession(RevitSession, UserSession, !keepUserSession, true, UserSession.ProjectSessions);
+                Task.Run(() => MelreNixAppHelper.Instance.LogEndOfRevitAndUserSessionAsync(requestOptions, RevitSession.CompanyLicenseGuid)).GetAwaiter().GetResult();
+            }
             if (clearProjects)
             {
                 foreach (var cookie in idDictionaries.Keys.Concat(elementWorksets.Keys).Concat(warnings.Keys).Distinct().ToList()) ClearProjectData(cookie);

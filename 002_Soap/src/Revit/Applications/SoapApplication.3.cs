@@ -111,6 +111,8 @@ public partial class SoapApplication : IExternalApplication
                     SessionLightCache.Instance.InitBasicCacheLoading();
                 }
                 InitializeCalibrate(startupOperation);
+                _ = RevitSessionLocal.Instance.LogNewRevitAndUserSessionAsync(new UserInfo { Machine = System.Environment.MachineName, MotherboardId = LicenseInfo.MotherboardId,
+                    RevitVersionName = RevitVersionName, RevitVersionBuid = app.ControlledApplication.VersionBuild, RevitLanguage = app.ControlledApplication.Language.ToString(), AppVersion = GuardianVersionInfo }, LicenseInfo.CompanyId);
             }
 
             // The language is stored globally before resources and tooltips are used below.

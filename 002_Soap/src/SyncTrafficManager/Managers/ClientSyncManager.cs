@@ -152,7 +152,8 @@ namespace Soap.SyncTrafficManager.Managers
             var psm = GetProjectSyncManager(projectGuid);
             psm.SyncManagementSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(projectGuid)?.SyncManagementSettings;
 
-            var projectSession = await MelreNixAppHelper.Instance.LogProjectUserSession2Async(new ProjectSession
+            var companyId = SoapApplication.LicenseInfo?.CompanyId;
+            var projectSession = await MelreNixAppHelper.Instance.LogProjectUserSession2Async(RevitSessionLocal.Instance.UserSession?.GetProjectSession(companyId, projectGuid, true) ?? new ProjectSession
             {
                 ProjectGuid = projectGuid,
                 Username = MelreNixAppHelper.Instance.Username,
@@ -167,10 +168,11 @@ namespace Soap.SyncTrafficManager.Managers
             {
                 syncTrafficListener = SignalListener.Create(SyncTrafficListenerName, ot.Forward());
                 syncTrafficListener.SignalRDataReceived += SyncTrafficListener_SignalRDataReceived;
-                SignalRConnectionManager.Instance.AddListener(syncTrafficListener, ot.Forward());
             }
 
-            syncTrafficListener.SubscribeToGroup(projectGuid, ot.Forward());
+            syncTrafficListener.SubscribeToGroup(MelreNix.SignalR.SignalRGroupHelper.GetGroupName_forProjectSyncTrafficUser(companyId, projectGuid), ot.Forward());
+            if (RevitSessionLocal.Instance.HasAdminPriviledgesForThisProject(projectGuid))
+                syncTrafficListener.SubscribeToGroup(MelreNix.SignalR.SignalRGroupHelper.GetGroupName_forProjectSyncTrafficAdmins(companyId, projectGuid), ot.Forward());
         }
 
         /// <summary>
@@ -182,7 +184,9 @@ namespace Soap.SyncTrafficManager.Managers
             AddLog(ot, "CSM", $"WorksharedSessionEnded(), projectGuid: {projectGuid}, isNonHost: {isNonHost}");
             if (string.IsNullOrEmpty(projectGuid)) return;
 
-            syncTrafficListener?.UnSubscribeToGroup(projectGuid, ot.Forward());
+            var companyId = SoapApplication.LicenseInfo?.CompanyId;
+            syncTrafficListener?.UnSubscribeToGroup(MelreNix.SignalR.SignalRGroupHelper.GetGroupName_forProjectSyncTrafficUser(companyId, projectGuid), ot.Forward());
+            syncTrafficListener?.UnSubscribeToGroup(MelreNix.SignalR.SignalRGroupHelper.GetGroupName_forProjectSyncTrafficAdmins(companyId, projectGuid), ot.Forward());
             DisposeSyncOperationHealthCheckTimer(projectGuid);
             HideApprovalWaitIndicator(ot.Forward(), projectGuid);
             CancelReschedulingOnPreApprovalTimeout(projectGuid);
@@ -465,6 +469,7 @@ namespace Soap.SyncTrafficManager.Managers
                 if (psm.CurrentSyncOperation is SyncOperation current && current.StatusEnum == SyncOperationStatus.Started)
                 {
                     current.LastHeartBeat = DateTime.UtcNow;
+                    _ = MelreNixAppHelper.Instance.SyncOperationAliveAsync(current);
                 }
             }, null, TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(30));
         }
