@@ -120,6 +120,7 @@ namespace Soap.WorksetManager
                 }
             }
             SelectedWorkset.AddedToProject = true;
+            isChanged = true;
             RefreshView(nameof(Worksets));
         }
 
@@ -149,6 +150,7 @@ namespace Soap.WorksetManager
                 default: return;
             }
             isChanged = true;
+            RefreshProperty(nameof(SelectedRule));
             RefreshView(nameof(Rules));
         }
 

@@ -359,11 +359,13 @@ namespace Soap.WorksetManager
         #region Windows
 
         /// <summary>
-        /// Lets the user pick the active workset of a workshared project.
+        /// Lets the user pick the active workset of a workshared project, where the project's user
+        /// interaction settings enable it.
         /// </summary>
         public static void ShowSetActiveWorksetView(Document document)
         {
-            if (document?.IsValidObject != true || document.IsFamilyDocument || !document.IsWorkshared)
+            if (document?.IsValidObject != true || document.IsFamilyDocument || !document.IsWorkshared
+                || document.GetApplicableUserInteractionSettings()?.EnableSetActiveWorkset != true)
                 return;
 
             var view = new SetActiveWorksetView(null);
