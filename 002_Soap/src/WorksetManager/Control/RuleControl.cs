@@ -121,7 +121,7 @@ namespace Soap.WorksetManager.Control {
                 return;
             }
             this._contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Guardian;V3.3.7.0;component/worksetmanager/control/rulecontrol.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/Guardian;component/worksetmanager/control/rulecontrol.xaml", System.UriKind.Relative);
 
         #line 1 "..\\..\\..\\WorksetManager\\Control\\RuleControl.xaml"
             System.Windows.Application.LoadComponent(this, resourceLocater);
