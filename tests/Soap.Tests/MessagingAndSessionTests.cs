@@ -26,7 +26,7 @@ using Xunit;
 namespace Soap.Tests
 {
     // Hub messages, sync traffic and sessions, with the back end and the hub on this machine.
-    public class MessagingAndSessionTests
+    public class MessagingAndSessionTests : IDisposable
     {
         /// <summary>The back end: keeps each request (operation name, body) and echoes a new project session.</summary>
         private class BackEnd : DelegatingHandler
@@ -69,6 +69,12 @@ namespace Soap.Tests
             var backEnd = new BackEnd();
             MelreNixAppHelper.SetInstance(new Helper(backEnd));
             return backEnd;
+        }
+
+        public void Dispose()
+        {
+            typeof(SoapApplication).GetProperty("LicenseInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            MelreNixAppHelper.SetInstance(null);
         }
 
         private static void Publish(int messageType, object data) =>

@@ -139,8 +139,9 @@ namespace Soap.SyncTrafficManager.Managers
         #region Workshared sessions
 
         /// <summary>
-        /// Starts this client's project session on the back end, builds the project's sync state
-        /// from it and listens to the project's sync traffic.
+        /// Logs this client's project session (the one opened with the document, else a new one) on
+        /// the back end, builds the project's sync state from it and listens to the project's sync
+        /// traffic groups.
         /// </summary>
         public async Task WorksharedSessionStarted(OperationTracker ot, Document document, Models.ProjectInfo projectInfo)
         {
