@@ -71,9 +71,11 @@ namespace Soap.Tests
             return backEnd;
         }
 
+        private readonly object startLicence = typeof(SoapApplication).GetProperty("LicenseInfo", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
         public void Dispose()
         {
-            typeof(SoapApplication).GetProperty("LicenseInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(SoapApplication).GetProperty("LicenseInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, startLicence);
             MelreNixAppHelper.SetInstance(null);
         }
 
