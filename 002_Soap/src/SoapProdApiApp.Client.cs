@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Rest;
@@ -53,11 +54,16 @@ namespace Soap
         }
 
         /// <summary>
-        /// Shared pipeline of the operations in SoapProdApiApp.Operations.cs: the licence GUID is
+        /// Shared pipeline of the operations in SoapProdApiApp.Operations.cs: the route names the
+        /// controller of the operation's first-commit siblings (ControllerOf), the licence GUID is
         /// the path segment after the operation name, the other plain values go in the query
         /// (nulls left out), the model parameter is the JSON body. Only a 200 is accepted; with
         /// readBody its body is deserialized, else the response content is left to the caller.
         /// </summary>
+        private static string ControllerOf(string operationName) =>
+            Regex.IsMatch(operationName, "By(Project)?Cookies?(V[0-9]+)?$") ? "ProjectLookup/"
+            : operationName.Contains("Compan") || operationName == "GetBasicCacheData" ? "Company/" : string.Empty;
+
         private async Task<HttpOperationResponse<T>> SendOperationAsync<T>(string method, string operationName, string licenseGuidName, string licenseGuid, IDictionary<string, object> query, object body, bool readBody, Dictionary<string, List<string>> customHeaders, CancellationToken cancellationToken)
         {
             if (licenseGuidName != null && licenseGuid == null)
@@ -80,7 +86,7 @@ namespace Soap
             }
 
             string baseUrl = BaseUri.AbsoluteUri;
-            string route = ApiRoute + operationName + (licenseGuid != null ? "/" + Uri.EscapeDataString(licenseGuid) : string.Empty);
+            string route = ApiRoute + ControllerOf(operationName) + operationName + (licenseGuid != null ? "/" + Uri.EscapeDataString(licenseGuid) : string.Empty);
             string url = new Uri(new Uri(baseUrl + (baseUrl.EndsWith("/") ? "" : "/")), route).ToString();
             if (query != null)
             {
