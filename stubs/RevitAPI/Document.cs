@@ -1,8 +1,9 @@
-// Stands in for Revit's API (RevitAPI.dll): the document, which keeps its elements in memory, and transactions.
+// Stands in for Revit's API (RevitAPI.dll): the document, which keeps its elements in memory, and transactions, whose commit runs the matching updaters and raises DocumentChanged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.DB
 {
@@ -17,7 +18,13 @@ namespace Autodesk.Revit.DB
             Title = title ?? string.Empty;
             PathName = pathName ?? string.Empty;
             application?.Documents.Insert(this);
+            Opened.Add(this);
         }
+
+        /// <summary>The documents open in this session (BasicFileInfo.Extract reads a file's header from the one opened at its path).</summary>
+        internal static readonly List<Document> Opened = new List<Document>();
+        /// <summary>How many times the central model has been saved: each synchronization saves it.</summary>
+        internal int CentralVersion { get; private set; }
 
         public Application Application { get; }
         public string Title { get; set; }
@@ -32,12 +39,33 @@ namespace Autodesk.Revit.DB
         public Family OwnerFamily { get; set; }
 
         internal int openTransactions;
+        // What the open transaction changed: elements added and deleted, and the parameters changed per modified element.
+        internal readonly List<Element> added = new List<Element>(), deleted = new List<Element>();
+        internal readonly Dictionary<Element, List<ElementId>> modified = new Dictionary<Element, List<ElementId>>();
 
         internal ElementId Add(Element element)
         {
             var id = new ElementId(nextId++);
             elements[id.Value] = element;
+            if (openTransactions > 0) added.Add(element);
             return id;
+        }
+
+        internal void Modify(Element element, ElementId parameterId)
+        {
+            if (openTransactions == 0 || added.Contains(element)) return;
+            if (!modified.TryGetValue(element, out var parameterIds)) modified[element] = parameterIds = new List<ElementId>();
+            parameterIds.Add(parameterId);
+        }
+
+        /// <summary>The open transaction's changes as DocumentChanged tells them; taking them clears them.</summary>
+        internal DocumentChangedEventArgs TakeChanges(string transactionName)
+        {
+            var args = new DocumentChangedEventArgs(this, added.Select(e => e.Id).ToList(), modified.Keys.Select(e => e.Id).ToList(), deleted.Select(e => e.Id).ToList(), new List<string> { transactionName });
+            added.Clear();
+            modified.Clear();
+            deleted.Clear();
+            return args;
         }
 
         internal IEnumerable<Element> Elements => elements.Values;
@@ -48,7 +76,14 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> Delete(ElementId elementId)
         {
             var deleted = new List<ElementId>();
-            if (elementId != null && elements.Remove(elementId.Value)) deleted.Add(elementId);
+            if (elementId == null || !elements.TryGetValue(elementId.Value, out var element)) return deleted;
+            elements.Remove(elementId.Value);
+            deleted.Add(elementId);
+            if (openTransactions > 0 && !added.Remove(element))
+            {
+                modified.Remove(element);
+                this.deleted.Add(element);
+            }
             return deleted;
         }
 
@@ -115,9 +150,10 @@ namespace Autodesk.Revit.DB
         public string GetHubId() => IsModelInCloud ? HubId : string.Empty;
         public string GetProjectId() => IsModelInCloud ? ProjectId : string.Empty;
 
-        /// <summary>Synchronizes with the central model: the stand-in has no central file, so it raises the application's synchronizing and synchronized events around nothing.</summary>
+        /// <summary>Synchronizes with the central model: the stand-in has no central file, so it counts the central's save and raises the application's synchronizing and synchronized events around nothing.</summary>
         public void SynchronizeWithCentral(TransactWithCentralOptions transactOptions, SynchronizeWithCentralOptions syncOptions)
         {
+            CentralVersion++;
             Application?.Raise(new Autodesk.Revit.DB.Events.DocumentSynchronizingWithCentralEventArgs(this, syncOptions));
             Application?.Raise(new Autodesk.Revit.DB.Events.DocumentSynchronizedWithCentralEventArgs(this));
         }
@@ -132,6 +168,7 @@ namespace Autodesk.Revit.DB
         public bool Close(bool saveModified)
         {
             Application?.Documents.Erase(this);
+            Opened.Remove(this);
             return true;
         }
 
@@ -164,15 +201,21 @@ namespace Autodesk.Revit.DB
             return status = TransactionStatus.Started;
         }
 
+        /// <summary>Commits: the updaters whose triggers match the transaction's changes run first, then DocumentChanged is raised with them.</summary>
         public TransactionStatus Commit()
         {
-            if (status == TransactionStatus.Started) document.openTransactions--;
-            return status = TransactionStatus.Committed;
+            if (status != TransactionStatus.Started) return status = TransactionStatus.Committed;
+            UpdaterRegistry.Execute(document);
+            var changes = document.TakeChanges(Name);
+            document.openTransactions--;
+            status = TransactionStatus.Committed;
+            document.Application?.Raise(changes);
+            return status;
         }
 
         public TransactionStatus RollBack()
         {
-            if (status == TransactionStatus.Started) document.openTransactions--;
+            if (status == TransactionStatus.Started) { document.TakeChanges(Name); document.openTransactions--; }
             return status = TransactionStatus.RolledBack;
         }
 

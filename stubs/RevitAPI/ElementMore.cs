@@ -19,7 +19,7 @@ namespace Autodesk.Revit.DB
         internal readonly List<ElementId> monitoredLinkElementIds = new List<ElementId>();
 
         public ElementId GetTypeId() => typeId;
-        public ElementId ChangeTypeId(ElementId typeId) { this.typeId = typeId; return ElementId.InvalidElementId; }
+        public ElementId ChangeTypeId(ElementId typeId) { this.typeId = typeId; Document?.Modify(this, ElementId.InvalidElementId); return ElementId.InvalidElementId; }
         public ICollection<ElementId> GetMonitoredLinkElementIds() => monitoredLinkElementIds.ToList();
 
         /// <summary>The materials of the element's parameters that hold a material; paint materials are those painted on its faces.</summary>

@@ -565,7 +565,18 @@ namespace Autodesk.Revit.DB
         public bool IsSavedInLaterVersion { get; set; }
         public string Format { get; set; } = string.Empty;
 
-        public static BasicFileInfo Extract(string file) => new BasicFileInfo();
+        /// <summary>The header of the file at that path, as the document opened from it tells; defaults when none is open there.</summary>
+        public static BasicFileInfo Extract(string file)
+        {
+            var document = Document.Opened.LastOrDefault(d => string.Equals(d.PathName, file, StringComparison.OrdinalIgnoreCase));
+            return document == null ? new BasicFileInfo() : new BasicFileInfo
+            {
+                IsWorkshared = document.IsWorkshared,
+                IsCentral = document.IsWorkshared && string.Equals(ModelPathUtils.ConvertModelPathToUserVisiblePath(document.CentralModelPath), file, StringComparison.OrdinalIgnoreCase),
+                LatestCentralVersion = document.CentralVersion,
+                Format = document.Application?.VersionNumber ?? string.Empty,
+            };
+        }
     }
 }
 

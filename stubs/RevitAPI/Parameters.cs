@@ -108,6 +108,7 @@ namespace Autodesk.Revit.DB
         {
             if (type != StorageType || IsReadOnly) return false;
             value = newValue;
+            Element?.Document?.Modify(Element, Id);
             return true;
         }
     }

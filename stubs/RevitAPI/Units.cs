@@ -66,6 +66,9 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.Feet.TypeId, 1d }, { UnitTypeId.Inches.TypeId, 1d / 12 }, { UnitTypeId.Millimeters.TypeId, 1d / 304.8 },
             { UnitTypeId.Centimeters.TypeId, 1d / 30.48 }, { UnitTypeId.Decimeters.TypeId, 1d / 3.048 }, { UnitTypeId.Meters.TypeId, 1d / 0.3048 },
             { UnitTypeId.Degrees.TypeId, Math.PI / 180 }, { UnitTypeId.Radians.TypeId, 1d },
+            { UnitTypeId.FractionalInches.TypeId, 1d / 12 }, { UnitTypeId.MetersCentimeters.TypeId, 1d / 0.3048 },
+            { UnitTypeId.DegreesMinutes.TypeId, Math.PI / 180 }, { UnitTypeId.Gradians.TypeId, Math.PI / 200 },
+            { UnitTypeId.Percentage.TypeId, 1d / 100 }, { UnitTypeId.PerMille.TypeId, 1d / 1000 },
         };
 
         private static double Factor(ForgeTypeId unitTypeId) => toInternal.TryGetValue(unitTypeId.TypeId, out var f) ? f : 1d;
@@ -101,7 +104,12 @@ namespace Autodesk.Revit.DB
 
     public static class ParameterUtils
     {
-        public static IList<ForgeTypeId> GetAllBuiltInGroups() => new List<ForgeTypeId> { GroupTypeId.StructuralSectionGeometry };
+        /// <summary>Revit's built-in parameter groups (a plain selection of them), structural section geometry among them.</summary>
+        public static IList<ForgeTypeId> GetAllBuiltInGroups() =>
+            new[] { "analysisResults", "analyticalModel", "constraints", "construction", "data", "electrical", "electricalEngineering", "energyAnalysis",
+                    "fireProtection", "general", "geometry", "graphics", "identityData", "ifcParameters", "lifeSafety", "materials", "mechanical",
+                    "phasing", "plumbing", "structural", "structuralAnalysis", "structuralSectionGeometry", "text", "title", "visibility" }
+                .Select(g => new ForgeTypeId("autodesk.parameter.group:" + g + "-1.0.0")).ToList();
     }
 
     public class FormatOptions

@@ -1,4 +1,4 @@
-// Stands in for Revit's API (RevitAPI.dll): dynamic model updaters and the registry that keeps their registrations.
+// Stands in for Revit's API (RevitAPI.dll): dynamic model updaters and the registry that keeps their registrations and runs them at a commit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,6 +94,20 @@ namespace Autodesk.Revit.DB
         public static void SetIsUpdaterOptional(UpdaterId id, bool isOptional)
         {
             foreach (var r in Find(id)) r.IsOptional = isOptional;
+        }
+
+        /// <summary>At a commit, runs each updater registered for the document whose triggers match what the transaction changed:
+        /// it gets the added and modified elements that its triggers match.</summary>
+        internal static void Execute(Document document)
+        {
+            foreach (var r in registrations.Where(r => r.Document == null || r.Document == document).ToList())
+            {
+                bool Triggered(Element element, ChangeType change) => r.Triggers.Any(t => t.Item2.ToString() == change.ToString() && t.Item1.PassesFilter(element));
+                var added = document.added.Where(e => Triggered(e, ChangeType.Addition)).Select(e => e.Id).ToList();
+                var modified = document.modified.Where(m => m.Value.Any(p => Triggered(m.Key, ChangeType.ParameterChange(p)))).Select(m => m.Key.Id).ToList();
+                if (added.Count > 0 || modified.Count > 0 || document.deleted.Any(e => Triggered(e, ChangeType.Deletion)))
+                    r.Updater.Execute(new UpdaterData(document, added, modified));
+            }
         }
 
         public static void AddTrigger(UpdaterId id, ElementFilter filter, ChangeType change)
