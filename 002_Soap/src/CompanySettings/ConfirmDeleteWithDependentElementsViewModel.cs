@@ -1,7 +1,11 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Soap.MVVM;
+using Soap.PropertyRepresentation;
+using Soap.RevitKnowledgebase;
+using Soap.Utils;
 using Soap.VisualHierarchy;
 
 namespace Soap.CompanySettings
@@ -22,7 +26,7 @@ namespace Soap.CompanySettings
 
         public static ConfirmDeleteWithDependentElementsViewModel Create(Document document, IEnumerable<ElementId> dependentElements, bool sendEmail, bool showDependentViews, bool isDeletingView, bool isDeletingSheetOrSchedule, bool strikeOutFloors)
         {
-            return new ConfirmDeleteWithDependentElementsViewModel
+            var viewModel = new ConfirmDeleteWithDependentElementsViewModel
             {
                 Document = document,
                 DependentElements = dependentElements?.Select(x => document?.GetElement(x)).Where(x => x != null).ToList() ?? new List<Element>(),
@@ -32,7 +36,35 @@ namespace Soap.CompanySettings
                 IsDeletingSheetOrSchedule = isDeletingSheetOrSchedule,
                 StrikeOutFloors = strikeOutFloors
             };
+            viewModel.ItemList = viewModel.CreateItemList();
+            return viewModel;
         }
+
+        /// <summary>
+        /// The tree of the elements the delete takes with it, grouped by kind as the intervention
+        /// dialog groups them; each element is tagged with whether the delete rules (dependent
+        /// views, views, sheets or schedules, floors) take it.
+        /// </summary>
+        private List<PropertyHierarchyItem> CreateItemList()
+        {
+            var displayContext = new PropertyDisplayContext();
+            var groups = new List<PropertyHierarchyItem>();
+            foreach (var element in DependentElements)
+            {
+                var info = RelatedElementInfo.Create(Document, element, true);
+                var group = groups.FirstOrDefault(x => string.Equals(x.Caption, info.GroupCaption));
+                if (group == null)
+                {
+                    group = new PropertyHierarchyItem(new ItemNode(info.GroupCaption, null), displayContext, true) { IsExpanded = true, Dependencies = new ObservableCollection<PropertyHierarchyItem>() };
+                    groups.Add(group);
+                }
+                var tag = element.IsValidDependentType() && element.IsValidDependentElementCategoryForRuleBased(ShowDependentViews, IsDeletingView, IsDeletingSheetOrSchedule, StrikeOutFloors);
+                group.Dependencies.Add(new PropertyHierarchyItem(new ItemNode(info.DataCaption, null) { Rei = info, Tag = tag }, displayContext, true));
+            }
+            return groups.OrderBy(x => x.Caption).ToList();
+        }
+
+        public List<PropertyHierarchyItem> ItemList { get; private set; }
 
         public Document Document { get; private set; }
 

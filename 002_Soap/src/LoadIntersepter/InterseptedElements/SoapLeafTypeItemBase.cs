@@ -58,7 +58,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         /// <summary>
         /// Leaf types have no family parent groups.
         /// </summary>
-        public IEnumerable<IPropertyBaseItem> GetFlatListOfFamilyParentGroupItems() => null;
+        public IEnumerable<IPropertyBaseItem> GetFlatListOfFamilyParentGroupItems() => Enumerable.Empty<IPropertyBaseItem>();
 
         public override IList<ElementId> GetElementIdsForCleanup(ProcessingResult processingResult)
         {

@@ -59,7 +59,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
             propertyItem.PropagateToParents();
         }
 
-        public IEnumerable<IPropertyBaseItem> GetFlatListOfFamilyParentGroupItems() => null;
+        public IEnumerable<IPropertyBaseItem> GetFlatListOfFamilyParentGroupItems() => Enumerable.Empty<IPropertyBaseItem>();
 
         public override void AcquireImageAndName() => Behavior.AcquireImageAndName();
 
