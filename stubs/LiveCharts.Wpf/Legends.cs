@@ -24,7 +24,6 @@ namespace LiveCharts.Wpf
     /// <summary>What a data tooltip shows: the hovered series and points.</summary>
     public class TooltipData
     {
-        public SeriesViewModel SenderSeries { get; set; }
         public List<ChartPoint> Points { get; set; }
     }
 

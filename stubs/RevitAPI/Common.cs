@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
         public static ElementId InvalidElementId { get; } = new ElementId(-1L);
 
         public ElementId(long id) { Value = id; }
-        public ElementId(int id) { Value = id; }
         public ElementId(BuiltInParameter parameterId) { Value = (long)parameterId; }
         public ElementId(BuiltInCategory categoryId) { Value = (long)categoryId; }
 

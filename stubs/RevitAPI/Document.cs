@@ -163,8 +163,6 @@ namespace Autodesk.Revit.DB
             PathName = filepath;
             Title = System.IO.Path.GetFileName(filepath);
         }
-
-        public bool Close() => Close(true);
         public bool Close(bool saveModified)
         {
             Application?.Documents.Erase(this);
@@ -174,7 +172,6 @@ namespace Autodesk.Revit.DB
 
         public void Dispose() { }
     }
-
 
     public class DocumentPreviewSettings
     {
@@ -218,8 +215,6 @@ namespace Autodesk.Revit.DB
             if (status == TransactionStatus.Started) { document.TakeChanges(Name); document.openTransactions--; }
             return status = TransactionStatus.RolledBack;
         }
-
-        public bool IsValidObject => true;
 
         public void Dispose()
         {

@@ -82,9 +82,6 @@ namespace Autodesk.Revit.DB
     public class CategoryNameMap : IEnumerable<Category>
     {
         private readonly Dictionary<string, Category> map = new Dictionary<string, Category>();
-        public int Size => map.Count;
-        public bool IsEmpty => map.Count == 0;
-        public bool Contains(string key) => map.ContainsKey(key);
         public Category get_Item(string key) => map.TryGetValue(key, out var c) ? c : null;
         public void Insert(string key, Category item) => map[key] = item;
 

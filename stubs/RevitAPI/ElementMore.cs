@@ -79,7 +79,6 @@ namespace Autodesk.Revit.DB
 
     public class ElementIsElementTypeFilter : ElementFilter
     {
-        public ElementIsElementTypeFilter() { }
         public ElementIsElementTypeFilter(bool inverted) : base(inverted) { }
         protected override bool Passes(Element element) => element is ElementType;
     }
@@ -88,8 +87,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly Dictionary<GraphicsStyleType, ElementId> linePatterns = new Dictionary<GraphicsStyleType, ElementId>();
         private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
-
-        public bool IsValidObject => true;
         public bool CanAddSubcategory { get; set; } = true;
         public bool IsVisibleInUI { get; set; } = true;
         public bool IsCuttable { get; set; }
@@ -120,13 +117,11 @@ namespace Autodesk.Revit.DB
     {
         private readonly Document document;
         private TransactionStatus status;
-        private FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
 
         public TransactionGroup(Document document) { this.document = document; }
         public TransactionGroup(Document document, string name) : this(document) { Name = name; }
 
         private string Name { get; set; }
-        public bool IsValidObject => true;
         public string GetName() => Name;
         public TransactionStatus GetStatus() => status;
         public TransactionStatus Start() => status = TransactionStatus.Started;
@@ -134,8 +129,6 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Assimilate() => status = TransactionStatus.Committed;
         public TransactionStatus Commit() => status = TransactionStatus.Committed;
         public TransactionStatus RollBack() => status = TransactionStatus.RolledBack;
-        public FailureHandlingOptions GetFailureHandlingOptions() => failureHandlingOptions;
-        public void SetFailureHandlingOptions(FailureHandlingOptions options) => failureHandlingOptions = options;
         public void Dispose() { if (status == TransactionStatus.Started) RollBack(); }
     }
 

@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
     {
         public Entity GetEntity(Schema schema) => schema != null && entities.TryGetValue(schema.GUID, out var e) ? e : new Entity();
         public void SetEntity(Entity entity) => entities[entity.SchemaGUID] = entity;
-        public bool DeleteEntity(Schema schema) => entities.Remove(schema.GUID);
         public IList<Guid> GetEntitySchemaGuids() => entities.Keys.ToList();
     }
 

@@ -13,7 +13,6 @@ namespace Autodesk.Revit.DB.Events
         public bool IsValidObject => true;
         public bool Cancellable { get; set; }
         internal bool cancelled;
-        public bool IsCancelled() => cancelled;
     }
 
     public class RevitAPIPreEventArgs : RevitAPIEventArgs
@@ -40,7 +39,6 @@ namespace Autodesk.Revit.DB.Events
 
     public class DocumentOpeningEventArgs : RevitAPIPreEventArgs
     {
-        public DocumentOpeningEventArgs(string pathName, DocumentType documentType) { PathName = pathName; DocumentType = documentType; }
         public string PathName { get; }
         public DocumentType DocumentType { get; }
     }
@@ -48,8 +46,6 @@ namespace Autodesk.Revit.DB.Events
     public class DocumentOpenedEventArgs : RevitAPIPostDocEventArgs { public DocumentOpenedEventArgs(Document document) : base(document) { } }
     public class DocumentCreatingEventArgs : RevitAPIPreEventArgs
     {
-        public DocumentCreatingEventArgs(DocumentType documentType, string template) { DocumentType = documentType; Template = template; }
-        public DocumentType DocumentType { get; }
         public string Template { get; }
     }
     public class DocumentCreatedEventArgs : RevitAPIPostDocEventArgs { public DocumentCreatedEventArgs(Document document) : base(document) { } }
@@ -61,7 +57,6 @@ namespace Autodesk.Revit.DB.Events
 
     public class DocumentClosedEventArgs : RevitAPIPostEventArgs
     {
-        public DocumentClosedEventArgs(int documentId) { DocumentId = documentId; }
         public int DocumentId { get; }
     }
     public class DocumentSavingEventArgs : RevitAPIPreDocEventArgs { public DocumentSavingEventArgs(Document document) : base(document) { } }
@@ -84,7 +79,6 @@ namespace Autodesk.Revit.DB.Events
     public class DocumentWorksharingEnabledEventArgs : RevitAPIEventArgs
     {
         private readonly Document document;
-        public DocumentWorksharingEnabledEventArgs(Document document) { this.document = document; }
         public Document GetDocument() => document;
     }
 

@@ -25,7 +25,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal Guid ApplicationGUID { get; set; }
         internal AccessLevel ReadAccessLevel { get; set; }
         internal AccessLevel WriteAccessLevel { get; set; }
-        public bool IsValidObject => true;
 
         public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
 
@@ -47,7 +46,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Schema Schema { get; }
         public string FieldName { get; }
         public Type ValueType { get; }
-        public bool IsValidObject => true;
     }
 
     public class FieldBuilder
@@ -86,7 +84,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public Entity() { }
         public Entity(Schema schema) { Schema = schema; }
-        public Entity(Guid schemaGuid) : this(Schema.Lookup(schemaGuid)) { }
 
         public Schema Schema { get; }
         public bool IsValid() => Schema != null;

@@ -14,13 +14,6 @@ namespace Autodesk.Revit.DB
         private readonly ModelPath path;
         private readonly LinkedFileStatus status;
 
-        public ExternalFileReference(ExternalFileReferenceType type, ModelPath path, LinkedFileStatus status)
-        {
-            ExternalFileReferenceType = type;
-            this.path = path;
-            this.status = status;
-        }
-
         public ExternalFileReferenceType ExternalFileReferenceType { get; }
         public ModelPath GetAbsolutePath() => path;
         public LinkedFileStatus GetLinkedFileStatus() => status;
@@ -68,7 +61,6 @@ namespace Autodesk.Revit.DB
 
     public class ClassificationEntries : KeyBasedTreeEntries
     {
-        public void Add(ClassificationEntry entry) => entries.Add(entry);
     }
 
     /// <summary>The assembly codes a document classifies its types by.</summary>

@@ -42,8 +42,6 @@ namespace Autodesk.Revit.DB
         private readonly FailureMessage message;
         private readonly FailureSeverity severity;
 
-        public FailureMessageAccessor(FailureMessage message, FailureSeverity severity) { this.message = message; this.severity = severity; }
-
         public FailureSeverity GetSeverity() => severity;
         public FailureDefinitionId GetFailureDefinitionId() => message.GetFailureDefinitionId();
         public string GetDescriptionText() => message.GetDescriptionText();
@@ -57,8 +55,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly Document document;
         private readonly IList<FailureMessageAccessor> messages;
-
-        public FailuresAccessor(Document document, IList<FailureMessageAccessor> messages) { this.document = document; this.messages = messages ?? new List<FailureMessageAccessor>(); }
 
         public Document GetDocument() => document;
         public IList<FailureMessageAccessor> GetFailureMessages() => messages.ToList();
@@ -82,7 +78,6 @@ namespace Autodesk.Revit.DB
 
     public class PerformanceAdviserRuleId
     {
-        public PerformanceAdviserRuleId(Guid guid) { Guid = guid; }
         public Guid Guid { get; }
     }
 
@@ -101,7 +96,6 @@ namespace Autodesk.Revit.DB.Events
     public partial class FailuresProcessingEventArgs
     {
         private readonly FailuresAccessor accessor;
-        public FailuresProcessingEventArgs(FailuresAccessor failuresAccessor) { accessor = failuresAccessor; }
         public FailureProcessingResult ProcessingResult { get; private set; }
         public FailuresAccessor GetFailuresAccessor() => accessor;
         public void SetProcessingResult(FailureProcessingResult result) => ProcessingResult = result;

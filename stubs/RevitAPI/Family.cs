@@ -39,7 +39,6 @@ namespace Autodesk.Revit.DB
         public FamilyType(string name) { Name = name; }
 
         public string Name { get; internal set; }
-        public bool HasValue(FamilyParameter familyParameter) => values.ContainsKey(familyParameter);
         public string AsString(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) ? v as string : null;
         public int? AsInteger(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) && v is int i ? i : (int?)null;
         public double? AsDouble(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) && v is double d ? d : (double?)null;
@@ -51,7 +50,6 @@ namespace Autodesk.Revit.DB
         private readonly List<FamilyType> types;
         internal FamilyTypeSet(IEnumerable<FamilyType> types) { this.types = types.ToList(); }
         public int Size => types.Count;
-        public bool IsEmpty => types.Count == 0;
         public IEnumerator<FamilyType> GetEnumerator() => types.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -61,8 +59,6 @@ namespace Autodesk.Revit.DB
         private readonly List<FamilyParameter> parameters;
         internal FamilyParameterSet(IEnumerable<FamilyParameter> parameters) { this.parameters = parameters.ToList(); }
         public FamilyParameterSetIterator ForwardIterator() => new FamilyParameterSetIterator(parameters);
-        public int Size => parameters.Count;
-        public bool IsEmpty => parameters.Count == 0;
         public IEnumerator<FamilyParameter> GetEnumerator() => parameters.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -87,7 +83,6 @@ namespace Autodesk.Revit.DB
         public FamilyTypeSet Types => new FamilyTypeSet(types);
         public FamilyParameterSet Parameters => new FamilyParameterSet(parameters);
         public IList<FamilyParameter> GetParameters() => parameters.ToList();
-        public FamilyParameter get_Parameter(string name) => parameters.FirstOrDefault(p => p.Definition?.Name == name);
         public FamilyParameter get_Parameter(Definition definition) => parameters.FirstOrDefault(p => p.Definition == definition);
 
         public FamilyType NewType(string typeName)
@@ -183,15 +178,11 @@ namespace Autodesk.Revit.DB
     public class BindingMap
     {
         private readonly List<KeyValuePair<Definition, Binding>> map = new List<KeyValuePair<Definition, Binding>>();
-
-        public int Size => map.Count;
         public bool Contains(Definition key) => map.Any(p => p.Key == key);
         public Binding get_Item(Definition key) => map.FirstOrDefault(p => p.Key == key).Value;
 
         [System.Runtime.CompilerServices.IndexerName("Items")]
         public Binding this[Definition key] => get_Item(key);
-
-        public bool Insert(Definition key, Binding item) => Insert(key, item, key.GetGroupTypeId());
         public bool Insert(Definition key, Binding item, ForgeTypeId groupTypeId)
         {
             if (Contains(key)) return false;
@@ -206,8 +197,6 @@ namespace Autodesk.Revit.DB
             map.Add(new KeyValuePair<Definition, Binding>(key, item));
             return true;
         }
-
-        public bool Remove(Definition key) => map.RemoveAll(p => p.Key == key) > 0;
         public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(map.ToList());
     }
 
@@ -247,9 +236,6 @@ namespace Autodesk.Revit.DB
 
         internal Definitions(DefinitionGroup owner) { this.owner = owner; }
 
-        public int Size => definitions.Count;
-        public Definition get_Item(string name) => definitions.FirstOrDefault(d => d.Name == name);
-
         public Definition Create(ExternalDefinitionCreationOptions options)
         {
             var definition = new ExternalDefinition(options.Name, options.DataType, options.GUID ?? Guid.NewGuid())
@@ -277,8 +263,6 @@ namespace Autodesk.Revit.DB
     public class DefinitionGroups : IEnumerable<DefinitionGroup>
     {
         private readonly List<DefinitionGroup> groups = new List<DefinitionGroup>();
-        public int Size => groups.Count;
-        public DefinitionGroup get_Item(string name) => groups.FirstOrDefault(g => g.Name == name);
 
         public DefinitionGroup Create(string name)
         {

@@ -14,7 +14,6 @@ namespace Autodesk.Revit.DB
 
         protected abstract bool Passes(Element element);
         public bool PassesFilter(Element element) => element != null && Passes(element) != Inverted;
-        public bool PassesFilter(Document document, ElementId id) => PassesFilter(document.GetElement(id));
     }
 
     public class ElementClassFilter : ElementFilter
@@ -225,7 +224,6 @@ namespace Autodesk.Revit.DB
 
     public class SharedParameterApplicableRule : FilterRule
     {
-        public SharedParameterApplicableRule(string parameterName) { ParameterName = parameterName; }
         public string ParameterName { get; }
         public override ElementId GetRuleParameter() => ElementId.InvalidElementId;
         internal override bool ElementPasses(Element element) => element.parameters.Any(p => p.IsShared && p.Definition?.Name == ParameterName);

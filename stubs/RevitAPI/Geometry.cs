@@ -16,7 +16,6 @@ namespace Autodesk.Revit.DB
 
     public class Plane
     {
-        public Plane(XYZ normal, XYZ origin) { Normal = normal; Origin = origin; }
         public XYZ Normal { get; }
         public XYZ Origin { get; }
     }
@@ -38,8 +37,6 @@ namespace Autodesk.Revit.DB
     public class EdgeArray : IEnumerable<Edge>
     {
         private readonly List<Edge> edges;
-        public EdgeArray(IEnumerable<Edge> edges) { this.edges = edges.ToList(); }
-        public int Size => edges.Count;
         public IEnumerator<Edge> GetEnumerator() => edges.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -48,7 +45,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<EdgeArray> loops;
         public EdgeArrayArray(IEnumerable<EdgeArray> loops) { this.loops = loops.ToList(); }
-        public int Size => loops.Count;
         public IEnumerator<EdgeArray> GetEnumerator() => loops.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -56,29 +52,24 @@ namespace Autodesk.Revit.DB
     public class CurveArray : IEnumerable<Curve>
     {
         private readonly List<Curve> curves;
-        public CurveArray(IEnumerable<Curve> curves) { this.curves = curves.ToList(); }
-        public int Size => curves.Count;
         public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Profile : GeometryObject
     {
-        public Profile(IEnumerable<Curve> curves) { Curves = new CurveArray(curves); }
         public CurveArray Curves { get; }
     }
 
     public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
     {
         private readonly List<GeometryObject> objects;
-        public GeometryElement(IEnumerable<GeometryObject> objects) { this.objects = objects.ToList(); }
         public IEnumerator<GeometryObject> GetEnumerator() => objects.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class GeometryInstance : GeometryObject
     {
-        public GeometryInstance(GeometryElement symbolGeometry) { SymbolGeometry = symbolGeometry; }
         public GeometryElement SymbolGeometry { get; }
     }
 
@@ -93,21 +84,12 @@ namespace Autodesk.Revit.DB
     public class FaceArray : IEnumerable<Face>
     {
         private readonly List<Face> faces;
-        public FaceArray(IEnumerable<Face> faces) { this.faces = faces.ToList(); }
-        public int Size => faces.Count;
-        public bool IsEmpty => faces.Count == 0;
         public IEnumerator<Face> GetEnumerator() => faces.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Solid : GeometryObject
     {
-        public Solid(IEnumerable<Face> faces, IEnumerable<Edge> edges = null)
-        {
-            Faces = new FaceArray(faces);
-            Edges = new EdgeArray(edges ?? new Edge[0]);
-        }
-
         public FaceArray Faces { get; }
         public EdgeArray Edges { get; }
     }

@@ -1,6 +1,6 @@
 // Stands in for Revit's API (RevitAPI.dll): the element kinds and enums the add-in's parameter choice
 // lists are filled from (system types, rebar, fabrication and analysis settings), and worksets'
-// collector and filter. Elements live in the document like any other; enums carry Revit's members.
+// collector and filter. Elements live in the document like any other; enums carry the members the add-in names.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace Autodesk.Revit.DB
     public class PhaseFilter : Element { public PhaseFilter(Document document) : base(document) { } }
     public class SheetCollection : Element { public SheetCollection(Document document) : base(document) { } }
 
-    public enum MEPSystemClassification { UndefinedSystemClassification, SupplyAir, ReturnAir, ExhaustAir, SupplyHydronic, ReturnHydronic, DomesticHotWater, DomesticColdWater, Sanitary, FireProtectWet, OtherPipe }
+    public enum MEPSystemClassification { }
 
     public class MEPSystemType : ElementType
     {
@@ -39,7 +39,6 @@ namespace Autodesk.Revit.DB
 
     public class FabricationService
     {
-        public FabricationService(int serviceId, string name) { ServiceId = serviceId; Name = name; }
         public int ServiceId { get; }
         public string Name { get; }
     }
@@ -62,7 +61,7 @@ namespace Autodesk.Revit.DB
     public enum gbXMLConditionType { Heated, Cooled, HeatedAndCooled, Unconditioned, Vented, NaturallyVentedOnly }
     public enum LightDimmingColor { None, Incandescent, Custom }
 
-    public enum WorksetKind { UserWorkset, FamilyWorkset, StandardWorkset, ViewWorkset, OtherWorkset }
+    public enum WorksetKind { UserWorkset }
 
     /// <summary>The document's worksets, of one kind when asked.</summary>
     public class FilteredWorksetCollector : IEnumerable<Workset>
@@ -84,7 +83,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly WorksetId worksetId;
         public ElementWorksetFilter(WorksetId worksetId) { this.worksetId = worksetId; }
-        public ElementWorksetFilter(WorksetId worksetId, bool inverted) : base(inverted) { this.worksetId = worksetId; }
         protected override bool Passes(Element element) => element.WorksetId == worksetId;
     }
 

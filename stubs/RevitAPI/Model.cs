@@ -13,15 +13,13 @@ namespace Autodesk.Revit.DB
     public enum ViewFamily { Invalid, FloorPlan, CeilingPlan }
     public enum CheckoutStatus { OwnedByCurrentUser, OwnedByOtherUser }
     public enum ModelUpdatesStatus { CurrentWithCentral }
-    public enum RoundingMethod { Nearest }
+    public enum RoundingMethod { }
     public enum ProfileFamilyUsage { Any, SlabEdge, Fascia, Gutter }
     public enum RoutingPreferenceRuleGroupType { Segments, Elbows, Junctions, Crosses, Transitions, Unions, MechanicalJoints, TransitionsRectangularToRound, TransitionsRectangularToOval, TransitionsOvalToRound, Caps }
 
     public class DocumentSet : IEnumerable<Document>
     {
         private readonly List<Document> documents = new List<Document>();
-        public int Size => documents.Count;
-        public bool IsEmpty => documents.Count == 0;
         public bool Insert(Document document) { if (documents.Contains(document)) return false; documents.Add(document); return true; }
         public bool Erase(Document document) => documents.Remove(document);
         public IEnumerator<Document> GetEnumerator() => documents.ToList().GetEnumerator();
@@ -31,7 +29,6 @@ namespace Autodesk.Revit.DB
     public class ElementSet : IEnumerable<Element>
     {
         private readonly List<Element> elements = new List<Element>();
-        public int Size => elements.Count;
         public bool IsEmpty => elements.Count == 0;
         public bool Insert(Element element) { if (elements.Contains(element)) return false; elements.Add(element); return true; }
         public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
@@ -41,8 +38,6 @@ namespace Autodesk.Revit.DB
     public class CategorySet : IEnumerable<Category>
     {
         private readonly List<Category> categories = new List<Category>();
-        public int Size => categories.Count;
-        public bool IsEmpty => categories.Count == 0;
         public bool Insert(Category category) { if (Contains(category)) return false; categories.Add(category); return true; }
         public bool Contains(Category category) => categories.Any(c => c.Id == category?.Id);
         public int Erase(Category category) => categories.RemoveAll(c => c.Id == category?.Id);
@@ -63,8 +58,6 @@ namespace Autodesk.Revit.DB
 
         [System.Runtime.CompilerServices.IndexerName("Items")]
         public Category this[BuiltInCategory category] => get_Item(category);
-
-        public void Add(Category category) => Insert(category.Name, category);
 
         public Category NewSubcategory(Category parentCategory, string name)
         {
@@ -99,7 +92,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Group> groups;
         internal GroupSet(IEnumerable<Group> groups) { this.groups = groups.ToList(); }
         public int Size => groups.Count;
-        public bool IsEmpty => groups.Count == 0;
         public IEnumerator<Group> GetEnumerator() => groups.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -234,7 +226,6 @@ namespace Autodesk.Revit.DB
 
     public class WallSweepInfo
     {
-        public WallSweepInfo(WallSweepType wallSweepType, bool isVertical) { WallSweepType = wallSweepType; }
         public WallSweepType WallSweepType { get; }
         public int Id { get; set; }
         public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
@@ -290,7 +281,6 @@ namespace Autodesk.Revit.DB
     public class SketchPlane : Element { public SketchPlane(Document document) : base(document) { } }
     public class TextElement : Element { public TextElement(Document document) : base(document) { } }
     public class TextNote : TextElement { public TextNote(Document document) : base(document) { } }
-    public class TextNoteType : ElementType { public TextNoteType(Document document) : base(document) { } }
     public class FaceSplitter : Element
     {
         public FaceSplitter(Document document) : base(document) { }
@@ -337,12 +327,6 @@ namespace Autodesk.Revit.DB
     public class GraphicsStyle : Element
     {
         public GraphicsStyle(Document document) : base(document) { }
-        public GraphicsStyle(Document document, Category category, GraphicsStyleType graphicsStyleType) : this(document)
-        {
-            GraphicsStyleCategory = category;
-            GraphicsStyleType = graphicsStyleType;
-            category.graphicsStyles.Add(this);
-        }
 
         public Category GraphicsStyleCategory { get; set; }
         public GraphicsStyleType GraphicsStyleType { get; set; }
@@ -361,7 +345,6 @@ namespace Autodesk.Revit.DB
 
         public int GetNumberOfRules(RoutingPreferenceRuleGroupType groupType) => Group(groupType).Count;
         public RoutingPreferenceRule GetRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType)[index];
-        public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule) => Group(groupType).Add(rule);
         public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule, int index) => Group(groupType).Insert(Math.Min(index, Group(groupType).Count), rule);
         public void RemoveRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType).RemoveAt(index);
     }
@@ -477,7 +460,6 @@ namespace Autodesk.Revit.DB
     public static class WorksharingUtils
     {
         public static CheckoutStatus GetCheckoutStatus(Document document, ElementId elementId) => CheckoutStatus.OwnedByCurrentUser;
-        public static CheckoutStatus GetCheckoutStatus(Document document, ElementId elementId, out string owner) { owner = string.Empty; return CheckoutStatus.OwnedByCurrentUser; }
         public static ModelUpdatesStatus GetModelUpdatesStatus(Document document, ElementId elementId) => ModelUpdatesStatus.CurrentWithCentral;
         public static ICollection<ElementId> CheckoutElements(Document document, ICollection<ElementId> elementsToCheckout) => elementsToCheckout.ToList();
         public static ICollection<WorksetId> CheckoutWorksets(Document document, ICollection<WorksetId> worksetsToCheckout) => worksetsToCheckout.ToList();
@@ -604,7 +586,6 @@ namespace Autodesk.Revit.DB.Electrical
     public class TemperatureRating : Element { public TemperatureRating(Document document) : base(document) { } }
     public class InsulationMaterial : Element { public InsulationMaterial(Document document) : base(document) { } }
     public class ConductorMaterial : Element { public ConductorMaterial(Document document) : base(document) { } }
-    public class WireSize : Element { public WireSize(Document document) : base(document) { } }
 }
 
 namespace Autodesk.Revit.DB.Architecture

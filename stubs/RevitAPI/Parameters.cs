@@ -73,9 +73,6 @@ namespace Autodesk.Revit.DB
         public bool HasValue => value != null;
         public ElementId Id => (Definition as InternalDefinition)?.Id ?? ElementId.InvalidElementId;
 
-        public ForgeTypeId GetTypeId() => Definition is ExternalDefinition e ? new ForgeTypeId(e.GUID.ToString()) : new ForgeTypeId(Id.ToString());
-        public ForgeTypeId GetUnitTypeId() => new ForgeTypeId();
-
         public string AsString() => StorageType == StorageType.String ? (string)value : null;
         public int AsInteger() => StorageType == StorageType.Integer && value != null ? (int)value : 0;
         public double AsDouble() => StorageType == StorageType.Double && value != null ? (double)value : 0d;
@@ -86,8 +83,6 @@ namespace Autodesk.Revit.DB
         public bool Set(int value) => Store(StorageType.Integer, value);
         public bool Set(double value) => Store(StorageType.Double, value);
         public bool Set(ElementId value) => Store(StorageType.ElementId, value);
-
-        public bool ClearValue() { value = null; return true; }
         public bool CanBeAssociatedWithGlobalParameters() => !IsReadOnly && StorageType != StorageType.String;
 
         /// <summary>Sets the value from its display text: a number for numeric storage, the text itself for text.</summary>
@@ -128,9 +123,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Parameter> items;
         internal ParameterMap(IEnumerable<Parameter> items) { this.items = items.ToList(); }
         public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-        public bool Contains(string key) => items.Any(p => p.Definition?.Name == key);
-        public Parameter get_Item(string key) => items.FirstOrDefault(p => p.Definition?.Name == key);
         public IEnumerator<Parameter> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -14,7 +14,6 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Number { get; } = Spec("number");
         public static ForgeTypeId SheetLength { get; } = Spec("sheetLength");
         public static ForgeTypeId ReinforcementCover { get; } = Spec("reinforcementCover");
-        public static class Reference { }
 
         public static class Boolean { public static ForgeTypeId YesNo { get; } = new ForgeTypeId("autodesk.spec:spec.bool-1.0.0"); }
         public static class Int { public static ForgeTypeId Integer { get; } = new ForgeTypeId("autodesk.spec:spec.int64-2.0.0"); }

@@ -83,9 +83,6 @@ namespace Autodesk.Revit.DB
 
         public static void RegisterUpdater(IUpdater updater) => RegisterUpdater(updater, false);
         public static void RegisterUpdater(IUpdater updater, bool isOptional) => registrations.Add(new Registration { Updater = updater, IsOptional = isOptional });
-        public static void RegisterUpdater(IUpdater updater, Document document, bool isOptional) => registrations.Add(new Registration { Updater = updater, Document = document, IsOptional = isOptional });
-
-        public static bool IsUpdaterRegistered(UpdaterId id) => Find(id).Any();
         public static bool IsUpdaterRegistered(UpdaterId id, Document document) => Find(id, document).Any();
 
         public static void UnregisterUpdater(UpdaterId id) => registrations.RemoveAll(r => r.Updater.GetUpdaterId().Equals(id));
@@ -113,11 +110,6 @@ namespace Autodesk.Revit.DB
         public static void AddTrigger(UpdaterId id, ElementFilter filter, ChangeType change)
         {
             foreach (var r in Find(id)) r.Triggers.Add(Tuple.Create(filter, change));
-        }
-
-        public static void AddTrigger(UpdaterId id, Document document, ElementFilter filter, ChangeType change)
-        {
-            foreach (var r in Find(id, document)) r.Triggers.Add(Tuple.Create(filter, change));
         }
     }
 }

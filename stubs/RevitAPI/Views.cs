@@ -124,7 +124,6 @@ namespace Autodesk.Revit.DB
 
     public class SchedulableField
     {
-        public SchedulableField(ElementId parameterId, string name) { ParameterId = parameterId; this.name = name; }
         private readonly string name;
         public ElementId ParameterId { get; }
         public string GetName(Document document) => name;
@@ -151,7 +150,6 @@ namespace Autodesk.Revit.DB
 
     public class ScheduleFilter
     {
-        public ScheduleFilter(ScheduleFieldId fieldId) { FieldId = fieldId; }
         public ScheduleFieldId FieldId { get; set; }
     }
 

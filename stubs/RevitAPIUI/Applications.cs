@@ -1,8 +1,7 @@
 // Stand-in for the application classes of Revit's RevitAPIUI.dll (Autodesk.Revit.UI
 // IExternalApplication, IExternalCommand, IExternalCommandAvailability, ExternalCommandData, Result, UIControlledApplication,
 // UIApplication, UIDocument, UIView). The host starts an add-in with a UIControlledApplication made
-// for its Application and raises the UI events with Raise, which hands the handlers a UIApplication
-// as sender, as Revit does. The active document is the one the application opened last.
+// for its Application. The active document is the one the application opened last.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,8 +36,6 @@ namespace Autodesk.Revit.UI
 
     public class ExternalCommandData
     {
-        public ExternalCommandData(UIApplication application) { Application = application; }
-
         public UIApplication Application { get; set; }
     }
 
@@ -63,12 +60,6 @@ namespace Autodesk.Revit.UI
         public event EventHandler<DisplayingOptionsDialogEventArgs> DisplayingOptionsDialog;
         public event EventHandler<ViewActivatedEventArgs> ViewActivated;
         public event EventHandler<ThemeChangedEventArgs> ThemeChanged;
-
-        // The host raises the UI events; handlers get a UIApplication as sender.
-        public void Raise(DialogBoxShowingEventArgs args) => DialogBoxShowing?.Invoke(new UIApplication(application), args);
-        public void Raise(DisplayingOptionsDialogEventArgs args) => DisplayingOptionsDialog?.Invoke(new UIApplication(application), args);
-        public void Raise(ViewActivatedEventArgs args) => ViewActivated?.Invoke(new UIApplication(application), args);
-        public void Raise(ThemeChangedEventArgs args) => ThemeChanged?.Invoke(new UIApplication(application), args);
 
         /// <summary>Makes a panel on the add-ins tab of ComponentManager.Ribbon.</summary>
         public RibbonPanel CreateRibbonPanel(string panelName)

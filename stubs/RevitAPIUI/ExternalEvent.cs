@@ -13,8 +13,6 @@ namespace Autodesk.Revit.UI
         private readonly IExternalEventHandler handler;
 
         private ExternalEvent(IExternalEventHandler handler) { this.handler = handler; }
-
-        public static ExternalEvent Create(IExternalEventHandler handler) => new ExternalEvent(handler);
         public static ExternalEvent CreateJournalable(IExternalEventHandler handler) => new ExternalEvent(handler);
 
         public bool IsPending { get; private set; }

@@ -16,7 +16,6 @@ namespace Autodesk.Revit.UI
         public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent, string supportingText) => commandLinks[id] = mainContent;
 
         public TaskDialogResult Show() => TaskDialogResult.Close;
-        public static TaskDialogResult Show(string title, string mainInstruction) => TaskDialogResult.Close;
     }
 
     public enum TaskDialogCommandLinkId

@@ -18,8 +18,6 @@ namespace Autodesk.Revit.UI.Events
 {
     public class ThemeChangedEventArgs : System.EventArgs
     {
-        public ThemeChangedEventArgs(ThemeType themeChangedType) { ThemeChangedType = themeChangedType; }
-
         public ThemeType ThemeChangedType { get; }
     }
 

@@ -8,8 +8,6 @@ namespace Windows.Data.Xml.Dom
         private string _xml = string.Empty;
 
         public void LoadXml(string xml) => _xml = xml ?? string.Empty;
-
-        public string GetXml() => _xml;
     }
 }
 

@@ -57,13 +57,6 @@ namespace Autodesk.Revit.UI.Events
 
     public class ViewActivatedEventArgs : EventArgs
     {
-        public ViewActivatedEventArgs(Document document, View currentActiveView, View previousActiveView)
-        {
-            Document = document;
-            CurrentActiveView = currentActiveView;
-            PreviousActiveView = previousActiveView;
-        }
-
         public Document Document { get; }
         public View CurrentActiveView { get; }
         public View PreviousActiveView { get; }
