@@ -31,7 +31,7 @@ namespace Soap.Tests
             var doc = new Document(null, "project");
             var dash = LinePatternElement.Create(doc, new LinePattern("Dash"));
             var lines = new Category(new ElementId(BuiltInCategory.OST_Lines), "Lines");
-            doc.Settings.Categories.Add(lines);
+            doc.Settings.Categories.Insert(lines.Name, lines);
             var style = doc.Settings.Categories.NewSubcategory(lines, "Red");
             var edited = new CloudProperty { LineStyleDetails = new LineStylePropertyDetails { LineWeight = 5, LinePatternName = "Dash" } };
 

@@ -12,8 +12,6 @@ namespace Soap.Tests
     // The updaters as OnStartup registers them (RegisterUpdaters), run by a committed transaction; the licence refuses,
     // so the parameter prompts updater stops at its licence check, which the diagnostics log records. (The viewport
     // updater's Execute names a type with a WPF field, so it doesn't load on Mono.)
-    [CollectionDefinition(nameof(UpdaterTests), DisableParallelization = true)]
-    [Collection(nameof(UpdaterTests))]   // the diagnostics log is the program's one log: no other test writes beside it
     public class UpdaterTests
     {
         private static void Call(string method, UIControlledApplication application) =>
