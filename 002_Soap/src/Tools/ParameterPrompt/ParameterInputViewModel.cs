@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Input;
 using Autodesk.Revit.DB;
 using Soap.MVVM;
+using Soap.Utils;
 using static Soap.Revit.Updaters.ParameterPromptsUpdater;
 
 namespace Soap.Tools.ParameterPrompt
@@ -32,6 +33,10 @@ namespace Soap.Tools.ParameterPrompt
         /// </summary>
         private void SetParameterValues()
         {
+            // A number is typed as text: it is read into the parameter's value in its units, as its validation reads it.
+            foreach (var parameter in ParameterSettingsAndElementList.Select(x => x.GuardianParameter).Where(x => x?.GuardianList == null
+                && (x.ParameterStorageTypeEnum == Models.Enums.ParameterStorageType.Double || x.ParameterStorageTypeEnum == Models.Enums.ParameterStorageType.Integer)))
+                parameter.ConvertUnitFromString();
             var idWiseSettingAndInstances = ParameterSettingsAndElementList
                 .GroupBy(x => x.ParamSettings?.ParameterId + "_" + x.ParamSettings?.ParameterName)
                 .Select(x => new ParameterIdWiseSettingAndInstance(x.Key, x.ToList()))
