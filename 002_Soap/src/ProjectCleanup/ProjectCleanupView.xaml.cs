@@ -79,6 +79,7 @@ namespace Soap.ProjectCleanup
         {
             if (ViewModel == null) return;
             ViewModel.SelectionHandler_CurrentTab = usedTreeControl.SelectionHandler;
+            ViewModel.SelectedPropertyType = (e.NewValue as VisualHierarchy.PropertyHierarchyItem)?.PayloadAsIPropertyItem?.PropertyType;
             ViewModel.ContentSelectionChanged();
         }
     }
