@@ -1,5 +1,7 @@
-// Stand-in for LiveCharts.Wpf 0.9: axes, the window axis with its range events, and axis sections.
+// Stand-in for LiveCharts.Wpf 0.9: axes (with their labels and label formatter), the window axis with its range
+// events, and axis sections.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
@@ -15,6 +17,10 @@ namespace LiveCharts.Wpf
             nameof(MaxValue), typeof(double), typeof(Axis), new PropertyMetadata(double.NaN, OnRangePropertyChanged));
         public static readonly DependencyProperty SectionsProperty = DependencyProperty.Register(
             nameof(Sections), typeof(SectionsCollection), typeof(Axis), new PropertyMetadata(null, (d, e) => ((Axis)d).Changed?.Invoke()));
+        public static readonly DependencyProperty LabelsProperty = DependencyProperty.Register(
+            nameof(Labels), typeof(IList<string>), typeof(Axis), new PropertyMetadata(null));
+        public static readonly DependencyProperty LabelFormatterProperty = DependencyProperty.Register(
+            nameof(LabelFormatter), typeof(Func<double, string>), typeof(Axis), new PropertyMetadata(null));
 
         public Axis()
         {
@@ -39,6 +45,20 @@ namespace LiveCharts.Wpf
         {
             get => (SectionsCollection)GetValue(SectionsProperty);
             set => SetValue(SectionsProperty, value);
+        }
+
+        /// <summary>The text of each step of the axis, by index.</summary>
+        public IList<string> Labels
+        {
+            get => (IList<string>)GetValue(LabelsProperty);
+            set => SetValue(LabelsProperty, value);
+        }
+
+        /// <summary>Turns an axis value into its text.</summary>
+        public Func<double, string> LabelFormatter
+        {
+            get => (Func<double, string>)GetValue(LabelFormatterProperty);
+            set => SetValue(LabelFormatterProperty, value);
         }
 
         /// <summary>Raised when the range or the sections change, so the chart redraws.</summary>

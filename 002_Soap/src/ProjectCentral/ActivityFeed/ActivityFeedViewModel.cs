@@ -174,18 +174,20 @@ namespace Soap.ProjectCentral.ActivityFeed
         }
 
         /// <summary>
-        /// Opens the details window of the clicked activity.
+        /// Opens the details window of the clicked activity and loads its details.
         /// </summary>
         private Task ExpandActivityFeed(object parameter)
         {
             if (parameter is Models.ActivityFeed activityFeed)
             {
                 var view = new ActivityDetailsView(AssociatedWindow?.GetWindow());
-                view.DataContext = new ActivityDetailsViewModel(activityFeed, Document, ProjectInsightViewModel?.UIApplication, ProjectInsightViewModel?.InstanceId)
+                var viewModel = new ActivityDetailsViewModel(activityFeed, Document, ProjectInsightViewModel?.UIApplication, ProjectInsightViewModel?.InstanceId)
                 {
                     AssociatedWindow = view
                 };
+                view.DataContext = viewModel;
                 view.Show();
+                return viewModel.LoadDataAsync();
             }
             return Task.CompletedTask;
         }

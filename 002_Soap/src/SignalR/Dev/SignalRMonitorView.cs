@@ -18,7 +18,7 @@ namespace Soap.SignalR.Dev
             Title = "SignalR Monitor";
             Width = 600;
             Height = 400;
-            var activities = new ListBox();
+            var activities = new ListBox { DisplayMemberPath = nameof(ActivityFeed.DisplayText) };
             activities.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(SignalRMonitorViewModel.ActivityList)));
             var panel = new UniformGrid { Rows = 2 };
             panel.Children.Add(activities);
