@@ -118,6 +118,8 @@ namespace Soap.WorksetManager
             }
         }
 
+        private void ruleControl_SourceUpdated(object sender, DataTransferEventArgs e) => ViewModel?.RuleEdited();
+
         private void Window_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             // Shortcuts act only when Ctrl alone is held and the user is an administrator;

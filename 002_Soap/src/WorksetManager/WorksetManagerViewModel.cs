@@ -154,6 +154,9 @@ namespace Soap.WorksetManager
             RefreshView(nameof(Rules));
         }
 
+        /// <summary>A condition's value or comparison was edited in the rule editor: the set is saved.</summary>
+        public void RuleEdited() => isChanged = true;
+
         private void PasteWorkset()
         {
             undoStack.Push(Tuple.Create(SelectedSet, (SelectedSet.Worksets ?? new List<Worksets>()).ToList()));
