@@ -1,6 +1,7 @@
 using Soap.Models;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 
 namespace Soap.CompanySettings.ProjectsFeed
@@ -9,8 +10,12 @@ namespace Soap.CompanySettings.ProjectsFeed
     /// Saved dialog layout: window and tab view sizes plus the state of each tab.
     /// </summary>
     [Serializable]
-    public class ProjectDialogProfile
+    public class ProjectDialogProfile : INotifyPropertyChanged
     {
+        // The tab view's grid binds TabViewWidth/TabViewHeight, so a size change resizes it.
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
         public double Height { get; set; }
         public double Width { get; set; }
         public double TabViewHeight { get; set; }
