@@ -20,14 +20,6 @@ namespace Soap.SyncTrafficManager
     {
         private readonly ProjectSyncManager projectSyncManager;
         private readonly OperationTracker ot;
-        private string comment;
-        private bool compactCentral;
-        private bool saveLocalBeforeAndAfter = true;
-        private bool relinquishBorrowedElements = true;
-        private bool relinquishFamilyWorksets = true;
-        private bool relinquishProjectStandardWorksets = true;
-        private bool relinquishUserCreatedWorksets = true;
-        private bool relinquishViewWorksets = true;
 
         private SyncAndModifySettingsViewModel(ProjectSyncManager projectSyncManager, SyncInterventionMode syncInterventionMode, SyncIntent preApprovedSyncIntent,
             List<SyncOperation> othersSynchronizing, DateTime? pendingUsersWhenUtc, OperationTracker ot)
@@ -87,21 +79,8 @@ namespace Soap.SyncTrafficManager
             _ => Resources.SyncAndModifySettingsView_MultipleUsersCurrentlySynchronizing
         };
 
-        public string Comment { get => comment; set { if (comment == value) return; comment = value; OnPropertyChanged(nameof(Comment)); } }
-
-        public bool CompactCentral { get => compactCentral; set { if (compactCentral == value) return; compactCentral = value; OnPropertyChanged(nameof(CompactCentral)); } }
-
-        public bool SaveLocalBeforeAndAfter { get => saveLocalBeforeAndAfter; set { if (saveLocalBeforeAndAfter == value) return; saveLocalBeforeAndAfter = value; OnPropertyChanged(nameof(SaveLocalBeforeAndAfter)); } }
-
-        public bool RelinquishBorrowedElements { get => relinquishBorrowedElements; set { if (relinquishBorrowedElements == value) return; relinquishBorrowedElements = value; OnPropertyChanged(nameof(RelinquishBorrowedElements)); } }
-
-        public bool RelinquishFamilyWorksets { get => relinquishFamilyWorksets; set { if (relinquishFamilyWorksets == value) return; relinquishFamilyWorksets = value; OnPropertyChanged(nameof(RelinquishFamilyWorksets)); } }
-
-        public bool RelinquishProjectStandardWorksets { get => relinquishProjectStandardWorksets; set { if (relinquishProjectStandardWorksets == value) return; relinquishProjectStandardWorksets = value; OnPropertyChanged(nameof(RelinquishProjectStandardWorksets)); } }
-
-        public bool RelinquishUserCreatedWorksets { get => relinquishUserCreatedWorksets; set { if (relinquishUserCreatedWorksets == value) return; relinquishUserCreatedWorksets = value; OnPropertyChanged(nameof(RelinquishUserCreatedWorksets)); } }
-
-        public bool RelinquishViewWorksets { get => relinquishViewWorksets; set { if (relinquishViewWorksets == value) return; relinquishViewWorksets = value; OnPropertyChanged(nameof(RelinquishViewWorksets)); } }
+        /// <summary>The sync options the dialog edits: comment, compact, save local, relinquish.</summary>
+        public SynchronizeWithCentralOptionsViewModel SyncOptions { get; } = new SynchronizeWithCentralOptionsViewModel(null);
 
         public ActionRelayCommand SynchronizeCommand { get; }
 
@@ -112,25 +91,9 @@ namespace Soap.SyncTrafficManager
         /// </summary>
         private void Synchronize()
         {
-            var options = new SynchronizeWithCentralOptions
-            {
-                Comment = Comment ?? string.Empty,
-                Compact = CompactCentral,
-                SaveLocalBefore = SaveLocalBeforeAndAfter,
-                SaveLocalAfter = SaveLocalBeforeAndAfter
-            };
-            options.SetRelinquishOptions(new RelinquishOptions(false)
-            {
-                CheckedOutElements = RelinquishBorrowedElements,
-                FamilyWorksets = RelinquishFamilyWorksets,
-                StandardWorksets = RelinquishProjectStandardWorksets,
-                UserWorksets = RelinquishUserCreatedWorksets,
-                ViewWorksets = RelinquishViewWorksets
-            });
-
             ClientSyncManager.Instance.AddLog(ot, nameof(SyncAndModifySettingsViewModel), "Synchronize()");
             AttemptCloseAssociatedWindow(true);
-            projectSyncManager.StartSyncWithCentral(options);
+            projectSyncManager.StartSyncWithCentral(SyncOptions.GetSynchronizeWithCentralOptions());
         }
     }
 }
