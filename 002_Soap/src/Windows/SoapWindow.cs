@@ -195,8 +195,6 @@ namespace Soap.Windows {
         /// <summary>
         /// Centres the window on the work area of its screen (the owner's screen before it is shown).
         /// </summary>
-        public void PositionWindowToScreenCenter() => PositionWindowToScreenCenter(this);
-
         public static void PositionWindowToScreenCenter(Window window) {
             Window placed = window.IsLoaded || window.Owner == null ? window : window.Owner;
             var screen = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(placed).Handle);

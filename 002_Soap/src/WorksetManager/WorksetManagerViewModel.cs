@@ -181,7 +181,7 @@ namespace Soap.WorksetManager
         private void Fill<T>(ObservableCollection<T> collection, IEnumerable<T> items, string propertyName)
         {
             collection.Clear();
-            foreach (var item in items ?? Enumerable.Empty<T>()) collection.Add(item);
+            collection.AddRange(items);
             RefreshView(propertyName);
         }
 
