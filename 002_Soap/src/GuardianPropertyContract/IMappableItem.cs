@@ -137,7 +137,7 @@ namespace Soap.GuardianPropertyContract
         /// With ignoreCase set, numberOfMatchForIgnoreCase reports how many elements matched, so
         /// callers can tell when a match is ambiguous.
         /// </summary>
-        object GetMatchingElementFromDocument(IDocumentWrapper documentWrapper, PropertyIdentifier propertyIdentifier, bool isForDestination, bool ignoreCase, out int numberOfMatchForIgnoreCase, Soap.NewDocLoader.DocumentLevel.DocumentEntityManagerBase documentEntityManager = null, bool inScopeOnly = false);
+        object GetMatchingElementFromDocument(IDocumentWrapper documentWrapper, PropertyIdentifier propertyIdentifier, bool isForDestination, bool ignoreCase, out int numberOfMatchForIgnoreCase, Soap.NewDocLoader.DocumentLevel.DocumentEntityManagerBase documentEntityManager, bool inScopeOnly);
 
         IPropertyItem GetMatchingEntityFromDocumentLoader(PropertyIdentifier propertyIdentifier, bool ignoreCase);
 

@@ -728,7 +728,7 @@ namespace Soap.LoadIntersepter
             var workspaceGuid = Soap.Revit.Applications.RevitSessionLocal.Instance.FetchWorkspaceInfo().WorkspaceGuid;
             var wnd = ownerWindow ?? this.AssociatedWindow.GetWindow();
             await ProjectFillPatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.FillPatterns_InScope).ConfigureAwait(false);
-            await ProjectLinePatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LinePatterns_InScope, null).ConfigureAwait(false);
+            await ProjectLinePatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LinePatterns_InScope).ConfigureAwait(false);
             await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SystemFamilies_InScope, null).ConfigureAwait(false);
             await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LineStyle_InScope, null).ConfigureAwait(false);
             await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.ViewFilter_InScope, null).ConfigureAwait(false);

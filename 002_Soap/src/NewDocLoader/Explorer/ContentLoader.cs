@@ -30,20 +30,21 @@ namespace Soap.NewDocLoader.Explorer
         }
 
         /// <summary>
-        /// Creates the project-side group of every property type that has a tree group. Line
-        /// patterns, line styles and materials have none (their Soap*GroupItem classes hold only
-        /// the processing and lookup), so those groups stay empty.
+        /// Creates the project-side group of every property type.
         /// </summary>
         protected virtual void CreateGroups(PropertyExplorerContext context)
         {
             ExternalFamiliesGroupItem = new SoapExternalFamiliesGroupItem(context);
             SystemFamilyTypesGroupItem = new SoapSystemFamilyTypesGroupItem(context);
             SharedParameters = new SoapSharedParametersGroupItem(context);
+            Materials = new SoapMaterialsGroupItem(context);
+            LinePatterns = new SoapLinePatternsGroupItem(context);
             FillPatterns = new SoapFillPatternsGroupItem(context);
             ViewTemplates = new SoapViewTemplateGroupItem(context);
             ViewFilters = new SoapViewFilterGroupItem(context);
             LoadClassifications = new SoapLoadClassificationGroupItem(context);
             Subcategories = new SoapSubcategoriesGroupItem(context);
+            LineStyles = new SoapLineStyleGroupItem(context);
         }
 
         public override string Name => Caption;

@@ -156,7 +156,7 @@ namespace Soap.NewDocLoader.Explorer
 
             if (InvocationContext.Should_OnInit_SetMappingForRenumberedDuplicateFamilies(Context.GuardianContext, this))
             {
-                SetMappingForRenumberedDuplicateFamilies();
+                (PropertyTreeRoot.ExternalFamiliesGroupItem as SoapExternalFamiliesGroupItem)?.SetIncomingRevitIncrementedFamilyMappingToItsPotentialOriginal(this, x => x.IsNewlyAddedItem);
             }
 
             if (InvocationContext.Should_OnInit_SetunusedToOneTimeRemoval(Context.GuardianContext))
@@ -166,25 +166,6 @@ namespace Soap.NewDocLoader.Explorer
 
             RefreshVisibilityProperties();
             PerformSummaryCounts();
-        }
-
-        /// <summary>
-        /// An incoming family whose name is that of a project family plus a trailing number (the
-        /// copy Revit makes of a family loaded twice) gets a one-time mapping onto that family.
-        /// </summary>
-        private void SetMappingForRenumberedDuplicateFamilies()
-        {
-            var families = GetExternalFamiliesEntities(false).Where(x => x.UPI != null && !x.UPI.IsFamilySymbol).ToList();
-            foreach (var family in families.Where(x => x.IsNewlyAddedItem && !x.IsMapped))
-            {
-                var split = SoapExternalFamiliesGroupItem.SplitRenumeredFamilyIfMatch(family.Name, false, false);
-                var original = split == null ? null : DEM.GetAllPropertyItems(false)
-                    .FirstOrDefault(x => x.PropertyType == PropertyType.ExternalFamily && x.UPI != null && !x.UPI.IsFamilySymbol && x != family && string.Equals(x.Name, split.Item1));
-                if (original != null)
-                {
-                    family.CreateMappingTo(this, original.UPI.AsPropertyIdentifierWithItemElementId(), true);
-                }
-            }
         }
 
         /// <summary>

@@ -1067,36 +1067,36 @@ namespace Soap.NewDocLoader.Explorer
 			var dem = DEM;
 			List<IPropertyItem> entities = new List<IPropertyItem>();
 			// Candidates from every bucket are concatenated in this fixed order. Duplicates across
-			// buckets are not removed; a bucket the tree does not hold adds none.
-			var entities2 = PropertyTreeRoot.ExternalFamiliesGroupItem?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			// buckets are not removed.
+			var entities2 = PropertyTreeRoot.ExternalFamiliesGroupItem.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.SystemFamilyTypesGroupItem?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.SystemFamilyTypesGroupItem.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.ViewFilters?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.ViewFilters.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.LoadClassifications?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.LoadClassifications.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.ViewTemplates?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.ViewTemplates.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
 
-			entities2 = PropertyTreeRoot.FillPatterns?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.FillPatterns.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.LinePatterns?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.LinePatterns.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.Materials?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.Materials.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.Subcategories?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.Subcategories.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
-			entities2 = PropertyTreeRoot.LineStyles?.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess) ?? new List<IPropertyItem>();
+			entities2 = PropertyTreeRoot.LineStyles.GetEntitiesForMainDocumentLevelRenameAcrossBuckets(dem, propertyTypesToReassess);
 			entities.AddRange(entities2);
 
 			return entities;

@@ -297,7 +297,7 @@ namespace Soap.NewDocLoader.Processor
                                 SetProgress(null, null, null, null, levelString + Soap.Properties.Resources.GuardianProjectProcessingManager_Loading_Changes, 85);
                                 try
                                 {
-                                    family = famDoc.LoadFamily(ownerDocument, new Soap.RevitKnowledgebase.FamilyLoadOptions()) as Family;
+                                    family = famDoc.LoadFamily(ownerDocument, new FamilyLoadOptions()) as Family;
                                 }
                                 catch (Exception ex)
                                 {
