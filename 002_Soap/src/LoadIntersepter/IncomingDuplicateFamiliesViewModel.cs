@@ -442,7 +442,7 @@ namespace Soap.LoadIntersepter {
 			=> PropertyHierarchyItem.CollapseItems(SelectedElements);
 
 		protected void ExpandAll()
-			=> PropertyHierarchyItem.ExpandAll(VisualTree, false);
+			=> PropertyHierarchyItem.ExpandAll(VisualTree);
 
 		protected void CollapseAll()
 			=> PropertyHierarchyItem.CollapseAll(VisualTree);

@@ -61,7 +61,7 @@ namespace Soap.LoadIntersepter
         private ActionRelayCommand ContextMenuGearCollapseAllCommand { get; }
         private void ContextMenuGearExpandAll()
         {
-            PropertyHierarchyItem.ExpandAll(ViewModel.VisualTree, false);
+            PropertyHierarchyItem.ExpandAll(ViewModel.VisualTree);
         }
         private void ContextMenuGearCollapseAll()
         {

@@ -729,10 +729,10 @@ namespace Soap.LoadIntersepter
             var wnd = ownerWindow ?? this.AssociatedWindow.GetWindow();
             await ProjectFillPatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.FillPatterns_InScope).ConfigureAwait(false);
             await ProjectLinePatternViewModel.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LinePatterns_InScope).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SystemFamilies_InScope, null).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LineStyle_InScope, null).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.ViewFilter_InScope, null).ConfigureAwait(false);
-            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SharedParameter_InScope, null).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SystemFamilies_InScope).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.LineStyle_InScope).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.ViewFilter_InScope).ConfigureAwait(false);
+            await GuardianPropertyOperations.PopulateSyncInfoForAllElementsAsync(this.SyncDataProvider, this.Context.DocumentEntityManager.SharedParameter_InScope).ConfigureAwait(false);
         }
 
         public override void HandleViewClosing()

@@ -33,7 +33,7 @@ namespace Soap.NewDocLoader.Entity
             AssociatedView = associatedWindow;
         }
 
-        public static async Task PopulateSyncInfoForAllElementsAsync(ISyncDataProvider SyncDataProvider, IEnumerable<IPropertyItem> allPropertyItemList, Soap.Models.SyncedCloudPropertyState SyncedCloudPropertyState)
+        public static async Task PopulateSyncInfoForAllElementsAsync(ISyncDataProvider SyncDataProvider, IEnumerable<IPropertyItem> allPropertyItemList, Soap.Models.SyncedCloudPropertyState SyncedCloudPropertyState = null)
         {
             if (allPropertyItemList?.Any() ?? false)
             {
