@@ -1,46 +1,63 @@
-using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Rest;
-using Soap;
+using Soap.Models;
 using Xunit;
 
 namespace Soap.Tests
 {
+    // The back-end client over a loopback: an operation's request and answer, its routes, and the back end refusing
+    // a call (the client throws HttpOperationException with the status and body).
     public class SoapProdApiAppTests
     {
-        /// <summary>Answers every request itself and keeps the last one.</summary>
-        private class LoopbackHandler : DelegatingHandler
-        {
-            public HttpRequestMessage Request;
-            public string RequestBody;
-
-            protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-            {
-                Request = request;
-                RequestBody = request.Content == null ? null : await request.Content.ReadAsStringAsync();
-                return new HttpResponseMessage(HttpStatusCode.OK)
-                {
-                    Content = new StringContent("\"{\\\\rtf1 hello}\"", Encoding.UTF8, "application/json")
-                };
-            }
-        }
-
         [Fact]
         public async Task GetRTFMessageFromGUIDAsync_posts_the_guid_and_reads_the_message()
         {
-            var handler = new LoopbackHandler();
-            var client = new SoapProdApiApp(new Uri("http://localhost/"), new BasicAuthenticationCredentials(), handler);
+            var loopback = new Loopback();
+            loopback.Answers["GetRTFMessageFromGUID"] = _ => "\"{\\\\rtf1 hello}\"";
 
-            var message = await client.GetRTFMessageFromGUIDAsync("lic-1", "msg-2");
+            var message = await loopback.Client.GetRTFMessageFromGUIDAsync("lic-1", "msg-2");
 
-            Assert.Equal(HttpMethod.Post, handler.Request.Method);
-            Assert.Equal("http://localhost/api/Company/GetRTFMessageFromGUID/lic-1", handler.Request.RequestUri.ToString());
-            Assert.Equal("\"msg-2\"", handler.RequestBody);
+            var request = loopback.Requests.Single();
+            Assert.Equal(HttpMethod.Post, request.Request.Method);
+            Assert.Equal("http://localhost/api/Company/GetRTFMessageFromGUID/lic-1", request.Request.RequestUri.ToString());
+            Assert.Equal("\"msg-2\"", request.Body);
             Assert.Equal("{\\rtf1 hello}", message);
+        }
+
+        [Fact]
+        public async Task Added_operations_go_to_the_controller_of_their_siblings()
+        {
+            var loopback = new Loopback();
+
+            await loopback.Client.ActivateProjectsByCookieAsync("lic-1", new RequestOptionUserNameAndProjectCookies("me", new[] { "c1" }));
+            await loopback.Client.RefreshCompanyInfoAsync("lic-1");
+            await loopback.Client.GetServerUTCTimeAsync();
+
+            Assert.Equal(new[] { "http://localhost/api/ProjectLookup/ActivateProjectsByCookie/lic-1",
+                "http://localhost/api/Company/RefreshCompanyInfo/lic-1", "http://localhost/api/GetServerUTCTime" },
+                loopback.Requests.Select(x => x.Request.RequestUri.ToString()));
+        }
+
+        [Fact]
+        public async Task AServerErrorThrowsWithTheStatusAndBody()
+        {
+            var loopback = new Loopback { Status = HttpStatusCode.InternalServerError };
+            loopback.Answers["GetRTFMessageFromGUID"] = _ => "server failed";
+
+            var error = await Assert.ThrowsAsync<HttpOperationException>(() => loopback.Client.GetRTFMessageFromGUIDAsync("lic-1", "msg-2"));
+
+            Assert.Equal(HttpStatusCode.InternalServerError, error.Response.StatusCode);
+            Assert.Equal("server failed", error.Response.Content);
+        }
+
+        [Fact]
+        public async Task CreatedIsNoAnswerToAMessageRequest()
+        {
+            await Assert.ThrowsAsync<HttpOperationException>(
+                () => new Loopback { Status = HttpStatusCode.Created }.Client.GetRTFMessageFromGUIDAsync("lic-1", "msg-2"));
         }
     }
 }
