@@ -746,11 +746,6 @@ namespace Soap.Utils
             return null;
         }
 
-        public static string GetLabelFor(BuiltInCategory categoryId)
-        {
-            return GetCategoryName((long)categoryId);
-        }
-
         public static string GetLabelFor(this Document document, BuiltInCategory builtInCategory)
         {
             return GetCategoryName((long)builtInCategory, document);
@@ -917,14 +912,6 @@ namespace Soap.Utils
             }
 
             return null;
-        }
-
-        /// <summary>
-        /// The Revit document of a document wrapper held untyped; none for anything else.
-        /// </summary>
-        public static Document GetRevitDocument(this object documentWrapper)
-        {
-            return (documentWrapper as IDocumentWrapper)?.GetRevitDocument();
         }
 
         /// <summary>
@@ -1552,7 +1539,7 @@ namespace Soap.Utils
             return document.Title;
         }
 
-        public static bool IsValidRevitName(this string name, PropertyType? propertyType = null, bool isBuiltInCategory = false)
+        public static bool IsValidRevitName(this string name, PropertyType? propertyType, bool isBuiltInCategory = false)
         {
             if (!string.IsNullOrEmpty(name))
             {
