@@ -53,6 +53,10 @@ namespace Soap
             Credentials.InitializeServiceClient(this);
         }
 
+        private static string ControllerOf(string operationName) =>
+            Regex.IsMatch(operationName, "By(Project)?Cookies?(V[0-9]+)?$") ? "ProjectLookup/"
+            : operationName.Contains("Compan") || operationName == "GetBasicCacheData" ? "Company/" : string.Empty;
+
         /// <summary>
         /// Shared pipeline of the operations in SoapProdApiApp.Operations.cs: the route names the
         /// controller of the operation's first-commit siblings (ControllerOf), the licence GUID is
@@ -60,10 +64,6 @@ namespace Soap
         /// (nulls left out), the model parameter is the JSON body. Only a 200 is accepted; with
         /// readBody its body is deserialized, else the response content is left to the caller.
         /// </summary>
-        private static string ControllerOf(string operationName) =>
-            Regex.IsMatch(operationName, "By(Project)?Cookies?(V[0-9]+)?$") ? "ProjectLookup/"
-            : operationName.Contains("Compan") || operationName == "GetBasicCacheData" ? "Company/" : string.Empty;
-
         private async Task<HttpOperationResponse<T>> SendOperationAsync<T>(string method, string operationName, string licenseGuidName, string licenseGuid, IDictionary<string, object> query, object body, bool readBody, Dictionary<string, List<string>> customHeaders, CancellationToken cancellationToken)
         {
             if (licenseGuidName != null && licenseGuid == null)

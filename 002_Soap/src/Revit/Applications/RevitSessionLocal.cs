@@ -47,7 +47,7 @@ namespace Soap.Revit.Applications
 
         /// <summary>A company admin administers every project; a project admin those whose admin emails hold theirs.</summary>
         public bool HasAdminPriviledgesForThisProject(string projectGuid) => SoapApplication.LicenseInfo?.IsAdminLogged == true
-            || SoapApplication.LicenseInfo?.IsProjectAdminLogged == true && SessionLightCache.Instance.GetProjectInfoIfOpen(projectGuid)?.ProjectAdminEmails?.Contains(SoapApplication.LicenseInfo.UserEmail) == true;
+            || SoapApplication.LicenseInfo?.IsProjectAdminLogged == true && SessionLightCache.Instance.GetProjectInfoIfOpen(projectGuid)?.IsLoggedInUserAdminInProject == true;
 
         private string GetCookie(Document document)
         {
