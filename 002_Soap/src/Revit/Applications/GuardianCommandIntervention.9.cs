@@ -287,7 +287,7 @@ namespace Soap.Revit.Applications
                         // let Pinned Check go ahead if :
                         // 1. Non-Admin user is unpinning
                         // 2. Admin selected experience for "Simulate Admin Behavior" setting.
-                        var isProtectedPinFound = ids?.Select(x => PinExtensibleStorageHelper.GetProtectedPinInfoObject(x))?.Any(x => x != null) ?? false;
+                        var isProtectedPinFound = ids?.Select(x => x.GetProtectedPinInfoObject())?.Any(x => x != null) ?? false;
                         retVal = GuardianCommandIntervention.Instance.ProcessUnpinCommand(document,
                             ids, InterventionSettings, PostableCommand, MasterPostableCommandSetting, isProtectedPinFound, false);
                         // The cancelled command is logged only when a protected pin actually
