@@ -29,7 +29,6 @@ namespace Soap.Revit.Applications
         private readonly ConcurrentDictionary<string, HashSet<long>> newElements = new ConcurrentDictionary<string, HashSet<long>>();
         private readonly ConcurrentDictionary<string, string> multiCookieJsons = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, string> accCurrentPaths = new ConcurrentDictionary<string, string>();
-        private readonly ConcurrentDictionary<string, object> paramSelections = new ConcurrentDictionary<string, object>();
         private readonly ConcurrentDictionary<Document, string> documentCookies = new ConcurrentDictionary<Document, string>();
 
         public UserSession UserSession { get; set; } = new UserSession();
@@ -165,12 +164,6 @@ namespace Soap.Revit.Applications
             => warnings.TryGetValue(projectCookie ?? string.Empty, out var list) ? list : new List<WarningInfo>();
         #endregion
 
-        public void SetParamSelectionForDocument(Document document, string projectGuid = null, object paramPromptSelection = null)
-        {
-            var cookie = projectGuid ?? GetCookie(document);
-            if (!string.IsNullOrEmpty(cookie)) paramSelections[cookie] = paramPromptSelection;
-        }
-
         public string GetMultiCookieJson(string uniqueId) => multiCookieJsons.TryGetValue(uniqueId ?? string.Empty, out var json) ? json : null;
 
         public void SetMultiCookieJson(string uniqueId, string json)
@@ -193,7 +186,6 @@ namespace Soap.Revit.Applications
             elementWorksets.TryRemove(projectCookie, out _);
             warnings.TryRemove(projectCookie, out _);
             newElements.TryRemove(projectCookie, out _);
-            paramSelections.TryRemove(projectCookie, out _);
             accCurrentPaths.TryRemove(projectCookie, out _);
             ElementsForPinProtection.RemoveList(projectCookie);
             foreach (var document in documentCookies.Where(x => x.Value == projectCookie).Select(x => x.Key).ToList()) documentCookies.TryRemove(document, out _);

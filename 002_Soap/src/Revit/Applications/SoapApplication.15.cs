@@ -343,11 +343,6 @@ namespace Soap.Revit.Applications
         private static void LoadParameterPromptSettings(Document document, string projectGuid)
         {
             var paramSetting = Tools.ParameterPrompt.ParameterPromptExtensibleStorage.GetParameterSelectionSettings(document);
-
-            if (paramSetting != null)
-            {
-                RevitSessionLocal.Instance.SetParamSelectionForDocument(document, projectGuid, paramSetting.ParameterList);
-            }
         }
 
         /// <summary>

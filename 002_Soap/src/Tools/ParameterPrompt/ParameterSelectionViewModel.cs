@@ -242,15 +242,10 @@ namespace Soap.Tools.ParameterPrompt
             var dirtyParamsToSave = dirtyParams?.Union(dirtyParams_2 ?? new List<ParameterSelectionItem>()).ToList();
             if (dirtyParamsToSave != null && dirtyParamsToSave.Any())
             {
-                // Stored settings are written, and the session copy refreshed, only when at least
-                // one item changed the schema.
+                // Stored settings are written only when at least one item changed the schema.
                 if (UpdateParameterPromptSelectionSchmeForDirtyItems(documentSelectionSettings, dirtyParamsToSave))
                 {
                     ParameterPromptExtensibleStorage.SetOrCreateDocumentParameterDataStore(Document, documentSelectionSettings);
-
-                    // The session copy is refreshed after the document store, so both hold the
-                    // same parameter list.
-                    RevitSessionLocal.Instance.SetParamSelectionForDocument(Document, paramPromptSelection: documentSelectionSettings.ParameterList );
                 }
             }
 
