@@ -1187,7 +1187,7 @@ namespace Soap.CompanySettings
                         if (RevitUtils.IsCalloutView(element))
                             HasDependentCalloutView = true;
 
-                        var elementInformation = RelatedElementInfo.Create(document, element, true);
+                        var elementInformation = RelatedElementInfo.Create(document, element);
 
                         string parentCaption = elementInformation.GroupCaption;
                         string childCaption = elementInformation.DataCaption;

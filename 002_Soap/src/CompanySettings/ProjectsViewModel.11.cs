@@ -398,7 +398,7 @@ namespace Soap.CompanySettings
 							CurrentOpenProject = SoapApplication.RegisterAsANewProject(workspaceInfo, document, registrationSettings, CurrentProjectDocInfo, false, "-", false, true);
 							// The cookie is written to the document after RegisterAsANewProject,
 							// so it uses the project info of the newly registered project.
-							MappingHelper.SetOrGenerateSoapDocumentCookie(document, true, CurrentOpenProjectInfo.ProjectCookieGuid);
+							document.SetOrGenerateSoapDocumentCookie(true, CurrentOpenProjectInfo.ProjectCookieGuid);
 							RevitSessionLocal.Instance.UserSession.AddProjectSession(SoapApplication.LicenseInfo.CompanyId, CurrentOpenProjectInfo.ProjectCookieGuid);
 						}
 					}

@@ -274,7 +274,7 @@ namespace Soap.CompanySettings
         /// </summary>
         private static void RecalculateProjectGroupsCount(ProjectsViewModel viewModel)
         {
-            foreach (var tab in viewModel?.Tabs?.ToList() ?? new List<ProjectsFeed.ProjectsTabViewModel>())
+            foreach (var tab in viewModel?.Tabs ?? Enumerable.Empty<ProjectsFeed.ProjectsTabViewModel>())
             {
                 foreach (var feed in tab.MasterProjectsFeedInfo?.Where(x => x.ProjectFeedTypeEnum == MelreNix.Model.ProjectFeedType.ProjectGroup) ?? Enumerable.Empty<ProjectFeedInfo>())
                 {

@@ -12,8 +12,8 @@ using Soap.Utils;
 namespace Soap.License
 {
     /// <summary>
-    /// The signed-in user's licence as the add-in holds it. IsAuthorized, IsInPeriod and the admin
-    /// flags are set only from the licence service's answer; without an answer they stay false.
+    /// The signed-in user's licence as the add-in holds it. IsAuthorized and IsInPeriod are set
+    /// only from the licence service's answer; without an answer they stay false.
     /// </summary>
     public class LicenseInfo
     {

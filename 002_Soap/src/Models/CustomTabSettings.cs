@@ -571,12 +571,6 @@ namespace Soap.Models
             // CreatedDate and ModifiedDate stay null.
             return newCustomTabSetting.Clone();
         }
-        /// <summary>A new private tab of this tab's kind, with its sorting and default filters.</summary>
-        public CustomTabSettings CreateJuniorTab(string name, int orderNumber)
-        {
-            return NewWithClone(CustomTabType, name, orderNumber, null, null, true, Sorts?.ToList(), Filter);
-        }
-
         public static CustomTabSettings NewWithClone(CustomTabType tabType, string name, int newOrderNumber, string searchText, string code, bool isPrivate, List<OrderDirection> sortDirections, ProjectFilter projectFilter)
         {
             var userName = CustomTabSettingAdapter.UserName;

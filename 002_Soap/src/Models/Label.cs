@@ -15,13 +15,13 @@ namespace Soap.Models
     public class Label : NotifyPropertyBase
     {
         #region Custom Properties
-        /// <summary>
-        /// Gets the display name for the label. Falls back to the name.
-        /// </summary>
         /// <summary>The label's text as a category lists its values: its name.</summary>
         [JsonIgnore]
         public string DescriptionWithTrackerOrIndex => Name;
 
+        /// <summary>
+        /// Gets the display name for the label. Falls back to the name.
+        /// </summary>
         [JsonIgnore]
         public string DisplayName 
         { 

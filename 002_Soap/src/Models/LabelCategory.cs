@@ -174,9 +174,9 @@ namespace Soap.Models
             }
         }
         [JsonIgnore]
-        public string CreatedDateFriendly => CreatedDate is null ? string.Empty : DateTimeUtilsLocale.GetUserFriendlyDateAndTime(CreatedDate.Value, true);
+        public string CreatedDateFriendly => CreatedDate is null ? string.Empty : DateTimeUtils.GetUserFriendlyDate(date: CreatedDate.Value, includeTime: true);
         [JsonIgnore]
-        public string ModifiedDateFriendly => ModifiedDate is null ? string.Empty : DateTimeUtilsLocale.GetUserFriendlyDateAndTime(ModifiedDate.Value, true);
+        public string ModifiedDateFriendly => ModifiedDate is null ? string.Empty : DateTimeUtils.GetUserFriendlyDate(date: ModifiedDate.Value, includeTime: true);
 
         /// <summary>
         /// The items are shared Label instances plus MoreLabel placeholders, so code that reads

@@ -161,17 +161,6 @@ namespace Soap.Models
             }
         }
         /// <summary>
-        /// 0 unless this entry is a single project with a lookup id set.
-        /// </summary>
-        /// <summary>The entry's identity across feeds: its group's guid and its project's guid.</summary>
-        [JsonIgnore]
-        public string CompositeGuid => $"{ProjectGroup?.GroupGuid}|{Project?.ProjectCookieGuid}";
-
-        /// <summary>The id of the feed entry: the project's for a project, the group's for a group.</summary>
-        [JsonIgnore]
-        public int Id => ProjectFeedTypeEnum == ProjectFeedType.Project ? ProjectIdIndividual : GroupId;
-
-        /// <summary>
         /// Whether the other entry is the same project or group by kind, company and name, and by
         /// guid when asked (a group not yet saved has none).
         /// </summary>
@@ -185,6 +174,9 @@ namespace Soap.Models
                 && (!compareGuid || (string.Equals(GroupGuid, other.GroupGuid) && string.Equals(ProjectGuidIndividual, other.ProjectGuidIndividual)));
         }
 
+        /// <summary>
+        /// 0 unless this entry is a single project with a lookup id set.
+        /// </summary>
         [JsonIgnore]
         public int ProjectIdIndividual
         {

@@ -1395,12 +1395,7 @@ public class ProjectInfo : NotifyPropertyBase
     /// Whether the signed-in user is an administrator of this project, as a project admin must be
     /// to act on its model.
     /// </summary>
-    public bool CheckRoleForModelAction()
-    {
-        var email = SoapApplication.LicenseInfo?.UserEmail;
-        return !string.IsNullOrEmpty(email)
-            && (ProjectSettingsAbstract?.Administrators?.Any(admin => string.Equals(admin.Email, email, StringComparison.OrdinalIgnoreCase)) ?? false);
-    }
+    public bool CheckRoleForModelAction() => IsLoggedInUserAdminInProject;
 
     /// <summary>The filter column that lets archived projects in: true for an archived project.</summary>
     [JsonIgnore]

@@ -1,6 +1,6 @@
-using System.Linq;
-using System.Collections.Generic;
 /**********************************************************************************************************************/
+using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Soap.CustomEqualityComparison;
 using Soap.CustomEqualityComparison.Attributes;

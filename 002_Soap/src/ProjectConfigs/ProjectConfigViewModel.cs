@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Soap.CompanySettings;
 using Soap.Mapping;
-using Soap.MessageDialogs;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Revit.Applications;
@@ -73,7 +72,7 @@ namespace Soap.ProjectConfigs
             var selected = SelectedProjectConfig;
             if (selected == null || _dirtyProjectConfigs.Contains(selected) || string.IsNullOrEmpty(selected.ProjectConfigGuid))
                 return;
-            var latest = await MelreNixAppHelper.Instance.GetProjectConfigAsync(selected.ProjectConfigGuid).ConfigureAwait(false);
+            var latest = await MelreNixAppHelper.Instance.GetUpdatedProjectConfigAsync(selected.ProjectConfigGuid, selected.ModifiedDateUtc).ConfigureAwait(false);
             if (latest != null && latest.ModifiedDateUtc > selected.ModifiedDateUtc)
             {
                 await UIUtils.UIDispatcher.InvokeAsync(() => selected.Acquire(latest));
@@ -116,7 +115,8 @@ namespace Soap.ProjectConfigs
             if (_currentProjectInfo == null || SelectedProjectConfig == null ||
                 string.Equals(_currentProjectInfo.ProjectConfigGuid, SelectedProjectConfig.ProjectConfigGuid))
                 return false;
-            return MessageDialog.ShowYesNoCancelDialog($"{_currentProjectInfo.ProjectName}: {SelectedProjectConfig.Name}?", MessageDialogStyle.Question);
+            var choice = ChangeSelectionDialog.ShowChangeSelectionDialog(AssociatedWindow?.GetWindow(), ChangeSelectionDialogType.ForProjectConfig);
+            return choice == null ? null : choice == ChangeSelectionAction.ChangeToSelected;
         }
 
         /// <summary>

@@ -170,9 +170,6 @@ namespace Soap.SessionCaching
             return GetProjectInfoAsync(projectCookie, addToOpenProjects, callerName).ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
-        /// <summary>The form that names the calling flow; the project is added to the open ones.</summary>
-        public ProjectInfo GetProjectInfo(string projectCookie, string operationFlow) => GetProjectInfo(projectCookie, true, operationFlow);
-
         /// <summary>
         /// Gets the project information asynchronous.
         /// Won't fail if called from project closed document handler and it is not in cache.

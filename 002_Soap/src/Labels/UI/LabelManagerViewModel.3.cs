@@ -165,7 +165,7 @@ namespace Soap.Labels.UI
 
                         foreach (var item in AllProjectLabelCategoryList )
                         {
-                            item.InitializeVisibleValues(item.LabelDisplayLimit);
+                            item.InitializeVisibleValues();
                         }
 
                         NonSharedLinkedLabelCategoryListForLabelView = new ObservableCollection<LabelCategory>(
@@ -402,7 +402,7 @@ namespace Soap.Labels.UI
                     newLabelCategory.Labels = new List<Label>();
                     newLabelCategory.LabelsStringValues = new List<string>();
                     newLabelCategory.IsSharedParameter = !string.IsNullOrEmpty(newLabelCategory.SharedParameterGuid);
-                    newLabelCategory.InitializeVisibleValues(newLabelCategory.LabelDisplayLimit);
+                    newLabelCategory.InitializeVisibleValues();
                     newLabelCategory.PropertyChanged += ProjectLabelCategory_PropertyChanged;
                     // The category is added to the helper's shared list and also to the bound
                     // collection below, so that both stay consistent.

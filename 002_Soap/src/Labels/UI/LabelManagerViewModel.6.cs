@@ -180,7 +180,7 @@ namespace Soap.Labels.UI
 
 			   foreach (var category in this.AllProjectLabelCategoryList)
 			   {
-				   category.InitializeVisibleValues(category.LabelDisplayLimit);
+				   category.InitializeVisibleValues();
 			   }
 		   }), DispatcherPriority.Background);
 
@@ -362,7 +362,7 @@ namespace Soap.Labels.UI
 
 				foreach (var category in this.AllProjectLabelCategoryList)
 				{
-					category.InitializeVisibleValues(category.LabelDisplayLimit);
+					category.InitializeVisibleValues();
 				}
 			}
 		}
