@@ -41,30 +41,10 @@ namespace Soap.CompanySettings
     public partial class GuardianInterventionView : SoapWindow
     {
         private readonly double defaultMinWidth;
-        // Extra width given to the rich-text message when the window is fitted to it.
-        private readonly double rtfViewWidthOffset;
         private Screen screen;
         bool isHeightCalibrated = false;
         bool isWidthCalibrated = false;
 
-
-        /// <summary>
-        /// A dialog owned by Revit whose rich-text message gets rtfViewWidthOffset more width.
-        /// </summary>
-        public GuardianInterventionView(object dataContext, double? rtfViewWidth, double rtfViewWidthOffset) : this(null, rtfViewWidth)
-        {
-            this.rtfViewWidthOffset = rtfViewWidthOffset;
-            if (dataContext != null)
-                DataContext = dataContext;
-        }
-
-        /// <summary>
-        /// A dialog owned by Revit with a fixed height.
-        /// </summary>
-        public GuardianInterventionView(double height) : this(null)
-        {
-            Height = height;
-        }
 
         public GuardianInterventionView(Window parentWindow = null, double? width = null,double topOffset = 0) : 
             base(parentWindow, false, true, false, false, false,false, true)
@@ -326,7 +306,7 @@ namespace Soap.CompanySettings
             // Window width is its current width with the label's actual width replaced by the
             // message's extent width; e.g. Width 450, label 400, extent 700 gives 750 before
             // clamping.
-            double width = Width - RTBLabel.ActualWidth + extentWidth + rtfViewWidthOffset;
+            double width = Width - RTBLabel.ActualWidth + extentWidth;
             // Clamp to the screen's working area minus a 50 px margin, scaled by the device-to-DIP
             // factor, so the dialog never outgrows the monitor it opens on.
             if ((screen.WorkingArea.Width - margin) * dpi < width)

@@ -7,11 +7,6 @@ namespace Soap.License
     /// <summary>The licence as the sign-in window shows it.</summary>
     public class LicenseViewModel : ViewModelBase
     {
-        /// <summary>The view model of the signed-in user's licence.</summary>
-        public LicenseViewModel() : this(Revit.Applications.SoapApplication.LicenseInfo)
-        {
-        }
-
         public LicenseViewModel(LicenseInfo licenseInfo)
         {
             LicenseInfo = licenseInfo;

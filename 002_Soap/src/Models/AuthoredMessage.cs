@@ -70,7 +70,7 @@ namespace Soap.Models
 
         [JsonProperty(PropertyName = "Title")]
         public string Title { get; set; }
-    
+
         /// <summary>Takes every value of another copy of this message, as an edit of it arrives.</summary>
         public void Acquire(AuthoredMessage other)
         {

@@ -57,7 +57,7 @@ namespace Soap.Models
 
         [JsonIgnore]
         public bool IsProjectAdmin => IsProjectAdminValue;
-    
+
         /// <summary>The admin roles by RoleValue: company admin 0 and, when asked, project admin 1.</summary>
         public static Dictionary<int, string> GetAdminRoleList(bool includeProjectAdmin)
         {

@@ -4,9 +4,7 @@ using Newtonsoft.Json;
 
 namespace Soap.Models
 {
-    /// <summary>
-    /// The rule list of a file type protection setup.
-    /// </summary>
+    /// <summary>The path rules of one file kind's opening protection.</summary>
     [Serializable]
     public class FileTypeRules
     {

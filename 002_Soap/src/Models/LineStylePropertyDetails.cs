@@ -22,12 +22,6 @@ namespace Soap.Models
     [Serializable]
     public class LineStylePropertyDetails : NotifyPropertyBase
     {
-        /// <summary>Whether the style's category id is one of Revit's built-in categories.</summary>
-        public bool IsValidBuiltInCategory()
-        {
-            return BuiltInCategoryId.HasValue && Enum.IsDefined(typeof(Autodesk.Revit.DB.BuiltInCategory), (int)BuiltInCategoryId.Value);
-        }
-
         private string _linePatternName;
         public string LinePatternName
         {

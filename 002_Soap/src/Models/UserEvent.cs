@@ -92,26 +92,26 @@ namespace Soap.Models
           case "Guide":
           case "Hilfestellung":
           case "Guía":
-            return (int)Mapping.InterventionModeType.Guide;
+            return (int)Utils.ModeType.Guide;
 
           case "Monitor":
           case "Überwachen":
           case "Monitorer":
           case "Monitoree":
-            return (int)Mapping.InterventionModeType.Monitor;
+            return (int)Utils.ModeType.Monitor;
           
 
           case "Prevent":
           case "Empêche":
           case "Verhindern":
           case "Prevenir":
-            return (int)Mapping.InterventionModeType.Prevent;
+            return (int)Utils.ModeType.Prevent;
 
           // An unrecognised or null dialog value counts as Monitor. InfoDialogValueLocalized
           // instead passes such a value through unchanged, so a record can report Monitor mode
           // while showing some other text.
           default:
-            return (int)Mapping.InterventionModeType.Monitor;
+            return (int)Utils.ModeType.Monitor;
         }
       }
     }
