@@ -145,7 +145,9 @@ namespace Soap.Revit.Updaters
                 {
                     PropertyName = paramSettings?.ParameterName ?? parameter?.Definition?.Name,
                     ParameterStorageType = (int)storageType,
-                    ControlType = (int)GuardianParameterHelper.GetControlTypeBasedOnDataType(storageType)
+                    ControlType = (int)GuardianParameterHelper.GetControlTypeBasedOnDataType(storageType),
+                    SpecTypeIdString = parameter?.Definition?.GetDataType()?.TypeId,
+                    RevitDocument = document
                 };
             }
 

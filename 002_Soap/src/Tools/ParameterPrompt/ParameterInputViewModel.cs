@@ -37,6 +37,9 @@ namespace Soap.Tools.ParameterPrompt
             foreach (var parameter in ParameterSettingsAndElementList.Select(x => x.GuardianParameter).Where(x => x?.GuardianList == null
                 && (x.ParameterStorageTypeEnum == Models.Enums.ParameterStorageType.Double || x.ParameterStorageTypeEnum == Models.Enums.ParameterStorageType.Integer)))
                 parameter.ConvertUnitFromString();
+            // A Yes/No check box is written as 1 or 0, the value its control type reads.
+            foreach (var parameter in ParameterSettingsAndElementList.Select(x => x.GuardianParameter).Where(x => x?.ControlTypeEnum == Models.Enums.ParameterControlType.CustomCheckBox))
+                parameter.LongValue = parameter.BooleanValue == true ? 1 : 0;
             var idWiseSettingAndInstances = ParameterSettingsAndElementList
                 .GroupBy(x => x.ParamSettings?.ParameterId + "_" + x.ParamSettings?.ParameterName)
                 .Select(x => new ParameterIdWiseSettingAndInstance(x.Key, x.ToList()))

@@ -245,6 +245,8 @@ namespace Soap.Tools.ViewportTool
             dependencies.ToList().ForEach(x => x.IsAllowed = false);
 
             var viewtypesUnfiltered = AllViewTypeEntities.ToList();
+            // Only view family types can hold a viewport choice, so every other type leaves the tree.
+            GPM.VisualTreePrimary.TrimHierarchy(x => x.PayloadAsIPropertyItem == null || viewtypesUnfiltered.Contains(x.PayloadAsIPropertyItem));
             // The Ensure call runs for every view type as a side effect, even where the result
             // leaves the item unticked; an item is ticked only when its stored setting exists and
             // is not marked deleted.
