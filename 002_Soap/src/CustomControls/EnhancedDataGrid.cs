@@ -82,7 +82,7 @@ namespace Soap.CustomControls
 			SelectionChanged += CustomDataGrid_SelectionChanged;
 		}
 
-		public ItemSourceChangedEventHandler ItemSourceChanged { get; set; }
+		public event ItemSourceChangedEventHandler ItemSourceChanged;
 
 		public object LastSelectedItem { get; set; }
 
@@ -167,6 +167,8 @@ namespace Soap.CustomControls
 					}
 				}
 			}
+
+			ItemSourceChanged?.Invoke(this, new ItemSourceChangedEventArgs { OldValue = oldValue, NewValue = newValue, PreserveSortingOnDataSourceChange = PreserveSortingOnDataSourceChange });
 		}
 
 		protected override void OnSorting(DataGridSortingEventArgs eventArgs)
