@@ -247,8 +247,6 @@ namespace Soap.CustomControls
 
         protected override void OnSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e)
         {
-            base.OnSelectedItemChanged(e);
-
             this.RaiseSelectionOccuredEvent(new SelectionOccuredEventArgs()
             {
                 DataItem = e.NewValue,
@@ -256,6 +254,8 @@ namespace Soap.CustomControls
                 IsKeyDriven = false,
                 IsShiftPressed = IsShiftPressed
             });
+
+            base.OnSelectedItemChanged(e);
         }
 
         public void UnselectTreeViewItems()

@@ -27,7 +27,7 @@ namespace Soap.GuardianPropertyContract
         /// we need to be sure that if -that- tab is selected, then
         /// the history item should be created
         /// </summary>
-        void EnsureHistoryTab(bool keepSameTabIfPossible = false);
+        void EnsureHistoryTab(bool forceRefresh = false);
 
         void SetSelectedHistoryItems(System.Collections.IList selectedHistoryItems);
 

@@ -52,10 +52,12 @@ namespace Soap.ProjectCleanup
 
         public void HandleHistoryListBoxItemChanged() => ViewModel?.ContentSelectionChanged();
 
-        public void EnsureHistoryTab(bool keepSameTabIfPossible)
+        private void HistoryListBox_SelectionChanged(object sender, SelectionChangedEventArgs e) => HandleHistoryListBoxItemChanged();
+
+        public void EnsureHistoryTab(bool forceRefresh)
         {
-            if (!keepSameTabIfPossible || mainTabControl.SelectedItem == null)
-                mainTabControl.SelectedItem = historyTabItem;
+            if (forceRefresh || mainTabControl.SelectedItem == historyTabItem)
+                historyListBox.Items.Refresh();
         }
 
         public void SetSelectedHistoryItems(IList selectedHistoryItems) => historyListBox.SetSelectedHistoryItems(selectedHistoryItems);

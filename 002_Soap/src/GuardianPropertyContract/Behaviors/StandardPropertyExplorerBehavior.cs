@@ -173,7 +173,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
 
   private bool CanToggleCleanup(object arg)
   {
-   return true;
+   return (arg as IPropertyItem)?.CanToggleCleanup == true;
   }
   
   /// <summary>
@@ -791,7 +791,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                         );
    
    VM.RefreshHistoryTabSelection();
-   (VM.AssociatedWindow?.GetWindow() as IPropertyExplorerView)?.EnsureHistoryTab(false);
+   (VM.AssociatedWindow?.GetWindow() as IPropertyExplorerView)?.EnsureHistoryTab(forceRefresh:true);
   }
   public bool? IsFirstSelectedElementOneTimeMapping
   {

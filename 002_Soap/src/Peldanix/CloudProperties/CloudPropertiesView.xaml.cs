@@ -42,10 +42,10 @@ namespace Soap.CloudProperties
 
         public void HandleHistoryListBoxItemChanged() => ViewModel?.ContentSelectionChanged();
 
-        public void EnsureHistoryTab(bool keepSameTabIfPossible)
+        public void EnsureHistoryTab(bool forceRefresh)
         {
-            if (!keepSameTabIfPossible || mainTabControl.SelectedItem == null)
-                mainTabControl.SelectedItem = historyTabItem;
+            if (forceRefresh || mainTabControl.SelectedItem == historyTabItem)
+                historyListBox.Items.Refresh();
         }
 
         public void SetSelectedHistoryItems(IList selectedHistoryItems) => historyListBox.SetSelectedHistoryItems(selectedHistoryItems);
