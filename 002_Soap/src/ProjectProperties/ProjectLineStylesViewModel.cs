@@ -1007,9 +1007,9 @@ namespace Soap.ProjectProperties
             if (colorPicker.Show() == ItemSelectionDialogResult.Confirmed)
             {
                 var newColorValue = colorPicker.SelectedColor.ToColorValue();
-                // Applies the picked colour to every style being edited. Only styles whose colour
-                // actually changes mark the view model dirty.
-                foreach (IPropertyItem lineStyle in SelectedEditLineStyles)
+                // Applies the picked colour to every style being edited (the grid's selected rows,
+                // else all its rows). Only styles whose colour actually changes mark the view model dirty.
+                foreach (IPropertyItem lineStyle in SelectedEditLineStyles?.Count > 0 ? SelectedEditLineStyles : SelectedLineStyleList)
                 {
                     if (lineStyle.GuardianPropertyRepresentation.LineStyleDetails.LineColor != newColorValue)
                     {
@@ -1058,7 +1058,7 @@ namespace Soap.ProjectProperties
         }
         public void HandleLineStyleSelectionChanged()
         {
-            return;
+            RefreshProperty(nameof(SelectedLineStyleList));
         }
         /// <summary>
         /// Adds the current selection to the edited set, compared by reference. Edits made across
