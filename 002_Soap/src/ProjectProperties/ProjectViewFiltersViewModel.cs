@@ -39,6 +39,10 @@ namespace Soap.ProjectProperties
         {
             ApplyChangeOnlyViewFilterCommand = new ActionRelayCommand(ApplyViewFilterChanges, () => IsDirty);
             ChangeViewFilterCommand = new ActionRelayCommand(() => { ApplyViewFilterChanges(); AssociatedWindow?.GetWindow()?.Close(); });
+            CheckAllCategoriesCommand = new ActionRelayCommand(() => CheckCategories(true));
+            CheckNoneCategoriesCommand = new ActionRelayCommand(() => CheckCategories(false));
+            CheckAllCategoryGroupsCommand = new ActionRelayCommand(() => CategoryGroupNodes.ForEach(x => x.IsSelected = true));
+            CheckNoneCategoryGroupsCommand = new ActionRelayCommand(() => CategoryGroupNodes.ForEach(x => x.IsSelected = false));
         }
 
         public static ProjectViewFiltersViewModel Create(Document document, IAssociatedWindow associatedWindow)
@@ -74,6 +78,13 @@ namespace Soap.ProjectProperties
         /// </summary>
         public ActionRelayCommand ChangeViewFilterCommand { get; }
         public ActionRelayCommand ApplyChangeOnlyViewFilterCommand { get; }
+        /// <summary>
+        /// Check All / Check None: every node of the category tree, or of the category group tree.
+        /// </summary>
+        public ActionRelayCommand CheckAllCategoriesCommand { get; }
+        public ActionRelayCommand CheckNoneCategoriesCommand { get; }
+        public ActionRelayCommand CheckAllCategoryGroupsCommand { get; }
+        public ActionRelayCommand CheckNoneCategoryGroupsCommand { get; }
 
         public bool SelectedArchitectural { get => _selectedArchitectural; set { _selectedArchitectural = value; OnPropertyChanged(nameof(SelectedArchitectural)); HandleDisciplineChanged(); } }
         public bool SelectedStructural { get => _selectedStructural; set { _selectedStructural = value; OnPropertyChanged(nameof(SelectedStructural)); HandleDisciplineChanged(); } }
@@ -165,7 +176,23 @@ namespace Soap.ProjectProperties
         {
             if (IsSelectionChanging || !(sender is System.Windows.Controls.CheckBox box) || !(box.DataContext is ViewFilterCategoryNode node) || node.IsSelected == (box.IsChecked == true))
                 return;
-            node.IsSelected = box.IsChecked == true;
+            SetCategoryChecked(node, box.IsChecked == true);
+        }
+
+        /// <summary>
+        /// Every category (and subcategory) node of the tree goes the way a click on its check box
+        /// goes; the tree is then rebuilt from the selected filters.
+        /// </summary>
+        private void CheckCategories(bool isChecked)
+        {
+            foreach (var node in FilterRuleTreeViewRootItems.SelectMany(x => x.Children.Prepend(x)))
+                SetCategoryChecked(node, isChecked);
+            RefreshProperty(nameof(FilterRuleTreeViewRootItems));
+        }
+
+        private void SetCategoryChecked(ViewFilterCategoryNode node, bool isChecked)
+        {
+            node.IsSelected = isChecked;
             foreach (var details in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ViewFilterDetails).Where(x => x != null))
             {
                 details.Categories = details.Categories?.Where(x => x.CategoryId != node.Id).ToList() ?? new List<GuardianCategory>();
