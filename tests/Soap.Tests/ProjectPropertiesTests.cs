@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -10,7 +11,7 @@ using Xunit;
 namespace Soap.Tests
 {
     // The Project button's dialogs, below their windows (their view models and the property manager name WPF types):
-    // the read of the document, and the writes that the line style and view filter Apply buttons make.
+    // the read of the document, and the writes that the line style, view filter and shared parameter Apply buttons make.
     public class ProjectPropertiesTests
     {
         [Fact]
@@ -56,6 +57,30 @@ namespace Soap.Tests
             }
 
             Assert.Equal(new[] { new ElementId(BuiltInCategory.OST_Doors) }, filter.GetCategories());
+        }
+
+        [Fact]
+        public void AppliedSharedParameterTakesTheEditedGroupAndCategories()
+        {
+            var doc = new Document(null, "project");
+            var walls = new Category(new ElementId(BuiltInCategory.OST_Walls), "Walls");
+            var doors = new Category(new ElementId(BuiltInCategory.OST_Doors), "Doors");
+            doc.Settings.Categories.Insert(walls.Name, walls);
+            doc.Settings.Categories.Insert(doors.Name, doors);
+            var parameter = SharedParameterElement.Create(doc, new ExternalDefinition("Fire rating", null, Guid.NewGuid()));
+            var bound = new CategorySet();
+            bound.Insert(walls);
+            doc.ParameterBindings.Insert(parameter.GetDefinition(), new InstanceBinding(bound), parameter.GetDefinition().GetGroupTypeId());
+            var edited = new CloudProperty { ParameterDetails = new ParameterPropertyDetails
+            {
+                GuardianParameterDefinition = new GuardianParameterDefinition(groupId: "autodesk.parameter.group:identityData-1.0.0"),
+                Categories = new List<GuardianCategory> { new GuardianCategory((long)BuiltInCategory.OST_Walls, "Walls"), new GuardianCategory((long)BuiltInCategory.OST_Doors, "Doors") }
+            } };
+
+            ParameterAdapter.Update(doc, parameter, edited, null, new PropertySaveOptions { SaveContent = true });
+
+            Assert.Equal("autodesk.parameter.group:identityData-1.0.0", parameter.GetDefinition().GetGroupTypeId().TypeId);
+            Assert.Equal(new[] { walls.Id, doors.Id }, ((ElementBinding)doc.ParameterBindings.get_Item(parameter.GetDefinition())).Categories.Select(x => x.Id));
         }
     }
 }

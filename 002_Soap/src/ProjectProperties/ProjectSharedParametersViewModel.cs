@@ -1,9 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
+using Soap.CloudProperties;
+using Soap.GuardianLists.DisplayObject;
 using Soap.GuardianPropertyContract;
+using Soap.Mapping;
+using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
+using Soap.Revit.BuiltInItemCollection;
 
 namespace Soap.ProjectProperties
 {
@@ -18,6 +24,10 @@ namespace Soap.ProjectProperties
             : base(PropertyType.SharedParameter, context, associatedWindow, previewSharedParameters, performInitOperations)
         {
             IsFamilyDocument = RevitDocument?.IsFamilyDocument == true;
+            Disciplines.ForEach(x => x.PropertyChanged += (s, e) => RefreshProperty(nameof(CategoryNodes)));
+            CheckAllCategoriesCommand = new ActionRelayCommand(() => CheckCategories(true));
+            CheckNoneCategoriesCommand = new ActionRelayCommand(() => CheckCategories(false));
+            ApplySharedParameterChangesCommand = new ActionRelayCommand(ApplySharedParameterChanges, () => IsDirty);
         }
 
         public static ProjectSharedParametersViewModel Create(Document document, IAssociatedWindow associatedWindow)
@@ -54,10 +64,61 @@ namespace Soap.ProjectProperties
         public ActionRelayCommand RenameSharedParameterCommand => RenameCommand;
         public ActionRelayCommand UploadOrSyncSharedParametersCommand => ProceedWithPrimaryActionCommand;
         public ActionRelayCommand ShowSharedParameterHistoryCommand => HistoryCommand;
+        public ActionRelayCommand CheckAllCategoriesCommand { get; }
+        public ActionRelayCommand CheckNoneCategoriesCommand { get; }
+        public ActionRelayCommand ApplySharedParameterChangesCommand { get; }
+
+        public List<KeyValueBasedDisplayObject<string>> ParameterGroups { get; } = ParameterAdapter.GetParameterGroupList();
+
+        /// <summary>
+        /// The group of the first selected parameter; a group picked goes to every selected parameter.
+        /// </summary>
+        public string SelectedGroupId
+        {
+            get => SelectedItem?.GuardianPropertyRepresentation?.ParameterDetails?.GuardianParameterDefinition?.GroupId;
+            set
+            {
+                if (IsSelectionChanging) return;
+                foreach (var definition in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ParameterDetails?.GuardianParameterDefinition).Where(x => x != null))
+                    definition.GroupId = value;
+            }
+        }
+
+        /// <summary>
+        /// The disciplines of RevitCategories' groups, all checked at first.
+        /// </summary>
+        public List<ViewFilterCategoryNode> Disciplines { get; } = RevitCategories.DisciplinewiseCategoryList.Keys
+            .Where(x => x.Length > 1 && !x.All(char.IsUpper)).Select(x => new ViewFilterCategoryNode(0, x, x, true)).ToList();
+
+        /// <summary>
+        /// The categories of the groups that hold a checked discipline ("AS" is Architecture and
+        /// Structure, "*" any), checked where the first selected parameter is bound to them.
+        /// </summary>
+        public List<ViewFilterCategoryNode> CategoryNodes
+        {
+            get
+            {
+                var letters = string.Concat(Disciplines.Where(x => x.IsSelected).Select(x => x.Name[0]));
+                var held = SelectedItem?.GuardianPropertyRepresentation?.ParameterDetails?.Categories?.Select(x => x.CategoryId).ToList() ?? new List<long?>();
+                return RevitCategories.DisciplinewiseCategoryList.Where(g => (g.Key == "*" ? letters : g.Key.All(char.IsUpper) ? g.Key : g.Key.Substring(0, 1)).Any(letters.Contains))
+                    .SelectMany(g => g.Value).OrderBy(x => x.Value)
+                    .Select(x => new ViewFilterCategoryNode(x.Key, x.Value, x.Value, held.Contains(x.Key))).ToList();
+            }
+        }
 
         public void HandleSharedParameterSelectionChanged()
         {
             RefreshProperty(nameof(SelectedItem));
+            OnPropertyChanged(nameof(SelectedGroupId), nameof(CategoryNodes));
+        }
+
+        /// <summary>
+        /// A group or category shown for a newly selected parameter is no edit.
+        /// </summary>
+        public new void SetIsDirty()
+        {
+            if (!IsSelectionChanging)
+                base.SetIsDirty();
         }
 
         public void HandleDisciplineChanged()
@@ -65,10 +126,53 @@ namespace Soap.ProjectProperties
             RefreshProperty(nameof(SelectedItem));
         }
 
+        /// <summary>
+        /// A checked or unchecked category is added to or removed from the selected parameters.
+        /// </summary>
         public void HandleCategorySelectionChange(object sender)
         {
-            if (!IsSelectionChanging && sender != null)
-                SetIsDirty();
+            if (IsSelectionChanging || !(sender is System.Windows.Controls.CheckBox box) || !(box.DataContext is ViewFilterCategoryNode node) || node.IsSelected == (box.IsChecked == true))
+                return;
+            SetCategoryChecked(node, box.IsChecked == true);
+        }
+
+        private void CheckCategories(bool isChecked)
+        {
+            CategoryNodes.ForEach(x => SetCategoryChecked(x, isChecked));
+            RefreshProperty(nameof(CategoryNodes));
+        }
+
+        private void SetCategoryChecked(ViewFilterCategoryNode node, bool isChecked)
+        {
+            node.IsSelected = isChecked;
+            foreach (var details in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ParameterDetails).Where(x => x != null))
+            {
+                details.Categories = details.Categories?.Where(x => x.CategoryId != node.Id).ToList() ?? new List<GuardianCategory>();
+                if (isChecked)
+                    details.Categories.Add(new GuardianCategory(node.Id, node.Name));
+            }
+            SetIsDirty();
+        }
+
+        /// <summary>
+        /// Writes the edited parameters' group and categories into the project in one transaction,
+        /// then reloads their sync state.
+        /// </summary>
+        private void ApplySharedParameterChanges()
+        {
+            var edited = EditedItems.ToList();
+            if (!edited.Any()) return;
+            using (var tran = new Transaction(RevitDocument))
+            {
+                tran.Start(Properties.Resources.Guardian_Transaction_SharedParameters);
+                foreach (var item in edited)
+                    ParameterAdapter.Update(RevitDocument, item.GetRevitElement() as ParameterElement, item.GuardianPropertyRepresentation, null, new PropertySaveOptions { SaveContent = true });
+                tran.Commit();
+            }
+            edited.ForEach(x => ((ISyncable)x).ResetSyncItems(true, true));
+            SyncDataProvider?.PopulateSyncItems(edited, true);
+            ResetIsDirty();
+            RefreshList();
         }
     }
 }
