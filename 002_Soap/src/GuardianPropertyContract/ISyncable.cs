@@ -127,7 +127,7 @@ namespace Soap.GuardianPropertyContract
         /// environment. Hence we have to have this explicit method to set these flags (callable
         /// from sync threads).
         /// </summary>
-        void Set_IsInSync(IPropertyItem counterpartItem, bool isNameMatch, bool isContentMatch, bool isProposedLink = false, bool resetCounterpartItem = true);
+        void Set_IsInSync(IPropertyItem counterpartItem, bool isNameMatch = false, bool isContentMatch = false, bool isProposedLink = false, bool resetCounterpartItem = true);
 
         /// <summary>
         /// Raised once a sync attempt ends, with the item that made the attempt.

@@ -65,7 +65,7 @@ namespace Soap.NewDocLoader.Entity
                                 // other provider yields null, and null is what goes to
                                 // Set_IsInSync.
                                 var CloudItemAddedToBag = (SyncDataProvider as ProjectToCloudSyncDataProvider)?.CloudDEM?.AddEntityToBag(matchInSyncedCloudPropertyList);
-                                item.Set_IsInSync(CloudItemAddedToBag, true, true);
+                                item.Set_IsInSync(CloudItemAddedToBag);
                             }
                         }
                     }
