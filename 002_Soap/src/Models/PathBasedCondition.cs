@@ -3,10 +3,11 @@ using System;
 namespace Soap.Models
 {
     /// <summary>
-    /// One condition on a file's path in a file type rule.
+    /// One condition on a file's path in a file type rule: the path is compared with the value
+    /// as a string rule compares (begins with, contains, ...).
     /// </summary>
     [Serializable]
-    public class PathBasedCondition
+    public class PathBasedCondition : StringRule
     {
     }
 }

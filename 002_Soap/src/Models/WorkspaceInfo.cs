@@ -137,8 +137,8 @@ namespace Soap.Models
         }
 
         /// <summary>
-        /// The opening protection of the file's kind, or null when that kind has none. The path
-        /// rules of a kind hold no conditions to test, so a kind's protection covers every path.
+        /// The opening protection of the file's kind, or null when that kind has none or the path
+        /// is an approved location: one that passes every condition of one of the kind's rules.
         /// </summary>
         public FileTypeProtectionSetting EvaluateRulesForFileOpening(bool forFamily, bool forTemplate, bool forWorkshared, string pathName)
         {
@@ -147,6 +147,8 @@ namespace Soap.Models
                 : forTemplate ? setup?.TemplateProtectionSetup
                 : forWorkshared ? setup?.WorksharedProtectionSetup
                 : setup?.NonWorksharedProtectionSetup;
+            if (typeSetup?.Rules?.RuleList?.Any(x => x.Conditions?.All(c => c.EvaluateRule(pathName)) == true) == true)
+                return null;
             return typeSetup?.ProtectionSetting;
         }
 

@@ -23,7 +23,6 @@ namespace Soap.LoadIntersepter.Mappings
         public List<IPropertyItem> Items { get; }
         public ObservableCollection<ElementOrCategoryWrapper> Destinations { get; }
         public string CriteriaDescription { get; }
-        public string SearchText { get; }
 
         /// <summary>
         /// False when the mapping can only be made for this time (read-only mapping, locked
@@ -51,7 +50,6 @@ namespace Soap.LoadIntersepter.Mappings
         {
             Context = context;
             Items = items?.Where(x => x != null).ToList() ?? new List<IPropertyItem>();
-            SearchText = searchText;
 
             var guardianPropertyManager = context?.GuardianPropertyManager;
             var destinationSet = Items.Any() ? guardianPropertyManager?.GetMappingElementsFromMainDocument(Items, forIncomingProperties) : null;

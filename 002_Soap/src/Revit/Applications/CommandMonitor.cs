@@ -14,9 +14,9 @@ using static Soap.Revit.Applications.GuardianCommandIntervention.CommandBindingI
 namespace Soap.Revit.Applications
 {
     /// <summary>
-    /// Watches the one Guardian-controlled command that runs at a time: WatchFor starts the watch,
-    /// the dialogs and events fill its user event, and LogCompletedCommand/LogCancelledCommand send
-    /// it as a user action and end the watch.
+    /// Watches the one Guardian-controlled command that runs at a time: the dialogs, CaptureBeforeData
+    /// and events fill its user event (before or during the watch), WatchFor starts the watch keeping what
+    /// was filled, and LogCompletedCommand/LogCancelledCommand send it as a user action and end the watch.
     /// </summary>
     public class CommandMonitor
     {
@@ -55,25 +55,23 @@ namespace Soap.Revit.Applications
             isCompleted = false;
             deletedElementInfoList = new List<ElementInfo>();
             additionalDataProvider = commandSettings == null ? null : CommandAdditionalDataProvider.Create(commandSettings);
-            ShadowUserEventData = null;
-            UserEventData = CreateUserEventData(document, commandSettings);
+            UserEventData = CreateUserEventData(document, commandSettings, UserEventData);
         }
 
-        private static CommandUserEventData CreateUserEventData(Document document, PostableCommandSettings commandSettings)
+        private static CommandUserEventData CreateUserEventData(Document document, PostableCommandSettings commandSettings, CommandUserEventData data = null)
         {
-            var data = new CommandUserEventData
-            {
-                EventCaption = "AdminControlledCommandExecuted",
-                EventCategory = 100,
-                EventDateUtc = DateTime.UtcNow,
-                UserName = MelreNixAppHelper.Instance.Username,
-                CommandName = commandSettings?.CommandName,
-                CmdPrpsCode = commandSettings == null ? null : CommandUtils.GetGuardianCommandPurposeCode(commandSettings.CommandCode),
-                RuleGuid = commandSettings?.RuleGuid,
-                SettingsType = (int)(commandSettings?.SettingsType ?? default),
-                FilePath = document?.PathName,
-                AddedElementInfoList = new List<ElementInfo>(),
-            };
+            // The command's own fields go into the data its callers may have filled before the watch.
+            data = data ?? new CommandUserEventData();
+            data.EventCaption = "AdminControlledCommandExecuted";
+            data.EventCategory = 100;
+            data.EventDateUtc = DateTime.UtcNow;
+            data.UserName = MelreNixAppHelper.Instance.Username;
+            data.CommandName = commandSettings?.CommandName;
+            data.CmdPrpsCode = commandSettings == null ? null : CommandUtils.GetGuardianCommandPurposeCode(commandSettings.CommandCode);
+            data.RuleGuid = commandSettings?.RuleGuid;
+            data.SettingsType = (int)(commandSettings?.SettingsType ?? default);
+            data.FilePath = document?.PathName ?? data.FilePath;
+            data.AddedElementInfoList = data.AddedElementInfoList ?? new List<ElementInfo>();
             if (document != null)
             {
                 data.ProjectName = RevitUtils.GetProjectNameWithExtension(document, "-");
@@ -106,7 +104,7 @@ namespace Soap.Revit.Applications
 
         public void UpdateIntermediateUserEventInfo(string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
             string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null, InterventionModeType? modeType = null, string filePath = null)
-            => UpdateUserEventInfo(UserEventData, userComment, dialogValue, isInstantlyNotify, unpinnedElements, notifyUnpinElementNames, pinProtectedBy, overrideSource, modeType, filePath);
+            => UpdateUserEventInfo(UserEventData = UserEventData ?? CreateUserEventData(activeDocument, activeCommand), userComment, dialogValue, isInstantlyNotify, unpinnedElements, notifyUnpinElementNames, pinProtectedBy, overrideSource, modeType, filePath);
 
         public void UpdateIntermediateUserEventInfo_ShadowUserEventData(string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
             string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null)
@@ -135,12 +133,13 @@ namespace Soap.Revit.Applications
         /// </summary>
         public void CaptureBeforeData(Document document, PostableCommandSettings commandSettings, IEnumerable<ElementId> selectedElementIds = null, byte[] beforeScreenshot = null, string filePath = null, string overrideSource = null, string modeOnOverride = null)
         {
-            if (document == null || commandSettings == null) return;
+            if (commandSettings == null) return;
             BasicCacheData cacheData = SessionLightCacheSync.Instance.BasicCache;
             UserEventData = UserEventData ?? CreateUserEventData(document, commandSettings);
             if (overrideSource != null) UserEventData.OverrideSource = overrideSource;
             if (modeOnOverride != null) UserEventData.ModeOnOverride = modeOnOverride;
             if (!string.IsNullOrEmpty(filePath)) UserEventData.FilePath = filePath;
+            if (document == null) return;
             if (cacheData.GetCaptureBeforeSelectedElement(commandSettings))
             {
                 SetBeforeSelectedElements(document, selectedElementIds ?? new UIDocument(document).Selection.GetElementIds());
@@ -228,7 +227,7 @@ namespace Soap.Revit.Applications
 
         public void LogCancelledCommand(PostableCommandSettings commandSettings)
         {
-            var data = UserEventData ?? CreateUserEventData(activeDocument, commandSettings);
+            var data = CreateUserEventData(activeDocument, commandSettings, UserEventData);
             if (string.IsNullOrEmpty(data.DialogValue)) data.DialogValue = commandSettings?.GetEffectiveModeType(data.ProjectGuid).ToString();
             Send(data, AdminControlledCommandEventInfo.USER_ACTION_CODE_CANCELLED, true);
             ResetWatch();

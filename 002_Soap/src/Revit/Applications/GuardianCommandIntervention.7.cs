@@ -131,7 +131,7 @@ namespace Soap.Revit.Applications
                             CommandMonitor.Instance.LogCancelledCommand(MasterPostableCommandSetting);
                         }
                     }
-                    else if (PostableCommand.ToString() == "PASTE" || PostableCommand.ToString() == "PASTEALIGNED" || PostableCommand.ToString() == "ARRAY")
+                    else if (PostableCommand == PostableCommand.Copy || PostableCommand == PostableCommand.CopyToClipboard || PostableCommand == PostableCommand.Array)
                     {
                         // Starts as refused; it only becomes true through rule evaluation or the
                         // empty-rules fallback.
@@ -162,16 +162,16 @@ namespace Soap.Revit.Applications
                         }
                         else
                         {
-                            // No copy rules configured means paste and array are allowed, with no
+                            // No copy rules configured means copy and array are allowed, with no
                             // capture or watch.
                             isCopyRuleEvaluated = true;
                         }
 
                         if (!isCopyRuleEvaluated && e.Cancellable)
                         {
-                            if ((PostableCommand.ToString() == "PASTE" ||
-                            PostableCommand.ToString() == "PASTEALIGNED" ||
-                            PostableCommand.ToString() == "ARRAY") && e.Cancellable)
+                            if ((PostableCommand == PostableCommand.Copy ||
+                            PostableCommand == PostableCommand.CopyToClipboard ||
+                            PostableCommand == PostableCommand.Array) && e.Cancellable)
                             {
                                 e.Cancel = true;
                             }

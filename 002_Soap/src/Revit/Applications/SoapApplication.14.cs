@@ -244,8 +244,8 @@ namespace Soap.Revit.Applications
             {
                 if (workspaceInfo != null)
                 {
-                    // The rules are given the file kind and path. A null result means no rule
-                    // matched this location, and the opening goes ahead untouched.
+                    // The rules are given the file kind and path. A null result means the path
+                    // passes an approved location rule, and the opening goes ahead untouched.
                     var matchingSetting = workspaceInfo?.EvaluateRulesForFileOpening(forFamily, forTemplate, forNonWorkshared, e.PathName);
 
                     if (matchingSetting != null)

@@ -37,14 +37,7 @@ namespace Soap.SyncTrafficManager.Managers
 
         // The sync handed to Revit after approval (SetSyncWithRevit).
         private bool syncWithRevit;
-        private string syncWithRevitProjectGuid;
-        private string syncWithRevitCentralModelPath;
-        private string syncWithRevitNrsSessionUID;
-        private bool syncWithRevitForErrorWhileSync;
 
-        private bool isThereSyncWarning;
-        private readonly ConcurrentDictionary<string, string> centralModelPaths = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private readonly ConcurrentDictionary<string, bool> documentChanged = new ConcurrentDictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, ManualResetEventSlim> approvalWaits = new ConcurrentDictionary<string, ManualResetEventSlim>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, CancellationTokenSource> preApprovalReschedules = new ConcurrentDictionary<string, CancellationTokenSource>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, Timer> syncOperationHealthCheckTimers = new ConcurrentDictionary<string, Timer>(StringComparer.OrdinalIgnoreCase);
@@ -163,7 +156,6 @@ namespace Soap.SyncTrafficManager.Managers
 
             psm.ProjectSyncState = new ProjectSyncState(psm, projectSession, ot.Forward());
             psm.Document = document;
-            centralModelPaths[projectGuid] = document?.PathName;
 
             if (syncTrafficListener == null)
             {
@@ -279,9 +271,6 @@ namespace Soap.SyncTrafficManager.Managers
         public void SetSyncWithRevit(string projectGuid = null, bool value = false, string projectGuidSentToBackend = null, string centralModelPathSentToBackend = null, string nrsSessionUIDSentToBackend = null)
         {
             syncWithRevit = value;
-            syncWithRevitProjectGuid = projectGuidSentToBackend ?? projectGuid;
-            syncWithRevitCentralModelPath = centralModelPathSentToBackend;
-            syncWithRevitNrsSessionUID = nrsSessionUIDSentToBackend;
         }
 
         /// <summary>
@@ -290,16 +279,17 @@ namespace Soap.SyncTrafficManager.Managers
         public void SetSyncWithRevitForErrorWhileSync(OperationTracker ot, bool value)
         {
             AddLog(ot, "CSM", $"SetSyncWithRevitForErrorWhileSync({value})");
-            syncWithRevitForErrorWhileSync = value;
             syncWithRevit = value;
         }
 
-        public void SetIsThereSyncWarning(bool value) => isThereSyncWarning = value;
+        public void SetIsThereSyncWarning(bool value) => AddLog(CreateDefaultOperationTracker(), "CSM", $"SetIsThereSyncWarning({value})");
 
         /// <summary>
-        /// Sends an intent for the project and waits, blocking, until it is approved (or the
-        /// wait is hidden). Returns how the sync goes on: SyncWithRevit once approved,
-        /// SyncWarning when Revit warned meanwhile, None when no intent could be sent.
+        /// Sends an intent for the project and returns at once: QueueUpdate once the intent waits
+        /// in the queue, None when no intent could be sent. The approval is waited for off Revit's
+        /// UI thread: its pre-approval raises SyncIntentApprovedEvent, which hides the wait and
+        /// starts the sync (its one start). Without it in the approval timeout the wait ends, and a
+        /// later pre-approval asks the user instead of syncing at once.
         /// </summary>
         public SyncInterventionMode ShowApprovalWaitIndicator(string projectGuid, bool lockDocumentAndSync, out string projectGuidSentToBackend, out string centralModelPathSentToBackend, out string nrsSessionUIDSentToBackend, OperationTracker ot)
         {
@@ -315,7 +305,6 @@ namespace Soap.SyncTrafficManager.Managers
                 return SyncInterventionMode.None;
             }
 
-            isThereSyncWarning = false;
             var intent = psm.CurrentSyncIntent;
             if (intent == null || intent.IsInCompletedState)
             {
@@ -340,21 +329,14 @@ namespace Soap.SyncTrafficManager.Managers
             AddLog(ot, "CSM", $"ShowApprovalWaitIndicator(), waiting for approval of {intent.ShortId}, lock: {lockDocumentAndSync}");
             var wait = approvalWaits.GetOrAdd(projectGuid, _ => new ManualResetEventSlim(false));
             wait.Reset();
-            while (!wait.Wait(500))
+            var timeoutMs = GetProjectSyncManagementSettings(projectGuid)?.ApprovalTimeoutMs ?? 120000;
+            Task.Run(() =>
             {
-                if (isThereSyncWarning) return SyncInterventionMode.SyncWarning;
-                if (psm.CurrentSyncIntent?.IsApprovalOrPreApprovalValid() == true) break;
-            }
-
-            if (psm.CurrentSyncIntent?.IsApprovalOrPreApprovalValid() != true)
-            {
-                return SyncInterventionMode.None;
-            }
-
-            projectGuidSentToBackend = projectGuid;
-            centralModelPathSentToBackend = centralModelPaths.TryGetValue(projectGuid, out var centralModelPath) ? centralModelPath : null;
-            nrsSessionUIDSentToBackend = projectSession.ProjectSessionGuid;
-            return SyncInterventionMode.SyncWithRevit;
+                if (wait.Wait(timeoutMs)) return;
+                AddLog(ot.Forward(), "CSM", $"ShowApprovalWaitIndicator(), no approval of {intent.ShortId} in {timeoutMs} ms");
+                psm.ResetIsFromSyncNowCommand(false);
+            });
+            return SyncInterventionMode.QueueUpdate;
         }
 
         /// <summary>
@@ -425,14 +407,11 @@ namespace Soap.SyncTrafficManager.Managers
         #region Revit sync events
 
         /// <summary>
-        /// Remembers whether the project's document has changes not yet synchronized.
+        /// Whether the project's document has changes not yet synchronized: nothing in this
+        /// version reads it, so it is not kept.
         /// </summary>
         public void NoticeDocumentChange(string projectGuid, bool hasChanged)
         {
-            if (!string.IsNullOrEmpty(projectGuid))
-            {
-                documentChanged[projectGuid] = hasChanged;
-            }
         }
 
         /// <summary>
@@ -486,16 +465,10 @@ namespace Soap.SyncTrafficManager.Managers
             var psm = GetProjectSyncManager(projectGuid);
             var operation = psm?.CurrentSyncOperation;
             SetSyncWithRevit();
-            syncWithRevitForErrorWhileSync = false;
             if (operation == null) return;
 
             operation.StatusEnum = status;
             operation.RefreshStatusProperties();
-            if (status == SyncOperationStatus.Succeeded)
-            {
-                documentChanged[projectGuid] = false;
-            }
-
             Task.Run(() => MelreNixAppHelper.Instance.UserSyncCompleted2Async(operation));
             psm.CurrentSyncOperation = null;
         }

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Soap.Mapping;
+using Soap.Models;
+using Soap.Revit.Applications;
+using Soap.SyncTrafficManager;
+using Soap.SyncTrafficManager.Managers;
+using Xunit;
+
+namespace Soap.Tests
+{
+    // What the Revit document events lean on: the command monitor's log, the open rule of approved
+    // locations, and the sync approval wait.
+    public class DocumentEventsTests : LoopbackTests
+    {
+        [Fact]
+        public void AWatchedCommandsLogCarriesTheCommentGivenBeforeTheWatch()
+        {
+            var backEnd = Connect();
+            var monitor = new CommandMonitor();
+
+            // The dialog fills the event, then the caller starts the watch.
+            monitor.UpdateIntermediateUserEventInfo("moving the grid on purpose", InterventionModeType.Guide.ToString(), true, "", "", "");
+            monitor.WatchFor(null, new PostableCommandSettings { CommandName = "Command: Move", CommandCode = "ID_EDIT_MOVE" });
+            monitor.LogCompletedCommand();
+
+            Assert.True(SpinWait.SpinUntil(() => backEnd.Requests.Count > 0, 5000));
+            var logged = JObject.Parse(backEnd.BodyOf("LogUserEvent3"));
+            Assert.Equal("moving the grid on purpose", (string)logged["UserComment"]);
+            Assert.Equal("Command: Move", (string)logged["CommandName"]);
+        }
+
+        [Fact]
+        public void TheLocationRulePassesAnApprovedPathAndStopsAnother()
+        {
+            var protection = new FileTypeProtectionSetting { ProtectionMode = 1 };
+            var approved = new PathBasedCondition { CompOpt = (int)ConditionType.BeginsWith, Val = @"\\server\projects\" };
+            var workspace = new WorkspaceInfo
+            {
+                WorkspaceSettings = new WorkspaceSettings { CustomInteractionSettings = new CustomInteractionSettings { FileOpeningProtectionSetup = new FileOpenProtectionSetup {
+                    WorksharedProtectionSetup = new FileTypeProtectionSetup { ProtectionSetting = protection, Rules = new FileTypeRules { RuleList = new List<FileTypeRule> {
+                        new FileTypeRule { RuleName = "Server", Conditions = new List<PathBasedCondition> { approved } } } } } } } }
+            };
+
+            Assert.Null(workspace.EvaluateRulesForFileOpening(false, false, true, @"\\server\projects\tower.rvt"));
+            Assert.Same(protection, workspace.EvaluateRulesForFileOpening(false, false, true, @"C:\Users\me\Desktop\tower.rvt"));
+        }
+
+        [Fact]
+        public void TheApprovalWaitReturnsAtOnceAndLeavesTheSyncToTheApproval()
+        {
+            var backEnd = Connect();
+            backEnd.Answers["RegisterIntent"] = body => JObject.Parse(body)["SyncIntent"].ToString();
+            var ot = ClientSyncManager.Instance.CreateDefaultOperationTracker();
+            ClientSyncManager.Instance.EnsureProjectSyncManagers(new List<ProjectInfo> { new ProjectInfo { ProjectCookieGuid = "project-wait" } });
+            var psm = ClientSyncManager.Instance.GetProjectSyncManager("project-wait");
+            typeof(ProjectSyncManager).GetProperty("ProjectSyncState").SetValue(psm, new ProjectSyncState(psm, new ProjectSession { ProjectGuid = "project-wait", ProjectSessionGuid = "session-wait" }, ot));
+
+            var wait = Task.Run(() => ClientSyncManager.Instance.ShowApprovalWaitIndicator("project-wait", true, out _, out _, out _, ot));
+
+            Assert.True(wait.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(SyncInterventionMode.QueueUpdate, wait.Result);
+            Assert.False(ClientSyncManager.Instance.GetSyncWithRevit());
+            Assert.True(psm.GetIsFromSyncNowCommand());
+            ClientSyncManager.Instance.HideApprovalWaitIndicator(ot, "project-wait");
+            ClientSyncManager.Instance.PrugeNotInterestedProjectSyncManagers(new List<string>(), false);
+        }
+    }
+}
