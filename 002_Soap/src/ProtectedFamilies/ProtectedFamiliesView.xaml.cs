@@ -13,7 +13,7 @@ namespace Soap.ProtectedFamilies
     {
         public ProtectedFamiliesViewModel ViewModel => this.DataContext as ProtectedFamiliesViewModel;
 
-        public ProtectedFamiliesView(Window parentWindow) : base(parentWindow, false, true, true, false, false, false, false)
+        public ProtectedFamiliesView(Window parentWindow) : base(parentWindow, hideMinMaxButton: false, isModal: false)
         {
             this.InitializeComponent();
             this.Closing += ProtectedFamiliesView_Closing;

@@ -15,7 +15,7 @@ namespace Soap.ProtectedPins
     /// </summary>
     public partial class ProtectedPinnedElementsView : SoapWindow
     {
-        public ProtectedPinnedElementsView(Window parentWindow) : base(parentWindow, false, true, true, false, false, false, false)
+        public ProtectedPinnedElementsView(Window parentWindow) : base(parentWindow, useSizeAndLocation: false, isModal: false)
         {
             this.InitializeComponent();
         }

@@ -724,7 +724,7 @@ namespace Soap.ClientModel.SystemFamilyKinds
                         if (propertyItem.GetRevitElementOrCategory(syncDataProvider.RevitDocument) is ElementType systemFamily && propertyItem.PropertyType == PropertyType.SystemFamily)
                         {
                             var clearCacheFlagTuple = new Tuple<CloudProperty, string>(associatedCloudProperty, null);
-                            SystemFamilyTypeHelper.UpdateSystemFamilyInProject(syncDataProvider.RevitDocument, systemFamily, clearCacheFlagTuple, setName: false, setContent: false, setGuid: true);
+                            SystemFamilyTypeHelper.UpdateSystemFamilyInProject(syncDataProvider.RevitDocument, systemFamily, clearCacheFlagTuple, setName: true, setContent: true, setGuid: true);
                         }
                     }
                     else

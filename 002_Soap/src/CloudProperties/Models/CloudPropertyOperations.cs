@@ -505,7 +505,7 @@ namespace Soap.CloudProperties.Models
                 {
                     masterCollection?.Add(newRecord);
                 }
-                var propertyItem = Context.DocumentEntityManager.AddEntityToBag(newRecord, true, false, false);
+                var propertyItem = Context.DocumentEntityManager.AddEntityToBag(newRecord);
                 if (propertyItem != null)
                 {
                     newlyAddedPropertyItems.Add(propertyItem);
@@ -639,7 +639,7 @@ namespace Soap.CloudProperties.Models
                     {
                         continue;
                     }
-                    var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudLinePattern, true, false, false);
+                    var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudLinePattern);
                     if (propertyItem != null)
                     {
                         associatedPropertyItems.Add(propertyItem);
@@ -654,7 +654,7 @@ namespace Soap.CloudProperties.Models
                 {
                     continue;
                 }
-                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudFillPattern, true, false, false);
+                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudFillPattern);
                 if (propertyItem != null)
                 {
                     associatedPropertyItems.Add(propertyItem);
@@ -668,7 +668,7 @@ namespace Soap.CloudProperties.Models
                 {
                     continue;
                 }
-                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudSharedParameter, true, false, false);
+                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudSharedParameter);
                 if (propertyItem != null)
                 {
                     associatedPropertyItems.Add(propertyItem);
@@ -682,7 +682,7 @@ namespace Soap.CloudProperties.Models
                 {
                     continue;
                 }
-                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudProjectParameter, true, false, false);
+                var propertyItem = context.DocumentEntityManager.AddEntityToBag(cloudProjectParameter);
                 if (propertyItem != null)
                 {
                     associatedPropertyItems.Add(propertyItem);

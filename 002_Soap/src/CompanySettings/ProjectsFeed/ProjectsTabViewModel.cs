@@ -428,8 +428,8 @@ namespace Soap.CompanySettings.ProjectsFeed
 
             /// before CustomSetting property gets initialized.
             LoadOriginalCustomSetting();
-            // Pagination is set up before the commands, without notifying the view yet.
-            _paginationAction.InitializePagination(isInitializing: true);
+            // Pagination is set up before the commands.
+            _paginationAction.InitializePagination();
 
             ProjectsColumnSelectionCommand = new ActionRelayParameterCommand(ColumnSelectionChanged);
             ExpandAllProjectFeedsCommand = new ActionRelayCommand(

@@ -651,7 +651,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
     ResetAllEntitiesForAllowOneTime(context);
     DetachAllMappings(context,false);
     context.GuardianPropertyManager.SessionMappingSet.RestoreUnmodifiedMappings();
-    context.GuardianPropertyManager.ApplyMapSetToContentTree(true);
+    context.GuardianPropertyManager.ApplyMapSetToContentTree(false);
    }
   }
  

@@ -241,13 +241,13 @@ namespace Soap.GuardianPropertyContract.Behaviors
                     elementRelationInfoToUse, demToUse, invocationContextToUse, uiSettingsToUse);
 
                 var propIdentifier = PropertyIdentifierWithItemElementId.CreatePropertyIdentifierWithItemId(destinationEntity, entity.PropertyType);
-                success = entity.CreateMappingTo(gpmToUse, propIdentifier, createOneTimeMapping, false, ownerWindow, skipIfMappingConflict) != null;
+                success = entity.CreateMappingTo(gpmToUse, propIdentifier, createOneTimeMapping, true, ownerWindow, skipIfMappingConflict) != null;
             }
             else
             {
                 isDestPresent = false;
 
-                success = entity.CreateMappingByPropertyIdentifier(gpmToUse, upi, createOneTimeMapping, false, ownerWindow, skipIfMappingConflict) != null;
+                success = entity.CreateMappingByPropertyIdentifier(gpmToUse, upi, createOneTimeMapping, true, ownerWindow, skipIfMappingConflict) != null;
             }
             // IsRenamedByUser is set only after a successful mapping.
             if (success && entity?.MappingContainer?.MappingInfo != null)

@@ -505,7 +505,7 @@ namespace Soap.NewDocLoader.Explorer
             {
                 MainDocument.AddProperty(cloudProperty);
 
-                return DEM.AddEntityToBag(cloudProperty, true, false, false) as CloudEntity;
+                return DEM.AddEntityToBag(cloudProperty) as CloudEntity;
             }
             if (replaceIfExisting)
             {

@@ -70,7 +70,7 @@ namespace Soap.ProjectCentral.ProjectGlance
                 {
                     stopwatch.Stop();
                     TimeSpan ts = stopwatch.Elapsed;
-                    this.RunTime = string.Format(TimeToRuneString, ts.ToFriendlyString(true));
+                    this.RunTime = string.Format(TimeToRuneString, ts.ToFriendlyString(false));
                 }
             }
 

@@ -28,7 +28,7 @@ namespace Soap.Revit.Applications
             if (document != null && SoapApplication.LicenseInfo_IsAuthorized)
             {
                 var soapId = MappingHelper.GetSoapDocumentCookie(document);
-                var projectInfo = SessionLightCache.Instance.GetProjectInfo(soapId, false, "SetupCommandBinding");
+                var projectInfo = SessionLightCache.Instance.GetProjectInfo(soapId, true, "SetupCommandBinding");
                 var isActive = projectInfo?.IsActive ?? false;
 
                 // Rebuilding is skipped only when nothing asks for it: no force, no edit mode, no

@@ -244,7 +244,7 @@ public partial class GuardianCommandIntervention
         {
             var docCookie = document.GetSoapDocumentCookie();
 
-            var currentProject = SessionLightCache.Instance.GetProjectInfo(docCookie, false, nameof(ReviseCommandBinding));
+            var currentProject = SessionLightCache.Instance.GetProjectInfo(docCookie, true, nameof(ReviseCommandBinding));
             // Nothing is registered and the queue stays filled unless the project is active and
             // the license is authorized, so pending bindings wait for a later call.
             if (currentProject?.IsActive == true && SoapApplication.LicenseInfo_IsAuthorized)
@@ -272,7 +272,7 @@ public partial class GuardianCommandIntervention
     public void ReviseCommandBinding(Document document)
     {
         var docCookie = document.GetSoapDocumentCookie();
-        var currentProject = SessionLightCache.Instance.GetProjectInfo(docCookie, false, nameof(ReviseCommandBinding));
+        var currentProject = SessionLightCache.Instance.GetProjectInfo(docCookie, true, nameof(ReviseCommandBinding));
         if (currentProject?.IsActive == true && SoapApplication.LicenseInfo_IsAuthorized)
         {
             var interactionSettings = SoapCommonUtils.GetApplicableUserInteractionSettings(document);

@@ -71,7 +71,7 @@ namespace Soap.Revit.Applications
 
                             if (userSettings?.EnableSyncManagement == true)
                             {
-                                var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCsi, true, nameof(DocumentSaved));
+                                var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCsi);
                                 ClientSyncManager.Instance.AddLog(ot, nameof(DocumentSaved), $"ProjectGuid: {projectCsi}, starting WorksharedSession");
                                 // ConfigureAwait(false) lets the rest of the method run off the
                                 // Revit thread, so no Revit API calls should follow this line.

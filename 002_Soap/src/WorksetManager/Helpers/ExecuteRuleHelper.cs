@@ -958,7 +958,7 @@ namespace Soap.WorksetManager.Helpers
                 {
                     elementsConverted++;
 
-                    progressHelper?.SetProgress(progress1CaptionOrNull: "Setting element's workset", value: elementsConverted, maxValue: totalElements);
+                    progressHelper?.SetProgress(progressText: "Setting element's workset", currentIndex: elementsConverted, totalNumber: totalElements);
 
                     var result = SetValidWorksetForElement(elementItem, revitWorkset.Id);
 
@@ -1091,7 +1091,7 @@ namespace Soap.WorksetManager.Helpers
                 {
                     elementsConverted++;
 
-                    progressHelper?.SetProgress(progress1CaptionOrNull: "Setting element's workset", value: elementsConverted, maxValue: totalElements);
+                    progressHelper?.SetProgress(progressText: "Setting element's workset", currentIndex: elementsConverted, totalNumber: totalElements);
 
                     var result = SetValidWorksetForElement(elementItem, revitWorkset.Id);
 
