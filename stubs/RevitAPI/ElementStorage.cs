@@ -9,7 +9,12 @@ namespace Autodesk.Revit.DB
     public partial class Element
     {
         public Entity GetEntity(Schema schema) => schema != null && entities.TryGetValue(schema.GUID, out var e) ? e : new Entity();
-        public void SetEntity(Entity entity) => entities[entity.SchemaGUID] = entity;
+        /// <summary>As Revit, refuses the write on a document that has no open transaction.</summary>
+        public void SetEntity(Entity entity)
+        {
+            if (Document != null && !Document.IsModifiable) throw new Autodesk.Revit.Exceptions.ModificationOutsideTransactionException("Modification outside of a transaction.");
+            entities[entity.SchemaGUID] = entity;
+        }
         public IList<Guid> GetEntitySchemaGuids() => entities.Keys.ToList();
     }
 

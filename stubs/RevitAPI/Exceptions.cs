@@ -14,3 +14,11 @@ namespace Autodesk.Revit.Exceptions
         public InvalidOperationException(string message) : base(message) { }
     }
 }
+
+namespace Autodesk.Revit.Exceptions
+{
+    public class ModificationOutsideTransactionException : InvalidOperationException
+    {
+        public ModificationOutsideTransactionException(string message) : base(message) { }
+    }
+}

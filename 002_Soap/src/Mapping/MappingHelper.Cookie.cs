@@ -13,7 +13,9 @@ namespace Soap.Mapping
     /// The document cookie: the project GUID under which a model is registered. It is kept in the
     /// cookie schema's string field on the model's Project Information element, as JSON that holds
     /// one entry per workspace (the multi-cookie JSON). Models of older versions hold the plain
-    /// GUID there instead (the legacy location). Writing needs an open transaction.
+    /// GUID there instead (the legacy location). A family, which has no Project Information, keeps
+    /// its registration in the company's DataStorage element (DataStorageRegistrationHelper).
+    /// Writing needs an open transaction; the cookie writers open one when none is open.
     /// </summary>
     public static partial class MappingHelper
     {
@@ -149,6 +151,12 @@ namespace Soap.Mapping
         /// </summary>
         public static string GetSoapDocumentCookie(this Document document, bool fromLegacyLocation = false, bool activeOnly = false)
         {
+            if (document != null && GetCookieCandidateElement(document) == null)
+            {
+                var registration = DataStorageRegistrationHelper.GetCompanySpecificDataStorageRegistrationInfo(document);
+                return fromLegacyLocation || (activeOnly && registration?.IsActive != true) ? null : registration?.ProjectGuid;
+            }
+
             var stored = GetMultiCookieJson(document);
             if (fromLegacyLocation)
             {
@@ -160,6 +168,26 @@ namespace Soap.Mapping
 
         private static void SetCurrentWorkspaceEntry(Document document, Func<ProjectGuidAndSettings, ProjectGuidAndSettings> change)
         {
+            // Revit refuses a write outside a transaction; callers that hold only a transaction
+            // group (or nothing) get one here, as ResetProjectCookieEvent opens its own.
+            using var transaction = document == null || document.IsModifiable ? null : new Transaction(document);
+            transaction?.Start(Resources.Guardian_Transaction_SettingupCookie);
+            if (document != null && GetCookieCandidateElement(document) == null)
+            {
+                var registration = change(DataStorageRegistrationHelper.GetCompanySpecificDataStorageRegistrationInfo(document));
+                if (registration == null)
+                {
+                    DataStorageRegistrationHelper.DeleteCompanySpecificDataStorageElement(document, null, null);
+                }
+                else
+                {
+                    DataStorageRegistrationHelper.CreateOrUpdateCompanySpecificDataStorageElement(document, null, registration.ProjectGuid, registration.IsActive, null);
+                }
+
+                transaction?.Commit();
+                return;
+            }
+
             var cookies = ParseMultiCookieJson(GetMultiCookieJson(document)) ?? new Dictionary<string, ProjectGuidAndSettings>();
             var workspaceGuid = CurrentWorkspaceGuid;
             cookies.TryGetValue(workspaceGuid, out var entry);
@@ -174,6 +202,7 @@ namespace Soap.Mapping
             }
 
             ResetMultiCookieJson(document, JsonConvert.SerializeObject(cookies));
+            transaction?.Commit();
         }
 
         /// <summary>
@@ -241,7 +270,8 @@ namespace Soap.Mapping
             var element = GetCookieCandidateElement(document);
             if (element == null)
             {
-                return false;
+                // A family keeps its registration in a DataStorage element of its own making.
+                return document?.IsFamilyDocument == true;
             }
 
             if (!document.IsWorkshared)
