@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Soap.CompanySettings;
+using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
@@ -39,7 +40,8 @@ namespace Soap.ProjectConfigs
         public ProjectConfigViewModel(IEnumerable<ProjectConfig> projectConfigs, ProjectInfo currentProjectInfo = null)
         {
             _currentProjectInfo = currentProjectInfo;
-            ProjectConfigs = new ObservableCollection<ProjectConfig>(projectConfigs?.Where(x => x != null && x.IsDeleted != true) ?? Enumerable.Empty<ProjectConfig>());
+            // Copies of the cache's configs, so Cancel leaves the cache as it was.
+            ProjectConfigs = new ObservableCollection<ProjectConfig>(projectConfigs?.Where(x => x != null && x.IsDeleted != true).Select(x => x.DeepClone()) ?? Enumerable.Empty<ProjectConfig>());
             SelectedProjectConfig = ProjectConfigs.FirstOrDefault(x => string.Equals(x.ProjectConfigGuid, currentProjectInfo?.ProjectConfigGuid))
                                     ?? ProjectConfigs.FirstOrDefault(x => x.IsDefault == true)
                                     ?? ProjectConfigs.FirstOrDefault();
@@ -56,6 +58,23 @@ namespace Soap.ProjectConfigs
                 if (Equals(_selectedProjectConfig, value)) return;
                 _selectedProjectConfig = value;
                 RefreshProperty(nameof(SelectedProjectConfig));
+                LoadSelectedProjectConfigDetailsAsync().ConfigureAwait(false);
+            }
+        }
+
+        /// <summary>
+        /// A config the cache holds without its details takes them (fetched through the cache) into
+        /// this dialog's copy, so its settings show and can be edited.
+        /// </summary>
+        public async Task LoadSelectedProjectConfigDetailsAsync()
+        {
+            var selected = SelectedProjectConfig;
+            if (selected == null || selected.ProjectSettingsDetail != null || string.IsNullOrEmpty(selected.ProjectConfigGuid))
+                return;
+            var withDetails = await SessionLightCache.Instance.GetProjectConfigAsync(selected.ProjectConfigGuid, true).ConfigureAwait(false);
+            if (withDetails != null)
+            {
+                await UIUtils.UIDispatcher.InvokeAsync(() => selected.Acquire(withDetails.DeepClone()));
             }
         }
 
@@ -167,8 +186,10 @@ namespace Soap.ProjectConfigs
             {
                 var dirty = _dirtyProjectConfigs.ToList();
                 SessionLightCacheSync.Instance.BasicCache?.Action_UpdateProjectConfigs(dirty);
-                await MelreNixAppHelper.Instance.UpdateProjectConfigs3Async(dirty, null, null, SelectedProjectConfig?.ProjectConfigGuid,
+                var savedDetails = await MelreNixAppHelper.Instance.UpdateProjectConfigs3Async(dirty, null, null, SelectedProjectConfig?.ProjectConfigGuid,
                     SelectedProjectConfig?.Name, openProjectCookies, byWho).ConfigureAwait(false);
+                // The saved stamps go to the cache, so the next save finds no newer copy than its own.
+                SessionLightCacheSync.Instance.BasicCache?.Action_AcquireUpdatedProjectConfigsDetails(savedDetails);
                 dirty.ForEach(x => x.IsModelDirty = false);
                 _dirtyProjectConfigs.Clear();
             }
