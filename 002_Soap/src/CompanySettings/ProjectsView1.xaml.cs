@@ -1,6 +1,9 @@
 using Soap.CustomControls;
+using Soap.CustomControls.TreeListView;
+using Soap.Utils;
 using Soap.Windows;
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -136,6 +139,25 @@ namespace Soap.CompanySettings
         private void notSavedInfoBanner_BannerClosed(object sender, RoutedEventArgs e)
         {
             notSavedInfoBanner.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// A row's three dots open the dots menu for that row: the row becomes the menu's owner,
+        /// each entry's visibility follows it, and entries that ask for it get themselves and the
+        /// button as their command parameter.
+        /// </summary>
+        private void ThreeDotsButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (sender is not Button button || button.ContextMenu == null || ViewModel?.CurrentTab == null) return;
+            ViewModel.CurrentTab.ContextMenuOwnerItem = button.FindParentOfType<TreeListViewItem>();
+            foreach (var option in ViewModel.DotsMenuOptions)
+            {
+                option.EvaluateVisibility();
+                if (option.RequiredMenuItemMetaDataInCommandParameter) option.CommandParam = new List<object> { option, button };
+            }
+            button.ContextMenu.DataContext = ViewModel;
+            button.ContextMenu.PlacementTarget = button;
+            button.ContextMenu.IsOpen = true;
         }
     }
 }

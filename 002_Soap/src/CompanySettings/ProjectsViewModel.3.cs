@@ -110,6 +110,8 @@ namespace Soap.CompanySettings
         
         private void Tabs_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // The profile saves the state of the open tabs when the dialog closes.
+            ProfileManager.ActiveTabs = Tabs.ToList();
             // Lets bulk changes to Tabs skip renumbering and saving until they finish.
             if (IgnoreTabsCollectionChange)
             {

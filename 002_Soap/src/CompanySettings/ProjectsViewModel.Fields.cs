@@ -46,7 +46,7 @@ namespace Soap.CompanySettings
         private bool ardo;
         private bool ardp;
         private bool ardq;
-        private List<MenuItemMetaData> ardr;
+        private List<MenuItemMetaData> ardr = new List<MenuItemMetaData>();
         private ProjectInfo ards;
         private ProjectInfo ardt;
         private string ardu;

@@ -3,6 +3,7 @@ using System.Linq;
 using Soap.CompanySettings.ProjectsFeed;
 using Soap.CompanySettings.ProjectsFeed.Filter;
 using Soap.CompanySettings.ProjectsFeed.LocalProfile;
+using Soap.CompanySettings.ProjectsFeed.ManageCustomTab;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.MVVM.AyncCommand;
@@ -79,15 +80,16 @@ namespace Soap.CompanySettings
         }
 
         /// <summary>
-        /// Opens the tabs the stored profile has checked: default tabs, prebuilt tabs, then the
-        /// user's own, in their stored order, and makes the last viewed (else the default, else
-        /// the first) tab current.
+        /// Opens the tabs the stored profile has checked (the default tab where it checks none):
+        /// default tabs, prebuilt tabs, then the user's own, in their stored order, and makes the
+        /// last viewed (else the default, else the first) tab current.
         /// </summary>
         public void LoadTabs()
         {
             IsTabsLoading = true;
             try
             {
+                EnsureDefaultTabProfile();
                 EnsureDefaultCustomTabs();
                 EnsurePrebuildCustomTabs();
                 var otherProfiles = DialogProfile?.TabProfiles?.Where(x => x.IsChecked && !x.IsDefault && !x.IsPrebuild).ToList();
@@ -100,6 +102,22 @@ namespace Soap.CompanySettings
             }
             var currentTabGuid = DialogProfile?.GetLastViewedTab()?.TabGuid ?? DialogProfile?.GetDefaultTab()?.TabGuid;
             SetCurrentTab(Tabs.Any(x => x.CustomSetting?.CustomTabGuid == currentTabGuid) ? currentTabGuid : Tabs.FirstOrDefault()?.CustomSetting?.CustomTabGuid);
+        }
+
+        /// <summary>
+        /// Marks the workspace's default tab as the default (the back end's copy does not carry the
+        /// flag); a profile that opens no tab opens it.
+        /// </summary>
+        private void EnsureDefaultTabProfile()
+        {
+            var defaultTab = LocalWorkspaceSetting?.CustomTabsSettings?.FirstOrDefault(x => x.CustomTabGuid == CustomTabSettingAdapter.DefaultProjectTabGuid);
+            if (defaultTab == null) return;
+            defaultTab.IsDefault = true;
+            if (DialogProfile.HasActiveTab) return;
+            defaultTab.IsChecked = true;
+            var defaultTabProfile = DialogProfile.TabProfiles.FirstOrDefault(x => x.TabGuid == defaultTab.CustomTabGuid);
+            if (defaultTabProfile == null) DialogProfile.TabProfiles.Add(defaultTabProfile = ProfileManager.GetTabProfile(defaultTab));
+            defaultTabProfile.IsDefault = defaultTabProfile.IsChecked = true;
         }
 
         /// <summary>

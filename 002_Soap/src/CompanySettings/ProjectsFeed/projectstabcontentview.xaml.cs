@@ -34,14 +34,15 @@ namespace Soap.CompanySettings.ProjectsFeed
         /// once the view is inside a window.
         /// </summary>
         /// <summary>
-        /// The page size follows the height the view has when it is loaded, once for each height.
+        /// The profile's tab view size (which sizes the grid) and the page size follow the size the
+        /// view has when it is loaded, once for each height: the first load runs before layout.
         /// </summary>
         private void ProjectsTabContentView_Loaded(object sender, RoutedEventArgs e)
         {
             if (ViewModel != null && ActualHeight > 0 && ActualHeight != _lastDataLoadHeight)
             {
                 _lastDataLoadHeight = ActualHeight;
-                ViewModel.PaginationAction.CalculateAndUpdatePageSize(ActualHeight, ActualWidth);
+                ViewModel.PaginationAction.CalculateAndUpdatePageSizeBeforeDataLoad();
             }
         }
 
