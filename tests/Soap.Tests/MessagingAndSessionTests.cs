@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
@@ -15,6 +18,7 @@ using Soap.Revit.Applications;
 using Soap.SignalR;
 using Soap.Syncing.SignalR;
 using Soap.SyncTrafficManager.Managers;
+using Soap.Utils;
 using Xunit;
 
 namespace Soap.Tests
@@ -76,6 +80,49 @@ namespace Soap.Tests
             var listener = SignalRConnectionManager.Instance.Listeners.Single(x => x.Name == "SyncTraffic");
             Assert.Equal(new[] { "ProjectSyncTrafficUser-company-1-project-1" }, listener.GetSubscribedGroups());
             Assert.Single(ClientSyncManager.Instance.GetLogs().Split('\n'), x => x.Contains("for no managed project: project-2"));
+        }
+
+        /// <summary>A SignalR hub on this machine that lets a client connect over server-sent events and start.</summary>
+        private static async Task Hub(HttpListener listener)
+        {
+            while (listener.IsListening)
+            {
+                var context = await listener.GetContextAsync();
+                var path = context.Request.Url.AbsolutePath;
+                var answer = path.EndsWith("/negotiate") ? "{\"Url\":\"/signalr\",\"ConnectionToken\":\"t\",\"ConnectionId\":\"c\",\"DisconnectTimeout\":30,\"TryWebSockets\":false,\"ProtocolVersion\":\"2.1\",\"TransportConnectTimeout\":5}"
+                    : path.EndsWith("/connect") ? "data: initialized\n\ndata: {\"C\":\"1\",\"S\":1,\"M\":[]}\n\n" : "{\"Response\":\"started\"}";
+                context.Response.ContentType = path.EndsWith("/connect") ? "text/event-stream" : "application/json";
+                context.Response.SendChunked = true;
+                var bytes = Encoding.UTF8.GetBytes(answer);
+                await context.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
+                await context.Response.OutputStream.FlushAsync();
+                if (!path.EndsWith("/connect")) context.Response.Close();
+            }
+        }
+
+        [Fact]
+        public async Task ASignalBufferedWhileReconnectingGoesOnWhenTheClosedConnectionStartsAgain()
+        {
+            Start();
+            SignalRConnectionManager.Reset();
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            var url = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            port.Stop();
+            var listener = new HttpListener { Prefixes = { url } };
+            listener.Start();
+            _ = Hub(listener);
+            var connection = new HubConnection(url);
+            typeof(SignalRService).GetField("connection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SignalRConnectionManager.SignalRService, connection);
+            ClientSyncManager.Instance.IsReconnectingInProgress = true;
+            ClientSyncManager.Instance.SyncTrafficListener_SignalRDataReceived(new SignalRMessageInfo { MessageType = 1, Data = JObject.FromObject(new { ProjectGuid = "project-3" }) }, null, false);
+
+            await SignalRConnectionManager.SignalRService.StartAsync(OperationTracker.NewEntry(), true);
+            connection.Stop(System.TimeSpan.Zero);
+            listener.Stop();
+
+            Assert.False(ClientSyncManager.Instance.IsReconnectingInProgress);
+            Assert.Single(ClientSyncManager.Instance.GetLogs().Split('\n'), x => x.Contains("for no managed project: project-3"));
         }
 
         [Fact]

@@ -68,6 +68,9 @@ namespace Soap.Syncing.SignalR
                 await connection.Start().ConfigureAwait(false);
                 AddLog("Connected: " + connection.ConnectionId, SignalRLogType.Connection, ot);
                 await SubscribeAllGroups(ot.Forward()).ConfigureAwait(false);
+                // A failed reconnect ends closed and starts again here: buffered signals go on as after a reconnect.
+                ClientSyncManager.Instance.IsReconnectingInProgress = false;
+                ClientSyncManager.Instance.RelayBufferedSignals(ot.Forward());
             }
             catch (Exception ex) when (ex is MissingMethodException || ex is TypeLoadException || ex is MissingFieldException)
             {
