@@ -1,10 +1,12 @@
 using Autodesk.Revit.DB;
+using Soap.Extensions;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.Revit.Applications;
 using Soap.SessionCaching;
 using Soap.Utils;
+using Soap.WorksetManager.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -42,6 +44,7 @@ namespace Soap.WorksetManager
             CopyWorksetAndRuleCommand = new ActionRelayCommand(() => CopySelectedWorksetAndRules?.Invoke(), () => SelectedWorkset != null);
             PasteWorksetAndRuleCommand = new ActionRelayCommand(() => PasteSelectedWorksetAndRules?.Invoke(), () => copiedWorkset != null && SelectedSet != null);
             UndoWorksetAndRuleCommand = new ActionRelayCommand(Undo, () => undoStack.Any());
+            DeleteRuleCommand = new ActionRelayParameterCommand(DeleteRule, _ => HasAdminUser && SelectedRule != null);
             SelectedSet = Sets.FirstOrDefault();
         }
 
@@ -104,6 +107,8 @@ namespace Soap.WorksetManager
 
         public ActionRelayCommand UndoWorksetAndRuleCommand { get; }
 
+        public ActionRelayParameterCommand DeleteRuleCommand { get; }
+
         /// <summary>
         /// Adds the selected workset to the project when the project has no workset of that name.
         /// </summary>
@@ -142,11 +147,11 @@ namespace Soap.WorksetManager
             dialog.ShowDialog();
             switch (dialog.SelectedConditionType)
             {
-                case ConditionType.Parameter: SelectedRule.ParameterRules = Append(SelectedRule.ParameterRules, new ParameterRules()); break;
-                case ConditionType.Category: SelectedRule.CategoryRules = Append(SelectedRule.CategoryRules, new CategoryRules()); break;
-                case ConditionType.FileName: SelectedRule.FileNameRules = Append(SelectedRule.FileNameRules, new StringRule()); break;
-                case ConditionType.Family: SelectedRule.FamilyNameRules = Append(SelectedRule.FamilyNameRules, new StringRule()); break;
-                case ConditionType.FamilyType: SelectedRule.FamilyTypeNameRules = Append(SelectedRule.FamilyTypeNameRules, new StringRule()); break;
+                case ConditionType.Parameter: SelectedRule.ParameterRules = Append(SelectedRule.ParameterRules, new ParameterRules { CompareOption = 1 }); break;
+                case ConditionType.Category: SelectedRule.CategoryRules = CategoryRuleHelper.GetCategories(document).Select(x => new CategoryRules(x.Id.GetIdValue(), x.Name)).ToList(); break;
+                case ConditionType.FileName: SelectedRule.FileNameRules = Append(SelectedRule.FileNameRules, StringRule.CreateRule()); break;
+                case ConditionType.Family: SelectedRule.FamilyNameRules = Append(SelectedRule.FamilyNameRules, StringRule.CreateRule()); break;
+                case ConditionType.FamilyType: SelectedRule.FamilyTypeNameRules = Append(SelectedRule.FamilyTypeNameRules, StringRule.CreateRule()); break;
                 default: return;
             }
             isChanged = true;
@@ -156,6 +161,17 @@ namespace Soap.WorksetManager
 
         /// <summary>A condition's value or comparison was edited in the rule editor: the set is saved.</summary>
         public void RuleEdited() => isChanged = true;
+
+        /// <summary>Removes the condition from the list of the selected rule that holds it.</summary>
+        private void DeleteRule(object condition)
+        {
+            SelectedRule.ParameterRules = SelectedRule.ParameterRules?.Where(x => !Equals(x, condition)).ToList();
+            SelectedRule.FileNameRules = SelectedRule.FileNameRules?.Where(x => !Equals(x, condition)).ToList();
+            SelectedRule.FamilyNameRules = SelectedRule.FamilyNameRules?.Where(x => !Equals(x, condition)).ToList();
+            SelectedRule.FamilyTypeNameRules = SelectedRule.FamilyTypeNameRules?.Where(x => !Equals(x, condition)).ToList();
+            isChanged = true;
+            RefreshProperty(nameof(SelectedRule));
+        }
 
         private void PasteWorkset()
         {

@@ -22,6 +22,7 @@ namespace Soap.WorksetManager.Control {
         public static readonly DependencyProperty FamilyTypeNameRuleCollectionProperty = DependencyProperty.Register("FamilyTypeNameRuleCollection", typeof(System.Collections.IList), typeof(RuleControl), new PropertyMetadata(null));
         public static readonly DependencyProperty NewRuleCommandProperty = DependencyProperty.Register("NewRuleCommand", typeof(ICommand), typeof(RuleControl), new PropertyMetadata(null));
         public static readonly DependencyProperty DeleteRuleCommandProperty = DependencyProperty.Register("DeleteRuleCommand", typeof(ICommand), typeof(RuleControl), new PropertyMetadata(null));
+        public static readonly DependencyProperty CategoryRuleCollectionProperty = DependencyProperty.Register("CategoryRuleCollection", typeof(System.Collections.IList), typeof(RuleControl), new PropertyMetadata(null));
         /// <summary>
         /// RuleControl Constructor
         /// </summary>
@@ -96,6 +97,17 @@ namespace Soap.WorksetManager.Control {
             }
             set {
                 base.SetValue(FamilyTypeNameRuleCollectionProperty, value);
+            }
+        }
+        /// <summary>
+        /// The rule's category condition: every category of the document, the chosen ones checked.
+        /// </summary>
+        public System.Collections.IList CategoryRuleCollection {
+            get {
+                return ((System.Collections.IList)(base.GetValue(CategoryRuleCollectionProperty)));
+            }
+            set {
+                base.SetValue(CategoryRuleCollectionProperty, value);
             }
         }
         public ICommand NewRuleCommand {

@@ -221,7 +221,7 @@ namespace Soap.WorksetManager
 
         /// <summary>
         /// True when the element passes every condition the rule holds: its category is one of the
-        /// rule's categories (by id, or by name among the project's categories, since custom
+        /// rule's checked categories (by id, or by name among the project's categories, since custom
         /// category ids differ between projects), and its file, family and type names and
         /// parameter values pass the rule's comparisons. A rule without conditions matches
         /// nothing.
@@ -233,10 +233,10 @@ namespace Soap.WorksetManager
 
             bool hasCondition = false;
 
-            if (rule.CategoryRules?.Any() == true)
+            if (rule.CategoryRules?.Any(x => x?.HasChecked == true) == true)
             {
                 hasCondition = true;
-                if (!CategoryMatches(rule.CategoryRules, element, categories))
+                if (!CategoryMatches(rule.CategoryRules.Where(x => x?.HasChecked == true), element, categories))
                     return false;
             }
 
