@@ -13,8 +13,8 @@ namespace LiveCharts.Wpf
     /// <summary>
     /// A series of sessions, each drawn by a SessionPointView: a bar from the session start (XStart)
     /// to its end or last alive time (X), with start and end dots, slot lines and event markers. The
-    /// chart has one session series per user (and one label per series), so each series takes one
-    /// row: the rows are spread evenly down the draw margin in the order of the chart's series. Its
+    /// chart has one session series per user (and one label per series): each point is drawn on the
+    /// row of its Y, where the Y axis label of that index stands. Its
     /// points are mapped with Mappers.Session.
     /// </summary>
     public class SessionSeries : Series
@@ -84,8 +84,6 @@ namespace LiveCharts.Wpf
 
                 var zero = ChartFunctions.ToDrawMargin(
                     System.Math.Max(Chart.AxisX[0].BotLimit, System.Math.Min(0, Chart.AxisX[0].TopLimit)), AxisOrientation.X, Chart);
-                var rows = (Chart.View as Charts.Base.Chart)?.Series?.OfType<SessionSeries>().ToList() ?? new List<SessionSeries>();
-                var top = Chart.DrawMargin.Height * (System.Math.Max(0, rows.IndexOf(_series)) + 0.5) / System.Math.Max(1, rows.Count);
                 ChartPoint previous = null;
                 foreach (var point in points)
                 {
@@ -98,7 +96,7 @@ namespace LiveCharts.Wpf
                     var right = double.IsNaN(point.X) ? left : ToX(point.X);
                     session.Data.Left = left;
                     session.Data.Width = System.Math.Max(0, right - left);
-                    session.Data.Top = top - SessionPointView.HALF_DOT_SIZE;
+                    session.Data.Top = ChartFunctions.ToDrawMargin(point.Y, AxisOrientation.Y, Chart) - SessionPointView.HALF_DOT_SIZE;
                     session.Data.Height = SessionPointView.DOT_SIZE;
                     session.ZeroReference = zero;
                     session.XSessionEventMarkers = point.XSessionEvents?.Select(x => System.Tuple.Create(ToX(x.Item1), x.Item2)).ToList();

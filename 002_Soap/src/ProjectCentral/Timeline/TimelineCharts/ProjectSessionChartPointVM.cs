@@ -28,6 +28,9 @@ namespace Soap.ProjectCentral.Timeline.TimelineCharts
 
         public ProjectSession ProjectSession { get; set; }
 
+        /// <summary>The chart row of the session's user: the index of its series and label.</summary>
+        public int Row { get; set; }
+
         internal void RaisePointChangedEvent()
         {
             PointChanged?.Invoke();

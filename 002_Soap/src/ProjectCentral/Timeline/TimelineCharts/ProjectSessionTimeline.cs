@@ -554,6 +554,10 @@ namespace Soap.ProjectCentral.Timeline.TimelineCharts
                     DataManipulation.ChartDataHelper.Ingest_TimelineChartData_session_tick<LiveCharts.Wpf.SessionSeries>(
                         SeriesCollection, item as Models.ProjectSession);
                 }
+                // One label per series (its user), and each session on the row of its user's label.
+                Labels = SeriesCollection.Select(x => x.Title).ToList();
+                foreach (var series in SeriesCollection)
+                    series.Values.OfType<ProjectSessionChartPointVM>().ToList().ForEach(x => x.Row = Labels.IndexOf(series.Title));
             }
         }
 
@@ -754,12 +758,12 @@ namespace Soap.ProjectCentral.Timeline.TimelineCharts
 
         static void SetMapper()
         {
-            // Each session is drawn on its own row, with Y taken from its index. A null point maps
+            // Each session is drawn on the row (Y) of its user's label. A null point maps
             // to NaN so it is not plotted. Sync markers come only from sync stats that have a
             // start time.
             Charting.For<ProjectSessionChartPointVM>(LiveCharts.Configurations.Mappers.Session<ProjectSessionChartPointVM>()
-                .YStart((data, index) => index).XStart(data => data?.StartTimeTick ?? double.NaN)
-                .Y((data, index) => index).X(data => data?.TimeTillAliveTick ?? double.NaN).HasEnd(data => data.EndTime.HasValue)
+                .YStart((data, index) => data.Row).XStart(data => data?.StartTimeTick ?? double.NaN)
+                .Y((data, index) => data.Row).X(data => data?.TimeTillAliveTick ?? double.NaN).HasEnd(data => data.EndTime.HasValue)
     .XSessionEventPoints(data => data.ProjectSession?.SyncStats?.Where(x => x.StartTime.HasValue)?.Select(x => new Tuple<double, string>(x.StartTimeTick, "Sync: " + x.StartTimeLocal_friendly))?.ToList())
     .ActiveSlotPoints(data => data.GetActiveOrInactiveSlots(true))
     .InActiveSlotPoints(data => data.GetActiveOrInactiveSlots(false))
