@@ -55,6 +55,8 @@ namespace Soap.CustomControls.Alert
         {
             // Starts hidden; only ShowAlert makes it visible.
             Visibility = Visibility.Collapsed;
+            // Its look, the template with both parts, is the style in AlertControl.xaml.
+            Style = (Style)((ResourceDictionary)Application.LoadComponent(new Uri("/Guardian;component/CustomControls/Alert/AlertControl.xaml", UriKind.Relative)))[typeof(AlertControl)];
             InitializeStoryboards();
         }
         #endregion
