@@ -5,8 +5,5 @@ public enum GuardianUserRole
     // don't change Indexes - part of permissions implementation
     CompanyAdministrator = 100,
     ProjectAdministrator = 101,
-    NormalUser = 102,
-
-    CompanyAdmin = CompanyAdministrator,
-    ProjectAdmin = ProjectAdministrator,
+    NormalUser = 102
 }

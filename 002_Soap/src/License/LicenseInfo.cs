@@ -100,6 +100,7 @@ namespace Soap.License
         {
             RevitVersion = application?.VersionNumber;
             RevitUserName = application?.Username;
+            UserName = UserName ?? RevitUserName;
             Initialize(false);
         }
 
@@ -111,7 +112,7 @@ namespace Soap.License
             // The board id as NotificationManager.AdsClicks reads it (WMI); it stays unset where WMI can't be asked.
             try { MotherboardId = MotherboardId ?? new Notifications.NotificationManager.AdsClicks().MotherboardId; } catch (Exception) { }
             if (fromAdminToken)
-                UserEmail = UserProfileSetting.Instance.LastRememberedAdminEmail ?? UserEmail;
+                UserName = UserEmail = UserProfileSetting.Instance.LastRememberedAdminEmail ?? UserEmail;
             Validate(OperationTracker.NewEntry());
         }
 
@@ -158,17 +159,31 @@ namespace Soap.License
             try
             {
                 AppManager.ConnectApp();
-                var answer = Backendless.CustomService.Invoke<Dictionary<string, object>>("license", "validateLicense",
-                    new object[] { CompanyId, UserEmail, MotherboardId, AppVersion });
-                IsInPeriod = answer != null && answer.TryGetValue("isInPeriod", out var inPeriod) && inPeriod is bool p && p;
-                IsAuthorized = IsInPeriod && answer.TryGetValue("isAuthorized", out var authorized) && authorized is bool a && a;
-                bool Read(string key) => IsAuthorized && answer.TryGetValue(key, out var value) && value is bool b && b;
-                UpdateAdminFlags(!Read("isAdmin") && !Read("isProjectAdmin"), Read("isProjectAdmin"), Read("autoAddAsAdminToProjects"), Read("allowAddAsAdminToProjects"));
+                TakeAnswer(Backendless.CustomService.Invoke<Dictionary<string, object>>("license", "validateLicense",
+                    new object[] { CompanyId, UserEmail, MotherboardId, AppVersion }));
             }
             catch (Exception ex)
             {
                 DiagnosticLogging.Instance.LogIfEnabled(() => "Licence validation failed: " + ex.Message, () => ot);
             }
+        }
+
+        /// <summary>
+        /// Takes the licence service's answer (licence, admin role, company name, privilege, admin
+        /// licences); an authorized licence then fetches the company's admins.
+        /// </summary>
+        private void TakeAnswer(Dictionary<string, object> answer)
+        {
+            IsInPeriod = answer != null && answer.TryGetValue("isInPeriod", out var inPeriod) && inPeriod is bool p && p;
+            IsAuthorized = IsInPeriod && answer.TryGetValue("isAuthorized", out var authorized) && authorized is bool a && a;
+            bool Read(string key) => IsAuthorized && answer.TryGetValue(key, out var value) && value is bool b && b;
+            UpdateAdminFlags(!Read("isAdmin") && !Read("isProjectAdmin"), Read("isProjectAdmin"), Read("autoAddAsAdminToProjects"), Read("allowAddAsAdminToProjects"));
+            object Value(string key) => answer != null && answer.TryGetValue(key, out var value) ? value : null;
+            CompanyName = Value("companyName") as string;
+            Privilege = Value("privilege") as string;
+            TotalAdminLicenses = Value("totalAdminLicenses") is IConvertible total ? Convert.ToInt32(total) : 0;
+            if (IsAuthorized)
+                GetAllAdminInfoFromBackendlessAsync(true).GetAwaiter().GetResult();
         }
 
         /// <summary>Fetches the company's admins from the sign-in service into BackendlessAdminsInfoList.</summary>

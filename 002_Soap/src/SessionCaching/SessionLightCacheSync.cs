@@ -478,11 +478,12 @@ namespace Soap.SessionCaching
 
         public async Task AwaitBasicDataAsync()
         {
-            // A faulted, cancelled or never-started load is not awaited, so callers continue with
-            // BasicCache possibly null rather than seeing the exception.
+            // A faulted, cancelled or never-started load is not awaited, and one that fails while
+            // awaited is waited out through WhenAny, so callers continue with BasicCache possibly
+            // null rather than seeing the exception.
             if (this.BasicDataLoadingTask != null && !this.BasicDataLoadingTask.IsFaulted && !this.BasicDataLoadingTask.IsCanceled)
             {
-                await this.BasicDataLoadingTask.ConfigureAwait(false);
+                await Task.WhenAny(this.BasicDataLoadingTask).ConfigureAwait(false);
             }
         }
 

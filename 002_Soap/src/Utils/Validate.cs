@@ -24,9 +24,12 @@ namespace Soap.Utils
             return !string.IsNullOrEmpty(password) && !Regex.IsMatch(password, @"\s");
         }
 
+        /// <summary>
+        /// False when the password is shorter than the minimum (the sign-in views warn on false).
+        /// </summary>
         public static bool IsPasswordTooShort(string password)
         {
-            return (password?.Length ?? 0) < MinimumPasswordLength;
+            return (password?.Length ?? 0) >= MinimumPasswordLength;
         }
     }
 }

@@ -253,7 +253,8 @@ namespace Soap.License.Login
                 return;
             }
 
-            if (Utils.Validate.IsPasswordTooShort(passwordFirstAttempt))
+            // IsPasswordTooShort returning false is what triggers the too-short warning here.
+            if (!Utils.Validate.IsPasswordTooShort(passwordFirstAttempt))
             {
                 MessageDialog.ShowOKDialog(Properties.Resources.Common_PasswordTooShort, MessageDialogStyle.Warning);
                 return;
@@ -402,6 +403,7 @@ namespace Soap.License.Login
 
         private void Back_Click(object sender, RoutedEventArgs e)
         {
+            OTPPanel.Visibility = Visibility.Collapsed;
             SetLoginContext();
         }
 

@@ -45,9 +45,9 @@ namespace Soap.Revit.Applications
 
         public void ResetWorkspaceInfo() => workspaceInfo = null;
 
-        /// <summary>A company admin administers every project; a project admin those whose admin emails hold theirs.</summary>
+        /// <summary>A company admin administers every project; a project admin those whose admin emails hold theirs (with no project, none).</summary>
         public bool HasAdminPriviledgesForThisProject(string projectGuid) => SoapApplication.LicenseInfo?.IsAdminLogged == true
-            || SoapApplication.LicenseInfo?.IsProjectAdminLogged == true && SessionLightCache.Instance.GetProjectInfoIfOpen(projectGuid)?.IsLoggedInUserAdminInProject == true;
+            || SoapApplication.LicenseInfo?.IsProjectAdminLogged == true && !string.IsNullOrEmpty(projectGuid) && SessionLightCache.Instance.GetProjectInfoIfOpen(projectGuid)?.IsLoggedInUserAdminInProject == true;
 
         private string GetCookie(Document document)
         {

@@ -363,10 +363,11 @@ namespace Soap.Revit.Applications
 
         public static void RefreshDevModeDependentButtonVisibility()
         {
-            // These developer tools are visible only while secret mode is on; both fields must be
-            // non-null.
+            // These developer tools and their panel are visible only while secret mode is on; the
+            // three fields must be non-null.
             signalRMonitorPushButton.Visible = IsSecretModeOn;
             syncTrafficDevConsolePushButton.Visible = IsSecretModeOn;
+            devToolsPanel.Visible = IsSecretModeOn;
         }
 
         #endregion

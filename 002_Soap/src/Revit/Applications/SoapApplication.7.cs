@@ -403,6 +403,7 @@ namespace Soap.Revit.Applications
             {
                 Autodesk.Revit.ApplicationServices.Application app = sender as Autodesk.Revit.ApplicationServices.Application;
                 revitApplication = app;
+                LicenseInfo.RevitUserName = app?.Username;
                 if (!LicenseInfo.AdminTokenExists())
                 {
                     LicenseInfo.Initialize(app);
@@ -411,6 +412,8 @@ namespace Soap.Revit.Applications
                     {
                         SessionCaching.SessionLightCache.Instance.InitBasicCacheLoading();
                         InitializeCalibrate(ot);
+                        _ = RevitSessionLocal.Instance.LogNewRevitAndUserSessionAsync(new UserInfo { Machine = System.Environment.MachineName, MotherboardId = LicenseInfo.MotherboardId,
+                            RevitVersionName = RevitVersionName, RevitVersionBuid = app?.VersionBuild, RevitLanguage = app?.Language.ToString(), AppVersion = GuardianVersionInfo }, LicenseInfo.CompanyId);
                     }
                     else
                     {
