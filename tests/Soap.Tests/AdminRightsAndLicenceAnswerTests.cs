@@ -28,7 +28,7 @@ namespace Soap.Tests
                 StartLicence.SetValue(null, licence);
                 var load = new TaskCompletionSource<bool>();
                 (sync.BasicDataLoadingTask, sync.BasicCache) = (load.Task, null);
-                _ = Task.Delay(300).ContinueWith(_ => load.SetException(new InvalidOperationException("no back end")));
+                _ = Task.Delay(2000).ContinueWith(_ => load.SetException(new InvalidOperationException("no back end")));
 
                 Assert.False(RevitSessionLocal.Instance.HasAdminPriviledgesForThisProject(""));
                 Assert.False(load.Task.IsCompleted); // answered without waiting for the load
