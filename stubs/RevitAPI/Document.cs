@@ -25,6 +25,12 @@ namespace Autodesk.Revit.DB
         internal static readonly List<Document> Opened = new List<Document>();
         /// <summary>How many times the central model has been saved: each synchronization saves it.</summary>
         internal int CentralVersion { get; private set; }
+        /// <summary>The latest episode of each central model (by path): each synchronization with it starts a new one.</summary>
+        private static readonly Dictionary<string, Guid> centralEpisodes = new Dictionary<string, Guid>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The central's episode this document last synchronized with; a transaction committed since leaves local changes unsaved.</summary>
+        private Guid episode;
+        internal bool CommittedSinceSync { get; set; }
+        internal Guid LatestCentralEpisodeGUID => centralEpisodes.TryGetValue(ModelPathUtils.ConvertModelPathToUserVisiblePath(CentralModelPath), out var latest) ? latest : episode;
 
         public Application Application { get; }
         public string Title { get; set; }
@@ -32,7 +38,6 @@ namespace Autodesk.Revit.DB
         public bool IsFamilyDocument { get; set; }
         public bool IsWorkshared { get; set; }
         public bool IsLinked { get; set; }
-        public bool IsReadOnly { get; set; }
         public bool IsValidObject => true;
         public bool IsModifiable => openTransactions > 0;
         public View ActiveView { get; set; }
@@ -111,7 +116,7 @@ namespace Autodesk.Revit.DB
         public Units GetUnits() => units;
         public WorksetTable GetWorksetTable() => worksetTable;
         public IList<FailureMessage> GetWarnings() => warnings.ToList();
-        public bool HasAllChangesFromCentral() => true;
+        public bool HasAllChangesFromCentral() => LatestCentralEpisodeGUID == episode;
 
         private readonly Dictionary<Face, ElementId> paint = new Dictionary<Face, ElementId>();
         public bool IsPainted(ElementId elementId, Face face) => paint.ContainsKey(face);
@@ -150,10 +155,12 @@ namespace Autodesk.Revit.DB
         public string GetHubId() => IsModelInCloud ? HubId : string.Empty;
         public string GetProjectId() => IsModelInCloud ? ProjectId : string.Empty;
 
-        /// <summary>Synchronizes with the central model: the stand-in has no central file, so it counts the central's save and raises the application's synchronizing and synchronized events around nothing.</summary>
+        /// <summary>Synchronizes with the central model: the stand-in has no central file, so it counts the central's save, starts its new episode and raises the application's synchronizing and synchronized events around nothing.</summary>
         public void SynchronizeWithCentral(TransactWithCentralOptions transactOptions, SynchronizeWithCentralOptions syncOptions)
         {
             CentralVersion++;
+            centralEpisodes[ModelPathUtils.ConvertModelPathToUserVisiblePath(CentralModelPath)] = episode = Guid.NewGuid();
+            CommittedSinceSync = false;
             Application?.Raise(new Autodesk.Revit.DB.Events.DocumentSynchronizingWithCentralEventArgs(this, syncOptions));
             Application?.Raise(new Autodesk.Revit.DB.Events.DocumentSynchronizedWithCentralEventArgs(this));
         }
@@ -205,6 +212,7 @@ namespace Autodesk.Revit.DB
             UpdaterRegistry.Execute(document);
             var changes = document.TakeChanges(Name);
             document.openTransactions--;
+            document.CommittedSinceSync = true;
             status = TransactionStatus.Committed;
             document.Application?.Raise(changes);
             return status;

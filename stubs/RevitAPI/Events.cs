@@ -93,12 +93,10 @@ namespace Autodesk.Revit.DB.Events
     {
         public FamilyLoadedIntoDocumentEventArgs(Document document, string familyName, string familyPath, ElementId newFamilyId) : base(document)
         {
-            FamilyName = familyName;
             FamilyPath = familyPath;
             NewFamilyId = newFamilyId;
         }
 
-        public string FamilyName { get; }
         public string FamilyPath { get; }
         public ElementId NewFamilyId { get; }
     }

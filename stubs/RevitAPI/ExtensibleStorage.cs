@@ -36,24 +36,14 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
     public class Field
     {
-        internal Field(Schema schema, string fieldName, Type valueType)
-        {
-            Schema = schema;
-            FieldName = fieldName;
-            ValueType = valueType;
-        }
+        internal Field(string fieldName) { FieldName = fieldName; }
 
-        public Schema Schema { get; }
         public string FieldName { get; }
-        public Type ValueType { get; }
     }
 
     public class FieldBuilder
     {
-        private readonly Field field;
-        internal FieldBuilder(Field field) { this.field = field; }
         public FieldBuilder SetDocumentation(string documentation) { return this; }
-        public static implicit operator Field(FieldBuilder builder) => builder.field;
     }
 
     public class SchemaBuilder
@@ -70,9 +60,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
         {
-            var field = new Field(schema, fieldName, fieldType);
-            schema.fields.Add(field);
-            return new FieldBuilder(field);
+            schema.fields.Add(new Field(fieldName));
+            return new FieldBuilder();
         }
 
         public Schema Finish() => Schema.Register(schema);

@@ -70,7 +70,6 @@ namespace Autodesk.Revit.DB
         internal FamilyParameterSetIterator(List<FamilyParameter> items) { this.items = items; }
         public object Current => items[index];
         public bool MoveNext() => ++index < items.Count;
-        public void Reset() => index = -1;
     }
 
     /// <summary>The parameters and types of a family document; values are kept per type.</summary>
@@ -210,7 +209,6 @@ namespace Autodesk.Revit.DB
         public Definition Key => items[index].Key;
         public object Current => items[index].Value;
         public bool MoveNext() => ++index < items.Count;
-        public void Reset() => index = -1;
     }
 
     public class ExternalDefinitionCreationOptions

@@ -556,6 +556,8 @@ namespace Autodesk.Revit.DB
                 IsWorkshared = document.IsWorkshared,
                 IsCentral = document.IsWorkshared && string.Equals(ModelPathUtils.ConvertModelPathToUserVisiblePath(document.CentralModelPath), file, StringComparison.OrdinalIgnoreCase),
                 LatestCentralVersion = document.CentralVersion,
+                AllLocalChangesSavedToCentral = !document.CommittedSinceSync,
+                LatestCentralEpisodeGUID = document.LatestCentralEpisodeGUID,
                 Format = document.Application?.VersionNumber ?? string.Empty,
             };
         }

@@ -155,9 +155,7 @@ namespace Autodesk.Revit.DB
         private readonly Dictionary<string, FormatOptions> formats = new Dictionary<string, FormatOptions>();
 
         public Units() : this(UnitSystem.Imperial) { }
-        public Units(UnitSystem unitSystem) { UnitSystem = unitSystem; }
-
-        internal UnitSystem UnitSystem { get; }
+        public Units(UnitSystem unitSystem) { }
 
         public FormatOptions GetFormatOptions(ForgeTypeId specTypeId) =>
             formats.TryGetValue(specTypeId.TypeId, out var f) ? new FormatOptions(f) : new FormatOptions(UnitUtils.GetValidUnits(specTypeId).FirstOrDefault() ?? new ForgeTypeId());

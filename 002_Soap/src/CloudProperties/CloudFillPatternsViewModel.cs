@@ -14,7 +14,7 @@ namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudFillPatternsView: the company's fill patterns (or a preview subset) with
-    /// download into the project, sync, rename, delete, unit and history.
+    /// download into the project, rename and delete.
     /// </summary>
     public class CloudFillPatternsViewModel : CloudPropertiesListViewModelBase
     {
@@ -51,7 +51,6 @@ namespace Soap.CloudProperties
         public ActionRelayCommand DownloadFillPatternInToProjectCommand => DownloadCommand;
         public ActionRelayCommand RenameFillPatternCommand => RenameCommand;
         public ActionRelayCommand DeleteFillPatternCommand => DeleteCommand;
-        public ActionRelayCommand ShowFillPatternHistoryCommand => HistoryCommand;
 
         /// <summary>
         /// Model or drafting patterns; the company list is fetched for one of the two.

@@ -14,7 +14,7 @@ namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudLinePatternsView: the company's line patterns (or a preview subset) with
-    /// download into the project, sync, rename, delete, unit and history.
+    /// download into the project.
     /// </summary>
     public class CloudLinePatternsViewModel : CloudPropertiesListViewModelBase
     {
@@ -49,9 +49,6 @@ namespace Soap.CloudProperties
         public bool IsIncludeImperialLinePatterns { get => IsIncludeImperial; set => IsIncludeImperial = value; }
 
         public ActionRelayCommand DownloadLinePatternInProjectCommand => DownloadCommand;
-        public ActionRelayCommand RenameLinePatternCommand => RenameCommand;
-        public ActionRelayCommand DeleteLinePatternCommand => DeleteCommand;
-        public ActionRelayCommand ShowLinePatternHistoryCommand => HistoryCommand;
 
         protected override IPagedDataResponse<CloudProperty> GetPagedData(string continuationToken,
             string customPagingContinuationCode, int skipCount, int pageSize)

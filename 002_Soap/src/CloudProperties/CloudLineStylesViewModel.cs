@@ -14,7 +14,7 @@ namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudLineStylesView: the company's line styles (or a preview subset) with
-    /// download into the project, sync, rename, delete and history.
+    /// download into the project.
     /// </summary>
     public class CloudLineStylesViewModel : CloudPropertiesListViewModelBase
     {
@@ -49,9 +49,6 @@ namespace Soap.CloudProperties
         public bool IsIncludeImperialLineStyles { get => IsIncludeImperial; set => IsIncludeImperial = value; }
 
         public ActionRelayCommand DownloadLineStyleInProjectCommand => DownloadCommand;
-        public ActionRelayCommand RenameLineStyleCommand => RenameCommand;
-        public ActionRelayCommand DeleteLineStyleCommand => DeleteCommand;
-        public ActionRelayCommand ShowLineStyleHistoryCommand => HistoryCommand;
 
         /// <summary>
         /// Applies the chosen weight to every selected style and saves each one to the cloud.

@@ -19,7 +19,7 @@ namespace Soap.CloudProperties
     /// <summary>
     /// Shared list logic of the company (cloud) property dialogs: the previewed items, or the
     /// company's properties of one type fetched page by page; sort, search, the hide-in-project and
-    /// unit filters; and download, sync, rename, delete, unit and history through
+    /// unit filters; and download, rename and delete through
     /// CloudPropertyOperations, whose CloudChangeset collects the changes made in the dialog.
     /// </summary>
     public abstract class CloudPropertiesListViewModelBase : ViewModelBase
@@ -58,10 +58,6 @@ namespace Soap.CloudProperties
             DownloadCommand = new ActionRelayCommand(Download, () => SelectedPropertyItems.Any());
             RenameCommand = new ActionRelayCommand(Rename, () => IsAdminUser && SelectedPropertyItems.Count == 1);
             DeleteCommand = new ActionRelayCommand(Delete, () => IsAdminUser && SelectedPropertyItems.Any());
-            HistoryCommand = new ActionRelayCommand(() => Operations.ShowCloudPropertyHistory(null, AllCloudProperties, SelectedItem),
-                () => SelectedPropertyItems.Count == 1);
-            SyncActionCommand = new ActionRelayParameterCommand(p => Operations.CloudPropertyItemSyncAction(p as IPropertyItem));
-            UnitActionCommand = new ActionRelayParameterCommand(p => Operations.UnitActionForCloudPropertyItem(p, PropertyType, SelectedPropertyItems));
             PrimaryItemReplacedCallback = (oldItem, newItem) =>
             {
                 _previewItems?.Remove(oldItem);
@@ -187,9 +183,6 @@ namespace Soap.CloudProperties
         public ActionRelayCommand DownloadCommand { get; }
         public ActionRelayCommand RenameCommand { get; }
         public ActionRelayCommand DeleteCommand { get; }
-        public ActionRelayCommand HistoryCommand { get; }
-        public ActionRelayParameterCommand SyncActionCommand { get; }
-        public ActionRelayParameterCommand UnitActionCommand { get; }
 
         /// <summary>
         /// One page of the company's properties of this dialog's type, with the current sort,

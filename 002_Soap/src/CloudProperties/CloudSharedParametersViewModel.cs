@@ -14,7 +14,7 @@ namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudSharedParametersView: the company's shared parameters (or a preview subset) with
-    /// download into the project, sync, rename, delete and history.
+    /// download into the project.
     /// </summary>
     public class CloudSharedParametersViewModel : CloudPropertiesListViewModelBase
     {
@@ -49,9 +49,6 @@ namespace Soap.CloudProperties
         public bool IsIncludeImperialSharedParameters { get => IsIncludeImperial; set => IsIncludeImperial = value; }
 
         public ActionRelayCommand DownloadSharedParameterInProjectCommand => DownloadCommand;
-        public ActionRelayCommand RenameSharedParameterCommand => RenameCommand;
-        public ActionRelayCommand DeleteSharedParameterCommand => DeleteCommand;
-        public ActionRelayCommand ShowSharedParameterHistoryCommand => HistoryCommand;
 
         public void HandleSharedParameterSelectionChanged() => RefreshProperty(nameof(SelectedItem));
 

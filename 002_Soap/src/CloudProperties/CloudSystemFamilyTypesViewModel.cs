@@ -14,7 +14,7 @@ namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudSystemFamilyTypesView: the company's system family types (or a preview subset) with
-    /// download into the project, sync, rename, delete, unit and history.
+    /// download into the project.
     /// </summary>
     public class CloudSystemFamilyTypesViewModel : CloudPropertiesListViewModelBase
     {
@@ -48,9 +48,6 @@ namespace Soap.CloudProperties
         public bool IsIncludeImperialSystemFamilyTypes { get => IsIncludeImperial; set => IsIncludeImperial = value; }
 
         public ActionRelayCommand DownloadSystemFamilyTypeInProjectCommand => DownloadCommand;
-        public ActionRelayCommand RenameSystemFamilyTypeCommand => RenameCommand;
-        public ActionRelayCommand DeleteSystemFamilyTypeCommand => DeleteCommand;
-        public ActionRelayCommand ShowSystemFamilyTypeHistoryCommand => HistoryCommand;
 
         public void AddFilterForPreviewSystemFamily() => AddFilterForPreview();
 

@@ -14,7 +14,7 @@ namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudViewFiltersView: the company's view filters (or a preview subset) with
-    /// download into the project, sync, rename, delete and history.
+    /// download into the project.
     /// </summary>
     public class CloudViewFiltersViewModel : CloudPropertiesListViewModelBase
     {
@@ -49,9 +49,6 @@ namespace Soap.CloudProperties
         public bool IsIncludeImperialViewFilters { get => IsIncludeImperial; set => IsIncludeImperial = value; }
 
         public ActionRelayCommand DownloadViewFilterInProjectCommand => DownloadCommand;
-        public ActionRelayCommand RenameViewFilterCommand => RenameCommand;
-        public ActionRelayCommand DeleteViewFilterCommand => DeleteCommand;
-        public ActionRelayCommand ShowViewFilterHistoryCommand => HistoryCommand;
 
         /// <summary>
         /// Filters that lost the selection drop out of the edited set.

@@ -16,7 +16,6 @@ namespace Soap.CompanySettings
     /// </summary>
     public class ConfirmDeleteWithDependentElementsViewModel : ViewModelBase
     {
-        private List<PropertyHierarchyItem> selectedItems;
         private bool makeCalloutIndependent;
 
         private ConfirmDeleteWithDependentElementsViewModel()
@@ -29,12 +28,7 @@ namespace Soap.CompanySettings
             var viewModel = new ConfirmDeleteWithDependentElementsViewModel
             {
                 Document = document,
-                DependentElements = dependentElements?.Select(x => document?.GetElement(x)).Where(x => x != null).ToList() ?? new List<Element>(),
-                SendEmail = sendEmail,
-                ShowDependentViews = showDependentViews,
-                IsDeletingView = isDeletingView,
-                IsDeletingSheetOrSchedule = isDeletingSheetOrSchedule,
-                StrikeOutFloors = strikeOutFloors
+                DependentElements = dependentElements?.Select(x => document?.GetElement(x)).Where(x => x != null).ToList() ?? new List<Element>()
             };
             viewModel.ItemList = viewModel.CreateItemList();
             return viewModel;
@@ -42,8 +36,7 @@ namespace Soap.CompanySettings
 
         /// <summary>
         /// The tree of the elements the delete takes with it, grouped by kind as the intervention
-        /// dialog groups them; each element is tagged with whether the delete rules (dependent
-        /// views, views, sheets or schedules, floors) take it.
+        /// dialog groups them.
         /// </summary>
         private List<PropertyHierarchyItem> CreateItemList()
         {
@@ -58,8 +51,7 @@ namespace Soap.CompanySettings
                     group = new PropertyHierarchyItem(new ItemNode(info.GroupCaption, null), displayContext, true) { IsExpanded = true, Dependencies = new ObservableCollection<PropertyHierarchyItem>() };
                     groups.Add(group);
                 }
-                var tag = element.IsValidDependentType() && element.IsValidDependentElementCategoryForRuleBased(ShowDependentViews, IsDeletingView, IsDeletingSheetOrSchedule, StrikeOutFloors);
-                group.Dependencies.Add(new PropertyHierarchyItem(new ItemNode(info.DataCaption, null) { Rei = info, Tag = tag }, displayContext, true));
+                group.Dependencies.Add(new PropertyHierarchyItem(new ItemNode(info.DataCaption, null) { Rei = info }, displayContext, true));
             }
             return groups.OrderBy(x => x.Caption).ToList();
         }
@@ -69,16 +61,6 @@ namespace Soap.CompanySettings
         public Document Document { get; private set; }
 
         public List<Element> DependentElements { get; private set; }
-
-        public bool SendEmail { get; private set; }
-
-        public bool ShowDependentViews { get; private set; }
-
-        public bool IsDeletingView { get; private set; }
-
-        public bool IsDeletingSheetOrSchedule { get; private set; }
-
-        public bool StrikeOutFloors { get; private set; }
 
         /// <summary>
         /// A callout of the deleted view is kept as a view of its own.
@@ -94,16 +76,7 @@ namespace Soap.CompanySettings
             }
         }
 
-        public List<PropertyHierarchyItem> SelectedItems
-        {
-            get => selectedItems;
-            set
-            {
-                if (Equals(selectedItems, value)) return;
-                selectedItems = value;
-                RefreshProperty(nameof(SelectedItems));
-            }
-        }
+        public List<PropertyHierarchyItem> SelectedItems { get; set; }
 
         public ActionRelayCommand ProceedWithActionCommand { get; }
     }

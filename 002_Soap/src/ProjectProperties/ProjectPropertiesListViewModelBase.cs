@@ -38,8 +38,6 @@ namespace Soap.ProjectProperties
         private bool _isSortByDate;
         private bool _isSortByAuthor;
         private IList _selectedItemList;
-        private List<TaggbleItem> _activeFilterInfo;
-        private IPropertyItem _selectedPropertyItem;
         private bool _isDirty;
 
         protected ProjectPropertiesListViewModelBase(PropertyType propertyType, PropertyExplorerContext context,
@@ -86,7 +84,6 @@ namespace Soap.ProjectProperties
         public ISyncDataProvider SyncDataProvider { get; }
         public string ProjectCookie { get; }
         public Func<IPropertyItem, IPropertyItem, bool> PrimaryItemReplacedCallback { get; }
-        public bool IsPreview => _previewItems != null;
         public bool IsDialogForUploadAndSync { get; }
         public string OkCaption => IsDialogForUploadAndSync ? Resources.Common_UploadAndSync : Resources.Common_Ok;
 
@@ -162,14 +159,6 @@ namespace Soap.ProjectProperties
             set { _isSortByAuthor = value; OnPropertyChanged(nameof(IsSortByAuthor)); }
         }
 
-        public List<TaggbleItem> ActiveFilterInfo
-        {
-            get => _activeFilterInfo;
-            set { _activeFilterInfo = value; OnPropertyChanged(nameof(ActiveFilterInfo)); OnPropertyChanged(nameof(HasActiveFilters)); }
-        }
-
-        public bool HasActiveFilters => ActiveFilterInfo?.Any() ?? false;
-
         /// <summary>
         /// Bound from the view's multi-selection.
         /// </summary>
@@ -194,15 +183,6 @@ namespace Soap.ProjectProperties
         public IPropertyItem SelectedItem => SelectedPropertyItems.FirstOrDefault();
 
         /// <summary>
-        /// Set only when the dialog is used as a picker and the user confirms.
-        /// </summary>
-        public IPropertyItem SelectedPropertyItem
-        {
-            get => _selectedPropertyItem;
-            private set { _selectedPropertyItem = value; OnPropertyChanged(nameof(SelectedPropertyItem)); }
-        }
-
-        /// <summary>
         /// The name the view binds the list under; raised along with PropertyItemList.
         /// </summary>
         protected virtual string ListAliasName => null;
@@ -215,7 +195,6 @@ namespace Soap.ProjectProperties
         }
 
         public bool IsDirty => _isDirty;
-        public bool IsEditing { get; set; }
         public bool IsSelectionChanging { get; set; }
 
         public ActionRelayParameterCommand SortByFilterOptionCommand { get; }
@@ -277,9 +256,8 @@ namespace Soap.ProjectProperties
             }
             else
             {
-                // Picker mode: the first selected item is returned and the window closes.
+                // Picker mode: the selection is confirmed and the window closes.
                 DialogResult = true;
-                SelectedPropertyItem = SelectedItem;
                 var window = AssociatedWindow?.GetWindow();
                 if (window != null)
                 {
@@ -338,20 +316,6 @@ namespace Soap.ProjectProperties
 
         private void FilterContents()
         {
-            var chips = new List<TaggbleItem>();
-            if (!string.IsNullOrWhiteSpace(SearchText))
-                chips.Add(new TaggbleItem
-                {
-                    Caption = string.Format(Resources.ContentLoader_Filter_SearchTerm, RevitUtils.GetSearchContentSubstring(SearchText)),
-                    ToolTipCaption = SearchText,
-                    IsDeletable = true,
-                    DeleteAction = () => { SearchText = string.Empty; }
-                });
-            if (HideInCloud)
-                chips.Add(new TaggbleItem { Caption = Resources.ProjectFillPatternView_FilterMenu_HidePropertiesInCloud_Option, IsDeletable = true, DeleteAction = HideCloudProperties });
-            if (ShowOnlyOutOfSyncProperties)
-                chips.Add(new TaggbleItem { Caption = Resources.FilterMenu_ShowOnly_OutOfSync_Properties, IsDeletable = true, DeleteAction = ApplyShowOnlyOutOfSyncPropertiesFilter });
-            ActiveFilterInfo = chips;
             RefreshList();
         }
 

@@ -49,7 +49,6 @@ namespace Soap.ProjectProperties
 
         public ActionRelayCommand DeleteSystemFamilyTypeCommand => DeleteCommand;
         public ActionRelayCommand RenameSystemFamilyTypeCommand => RenameCommand;
-        public ActionRelayCommand UploadOrSyncSystemFamilyTypesCommand => ProceedWithPrimaryActionCommand;
         public ActionRelayCommand ShowSystemFamilyTypeHistoryCommand => HistoryCommand;
     }
 }

@@ -126,7 +126,6 @@ namespace Soap.LoadIntersepter.RevitKnowledgebase
                 case PropertyType.ExternalFamily:
                     return GetAllExternalFamily(document, isMainDocument, documentEntityManager).Cast<object>().Concat(GetAllFamilySymbols(document, isMainDocument, documentEntityManager));
                 case PropertyType.SystemFamily:
-                case PropertyType.SystemFamilyType:
                     return GetAllSystemFamilyTypes(document, isMainDocument, documentEntityManager);
                 case PropertyType.Subcategory:
                     return GetAllSubcategories(document, isMainDocument, documentEntityManager, false, false).Except(GetAllLineStyles(document, isMainDocument, documentEntityManager));

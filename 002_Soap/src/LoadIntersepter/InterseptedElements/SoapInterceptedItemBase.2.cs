@@ -188,7 +188,6 @@ namespace Soap.LoadIntersepter.InterseptedElements
             switch (propertyType)
             {
                 case MelreNix.Model.PropertyType.ExternalFamily: return singular ? Resources.ContentLoader_View_FamiliesAndTypes_singular : Resources.ContentLoader_View_FamiliesAndTypes;
-                case MelreNix.Model.PropertyType.SystemFamily:
                 case MelreNix.Model.PropertyType.SystemFamilyType: return singular ? Resources.ContentLoader_View_SystemFamilyTypes_singular : Resources.ContentLoader_View_SystemFamilyTypes;
                 case MelreNix.Model.PropertyType.SharedParameter: return singular ? Resources.ContentLoader_View_SharedParameters_singular : Resources.ContentLoader_View_SharedParameters;
                 case MelreNix.Model.PropertyType.Material: return singular ? Resources.ContentLoader_View_Materials_singular : Resources.ContentLoader_View_Materials;

@@ -17,7 +17,7 @@ namespace MelreNix.Model
         ViewFilter = 108,
         LoadClassification = 109,
         ProjectParameter = 110,
-        SystemFamilyType = 111,
+        SystemFamilyType = SystemFamily,
         Parameter = 112,
         TextNote = 113,
         Formula = 114,

@@ -213,7 +213,6 @@ namespace Soap.NewDocLoader.DocumentLevel
                 case PropertyType.ExternalFamily:
                     return SoapExternalFamiliesGroupItem.GetMatchingExternalFamilyFromDocument(document, isMainDocument, propertyIdentifier, ignoreCase, out numberOfMatchForIgnoreCase, documentEntityManager, inScopeOnly);
                 case PropertyType.SystemFamily:
-                case PropertyType.SystemFamilyType:
                     return SoapSystemFamilyTypesGroupItem.GetMatchingSystemFamilyTypeFromDocument(document, isMainDocument, propertyIdentifier, ignoreCase, out numberOfMatchForIgnoreCase, documentEntityManager, inScopeOnly);
                 case PropertyType.Subcategory:
                     return SoapSubcategoriesGroupItem.GetMatchingSubcategoryFromDocument(document, propertyIdentifier, isForDestination, ignoreCase, out numberOfMatchForIgnoreCase);
