@@ -52,10 +52,12 @@ namespace Soap.CloudProperties
         public ActionRelayCommand RenameFillPatternCommand => RenameCommand;
         public ActionRelayCommand DeleteFillPatternCommand => DeleteCommand;
 
+        private bool _isShowModelPatterns = true;
+
         /// <summary>
-        /// Model or drafting patterns; the company list is fetched for one of the two.
+        /// Model or drafting patterns; the company list is fetched again for the one chosen.
         /// </summary>
-        public bool IsShowModelPatterns { get; set; } = true;
+        public bool IsShowModelPatterns { get => _isShowModelPatterns; set { _isShowModelPatterns = value; LoadPagedData(); } }
 
         /// <summary>
         /// Fetches the first page again with the current search text.

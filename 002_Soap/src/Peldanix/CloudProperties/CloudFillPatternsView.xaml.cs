@@ -22,6 +22,15 @@ namespace Soap.CloudProperties
       public CloudFillPatternsView(Window parentWindow) : base(parentWindow, false, true, true)
       {
          InitializeComponent();
+         Loaded += CloudFillPatternsView_Loaded;
+      }
+
+      void CloudFillPatternsView_Loaded(object sender, RoutedEventArgs e)
+      {
+         // Built once; a preview has built it already, with the unit filters of its patterns.
+         Loaded -= CloudFillPatternsView_Loaded;
+         if (ViewModel?.IsPreview == false)
+            AddFillPatternMenuOption();
       }
 
       List<MenuItemMetaData> AddFillPatternMenuOption()

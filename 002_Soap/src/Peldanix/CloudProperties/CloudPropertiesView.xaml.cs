@@ -86,6 +86,20 @@ namespace Soap.CloudProperties
         private void PropertiesTreeControl_Expanded(object sender, RoutedEventArgs e) => OpenPropertyKind((e.OriginalSource as FrameworkElement)?.DataContext as PropertyHierarchyItem);
 
         /// <summary>
+        /// A kind the company has (its button shows while the view model's Has flag is set) is opened as
+        /// its group node would be: it becomes the selected property type and is loaded the first time.
+        /// </summary>
+        private void PropertyKindButton_Click(object sender, RoutedEventArgs e)
+        {
+            var propertyType = (PropertyType)((FrameworkElement)sender).Tag;
+            if (ViewModel == null) return;
+            ViewModel.SelectedPropertyType = propertyType;
+            if (ViewModel.PropertyTypesOpenedAlready.Contains(propertyType)) return;
+            ViewModel.PropertyTypesOpenedAlready.Add(propertyType);
+            ViewModel.InitPropertyTabOnOpen(this);
+        }
+
+        /// <summary>
         /// The kind of the node (its property type group) becomes the selected property type. A kind is
         /// loaded from the back end when it is first opened; fill patterns per target and system family
         /// types per kind, when their node is.
