@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
@@ -8,7 +9,10 @@ using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
+using Soap.GuardianLists;
+using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Utils;
+using static Soap.CustomControls.EditableComboBox;
 
 namespace Soap.CloudProperties
 {
@@ -51,6 +55,13 @@ namespace Soap.CloudProperties
         public ActionRelayCommand DownloadLineStyleInProjectCommand => DownloadCommand;
 
         /// <summary>
+        /// The weights 1 to 16 and the patterns (Solid, then the project's by name) a style can be given.
+        /// </summary>
+        public IEnumerable<IDisplayObject> WeightList { get; } = DisplayObjectUtils.GetGuardianListFromStringList(Enumerable.Range(1, 16).Select(x => x.ToString()).ToList());
+        public IEnumerable<IDisplayObject> LinePatterns => DisplayObjectUtils.GetGuardianListFromStringList(new[] { Properties.Resources.Solid }
+            .Concat(ElementStore.GetAllLinePatterns(RevitDocument).Select(x => x.Name).OrderBy(x => x)).ToList());
+
+        /// <summary>
         /// Applies the chosen weight to every selected style and saves each one to the cloud.
         /// IsEditing brackets the loop so the view's selection handlers ignore the bulk change.
         /// </summary>
@@ -66,7 +77,15 @@ namespace Soap.CloudProperties
             EditSelectedLineStyles(details => details.LinePatternName = linePatternName.ToString());
         }
 
-        public void HandleLineStyleSelectionChanged() => RefreshProperty(nameof(SelectedItem));
+        /// <summary>
+        /// The weight and pattern boxes take the newly selected style's values; IsEditing keeps that from editing it.
+        /// </summary>
+        public void HandleLineStyleSelectionChanged()
+        {
+            IsEditing = true;
+            RefreshProperty(nameof(SelectedItem));
+            IsEditing = false;
+        }
 
         private void EditSelectedLineStyles(System.Action<LineStylePropertyDetails> edit)
         {

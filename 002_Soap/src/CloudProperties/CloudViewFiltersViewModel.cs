@@ -1,27 +1,36 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
 using Soap.CloudProperties.Models;
+using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
+using Soap.ProjectProperties;
+using Soap.Revit.BuiltInItemCollection;
 using Soap.Utils;
 
 namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudViewFiltersView: the company's view filters (or a preview subset) with
-    /// download into the project.
+    /// download into the project, and the category and filter rule editor whose changes Apply saves to the company.
     /// </summary>
     public class CloudViewFiltersViewModel : CloudPropertiesListViewModelBase
     {
+        private List<ViewFilterCategoryNode> _groupNodes;
+
         CloudViewFiltersViewModel(PropertyExplorerContext context, Document document, List<IPropertyItem> previewItems,
             IAssociatedWindow associatedWindow, CloudDocumentLazyLoad allCloudProperties)
             : base(PropertyType.ViewFilter, context, document, previewItems, associatedWindow, allCloudProperties)
         {
+            CheckAllCategoriesCommand = new ActionRelayCommand(() => SetCategories(FilterCategories, true), () => SelectedItem != null);
+            CheckNoneCategoriesCommand = new ActionRelayCommand(() => SetCategories(FilterCategories, false), () => SelectedItem != null);
+            ApplyChangesCommand = new ActionRelayCommand(ApplyChanges, () => IsDirty);
         }
 
         public static CloudViewFiltersViewModel Create_forPreview(PropertyExplorerContext context, Document document,
@@ -49,6 +58,49 @@ namespace Soap.CloudProperties
         public bool IsIncludeImperialViewFilters { get => IsIncludeImperial; set => IsIncludeImperial = value; }
 
         public ActionRelayCommand DownloadViewFilterInProjectCommand => DownloadCommand;
+        public ActionRelayCommand CheckAllCategoriesCommand { get; }
+        public ActionRelayCommand CheckNoneCategoriesCommand { get; }
+        public ActionRelayCommand ApplyChangesCommand { get; }
+
+        /// <summary>
+        /// The discipline groups of RevitCategories ("AS" is Architecture and Structure, "*" every discipline);
+        /// unchecking one hides the categories only it holds.
+        /// </summary>
+        public List<ViewFilterCategoryNode> CategoryGroupNodes
+        {
+            get
+            {
+                if (_groupNodes == null)
+                {
+                    var names = RevitCategories.DisciplinewiseCategoryList.Keys.Where(x => x.Length > 1 && !x.All(char.IsUpper)).ToList();
+                    string Letters(string key) => key == "*" ? string.Concat(names.Select(x => x[0])) : key.All(char.IsUpper) ? key : key.Substring(0, 1);
+                    _groupNodes = RevitCategories.DisciplinewiseCategoryList.Keys.Select(key => new ViewFilterCategoryNode(0, key,
+                        string.Join(", ", names.Where(x => Letters(key).Contains(x[0]))), true)).ToList();
+                    _groupNodes.ForEach(x => x.PropertyChanged += (s, e) => RefreshProperty(nameof(FilterCategories)));
+                }
+                return _groupNodes;
+            }
+        }
+
+        /// <summary>
+        /// The project's filterable categories in a checked group (or in none), checked where the first
+        /// selected filter holds them.
+        /// </summary>
+        public List<ViewFilterCategoryNode> FilterCategories
+        {
+            get
+            {
+                var groups = CategoryGroupNodes.Where(x => x.IsSelected).Select(x => RevitCategories.DisciplinewiseCategoryList[x.Name]).ToList();
+                var filterable = new HashSet<long>(ParameterFilterUtilities.GetAllFilterableCategories().Select(x => x.GetIdValue()));
+                var held = SelectedItem?.GuardianPropertyRepresentation?.ViewFilterDetails?.Categories?.Select(x => x.CategoryId).ToList() ?? new List<long?>();
+                return RevitDocument?.Settings.Categories.Cast<Category>()
+                    .Where(c => filterable.Contains(c.Id.GetIdValue()))
+                    .Where(c => groups.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())) || !RevitCategories.DisciplinewiseCategoryList.Values.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())))
+                    .OrderBy(c => c.Name)
+                    .Select(c => new ViewFilterCategoryNode(c.Id.GetIdValue(), c.Name, c.Name, held.Contains(c.Id.GetIdValue())))
+                    .ToList();
+            }
+        }
 
         /// <summary>
         /// Filters that lost the selection drop out of the edited set.
@@ -61,6 +113,42 @@ namespace Soap.CloudProperties
             if (EditedItems.Count == 0)
                 ResetIsDirty();
             RefreshProperty(nameof(SelectedItem));
+            RefreshProperty(nameof(FilterCategories));
+        }
+
+        /// <summary>
+        /// A checked or unchecked category is added to or removed from the selected filters.
+        /// </summary>
+        public new void HandleCategorySelectionChange(object sender)
+        {
+            if (IsSelectionChanging || !(sender is System.Windows.Controls.CheckBox box) || !(box.DataContext is ViewFilterCategoryNode node) || node.IsSelected == (box.IsChecked == true))
+                return;
+            node.IsSelected = box.IsChecked == true;
+            SetCategories(new[] { node }, node.IsSelected);
+        }
+
+        private void SetCategories(IEnumerable<ViewFilterCategoryNode> nodes, bool isChecked)
+        {
+            foreach (var details in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ViewFilterDetails).Where(x => x != null))
+                foreach (var node in nodes)
+                {
+                    details.Categories = details.Categories?.Where(x => x.CategoryId != node.Id).ToList() ?? new List<GuardianCategory>();
+                    if (isChecked)
+                        details.Categories.Add(new GuardianCategory(node.Id, node.Name));
+                }
+            SetIsDirty();
+            RefreshProperty(nameof(FilterCategories));
+        }
+
+        /// <summary>
+        /// Saves the edited filters to the company.
+        /// </summary>
+        private void ApplyChanges()
+        {
+            foreach (var item in EditedItems.ToList())
+                (item as CloudEntity)?.UpdateCloudPropertyDetailsToCloud(item, AssociatedWindow?.GetWindow()).ConfigureAwait(false);
+            ResetIsDirty();
+            RefreshList();
         }
 
         protected override IPagedDataResponse<CloudProperty> GetPagedData(string continuationToken,
