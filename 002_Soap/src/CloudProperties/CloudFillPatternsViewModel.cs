@@ -14,7 +14,7 @@ namespace Soap.CloudProperties
 {
     /// <summary>
     /// View model of CloudFillPatternsView: the company's fill patterns (or a preview subset) with
-    /// download into the project, sync, rename, delete, unit and history.
+    /// download into the project, rename and delete.
     /// </summary>
     public class CloudFillPatternsViewModel : CloudPropertiesListViewModelBase
     {
@@ -51,12 +51,13 @@ namespace Soap.CloudProperties
         public ActionRelayCommand DownloadFillPatternInToProjectCommand => DownloadCommand;
         public ActionRelayCommand RenameFillPatternCommand => RenameCommand;
         public ActionRelayCommand DeleteFillPatternCommand => DeleteCommand;
-        public ActionRelayCommand ShowFillPatternHistoryCommand => HistoryCommand;
+
+        private bool _isShowModelPatterns = true;
 
         /// <summary>
-        /// Model or drafting patterns; the company list is fetched for one of the two.
+        /// Model or drafting patterns; the company list is fetched again for the one chosen.
         /// </summary>
-        public bool IsShowModelPatterns { get; set; } = true;
+        public bool IsShowModelPatterns { get => _isShowModelPatterns; set { _isShowModelPatterns = value; LoadPagedData(); } }
 
         /// <summary>
         /// Fetches the first page again with the current search text.
