@@ -38,7 +38,8 @@ namespace Autodesk.Revit.DB
         VIEWPORT_SHEET_SETTING = -1031,
         VIEW_SCALE = -1032,
         VIEW_DISCIPLINE = -1033,
-        RBS_DUCT_PIPE_SYSTEM_TYPE_PARAM = -1034
+        RBS_DUCT_PIPE_SYSTEM_TYPE_PARAM = -1034,
+        LINE_PATTERN = -1035
     }
 
     public enum BuiltInCategory

@@ -40,23 +40,6 @@ namespace Soap.ProgressDialogs
             return new ProgressViewHelper(progressView, progressViewModel);
         }
 
-        /// <summary>
-        /// Null arguments leave the shown values as they are.
-        /// </summary>
-        public void SetProgress(string mainCaptionOrNull = null, string progress1CaptionOrNull = null, int? value = null, int? maxValue = null,
-            string progress2CaptionOrNull = null, int? progress2value = null, int? progress2maxValue = null)
-        {
-            ProgressViewModel.SetProcessDetails(mainCaptionOrNull, progress1CaptionOrNull, value, maxValue, progress2CaptionOrNull, progress2value, progress2maxValue);
-        }
-
-        /// <summary>
-        /// Shows progressText over the first bar at currentIndex of totalNumber.
-        /// </summary>
-        public void SetProgress(string progressText, int? currentIndex, int? totalNumber)
-        {
-            SetProgress(null, progressText, currentIndex, totalNumber);
-        }
-
         public bool IsCancelledByUser()
         {
             return ProgressViewModel.IsCancellationRequested;
@@ -91,6 +74,29 @@ namespace Soap.ProgressDialogs
                     ProgressViewModel.SetProcessSuccessFullyFinished();
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// Progress calls that also take a null helper (a process run without a progress view), which then shows nothing.
+    /// </summary>
+    public static class ProgressViewHelperExtensions
+    {
+        /// <summary>
+        /// Null arguments leave the shown values as they are.
+        /// </summary>
+        public static void SetProgress(this ProgressViewHelper helper, string mainCaptionOrNull = null, string progress1CaptionOrNull = null, int? value = null, int? maxValue = null,
+            string progress2CaptionOrNull = null, int? progress2value = null, int? progress2maxValue = null)
+        {
+            helper?.ProgressViewModel.SetProcessDetails(mainCaptionOrNull, progress1CaptionOrNull, value, maxValue, progress2CaptionOrNull, progress2value, progress2maxValue);
+        }
+
+        /// <summary>
+        /// Shows progressText over the first bar at currentIndex of totalNumber.
+        /// </summary>
+        public static void SetProgress(this ProgressViewHelper helper, string progressText, int? currentIndex, int? totalNumber)
+        {
+            helper.SetProgress(null, progressText, currentIndex, totalNumber);
         }
     }
 }

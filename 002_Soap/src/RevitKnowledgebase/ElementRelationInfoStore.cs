@@ -734,7 +734,7 @@ namespace Soap.RevitKnowledgebase
                         progress = ProgressViewHelper.SetupNewProgressDialog(ownerWindow, "Guardian", "", 100, () => { isProgressbarCancelled = true; return true; }, true, false);
                     }
                     // When no new dialog was created, this call uses the progress from the ladder
-                    // phase, or progress is null here.
+                    // phase, or shows nothing when progress is null.
                     progress.SetProgress(Properties.Resources.Scanning_selected_properties, "", 0, propCount);
                     // The limited and unscanned ids are processed as one group first. The loop
                     // below then scans each item.
@@ -870,8 +870,6 @@ namespace Soap.RevitKnowledgebase
                     {
                         progress = ProgressViewHelper.SetupNewProgressDialog(ownerWindow, "Guardian", "", 100, () => { isProgressbarCancelled = true; return true; }, true, false);
                     }
-                    // This dereferences progress, which is null when showProgressbar is false or
-                    // there are no items.
                     progress.SetProgress("Scanning selected properties", "", 0, propCount);
                     foreach (var item in itemsToEnsure)
                     {

@@ -12,9 +12,9 @@ namespace Soap.RevitKnowledgebase
         /// <summary>Every knowledge-base rule, whatever document it applies to.</summary>
         private static IEnumerable<IKBRuleIGeneric> AllConsumerRules => RevitKBRuleFactory.AllRules();
 
-        /// <summary>Whether the knowledge base knows of any element that can use a property of this type.</summary>
+        /// <summary>Whether the knowledge base knows of anything a property of this type can use (its dependents, read by GetConsumedElements).</summary>
         public static bool CanHaveDependents(PropertyType? propertyType) =>
-            propertyType.HasValue && AllConsumerRules.Any(x => x.PropertyType == propertyType.Value);
+            propertyType.HasValue && AllConsumerRules.Any(x => x.ConsumerObjectPropertyType == propertyType.Value);
 
         /// <summary>
         /// Records in the store what the context object uses: every rule whose user is of this

@@ -8,7 +8,10 @@ namespace Soap.RevitKnowledgebase;
 
 public partial class RevitKBRuleFactory
 {
-    public static KBRuleGeneric<LinePatternElement, LevelType> LinePatternUsedInLevelType;
+    public static KBRuleGeneric<LinePatternElement, LevelType> LinePatternUsedInLevelType =
+        KBRuleGeneric<LinePatternElement, LevelType>.Create("Line pattern of a level type", MelreNix.Model.PropertyType.LinePattern, MelreNix.Model.PropertyType.SystemFamilyType,
+            (pattern, document, isMainDocument, documentEntityManager, incomingOnly) => new FilteredElementCollector(document).OfClass(typeof(LevelType)).Cast<LevelType>(),
+            KBElementIdBasedPropertyGeneric<LinePatternElement, LevelType>.Create(x => GetParameterValue(x, BuiltInParameter.LINE_PATTERN), (x, id) => SetParamValue(x, BuiltInParameter.LINE_PATTERN, id)));
 
     static List<IKBRuleIGeneric> _allRules;
 
