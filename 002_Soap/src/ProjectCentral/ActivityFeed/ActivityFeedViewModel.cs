@@ -88,7 +88,8 @@ namespace Soap.ProjectCentral.ActivityFeed
 
         /// <summary>
         /// Takes the filter chosen elsewhere (a timeline or the sync monitor) and, when asked,
-        /// fetches the feed again from its first page.
+        /// fetches the feed again from its first page. With no request options given, the
+        /// request is built from the filters.
         /// </summary>
         public void UpdateRequestOptions(RequestOptionsGetActivityFeed requestOptions, Dictionary<ActivityFeedFilterOption, string> filters, bool refresh)
         {
@@ -103,15 +104,12 @@ namespace Soap.ProjectCentral.ActivityFeed
             }
         }
 
+        /// <summary>
+        /// The project's feed, narrowed by the filters applied to it.
+        /// </summary>
         private RequestOptionsGetActivityFeed CreateDefaultRequestOptions()
         {
-            return new RequestOptionsGetActivityFeed
-            {
-                CompanyGuid = SoapApplication.LicenseInfo?.CompanyId,
-                ProjectGuid = ProjectInfo?.ProjectCookieGuid,
-                IncludeAllActivity = true,
-                HasAdminPrivilages = SoapApplication.LicenseInfo?.HasAdminPriviledges
-            };
+            return ActivityFeedRequest.Create(SoapApplication.LicenseInfo?.CompanyId, ProjectInfo?.ProjectCookieGuid, SoapApplication.LicenseInfo?.HasAdminPriviledges, filters);
         }
 
         private void FetchActivityFeeds()
