@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
+using Soap.Revit.ExternalEvents;
 using Soap.SessionCaching;
 using Soap.Utils;
 using ProjectInfo = Soap.Models.ProjectInfo;
@@ -77,6 +78,24 @@ namespace Soap.ProjectCentral
         public string CurrentOpenProjectConfigNameToolTip => CurrentOpenProjectInfo?.AppliedConfigNameToolTip;
 
         public string CurrentOpenProjectMapsetName => CurrentOpenProjectInfo?.MapsetName;
+
+        /// <summary>
+        /// Registers the open document through Project Central's external event.
+        /// </summary>
+        public ActionRelayCommand RegisterProjectCommand => new ActionRelayCommand(() =>
+        {
+            ProjectCentralCommonExternalEventArgs.Instance.SetArgsForRegisterProjectOrFamily(document, AssociatedWindow?.GetWindow());
+            ProjectCentralCommonExternalEventArgs.Instance.RaiseCommonEvent();
+        });
+
+        /// <summary>
+        /// Opens the registered project's settings (its config and mapset) to register it again.
+        /// </summary>
+        public ActionRelayCommand ReregisterProjectCommand => new ActionRelayCommand(() =>
+        {
+            ProjectCentralCommonExternalEventArgs.Instance.SetArgsForProjectConfiguration(document, CurrentOpenProjectInfo);
+            ProjectCentralCommonExternalEventArgs.Instance.RaiseCommonEvent();
+        });
 
         /// <summary>
         /// Finds the project record by the document's cookie: from the session cache when the

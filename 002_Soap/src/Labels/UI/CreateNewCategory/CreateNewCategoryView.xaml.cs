@@ -18,9 +18,7 @@ namespace Soap.Labels.UI.CreateNewCategory
             //Allowing user to select enter to create new category
             if (e.Key == Key.Enter )
             {
-                // Enter closes with a true result directly, without going through the view model's
-                // Create rules.
-                CloseWindow(true);
+                (DataContext as CreateNewCategoryViewModel)?.CreateCommand.Execute(null);
             }
         }
     }
