@@ -174,11 +174,11 @@ namespace Soap.License
         /// </summary>
         private void TakeAnswer(Dictionary<string, object> answer)
         {
-            IsInPeriod = answer != null && answer.TryGetValue("isInPeriod", out var inPeriod) && inPeriod is bool p && p;
-            IsAuthorized = IsInPeriod && answer.TryGetValue("isAuthorized", out var authorized) && authorized is bool a && a;
-            bool Read(string key) => IsAuthorized && answer.TryGetValue(key, out var value) && value is bool b && b;
-            UpdateAdminFlags(!Read("isAdmin") && !Read("isProjectAdmin"), Read("isProjectAdmin"), Read("autoAddAsAdminToProjects"), Read("allowAddAsAdminToProjects"));
             object Value(string key) => answer != null && answer.TryGetValue(key, out var value) ? value : null;
+            IsInPeriod = Value("isInPeriod") is true;
+            IsAuthorized = IsInPeriod && Value("isAuthorized") is true;
+            bool Read(string key) => IsAuthorized && Value(key) is true;
+            UpdateAdminFlags(!Read("isAdmin") && !Read("isProjectAdmin"), Read("isProjectAdmin"), Read("autoAddAsAdminToProjects"), Read("allowAddAsAdminToProjects"));
             CompanyName = Value("companyName") as string;
             Privilege = Value("privilege") as string;
             TotalAdminLicenses = Value("totalAdminLicenses") is IConvertible total ? Convert.ToInt32(total) : 0;
