@@ -4,14 +4,12 @@ using System.Threading;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
 using Soap.CloudProperties.Models;
-using Soap.Extensions;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
 using Soap.ProjectProperties;
-using Soap.Revit.BuiltInItemCollection;
 using Soap.Utils;
 
 namespace Soap.CloudProperties
@@ -66,41 +64,14 @@ namespace Soap.CloudProperties
         /// The discipline groups of RevitCategories ("AS" is Architecture and Structure, "*" every discipline);
         /// unchecking one hides the categories only it holds.
         /// </summary>
-        public List<ViewFilterCategoryNode> CategoryGroupNodes
-        {
-            get
-            {
-                if (_groupNodes == null)
-                {
-                    var names = RevitCategories.DisciplinewiseCategoryList.Keys.Where(x => x.Length > 1 && !x.All(char.IsUpper)).ToList();
-                    string Letters(string key) => key == "*" ? string.Concat(names.Select(x => x[0])) : key.All(char.IsUpper) ? key : key.Substring(0, 1);
-                    _groupNodes = RevitCategories.DisciplinewiseCategoryList.Keys.Select(key => new ViewFilterCategoryNode(0, key,
-                        string.Join(", ", names.Where(x => Letters(key).Contains(x[0]))), true)).ToList();
-                    _groupNodes.ForEach(x => x.PropertyChanged += (s, e) => RefreshProperty(nameof(FilterCategories)));
-                }
-                return _groupNodes;
-            }
-        }
+        public List<ViewFilterCategoryNode> CategoryGroupNodes => _groupNodes ??= ViewFilterCategoryNode.CreateGroupNodes(() => RefreshProperty(nameof(FilterCategories)));
 
         /// <summary>
         /// The project's filterable categories in a checked group (or in none), checked where the first
         /// selected filter holds them.
         /// </summary>
-        public List<ViewFilterCategoryNode> FilterCategories
-        {
-            get
-            {
-                var groups = CategoryGroupNodes.Where(x => x.IsSelected).Select(x => RevitCategories.DisciplinewiseCategoryList[x.Name]).ToList();
-                var filterable = new HashSet<long>(ParameterFilterUtilities.GetAllFilterableCategories().Select(x => x.GetIdValue()));
-                var held = SelectedItem?.GuardianPropertyRepresentation?.ViewFilterDetails?.Categories?.Select(x => x.CategoryId).ToList() ?? new List<long?>();
-                return RevitDocument?.Settings.Categories.Cast<Category>()
-                    .Where(c => filterable.Contains(c.Id.GetIdValue()))
-                    .Where(c => groups.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())) || !RevitCategories.DisciplinewiseCategoryList.Values.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())))
-                    .OrderBy(c => c.Name)
-                    .Select(c => new ViewFilterCategoryNode(c.Id.GetIdValue(), c.Name, c.Name, held.Contains(c.Id.GetIdValue())))
-                    .ToList();
-            }
-        }
+        public List<ViewFilterCategoryNode> FilterCategories =>
+            ViewFilterCategoryNode.CreateCategoryNodes(RevitDocument, CategoryGroupNodes, SelectedItem?.GuardianPropertyRepresentation?.ViewFilterDetails?.Categories);
 
         /// <summary>
         /// Filters that lost the selection drop out of the edited set.
@@ -131,11 +102,7 @@ namespace Soap.CloudProperties
         {
             foreach (var details in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ViewFilterDetails).Where(x => x != null))
                 foreach (var node in nodes)
-                {
-                    details.Categories = details.Categories?.Where(x => x.CategoryId != node.Id).ToList() ?? new List<GuardianCategory>();
-                    if (isChecked)
-                        details.Categories.Add(new GuardianCategory(node.Id, node.Name));
-                }
+                    details.Categories = node.CheckIn(details.Categories, isChecked);
             SetIsDirty();
             RefreshProperty(nameof(FilterCategories));
         }

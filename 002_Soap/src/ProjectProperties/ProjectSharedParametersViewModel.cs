@@ -6,7 +6,6 @@ using Soap.CloudProperties;
 using Soap.GuardianLists.DisplayObject;
 using Soap.GuardianPropertyContract;
 using Soap.Mapping;
-using Soap.Models;
 using Soap.MVVM;
 using Soap.NewDocLoader.Explorer;
 using Soap.Revit.BuiltInItemCollection;
@@ -87,8 +86,7 @@ namespace Soap.ProjectProperties
         /// <summary>
         /// The disciplines of RevitCategories' groups, all checked at first.
         /// </summary>
-        public List<ViewFilterCategoryNode> Disciplines { get; } = RevitCategories.DisciplinewiseCategoryList.Keys
-            .Where(x => x.Length > 1 && !x.All(char.IsUpper)).Select(x => new ViewFilterCategoryNode(0, x, x, true)).ToList();
+        public List<ViewFilterCategoryNode> Disciplines { get; } = ViewFilterCategoryNode.DisciplineNames.Select(x => new ViewFilterCategoryNode(0, x, x, true)).ToList();
 
         /// <summary>
         /// The categories of the groups that hold a checked discipline ("AS" is Architecture and
@@ -100,7 +98,7 @@ namespace Soap.ProjectProperties
             {
                 var letters = string.Concat(Disciplines.Where(x => x.IsSelected).Select(x => x.Name[0]));
                 var held = SelectedItem?.GuardianPropertyRepresentation?.ParameterDetails?.Categories?.Select(x => x.CategoryId).ToList() ?? new List<long?>();
-                return RevitCategories.DisciplinewiseCategoryList.Where(g => (g.Key == "*" ? letters : g.Key.All(char.IsUpper) ? g.Key : g.Key.Substring(0, 1)).Any(letters.Contains))
+                return RevitCategories.DisciplinewiseCategoryList.Where(g => ViewFilterCategoryNode.DisciplineLetters(g.Key).Any(letters.Contains))
                     .SelectMany(g => g.Value).OrderBy(x => x.Value)
                     .Select(x => new ViewFilterCategoryNode(x.Key, x.Value, x.Value, held.Contains(x.Key))).ToList();
             }
@@ -146,11 +144,7 @@ namespace Soap.ProjectProperties
         {
             node.IsSelected = isChecked;
             foreach (var details in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ParameterDetails).Where(x => x != null))
-            {
-                details.Categories = details.Categories?.Where(x => x.CategoryId != node.Id).ToList() ?? new List<GuardianCategory>();
-                if (isChecked)
-                    details.Categories.Add(new GuardianCategory(node.Id, node.Name));
-            }
+                details.Categories = node.CheckIn(details.Categories, isChecked);
             SetIsDirty();
         }
 

@@ -114,17 +114,10 @@ namespace Soap.ProjectProperties
         {
             get
             {
-                var names = RevitCategories.DisciplinewiseCategoryList.Keys.Where(x => x.Length > 1 && !x.All(char.IsUpper)).ToList();
-                string Letters(string key) => key == "*" ? string.Concat(names.Select(x => x[0])) : key.All(char.IsUpper) ? key : key.Substring(0, 1);
-                if (_groupNodes == null)
-                {
-                    _groupNodes = RevitCategories.DisciplinewiseCategoryList.Keys.Select(key => new ViewFilterCategoryNode(0, key,
-                        string.Join(", ", names.Where(x => Letters(key).Contains(x[0]))), true)).ToList();
-                    _groupNodes.ForEach(x => x.PropertyChanged += (s, e) => RefreshProperty(nameof(FilterRuleTreeViewRootItems)));
-                }
-                var checkedLetters = SelectedCoordination ? Letters("*") : string.Concat(new[] { SelectedArchitectural ? "A" : "", SelectedStructural ? "S" : "",
+                _groupNodes ??= ViewFilterCategoryNode.CreateGroupNodes(() => RefreshProperty(nameof(FilterRuleTreeViewRootItems)));
+                var checkedLetters = SelectedCoordination ? ViewFilterCategoryNode.DisciplineLetters("*") : string.Concat(new[] { SelectedArchitectural ? "A" : "", SelectedStructural ? "S" : "",
                     SelectedMechanical ? "M" : "", SelectedElectrical ? "E" : "", SelectedPlumbing ? "P" : "" });
-                return _groupNodes.Where(x => Letters(x.Name).Any(checkedLetters.Contains)).ToList();
+                return _groupNodes.Where(x => ViewFilterCategoryNode.DisciplineLetters(x.Name).Any(checkedLetters.Contains)).ToList();
             }
         }
 
@@ -132,22 +125,8 @@ namespace Soap.ProjectProperties
         /// The project's filterable categories in a checked group (or in none), checked where the
         /// first selected filter holds them.
         /// </summary>
-        public List<ViewFilterCategoryNode> FilterRuleTreeViewRootItems
-        {
-            get
-            {
-                var groups = CategoryGroupNodes.Where(x => x.IsSelected).Select(x => RevitCategories.DisciplinewiseCategoryList[x.Name]).ToList();
-                var filterable = new HashSet<long>(ParameterFilterUtilities.GetAllFilterableCategories().Select(x => x.GetIdValue()));
-                var held = SelectedItem?.GuardianPropertyRepresentation?.ViewFilterDetails?.Categories?.Select(x => x.CategoryId).ToList() ?? new List<long?>();
-                ViewFilterCategoryNode Node(Category c) => new ViewFilterCategoryNode(c.Id.GetIdValue(), c.Name, c.Name, held.Contains(c.Id.GetIdValue()));
-                return RevitDocument?.Settings.Categories.Cast<Category>()
-                    .Where(c => filterable.Contains(c.Id.GetIdValue()) && (!IncludeHostCategoriesOnly || c.CategoryType == CategoryType.Model))
-                    .Where(c => groups.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())) || !RevitCategories.DisciplinewiseCategoryList.Values.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())))
-                    .OrderBy(c => c.Name)
-                    .Select(c => { var node = Node(c); if (IncludeSubcategories) node.Children.AddRange(c.SubCategories.Cast<Category>().Select(Node)); return node; })
-                    .ToList();
-            }
-        }
+        public List<ViewFilterCategoryNode> FilterRuleTreeViewRootItems => ViewFilterCategoryNode.CreateCategoryNodes(RevitDocument, CategoryGroupNodes,
+            SelectedItem?.GuardianPropertyRepresentation?.ViewFilterDetails?.Categories, IncludeHostCategoriesOnly, IncludeSubcategories);
 
         /// <summary>
         /// Filters that lost the selection while edited keep their pending edits only while they
@@ -194,11 +173,7 @@ namespace Soap.ProjectProperties
         {
             node.IsSelected = isChecked;
             foreach (var details in SelectedPropertyItems.Select(x => x.GuardianPropertyRepresentation?.ViewFilterDetails).Where(x => x != null))
-            {
-                details.Categories = details.Categories?.Where(x => x.CategoryId != node.Id).ToList() ?? new List<GuardianCategory>();
-                if (node.IsSelected)
-                    details.Categories.Add(new GuardianCategory(node.Id, node.Name));
-            }
+                details.Categories = node.CheckIn(details.Categories, isChecked);
             SetIsDirty();
         }
 
@@ -250,5 +225,52 @@ namespace Soap.ProjectProperties
         public string ExtendedGroupByName { get; }
         public List<ViewFilterCategoryNode> Children { get; } = new List<ViewFilterCategoryNode>();
         public bool IsSelected { get => _isSelected; set { _isSelected = value; RefreshProperty(nameof(IsSelected)); } }
+
+        /// <summary>
+        /// The disciplines that name RevitCategories' groups, and the discipline letters of a group
+        /// ("AS" is Architecture and Structure, "*" every discipline).
+        /// </summary>
+        public static List<string> DisciplineNames => RevitCategories.DisciplinewiseCategoryList.Keys.Where(x => x.Length > 1 && !x.All(char.IsUpper)).ToList();
+        public static string DisciplineLetters(string key) => key == "*" ? string.Concat(DisciplineNames.Select(x => x[0])) : key.All(char.IsUpper) ? key : key.Substring(0, 1);
+
+        /// <summary>
+        /// A checked node for each group of RevitCategories, shown with its disciplines; changed runs when one is checked or unchecked.
+        /// </summary>
+        public static List<ViewFilterCategoryNode> CreateGroupNodes(System.Action changed)
+        {
+            var nodes = RevitCategories.DisciplinewiseCategoryList.Keys.Select(key => new ViewFilterCategoryNode(0, key,
+                string.Join(", ", DisciplineNames.Where(x => DisciplineLetters(key).Contains(x[0]))), true)).ToList();
+            nodes.ForEach(x => x.PropertyChanged += (s, e) => changed());
+            return nodes;
+        }
+
+        /// <summary>
+        /// The document's filterable categories in a checked group (or in none), checked where held.
+        /// </summary>
+        public static List<ViewFilterCategoryNode> CreateCategoryNodes(Document document, IEnumerable<ViewFilterCategoryNode> groupNodes,
+            IEnumerable<GuardianCategory> held, bool hostCategoriesOnly = false, bool includeSubcategories = false)
+        {
+            var groups = groupNodes.Where(x => x.IsSelected).Select(x => RevitCategories.DisciplinewiseCategoryList[x.Name]).ToList();
+            var filterable = new HashSet<long>(ParameterFilterUtilities.GetAllFilterableCategories().Select(x => x.GetIdValue()));
+            var heldIds = held?.Select(x => x.CategoryId).ToList() ?? new List<long?>();
+            ViewFilterCategoryNode Node(Category c) => new ViewFilterCategoryNode(c.Id.GetIdValue(), c.Name, c.Name, heldIds.Contains(c.Id.GetIdValue()));
+            return document?.Settings.Categories.Cast<Category>()
+                .Where(c => filterable.Contains(c.Id.GetIdValue()) && (!hostCategoriesOnly || c.CategoryType == CategoryType.Model))
+                .Where(c => groups.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())) || !RevitCategories.DisciplinewiseCategoryList.Values.Any(g => g.Any(x => x.Key == c.Id.GetIdValue())))
+                .OrderBy(c => c.Name)
+                .Select(c => { var node = Node(c); if (includeSubcategories) node.Children.AddRange(c.SubCategories.Cast<Category>().Select(Node)); return node; })
+                .ToList();
+        }
+
+        /// <summary>
+        /// The categories with this one added (checked) or left out (unchecked).
+        /// </summary>
+        public IList<GuardianCategory> CheckIn(IList<GuardianCategory> categories, bool isChecked)
+        {
+            var list = categories?.Where(x => x.CategoryId != Id).ToList() ?? new List<GuardianCategory>();
+            if (isChecked)
+                list.Add(new GuardianCategory(Id, Name));
+            return list;
+        }
     }
 }
