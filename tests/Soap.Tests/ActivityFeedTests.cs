@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Soap.Mapping;
+using Soap.Models;
 using Soap.ProjectCentral.ActivityFeed;
 using Xunit;
 
@@ -17,7 +18,7 @@ namespace Soap.Tests
             var backEnd = Connect();
             var filters = new Dictionary<ActivityFeedFilterOption, string> { { ActivityFeedFilterOption.User, "bob@example.com" } };
 
-            await MelreNixAppHelper.Instance.GetActivityFeedPagedAsync(ActivityFeedRequest.Create("company-1", "project-1", false, filters));
+            await MelreNixAppHelper.Instance.GetActivityFeedPagedAsync(RequestOptionsGetActivityFeed.Create("company-1", "project-1", false, filters));
 
             var request = JObject.Parse(backEnd.BodyOf("GetActivityFeedPaged"));
             Assert.Equal("bob@example.com", (string)request["UserName"]);

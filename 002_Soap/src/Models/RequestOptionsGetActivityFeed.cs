@@ -1,7 +1,9 @@
 namespace Soap.Models
 {
     using Newtonsoft.Json;
+    using Soap.ProjectCentral.ActivityFeed;
     using System;
+    using System.Collections.Generic;
 
     /// <summary>
     /// Activity-feed query. Every filter is a nullable bool, so each can be sent as true, false or
@@ -180,5 +182,24 @@ namespace Soap.Models
         /// </summary>
         [JsonProperty(PropertyName = "ActivityFeedAccessSettings")]
         public ActivityFeedAccessSettings ActivityFeedAccessSettings { get; set; }
+
+        /// <summary>
+        /// The activity feed's query for a project, narrowed by the filters applied to the feed: a user
+        /// filter asks for that user's activities, a project session filter for that session's.
+        /// </summary>
+        public static RequestOptionsGetActivityFeed Create(string companyGuid, string projectGuid, bool? hasAdminPrivilages, Dictionary<ActivityFeedFilterOption, string> filters)
+        {
+            string Filter(ActivityFeedFilterOption option) => filters != null && filters.TryGetValue(option, out var value) ? value : null;
+            return new RequestOptionsGetActivityFeed
+            {
+                CompanyGuid = companyGuid,
+                ProjectGuid = projectGuid,
+                IncludeAllActivity = true,
+                HasAdminPrivilages = hasAdminPrivilages,
+                UserName = Filter(ActivityFeedFilterOption.User),
+                // A session filter reads "<session guid>_<its start time>" (ProjectSessionTimeline).
+                ProjectSessionGuide = Filter(ActivityFeedFilterOption.ProjectSession)?.Split('_')[0]
+            };
+        }
     }
 }

@@ -109,7 +109,7 @@ namespace Soap.ProjectCentral.ActivityFeed
         /// </summary>
         private RequestOptionsGetActivityFeed CreateDefaultRequestOptions()
         {
-            return ActivityFeedRequest.Create(SoapApplication.LicenseInfo?.CompanyId, ProjectInfo?.ProjectCookieGuid, SoapApplication.LicenseInfo?.HasAdminPriviledges, filters);
+            return RequestOptionsGetActivityFeed.Create(SoapApplication.LicenseInfo?.CompanyId, ProjectInfo?.ProjectCookieGuid, SoapApplication.LicenseInfo?.HasAdminPriviledges, filters);
         }
 
         private void FetchActivityFeeds()
