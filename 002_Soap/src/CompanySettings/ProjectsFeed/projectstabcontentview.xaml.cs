@@ -30,10 +30,6 @@ namespace Soap.CompanySettings.ProjectsFeed
         }
 
         /// <summary>
-        /// The hook is attached on the first size change, because the window handle only exists
-        /// once the view is inside a window.
-        /// </summary>
-        /// <summary>
         /// The profile's tab view size (which sizes the grid) and the page size follow the size the
         /// view has when it is loaded, once for each height: the first load runs before layout.
         /// </summary>
@@ -46,6 +42,10 @@ namespace Soap.CompanySettings.ProjectsFeed
             }
         }
 
+        /// <summary>
+        /// The hook is attached on the first size change, because the window handle only exists
+        /// once the view is inside a window.
+        /// </summary>
         private void ProjectsTabContentView_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (_hwndSource == null)
