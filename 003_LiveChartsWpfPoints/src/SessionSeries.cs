@@ -19,7 +19,7 @@ namespace LiveCharts.Wpf
     /// </summary>
     public class SessionSeries : Series
     {
-        /// <summary>The shapes whose mouse events already reach their point view.</summary>
+        /// <summary>The shapes whose mouse events already reach their point view and chart.</summary>
         private readonly ConditionalWeakTable<Shape, object> _hoverWired = new ConditionalWeakTable<Shape, object>();
 
         public SessionSeries()
@@ -33,7 +33,7 @@ namespace LiveCharts.Wpf
         /// The point's view: a new one for a new point, else the existing one with any new slot or
         /// event lines added. Either way its shapes are placed in the draw margin and styled from
         /// the series and the point. Entering or leaving any of its shapes (bar, dots, lines, hover
-        /// shape) hovers or leaves the point.
+        /// shape) hovers or leaves the point; a click on one runs the chart's DataClickCommand with it.
         /// </summary>
         internal SessionPointView GetPointView(ChartPoint point)
         {
@@ -56,6 +56,7 @@ namespace LiveCharts.Wpf
                 _hoverWired.Add(shape, null);
                 shape.MouseEnter += (s, e) => view.OnHover(point);
                 shape.MouseLeave += (s, e) => view.OnHoverLeave(point);
+                shape.MouseDown += (s, e) => (Model.Chart?.View as Charts.Base.Chart)?.OnDataClick(point);
             }
 
             view.EnsureElementBelongsToCurrentDrawMargin(point);

@@ -1,12 +1,14 @@
 // Stand-in for LiveCharts.Wpf 0.9: the chart control (LiveCharts.Wpf.Charts.Base.Chart) and the
 // cartesian chart. A chart lays its series out on a draw-margin canvas, with the legend beside it,
-// and redraws when its size, series, values, axis ranges or sections change.
+// and redraws when its size, series, values, axis ranges or sections change. A click on a point's
+// shape runs DataClickCommand with that point.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
@@ -31,6 +33,8 @@ namespace LiveCharts.Wpf.Charts.Base
             nameof(DisableAnimations), typeof(bool), typeof(Chart), new PropertyMetadata(false));
         public static readonly DependencyProperty AnimationsSpeedProperty = DependencyProperty.Register(
             nameof(AnimationsSpeed), typeof(TimeSpan), typeof(Chart), new PropertyMetadata(TimeSpan.FromMilliseconds(300)));
+        public static readonly DependencyProperty DataClickCommandProperty = DependencyProperty.Register(
+            nameof(DataClickCommand), typeof(ICommand), typeof(Chart), new PropertyMetadata(null));
 
         /// <summary>Room, in pixels, between the chart's edges and the draw margin.</summary>
         private const double Padding_ = 10;
@@ -106,6 +110,18 @@ namespace LiveCharts.Wpf.Charts.Base
         {
             get => (TimeSpan)GetValue(AnimationsSpeedProperty);
             set => SetValue(AnimationsSpeedProperty, value);
+        }
+
+        /// <summary>Run with the ChartPoint whose shape is clicked.</summary>
+        public ICommand DataClickCommand
+        {
+            get => (ICommand)GetValue(DataClickCommandProperty);
+            set => SetValue(DataClickCommandProperty, value);
+        }
+
+        internal void OnDataClick(ChartPoint point)
+        {
+            if (DataClickCommand?.CanExecute(point) == true) DataClickCommand.Execute(point);
         }
 
         /// <summary>Converts a point relative to the chart into chart values.</summary>

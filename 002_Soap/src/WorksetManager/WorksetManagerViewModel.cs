@@ -110,14 +110,21 @@ namespace Soap.WorksetManager
         public ActionRelayParameterCommand DeleteRuleCommand { get; }
 
         /// <summary>
-        /// Adds the selected workset to the project when the project has no workset of that name.
+        /// Adds the selected workset to the project when the project has no workset of that name;
+        /// while Revit's default workset is there (not yet one of the set's), the user chooses to
+        /// rename it to the selected workset instead.
         /// </summary>
         public void EditAndAddWorksetToProject()
         {
             if (SelectedWorkset == null || document?.IsWorkshared != true) return;
             if (document.FindWorksetInRevit(SelectedWorkset.WorksetName) == null)
             {
-                using (var transaction = new Transaction(document, Properties.Resources.WorksetManagerView_UpdateWorkset_TransactionName))
+                var revitDefaultWorkset = WorksetManagerHelper.GetCurrentProjectWorksets(document).FirstOrDefault(x => x.IsDefaultWorkset);
+                var action = revitDefaultWorkset == null || Worksets.Any(x => string.Equals(x.WorksetName, revitDefaultWorkset.Name, StringComparison.OrdinalIgnoreCase))
+                    ? WorksetAction.Add : AddOrRenameWorksetActionDialog.Show(AssociatedWindow, revitDefaultWorkset.Name, SelectedWorkset.WorksetName);
+                if (action == WorksetAction.None) return;
+                if (action == WorksetAction.Rename) WorksetManagerHelper.RenameRevitWorkset_WithAndWithoutTransaction(document, null, null, SelectedWorkset.WorksetName, true, true);
+                else using (var transaction = new Transaction(document, Properties.Resources.WorksetManagerView_UpdateWorkset_TransactionName))
                 {
                     transaction.Start();
                     Workset.Create(document, SelectedWorkset.WorksetName);

@@ -59,8 +59,7 @@ namespace Soap.Labels.UI.CustomControls
         #region Protected Methods
 
         /// <summary>
-        /// Deferred to Loaded priority so a XAML binding to SelectedColor is applied first; an
-        /// empty value then falls back to the first colour.
+        /// Deferred to Loaded priority so a XAML binding to SelectedColor is applied first.
         /// </summary>
         protected override void OnInitialized(System.EventArgs e)
         {
@@ -68,14 +67,7 @@ namespace Soap.Labels.UI.CustomControls
             // Delay to ensure binding has occurred before applying selection
             Dispatcher.BeginInvoke(new System.Action(() =>
             {
-                if (string.IsNullOrWhiteSpace(SelectedColor))
-                {
-                    SelectedColor = _predefinedColors[0];
-                }
-                else
-                {
-                    ApplySelection(SelectedColor);
-                }
+                ApplySelection(SelectedColor);
             }), System.Windows.Threading.DispatcherPriority.Loaded);
         }
         #endregion Protected Methods
@@ -100,17 +92,16 @@ namespace Soap.Labels.UI.CustomControls
         }
 
         /// <summary>
-        /// A value not in the palette, including null, is replaced with the entry at index 27 and
-        /// written back, which re-enters this method with a valid value.
+        /// A value not in the palette, including null, is shown as the entry at index 27; only a
+        /// colour the user picks is written to SelectedColor (and through its binding).
         /// </summary>
         private void ApplySelection(string color)
         {
             // Membership is checked case-sensitively while highlighting ignores case, so an
-            // uppercase hex is also replaced with the fallback.
+            // uppercase hex is also shown as the fallback.
             if (!_predefinedColors.Any(x => x == color))
             {
                 color = _predefinedColors[27];
-                SelectedColor = color;
             }
             if (string.IsNullOrWhiteSpace(color) || ColorItems is null)
                 return;
