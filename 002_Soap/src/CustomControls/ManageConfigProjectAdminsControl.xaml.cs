@@ -162,8 +162,6 @@ namespace Soap.CustomControls
 
         public ManageConfigProjectAdminsControl()
         {
-            this.InitializeComponent();
-
             AddBackendlessAdminToConfigCommand = new ActionRelayCommand(AddBackendlessAdminToConfig, () =>
             {
                 //Check if the admin access right is enabled if not opening for review
@@ -200,6 +198,9 @@ namespace Soap.CustomControls
                 // the removal works on the whole multi-selection list.
                 return !this.IsConfigLockForProjectAdmins && this.SelectedAdminInfo != null;
             });
+
+            // The view's buttons bind these commands, so they exist before its bindings are read.
+            this.InitializeComponent();
         }
 
         public bool IsConfigLockForProjectAdmins

@@ -1555,7 +1555,7 @@ namespace Soap.LoadIntersepter.Mappings
             var view = new ManageConfigProjectAdminsView(AssociatedWindow?.GetWindow());
             var viewModel = new ManageConfigProjectAdminsViewModel(SelectedMapset?.MappingConfigAdmins,
                 SelectedMapset?.Name,
-                SelectedMapset?.IsMappingConfigLockedForCurrentProjectAdmin() ?? false);
+                SelectedMapset?.IsMappingConfigLockedForCurrentProjectAdmin() ?? false, isMappingConfig: true);
 
             view.DataContext = viewModel;
             viewModel.AssociatedWindow = view;
