@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
@@ -40,7 +41,7 @@ namespace Soap.CloudProperties
 
         public void AddFilterForPreviewFillPattern() => AddFilterForPreview();
 
-        public List<IPropertyItem> FillPatternsList => PropertyItemList;
+        public List<IPropertyItem> FillPatternsList => PropertyItemList.Where(x => x.UPI?.FillPatternTargetType == (IsShowModelPatterns ? FillPatternTarget.Model : FillPatternTarget.Drafting)).ToList();
         protected override string ListAliasName => nameof(FillPatternsList);
 
         public bool HideFillPatternsInProject { get => HideInProject; set => HideInProject = value; }

@@ -45,7 +45,6 @@ namespace Soap.CloudProperties
             RevitDocument = document;
             _previewItems = previewItems?.ToList();
             AssociatedWindow = associatedWindow;
-            AllCloudProperties = allCloudProperties ?? new CloudDocumentLazyLoad(CloudProperties.ToList());
             IsDialogForDownloadAndSync = isDialogForDownloadAndSync;
             IsFamilyDocument = document?.IsFamilyDocument == true;
             Operations = new CloudPropertyOperations(context, SyncDataProvider, null, associatedWindow);
@@ -81,7 +80,6 @@ namespace Soap.CloudProperties
         public PropertyType PropertyType { get; }
         public PropertyExplorerContext Context { get; }
         public Document RevitDocument { get; }
-        public CloudDocumentLazyLoad AllCloudProperties { get; }
         public CloudPropertyOperations Operations { get; }
         public ISyncDataProvider SyncDataProvider => Context.GuardianPropertyManager?.SyncDataProvider;
         public Func<IPropertyItem, IPropertyItem, bool> PrimaryItemReplacedCallback { get; }

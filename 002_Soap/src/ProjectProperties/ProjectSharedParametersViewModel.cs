@@ -62,7 +62,6 @@ namespace Soap.ProjectProperties
         public ActionRelayCommand DeleteSharedParameterCommand => DeleteCommand;
         public ActionRelayCommand RenameSharedParameterCommand => RenameCommand;
         public ActionRelayCommand UploadOrSyncSharedParametersCommand => ProceedWithPrimaryActionCommand;
-        public ActionRelayCommand ShowSharedParameterHistoryCommand => HistoryCommand;
         public ActionRelayCommand CheckAllCategoriesCommand { get; }
         public ActionRelayCommand CheckNoneCategoriesCommand { get; }
         public ActionRelayCommand ApplySharedParameterChangesCommand { get; }

@@ -71,7 +71,6 @@ namespace Soap.ProjectProperties
         public ActionRelayCommand DeleteViewFilterCommand => DeleteCommand;
         public ActionRelayCommand RenameViewFilterCommand => RenameCommand;
         public ActionRelayCommand UploadOrSyncViewFiltersCommand => ProceedWithPrimaryActionCommand;
-        public ActionRelayCommand ShowViewFilterHistoryCommand => HistoryCommand;
         public ActionRelayParameterCommand ViewFilterSyncCommand => SyncActionCommand;
         /// <summary>
         /// OK writes the edited filters into the project and closes; Apply only writes them.

@@ -83,6 +83,7 @@ namespace Soap.NewDocLoader.Explorer
             context.Init(new RevitDocumentEntityManager(document, context));
             context.DocumentEntityManager.PopulateSubset(upis);
             GuardianProjectPropertyManager.Create(context, () => CreateProjectSyncDataProvider(context));
+            context.DocumentEntityManager.InitComplted = true;
             return context;
         }
 
@@ -102,6 +103,7 @@ namespace Soap.NewDocLoader.Explorer
             context.MainThreadDispatcher = dispatcher ?? context.MainThreadDispatcher;
             context.Init(CloudDocumentEntityManager.Create_Regular(cloudDocument, context));
             GuardianCloudPropertyManager.Create(context, () => CreateCloudSyncDataProvider(context, document));
+            context.DocumentEntityManager.InitComplted = true;
         }
 
         /// <summary>
@@ -116,6 +118,7 @@ namespace Soap.NewDocLoader.Explorer
             };
             context.Init(CloudDocumentEntityManager.Create_secondarySyncDEM(cloudDocument, context));
             GuardianCloudPropertyManager.Create(context, null);
+            context.DocumentEntityManager.InitComplted = true;
             return context;
         }
 
@@ -124,6 +127,7 @@ namespace Soap.NewDocLoader.Explorer
             var context = new PropertyExplorerContext(invocationContext, GuardianContext.Create());
             context.Init(new RevitDocumentEntityManager(invocationContext.RevitDocument, context));
             GuardianProjectPropertyManager.Create(context, () => CreateProjectSyncDataProvider(context));
+            context.DocumentEntityManager.InitComplted = true;
             return context;
         }
 
@@ -142,6 +146,7 @@ namespace Soap.NewDocLoader.Explorer
             };
             counterpartContext.Init(new RevitDocumentEntityManager(document, counterpartContext));
             GuardianProjectPropertyManager.Create(counterpartContext, null);
+            counterpartContext.DocumentEntityManager.InitComplted = true;
             return new CloudToProjectSyncDataProvider(context.InvocationContext.ForPropertyTypes, context.DocumentEntityManager, context.GuardianPropertyManager.GetAllPropertyTypeEntitites(true),
                 counterpartContext, context.GuardianContext?.WorkspaceInfo?.WorkspaceGuid, context.MainThreadDispatcher);
         }
