@@ -1,8 +1,13 @@
 using Autodesk.Revit.ApplicationServices;
 using Soap.Windows;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using Soap.CustomControls;
+using Soap.Models;
+using Soap.MVVM;
+using Soap.SessionCaching;
 
 namespace Soap.CompanySettings
 {
@@ -27,6 +32,7 @@ namespace Soap.CompanySettings
                 || Global.REVIT_LANGUAGE == LanguageType.Spanish
                 || Global.REVIT_LANGUAGE == LanguageType.French)
                 Width = 750;
+            DataContextChanged += ProjectSettingsView_DataContextChanged;
         }
 
         #endregion // Constructors
@@ -54,6 +60,30 @@ namespace Soap.CompanySettings
             DialogResult = true;
             ViewModel.VerifyChangeToSelectionFlag();
             Close();
+        }
+
+        /// <summary>
+        /// Fills the config drop-down: one entry per config, which the project then follows, and
+        /// restore defaults.
+        /// </summary>
+        private void ProjectSettingsView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (ViewModel == null) return;
+            var menuItems = (SessionLightCache.Instance.GetAllProjectConfig() ?? new List<ProjectConfig>())
+                .Select(x => new MenuItemMetaData { Caption = x.Name, Command = new ActionRelayCommand(() => ViewModel.CurrentProjectConfig = x) })
+                .ToList();
+            menuItems.Add(new MenuItemMetaData { IsSeparator = true });
+            menuItems.Add(new MenuItemMetaData { Caption = Properties.Resources.ProjectSettingsView_RestoreDefaults, Command = new ActionRelayCommand(RestoreDefaults) });
+            configOptionControl.MenuItemMetaDataList = menuItems;
+        }
+
+        private void RestoreDefaults()
+        {
+            var restoreViewModel = new RestoreCompanyDefaultsActionDialogViewModel();
+            var dialog = new RestoreCompanyDefaultsActionDialog(this) { DataContext = restoreViewModel };
+            restoreViewModel.AssociatedWindow = dialog;
+            dialog.ShowDialog();
+            ViewModel?.RestoreDefaults(restoreViewModel.RestoreActionResult);
         }
 
         #endregion // Events Handlers

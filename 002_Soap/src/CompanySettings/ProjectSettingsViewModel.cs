@@ -125,6 +125,23 @@ namespace Soap.CompanySettings
             }
         }
 
+        /// <summary>
+        /// Takes the chosen config's settings again. On save, Reconnect drops the project's own
+        /// settings so it follows the config; Copy keeps them as the project's own.
+        /// </summary>
+        public void RestoreDefaults(RestoreCompanySettingsAction? restoreAction)
+        {
+            if (restoreAction == null) return;
+            RestoreActionResult = restoreAction;
+            var configDetail = (LatestCopyOfConfig ?? CurrentProjectConfig)?.ProjectSettingsDetail;
+            if (ProjectSettings != null && configDetail != null)
+            {
+                ProjectSettings.ProjectSettingsDetail = configDetail.DeepClone();
+                RefreshProperty(nameof(ProjectSettingsDetail));
+            }
+            MarkProjectSettingAsDirty();
+        }
+
         public void MarkProjectSettingAsDirty()
         {
             IsProjectSettingsDirty = true;

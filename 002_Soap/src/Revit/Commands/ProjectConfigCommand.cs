@@ -31,20 +31,28 @@ namespace Soap.Revit.Commands
             }
             try
             {
-                var view = new ProjectConfigView(null);
-                using (var viewModel = ProjectConfigViewModel.Create(document, view))
-                {
-                    viewModel.AssociatedWindow = view;
-                    view.DataContext = viewModel;
-                    view.ShowDialog();
-                    view.DataContext = null;
-                }
+                ShowProjectConfigView(document);
             }
             catch (Exception ex)
             {
                 StringUtils.ShowGuardianExceptionDialog(ex, document);
             }
             return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// Shows the project configurations for the document's project.
+        /// </summary>
+        public static void ShowProjectConfigView(Document document)
+        {
+            var view = new ProjectConfigView(null);
+            using (var viewModel = ProjectConfigViewModel.Create(document, view))
+            {
+                viewModel.AssociatedWindow = view;
+                view.DataContext = viewModel;
+                view.ShowDialog();
+                view.DataContext = null;
+            }
         }
     }
 }

@@ -5,6 +5,7 @@ namespace Soap.Revit.Commands
     using Soap.CompanySettings;
     using Soap.Models;
     using Soap.MVVM;
+    using Soap.ProjectConfigs;
     using Application = Autodesk.Revit.ApplicationServices.Application;
     using ProjectInfo = Soap.Models.ProjectInfo;
 
@@ -15,14 +16,23 @@ namespace Soap.Revit.Commands
     public static class ProjectRegistrationOrSettingsHelper
     {
         /// <summary>
-        /// Shows the settings of the project open in the document; the projects view model reads
-        /// that project itself, so the given project info is only the caller's copy of it.
+        /// Asks whether to open the settings of the project open in the document or the project
+        /// configurations, and opens that; the projects view model reads the project itself, so
+        /// the given project info is only the caller's copy of it.
         /// </summary>
         public static void ShowProjectSettings(Document document, Application application, ProjectInfo projectInfo)
         {
-            using (var viewModel = new ProjectsViewModel(application, document))
+            switch (SettingConfigurationOpenModeActionDialog.ShowSettingConfigurationOpenModeActionDialog(null))
             {
-                viewModel.OpenCurrentProjectSettingsCommand.Execute(null);
+                case OpenDialogForConfigSettingsAction.OpenSettingConfig:
+                    ProjectConfigCommand.ShowProjectConfigView(document);
+                    break;
+                case OpenDialogForConfigSettingsAction.OpenProjectSetting:
+                    using (var viewModel = new ProjectsViewModel(application, document))
+                    {
+                        viewModel.OpenCurrentProjectSettingsCommand.Execute(null);
+                    }
+                    break;
             }
         }
 
