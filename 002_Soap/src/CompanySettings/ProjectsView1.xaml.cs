@@ -1,6 +1,7 @@
 using Soap.CustomControls;
 using Soap.CustomControls.TreeListView;
 using Soap.Utils;
+using Soap.VisualHierarchy;
 using Soap.Windows;
 using System;
 using System.Collections.Generic;
@@ -142,13 +143,14 @@ namespace Soap.CompanySettings
         }
 
         /// <summary>
-        /// A row's three dots open the dots menu for that row: the row becomes the menu's owner,
-        /// each entry's visibility follows it, and entries that ask for it get themselves and the
-        /// button as their command parameter.
+        /// A row's three dots open the dots menu for that row: the row is selected and becomes the
+        /// menu's owner, each entry's visibility follows it, and entries that ask for it get
+        /// themselves and the button as their command parameter.
         /// </summary>
         private void ThreeDotsButton_Click(object sender, RoutedEventArgs e)
         {
             if (sender is not Button button || button.ContextMenu == null || ViewModel?.CurrentTab == null) return;
+            SelectRowOf(button);
             ViewModel.CurrentTab.ContextMenuOwnerItem = button.FindParentOfType<TreeListViewItem>();
             foreach (var option in ViewModel.DotsMenuOptions)
             {
@@ -158,6 +160,27 @@ namespace Soap.CompanySettings
             button.ContextMenu.DataContext = ViewModel;
             button.ContextMenu.PlacementTarget = button;
             button.ContextMenu.IsOpen = true;
+        }
+
+        /// <summary>
+        /// A row's "+" and its admin, config and mapping links act on the tab's selection; the
+        /// click runs before their command, so it selects the row first.
+        /// </summary>
+        private void RowAction_Click(object sender, RoutedEventArgs e)
+        {
+            SelectRowOf(sender as DependencyObject);
+        }
+
+        /// <summary>
+        /// Selects the row holding the element as a click on the row would, unless the row is
+        /// already part of the selection (then a multi-selection stays as it is).
+        /// </summary>
+        private static void SelectRowOf(DependencyObject element)
+        {
+            var row = element?.FindParentOfType<TreeListViewItem>();
+            if (row?.DataContext is not GenericHierarchyItem item || item.IsSelected) return;
+            row.IsSelected = false;
+            row.IsSelected = true;
         }
     }
 }

@@ -107,7 +107,7 @@ public class ManageProjectGroupsViewModel : ViewModelBase
     {
         var newGroupWindow = new NewOrRenameProjectGroup(AssociatedWindow.GetWindow());
 
-        NewOrRenameProjectGroupViewModel viewModel = new(isEdit: false, feedInfo: null) { AssociatedWindow = newGroupWindow };
+        NewOrRenameProjectGroupViewModel viewModel = new(isEdit: false, feedInfo: null, requiredInit: false) { AssociatedWindow = newGroupWindow };
 
         // Current names are passed so the dialog can check the new name against the groups already
         // listed.
@@ -142,7 +142,7 @@ public class ManageProjectGroupsViewModel : ViewModelBase
     {
         var newGroupWindow = new NewOrRenameProjectGroup(AssociatedWindow.GetWindow());
 
-        NewOrRenameProjectGroupViewModel viewModel = new(isEdit: true, feedInfo: SelectedProjectGroup) { AssociatedWindow = newGroupWindow };
+        NewOrRenameProjectGroupViewModel viewModel = new(isEdit: true, feedInfo: SelectedProjectGroup, requiredInit: false) { AssociatedWindow = newGroupWindow };
         viewModel.GroupNames = ProjectGroups?.Select(x => x.Name)
                                              .ToList();
         newGroupWindow.DataContext = viewModel;
