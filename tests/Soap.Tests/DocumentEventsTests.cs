@@ -34,6 +34,39 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public void AWatchKeepsNoDataCapturedForAnotherCommand()
+        {
+            var move = new PostableCommandSettings { CommandName = "Command: Move", CommandCode = "ID_EDIT_MOVE" };
+            var monitor = new CommandMonitor();
+
+            // A command that did not qualify leaves its capture behind; the next watch is of another command.
+            monitor.CaptureBeforeData(null, new PostableCommandSettings { CommandName = "Command: Copy", CommandCode = "ID_EDIT_COPY" }, filePath: @"C:\copy.rvt", overrideSource: "copy rule");
+            monitor.WatchFor(null, move);
+            Assert.Null(monitor.UserEventData.OverrideSource);
+            Assert.Null(monitor.UserEventData.FilePath);
+
+            monitor.ResetWatch();
+            monitor.CaptureBeforeData(null, move, overrideSource: "move rule");
+            monitor.WatchFor(null, move);
+            Assert.Equal("move rule", monitor.UserEventData.OverrideSource);
+        }
+
+        [Fact]
+        public void AFileTypeRuleIsAcceptedOnlyWithAConditionThatHasAValue()
+        {
+            var rule = FileTypeRule.CreateDefault();
+            rule.RuleName = "Server";
+            Assert.False(rule.IsInValidState());
+
+            var condition = new PathBasedCondition { CompOpt = (int)ConditionType.BeginsWith };
+            rule.Conditions.Add(condition);
+            Assert.False(rule.IsInValidState());
+
+            condition.Val = @"\\server\projects\";
+            Assert.True(rule.IsInValidState());
+        }
+
+        [Fact]
         public void TheLocationRulePassesAnApprovedPathAndStopsAnother()
         {
             var protection = new FileTypeProtectionSetting { ProtectionMode = 1 };

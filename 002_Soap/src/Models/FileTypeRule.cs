@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace Soap.Models
@@ -18,5 +19,11 @@ namespace Soap.Models
         {
             return new FileTypeRule { Conditions = new List<PathBasedCondition>() };
         }
+
+        /// <summary>
+        /// A rule approves a path only when the path passes all its conditions, so it needs at
+        /// least one condition, each with a value; a rule without one would approve every path.
+        /// </summary>
+        public bool IsInValidState() => (Conditions?.Any() ?? false) && Conditions.All(x => x.IsInValidState);
     }
 }

@@ -1,7 +1,9 @@
+using Soap.Mapping;
 using Soap.Models;
 using Soap.MVVM;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace Soap.CompanySettings.FileOpeningProtectionSettings
@@ -16,13 +18,18 @@ namespace Soap.CompanySettings.FileOpeningProtectionSettings
 
         private FileTypeRuleViewModel(FileTypeRule rule, List<string> otherRuleNames)
         {
+            // The conditions are copied too, as the dialog edits their values.
+            Conditions = new ObservableCollection<PathBasedCondition>((rule?.Conditions ?? new List<PathBasedCondition>())
+                .Select(x => new PathBasedCondition { CompOpt = x.CompOpt, Val = x.Val }));
             Rule = new FileTypeRule
             {
                 RuleName = rule?.RuleName,
-                Conditions = new List<PathBasedCondition>(rule?.Conditions ?? new List<PathBasedCondition>())
+                Conditions = Conditions.ToList()
             };
             _otherRuleNames = otherRuleNames ?? new List<string>();
-            AcceptCommand = new ActionRelayCommand(Accept, () => IsRuleNameValid);
+            AcceptCommand = new ActionRelayCommand(Accept, () => IsRuleNameValid && Rule.IsInValidState());
+            AddConditionCommand = new ActionRelayParameterCommand(AddCondition);
+            DeleteConditionCommand = new ActionRelayParameterCommand(DeleteCondition);
         }
 
         public static FileTypeRuleViewModel CreateOrEdit(FileTypeRule rule, List<string> otherRuleNames)
@@ -50,7 +57,36 @@ namespace Soap.CompanySettings.FileOpeningProtectionSettings
         public bool IsRuleNameValid => !string.IsNullOrWhiteSpace(RuleName)
             && !_otherRuleNames.Any(x => string.Equals(x?.Trim(), RuleName.Trim(), StringComparison.OrdinalIgnoreCase));
 
+        /// <summary>The rule's conditions as the dialog lists them; kept in step with Rule.Conditions.</summary>
+        public ObservableCollection<PathBasedCondition> Conditions { get; }
+
+        /// <summary>The comparisons a condition can make with the file's path.</summary>
+        public List<ConditionType> ConditionTypes { get; } = new List<ConditionType>
+        {
+            ConditionType.Contains, ConditionType.DoesNotContain, ConditionType.BeginsWith,
+            ConditionType.DoesNotBeginWith, ConditionType.EndsWith, ConditionType.DoesNotEndWith
+        };
+
         public ActionRelayCommand AcceptCommand { get; }
+
+        public ActionRelayParameterCommand AddConditionCommand { get; }
+
+        public ActionRelayParameterCommand DeleteConditionCommand { get; }
+
+        private void AddCondition(object conditionType)
+        {
+            if (!(conditionType is ConditionType type)) return;
+            var condition = new PathBasedCondition { CompareOptionsEnum = type };
+            Conditions.Add(condition);
+            Rule.Conditions.Add(condition);
+        }
+
+        private void DeleteCondition(object condition)
+        {
+            if (!(condition is PathBasedCondition pathCondition)) return;
+            Conditions.Remove(pathCondition);
+            Rule.Conditions.Remove(pathCondition);
+        }
 
         private void Accept()
         {

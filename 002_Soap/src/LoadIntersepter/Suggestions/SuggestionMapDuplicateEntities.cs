@@ -470,8 +470,9 @@ namespace Soap.LoadIntersepter.Suggestions
 
 		private bool CanToggleOneTimeMapping()
 		{
-			// One-time mapping applies only while content is being loaded into a document.
-			if (ClonedContext.InvocationContext?.IsIncomingContext != true)
+			// One-time mapping applies only while content is being loaded into a document. The
+			// cloned subset is no incoming context of its own, so its source tells.
+			if (SourceContext?.InvocationContext?.IsIncomingContext != true)
 			{
 				return false;
 			}

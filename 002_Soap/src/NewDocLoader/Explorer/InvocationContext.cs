@@ -552,11 +552,15 @@ namespace Soap.NewDocLoader.Explorer
         }
 
 
-        public static InvocationContext CreateContextFor_ContextSubset(PropertyType propertyType, Document revitDocument)
+        /// <summary>
+        /// The subset maps in the interaction mode of the context it is taken from.
+        /// </summary>
+        public static InvocationContext CreateContextFor_ContextSubset(PropertyType propertyType, Document revitDocument, GuardianInteractionMode interactionMode)
         {
             var invocationContext = new InvocationContext(revitDocument);
             invocationContext.ForPropertyTypes = new List<PropertyType> { propertyType };
             invocationContext.IsContextSubSet = true;
+            invocationContext.InteractionMode = interactionMode;
             return invocationContext;
         }
 

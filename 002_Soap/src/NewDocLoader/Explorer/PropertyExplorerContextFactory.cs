@@ -76,7 +76,7 @@ namespace Soap.NewDocLoader.Explorer
         public static PropertyExplorerContext Create_ContextSubset(PropertyExplorerContext sourceContext, List<UniversalPropertyInfo> upis, PropertyType propertyType)
         {
             var document = sourceContext.DocumentEntityManager.DocumentWrapper.GetRevitDocument();
-            var context = new PropertyExplorerContext(InvocationContext.CreateContextFor_ContextSubset(propertyType, document), sourceContext.GuardianContext, sourceContext.MainThreadDispatcher)
+            var context = new PropertyExplorerContext(InvocationContext.CreateContextFor_ContextSubset(propertyType, document, sourceContext.InvocationContext.InteractionMode), sourceContext.GuardianContext, sourceContext.MainThreadDispatcher)
             {
                 ElementRelationStore = sourceContext.ElementRelationStore
             };

@@ -16,7 +16,7 @@ namespace Soap.Revit.Applications
     /// <summary>
     /// Watches the one Guardian-controlled command that runs at a time: the dialogs, CaptureBeforeData
     /// and events fill its user event (before or during the watch), WatchFor starts the watch keeping what
-    /// was filled, and LogCompletedCommand/LogCancelledCommand send it as a user action and end the watch.
+    /// was filled for that command, and LogCompletedCommand/LogCancelledCommand send it as a user action and end the watch.
     /// </summary>
     public class CommandMonitor
     {
@@ -55,8 +55,16 @@ namespace Soap.Revit.Applications
             isCompleted = false;
             deletedElementInfoList = new List<ElementInfo>();
             additionalDataProvider = commandSettings == null ? null : CommandAdditionalDataProvider.Create(commandSettings);
-            UserEventData = CreateUserEventData(document, commandSettings, UserEventData);
+            UserEventData = CreateUserEventData(document, commandSettings, DataFor(commandSettings));
         }
+
+        /// <summary>
+        /// The user event filled so far when it is for the given command, or for no command yet (a
+        /// dialog fills it before the watch); null when it was left by another command, whose
+        /// comment, dialog value, selection and project must not pass to this one.
+        /// </summary>
+        private CommandUserEventData DataFor(PostableCommandSettings commandSettings)
+            => UserEventData?.CommandName == null || UserEventData.CommandName == commandSettings?.CommandName ? UserEventData : null;
 
         private static CommandUserEventData CreateUserEventData(Document document, PostableCommandSettings commandSettings, CommandUserEventData data = null)
         {
@@ -135,7 +143,7 @@ namespace Soap.Revit.Applications
         {
             if (commandSettings == null) return;
             BasicCacheData cacheData = SessionLightCacheSync.Instance.BasicCache;
-            UserEventData = UserEventData ?? CreateUserEventData(document, commandSettings);
+            UserEventData = DataFor(commandSettings) ?? CreateUserEventData(document, commandSettings);
             if (overrideSource != null) UserEventData.OverrideSource = overrideSource;
             if (modeOnOverride != null) UserEventData.ModeOnOverride = modeOnOverride;
             if (!string.IsNullOrEmpty(filePath)) UserEventData.FilePath = filePath;
