@@ -6,8 +6,11 @@ using System.Threading.Tasks;
 using Soap.CompanySettings;
 using Soap.Extensions;
 using Soap.Mapping;
+using Soap.MessageDialogs;
 using Soap.Models;
 using Soap.MVVM;
+using Soap.ProjectConfigs.TaskDialogs;
+using Soap.Properties;
 using Soap.Revit.Applications;
 using Soap.SessionCaching;
 using Soap.Utils;
@@ -15,12 +18,13 @@ using Soap.Utils;
 namespace Soap.ProjectConfigs
 {
     /// <summary>
-    /// Edits the company's project configs. Edited configs are marked dirty and saved together on
+    /// Edits the company's project configs. Edited, new and deleted configs are saved together on
     /// OK; the open project can be moved to the selected config at the same time.
     /// </summary>
     public class ProjectConfigViewModel : ViewModelBase
     {
         private readonly List<ProjectConfig> _dirtyProjectConfigs = new List<ProjectConfig>();
+        private readonly List<ProjectConfig> _deletedProjectConfigs = new List<ProjectConfig>();
         private readonly ProjectInfo _currentProjectInfo;
         private ProjectConfig _selectedProjectConfig;
 
@@ -46,7 +50,22 @@ namespace Soap.ProjectConfigs
                                     ?? ProjectConfigs.FirstOrDefault(x => x.IsDefault == true)
                                     ?? ProjectConfigs.FirstOrDefault();
             HasProjectSettingsLoaded = true;
+            CreateNewProjectConfigCommand = new ActionRelayCommand(CreateNewProjectConfig);
+            RenameProjectConfigCommand = new ActionRelayCommand(RenameProjectConfig, () => SelectedProjectConfig != null);
+            DuplicateProjectConfigCommand = new ActionRelayCommand(DuplicateProjectConfig, () => SelectedProjectConfig != null);
+            // As for mapsets, the default config is not deleted.
+            DeleteSelectedProjectConfigCommand = new ActionRelayCommand(DeleteSelectedProjectConfig, () => SelectedProjectConfig != null && SelectedProjectConfig.IsDefault != true);
         }
+
+        public ActionRelayCommand CreateNewProjectConfigCommand { get; }
+        public ActionRelayCommand RenameProjectConfigCommand { get; }
+        public ActionRelayCommand DuplicateProjectConfigCommand { get; }
+        public ActionRelayCommand DeleteSelectedProjectConfigCommand { get; }
+
+        /// <summary>
+        /// Each deleted config that was in use, with the config replacing it; sent with the save.
+        /// </summary>
+        public List<ProjectConfigReplacementInfo> DeleteAndReplaceProjectConfigGuidList { get; } = new List<ProjectConfigReplacementInfo>();
 
         public ObservableCollection<ProjectConfig> ProjectConfigs { get; }
 
@@ -126,6 +145,112 @@ namespace Soap.ProjectConfigs
         }
 
         /// <summary>
+        /// The name of a new, renamed or duplicated config, asked in its dialog; null when cancelled.
+        /// </summary>
+        private AddEditDuplicateProjectConfigViewModel ShowAddEditDuplicateProjectConfigView(ProjectConfigDialogType dialogType, string projectConfigName, bool isLocked)
+        {
+            var view = new AddEditDuplicateProjectConfigView(AssociatedWindow?.GetWindow());
+            var viewModel = new AddEditDuplicateProjectConfigViewModel(dialogType, ProjectConfigs, projectConfigName, isLocked) { AssociatedWindow = view };
+            view.DataContext = viewModel;
+            view.ShowDialog();
+            return viewModel.DialogResult ? viewModel : null;
+        }
+
+        private void CreateNewProjectConfig()
+        {
+            var viewModel = ShowAddEditDuplicateProjectConfigView(ProjectConfigDialogType.New, null, false);
+            if (viewModel != null)
+                AddProjectConfig(viewModel.ProjectConfigName, viewModel.IsLocked, ProjectSettingsDetail.GetDefault());
+        }
+
+        /// <summary>
+        /// A copy of the selected config's settings under a new name, with its own copies of their
+        /// messages' references.
+        /// </summary>
+        private void DuplicateProjectConfig()
+        {
+            var source = SelectedProjectConfig;
+            var viewModel = ShowAddEditDuplicateProjectConfigView(ProjectConfigDialogType.Duplicate,
+                SoapCommonUtils.AutoGenerateProjectConfigName(source.Name, ProjectConfigs.ToList()), source.IsLocked == true);
+            if (viewModel == null)
+                return;
+            var projectSettingsDetail = source.ProjectSettingsDetail?.DeepClone() ?? ProjectSettingsDetail.GetDefault();
+            projectSettingsDetail.UserInteractionSettings?.CheckAndCreateCopyOfRTFReference();
+            AddProjectConfig(viewModel.ProjectConfigName, viewModel.IsLocked, projectSettingsDetail);
+        }
+
+        /// <summary>
+        /// A new config, saved with the others on OK; as for mapsets, a project admin who makes it
+        /// is its admin.
+        /// </summary>
+        private void AddProjectConfig(string name, bool isLocked, ProjectSettingsDetail projectSettingsDetail)
+        {
+            var projectConfig = new ProjectConfig
+            {
+                ProjectConfigGuid = Guid.NewGuid().ToString(), Name = name, IsLocked = isLocked, IsDefault = false, IsDeleted = false,
+                ProjectSettingsDetail = projectSettingsDetail,
+            };
+            var admin = SoapApplication.LicenseInfo?.IsProjectAdminLogged == true ? ProjectAdministrator.CreateNewFromCurrent() : null;
+            if (admin != null)
+                projectConfig.ConfigAdministrators = new List<ProjectAdministrator> { admin };
+            ProjectConfigs.Add(projectConfig);
+            MarkAsDirty(projectConfig);
+            SelectedProjectConfig = projectConfig;
+        }
+
+        private void RenameProjectConfig()
+        {
+            var projectConfig = SelectedProjectConfig;
+            var viewModel = ShowAddEditDuplicateProjectConfigView(ProjectConfigDialogType.Rename, projectConfig.Name, projectConfig.IsLocked == true);
+            if (viewModel == null)
+                return;
+            projectConfig.Name = viewModel.ProjectConfigName;
+            projectConfig.RefreshProperty(nameof(ProjectConfig.Name));
+            MarkAsDirty(projectConfig);
+        }
+
+        /// <summary>
+        /// As mapsets are deleted: a config in use by projects, or picked earlier in this dialog to
+        /// replace a deleted one, goes only with the config the user picks to replace it, which
+        /// becomes the selection (a message tells when no other config is left); else the user
+        /// confirms. The deletion is saved on OK.
+        /// </summary>
+        private void DeleteSelectedProjectConfig()
+        {
+            var projectConfig = SelectedProjectConfig;
+            ProjectConfig replacement = null;
+            if (DeleteAndReplaceProjectConfigGuidList.Any(x => x.ReplaceConfigGuid == projectConfig.ProjectConfigGuid)
+                || MelreNixAppHelper.Instance.IsProjectConfigInUseByProjects(new List<string> { projectConfig.ProjectConfigGuid }))
+            {
+                var view = new ProjectConfigInUseView(AssociatedWindow?.GetWindow());
+                var viewModel = new ProjectConfigInUseViewModel(new List<ProjectConfig> { projectConfig }, ProjectConfigs) { AssociatedWindow = view };
+                if (viewModel.ProjectConfigList?.Any() != true)
+                {
+                    ProjectConfigInUseDialog.ShowMessage(AssociatedWindow?.GetWindow());
+                    return;
+                }
+                view.DataContext = viewModel;
+                replacement = view.ShowDialog() == true ? viewModel.SelectedProjectConfig?.Item : null;
+                if (replacement == null)
+                    return;
+                // Earlier entries that this config replaced move on to its replacement, so none
+                // ends on a deleted config: with 5→7 listed, deleting 7 for 9 makes 5→9 and 7→9.
+                DeleteAndReplaceProjectConfigGuidList.Where(x => x.ReplaceConfigGuid == projectConfig.ProjectConfigGuid).ToList()
+                    .ForEach(x => x.ReplaceConfigGuid = replacement.ProjectConfigGuid);
+                DeleteAndReplaceProjectConfigGuidList.Add(new ProjectConfigReplacementInfo(projectConfig.ProjectConfigGuid, replacement.ProjectConfigGuid));
+            }
+            else if (!MessageDialog.ShowYesNoDialog(Resources.DeleteProjectConfig_confirmation, MessageDialogStyle.Question))
+            {
+                return;
+            }
+            projectConfig.IsDeleted = true;
+            _dirtyProjectConfigs.Remove(projectConfig);
+            _deletedProjectConfigs.Add(projectConfig);
+            ProjectConfigs.Remove(projectConfig);
+            SelectedProjectConfig = replacement ?? ProjectConfigs.FirstOrDefault(x => x.IsDefault == true) ?? ProjectConfigs.FirstOrDefault();
+        }
+
+        /// <summary>
         /// Asks whether the open project moves to the selected config. False when there is nothing
         /// to ask, null when the question was cancelled.
         /// </summary>
@@ -144,7 +269,7 @@ namespace Soap.ProjectConfigs
         /// </summary>
         public bool? CheckForLatestCopyAndConfirmChanges(OperationTracker ot, bool changeProjectToSelection)
         {
-            if (!_dirtyProjectConfigs.Any() && !changeProjectToSelection)
+            if (!_dirtyProjectConfigs.Any() && !_deletedProjectConfigs.Any() && !changeProjectToSelection)
                 return null;
             foreach (var dirtyProjectConfig in _dirtyProjectConfigs.Where(x => !string.IsNullOrEmpty(x.ProjectConfigGuid)))
             {
@@ -176,22 +301,25 @@ namespace Soap.ProjectConfigs
         }
 
         /// <summary>
-        /// Saves the edited configs and, when chosen, moves the open project to the selected config.
+        /// Saves the edited and deleted configs (with the replacements of those in use) and, when
+        /// chosen, moves the open project to the selected config.
         /// </summary>
         public async Task perform_ConfirmAllChangesAsync(OperationTracker ot, bool changeProjectToSelection)
         {
             var byWho = SoapApplication.LicenseInfo?.UserName;
             var openProjectCookies = _currentProjectInfo?.ProjectCookieGuid != null ? new List<string> { _currentProjectInfo.ProjectCookieGuid } : new List<string>();
-            if (_dirtyProjectConfigs.Any())
+            if (_dirtyProjectConfigs.Any() || _deletedProjectConfigs.Any())
             {
                 var dirty = _dirtyProjectConfigs.ToList();
-                SessionLightCacheSync.Instance.BasicCache?.Action_UpdateProjectConfigs(dirty);
-                var savedDetails = await MelreNixAppHelper.Instance.UpdateProjectConfigs3Async(dirty, null, null, SelectedProjectConfig?.ProjectConfigGuid,
+                SessionLightCacheSync.Instance.BasicCache?.Action_UpdateProjectConfigs(dirty.Concat(_deletedProjectConfigs));
+                var savedDetails = await MelreNixAppHelper.Instance.UpdateProjectConfigs3Async(dirty, _deletedProjectConfigs.Select(x => x.ProjectConfigGuid).ToList(),
+                    DeleteAndReplaceProjectConfigGuidList, SelectedProjectConfig?.ProjectConfigGuid,
                     SelectedProjectConfig?.Name, openProjectCookies, byWho).ConfigureAwait(false);
                 // The saved stamps go to the cache, so the next save finds no newer copy than its own.
                 SessionLightCacheSync.Instance.BasicCache?.Action_AcquireUpdatedProjectConfigsDetails(savedDetails);
                 dirty.ForEach(x => x.IsModelDirty = false);
                 _dirtyProjectConfigs.Clear();
+                _deletedProjectConfigs.Clear();
             }
 
             if (changeProjectToSelection && SelectedProjectConfig != null && openProjectCookies.Any())
