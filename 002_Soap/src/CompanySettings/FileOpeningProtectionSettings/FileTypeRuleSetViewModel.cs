@@ -335,10 +335,10 @@ namespace Soap.CompanySettings.FileOpeningProtectionSettings
             bool? results = ruleSetView.ShowDialog();
             if (results == true)
             {
+                // The rule edited is the one selected before the dialog, so a renamed rule (or one
+                // added in this dialog) takes its edits too.
+                FileTypeRule referenceRuleInMainCollection = SelectedRule;
                 SelectedRule = viewModel.Rule;
-                // The lookup uses the name returned from the editor, matched ordinally against the
-                // stored list.
-                FileTypeRule referenceRuleInMainCollection = FileTypeProtectionSetup.Rules.RuleList.Where(x => string.Equals(x.RuleName, SelectedRule.RuleName)).FirstOrDefault();
                 if (referenceRuleInMainCollection != null)
                 {
                     if (!string.Equals(referenceRuleInMainCollection.RuleName, SelectedRule.RuleName))
