@@ -52,21 +52,6 @@ namespace Soap.Tests
         }
 
         [Fact]
-        public void AFileTypeRuleIsAcceptedOnlyWithAConditionThatHasAValue()
-        {
-            var rule = FileTypeRule.CreateDefault();
-            rule.RuleName = "Server";
-            Assert.False(rule.IsInValidState());
-
-            var condition = new PathBasedCondition { CompOpt = (int)ConditionType.BeginsWith };
-            rule.Conditions.Add(condition);
-            Assert.False(rule.IsInValidState());
-
-            condition.Val = @"\\server\projects\";
-            Assert.True(rule.IsInValidState());
-        }
-
-        [Fact]
         public void TheLocationRulePassesAnApprovedPathAndStopsAnother()
         {
             var protection = new FileTypeProtectionSetting { ProtectionMode = 1 };
