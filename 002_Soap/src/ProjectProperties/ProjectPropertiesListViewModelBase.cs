@@ -125,7 +125,7 @@ namespace Soap.ProjectProperties
                 if (string.Equals(_searchText, value, StringComparison.Ordinal)) return;
                 _searchText = value;
                 OnPropertyChanged(nameof(SearchText));
-                FilterContents();
+                RefreshList();
             }
         }
 
@@ -297,27 +297,14 @@ namespace Soap.ProjectProperties
             RefreshList();
         }
 
-        private void HideCloudProperties()
-        {
-            HideInCloud = !HideInCloud;
-            FilterContents();
-        }
+        private void HideCloudProperties() => HideInCloud = !HideInCloud;
 
-        private void ApplyShowOnlyOutOfSyncPropertiesFilter()
-        {
-            ShowOnlyOutOfSyncProperties = !ShowOnlyOutOfSyncProperties;
-            FilterContents();
-        }
+        private void ApplyShowOnlyOutOfSyncPropertiesFilter() => ShowOnlyOutOfSyncProperties = !ShowOnlyOutOfSyncProperties;
 
         /// <summary>
         /// Filters stay disabled until every in-scope item has its sync data.
         /// </summary>
         private bool CanExecuteFilterCommands() => !(AllItemsInScope?.Any(x => !x.IsSyncablePopulated) ?? true);
-
-        private void FilterContents()
-        {
-            RefreshList();
-        }
 
         /// <summary>
         /// Sync may call this from a worker thread, so the list work runs on the window's dispatcher.

@@ -49,6 +49,5 @@ namespace Soap.ProjectProperties
 
         public ActionRelayCommand DeleteSystemFamilyTypeCommand => DeleteCommand;
         public ActionRelayCommand RenameSystemFamilyTypeCommand => RenameCommand;
-        public ActionRelayCommand ShowSystemFamilyTypeHistoryCommand => HistoryCommand;
     }
 }
