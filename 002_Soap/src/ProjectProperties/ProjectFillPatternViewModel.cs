@@ -53,6 +53,5 @@ namespace Soap.ProjectProperties
         public ActionRelayCommand FilterForHideCloudPropertiesCommand => HideCloudPropertiesCommand;
         public ActionRelayCommand DeleteFillPatternFromProjectCommand => DeleteCommand;
         public ActionRelayCommand RenameFillPatternCommand => RenameCommand;
-        public ActionRelayCommand ShowFillPatternHistoryCommand => HistoryCommand;
     }
 }
