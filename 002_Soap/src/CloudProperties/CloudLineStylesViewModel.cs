@@ -77,15 +77,7 @@ namespace Soap.CloudProperties
             EditSelectedLineStyles(details => details.LinePatternName = linePatternName.ToString());
         }
 
-        /// <summary>
-        /// The weight and pattern boxes take the newly selected style's values; IsEditing keeps that from editing it.
-        /// </summary>
-        public void HandleLineStyleSelectionChanged()
-        {
-            IsEditing = true;
-            RefreshProperty(nameof(SelectedItem));
-            IsEditing = false;
-        }
+        public void HandleLineStyleSelectionChanged() => RefreshProperty(nameof(SelectedItem));
 
         private void EditSelectedLineStyles(System.Action<LineStylePropertyDetails> edit)
         {

@@ -147,7 +147,12 @@ namespace Soap.CloudProperties
             {
                 _selectedItemList = value;
                 OnPropertyChanged(nameof(SelectedItemList));
+                // Boxes showing the selected item's values (the line styles' weight and pattern)
+                // take the new item's values here, before the list's SelectionChanged; IsEditing
+                // keeps that from editing the selection.
+                IsEditing = true;
                 OnPropertyChanged(nameof(SelectedItem));
+                IsEditing = false;
             }
         }
 

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Soap.MVVM;
 using Soap.PropertyRepresentation;
 using Soap.RevitKnowledgebase;
-using Soap.Utils;
 using Soap.VisualHierarchy;
 
 namespace Soap.CompanySettings
