@@ -41,7 +41,7 @@ namespace Soap.CloudProperties
 
         public void AddFilterForPreviewFillPattern() => AddFilterForPreview();
 
-        public List<IPropertyItem> FillPatternsList => PropertyItemList.Where(x => x.UPI?.FillPatternTargetType == (IsShowModelPatterns ? FillPatternTarget.Model : FillPatternTarget.Drafting)).ToList();
+        public List<IPropertyItem> FillPatternsList => PropertyItemList.Where(x => IsPreview || x.UPI?.FillPatternTargetType == (IsShowModelPatterns ? FillPatternTarget.Model : FillPatternTarget.Drafting)).ToList();
         protected override string ListAliasName => nameof(FillPatternsList);
 
         public bool HideFillPatternsInProject { get => HideInProject; set => HideInProject = value; }

@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
+using Soap.MVVM;
 
 namespace Soap.Models
 {
     [Serializable]
-    public class FileTypeRule
+    public class FileTypeRule : NotifyPropertyBase
     {
         [JsonProperty(PropertyName = "Conditions")]
         public List<PathBasedCondition> Conditions { get; set; }

@@ -336,20 +336,19 @@ namespace Soap.CompanySettings.FileOpeningProtectionSettings
             if (results == true)
             {
                 // The rule edited is the one selected before the dialog, so a renamed rule (or one
-                // added in this dialog) takes its edits too.
+                // added in this dialog) takes its edits too, and it stays the selected rule.
                 FileTypeRule referenceRuleInMainCollection = SelectedRule;
-                SelectedRule = viewModel.Rule;
                 if (referenceRuleInMainCollection != null)
                 {
-                    if (!string.Equals(referenceRuleInMainCollection.RuleName, SelectedRule.RuleName))
+                    if (!string.Equals(referenceRuleInMainCollection.RuleName, viewModel.Rule.RuleName))
                     {
-                        referenceRuleInMainCollection.RuleName = SelectedRule.RuleName;
+                        referenceRuleInMainCollection.RuleName = viewModel.Rule.RuleName;
                     }
                     if (referenceRuleInMainCollection.Conditions == null)
                     {
                         referenceRuleInMainCollection.Conditions = new List<PathBasedCondition>();
                     }
-                    referenceRuleInMainCollection.Conditions = SelectedRule.Conditions;
+                    referenceRuleInMainCollection.Conditions = viewModel.Rule.Conditions;
                 }
             }
         }
