@@ -52,7 +52,12 @@ namespace Soap.ProjectCleanup
 
         public void HandleHistoryListBoxItemChanged() => ViewModel?.ContentSelectionChanged();
 
-        private void HistoryListBox_SelectionChanged(object sender, SelectionChangedEventArgs e) => HandleHistoryListBoxItemChanged();
+        private void HistoryListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // A pick narrows the tree to its changesets; false keeps the pick (clearing would undo it).
+            ViewModel?.FilterContent(false);
+            HandleHistoryListBoxItemChanged();
+        }
 
         public void EnsureHistoryTab(bool forceRefresh)
         {

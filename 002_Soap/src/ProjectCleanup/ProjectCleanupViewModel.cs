@@ -137,17 +137,22 @@ namespace Soap.ProjectCleanup
         public void Init(Window ownerWindow, ChangesetV2 changesetToPreselect)
         {
             HistoryBehavior = new StandardHistoryBehavior(this, ownerWindow);
+            // The one history list shows the added changesets (ProjectHistory), as the company
+            // window's does, so its selection is the one read for the history filter.
+            HistoryBehavior.LastChangeType = MelreNix.Analytics.POCO.ChangeType.Added;
             HistoryDataProvider = new ProjectHistoryDataProvider(this, ownerWindow, NewChangesetArrived);
             HistoryBehavior.HistoryDataProvider = HistoryDataProvider;
             populateInMemoryChangsets(changesetToPreselect);
             HistoryDataProvider.InitDataLoading();
-            // With a preselected changeset the view is told the history tab selection is final.
+            // With a preselected changeset the view is told the history tab selection is final,
+            // so the filter below keeps it selected while the tree is narrowed to it.
             // AssociatedWindow must already be set at this point, because it is dereferenced
             // without a null check.
             if (changesetToPreselect != null)
             {
                 var view = AssociatedWindow.GetWindow() as ProjectCleanupView;
                 view?.SetHistoryTabSelectionFinalized();
+                SetSelectedProjectHistoryChangesets(new List<IChangeset> { changesetToPreselect });
             }
 
             DEM.FillPatterns_InScope.ToList().Select(x => x.SyncCookieGuid).Where(x => !string.IsNullOrEmpty(x)).Distinct().ToList();

@@ -67,8 +67,6 @@ namespace Soap.ProjectProperties
             ApplyShowOnlyOutOfSyncPropertiesFilterCommand = new ActionRelayCommand(ApplyShowOnlyOutOfSyncPropertiesFilter, CanExecuteFilterCommands);
             RenameCommand = new ActionRelayCommand(RenameSelected, () => SelectedPropertyItems.Count == 1 && SelectedPropertyItems[0].CanBeRenamed());
             DeleteCommand = new ActionRelayCommand(DeleteSelected, () => SelectedPropertyItems.Count > 0);
-            HistoryCommand = new ActionRelayCommand(() => PropertyOperations.ShowRevitPropertyHistory(SelectedItem, ProjectCookie),
-                () => SelectedPropertyItems.Count == 1 && SelectedItem?.ElementChangesets?.Count > 0);
             ProceedWithPrimaryActionCommand = new ActionRelayCommand(ProceedWithPrimaryAction, CanExecuteProceedWithPrimaryAction);
             SyncActionCommand = new ActionRelayParameterCommand(SyncAction);
             PrimaryItemReplacedCallback = (oldItem, newItem) => RemoveReplacedPrimaryItem(oldItem, newItem);
@@ -202,7 +200,6 @@ namespace Soap.ProjectProperties
         public ActionRelayCommand ApplyShowOnlyOutOfSyncPropertiesFilterCommand { get; }
         public ActionRelayCommand RenameCommand { get; }
         public ActionRelayCommand DeleteCommand { get; }
-        public ActionRelayCommand HistoryCommand { get; }
         public ActionRelayCommand ProceedWithPrimaryActionCommand { get; }
         public ActionRelayParameterCommand SyncActionCommand { get; }
 
