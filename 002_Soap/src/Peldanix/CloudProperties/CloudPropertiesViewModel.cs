@@ -1668,9 +1668,10 @@ namespace Soap.CloudProperties
             }
 
             // When nothing was missing, filtering happens here. Otherwise the forced
-            // InitPropertiesAsync calls above already filtered.
+            // InitPropertiesAsync calls above already filtered. Either way the pick is kept
+            // (clearing the selection would undo it).
             if (!selectedHistoryNotFoundPropertiesList.Any())
-                FilterContent(true);
+                FilterContent(false);
         }
 
         private void SaveMapsetSelection()
