@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Autodesk.Revit.DB;
 using Newtonsoft.Json.Linq;
+using Soap.LoadIntersepter.InterseptedElements;
 using Soap.Mapping;
 using Soap.Models;
 using Soap.Revit.Applications;
@@ -58,6 +60,27 @@ namespace Soap.Tests
             Assert.Contains("Tower", loopback.BodyOf("RegisterNewDocument4"));
             Assert.False(string.IsNullOrEmpty(MappingHelper.GetSoapDocumentCookie(document)));
             Assert.Same(project, SessionLightCacheSync.Instance.BasicCache.OpenProjects.Single());
+        }
+
+        [Fact]
+        public void ATransactionDeletedInAProjectConfigIsNotInterceptedAfterTheSave()
+        {
+            // The project configurations' OK puts its edited copies of the configs in the cache
+            // before it sends them; the open project is checked against its config's transactions.
+            ProjectConfig Config() => new ProjectConfig { ProjectConfigGuid = "config-1",
+                ProjectSettingsDetail = new ProjectSettingsDetail(projectTransactions: new List<ProjectTransaction> { new ProjectTransaction("Load Family") }) };
+            var project = new Soap.Models.ProjectInfo { ProjectCookieGuid = "cookie-1", ProjectConfigGuid = "config-1", ProjectConfig = Config() };
+            SessionLightCacheSync.Instance.BasicCache = new BasicCacheData
+            {
+                ProjectConfigList = new List<ProjectConfig> { project.ProjectConfig }, OpenProjects = new List<Soap.Models.ProjectInfo> { project },
+            };
+            Assert.True(InterceptedTransactionHelper.IsTransactionOnInterceptList("Load Family", project));
+            var edited = Config();
+            edited.ProjectSettingsDetail.ProjectTransactions.Single().ChangeDeleteFlag();
+
+            SessionLightCacheSync.Instance.BasicCache.Action_UpdateProjectConfigs(new[] { edited });
+
+            Assert.False(InterceptedTransactionHelper.IsTransactionOnInterceptList("Load Family", project));
         }
 
         [Fact]

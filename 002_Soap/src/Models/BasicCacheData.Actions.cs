@@ -168,7 +168,12 @@ namespace Soap.Models
             return projectConfig;
         }
 
-        /// <summary>Puts the configs in the cache, replacing those with the same guid.</summary>
+        /// <summary>
+        /// Puts the configs about to be saved in the cache, replacing those with the same guid, and
+        /// the open projects on them follow them; deleted configs leave the cache. Transactions
+        /// marked deleted are stripped first, as the project settings' save strips them, so they
+        /// are neither sent nor intercepted.
+        /// </summary>
         public void Action_UpdateProjectConfigs(IEnumerable<ProjectConfig> projectConfigs)
         {
             if (projectConfigs == null)
@@ -177,7 +182,21 @@ namespace Soap.Models
                 ProjectConfigList = new List<ProjectConfig>();
             foreach (var projectConfig in projectConfigs.Where(x => x != null).ToList())
             {
+                var detail = projectConfig.ProjectSettingsDetail;
+                if (detail?.ProjectTransactions?.Any(x => x.IsDeleted) == true)
+                {
+                    var transactions = detail.ProjectTransactions.Where(x => !x.IsDeleted).ToList();
+                    detail.SetProjectTransactions(transactions.Any() ? transactions : null);
+                }
                 var index = ProjectConfigList.FindIndex(x => string.Equals(x.ProjectConfigGuid, projectConfig.ProjectConfigGuid));
+                if (projectConfig.IsDeleted == true)
+                {
+                    if (index >= 0)
+                        ProjectConfigList.RemoveAt(index);
+                    continue;
+                }
+                foreach (var project in OpenProjects?.Where(x => string.Equals(x.ProjectConfigGuid, projectConfig.ProjectConfigGuid)) ?? new List<ProjectInfo>())
+                    project.ProjectConfig = projectConfig;
                 if (index >= 0)
                     ProjectConfigList[index] = projectConfig;
                 else

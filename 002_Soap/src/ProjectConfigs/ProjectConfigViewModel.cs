@@ -311,6 +311,7 @@ namespace Soap.ProjectConfigs
             if (_dirtyProjectConfigs.Any() || _deletedProjectConfigs.Any())
             {
                 var dirty = _dirtyProjectConfigs.ToList();
+                // The cache strips the transactions marked deleted, so it is filled before the send.
                 SessionLightCacheSync.Instance.BasicCache?.Action_UpdateProjectConfigs(dirty.Concat(_deletedProjectConfigs));
                 var savedDetails = await MelreNixAppHelper.Instance.UpdateProjectConfigs3Async(dirty, _deletedProjectConfigs.Select(x => x.ProjectConfigGuid).ToList(),
                     DeleteAndReplaceProjectConfigGuidList, SelectedProjectConfig?.ProjectConfigGuid,
