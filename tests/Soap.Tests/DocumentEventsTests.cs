@@ -52,6 +52,32 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public void ADialogFillsItsOwnCommandsDataAndNotAnotherCommandsCapture()
+        {
+            var backEnd = Connect();
+            var copy = new PostableCommandSettings { CommandName = "Command: Copy", CommandCode = "ID_EDIT_COPY" };
+            var move = new PostableCommandSettings { CommandName = "Command: Move", CommandCode = "ID_EDIT_MOVE", Mode = (int)InterventionModeType.Guide };
+            var monitor = new CommandMonitor();
+
+            // Copy did not qualify and left its capture; Move's dialog fills its comment, then Move is watched.
+            monitor.CaptureBeforeData(null, copy, filePath: @"C:\copy.rvt", overrideSource: "copy rule");
+            monitor.UpdateIntermediateUserEventInfo("moving the grid on purpose", InterventionModeType.Guide.ToString(), true, "", "", "", commandSettings: move);
+            monitor.WatchFor(null, move);
+            Assert.Equal("moving the grid on purpose", monitor.UserEventData.UserComment);
+            Assert.Null(monitor.UserEventData.OverrideSource);
+            Assert.Null(monitor.UserEventData.FilePath);
+
+            // Move cancelled after a Copy capture is logged without Copy's override source.
+            monitor.ResetWatch();
+            monitor.CaptureBeforeData(null, copy, overrideSource: "copy rule");
+            monitor.LogCancelledCommand(move);
+            Assert.True(SpinWait.SpinUntil(() => backEnd.Requests.Count > 0, 5000));
+            var logged = JObject.Parse(backEnd.BodyOf("LogUserEvent3"));
+            Assert.Equal("Command: Move", (string)logged["CommandName"]);
+            Assert.Null((string)logged["OverrideSource"]);
+        }
+
+        [Fact]
         public void TheLocationRulePassesAnApprovedPathAndStopsAnother()
         {
             var protection = new FileTypeProtectionSetting { ProtectionMode = 1 };

@@ -1632,7 +1632,8 @@ namespace Soap.CompanySettings
                         UnpinElementNames,
                         NotifyUnpinElementNames,
                         protectedBy,
-                        null
+                        null,
+                        commandSettings: CurrentRevitMasterCommandSettings
                        );
                     }
 
@@ -1674,7 +1675,8 @@ namespace Soap.CompanySettings
                 UnpinElementNames_,
                 NotifyUnpinElementNames_,
                 protectedBy_,
-                null
+                null,
+                commandSettings: CurrentRevitMasterCommandSettings
                );
             }
 
@@ -1823,7 +1825,8 @@ namespace Soap.CompanySettings
                         UnpinElementNames,
                         null,
                         null,
-                        null
+                        null,
+                        commandSettings: CurrentRevitMasterCommandSettings
                         );
             }
 

@@ -110,9 +110,17 @@ namespace Soap.Revit.Applications
 
         public void SetCorelatedEventsData(List<UserEventDataForRules> corelatedEventsData) => CorelatedEventsData = corelatedEventsData;
 
+        /// <summary>
+        /// Given the command the dialog is shown for, its fill goes to that command's data (a capture
+        /// made for it before the dialog, or fresh data), not to a capture that another command
+        /// left unwatched; the watched command's data is filled as it is.
+        /// </summary>
         public void UpdateIntermediateUserEventInfo(string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
-            string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null, InterventionModeType? modeType = null, string filePath = null)
-            => UpdateUserEventInfo(UserEventData = UserEventData ?? CreateUserEventData(activeDocument, activeCommand), userComment, dialogValue, isInstantlyNotify, unpinnedElements, notifyUnpinElementNames, pinProtectedBy, overrideSource, modeType, filePath);
+            string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null, InterventionModeType? modeType = null, string filePath = null, PostableCommandSettings commandSettings = null)
+        {
+            if (commandSettings != null && UserEventData?.CommandName != activeCommand?.CommandName) UserEventData = DataFor(commandSettings);
+            UpdateUserEventInfo(UserEventData = UserEventData ?? CreateUserEventData(activeDocument, commandSettings ?? activeCommand), userComment, dialogValue, isInstantlyNotify, unpinnedElements, notifyUnpinElementNames, pinProtectedBy, overrideSource, modeType, filePath);
+        }
 
         public void UpdateIntermediateUserEventInfo_ShadowUserEventData(string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
             string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null)
@@ -235,7 +243,7 @@ namespace Soap.Revit.Applications
 
         public void LogCancelledCommand(PostableCommandSettings commandSettings)
         {
-            var data = CreateUserEventData(activeDocument, commandSettings, UserEventData);
+            var data = CreateUserEventData(activeDocument, commandSettings, DataFor(commandSettings));
             if (string.IsNullOrEmpty(data.DialogValue)) data.DialogValue = commandSettings?.GetEffectiveModeType(data.ProjectGuid).ToString();
             Send(data, AdminControlledCommandEventInfo.USER_ACTION_CODE_CANCELLED, true);
             ResetWatch();

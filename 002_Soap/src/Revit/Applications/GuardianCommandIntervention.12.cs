@@ -412,7 +412,8 @@ namespace Soap.Revit.Applications
                     triggeringJsonSource,
                     overrideSource,
                     interventionModeType,
-                    null
+                    null,
+                    commandSettings: postableCommandSettingsForLogEvents
                 );
 
                 return true;

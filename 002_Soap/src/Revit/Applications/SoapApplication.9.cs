@@ -120,7 +120,7 @@ public partial class SoapApplication : IExternalApplication
                 var startDate = string.Empty;
                 var endDate = string.Empty;
                 CommandMonitor.Instance.UpdateIntermediateUserEventInfo(unauthorizedUserName, attemptedActivity, commandSettings?.SendEmail ?? false, projectStatus, startDate, endDate,
-                    modeType: interventionModeType);
+                    modeType: interventionModeType, commandSettings: commandSettings);
                 return true;
             }
 
