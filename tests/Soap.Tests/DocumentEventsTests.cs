@@ -78,6 +78,31 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public void ADialogFillsItsOwnCommandsDataWhileAProtectionIsWatched()
+        {
+            var backEnd = Connect();
+            var open = new PostableCommandSettings { CommandName = "Command: Open", CommandCode = "ID_REVIT_FILE_OPEN" };
+            var explode = new PostableCommandSettings { CommandName = "Command: Explode CAD", CommandCode = "guardian_ImportFullExplode" };
+            var monitor = new CommandMonitor();
+
+            // A registered file's open protection stays watched; Explode's dialog fills its comment, then Explode is watched.
+            monitor.WatchFor(null, open);
+            monitor.UpdateIntermediateUserEventInfo("exploding the import on purpose", InterventionModeType.Guide.ToString(), true, "", "", "", commandSettings: explode);
+            monitor.WatchFor(null, explode);
+            Assert.Equal("exploding the import on purpose", monitor.UserEventData.UserComment);
+
+            // Explode cancelled in its dialog is logged with its comment.
+            monitor.ResetWatch();
+            monitor.WatchFor(null, open);
+            monitor.UpdateIntermediateUserEventInfo("not now", InterventionModeType.Guide.ToString(), true, "", "", "", commandSettings: explode);
+            monitor.LogCancelledCommand(explode);
+            Assert.True(SpinWait.SpinUntil(() => backEnd.Requests.Count > 0, 5000));
+            var logged = JObject.Parse(backEnd.BodyOf("LogUserEvent3"));
+            Assert.Equal("Command: Explode CAD", (string)logged["CommandName"]);
+            Assert.Equal("not now", (string)logged["UserComment"]);
+        }
+
+        [Fact]
         public void TheLocationRulePassesAnApprovedPathAndStopsAnother()
         {
             var protection = new FileTypeProtectionSetting { ProtectionMode = 1 };

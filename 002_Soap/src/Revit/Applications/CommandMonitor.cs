@@ -112,13 +112,14 @@ namespace Soap.Revit.Applications
 
         /// <summary>
         /// Given the command the dialog is shown for, its fill goes to that command's data (a capture
-        /// made for it before the dialog, or fresh data), not to a capture that another command
-        /// left unwatched; the watched command's data is filled as it is.
+        /// made for it before the dialog, or fresh data), not to another command's data, whether
+        /// that command is watched or left its capture unwatched; without one, the data held (or fresh
+        /// data for the watched command) is filled.
         /// </summary>
         public void UpdateIntermediateUserEventInfo(string userComment, string dialogValue, bool? isInstantlyNotify, string unpinnedElements,
             string notifyUnpinElementNames, string pinProtectedBy, string overrideSource = null, InterventionModeType? modeType = null, string filePath = null, PostableCommandSettings commandSettings = null)
         {
-            if (commandSettings != null && UserEventData?.CommandName != activeCommand?.CommandName) UserEventData = DataFor(commandSettings);
+            if (commandSettings != null) UserEventData = DataFor(commandSettings);
             UpdateUserEventInfo(UserEventData = UserEventData ?? CreateUserEventData(activeDocument, commandSettings ?? activeCommand), userComment, dialogValue, isInstantlyNotify, unpinnedElements, notifyUnpinElementNames, pinProtectedBy, overrideSource, modeType, filePath);
         }
 
