@@ -831,14 +831,16 @@ namespace Soap.GuardianPropertyContract.Behaviors
    var isSearchFiltered = !string.IsNullOrEmpty(SearchText);
    var displayContext = Context.GuardianPropertyManager.VisualTreePrimary.DisplayContext;
    List<TaggbleItem> actieFilterList = new List<TaggbleItem>();
-   // When no filter is active, the else branch resets temporary visibility so the full tree shows
-   // again.
+   // When no filter is active, or the clear below removed the only one (a history pick), temporary
+   // visibility is reset so the full tree shows again.
    if (isHistoryFiltered || isSearchFiltered|| FilterForMappedEntities || FilterNonDeletableElements || FilterForUnusedEntities || FilterForDuplicateEntities)
    {
     // Selection is cleared before isolating, because selected nodes may be hidden by the new
-    // filter. Callers pass false to keep the selection.
+    // filter. The clear also unselects the history list, so the history filter is decided again
+    // from what is left selected. Callers pass false to keep the selection.
     if(clearContent)
      ClearSelection();
+    isHistoryFiltered = selectedHistoryChangsets.Count() > 0;
     VM.View?.EnsurePropertyTab();
     // Both parent flags start off and are turned on only by the mapped or duplicate filter, so a
     // flag from an earlier run never stays set.
@@ -1000,10 +1002,10 @@ namespace Soap.GuardianPropertyContract.Behaviors
     }
     
     // Leaves and parents are tested separately. Every active predicate must pass, so the filters
-    // narrow each other and never widen the result.
+    // narrow each other and never widen the result; with none left, null resets as the else does.
     var filterFunction = (IPropertyBaseItem x) =>filterForMappingFunc(x) && nonDeletableFilterFunc(x)&& changesetFilterFunc(x)  && searchFilterFunction(x) && filterForUnusedFunc(x) && filterForDuplicateFunc(x);
     var filterFunctionForParent = (IPropertyBaseItem x) => filterForMappingFunc_parent(x) && searchFilterFunction_parent(x)&& changesetFilterFunc_parent(x) && filterForUnusedFunc_parent(x) && filterForDuplicateFunc_parent(x) && nonDeletableFilterFunc_Parent(x);
-    Context.GuardianPropertyManager?.IsolateElementsTemporaryByFunc(filterFunction,filterFunctionForParent);
+    Context.GuardianPropertyManager?.IsolateElementsTemporaryByFunc(actieFilterList.Count > 0 ? filterFunction : null,filterFunctionForParent);
    }
    else
    {
