@@ -76,7 +76,7 @@ namespace Soap.Analytics
         public ChangesetV2 GetLatestBufferedChangeset(string projectGuid, bool includeUndoneChangeset, bool includeDeleted)
         {
             SortedList<DateTime, ChangesetV2> orderedBuffer = AnalyticsElementsManager.GetSortedChangesetList(this.GetBufferredChangests(projectGuid, includeUndoneChangeset, includeDeleted), descending: false);
-            return orderedBuffer?.Count > 0 ? orderedBuffer.FirstOrDefault().Value : null;
+            return orderedBuffer?.Count > 0 ? orderedBuffer.LastOrDefault().Value : null;
         }
 
         public void Push(string projectGuid, List<ChangesetV2> changesets)
@@ -125,7 +125,7 @@ namespace Soap.Analytics
             if (this.AnalyticsDocStore.ContainsKey(projectGuid))
             {
                 Stack<ChangesetV2> dataStack = this.AnalyticsDocStore[projectGuid];
-                if (dataStack != null)
+                if (dataStack != null && dataStack.Count > 0)
                 {
                     var peek = dataStack.Peek();
                     // The top changeset is removed only when it holds exactly one transaction and
