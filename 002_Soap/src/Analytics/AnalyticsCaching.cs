@@ -85,7 +85,7 @@ namespace Soap.Analytics
                     {
                         // The first record with a family type or instance parameter sets the
                         // category and user for the run. If there is no such record, no run starts
-                        // and this changeset is not added to the output.
+                        // and this changeset is added to the output as it is.
                         foreach (var changeRecord in changeset.ChangeRecords)
                         {
                             changesetFamPropType = changeRecord.ElementPIInfo?.PropertyType;
@@ -99,6 +99,8 @@ namespace Soap.Analytics
                                 break;
                             }
                         }
+                        if (accumulatingChangesets == null)
+                            newChangesetList.Add(changeset);
                     }
                     else
                     {
@@ -107,9 +109,8 @@ namespace Soap.Analytics
                         foreach (var changeRecord in changeset.ChangeRecords)
                         {
                             changesetFamPropType = changeRecord.ElementPIInfo?.PropertyType;
-                            // This reads ElementPIInfo without a null check, unlike the line
-                            // above, so a record with no ElementPIInfo throws here.
-                            if (lastPriorityFamilyCatId == (changeRecord.ElementPIInfo.FamilyCategoryId ?? -1) &&
+                            // A record with no ElementPIInfo is read as having no category.
+                            if (lastPriorityFamilyCatId == (changeRecord.ElementPIInfo?.FamilyCategoryId ?? -1) &&
                                 string.Equals(lastPriorityUsername, changeset.Username))
                             {
                                 if (changesetFamPropType == (int)MelreNix.Model.PropertyType.Parameter)
@@ -142,6 +143,8 @@ namespace Soap.Analytics
                                     break;
                                 }
                             }
+                            if (accumulatingChangesets == null)
+                                newChangesetList.Add(changeset);
                         }
                     }
                 }
