@@ -216,8 +216,8 @@ namespace Soap.Analytics
 
         /// <summary>
         /// Same flow as the variant above, but it returns the merged change set, or null when the
-        /// flag was off or the group buffer was empty. Unlike that variant, it does not check the
-        /// merge result for null before using it.
+        /// flag was off, the group buffer was empty or the merge gave null. Unlike that variant, it
+        /// pushes the merged change set even when it has no change records.
         /// </summary>
         public static ChangesetV2 PushToGroup_Assimilate(string projectGuid, string transactionName)
         {
@@ -233,9 +233,12 @@ namespace Soap.Analytics
                 {
                     // Step 2: get the old analytics and push for group
                     var assimilatedCh = AnalyticsCaching.MergeChangeset_prioToAddedElements(changesetsInBuffer);
-                    assimilatedCh.Transactions = new string[] {transactionName}.ToList();
+                    if (assimilatedCh != null)
+                    {
+                        assimilatedCh.Transactions = new string[] {transactionName}.ToList();
 
-                    PushToAnaytics(null, new[] { assimilatedCh }.ToList(), projectGuid);
+                        PushToAnaytics(null, new[] { assimilatedCh }.ToList(), projectGuid);
+                    }
 
                     // Step 3: clean old analytics
                     AnalyticsBuffer.Instance.DiscardBufferredData(cookie);
