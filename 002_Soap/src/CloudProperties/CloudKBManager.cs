@@ -52,8 +52,9 @@ namespace Soap.CloudProperties
                 }
 
                 // Reached even when the service returns nothing, so an empty result is also cached
-                // as complete; if the store returned no set, this dereference throws.
-                consumedSet.IsSetComplete = true;
+                // as complete; if the store returned no set, there is nothing to mark.
+                if (consumedSet != null)
+                    consumedSet.IsSetComplete = true;
             }
         }
 
@@ -93,7 +94,8 @@ namespace Soap.CloudProperties
                 // Raised before the set is marked complete, so handlers still see IsSetComplete
                 // false.
                 elementRelationInfoStore?.RaiseElementConsumerListUpdatedEvent(Mapping.ClientModel.UniversalPropertyInfo.Create(consumedElementInfo?.CloudObject), consumerSet);
-                consumerSet.IsSetComplete = true;
+                if (consumerSet != null)
+                    consumerSet.IsSetComplete = true;
             }
         }
 
