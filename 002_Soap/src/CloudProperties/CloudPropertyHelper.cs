@@ -120,7 +120,10 @@ namespace Soap.CloudProperties
                 .GetCloudPropertiesByNameCase(itemNames, propertyType, ignoreCase, "-").ConfigureAwait(false);
             if (cloudPropertyList != null)
             {
-                resultList.AddRange(cloudPropertyList.WhereNN());
+                lock (resultList)
+                {
+                    resultList.AddRange(cloudPropertyList.WhereNN());
+                }
             }
         }
 
@@ -986,7 +989,7 @@ namespace Soap.CloudProperties
 
                 // The candidate list is returned even when no guid was written. The caller uses it
                 // as already-loaded properties.
-                return cloudPropertyList.ToList();
+                return cloudPropertyList?.ToList();
             }
 
             return null;
