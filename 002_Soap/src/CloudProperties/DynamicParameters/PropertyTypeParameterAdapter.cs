@@ -385,10 +385,10 @@ namespace Soap.CloudProperties.DynamicParameters
                     var removeBlankRows = parameterDynamicRow.DynamicData?.Where(x => x.Key != Resources.Caption_Parameter && x.Value is not null)?
                         .Select(x => x.Value as GuardianParameter)!;
 
-                    // The row is flagged visible only when at least one non-parameter cell has
-                    // both ControlVisible and ParameterVisible false. The flag is recomputed each
+                    // The row is flagged visible only when no non-parameter cell has both
+                    // ControlVisible and ParameterVisible false. The flag is recomputed each
                     // time a cell is appended.
-                    parameterDynamicRow.DynamicParameterRowVisible = removeBlankRows?.Any(x => x?.ControlVisible == false && x?.ParameterVisible == false) is true;
+                    parameterDynamicRow.DynamicParameterRowVisible = removeBlankRows?.Any(x => x?.ControlVisible == false && x?.ParameterVisible == false) is not true;
                 }
             }
         }
