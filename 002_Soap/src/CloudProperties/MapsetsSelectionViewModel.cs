@@ -112,7 +112,7 @@ namespace Soap.CloudProperties
         /// </summary>
         public MapsetsSelectionViewModel(List<MappingSet> preSelectedMapsets, MappingSet selectedMapset, bool addNoneOption = false)
         {
-            MapsetList = SessionLightCache.Instance.GetMapsetList()?.OrderBy(x => x.Name)?.ToList();
+            MapsetList = SessionLightCache.Instance.GetMapsetList()?.OrderBy(x => x.Name)?.ToList() ?? new List<MappingSet>();
             // A null entry at index 0 stands for "None". The filter shows it under the name
             // "None", and ProceedWithAction never adds it to SelectedMapsets.
             if (addNoneOption) MapsetList.Insert(0, null);
