@@ -336,9 +336,9 @@ namespace Soap.CloudProperties.Models
         /// <returns></returns>
         public List<string> GetTakenCloudPropertyNames(string cloudPropertyGuid, PropertyType? propertyType)
         {
-            // Casting the nullable type throws when propertyType is null. The property being
+            // A null propertyType matches only properties without a type. The property being
             // renamed is excluded by identifier, so its own current name never counts as taken.
-            return AllCloudProperties.Where((x) => x.PropertyType == (int)propertyType && !string.Equals((cloudPropertyGuid), (x.CloudPropertyGuid))).Select((x) => x.PropertyBasicInfo.PropertyName).ToList();
+            return AllCloudProperties.Where((x) => x.PropertyType == (int?)propertyType && !string.Equals((cloudPropertyGuid), (x.CloudPropertyGuid))).Select((x) => x.PropertyBasicInfo.PropertyName).ToList();
         }
 
         public virtual CloudProperty GetCloudPropertyByGuid(string guid)
