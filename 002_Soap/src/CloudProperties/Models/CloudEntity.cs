@@ -715,6 +715,7 @@ namespace Soap.CloudProperties.Models
                 // A value that is not a MappingContainer is stored as null, and the later
                 // subscription line then throws.
                 var mc = value as MappingContainer;
+                if (_mappingContainer != null) _mappingContainer.PropertyChanged -= MappingContainer_PropertyChanged;
                 _mappingContainer = mc;
                 RefreshProperty(nameof(HasDBDefinedMapping));
                 RefreshProperty(nameof(CanToggleCleanup));
@@ -2311,6 +2312,8 @@ namespace Soap.CloudProperties.Models
                             //mst be done before sync already connected case.
                             TransactionGroup tg = null;
                             List<IPropertyItem> propertyList = null;
+                            try
+                            {
                             if (PropertyType == MelreNix.Model.PropertyType.LineStyle && userData.Item2.TakeSecondary)
                             {
                                 var x = userData.Item3 as RevitEntity;
@@ -2347,6 +2350,24 @@ namespace Soap.CloudProperties.Models
                             // items already exist in the project when the main property is synced
                             // and linked.
                             await SyncBehavior.SyncProperty_woLinking(Context, userData.Item3, userData.Item2, syncDataProvider, startNewTransaction, ownerWindow, primaryItemReplacedCallback, AssociatedProperties).ConfigureAwait(false);
+                            }
+                            catch
+                            {
+                                if (tg != null)
+                                {
+                                    syncDataProvider.Dispatcher.Invoke(() =>
+                                    {
+                                        if (tg.GetStatus() == TransactionStatus.Started)
+                                        {
+                                            var transactionName = tg.GetName();
+                                            tg.RollBack();
+                                            Analytics.AnalyticsStorageHelper.PushToGroup_Assimilate(MappingHelper.GetSoapDocumentCookie(syncDataProvider.RevitDocument), transactionName);
+                                        }
+                                        tg.Dispose();
+                                    });
+                                }
+                                throw;
+                            }
                             // This reads the caller-supplied options, not userData. When the
                             // options came from the dialog, userOptions is null and
                             // SelectionSyncOption becomes null.
