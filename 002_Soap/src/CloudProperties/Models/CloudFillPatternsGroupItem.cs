@@ -165,9 +165,8 @@ namespace Soap.CloudProperties.Models
         {
             var hasMappingEdits = false;
             PropertyItemProcessingDetails propertyItemProcessingDetails = new PropertyItemProcessingDetails();
-            // entitiesToProcess defaults to null, and null throws at the Where below, so callers
-            // must always pass a list.
-            var entities = entitiesToProcess ;
+            // entitiesToProcess defaults to null, which is treated as an empty list.
+            var entities = entitiesToProcess ?? new List<IPropertyItem>();
             var iDocumentWrapper = cloudProcessingManager.ProcessingContext.DocumentEntityManager.DocumentWrapper;
             var cloudDocument = iDocumentWrapper.GetCloudDocument();
             var pendingCloudProperties = entities.Where(x => x.HasProcessingPayload);
@@ -253,7 +252,7 @@ namespace Soap.CloudProperties.Models
                                 obj = new AddOrEditDetail<CloudEntity>
                                 {
                                     MainObject = cloudEntity,
-                                    Modify_Name = cloudEntity.ChangeRecord?.MappingState?.WasRenameCandidate ?? false,
+                                    Modify_Name = true,
                                     Modify_Full = false,
                                     Modify_Content = false
                                 };
