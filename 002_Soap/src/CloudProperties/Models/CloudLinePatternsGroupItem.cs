@@ -42,6 +42,8 @@ namespace Soap.CloudProperties.Models
         public override bool Append(IPropertyItem mappableItem)
         {
             var companyProperty = mappableItem as CloudEntity;
+            if (companyProperty == null)
+                return false;
 
             var companyPropertyData = companyProperty.GetDataObject() as CloudProperty;
             if (companyProperty.PropertyType == MelreNix.Model.PropertyType.LinePattern)
@@ -61,7 +63,7 @@ namespace Soap.CloudProperties.Models
         public override void Append(IEnumerable<IPropertyItem> companyPropertiesMappable)
         {
             // Items that are not CloudEntity become null here, and the single-item Append then
-            // throws.
+            // skips them.
             foreach (var mappableItem in companyPropertiesMappable.Select(x => x as CloudEntity))
             {
                 Append(mappableItem);
