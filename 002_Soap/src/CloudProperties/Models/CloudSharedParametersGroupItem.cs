@@ -168,15 +168,15 @@ namespace Soap.CloudProperties.Models
 
 		public override void RemoveEntities(IEnumerable<string> cloudPropertyGuidList)
 		{
-			// Only direct dependencies that are property items are checked; items inside the data
-			// type groups are not reached here.
-			foreach (IPropertyItem item in (from x in Dependencies
+			// Property items inside the data type groups are checked; an emptied group is dropped
+			// by RemoveEntity.
+			foreach (IPropertyItem item in (from x in Dependencies.OfType<IPropertyBaseItem>().SelectMany(g => g.Dependencies)
 				where x is IPropertyItem
 				select x as IPropertyItem).ToList())
 			{
 				if (cloudPropertyGuidList.Contains(item.UPI.ElementIdWrapper.CloudPropertyGuid))
 				{
-					Dependencies.Remove(item);
+					RemoveEntity(item);
 				}
 			}
 		}
