@@ -254,8 +254,8 @@ namespace Soap.CloudProperties.Models
 
 		public override void RemoveEntities(IEnumerable<string> cloudPropertyGuidList)
 		{
-			// The list is copied so that items can be removed while iterating; only direct
-			// children are compared by cloud property GUID.
+			// The lists are copied so that items can be removed while iterating; direct children
+			// and entities in second-level nodes are compared by cloud property GUID.
 			foreach (IPropertyItem item in (from x in Dependencies
 				where x is IPropertyItem
 				select x as IPropertyItem).ToList())
@@ -263,6 +263,19 @@ namespace Soap.CloudProperties.Models
 				if (cloudPropertyGuidList.Contains(item.UPI.ElementIdWrapper.CloudPropertyGuid))
 				{
 					Dependencies.Remove(item);
+				}
+			}
+			foreach (CloudGroupItem level1Parent in Dependencies.OfType<CloudGroupItem>().ToList())
+			{
+				foreach (CloudGroupItem level2Parent in level1Parent.Dependencies.OfType<CloudGroupItem>().ToList())
+				{
+					foreach (IPropertyItem item in level2Parent.Dependencies.OfType<IPropertyItem>().ToList())
+					{
+						if (cloudPropertyGuidList.Contains(item.UPI.ElementIdWrapper.CloudPropertyGuid))
+						{
+							RemoveCloudGroupItem(item, level2Parent);
+						}
+					}
 				}
 			}
 		}
