@@ -56,10 +56,10 @@ namespace Soap.CloudProperties
             if (parameterFilterElement == null)
                 return null;
 
-            // An explicit document takes precedence over the one held by the manager. Both may be
-            // null.
+            // An explicit document takes precedence over the one held by the manager. If both are
+            // null, the element's own document is used.
             if (document is null)
-                document = documentEntityManager?.DocumentWrapper?.GetRevitDocument();
+                document = documentEntityManager?.DocumentWrapper?.GetRevitDocument() ?? parameterFilterElement.Document;
 
             var viewFilterCloudProperty = new CloudProperty
             {
@@ -185,6 +185,7 @@ namespace Soap.CloudProperties
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -227,7 +228,7 @@ namespace Soap.CloudProperties
         private static List<ElementFilter> CreateElementFilters(Autodesk.Revit.DB.Document document, GuardianFilterRuleSet guardianFilterRuleSet)
         {
             var elementFilters = new List<ElementFilter>();
-            if (guardianFilterRuleSet.FilterRules is null)
+            if (guardianFilterRuleSet?.FilterRules is null)
                 return elementFilters;
 
             foreach (GuardianFilterRule guardianFilterRule in guardianFilterRuleSet.FilterRules)
@@ -698,8 +699,10 @@ namespace Soap.CloudProperties
 
             List<GuardianFilterRule> guardianFilterRules = new();
             ElementId categoryId = ElementId.InvalidElementId;
+            bool filterInverted = inverted;
             foreach (FilterRule filterRule in revitFilterRules)
             {
+                inverted = filterInverted;
                 ConditionOperator conditionOperator = ConditionOperator.None;
                 FilterRuleType filterRuleType = FilterRuleType.FilterStringRule;
                 string value = string.Empty;
@@ -713,7 +716,7 @@ namespace Soap.CloudProperties
                     categoryId = GetCategoryId(categories);
 
                 // The inner rule is read in place of the wrapper. From here on, inverted stays
-                // true for the rest of this loop.
+                // true for the rest of this rule.
                 if (currentFilterRule is FilterInverseRule filterInverseRule) {
                     currentFilterRule = filterInverseRule.GetInnerRule();
                     inverted = true;
