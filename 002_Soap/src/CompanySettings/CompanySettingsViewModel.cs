@@ -659,9 +659,9 @@ namespace Soap.CompanySettings
         /// </summary>
         public async Task<bool> perform_ConfirmAllChangesAsync()
         {
-            // Order matters. New admins are created first and emailed only if creation was
-            // attempted, then edits and deletions follow. The company refresh runs if any of the
-            // three steps attempted a backend call.
+            // Order matters. New admins are created first and the created ones are emailed, then
+            // edits and deletions follow. The company refresh runs if any of the three steps
+            // attempted a backend call.
             if (CompanyAdmins?.Any(x => x.IsModelDirty) == true)
             {
                 //--- create new admin(s) and send email to them
@@ -861,9 +861,10 @@ namespace Soap.CompanySettings
         private void perform_SendEmailToAddedCompanyAdmins()
         {
             // The same filter as the add step: dirty, not deleted, and no UserId. The add step
-            // does not assign UserIds in this class, so this selects the admins just created.
+            // does not assign UserIds in this class, so this selects the admins just sent, less
+            // those whose creation failed.
             var newAdmins = CompanyAdmins
-                .Where(x => x.IsModelDirty && !x.IsDeletedValue && String.IsNullOrEmpty(x.UserId))
+                .Where(x => x.IsModelDirty && !x.IsDeletedValue && String.IsNullOrEmpty(x.UserId) && !_failedNewAdmins.Contains(x))
                 .ToList();
 
             // ToList never returns null, so this check always passes. An empty list still makes a
@@ -884,6 +885,8 @@ namespace Soap.CompanySettings
             }
         }
 
+        private readonly List<BackendlessAdminInfo> _failedNewAdmins = new List<BackendlessAdminInfo>();
+
         public async Task<bool> perform_AddAdminsToBackendlesss()
         {
             List<Dictionary<string, object>> responses = new List<Dictionary<string, object>>();
@@ -893,6 +896,7 @@ namespace Soap.CompanySettings
                 .ToList();
 
             bool update_backendless = false;
+            _failedNewAdmins.Clear();
 
             // The connection is opened even when there are no new admins.
             AppManager.ConnectApp();
@@ -913,11 +917,10 @@ namespace Soap.CompanySettings
                 }
                 catch
                 {
-                    // The loop stops at the first failing admin, and the remaining admins are not
-                    // sent. The returned flag is set before each call, so it means "a backend call
-                    // was attempted", not "all calls succeeded".
-                    responses = null;
-                    return update_backendless;
+                    // A failing admin does not stop the loop, so the remaining admins are still
+                    // sent; it is left out of the emails. The returned flag is set before each
+                    // call, so it means "a backend call was attempted", not "all calls succeeded".
+                    _failedNewAdmins.Add(admin);
                 }
             }
 
@@ -984,8 +987,7 @@ namespace Soap.CompanySettings
                 }
                 catch
                 {
-                    // Same rule as in the add loop: stop at the first failure and report that a
-                    // call was attempted.
+                    // Stop at the first failure and report that a call was attempted.
                     responses = null;
                     return update_backendless;
                 }
@@ -1055,7 +1057,7 @@ namespace Soap.CompanySettings
                     }
                     catch
                     {
-                        // Same rule as in the add loop. Here the connection is opened only when
+                        // Same rule as in the edit loop. Here the connection is opened only when
                         // there is at least one deletion.
                         responses = null;
                         return update_backendless;
