@@ -58,10 +58,9 @@ namespace Soap.CompanySettings
         }
         
         /// <summary>
-        /// True only in Prevent mode; throws when ProtectionMode is null, so the mode has to be set
-        /// before anything reads this.
+        /// True only in Prevent mode; false while ProtectionMode is null.
         /// </summary>
-        public bool? ReqPwd => ProtectionMode.Value == (int)InterventionModeType.Prevent;
+        public bool? ReqPwd => ProtectionMode == (int)InterventionModeType.Prevent;
 
         private string _message;
 
