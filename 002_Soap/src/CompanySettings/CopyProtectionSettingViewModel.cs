@@ -304,6 +304,11 @@ namespace Soap.CompanySettings
             });
             list.Add(new DisplayObjectWithPayload
             {
+                Caption = Soap.Properties.Resources.CopyProtection_Command_ElementsFromLinks,
+                IsChecked = CopyProtectionSetting.CopyProtectionElementSelection.PreventElementFromLinks ?? false
+            });
+            list.Add(new DisplayObjectWithPayload
+            {
                 Caption = Soap.Properties.Resources.CopyProtection_Command_InPlaceFamilies,
                 IsChecked = CopyProtectionSetting.CopyProtectionElementSelection.PreventInPlaceFamilies ?? false
             });
