@@ -437,9 +437,9 @@ namespace Soap.CompanySettings.FileOpeningProtectionSettings
             selectedCommandSetting.SendEmail = ProtectionSettingObject.SendEmail;
             selectedCommandSetting.Message = ProtectionSettingObject.Message;
             selectedCommandSetting.Mode = ProtectionSettingObject.ProtectionMode;
-            // Casting a null int? to the enum throws InvalidOperationException, so this path needs
-            // ProtectionMode to hold a value.
-            selectedCommandSetting.ModeType = (InterventionModeType)ProtectionSettingObject.ProtectionMode;
+            // Casting a null int? to the enum throws InvalidOperationException, so a null
+            // ProtectionMode falls back to the mode selected in this dialog.
+            selectedCommandSetting.ModeType = (InterventionModeType)(ProtectionSettingObject.ProtectionMode ?? SelectedModeType);
             selectedCommandSetting.RTFReference = ProtectionSettingObject.RTFReference;
             selectedCommandSetting.CommandInterventionMessage = commandInterventionMessage;
         }
