@@ -982,8 +982,9 @@ namespace Soap.CompanySettings
             viewModel.InPlaceFamilies = inPlaceFamilies;
             viewModel.BeforeScreenshot = beforeScreenshot;
 
-            // The user's stored override is matched by the exact, case-sensitive command name.
-            viewModel.UserCommandOverride = SessionLightCacheSync.Instance.BasicCache.UserSettings?.CommandOverrides?.FirstOrDefault(x => string.Equals(x.CmdName, viewModel?.CurrentRevitMasterCommandSettings?.CommandName));
+            // The user's stored override is matched by the exact, case-sensitive name it is saved under.
+            var overrideCommandName = postableCommandSettings.IsRuleBasedSettingsWithModeFrequency && !string.IsNullOrEmpty(postableCommandSettings.RuleName) ? $"{postableCommandSettings.CommandName}: {postableCommandSettings.RuleName}" : postableCommandSettings.CommandName;
+            viewModel.UserCommandOverride = SessionLightCacheSync.Instance.BasicCache.UserSettings?.CommandOverrides?.FirstOrDefault(x => string.Equals(x.CmdName, overrideCommandName));
 
             // The frequency list is built only when the user may choose. Otherwise
             // UserSnoozePreferenceList stays null.
@@ -1071,7 +1072,7 @@ namespace Soap.CompanySettings
             if (Soap.Revit.Applications.SoapApplication.IsSecretModeOn)
             {
                 List<Element> returnedElements = new List<Element>();
-                foreach (var item in selectedElementsIdsToDelete)
+                foreach (var item in selectedElementsIdsToDelete ?? Enumerable.Empty<ElementId>())
                 {
                     returnedElements.Add(document.GetElement(item));
                 }
