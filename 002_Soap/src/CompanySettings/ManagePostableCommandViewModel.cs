@@ -279,8 +279,7 @@ namespace Soap.CompanySettings
         private ManagePostableCommandViewModel()
         {
             // Captures the dispatcher of the thread that constructs the view model.
-            // UpdatePostableCommandSettings relies on this, so the constructor must run on the UI
-            // thread.
+            // The constructor is expected to run on the UI thread.
             this.UIDispatcher = Dispatcher.FromThread(Thread.CurrentThread);
             OpenMessageCommand = new ActionRelayParameterCommand(OpenMessage);
             CreateCommandForNewPostableCommand = new ActionRelayCommand(CreateNewPostableCommand);
@@ -376,7 +375,7 @@ namespace Soap.CompanySettings
                 // This blocks the calling thread on the async call. ConfigureAwait(false) keeps
                 // the continuation off the UI dispatcher, so the wait does not deadlock it.
                 var masterCommands = MelreNixAppHelper.Instance.GetDefaultMasterPostableCommandsAsync().ConfigureAwait(false).GetAwaiter().GetResult();
-                _defaultMasterPostableCommandList = masterCommands?.Where(x => x.DontShowAfter == null)?.ToList();
+                _defaultMasterPostableCommandList = masterCommands?.Where(x => x.DontShowAfter == null)?.ToList() ?? new List<MasterPostableCommandInfo>();
                 // The clone lets the message overlay below and later restores change these objects
                 // without altering the list the helper returned.
                 _defaultMasterPostableCommandList = SoapCommonUtils.DeepClone(_defaultMasterPostableCommandList);
@@ -703,12 +702,14 @@ namespace Soap.CompanySettings
                     AllDeletedMasterPostableCommandList.AddRange(DeletedMasterPostableCommandList);
                     DeletedMasterPostableCommandList.Clear();
 
+                    UnregisterPropertyChangedEvents();
                     AllMasterPostableCommands = GetMasterPostableCommandList(false);
-                    // The reloaded commands get no PropertyChanged handler here. The guard is set
-                    // while dirty flags are reset.
+                    // The guard is set while dirty flags are reset. The reloaded commands then get
+                    // the same PropertyChanged handler as loaded ones.
                     IsPropertyChangeUpdateInProgress = true;
                     AllMasterPostableCommands.ForEach(x => x.IsDirty = false);
                     IsPropertyChangeUpdateInProgress = false;
+                    AllMasterPostableCommands.ForEach(x => x.PropertyChanged += MasterPostableCommand_PropertyChanged);
 
                     RefreshProperty("MasterPostableCommandList");
                 }
@@ -782,8 +783,8 @@ namespace Soap.CompanySettings
             // 0 was never saved, so there is nothing to delete for it on the server.
             var editedCommandIdList = DeletedMasterPostableCommandList.Where(x => x.Id != null && x.Id != 0).Select(x => x.Id).ToList();
             // The save call is started here but not awaited yet. The cache reload below runs while
-            // it is in flight. It is awaited later, and only when a result is needed: either new
-            // Ids or project config details.
+            // it is in flight. It is awaited as soon as a result is needed (new Ids or project
+            // config details), and always before the method returns.
             var saveTask = MelreNixAppHelper.Instance.SaveMasterPostableCommandsAsync(
                 masterPostableCommands, editedCommandIdList, SoapApplication.LicenseInfo?.UserName, "-").ConfigureAwait(false);
             // Clearing IsDirty raises PropertyChanged on each command. UpdateSelectedCommands
@@ -942,6 +943,7 @@ namespace Soap.CompanySettings
                 // cache then see the saved state without another server call.
                 SessionLightCacheSync.Instance.BasicCache.MasterPostableCommandList = masterPostableCommandList;
             }
+            await saveTask;
         }
 
         /// <summary>
@@ -958,13 +960,10 @@ namespace Soap.CompanySettings
                     !string.Equals(masterPostableCommand.CommandInterventionMessage, postableCommand.CommandInterventionMessage))
                 {
                     // Before this point the save path has run with ConfigureAwait(false), so the
-                    // code may not be on the UI thread. The settings objects can be bound to UI,
-                    // so they are written through the dispatcher captured in the constructor.
-                    UIDispatcher.Invoke(() =>
-                    {
-                        postableCommand.CommandName = masterPostableCommand.Name;
-                        postableCommand.CommandInterventionMessage = masterPostableCommand.CommandInterventionMessage;
-                    });
+                    // code may not be on the UI thread. The UI thread may be blocked waiting on
+                    // this save, so the values are written directly rather than through it.
+                    postableCommand.CommandName = masterPostableCommand.Name;
+                    postableCommand.CommandInterventionMessage = masterPostableCommand.CommandInterventionMessage;
                     return true;
                 }
             }
@@ -987,8 +986,8 @@ namespace Soap.CompanySettings
         }
         
         /// <summary>
-        /// Detaches the handlers attached to the current list. Commands replaced by a reload in
-        /// RestoreDefaults were never given this handler.
+        /// Detaches the handlers attached to the current list. RestoreDefaults also calls this
+        /// before it reloads the list.
         /// </summary>
         internal void UnregisterPropertyChangedEvents()
         {
