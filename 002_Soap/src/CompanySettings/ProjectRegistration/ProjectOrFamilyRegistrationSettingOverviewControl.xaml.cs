@@ -225,10 +225,20 @@ namespace Soap.CompanySettings.ProjectRegistration
                 IsForFamilyRegistration = true;
             }
 
-            // A missing rule set on the clone gets a new empty one; it is not attached to the
-            // clone, so edits to it are not part of what gets saved.
+            // A missing rule set on the clone gets a new empty one; for indexes 0 to 3 it is
+            // attached to the clone, so edits to it are part of what gets saved.
             if (ruleSetToEdit == null)
+            {
                 ruleSetToEdit = FileRegistrationRulesV2.Create();
+                if (ruleIndex == 0)
+                    copyOfOriginal.TemplateRules = ruleSetToEdit;
+                else if (ruleIndex == 1)
+                    copyOfOriginal.NonWorksharedRules = ruleSetToEdit;
+                else if (ruleIndex == 2)
+                    copyOfOriginal.WorksharedRules = ruleSetToEdit;
+                else if (ruleIndex == 3)
+                    copyOfOriginal.FamilyRules = ruleSetToEdit;
+            }
 
             var window = Window.GetWindow(this);
             RegistrationRulesView dialog = new RegistrationRulesView(window);
