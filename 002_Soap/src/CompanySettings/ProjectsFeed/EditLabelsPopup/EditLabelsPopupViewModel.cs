@@ -1003,7 +1003,7 @@ namespace Soap.CompanySettings.ProjectsFeed.EditLabelsPopup
 						}
 						else
 						{
-							if (pfi.Labels?.Any(x => x.Guid == label.Guid) == false)
+							if (pfi.Labels?.Any(x => x.Guid == label.Guid) != true)
 							{
 								LabelCategory labelCategoryfound = GetLabelCategoriesFromLabels(new List<Label>() { label })?.FirstOrDefault();
 
