@@ -110,11 +110,14 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
                                 extendedTreeListView.SortDescriptions.Add(new SortDescription(column.SortOrFilterMemberPath, sortingDirection.Value));
                             }
 
-                            // tabProfile is dereferenced here without a null check, unlike the
-                            // earlier tabProfile?.SortProfiles guard.
-                            tabProfile.SortProfiles ??= [];
+                            // tabProfile may be null here, matching the earlier
+                            // tabProfile?.SortProfiles guard.
+                            if (tabProfile is not null)
+                            {
+                                tabProfile.SortProfiles ??= [];
 
-                            tabProfile.SortProfiles.Add(SortProfile.Create(column.SortOrFilterMemberPath, column.SortDirection == CustomSortDirection.Ascending));
+                                tabProfile.SortProfiles.Add(SortProfile.Create(column.SortOrFilterMemberPath, column.SortDirection == CustomSortDirection.Ascending));
+                            }
                         }
                     }
                 }
