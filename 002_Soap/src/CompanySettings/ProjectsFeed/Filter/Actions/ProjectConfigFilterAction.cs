@@ -60,7 +60,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
 
         /// <summary>
         /// Reconciles the saved project config filters with the filter dropdown items
-        /// when the given project config is present in the dropdown.
+        /// when the given project config is present in the dropdown or in a saved filter.
         /// </summary>
         /// <param name="projectConfig">The project config that changed.</param>
         private void HandleProjectConfigChanges(ProjectConfig projectConfig)
@@ -72,9 +72,10 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter.Actions
 
                 .FirstOrDefault(x => x.Value != null && x.Value.ToString() == projectConfig.ProjectConfigGuid);
 
-            // Reconciliation only runs when the changed config is still in the dropdown; a config
-            // missing from it leaves the saved filters untouched here.
-            if (existingItem != null)
+            // Reconciliation runs when the changed config is still in the dropdown or is referenced
+            // by a saved filter; otherwise the saved filters are left untouched here.
+            if (existingItem != null
+                || _viewModel.GetCustomFilters("ProjectConfigFilter")?.Any(f => f.Value == projectConfig.ProjectConfigGuid) == true)
             {
                 var savedProjectConfigFilters = _viewModel.GetCustomFilters("ProjectConfigFilter");
 
