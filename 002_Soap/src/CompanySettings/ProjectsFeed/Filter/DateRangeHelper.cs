@@ -49,7 +49,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
                 case DateRangeType.LastMonth:
                 {
                     // previous calendar month: 1st .. last day of that month
-                    var firstOfThisMonth = new DateTime(today.Year, today.Month, 1);
+                    var firstOfThisMonth = new DateTime(today.Year, today.Month, 1, 0, 0, 0, today.Kind);
                     // AddMonths handles the year change: a first of 2024-01-01 gives 2023-12-01.
                     var from = firstOfThisMonth.AddMonths(-1);
                     // Stepping back one day from the 1st gives the previous month's real last day,
