@@ -1988,7 +1988,8 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
                 return;
             }
 
-            SetSelectedMappingConfig();
+            if (!GetCustomFilters("MappingConfigFilter").Any() && !MasterFilterMappingConfig.Any(x => x.IsActive))
+                SetSelectedMappingConfig();
         }
 
         private int GetInsertIndexForMappingConfig(string mappingName)
@@ -2643,7 +2644,11 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
 
                 FilterLabels.Where(x => labelGuidToDelete.Contains(x.Item.Guid)).ToList().ForEach(x => FilterLabels.Remove(x));
 
-                SetLabelFilter("Tags", savedLabelFilterData);
+                var updatedLabelFilterData = new CustomTagFilter();
+                updatedLabelFilterData.SetMatchAll(savedLabelFilterData.MatchAll.GetValueOrDefault(false));
+                updatedLabelFilterData.SetLabelsGuid(savedLabelFilterData.LabelsGuid.Where(x => !labelGuidToDelete.Contains(x)).ToList());
+
+                SetLabelFilter("Tags", updatedLabelFilterData);
 
                 Tab.LoadItemsAsync(true, true);
             }
