@@ -397,8 +397,14 @@ namespace Soap.CompanySettings.ProjectsFeed.FilterLabelsPopup
         {
             if (obj is Label label)
             {
-                // Only the tab filter is changed here; the local IsSelected of the label is left
-                // as it is.
+                // Setting the local flag hides the label from the available view as it is added
+                // to the tab filter.
+                var selectableItem = this.Labels?.Where(x => x.Item.Guid == label.Guid).FirstOrDefault();
+                if (selectableItem != null)
+                {
+                    selectableItem.IsSelected = true;
+                }
+
                 _projectViewModel.CurrentTabFilter.AddLabelToFilterCommand.Execute(label);
                 AvailableLabelsView?.Refresh();
                 IsFiltersChanged = true;
