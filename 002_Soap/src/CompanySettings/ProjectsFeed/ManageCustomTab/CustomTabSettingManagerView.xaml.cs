@@ -13,11 +13,15 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
         {
             InitializeComponent();
 
-            // Data loads only once the window is shown; with no view model the handler awaits a
-            // null task and throws.
+            // Data loads only once the window is shown; with no view model nothing is
+            // loaded.
             Loaded += async (s, e) =>
             {
-                await ViewModel?.LoadDataAsync();
+                var viewModel = ViewModel;
+                if (viewModel != null)
+                {
+                    await viewModel.LoadDataAsync();
+                }
             };
         }
         public CustomTabSettingManagerViewModel ViewModel => DataContext as CustomTabSettingManagerViewModel;
