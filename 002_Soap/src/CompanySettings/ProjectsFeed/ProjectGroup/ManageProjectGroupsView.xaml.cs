@@ -13,8 +13,12 @@ public partial class ManageProjectGroupsView
         InitializeComponent();
 
         // The view model comes from DataContext, so loading waits for Loaded; with no DataContext
-        // the handler awaits null and throws.
-        Loaded += async (_, _) => await ViewModel?.LoadDataAsync();
+        // nothing is loaded.
+        Loaded += async (_, _) =>
+        {
+            if (ViewModel is { } viewModel)
+                await viewModel.LoadDataAsync();
+        };
     }
 
     #endregion Constructors
