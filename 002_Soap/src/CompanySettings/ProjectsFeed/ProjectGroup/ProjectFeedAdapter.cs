@@ -248,7 +248,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ProjectGroup
                     // Outside the project feed, only items whose project is a template pass.
                     if (!forProject)
                     {
-                        b_userProfile = projectInfo.IsTemplate;
+                        b_userProfile = (projectInfo ?? itemProject)?.IsTemplate ?? true;
                     }
 
                     // get the generic project info object from both payload types
@@ -535,7 +535,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ProjectGroup
                     b_projectConfigFilter = projectFilterConfig
                         .Any(filter =>
                             !string.IsNullOrWhiteSpace(filter.Value) &&
-                            Equals(project.ProjectConfigGuid, filter.Value));
+                            Equals(project?.ProjectConfigGuid, filter.Value));
                 }
 
                 var projectFilterMappingConfig = requestOption.Filter.Filters
@@ -615,7 +615,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ProjectGroup
                 {
                     b_fileSizeRange = false;
                     // A project with no LatestFileSize is treated as size 0.
-                    var projectFileSize = project.LatestFileSize ?? 0;
+                    var projectFileSize = project?.LatestFileSize ?? 0;
 
                     if (filter.Any(y => string.Equals(y.MemberPath, "FileSize") &&
                         !string.IsNullOrEmpty(y.FromRange) && !string.IsNullOrEmpty(y.ToRange))
