@@ -169,9 +169,9 @@ public class ProjectFeedFilterControl
                 // Tag options use a custom item style and template. If a key is missing or the
                 // entry has another type, the cast gives null.
                 uiFilterControl.FilterOptionsItemContainerStyle =
-                    resourceDictionary["TagsFilterOptionsItemContainerStyle"] as Style;
+                    resourceDictionary?["TagsFilterOptionsItemContainerStyle"] as Style;
                 uiFilterControl.FilterOptionsItemTemplate =
-                    resourceDictionary["TagsFilterOptionsItemTempalte"] as DataTemplate;
+                    resourceDictionary?["TagsFilterOptionsItemTempalte"] as DataTemplate;
                 filterViewModel.FilterOptions = GetTagsFilterOptions(column.SortOrFilterMemberPath);
                 break;
         }
@@ -222,7 +222,19 @@ public class ProjectFeedFilterControl
                 {
                     // The resource string serves both as the shown label and as the range bound,
                     // so changing its text changes which values the filter matches.
-                    if (rangeFilter.FromRange == Resources.ProjectFeed_Filter_RevitVersion_2024 && rangeFilter.ToRange == Resources.ProjectFeed_Filter_RevitVersion_2024)
+                    if (rangeFilter.FromRange == "2027" && rangeFilter.ToRange == "2027")
+                    {
+                        displayText = "2027";
+                    }
+                    else if (rangeFilter.FromRange == Resources.ProjectFeed_Filter_RevitVersion_2026 && rangeFilter.ToRange == Resources.ProjectFeed_Filter_RevitVersion_2026)
+                    {
+                        displayText = Resources.ProjectFeed_Filter_RevitVersion_2026;
+                    }
+                    else if (rangeFilter.FromRange == Resources.ProjectFeed_Filter_RevitVersion_2025 && rangeFilter.ToRange == Resources.ProjectFeed_Filter_RevitVersion_2025)
+                    {
+                        displayText = Resources.ProjectFeed_Filter_RevitVersion_2025;
+                    }
+                    else if (rangeFilter.FromRange == Resources.ProjectFeed_Filter_RevitVersion_2024 && rangeFilter.ToRange == Resources.ProjectFeed_Filter_RevitVersion_2024)
                     {
                         displayText = Resources.ProjectFeed_Filter_RevitVersion_2024;
                     }
