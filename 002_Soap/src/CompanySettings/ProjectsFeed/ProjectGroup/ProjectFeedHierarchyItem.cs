@@ -392,6 +392,8 @@ namespace Soap.CompanySettings.ProjectsFeed.ProjectGroup
 
                             // One wrapper is added per label value, so a category with three
                             // labels gives three wrappers that share the same colour.
+                            if (tag.Values is null)
+                                continue;
                             foreach (var value in tag.Values)
                             {
                                 var tagToBeAdded = new ProjectTagWrapper
@@ -756,6 +758,8 @@ namespace Soap.CompanySettings.ProjectsFeed.ProjectGroup
                     // A single tag can have multiple values
                     if (category is not null)
                     {
+                        if (tag.Values is null)
+                            continue;
                         foreach (var value in tag.Values)
                         {
                             var tagValue = new Soap.Models.TagValue
