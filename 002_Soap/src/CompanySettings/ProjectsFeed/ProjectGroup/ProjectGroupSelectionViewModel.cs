@@ -37,7 +37,15 @@ public class ProjectGroupSelectionViewModel : ViewModelBase
 
     private async Task FetchAndPopulateGroups(bool showArchived = false)
     {
-        MasterProjectFeedGroupInfo = await ProjectFeedAdapter.GetAllFeedGroup(showArchived).ConfigureAwait(false);
+        var feedGroups = await ProjectFeedAdapter.GetAllFeedGroup(showArchived).ConfigureAwait(false);
+        // A fetch for an archive choice that has changed since is dropped; the later fetch fills
+        // the list.
+        if (showArchived != _showArchived)
+        {
+            return;
+        }
+
+        MasterProjectFeedGroupInfo = feedGroups;
         // A null or empty feed leaves ProjectGroupCollection as it was, but the loading flag is
         // still cleared.
         if (_masterProjectFeedGroupInfo?.Any() == true)
@@ -92,6 +100,7 @@ public class ProjectGroupSelectionViewModel : ViewModelBase
 
             _showArchived = value;
             NotifyPropertyChanged(nameof(ShowArchived));
+            FetchAndPopulateGroups(value).ConfigureAwait(false);
         }
     }
 
@@ -210,7 +219,7 @@ public class ProjectGroupSelectionViewModel : ViewModelBase
         {
             // Search applies the same exclusion of the current group as PopulateGroupsInfo, then
             // matches Name case-insensitively against the search text.
-            var searchResult = _masterProjectFeedGroupInfo.Where(x => !string.Equals(x.GroupGuid, CurrentGroupGuid))?.Where(x => x.Name.StringContainsIgnoreCase(SearchGroupText));
+            var searchResult = _masterProjectFeedGroupInfo?.Where(x => !string.Equals(x.GroupGuid, CurrentGroupGuid))?.Where(x => x.Name.StringContainsIgnoreCase(SearchGroupText));
             
             if (searchResult is not null && searchResult.Any())
             {
