@@ -1234,7 +1234,9 @@ namespace Soap.CompanySettings.ProjectsFeed
                     // match direct by cleansed memberpath so that the sub-property info (CoSie) can be detached or removed prior to search
                     var column = _allColumns.FirstOrDefault(x => x.SortOrFilterMemberPath == sort.MemberPath);
 
-                    // Every stored sort is expected to match a column.
+                    // A stored sort without a matching column is skipped.
+                    if (column == null)
+                        continue;
                     column.SortDirection = sort.IsAscending == true ? CustomSortDirection.Ascending : CustomSortDirection.Descending;
 
                     var direction = column.SortDirection.GetListSortDirection();
@@ -1375,7 +1377,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                 foreach (var columnConfig in CustomSetting.ColumnConfigs)
                 {
                     var relColumn = _relevantColumns.FirstOrDefault(x => x.SortOrFilterMemberPath == columnConfig.ColumnName);
-                    conditionalColumns.Add(ColumnProfile.Create(columnConfig.ColumnName, relColumn.ActualWidth, relColumn?.Order));
+                    conditionalColumns.Add(ColumnProfile.Create(columnConfig.ColumnName, relColumn?.ActualWidth ?? 0, relColumn?.Order));
                 }
             }
 
@@ -1676,10 +1678,11 @@ namespace Soap.CompanySettings.ProjectsFeed
 
             // project
             projInfoColl = MasterProjectsFeedInfo
-                .Where(x => string.Equals(x.ProjectGuidIndividual, projectGuid))
+                .Where(x => x.ProjectFeedTypeEnum == ProjectFeedType.Project && x.Project != null
+                    && string.Equals(x.ProjectGuidIndividual, projectGuid))
                 .Select(x => x.Project);
 
-            if (projInfoColl == null)
+            if (!projInfoColl.Any())
             {
                 // child project
                 var childProjects = MasterProjectsFeedInfo
@@ -2371,7 +2374,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                 return;
 
             if (validNewProjectFeed.ProjectGroup == null
-                && validNewProjectFeed.ProjectGroup.HasChildProjects == false)
+                || validNewProjectFeed.ProjectGroup.HasChildProjects == false)
             {
                 return;
             }
