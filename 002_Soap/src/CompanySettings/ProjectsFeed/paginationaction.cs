@@ -259,12 +259,12 @@ namespace Soap.CompanySettings.ProjectsFeed
                         _tabViewModel.LoadItemsAsync(true);
                         return;
                     }
-                    else if (currentPageDataCount < pageSize && currentPageDataCount > 0)
+                    else if (currentPageDataCount < pageSize)
                     {
                         totalPages = PaginationModel.PageNumber;
                         PaginationModel.PageTotal = totalPages;
                     }
-                    else if (currentPageDataCount == pageSize)
+                    else if (currentPageDataCount >= pageSize)
                     {
                         totalPages = PaginationModel.PageNumber + 1;
                         PaginationModel.PageTotal = totalPages;
@@ -323,9 +323,9 @@ namespace Soap.CompanySettings.ProjectsFeed
 
             if (shouldUpdateSize)
             {
-                PaginationModel.PageTake = validatedPageSize;
-
                 RecalculatePaginationWithNewPageSize(validatedPageSize);
+
+                PaginationModel.PageTake = validatedPageSize;
 
 
 
