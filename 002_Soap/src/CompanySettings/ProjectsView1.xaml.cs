@@ -118,6 +118,7 @@ namespace Soap.CompanySettings
             if (this.ViewModel != null && this.ViewModel.UnregisterOpenedProjectInProcess == true)
             {
                 e.Cancel = true;//prevent window from closing		        
+                return;
             }
             // Cached mapset data is cleared only when the dialog did not end with a true result.
             if (this.DialogResult != true) //only clear when user cancels the window
