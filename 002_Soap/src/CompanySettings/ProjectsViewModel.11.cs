@@ -237,6 +237,10 @@ namespace Soap.CompanySettings
 				{
 					projects.Add(CurrentOpenProjectInfo);
 				}
+				else
+				{
+					return;
+				}
 				// The flag set above stays on until the unregister call, the UI post-processing
 				// and the SignalR change have all finished, even if one of them throws.
 				await UnregisterProjects(projects).ConfigureAwait(continueOnCapturedContext: false);
