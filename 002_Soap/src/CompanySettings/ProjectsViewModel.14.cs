@@ -69,6 +69,11 @@ namespace Soap.CompanySettings
 						// when the label has none, and no update happens when both are null.
 						UpdateColorOfGivenLabel(labelCopy, args?.UpdatedLabel?.Color ?? args?.ParentCategory?.Color);
 
+						if (newLabel.Labels == null)
+						{
+							newLabel.Labels = new List<Models.Label>();
+						}
+
 						newLabel.Labels.Add(labelCopy);
 
 						if (newLabel.Labels != null)
