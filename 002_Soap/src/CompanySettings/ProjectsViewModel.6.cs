@@ -93,6 +93,7 @@ namespace Soap.CompanySettings {
 					}
 
 				} catch (Exception ex) {
+					StringUtils.ShowGuardianExceptionDialog(ex, document);
 
 				}
 			}
