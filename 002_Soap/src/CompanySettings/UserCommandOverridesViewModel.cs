@@ -660,6 +660,7 @@ namespace Soap.CompanySettings
                 // to manage the changed override item correctly
                 foreach (var item in UserCommandOverrides_Filtered)
                 {
+                    item.PropertyChanged -= OverrideItem_PropertyChanged;
                     item.PropertyChanged += OverrideItem_PropertyChanged;
                 }
             }
@@ -791,8 +792,10 @@ namespace Soap.CompanySettings
             {
                 userSettingsList = CreateUserSettingsOfSelectedUserCmdOverrideInfo(SelectedUserCommandOverrideList, true);
 
-                // Rows leave only the visible collection. The request is built first, while the
+                // Rows leave the master list and the visible collection. The request is built first, while the
                 // selection still lists them.
+                var removedOverrides = SelectedUserCommandOverrideList;
+                MasterUserSettingList?.RemoveAll(x => removedOverrides.Contains(x));
                 ListUtils.RemoveItems(UserCommandOverrides_Filtered, SelectedUserCommandOverrideList);
 
                 MelreNixAppHelper.Instance.AddUpdateOrRemoveUserSnoozeSettingInfoAsync(userSettingsList).ConfigureAwait(false).GetAwaiter().GetResult();
