@@ -215,6 +215,9 @@ namespace Soap.CustomControls
 
             
 
+            if (Parameter == null)
+                return;
+
             Parameter.SetParameter(value);
 
             // Tells bindings on the parameter's own LongValue to reread it after the write.
