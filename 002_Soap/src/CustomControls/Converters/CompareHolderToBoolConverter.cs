@@ -16,8 +16,8 @@ namespace Soap.CustomControls.Converters
     {
         /// <summary>
         /// Returns true for "unchanged" and also whenever the comparison cannot be made: null
-        /// holder, empty parameter, or missing New, Old, IsForCompanySettings or IsNewCommand
-        /// properties.
+        /// holder, empty parameter, or missing New, Old, IsForCompanySettings, IsNewCommand or
+        /// IsForCommandOverride properties.
         /// </summary>
         private bool getByReflection(object value, object parameter)
         {
@@ -48,9 +48,8 @@ namespace Soap.CustomControls.Converters
                 var isNewCommand = holderType.GetProperty("IsNewCommand");
                 var isNestedRule = holderType.GetProperty("IsForCommandOverride");
 
-                // IsForCommandOverride is not checked here, so a holder without it throws a null
-                // reference when read below.
-                if (oldProperty != null && newProperty != null && isCompanyOverride!=null && isNewCommand!=null)
+                // A holder without IsForCommandOverride also falls back to true.
+                if (oldProperty != null && newProperty != null && isCompanyOverride!=null && isNewCommand!=null && isNestedRule!=null)
                 {
                     var newValue = newProperty.GetValue(value);
                     var oldValue = oldProperty.GetValue(value);
