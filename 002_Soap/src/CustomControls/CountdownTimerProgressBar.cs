@@ -81,10 +81,20 @@ namespace Soap.CustomControls
         {
             base.OnApplyTemplate();
             InitAndStartTimer();
-            // Removing before adding keeps a single Unloaded handler when the template is applied
-            // more than once.
+            // Removing before adding keeps a single Loaded and Unloaded handler when the template
+            // is applied more than once.
             Unloaded -= CountdownTimer_Unloaded;
             Unloaded += CountdownTimer_Unloaded;
+            Loaded -= CountdownTimer_Loaded;
+            Loaded += CountdownTimer_Loaded;
+        }
+
+        private void CountdownTimer_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (_countdownDispatcherTimer != null && StartCountdownOnLoad)
+            {
+                _countdownDispatcherTimer.Start();
+            }
         }
 
         private void InitAndStartTimer()
@@ -101,10 +111,8 @@ namespace Soap.CustomControls
 
         private void CountdownTimer_Unloaded(object sender, RoutedEventArgs e)
         {
-            // The handler detaches itself, so after an unload only a new template application
-            // hooks it up again.
-            Unloaded -= CountdownTimer_Unloaded;
-            DisposeCountdownTimer();
+            // The timer is only paused here; Loaded starts it again.
+            _countdownDispatcherTimer?.Stop();
         }
 
         private void InitCountdownDispatcherTimer()
@@ -164,11 +172,10 @@ namespace Soap.CustomControls
                 var totalTimeSpanToFinish = CountdownDateTime.Value - DateTime.Now;
                 if (totalTimeSpanToFinish <= TimeSpan.Zero)
                 {
-                    // Finished is raised before the timer is disposed, so a handler that sets a
-                    // new CountdownDateTime starts a fresh timer that the following dispose then
-                    // tears down.
-                    RaiseEvent(new RoutedEventArgs(FinishedEvent)); 
+                    // The timer is disposed before Finished is raised, so a handler that sets a
+                    // new CountdownDateTime starts a fresh timer that keeps running.
                     DisposeCountdownTimer();
+                    RaiseEvent(new RoutedEventArgs(FinishedEvent)); 
                 }
                 else
                 {
