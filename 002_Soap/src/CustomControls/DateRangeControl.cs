@@ -192,7 +192,7 @@ namespace Soap.CustomControls
                     _fromDatePicker.SelectedDateChanged += DatePicker_SelectedDateChanged;
 
                     // A bound FromDate that falls inside the blackout range makes the picker
-                    // throw, so the picker is cleared and FromDate is left as it was.
+                    // throw, so the picker is cleared here; the FromDate callback run at the end clamps it.
                     try { _fromDatePicker.SelectedDate = FromDate; }
                     catch (ArgumentOutOfRangeException) { _fromDatePicker.SelectedDate = null; }
 
@@ -229,6 +229,9 @@ namespace Soap.CustomControls
 
                 ApplyDateFormat(_fromDatePicker);
                 ApplyDateFormat(_toDatePicker);
+
+                OnFromDateChanged(this, default(DependencyPropertyChangedEventArgs));
+                OnToDateChanged(this, default(DependencyPropertyChangedEventArgs));
             }
 
         #region Private Methods
@@ -315,6 +318,7 @@ namespace Soap.CustomControls
                                 control._fromDatePicker.SelectedDate = null;
                             }
 
+                            control._fromDatePicker.SelectedDateChanged -= control.DatePicker_SelectedDateChanged;
                             control._fromDatePicker.SelectedDateChanged += control.DatePicker_SelectedDateChanged;
                         }
                         catch
@@ -324,6 +328,16 @@ namespace Soap.CustomControls
                             try { control._fromDatePicker.SelectedDateChanged += control.DatePicker_SelectedDateChanged; } catch { }
                         }
                     }
+                }
+
+            if (control.FromDate == null && control._toDatePicker != null)
+                {
+                    try
+                    {
+                        control._toDatePicker.BlackoutDates.Clear();
+                        control._toDatePicker.BlackoutDates.Add(new CalendarDateRange(DateTime.Today.AddDays(1), DateTime.MaxValue.Date.AddDays(-1)));
+                    }
+                    catch (ArgumentOutOfRangeException) { }
                 }
 
             // ---- 2. Update right (To) picker blackout range ----
@@ -429,6 +443,7 @@ namespace Soap.CustomControls
                                 control._toDatePicker.SelectedDate = null;
                             }
 
+                            control._toDatePicker.SelectedDateChanged -= control.DatePicker_SelectedDateChanged;
                             control._toDatePicker.SelectedDateChanged += control.DatePicker_SelectedDateChanged;
                         }
                         catch
@@ -436,6 +451,16 @@ namespace Soap.CustomControls
                             try { control._toDatePicker.SelectedDateChanged += control.DatePicker_SelectedDateChanged; } catch { }
                         }
                     }
+                }
+
+            if (control.ToDate == null && control._fromDatePicker != null)
+                {
+                    try
+                    {
+                        control._fromDatePicker.BlackoutDates.Clear();
+                        control._fromDatePicker.BlackoutDates.Add(new CalendarDateRange(DateTime.Today.AddDays(1), DateTime.MaxValue.Date.AddDays(-1)));
+                    }
+                    catch (ArgumentOutOfRangeException) { }
                 }
 
             // ---- 2. Update left (From) picker blackout range ----
