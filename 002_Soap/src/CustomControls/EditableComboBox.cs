@@ -150,7 +150,7 @@ namespace Soap.CustomControls
 					// would overwrite. Collapsing the selection to its end keeps the caret after
 					// the typed text.
 					int caretIndex = EditableTextBox.SelectionStart + EditableTextBox.SelectionLength;
-					EditableTextBox.Select(caretIndex, caretIndex);
+					EditableTextBox.Select(caretIndex, 0);
 				}
 			}
 		}
