@@ -37,9 +37,15 @@ namespace Soap.CustomControls
 
             if (!string.IsNullOrWhiteSpace(this.Text))
             {
-                // Text here is digits only because text input filters out everything else, but a
-                // long run of digits still overflows Int32 and throws here.
-                Counter = Convert.ToInt32(this.Text);
+                // Text may not hold a valid Int32 (too many digits, or pasted non-digit text); it
+                // is then left as it is and not stepped.
+                if (!int.TryParse(this.Text, out var parsed))
+                {
+                    RaiseCounterPreviewKeyDown();
+                    return;
+                }
+
+                Counter = parsed;
                 if (e.Key == Key.Up)
                 {
                     Counter++;
