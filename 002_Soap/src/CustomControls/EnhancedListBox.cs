@@ -124,6 +124,11 @@ namespace Soap.CustomControls
                     e.Handled = true;
                 }
             }
+
+            if (!e.Handled)
+            {
+                base.OnKeyDown(e);
+            }
         }
 
         private IEnhancedListBoxItem SearchModelStartingWith(string key)
