@@ -537,12 +537,12 @@ namespace Soap.CustomControls {
                 var ordered = Items.Cast<object>().ToList();
                 var item = ordered[oldViewIndex];
                 ordered.RemoveAt(oldViewIndex);
-                if (newViewIndex > ordered.Count)
-                    newViewIndex = ordered.Count;
                 // Same gap-to-index shift as the direct path, applied after the removal from the
                 // copied order.
                 if (newViewIndex > oldViewIndex)
                     newViewIndex--;
+                if (newViewIndex > ordered.Count)
+                    newViewIndex = ordered.Count;
                 ordered.Insert(newViewIndex, item);
                 list.Clear();
                 foreach (var o in ordered)
@@ -622,14 +622,16 @@ namespace Soap.CustomControls {
 
         /// <summary>
         /// Finds the writable list behind the items, trying in order: ItemsSource as a list, the
-        /// source of a supplied view, then the source of the default view. The view is reported
-        /// only in the last two cases.
+        /// source of a supplied view, then the source of the default view. The view reported is
+        /// the supplied view or the default view.
         /// </summary>
         private bool TryGetModifiableList(out IList? list, out ICollectionView? view) {
             view = null;
             list = ItemsSource as IList;
-            if (list != null)
+            if (list != null) {
+                view = CollectionViewSource.GetDefaultView(ItemsSource);
                 return true;
+            }
             if (ItemsSource is ICollectionView cv) {
                 view = cv;
                 if (cv.SourceCollection is IList blist) {
