@@ -276,12 +276,13 @@ namespace Soap.CustomControls
                 return;
 
             int prevSelected = SelectedIndex;
+            object prevItem = SelectedItem;
 
             SelectOverflowItem(tabItem);
 
             // Restore previous selection if this was just "bring into view"
-            if (prevSelected != SelectedIndex && prevSelected >= 0)
-                SelectedIndex = prevSelected;
+            if (prevSelected >= 0 && !Equals(prevItem, SelectedItem))
+                SelectedItem = prevItem;
         }
 
         public bool IsTabInOverflow(TabItem tabItem)
