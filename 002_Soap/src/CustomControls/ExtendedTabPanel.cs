@@ -245,7 +245,7 @@ namespace Soap.CustomControls
             }
             else
             {
-                _addButton.Visibility = Visibility.Collapsed;
+                _addButton.Visibility = Visibility.Hidden;
                 _addButton.Arrange(new Rect(0, 0, 0, 0));
                 _addButton.IsHitTestVisible = false;
                 _addButton.Opacity = 0.0;
