@@ -230,6 +230,8 @@ namespace Soap.CustomControls
                         CompareHolderSyncSettings.New.UpdateSyncedProjectPropertiesMode
                             = MelreNix.Model.UpdateSyncedProjectPropertiesMode.Automatic;
                         MarkDirtyAndRaiseEvent();
+                        RefreshProperty(nameof(UpdateSyncItem_Manual));
+                        RefreshProperty(nameof(UpdateSyncItem_DoNothing));
                     }
                 }
                 // We dont want to mark the setting as dirty or call changed if nothing has changed
@@ -260,6 +262,8 @@ namespace Soap.CustomControls
                         CompareHolderSyncSettings.New.UpdateSyncedProjectPropertiesMode
                             = MelreNix.Model.UpdateSyncedProjectPropertiesMode.Manual;
                         MarkDirtyAndRaiseEvent();
+                        RefreshProperty(nameof(UpdateSyncItem_Automatically));
+                        RefreshProperty(nameof(UpdateSyncItem_DoNothing));
                     }
                 }
                 // We dont want to mark the setting as dirty or call changed if nothing has changed
@@ -290,6 +294,8 @@ namespace Soap.CustomControls
                         CompareHolderSyncSettings.New.UpdateSyncedProjectPropertiesMode
                             = MelreNix.Model.UpdateSyncedProjectPropertiesMode.DoNothing;
                         MarkDirtyAndRaiseEvent();
+                        RefreshProperty(nameof(UpdateSyncItem_Automatically));
+                        RefreshProperty(nameof(UpdateSyncItem_Manual));
                     }
                 }
                 // We dont want to mark the setting as dirty or call changed if nothing has changed
