@@ -48,7 +48,13 @@ namespace Soap.CustomControls
         {
             // The header is rebuilt on load because the templated values may have been set before
             // the control was shown.
-            Loaded += (_, __) => RefreshHeader();
+            Loaded += (_, __) =>
+            {
+                CleanupOldItemsSource(ItemsSource);
+                Attach(ItemsSource);
+                SubscribeToCollectionChanges(ItemsSource);
+                RefreshHeader();
+            };
             Unloaded += OnUnloaded;
         }
 
@@ -217,7 +223,7 @@ namespace Soap.CustomControls
 
         private void OnItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+            if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
                 foreach (var obj in e.NewItems)
                 {
@@ -228,7 +234,7 @@ namespace Soap.CustomControls
                     }
                 }
             }
-            if (e.Action == NotifyCollectionChangedAction.Remove && e.OldItems != null)
+            if ((e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace) && e.OldItems != null)
             {
                 foreach (var obj in e.OldItems)
                 {
@@ -364,8 +370,8 @@ namespace Soap.CustomControls
                 _currentCollectionNotifier.CollectionChanged -= OnItemsCollectionChanged;
                 _currentCollectionNotifier = null;
             }
-            // Unhooks both the collection and its items on unload; the Loaded handler only
-            // refreshes the header and does not hook them again.
+            // Unhooks both the collection and its items on unload; the Loaded handler hooks them
+            // again and refreshes the header.
             Detach(ItemsSource);
         }
     }
