@@ -208,7 +208,7 @@ namespace Soap.CustomControls
                 if (!string.IsNullOrEmpty(text))
                 {
                     // Add the text unless it is already selected
-                    if (!SelectedTextItemList!.Any(x => string.Equals(x, text, StringComparison.OrdinalIgnoreCase)))
+                    if (SelectedTextItemList?.Any(x => string.Equals(x, text, StringComparison.OrdinalIgnoreCase)) != true)
                     {
                         AddSelectedTextItem(text);
                         RemoveSuggestionItem(text);
@@ -228,6 +228,11 @@ namespace Soap.CustomControls
         /// </summary>
         private void AddSelectedTextItem(string text)
         {
+            if (SelectedTextItemList is null)
+            {
+                SetCurrentValue(SelectedTextItemListProperty, new ObservableCollection<string>());
+            }
+
             // Add the item to the list
             SelectedTextItemList.Add(text);
         }
