@@ -141,11 +141,15 @@ namespace Soap.CustomControls
         }
 
         /// <summary>
-        /// Runs for every key, not just the arrows. When the result is outside the limits, the key
+        /// Steps only for the Up and Down keys. When the result is outside the limits, the key
         /// is marked handled and does not reach the TextBox.
         /// </summary>
         private void ContentControl_PreviewKeyDown(object sender, KeyEventArgs e)
         {
+            if (e.Key != Key.Up && e.Key != Key.Down)
+            {
+                return;
+            }
             UpDownOperation(e.Key);
             if (!IsValidIncrement)
             {
