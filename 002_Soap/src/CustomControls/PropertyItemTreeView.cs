@@ -364,7 +364,7 @@ namespace Soap.CustomControls
             int endIndex = items.IndexOf(end);
             // The top is the smaller index; when one end is missing (-1), top becomes the other
             // end, giving a one-row range.
-            int top = (startIndex > endIndex || startIndex == -1) ? endIndex : startIndex;
+            int top = ((startIndex > endIndex && endIndex != -1) || startIndex == -1) ? endIndex : startIndex;
 
             // Inclusive count, e.g. indices 7 and 3 give top 3 and count 5; both ends missing
             // gives an empty list.
