@@ -17,6 +17,19 @@ public partial class PropertyMapsetEditControl : UserControl, INotifyPropertyCha
         InitializeComponent();
         DataContextChanged += PropertyMapsetEditControl_DataContextChanged;
         Unloaded += PropertyMapsetEditControl_Unloaded;
+        Loaded += PropertyMapsetEditControl_Loaded;
+    }
+
+    /// <summary>
+    /// Attaches to the collection again after the control has been unloaded and loaded.
+    /// </summary>
+    private void PropertyMapsetEditControl_Loaded(object sender, RoutedEventArgs e)
+    {
+        if (ViewModel != null)
+        {
+            ViewModel.PropertyChanged -= Vm_PropertyChanged;
+            ViewModel.PropertyChanged += Vm_PropertyChanged;
+        }
     }
 
     /// <summary>
