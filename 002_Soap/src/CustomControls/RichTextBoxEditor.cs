@@ -200,9 +200,9 @@ namespace Soap.CustomControls
 
                 if (textRange.Start.Paragraph != null)
                 {
-                    textRange.Start.Paragraph.Inlines.Add(text1);
-                    textRange.Start.Paragraph.Inlines.Add(image);
-                    textRange.Start.Paragraph.Inlines.Add(text2);
+                    textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, text1);
+                    textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, new InlineUIContainer(image));
+                    textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, text2);
 
                     textRange.Start.Paragraph.Inlines.Remove(parentRun);
                 }
@@ -277,11 +277,11 @@ namespace Soap.CustomControls
                             textRange.Load(ms, DataFormats.Rtf);
                         }
                     }
-                    if (!rtfStringValue.StringStartsWith(@"{\rtf1\", true))
+                    if (!rtfString.StringStartsWith(@"{\rtf1\", true))
                     {
                         try
                         {
-                            var document = GetCustomDocument(rtfStringValue);
+                            var document = GetCustomDocument(rtfString);
                             if (document != null)
                             {
                                 Document = document;
@@ -366,7 +366,7 @@ namespace Soap.CustomControls
         {
             try
             {
-                if (string.Equals(uri.Host, "www.product-links.example") && uri.Segments.Contains("activeviewinfo"))
+                if (uri.IsAbsoluteUri && string.Equals(uri.Host, "www.product-links.example") && uri.Segments.Contains("activeviewinfo"))
                 {
                     if (IsReadOnly)
                     {
@@ -724,7 +724,7 @@ namespace Soap.CustomControls
                                 hyperlink.ToolTip =
                                     hyperlink.NavigateUri.OriginalString.Remove(0, 7);
                             }
-                            else if (string.Equals(hyperlink.NavigateUri.Host, "www.product-links.example") && hyperlink.NavigateUri.Segments.Contains("activeviewinfo"))
+                            else if (hyperlink.NavigateUri.IsAbsoluteUri && string.Equals(hyperlink.NavigateUri.Host, "www.product-links.example") && hyperlink.NavigateUri.Segments.Contains("activeviewinfo"))
                             {
                                 var uriQueries = HttpUtility.ParseQueryString(hyperlink.NavigateUri.Query);
                                 if (uriQueries != null && uriQueries.Count > 0 && uriQueries.AllKeys.Contains("viewname"))
