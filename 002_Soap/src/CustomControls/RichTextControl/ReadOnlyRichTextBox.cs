@@ -501,7 +501,7 @@ namespace Soap.CustomControls.RichTextControl
             {
                 // Runs on every path so the loading indicator is always cleared and the result,
                 // possibly null, is assigned on the UI thread.
-                await window?.Dispatcher?.InvokeAsync(() =>
+                await (window?.Dispatcher ?? this.Dispatcher).InvokeAsync(() =>
                 {
                     RTFMessage = rtfMessageResult;
                     ShowLoadingIndicator = false;
