@@ -147,6 +147,8 @@ namespace Soap.CustomControls.TreeListView.FilterControl
                 IsValueFilter = this.IsValueFilter,
                 MemberPath = this.MemberPath,
                 Type = this.Type,
+                IsCheckable = this.IsCheckable,
+                ImagePath = this.ImagePath,
                 Value = Value.DeepClone()
             };
         }
