@@ -354,10 +354,10 @@ namespace Soap.CustomControls.TreeListView.FilterControl
                                         }
 
                                         // The whole filter is removed from the column only when
-                                        // tag values remain after the removal. If every value was
-                                        // taken out, the filter object stays on the column with an
-                                        // empty TagValues list.
-                                        if (filterTagObject.TagValues?.Any() == true)
+                                        // no tag values remain after the removal. While values
+                                        // remain, the filter object stays on the column with the
+                                        // rest of its TagValues list.
+                                        if (filterTagObject.TagValues?.Any() != true)
                                         {
                                             _column.FilterDescriptions.Remove(filter);
                                         }
