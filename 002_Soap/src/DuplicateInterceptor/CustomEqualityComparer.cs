@@ -21,6 +21,10 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
     HashSet<string> ignorePropertyCombined;
     HashSet<string> ignoreMethodsCombined;
     ConcurrentDictionary<object, ConcurrentDictionary<object, bool?>> ProcessedObject;
+    /// <summary>
+    /// Comparer whose settings are used for item comparers built while comparing collections on this thread.
+    /// </summary>
+    [ThreadStatic] static CustomEqualityComparer? activeComparer;
     static readonly HashSet<string> IGNORE_PROPERTIES_FIXED_LIST = new HashSet<string>
         ( new [] {
         "Id",
@@ -483,7 +487,13 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
             var col2 = object2 as IEnumerable;
             if (col1 != null || col2 != null) {
                 if (!canCompareInSequence) {
-                    flag = AreCollectionTheSame(col1, col2, level);
+                    var previousComparer = activeComparer;
+                    activeComparer = this;
+                    try {
+                        flag = AreCollectionTheSame(col1, col2, level);
+                    } finally {
+                        activeComparer = previousComparer;
+                    }
                 } else {
                     // Sequence mode uses a cap and a sample size of 2000, so collections under
                     // 2000 items are checked item by item in order.
@@ -824,7 +834,7 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
     private static ConcurrentDictionary<object, int> GetElementCounts(IEnumerable enumerable, int level, out int nullCount) {
 
         var counts = new ConcurrentDictionary<object, int>(
-            new CustomEqualityComparer(level)
+            activeComparer != null ? activeComparer.CreateNested(level) : new CustomEqualityComparer(level)
         );
         nullCount = 0;
         foreach (var num in enumerable) {
@@ -840,6 +850,13 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
         }
 
         return counts;
+    }
+
+    private CustomEqualityComparer CreateNested(int level) {
+        var nested = new CustomEqualityComparer(level, excludeMethodComparison: excludeMethodComparison);
+        nested.ignorePropertyCombined = ignorePropertyCombined;
+        nested.ignoreMethodsCombined = ignoreMethodsCombined;
+        return nested;
     }
 
     private static string StringRepeat(int repeatNumber, string text = "--") {
