@@ -469,7 +469,7 @@ namespace Soap.DuplicateInterceptor
             // captures runningDoneCount, so it always sees the current running total. Example: 10
             // items done before this step, 5 into it, 40 in total give (10 + 5) / 40 = 0.375. With
             // a total of 0, the double division yields NaN rather than throwing.
-            Func<double, bool?> AdaptedProgressCheckFunc = (propCounter) => continueScanningCheckFunc((runningDoneCount + (double)propCounter) / totalPropertyCount);
+            Func<double, bool?> AdaptedProgressCheckFunc = (propCounter) => continueScanningCheckFunc?.Invoke((runningDoneCount + (double)propCounter) / totalPropertyCount);
 
             // The same caption is used for every step; the step name goes in the secondary text.
             var currentWorkingTitle = Resources.DetectingDuplicates_Caption;
