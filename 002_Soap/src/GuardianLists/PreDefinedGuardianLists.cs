@@ -21,9 +21,10 @@ namespace Soap.GuardianLists
 			try
 			{
 				// Enum.IsDefined throws when the boxed value's type differs from the enum's
-				// underlying type. In that case the catch below keeps the supplied name rather
-				// than failing. The id -1 is never looked up, even when the enum defines it.
-				if (Enum.IsDefined(typeof(Autodesk.Revit.DB.BuiltInCategory), categoryId) && categoryId != -1)
+				// underlying type, so the id is first converted to that type. If it does not fit,
+				// the catch below keeps the supplied name rather than failing. The id -1 is never
+				// looked up, even when the enum defines it.
+				if (Enum.IsDefined(typeof(Autodesk.Revit.DB.BuiltInCategory), Convert.ChangeType(categoryId, Enum.GetUnderlyingType(typeof(Autodesk.Revit.DB.BuiltInCategory)))) && categoryId != -1)
 				{
 					categoryName = Utils.RevitUtils.GetCategoryName(categoryId);
 				}
