@@ -668,13 +668,14 @@ namespace Soap.GuardianProperties
 
             if (formatOption == null)
             {
-                // This new instance is filled in but not attached to the parameter here.
-                formatOption = new FormatOptionInfo();
+                // This new instance is filled in but not attached to the parameter here. It takes
+                // the parameter's spec type, so the line below leaves that spec type as it is.
+                formatOption = new FormatOptionInfo { SpecTypeIdStringValue = Parameter.SpecTypeIdString };
             }
 
-            // Uses GuardianFormatOption directly, so saving throws if no format options exist even
-            // though a new FormatOptionInfo was created above.
-            Parameter.SpecTypeIdString = GuardianFormatOption.SpecTypeIdStringValue;
+            // Reads the spec type from the options being saved, which may be the new instance
+            // created above.
+            Parameter.SpecTypeIdString = formatOption.SpecTypeIdStringValue;
             formatOption.UseDefault = UseProjectSetting;
             formatOption.UnitTypeIdString = SelectedUnitTypeId?.StringId;
             formatOption.SymbolTypeIdString = SelectedSymbol?.StringId;
