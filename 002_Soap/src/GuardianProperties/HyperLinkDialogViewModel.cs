@@ -165,12 +165,17 @@ namespace Soap.GuardianProperties
                 }
                 else if (SelectedHyperLinkType == HyperLinkType.Email)
                 {
-                    // If the text already starts with mailto: in any case, address stays empty, so
-                    // NavigateUri is left unchanged and the tooltip is set to empty.
+                    // If the text already starts with mailto: in any case, it is used as is for
+                    // both the address and the tooltip.
                     if (StringUtils.StringStartsWith(URLLink, "mailto:", true) == false)
                     {
                         address = "mailto:" + URLLink;
                         tooltip = "mailto:" + URLLink;
+                    }
+                    else
+                    {
+                        address = URLLink;
+                        tooltip = URLLink;
                     }
                 }
                 else if (SelectedHyperLinkType == HyperLinkType.Folder)
