@@ -459,23 +459,23 @@ namespace Soap.GuardianProperties
 				}
 
 				// Each toggle works in both directions. When off, matching items are removed from
-				// the working list. When on and none remain, they are added back from the full
-				// AllCounterpartPropertyList, which can bring back items the fill-pattern target
-				// or system-family kind step removed.
+				// the working list. When on and none remain, they are added back from the list as
+				// narrowed by the fill-pattern target or system-family kind step.
+				var scopedItems = consolidatedItems.ToList();
 				if (!IsIncludeMetricPatterns && consolidatedItems.Any(metricFilter))
 					consolidatedItems = consolidatedItems.Except(consolidatedItems.Where(metricFilter)).ToList();
 				else if (IsIncludeMetricPatterns && !consolidatedItems.Any(metricFilter))
-					consolidatedItems.AddRange(AllCounterpartPropertyList.Where(metricFilter));
+					consolidatedItems.AddRange(scopedItems.Where(metricFilter));
 
 				if (!IsIncludeImperialPatterns && consolidatedItems.Any(imperialFilter))
 					consolidatedItems = consolidatedItems.Except(consolidatedItems.Where(imperialFilter)).ToList();
 				else if (IsIncludeImperialPatterns && !consolidatedItems.Any(imperialFilter))
-					consolidatedItems.AddRange(AllCounterpartPropertyList.Where(imperialFilter));
+					consolidatedItems.AddRange(scopedItems.Where(imperialFilter));
 
 				if (!IsIncludeGeneralPatterns && consolidatedItems.Any(genericFilter))
 					consolidatedItems = consolidatedItems.Except(consolidatedItems.Where(genericFilter)).ToList();
 				else if (IsIncludeGeneralPatterns && !consolidatedItems.Any(genericFilter))
-					consolidatedItems.AddRange(AllCounterpartPropertyList.Where(genericFilter));
+					consolidatedItems.AddRange(scopedItems.Where(genericFilter));
 
 				if (HidePatterns)
 				{
