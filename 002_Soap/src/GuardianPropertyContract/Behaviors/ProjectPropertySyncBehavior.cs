@@ -245,7 +245,7 @@ namespace Soap.GuardianPropertyContract.Behaviors
                             // When the mapping path has already named a replacement, failure
                             // processing is skipped. It would show a warning dialog for a case
                             // that is already handled.
-                            if (updatedPrimaryCPSuccess && string.IsNullOrEmpty(newCPNameFromContext))
+                            if ((updatedPrimaryCPSuccess || (result?.FailedPropertyInfokBackingField?.Any() ?? false)) && string.IsNullOrEmpty(newCPNameFromContext))
                             {
                                 updatedPrimaryCPSuccess = ProcessChangeResultsForSuccessOrFailure(options, syncDataProvider, result, addOrEditCPDetail, out newCPNameFromContext);
                             }
@@ -448,7 +448,10 @@ namespace Soap.GuardianPropertyContract.Behaviors
                 }
             }
 
-            UpdateObjectStateForCurrentSituation(effectivePrimayItem, effectiveSecondaryItem, options, syncDataProvider, analyticsGathered, orignalDeletedCPGuid);
+            if (effectivePrimayItem != null)
+            {
+                UpdateObjectStateForCurrentSituation(effectivePrimayItem, effectiveSecondaryItem, options, syncDataProvider, analyticsGathered, orignalDeletedCPGuid);
+            }
         }
 
         /// <summary>
