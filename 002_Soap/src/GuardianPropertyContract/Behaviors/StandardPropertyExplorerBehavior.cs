@@ -193,9 +193,9 @@ namespace Soap.GuardianPropertyContract.Behaviors
     return;
    }
 
-   // dataType is used with Contains below without a null check, so it assumes every parameter
-   // reaching here has a data type whenever the choice is Renamed.
-   var dataType = interseptedEntity.GuardianPropertyRepresentation?.ParameterDetails?.GuardianParameterDefinition?.DataType;
+   // A missing data type is treated as empty, so it falls outside the listed specs and asks for
+   // confirmation when the choice is Renamed.
+   var dataType = interseptedEntity.GuardianPropertyRepresentation?.ParameterDetails?.GuardianParameterDefinition?.DataType ?? string.Empty;
 
    var obtainedActionChoice = mappingInfo.MappingInfo.ActionType == (int)Soap.LoadIntersepter.InterseptedElements.Actions.ActionTypes.Nothing ? (int)Soap.LoadIntersepter.InterseptedElements.Actions.ActionTypes.Rename : (int)Soap.LoadIntersepter.InterseptedElements.Actions.ActionTypes.Nothing;
 
