@@ -268,11 +268,18 @@ namespace Soap.Labels
                                     }
 
                                     // ConvertFromString throws if the colour string is invalid or
-                                    // both colours are null. That exception aborts the whole load
-                                    // and leaves the result null.
-                                    label.LabelColorSet
-                                        = GetLabelColorSet((Color)ColorConverter.ConvertFromString(
-                                            string.IsNullOrEmpty(label?.Color) ? labelCategory.Color : label?.Color));
+                                    // both colours are null. Such a label gets no colour set and
+                                    // the load goes on with the remaining labels.
+                                    try
+                                    {
+                                        label.LabelColorSet
+                                            = GetLabelColorSet((Color)ColorConverter.ConvertFromString(
+                                                string.IsNullOrEmpty(label?.Color) ? labelCategory.Color : label?.Color));
+                                    }
+                                    catch (Exception colorEx)
+                                    {
+                                        DiagnosticLogging.Instance.LogException(colorEx);
+                                    }
 
                                     // Sets back-references so each label knows its category.
                                     label.LabelCategoryGuid = labelCategory.Guid;
@@ -291,6 +298,7 @@ namespace Soap.Labels
             }
             catch (Exception ex)
             {
+                DiagnosticLogging.Instance.LogException(ex);
             }
             finally
             {
