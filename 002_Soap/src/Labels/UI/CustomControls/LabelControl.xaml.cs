@@ -672,6 +672,7 @@ namespace Soap.Labels.UI.CustomControls
             {
                 DeleteCommand.Execute(Label);
                 e.Handled = true;
+                return;
             }
             // Shared/synced: do nothing
             if (!string.IsNullOrWhiteSpace(LabelCategory?.SharedParameterGuid))
