@@ -110,7 +110,17 @@ namespace Soap.Labels.UI.CustomControls
         }
         public static readonly DependencyProperty LabelsProperty =
             DependencyProperty.Register(nameof(Labels), typeof(ObservableCollection<Label>),
-                typeof(LabelDrillDownControl), new PropertyMetadata(null, OnSourceChanged));
+                typeof(LabelDrillDownControl), new PropertyMetadata(null, OnLabelsChanged));
+
+        private static void OnLabelsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var c = (LabelDrillDownControl)d;
+            if (e.OldValue is ObservableCollection<Label> oldColl) oldColl.CollectionChanged -= c.OnLabelsCollectionChanged;
+            if (e.NewValue is ObservableCollection<Label> newColl) newColl.CollectionChanged += c.OnLabelsCollectionChanged;
+            OnSourceChanged(d, e);
+        }
+
+        private void OnLabelsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnSourceChanged(this, default);
 
         public ObservableCollection<SelectableItem<Label>> SelectedLabels
         {
