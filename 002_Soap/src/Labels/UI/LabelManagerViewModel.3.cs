@@ -124,10 +124,9 @@ namespace Soap.Labels.UI
                                 if (labelCategory.SharedParameter == null)
                                 {
                                     // This lookup reads allSharedParameterList directly, not
-                                    // _sharedParameterList. If the service returned null, this
-                                    // line throws, and the exception propagates out of the method
-                                    // after the finally block hides the progress bar.
-                                    var filteredSharedPropertyList = allSharedParameterList.Where(x => x.ParameterDetails.GuardianParameterDefinition.GuardianParameterGuid == labelCategory.SharedParameterGuid).Select(x => x.ParameterDetails.GuardianParameterDefinition).FirstOrDefault();
+                                    // _sharedParameterList. If the service returned null, no
+                                    // parameter is resolved and the category is left unlinked.
+                                    var filteredSharedPropertyList = allSharedParameterList?.Where(x => x.ParameterDetails.GuardianParameterDefinition.GuardianParameterGuid == labelCategory.SharedParameterGuid).Select(x => x.ParameterDetails.GuardianParameterDefinition).FirstOrDefault();
                                     if (filteredSharedPropertyList is not null)
                                     {
                                         var numberOfCharactersToShow = 4;
