@@ -306,6 +306,9 @@ namespace Soap.Labels.UI
                     {
                         _view.Dispatcher.Invoke(() =>
                         {
+                            MoveLabelsToAnotherCategoryInLocalAndInUI(newCategoryId.GetValueOrDefault(), oldCategoryId.GetValueOrDefault(), new List<Label> { currentSelectedLabel }, isSelectLabel: false);
+                            currentSelectedLabel.LabelCategoryId = newCategoryId;
+
                             // The rebuild reflects the move without resetting the selection, which
                             // already shows the target category.
                             NonSharedLinkedLabelCategoryListForLabelView = new(AllProjectLabelCategoryList.Where(x => string.IsNullOrEmpty(x.SharedParameterGuid)).OrderBy(x => !x.IsDefaultCategory).ThenBy(x => x.Name).ToList());
