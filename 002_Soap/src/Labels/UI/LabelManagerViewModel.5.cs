@@ -184,7 +184,7 @@ namespace Soap.Labels.UI
             {
                 // A category with no labels goes straight to the parameter picker. A category with
                 // labels must first choose whether its labels are moved or removed.
-                if ((this.SelectedLabelCategory == null || (this.SelectedLabelCategory != null && this.SelectedLabelCategory.Labels.Count == 0)))
+                if ((this.SelectedLabelCategory == null || (this.SelectedLabelCategory != null && (this.SelectedLabelCategory.Labels?.Count ?? 0) == 0)))
                 {
                     var linkSharedParameterForEmptyCategoryResult = this.OpenLinkSharedParamterDialog(listOFSharedParamterToShowInDialog);
                     if (linkSharedParameterForEmptyCategoryResult.Item1 != 0 && linkSharedParameterForEmptyCategoryResult.Item2 != null)
@@ -207,11 +207,11 @@ namespace Soap.Labels.UI
                             // This holds the currently selected category's Id, which is the source
                             // of the move.
                             var newLabelCategoryId = this.SelectedLabelCategory.Id;
-                            var newLabelCategory = this.SelectedNonSharedLinkedLabelCategoryForLabelView;
+                            var newLabelCategory = vm.SelectedNonSharedLinkedLabelCategoryForLabelView;
                             // Copies are taken before linking. They carry the target category's
                             // name, Guid and shared-parameter fields, so the labels shown in the
                             // target look as if they belong there.
-                            var copiedLabelList = new List<Label>(this.SelectedLabelCategory.Labels.Select(label => new Label { Id = label.Id, LabelCategoryId = label.LabelCategoryId, Name = label.Name, UsageCount = label.UsageCount, CreatedByName = label.CreatedByName, CreatedDate = label.CreatedDate, ModifiedByName = label.ModifiedByName, ModifiedDate = label.ModifiedDate, Description = label.Description, Color = label.Color, Guid = label.Guid, CategoryName = this.SelectedNonSharedLinkedLabelCategoryForLabelView?.Name, CategoryGuid = this.SelectedNonSharedLinkedLabelCategoryForLabelView?.Guid, IsSharedParameter = this.SelectedNonSharedLinkedLabelCategoryForLabelView?.IsSharedParameter ?? false, SharedParameterName = this.SelectedNonSharedLinkedLabelCategoryForLabelView?.SharedParameter?.Name, IsAddButton = label.IsAddButton, LabelColorSet = label.LabelColorSet, LabelCategory = newLabelCategory }));
+                            var copiedLabelList = new List<Label>(this.SelectedLabelCategory.Labels.Select(label => new Label { Id = label.Id, LabelCategoryId = label.LabelCategoryId, Name = label.Name, UsageCount = label.UsageCount, CreatedByName = label.CreatedByName, CreatedDate = label.CreatedDate, ModifiedByName = label.ModifiedByName, ModifiedDate = label.ModifiedDate, Description = label.Description, Color = label.Color, Guid = label.Guid, CategoryName = newLabelCategory?.Name, CategoryGuid = newLabelCategory?.Guid, IsSharedParameter = newLabelCategory?.IsSharedParameter ?? false, SharedParameterName = newLabelCategory?.SharedParameter?.Name, IsAddButton = label.IsAddButton, LabelColorSet = label.LabelColorSet, LabelCategory = newLabelCategory }));
 
                             // The parameter picker opens only after the move is chosen. Cancelling
                             // it returns (0, null), and then no labels are moved and no link is
