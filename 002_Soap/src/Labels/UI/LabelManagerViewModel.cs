@@ -719,16 +719,15 @@ namespace Soap.Labels.UI
             {
                 #region Repeated Name Validation
 
-                // The duplicate check trims only the stored names. For example "Doors" matches a
-                // stored " Doors " in another category, but a typed "Doors " matches nothing here,
-                // and the trim before saving then stores "Doors" next to it.
+                // The duplicate check trims both the stored names and the typed name. For example
+                // a typed "Doors " matches a stored " Doors " in another category.
                 if (AllProjectLabelCategoryList.Any(t =>
                 {
                     // Names are compared ordinally, so "doors" and "Doors" count as different
                     // names; the selected category itself is left out by Id so that keeping its
                     // own name is not reported as a duplicate.
                     if (!String.IsNullOrWhiteSpace(t.Name) &&
-                        t.Name.Trim().Equals(categoryNameLocal, StringComparison.Ordinal)
+                        t.Name.Trim().Equals(categoryNameLocal.Trim(), StringComparison.Ordinal)
                         && !(t.Id == SelectedLabelCategory?.Id)
                         )
                     {
@@ -783,20 +782,20 @@ namespace Soap.Labels.UI
 
                 // The service call uses the category's Guid, not its Id, and sends the name
                 // already trimmed and stored on the model.
-                await MelreNixAppHelper.Instance.UpdateCategoryNameAsync(LabelType.Project.ToString(), SelectedLabelCategory?.Guid, SelectedLabelCategory?.Name).ConfigureAwait(false);
+                LabelCategory renamedCategory = SelectedLabelCategory;
+                await MelreNixAppHelper.Instance.UpdateCategoryNameAsync(LabelType.Project.ToString(), renamedCategory?.Guid, renamedCategory?.Name).ConfigureAwait(false);
 
                 // The list entry with the matching Id is updated and the rename is published only
                 // after the remote update has finished; if that call throws, no notification is
                 // sent.
                 _view.Dispatcher.Invoke(() =>
                 {
-                    var updatedCategory = AllProjectLabelCategoryList.FirstOrDefault(x => x.Id == SelectedLabelCategory?.Id);
+                    var updatedCategory = AllProjectLabelCategoryList.FirstOrDefault(x => x.Id == renamedCategory?.Id);
                     if (updatedCategory != null)
                     {
-                        // SelectedLabelCategory is read again here, after the await, so a
-                        // selection changed while the request ran would have its name copied
-                        // instead.
-                        updatedCategory.Name = SelectedLabelCategory?.Name;
+                        // The category captured before the await is used here, so a selection
+                        // changed while the request ran does not affect which category is updated.
+                        updatedCategory.Name = renamedCategory?.Name;
                         LabelManagerHelper.Instance.PublishLabelCategoryUpdated(updatedCategory, LabelCategoryUpdateType.Renamed, null);
                     }
                 });
