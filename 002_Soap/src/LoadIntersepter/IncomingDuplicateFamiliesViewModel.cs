@@ -488,8 +488,8 @@ namespace Soap.LoadIntersepter {
 		}
 
 		private bool CanRemoveMapping() {
-			// Throws when SelectedElements is null, unlike CanMap, which guards against it.
-			return SelectedElements.Any(x => x.Payload.CanMappingBeRemoved);
+			// Returns false when SelectedElements is null, like CanMap.
+			return SelectedElements?.Any(x => x.Payload.CanMappingBeRemoved) == true;
 		}
 	}
 }
