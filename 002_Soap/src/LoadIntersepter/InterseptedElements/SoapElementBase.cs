@@ -428,7 +428,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         canBeMapped = false;
                     // Custom categories and their subcategories are excluded even when they have a
                     // parent category.
-                    if (canBeMapped && SoapSubcategoriesGroupItem.IsCustomCategoryOrItsSubcategory(propertyItem.UPI?.ParentCategoryId?.GetIdValue(), propertyItem.UPI.ElementIdWrapper.ElementIdInt))
+                    if (canBeMapped && SoapSubcategoriesGroupItem.IsCustomCategoryOrItsSubcategory(propertyItem.UPI?.ParentCategoryId?.GetIdValue(), propertyItem.UPI.ElementIdWrapper?.ElementIdInt))
                         canBeMapped = false;
 
                 }
