@@ -271,10 +271,10 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 }
 
                 // Last resort: the parent is matched by family name among in-scope families.
-                // Because no type filter is applied, the match may also be a type with that name.
+                // Types are excluded, so only a family with that name can match.
                 if (familyParentOfFamilySymbolSg == null)
                 {
-                    familyParentOfFamilySymbolSg = DocumentEntityManager.ExternalFamilies_InScope.FirstOrDefault(x => string.Equals(x.UniversalPropertyInfo.Name, familyOrSymbolEntity.UniversalPropertyInfo.ParentName));
+                    familyParentOfFamilySymbolSg = DocumentEntityManager.ExternalFamilies_InScope.FirstOrDefault(x => !x.UPI.IsFamilySymbol && string.Equals(x.UniversalPropertyInfo.Name, familyOrSymbolEntity.UniversalPropertyInfo.ParentName));
                     if (familyParentOfFamilySymbolSg == null)
                     {
                         if (!catSg.Dependencies.Any(x => (x as IPropertyItem).UniversalPropertyInfo?.ElementIdWrapper?.ElementId == familyId))
@@ -770,9 +770,10 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         continue;
                     }
 
-                    // In skip mode the scan stops as soon as there is more than one group. This
-                    // gives an early "duplicates exist" answer instead of a complete list.
-                    if (skipOnSecondDuplicate && withDuplicates.Count > 1)
+                    // In skip mode the scan stops as soon as there is more than one group with
+                    // duplicates. This gives an early "duplicates exist" answer instead of a
+                    // complete list.
+                    if (skipOnSecondDuplicate && withDuplicates.Count(x => x.Value.Count > 0) > 1)
                         break;
 
                 }
@@ -865,9 +866,9 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 List<Family> candidateFamilies = GetExternalFamiliesByBeginning(document, true, familyPart, familyList, false, familyName);
 
                 // The candidate list may come from the renumbered query, which excludes an exact
-                // base-name match. In that case this lookup finds nothing and the search falls
-                // back to the lowest-numbered sibling.
-                Family originalFamily = candidateFamilies.FirstOrDefault(x => string.Equals(x.Name, familyPart));
+                // base-name match, so the original is looked up in the full family list. If it is
+                // absent, the search falls back to the lowest-numbered sibling.
+                Family originalFamily = familyList.FirstOrDefault(x => string.Equals(x.Name, familyPart));
                 if (originalFamily != null)
                 {
                     return PropertyIdentifierWithItemElementId.CreatePropertyIdentifierWithItemId(originalFamily, MelreNix.Model.PropertyType.ExternalFamily);
@@ -1643,9 +1644,13 @@ namespace Soap.LoadIntersepter.InterseptedElements
                             SetProgress(progressHelper, null, mergeCaption, 30, 100, "Creating new family types", 60, 100);
                             List<Tuple<string, string, BroadPropertyIdentifierWithItemElementId>> pendingSharedParameterToFix = new List<Tuple<string, string, BroadPropertyIdentifierWithItemElementId>>();
                             bool destinationFamilyEdited = false;
-                            // destinationFamilyEdited keeps only the value from the last family
-                            // processed.
-                            tempResult.ForEach(fam => fam.CreateRemainingFamilyTypesInTargetFamily(processingContext, mainDocument, destinationFamilyItemWrapper, projectParameterDetail, result, pendingSharedParameterToFix, out destinationFamilyEdited));
+                            // destinationFamilyEdited is true if any family processed edited the
+                            // destination.
+                            tempResult.ForEach(fam =>
+                            {
+                                fam.CreateRemainingFamilyTypesInTargetFamily(processingContext, mainDocument, destinationFamilyItemWrapper, projectParameterDetail, result, pendingSharedParameterToFix, out bool famEdited);
+                                destinationFamilyEdited |= famEdited;
+                            });
 
                             SetProgress(progressHelper, null, mergeCaption, 55, 100, destinationFamilyName, 5, 100);
                             {
