@@ -329,11 +329,11 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 if (other != null)
                 {
                     // Union drops repeated objects, and the Where removes the entity itself so an
-                    // entity is never listed as its own duplicate. The cast assumes every list
-                    // item is an Element; a non-Element value makes the Id access throw.
+                    // entity is never listed as its own duplicate. Ids are read through the
+                    // element-or-category getter, so category items are compared as well.
                     var elementsToAdd = duplicatesList
                         .Union(new List<object> { other.GetRevitElementOrCategory(entity.Context?.DocumentEntityManager.DocumentWrapper.GetRevitDocument()) })
-                        .Where(x => (x as Element).Id != entity.GetElementOrCategoryId()).ToList();
+                        .Where(x => x.GetElementOrCategoryId() != entity.GetElementOrCategoryId()).ToList();
                     // An existing list for the entity is appended to, not deduplicated, so calling
                     // this twice for the same entity can repeat elements.
                     if (withDuplicates.ContainsKey(entity))
