@@ -339,10 +339,15 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         else
                         {
                             // No destination was found or created, so the source is deleted
-                            // outright; its stored values were already restored under the source
-                            // name a few lines above.
-                            document.Delete(paramElem.GetElementOrCategoryId());
-                            processingDetails.DeletedItems.Add(paramElem);
+                            // unless a read-only relation uses it; its stored values were already
+                            // restored under the source name a few lines above.
+                            if (hasReadonlyRelationsForSource)
+                                processingDetails.ModifiedItems.Add(paramElem);
+                            else
+                            {
+                                document.Delete(paramElem.GetElementOrCategoryId());
+                                processingDetails.DeletedItems.Add(paramElem);
+                            }
                         }
                     }
                     // Set for every item that had a source element, including Clean actions, which
