@@ -280,7 +280,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 }
 
                 var mappingContainer = elementEntity.MappingContainer;
-                var mappingInfo = mappingContainer.MappingInfo;
+                var mappingInfo = mappingContainer?.MappingInfo;
                 if (mappingInfo is not null)
                 {
                     Category mappedCategory;
