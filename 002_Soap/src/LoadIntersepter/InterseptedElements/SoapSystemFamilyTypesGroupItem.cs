@@ -196,8 +196,8 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
             PropertyItemProcessingDetails processingResult = new PropertyItemProcessingDetails();
 
-            // This is declared outside the loop, so an entity whose mapping step does not run can
-            // still see the destination found for an earlier entity in the fallback below.
+            // This is reset for each entity, so the fallback below only sees the destination
+            // found for the current entity.
             ElementType mappedElementType = null;
 
             foreach (var systemTypeProperty in entitiesToProcess.Where(x => x.HasProcessingPayload))
@@ -206,6 +206,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 var elementType = entity.GetDataObject() as ElementType;
 
                 Element revitElement;
+                mappedElementType = null;
 
                 if (entity.MappingContainer != null)
                 {
