@@ -82,7 +82,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
         {
             // Collect the names held by other elements so a new name can be checked against them;
             // the selected element is excluded so its current name does not count as taken.
-            return ElementStore.GetViewFamilyTypes(documentEntityManager.DocumentWrapper.GetRevitDocument(), true, documentEntityManager, false)
+            return ElementStore.GetAllViewFilters(documentEntityManager.DocumentWrapper.GetRevitDocument(), true, documentEntityManager, false)
                 .Where(x => selectedElement.UPI.ElementIdWrapper.ElementId != x.Id)
                 .Select(x => x.Name).ToList();
         }
