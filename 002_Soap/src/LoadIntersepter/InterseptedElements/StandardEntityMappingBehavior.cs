@@ -417,7 +417,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 				var mappingInfo = ((IMappableItem) MappableItem).MappingContainer.MappingInfo;
 				// The working set is told about the removal before the item's container is cleared
 				// by the inner RemoveMapping.
-				guardianPropertyManager.SessionMappingSet.HandleMappingRemoved(((IMappableItem)MappableItem).MappingContainer?.MappingInfo);
+				guardianPropertyManager.SessionMappingSet?.HandleMappingRemoved(((IMappableItem)MappableItem).MappingContainer?.MappingInfo);
 				RemoveMapping(guardianPropertyManager, false, true, propagating);
 
 				// Mappings already stored (positive id) or explicitly kept are only flagged as
