@@ -362,9 +362,8 @@ namespace Soap.LoadIntersepter
             List<PropertyHierarchyItem> itemList = SelectedElements?.Where(x => x.IsPayloadAsIPropertyItem && x.PayloadAsIPropertyItem?.UPI != null)?.Distinct()?.ToList();
             if (itemList != null && itemList.Any())
             {
-                // These are not made distinct, so two items of different types give a count of 2
-                // and preview stays disabled.
-                IEnumerable<MelreNix.Model.PropertyType?> distinctTypes = itemList.Select(x => x.PayloadAsIPropertyItem.PropertyType);
+                // Items of different types give a count above 1 and preview stays disabled.
+                IEnumerable<MelreNix.Model.PropertyType?> distinctTypes = itemList.Select(x => x.PayloadAsIPropertyItem.PropertyType).Distinct();
                 if (distinctTypes.Count() == 1)
                 {
                     SelectedPropertyType = distinctTypes.FirstOrDefault();
@@ -525,6 +524,7 @@ namespace Soap.LoadIntersepter
         private void HanleSelectedDocumentChanged()
         {
             // Handle Selected Model Change
+            familyList = null;
             ReevaluateMappingState();
         }
 
@@ -938,8 +938,8 @@ namespace Soap.LoadIntersepter
                                     var parameterType = x.GuardianPropertyRepresentation?.ParameterDetails?.GuardianParameterDefinition?.DataType;
                                     int? isCreatingFlag = x.MappingContainer?.MappingInfo?.ActionType == 0 ? 1 : 0;
                                     bool result = false;
-                                    // If DataType is null, the Contains call here throws.
-                                    if (isCreatingFlag == 1 && !parameterType.Contains(@"autodesk.spec:spec.string")
+                                    // A null DataType never asks for confirmation.
+                                    if (isCreatingFlag == 1 && parameterType != null && !parameterType.Contains(@"autodesk.spec:spec.string")
                                                                 && !parameterType.Contains(@"autodesk.spec.string:url")
                                                                 && !parameterType.Contains(@"autodesk.spec.aec:costPerArea")
                                                                 && !parameterType.Contains(@"autodesk.spec.aec:material")
