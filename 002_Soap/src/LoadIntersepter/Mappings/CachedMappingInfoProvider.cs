@@ -126,7 +126,7 @@ namespace Soap.LoadIntersepter.Mappings
                 .ToList();
 
             // This removes clean mappings from the cached mapsets themselves, not from copies.
-            // After a save is built, the cache no longer holds those mappings.
+            // SaveAllAdminChangesAsync puts those mappings back once the save call has finished.
             RemoveUneditedMappings(configContainer.MapsetList);
 
             // A project goes out when its ProjectMappingSetLookupId is zero or below, or when it
@@ -187,18 +187,45 @@ namespace Soap.LoadIntersepter.Mappings
             }
         }
 
+        private static void RestoreMappings(IList<Tuple<MappingSet, List<MappingInfo>>> snapshots)
+        {
+            foreach (var snapshot in snapshots ?? new List<Tuple<MappingSet, List<MappingInfo>>>())
+            {
+                var mappings = snapshot.Item1.Mappings;
+                if (mappings == null || snapshot.Item2.All(mappings.Contains))
+                {
+                    continue;
+                }
+                var added = mappings.Where(x => !snapshot.Item2.Contains(x)).ToList();
+                mappings.Clear();
+                snapshot.Item2.Concat(added).ToList().ForEach(mappings.Add);
+            }
+        }
+
         public async Task<UpdateCompanySummary> SaveAllAdminChangesAsync(
             List<MappingConfigReplacementInfo> deleteAndReplaceMappingSetIdList
         )
         {
+            var mappingSnapshots = AllCachedMapsetInfos?
+                .Where(x => x.Mappings != null)
+                .Select(x => Tuple.Create(x, x.Mappings.ToList()))
+                .ToList();
             // Collecting the changes also trims the cached mapsets, so this runs once per save.
             var configContainer = GetChangedEntities();
             if (configContainer != null)
             {
                 // Emails go out only after the save call returns. If the save throws, no admin is
                 // emailed.
-                var ret = await perform_SaveAllChangesAsync(configContainer, deleteAndReplaceMappingSetIdList)
-                    .ConfigureAwait(false);
+                UpdateCompanySummary ret;
+                try
+                {
+                    ret = await perform_SaveAllChangesAsync(configContainer, deleteAndReplaceMappingSetIdList)
+                        .ConfigureAwait(false);
+                }
+                finally
+                {
+                    RestoreMappings(mappingSnapshots);
+                }
 
                 // Only projects that were part of this save are scanned for admin changes to
                 // email.
