@@ -275,20 +275,22 @@ namespace Soap.LoadIntersepter.Mappings
         }
 
         /// <summary>
-        /// The main save is started first and awaited last. Secondary saves are started but not
-        /// awaited, so their failures are not seen here. The return value is always 1.
+        /// The main save is started first. Secondary saves are started after it and are awaited
+        /// after the main save, so their failures surface here. The return value is always 1.
         /// </summary>
         public async Task<int> SavePermanentMappings(bool bufferChanges = false)
         {
             var mainTask = PermanentMappingSet.SavePermanentMappings(bufferChanges).ConfigureAwait(false);
+            var secondaryTasks = new List<Task<int>>();
             if(SecondaryMappingSets?.Any() == true)
             {
                 foreach(var set in SecondaryMappingSets)
                 {
-                   set.SavePermanentMappings(bufferChanges).ConfigureAwait(false);
+                   secondaryTasks.Add(set.SavePermanentMappings(bufferChanges));
                 }
             }            
             await mainTask;
+            await Task.WhenAll(secondaryTasks).ConfigureAwait(false);
             return 1;
         }
 
