@@ -212,6 +212,7 @@ namespace Soap.LoadIntersepter.Mappings
 
         public MappingChangeHistoryDetailInfo RestoreRecord { get => _restoreRecord; set { if (Equals(_restoreRecord, value)) return; _restoreRecord = value; this.OnPropertyChanged(nameof(this.RestoreRecord)); } }
         private MappingChangeHistoryDetailInfo _restoreRecord;
+        private int? _restoreVersionNo;
         public MappingChangeHistoryDetailInfo CurrentMappingRecord { get => _currentMappingRecord; set { if (Equals(_currentMappingRecord, value)) return; _currentMappingRecord = value; this.OnPropertyChanged(nameof(this.CurrentMappingRecord)); } }
         private MappingChangeHistoryDetailInfo _currentMappingRecord;
 
@@ -236,9 +237,9 @@ namespace Soap.LoadIntersepter.Mappings
                 {
                     // The restore record is rebuilt from the new selection but keeps the version
                     // number it was first given.
-                    this.RestoreRecord = MappingChangeHistoryDetailInfo.CreateMappingChangeHistoryDetailInfo(this.SelectedMappingChangeHistoryDetailInfo, this.RestoreRecord.VersionNo.Value); // only thing that should change... is the mapping value... we want to hang on for when the version number was assigned so that we are consistent with the view we created when we created the mapping view.... 
+                    this.RestoreRecord = MappingChangeHistoryDetailInfo.CreateMappingChangeHistoryDetailInfo(this.SelectedMappingChangeHistoryDetailInfo, _restoreVersionNo ?? this.RestoreRecord.VersionNo.Value); // only thing that should change... is the mapping value... we want to hang on for when the version number was assigned so that we are consistent with the view we created when we created the mapping view.... 
 
-                    if (prevRestorePoint != null) //remove restore if it exists...
+                    if (prevRestorePoint != null && prevRestorePoint.HistoryCreatedDate == null) //remove restore if it exists...
                     {
                         this.MappingChangeHistoyDetailWithRestoredList.Remove(prevRestorePoint);
                         // The previous restore record is also taken out of the mapping's own
@@ -249,12 +250,13 @@ namespace Soap.LoadIntersepter.Mappings
                         }
                     }
                     this.MappingChangeHistoyDetailWithRestoredList.Add(this.RestoreRecord);
-                    // When the rebuilt restore record matches the latest saved version, that saved
-                    // entry becomes the restore record instead, so a later restore removes the
-                    // rebuilt duplicate rather than the saved entry.
+                    // When the rebuilt restore record matches the latest saved version, the rebuilt
+                    // duplicate is removed and that saved entry becomes the restore record instead.
+                    // A later restore keeps the saved entry and reuses the rebuilt record's version.
                     if (this.LastestMappingDetailSaved != null && this.IsRestoredAndLastestMappingDetailSavedConceptuallySame()) // this is how we handle a version settiong whose text value is the same as a detail alredy saved... by making sure a preexisting vesrion is not removeds by the next spot if we restore from the pre existing version
                     {
                         this.MappingChangeHistoyDetailWithRestoredList.Remove(this.RestoreRecord);
+                        _restoreVersionNo = this.RestoreRecord.VersionNo;
                         this.RestoreRecord = this.LastestMappingDetailSaved;
                     }
                 }
