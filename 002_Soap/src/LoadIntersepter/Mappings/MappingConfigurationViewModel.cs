@@ -1496,7 +1496,7 @@ namespace Soap.LoadIntersepter.Mappings
 
         private void DuplicateMapset()
         {
-            if (string.IsNullOrWhiteSpace(this.SelectedMapset?.Name) || (this.SelectedMapset?.Id ?? 0) == -1)
+            if (string.IsNullOrWhiteSpace(this.SelectedMapset?.Name) || (this.SelectedMapset?.Id ?? 0) == -1 || this.SelectedMapset.Mappings == null)
             {
                 return;
             }
@@ -1777,6 +1777,7 @@ namespace Soap.LoadIntersepter.Mappings
                 if (responseForConfigDelete == true)
                 {
                     var localCache = this.LocalBasicData;
+                    ReplaceMappingConfigId = 0;
 
                     // No replacement was chosen when the plain yes/no prompt was used. In that
                     // case nothing is added to the replacement list.
@@ -1854,7 +1855,7 @@ namespace Soap.LoadIntersepter.Mappings
                         // delete, those earlier entries are pointed at the new replacement, so no
                         // entry ends on a deleted set. For example, with 5→7 already listed,
                         // deleting 7 for 9 turns that entry into 5→9 and adds 7→9.
-                        var existingDeleteToReplacemnent = DeleteAndReplaceMappingSetIdList.Where(x => x.DeleteConfigId == mapSetToDelete.Id);
+                        var existingDeleteToReplacemnent = DeleteAndReplaceMappingSetIdList.Where(x => x.ReplaceConfigId == mapSetToDelete.Id);
 
                         existingDeleteToReplacemnent?.ToList()?.ForEach(x => { x.ReplaceConfigId = ReplaceMappingConfigId; });
                     }
