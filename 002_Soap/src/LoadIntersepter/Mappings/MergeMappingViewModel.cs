@@ -39,9 +39,9 @@ namespace Soap.LoadIntersepter.Mappings
             foreach (var mapset in this.MergeSelectedMappingsetInto)
             {
                 var p = mapset as MappingSet;
-                // The returned task is not awaited, so each fetch may still be running when the
-                // loop moves on or the property is refreshed.
-                this.FetchMappingsetDetails(p);
+                // Each fetch completes before the loop moves on, so the sets hold their mappings
+                // when the command returns and the dialog closes.
+                this.FetchMappingsetDetails(p).ConfigureAwait(false).GetAwaiter().GetResult();
                 // Blocks the calling thread for half a second per selected set; three sets hold it
                 // for about 1.5 seconds.
                 System.Threading.Thread.Sleep(500);
