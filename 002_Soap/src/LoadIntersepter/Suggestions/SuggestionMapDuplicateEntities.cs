@@ -416,7 +416,7 @@ namespace Soap.LoadIntersepter.Suggestions
 					// change the other way is left to the base.
 					if (allowThisTime2)
 					{
-						propertyItem.DetachMapping(ClonedContext.GuardianPropertyManager, true, false);
+						propertyItem.DetachMapping(SourceContext.GuardianPropertyManager, true, false);
 					}
 				}
 				// When the clone gained a mapping that the source lacks, allow-this-time is
