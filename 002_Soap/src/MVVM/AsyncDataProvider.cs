@@ -53,6 +53,11 @@ namespace Soap.MVVM
             Task<bool> task = performance_FetchNextSet();
             task.ConfigureAwait(false);
             task.GetAwaiter();
+            task.ContinueWith(t =>
+            {
+                _ = t.Exception;
+                UIDispatcher.InvokeAsync(() => { DataFetchingStatusUpdated?.Invoke(false); });
+            }, TaskContinuationOptions.OnlyOnFaulted);
             return true;
         }
 
