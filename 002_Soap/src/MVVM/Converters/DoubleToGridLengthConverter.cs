@@ -35,15 +35,14 @@ public class DoubleToGridLengthConverter : MarkupExtension, IValueConverter
     {
         // Take the value as a gridlength if it is one, else leave it null
         GridLength? b_value = null;
-        // Star and Auto lengths give null; a pixel length goes back as the GridLength itself, not
-        // its numeric Value.
+        // Star and Auto lengths give null; a pixel length goes back as its numeric Value.
         if (value is GridLength val)
             b_value = val as GridLength?;
 
         // Check if success
         if (b_value != null)
             if (b_value.Value.GridUnitType == GridUnitType.Pixel) // Test each value to only allow pixel type lengths
-                return b_value.Value;
+                return b_value.Value.Value;
 
         // Return null back
         return null;
