@@ -34,9 +34,8 @@ namespace Soap.MVVM.ValueContainers
         {
             get
             {
-                // The stored flag is not returned. The value always comes from HasChanges, and the
-                // flag only decides whether the setter raises a notification.
-                return HasChanges();
+                // True if the stored flag is set or HasChanges reports changes.
+                return isChanged || HasChanges();
             }
             set
             {
