@@ -339,7 +339,7 @@ namespace Soap.Mapping.ClientModel.Factory
             else if (cloudDocument != null)
             {
                 centerlines = cloudDocument.GetAllCenterlines()?
-                    .Select(c => new ElementParameterWrapper() { ID = c, ElementName = c }).OrderBy(o => o.ElementName).ToList();
+                    .Select(c => new ElementParameterWrapper() { ID = c, ElementName = c }).OrderBy(o => o.ElementName).ToList() ?? new List<ElementParameterWrapper>();
             }
             // The none entry with ID "-1" goes first after sorting, so it is always the first
             // choice.
@@ -832,7 +832,7 @@ namespace Soap.Mapping.ClientModel.Factory
                 // The parse always succeeds for a long key. Enum.IsDefined decides whether the
                 // Revit label replaces the stored name, and keys that are not built-in parameters
                 // keep their own names.
-                if (long.TryParse(paramKeyValue.Key.ToString(), out long bip) && Enum.IsDefined(typeof(BuiltInParameter), paramKeyValue.Key))
+                if (long.TryParse(paramKeyValue.Key.ToString(), out long bip) && Enum.IsDefined(typeof(BuiltInParameter), (BuiltInParameter)paramKeyValue.Key))
                 {
                     name = LabelUtils.GetLabelFor((BuiltInParameter)paramKeyValue.Key);
                 }
