@@ -242,9 +242,9 @@ namespace Soap.Mapping
                     var token = await DESTokenTask.ConfigureAwait(false);
                     // Renews when fewer than 10 minutes remain. For example, ValidTillUtc 12:05
                     // with now 11:58 leaves 7 minutes, so it renews; ValidTillUtc 12:30 leaves 32,
-                    // so the cached token is returned. A token without ValidTillUtc, or a null
-                    // token, is returned as is and never renewed by this check.
-                    if (token?.ValidTillUtc != null && token.ValidTillUtc.Value.Subtract(DateTime.UtcNow).TotalMinutes < 10d)
+                    // so the cached token is returned. A null token is renewed; a token without
+                    // ValidTillUtc is returned as is and never renewed by this check.
+                    if (token == null || (token.ValidTillUtc != null && token.ValidTillUtc.Value.Subtract(DateTime.UtcNow).TotalMinutes < 10d))
                     {
                         return await RenewDESTokenAsync().ConfigureAwait(false);
                     }
