@@ -36,17 +36,14 @@ namespace MelreNix.NestedCondition.Condition
             var ACCHubId = StripAnyPrefix(context.Document.GetHubId());
             bool caseSensitive = featureConditionSet.IsCaseSensitive(MasterConditionTypeEnum);
 
-            // A blank Value always gives false. For "a1, a2" the condition is true if any entry
-            // satisfies the operator.
+            // A blank Value always gives false. For "a1, a2" the condition is true if the hub
+            // equals an entry under Is, or equals none of them under Is Not.
             return
                 !string.IsNullOrWhiteSpace(Value) &&
-                Value
-                .Split(',')
-                .Any(x => Evaluate(ACCHubId,
+                ConditionEvaluationHelper.Evaluate_IsAndIsNotComparison(ACCHubId,
                                    Operator,
-                                   x?.Trim()?.ToLower(),
-                                   caseSensitive,
-                                   isOrIsNotComparison: true));
+                                   Value.Split(',').Select(x => x?.Trim()?.ToLower()).ToList(),
+                                   caseSensitive);
         }
 
         /// <summary>
