@@ -60,13 +60,13 @@ namespace MelreNix.NestedCondition.Condition
         }
 
         /// <summary>
-        /// False when the document is null or invalid; otherwise the active view's type integer
+        /// False when the document is null or invalid or has no active view; otherwise the active view's type integer
         /// must equal Value.
         /// </summary>
         public override bool Evaluate(ConditionEvaluationContext context, FeatureConditionSet featureConditionSet)
         {
             Document doc = featureConditionSet.ConditionConfigList[MasterConditionTypeEnum].ValueProvider.GetDocument(context);
-            if (doc != null && doc.IsValidObject)
+            if (doc != null && doc.IsValidObject && doc.ActiveView != null)
             {
                 return FixedListCondition.Evaluate(doc.ActiveView.ViewType.GetHashCode(),MelreNix.Model.NestedCondition.Comparison.ComparisonOperatorType.Numeric_Equal , Value);
             }
