@@ -572,9 +572,9 @@ namespace Soap.Messaging
                         BroadcastMessageWithContent newMessageWithContent = this._messageToResend as BroadcastMessageWithContent;
                         if (newMessageWithContent != null)
                         {
-                            // ConfigureAwait(false) means the property setters below may run on a
-                            // worker thread.
-                            authoredMessage = await newMessageWithContent.GetAuthoredMessageAsync().ConfigureAwait(false);
+                            // ConfigureAwait(true) keeps the property setters below on the
+                            // caller's thread.
+                            authoredMessage = await newMessageWithContent.GetAuthoredMessageAsync().ConfigureAwait(true);
                         }
                     }
 
@@ -618,7 +618,7 @@ namespace Soap.Messaging
                     {
                         // The authored content is fetched only when the caller passed a broadcast
                         // message and not an authored message.
-                        AuthoredMessage messageAuthor = await this.EditBroadcastMessageWithContent.GetAuthoredMessageAsync().ConfigureAwait(false);
+                        AuthoredMessage messageAuthor = await this.EditBroadcastMessageWithContent.GetAuthoredMessageAsync().ConfigureAwait(true);
                         this.NewOrEditAuthoredMessage = messageAuthor;
                     }
                     if (this.NewOrEditAuthoredMessage != null)
@@ -834,8 +834,8 @@ namespace Soap.Messaging
                 {
                     // The group name is used only when every selected project is in the same
                     // group. Otherwise it stays null and PrepareTitle falls back to the generic
-                    // "Project Groups" label. This lookup reads GroupInfo without a null check.
-                    if (this._childProjectsInfo.Select(x => x.GroupInfo.GroupGuid).Distinct().Count() == 1)
+                    // "Project Groups" label. A project without GroupInfo counts as having no group.
+                    if (this._childProjectsInfo.Select(x => x.GroupInfo?.GroupGuid).Distinct().Count() == 1)
                     {
                         name = this._childProjectsInfo?.FirstOrDefault()?.GroupInfo?.Name;
                     }
@@ -939,7 +939,8 @@ namespace Soap.Messaging
                     var message = this.CreateAndGetNewBroadcastMessage(targetType, targetGuid);
                     // NewBroadcastMessages is only appended to here. It must already exist and
                     // must be empty at the start, or messages from an earlier run are sent again.
-                    // InitializeNewMessage creates it, and PreviewMessage clears it afterwards.
+                    // InitializeNewMessage creates it, Send renews it, and PreviewMessage clears
+                    // it afterwards.
                     this.NewBroadcastMessages.Add(message);
                 }
             }
@@ -1063,6 +1064,7 @@ namespace Soap.Messaging
         {
             // Targets and messages are built only at send time, from Subject, text and expiry as
             // they are now. Building them earlier would send stale content.
+            this.NewBroadcastMessages = new List<BroadcastMessage>();
             this.PrepareNewBroadcastMessages();
             await MelreNixAppHelper.Instance.SendBroadcastMessageAsync(this.NewOrEditAuthoredMessage, this.NewBroadcastMessages).ConfigureAwait(false);
         }
