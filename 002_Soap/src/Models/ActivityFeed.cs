@@ -219,7 +219,7 @@ namespace Soap.Models
                             // most 26 characters of it followed by "...".
                             this.displayTextTooltip += this.CHTransactionCSV;
 
-                            if (this.CHTransactionCSV.Length > 26)
+                            if (this.CHTransactionCSV?.Length > 26)
                             {
                                 this.displayText += this.CHTransactionCSV.Remove(26) + "...";
                             }
