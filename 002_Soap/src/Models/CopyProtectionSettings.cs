@@ -140,7 +140,7 @@ namespace Soap.Models
 
 
         [JsonIgnore]
-        public InterventionModeType ProtectionModeEnum => (InterventionModeType)this.ProtectionMode;
+        public InterventionModeType ProtectionModeEnum => (InterventionModeType)this.ProtectionMode.GetValueOrDefault();
 
 
         [JsonIgnore]
