@@ -116,8 +116,8 @@ namespace Soap.Models
         }
 
         /// <summary>
-        /// Unlike the view-model overload, a null Value here is not replaced by "null"; calling
-        /// ToString on it throws.
+        /// Unlike the view-model overload, a null Value here is not replaced by "null"; such an
+        /// entry is skipped.
         /// </summary>
         public static List<CustomFilter> Create(List<FilterDescription> filterDescriptions)
         {
@@ -125,7 +125,7 @@ namespace Soap.Models
 
             foreach (FilterDescription item in filterDescriptions)
             {
-                var filter = Create(item.MemberPath, item.Value.ToString(), item.DisplayText);
+                var filter = Create(item.MemberPath, item.Value?.ToString(), item.DisplayText);
 
                 if (filter != null)
                 {
