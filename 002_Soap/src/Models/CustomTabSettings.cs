@@ -587,7 +587,7 @@ namespace Soap.Models
                 IsPrivate = isPrivate,
                 SearchText = searchText,
                 Sorts = sortDirections,
-                Filter = ProjectFilter.GetDefault(),
+                Filter = projectFilter ?? ProjectFilter.GetDefault(),
                 ColumnConfigs = columnConfig,
                 CreatedBy = userName,
                 ModifiedBy = userName,                
@@ -596,9 +596,10 @@ namespace Soap.Models
                 IsEnabled = true
             };
 
-            // projectFilter and code are not used: Filter always starts at the default and Code is
-            // always null. The returned clone keeps the new tab from sharing the caller's
-            // sortDirections list.
+            // A null projectFilter falls back to the default filter. code is not used: as in
+            // Duplicate, a tab the user makes gets no Code, which marks the prebuilt tabs. The
+            // returned clone keeps the new tab from sharing the caller's sortDirections list and
+            // projectFilter.
             return newTab.Clone();
         }
 
