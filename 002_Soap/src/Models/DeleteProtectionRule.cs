@@ -39,9 +39,9 @@ namespace Soap.Models
         {
             get
             {
-                // Throws when ProtectionMode is null, because Value is read without a check; this
+                // A null ProtectionMode maps to the enum's default value; this
                 // also affects the captions and GetPostableCommandSettings.
-                return (InterventionModeType)this.ProtectionMode.Value;
+                return (InterventionModeType)this.ProtectionMode.GetValueOrDefault();
             }
         }
 
@@ -167,7 +167,7 @@ namespace Soap.Models
 
         /// <summary>
         /// Builds the intervention settings for one command. Null messages become empty strings and
-        /// null flags become false; a null mode throws.
+        /// null flags become false; a null mode becomes the default mode type.
         /// </summary>
         public PostableCommandSettings GetPostableCommandSettings(string commandCode)
         {
