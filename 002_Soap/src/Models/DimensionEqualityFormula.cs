@@ -47,8 +47,10 @@ namespace Soap.Models
 		/// Throws InvalidOperationException while LabelTypeId is null, and LabelTypeDescription
 		/// throws with it, so bind to these only once a label type is set.
 		/// </summary>
+		[JsonIgnore]
 		public Enums.ParameterLabelType LabelTypeEnum => (Enums.ParameterLabelType)LabelTypeId.Value;
 
+		[JsonIgnore]
 		public string LabelTypeDescription => LabelTypeEnum.GetDescription();
 
 		public bool ValidFormatOption
@@ -168,10 +170,9 @@ namespace Soap.Models
 			get { return prefix; }
 			set
 			{
-				// The comparison ignores case under the current culture, so changing only the case
-				// (for example "mm" to "MM") is dropped: the old casing stays and no notification
-				// is raised.
-				if (string.Equals(prefix, value, StringComparison.CurrentCultureIgnoreCase))
+				// The comparison is ordinal and case-sensitive, so changing only the case
+				// (for example "mm" to "MM") is stored and raises a notification.
+				if (string.Equals(prefix, value, StringComparison.Ordinal))
 					return;
 				prefix = value;
 				RaisePropertyChanged(nameof(Prefix));
@@ -188,8 +189,8 @@ namespace Soap.Models
 			get { return suffix; }
 			set
 			{
-				// Same rule as Prefix: a suffix edit that only changes case is not stored.
-				if (string.Equals(suffix, value, StringComparison.CurrentCultureIgnoreCase))
+				// Same rule as Prefix: a suffix edit that only changes case is stored.
+				if (string.Equals(suffix, value, StringComparison.Ordinal))
 					return;
 				suffix = value;
 				RaisePropertyChanged(nameof(Suffix));
