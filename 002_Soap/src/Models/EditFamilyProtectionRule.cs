@@ -63,8 +63,8 @@ namespace Soap.Models
         }
 
         /// <summary>
-        /// Casts without a null check, so reading this while ProtectionMode is null throws. Callers
-        /// must set a mode before they show or post the rule.
+        /// Casts without a null check, so reading this while ProtectionMode is null throws. The
+        /// captions check for a missing mode first; callers must set a mode before they post the rule.
         /// </summary>
         [JsonIgnore]
         public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode;
@@ -76,6 +76,8 @@ namespace Soap.Models
             {
                 // Monitor, Guide and Prevent get localized captions. Any other numeric value falls
                 // back to the enum's ToString, which gives the bare number for undefined values.
+                if (ProtectionMode == null)
+                    return string.Empty;
                 switch (ProtectionModeEnum)
                 {
                     case InterventionModeType.Monitor: return Resources.UserInteractionSettings_RevitCommand_ModeType_Monitor;
@@ -93,7 +95,7 @@ namespace Soap.Models
             {
                 // The snooze text is left off when there is no override or when the mode is
                 // Monitor. The null check comes first so a rule with no mode but with an override
-                // still gets to line 83, which reads the enum anyway.
+                // still gets to the caption getter, which gives an empty caption for a missing mode.
                 if (CommandOverride == null || (ProtectionMode != null && ProtectionModeEnum == InterventionModeType.Monitor))
                     return ProtectionModeCaptionLocale;
 
