@@ -77,6 +77,7 @@ namespace Soap.Models
                         break;
                     case CenterSegmentType.None:
                         SetControlVisibility(parameters, EndSegmentLength.Key, true);
+                        SetParameterVisibility(parameters, EndSegmentLength.Key, originalParameters);
                         // With no centre segment, the end segment length stays editable and the
                         // rest of the hidden set is turned off. The cast to int assumes the key
                         // fits that range.
