@@ -17,6 +17,14 @@ namespace Soap.Models
             return other != null && CategoryId == other.CategoryId && CategoryName == other.CategoryName;
         }
 
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                return ((CategoryId?.GetHashCode() ?? 0) * 397) ^ (CategoryName?.GetHashCode() ?? 0);
+            }
+        }
+
         [JsonIgnore]
         [ComparerIgnore]
         public bool AllowsTypeBoundParameters { get; set; } = true;
@@ -32,8 +40,9 @@ namespace Soap.Models
         public static GuardianCategory Create(long categoryId, string categoryName, bool showInViewFilter = true, bool allowsTypeBoundParameters = true)
         {
             // Enum.IsDefined needs a value of the enum's underlying type. If BuiltInCategory is
-            // not backed by long, this long argument throws instead of returning false.
-            if (Enum.IsDefined(typeof(BuiltInCategory), categoryId))
+            // not backed by long, a long argument throws, so the id is cast to the enum and
+            // the round trip rejects ids outside the enum's range.
+            if (Enum.IsDefined(typeof(BuiltInCategory), (BuiltInCategory)categoryId) && (long)(BuiltInCategory)categoryId == categoryId)
             {
                 categoryName = RevitUtils.GetCategoryName(categoryId);
             }
