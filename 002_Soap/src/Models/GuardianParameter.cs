@@ -921,7 +921,7 @@ namespace Soap.Models
                     switch (ControlTypeEnum)
                     {
                         case ParameterControlType.CustomCheckBox:
-                            this._parameterValue = LongValue;
+                            this._parameterValue = BooleanValue;
                             break;
                         case ParameterControlType.DropDown:
                             // A value other than "Yes" or "No" leaves BooleanValue as it was, so
