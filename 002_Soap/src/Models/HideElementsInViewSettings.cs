@@ -149,7 +149,7 @@ namespace Soap.Models
         }
 
         [JsonIgnore]
-        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode;
+        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode.GetValueOrDefault();
 
         /// <summary> Gets the value of the protection mode caption locale. </summary>
         /// <value> The value of the protection mode caption locale. </value>
