@@ -369,7 +369,7 @@ namespace Soap.Models
                             newLabel.LabelColorSet = LabelManagerHelper.GetLabelColorSet(categoryColor);
                         }
                     }
-                    else
+                    else if (!string.IsNullOrEmpty(Color))
                     {
                         var categoryColor = (Color)ColorConverter.ConvertFromString(Color);
                         newLabel.LabelColorSet = LabelManagerHelper.GetLabelColorSet(categoryColor);
