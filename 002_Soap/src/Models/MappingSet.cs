@@ -337,10 +337,9 @@ namespace Soap.Models
                 }
                 else
                 {
-                    // Mappings is dereferenced here without a null check. If details are not
-                    // loaded (IsDetailsLoaded is false), a new mapping throws
-                    // NullReferenceException.
-                    Mappings.Add(updatedMapping);
+                    // If details are not loaded (IsDetailsLoaded is false), the new mapping is
+                    // skipped; it arrives with the details when they are fetched.
+                    Mappings?.Add(updatedMapping);
                 }
             }
         }
