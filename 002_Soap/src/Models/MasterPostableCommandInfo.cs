@@ -99,6 +99,7 @@ namespace Soap.Models
         /// Reads PostableCommandEnumValue as a Revit PostableCommand, so reading it while that
         /// value is null throws InvalidOperationException.
         /// </summary>
+        [JsonIgnore]
         public PostableCommand Command
         {
             get
