@@ -52,7 +52,7 @@ namespace Soap.Models
         {
             // An unset ProtectionMode casts to the enum's default value (0), so the caption
             // follows whatever member maps to 0.
-            get => (InterventionModeType)ProtectionMode;
+            get => (InterventionModeType)ProtectionMode.GetValueOrDefault();
         }
 
         /// <summary>
