@@ -484,8 +484,8 @@ namespace Soap.Models
     public class PropertyIdentityInfo
     {
         /// <summary>
-        /// The element may be null, which gives a null RUid. If no identity can be built, the
-        /// Create overload below receives null.
+        /// The element may be null, which gives a null RUid. If no identity can be built, this
+        /// returns null.
         /// </summary>
         public static PropertyIdentityInfo Create(Document document,
                                               Element element,
@@ -494,6 +494,7 @@ namespace Soap.Models
             PropertyIdentity pi = GetPropertyIdentityForElement(document: document, 
                                                                 element: element, 
                                                                 propertyType: propertyType);
+            if (pi == null) return null;
             PropertyIdentityInfo pII = PropertyIdentityInfo.Create(element?.UniqueId, pi);
             return pII;
         }
