@@ -65,10 +65,10 @@ namespace Soap.Models
                                      one.EnableCompactModelOption == two.EnableCompactModelOption &&
                                      one.CompactModelOptionAfterNSync == two.CompactModelOptionAfterNSync;
 
-                // Throws when either SyncReminderSettingsList is null, because ToList is called on
-                // it directly.
-                var remindersMatch = SyncReminderSettings.AreEqual(one.SyncReminderSettingsList.ToList(),
-                    two.SyncReminderSettingsList.ToList());
+                // A null SyncReminderSettingsList matches only another null list, as
+                // SyncReminderSettings.AreEqual compares them.
+                var remindersMatch = SyncReminderSettings.AreEqual(one.SyncReminderSettingsList?.ToList(),
+                    two.SyncReminderSettingsList?.ToList());
 
                 // Non-short-circuit AND, so the reminder comparison above always runs, even when
                 // the scalar settings already differ.
