@@ -36,7 +36,7 @@ namespace Soap.Models
         }
 
         [JsonIgnore]
-        public InterventionModeType ProtectionModeEnum => (InterventionModeType) ProtectionMode.Value;
+        public InterventionModeType ProtectionModeEnum => (InterventionModeType) ProtectionMode.GetValueOrDefault();
 
         //send email
         private bool? sendEmail;
