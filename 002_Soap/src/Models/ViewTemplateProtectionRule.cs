@@ -35,7 +35,7 @@ namespace Soap.Models
         #region ProtectionModeEnum
 
         [JsonIgnore]
-        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode.Value;
+        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode.GetValueOrDefault();
 
         [JsonIgnore]
         public string ProtectionModeCaptionLocale
