@@ -60,7 +60,7 @@ namespace Soap.Models
 
         public static List<WarningInfo> Create(Document document, IList<FailureMessage> failureMessages)
         {
-            var result = document.GetWarnings().Select(x => Create(document, x));
+            var result = failureMessages.Select(x => Create(document, x));
             return result.ToList();
         }
 
@@ -80,7 +80,7 @@ namespace Soap.Models
                 Description = failureMessageAccessor.GetDescriptionText(),
                 FailureDefinitionId = failureMessageAccessor.GetFailureDefinitionId()?.Guid.ToString(),
                 HasResolutions = failureMessageAccessor.HasResolutions(),
-                DefaultResolutionCaption = failureMessageAccessor.GetDefaultResolutionCaption(),
+                DefaultResolutionCaption = failureMessageAccessor.HasResolutions() ? failureMessageAccessor.GetDefaultResolutionCaption() : null,
 
                 FailingElementInfoList = failureMessageAccessor.GetFailingElementIds().Select(x => ElementInfo.Create(document, x)).ToList(),
                 AdditionalElementInfoList = failureMessageAccessor.GetAdditionalElementIds().Select(x => ElementInfo.Create(document, x)).ToList(),
