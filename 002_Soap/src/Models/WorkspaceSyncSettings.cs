@@ -55,7 +55,7 @@ namespace Soap.Models
 				// does nothing.
 				if (UpdateSyncedProjectPropertiesMode == value) return;
 
-				UpdateSyncedProjectPropertiesModeValue = (int)value;
+				UpdateSyncedProjectPropertiesModeValue = (int?)value;
 			}
 		}
 
