@@ -413,14 +413,12 @@ namespace Soap.NestedCondition.Evaluation
                                 // Both sides are rounded to 5 decimals, so 1.000004 and 1.0
                                 // compare as equal.
                                 obj = parameter.AsDouble();
-                                // The rule's ValueAsString must parse as a number; a non-numeric
-                                // text throws here. DoubleValue must also be set, or .Value
-                                // throws.
-                                double? nullable = new double?(Convert.ToDouble(paramConditionRule.Parameter.ValueAsString));
+                                // The comparison runs only when the rule has a DoubleValue.
+                                double? nullable = paramConditionRule.Parameter.DoubleValue;
                                 if (obj != null && nullable.HasValue)
                                 {
                                     double lhs = Math.Round((double)obj, 5);
-                                    double rhs = Math.Round(paramConditionRule.Parameter.DoubleValue.Value, 5);
+                                    double rhs = Math.Round(nullable.Value, 5);
                                     conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_DoubleComparison(lhs, comparisonOperatorType, rhs);
                                 }
                                 break;
