@@ -176,7 +176,7 @@ namespace Soap.NewDocLoader.Entity
         {
             // After a processed rename-candidate mapping, the record is compared against the
             // destination identity. Before that point, the element's own identity is used.
-            if (cr.IsMappingProcessed == true && cr.MappingState?.DestinationPIInfo != null && cr?.MappingState?.WasRenameCandidate == true)
+            if (cr?.IsMappingProcessed == true && cr.MappingState?.DestinationPIInfo != null && cr?.MappingState?.WasRenameCandidate == true)
             {
                 return MatchesWithChangeRecord(cr.MappingState.GetDestinationPI(cr.ElementPIInfo), cr?.RevitElementUniqueId, cr?.RevitElementId);
             }
