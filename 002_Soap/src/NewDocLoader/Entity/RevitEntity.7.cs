@@ -30,9 +30,9 @@ public partial class RevitEntity
       // blocks the summed count below.
       var childWithUsageFilteresInformationProvisioned =
         propertyItem?.Dependencies?.Select(static x => (x as IPropertyItem)?.PropertyUsageCount).ToList();
-      // Casts without a null check, so every dependency must be an IPropertyItem with UsageDetails
-      // set. Without dependencies this is false.
-      HasReadonlyUsage = propertyItem?.Dependencies?.Any(static x => (x as IPropertyItem).UsageDetails.HasReadonlyUsage) ?? false;
+      // A dependency that is not an IPropertyItem, or has no UsageDetails, counts as not read-only.
+      // Without dependencies this is false.
+      HasReadonlyUsage = propertyItem?.Dependencies?.Any(static x => (x as IPropertyItem)?.UsageDetails?.HasReadonlyUsage == true) ?? false;
 
       // The distinct sum is only taken once every child has a count. With no dependencies at all,
       // All is true and the count becomes 0.
