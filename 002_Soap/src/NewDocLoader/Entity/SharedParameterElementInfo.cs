@@ -94,6 +94,7 @@ public class SharedParameterElementInfo
         sparameter.Guid = sharedParameterElement.GuidValue.ToString();
         sparameter.ShortGuid = RevitUtils.SharedParams.GetShortGuid(sparameter.Guid);
         sparameter.SharedParameterInfo.GuidValue = sparameter.Guid;
+        sparameter.SharedParameterInfo.WorkspaceId = workspaceId;
         return sparameter;
       }
     }
