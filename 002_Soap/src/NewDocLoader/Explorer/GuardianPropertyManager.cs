@@ -114,6 +114,7 @@ namespace Soap.NewDocLoader.Explorer
 				}
 
 				_funcSyncDataProvider = value;
+				_syncDataProvider = null;
 
 				// Inform everyone of the change
 				RefreshProperty(nameof(SyncDataProvider));
