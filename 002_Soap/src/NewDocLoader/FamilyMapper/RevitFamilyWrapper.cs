@@ -1080,7 +1080,7 @@ namespace Soap.NewDocLoader.FamilyMapper
                         progressHelper?.SetProgress(null, null, null, null, $"Replacing instances of {this.FamilyName} : {sourceSymbol.Name}", index, max);
                     }
 
-                    bool canDeleteCurSourceFamilyType = true;
+                    bool canDeleteCurSourceFamilyType = currSymbol != null;
 
                     if (currSymbol != null)
                     {
@@ -1216,6 +1216,8 @@ namespace Soap.NewDocLoader.FamilyMapper
                 }
             }
 
+            bool canDeleteMergingFamily = true;
+
             foreach (ElementId typeId in viewPortSymbolsPerType.Keys)
             {
                 FamilySymbol equivalentFamilySymbol = null;
@@ -1242,11 +1244,11 @@ namespace Soap.NewDocLoader.FamilyMapper
                     }
                 }
 
-                // If any referenced type has no equivalent, the remaining types are not processed,
-                // yet the family is still deleted below.
+                // If a referenced type has no equivalent, it is skipped and the family is kept.
                 if (equivalentFamilySymbol == null)
                 {
-                    break;
+                    canDeleteMergingFamily = false;
+                    continue;
                 }
 
                 List<ElementType> viewPortSymbolsForType = viewPortSymbolsPerType[typeId];
@@ -1278,7 +1280,10 @@ namespace Soap.NewDocLoader.FamilyMapper
             using (Transaction txGroup = new Transaction(mainDocument, "Deleting Family from Revit"))
             {
                 txGroup.Start();
-                mainDocument.Delete(FamilyId);
+                if (canDeleteMergingFamily)
+                {
+                    mainDocument.Delete(FamilyId);
+                }
                 txGroup.Commit();
             }
         }
