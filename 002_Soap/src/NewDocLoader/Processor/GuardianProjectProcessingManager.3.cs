@@ -399,7 +399,7 @@ namespace Soap.NewDocLoader.Processor
                     // Looks for a key already recorded whose category has this subcategory as its
                     // parent. If one is found, this subcategory's style ids are added under that
                     // key and no new key is created.
-                    var parentCategoryId = elementIdsToLeave.Keys.Where(x => x != category.Id && x != Autodesk.Revit.DB.ElementId.InvalidElementId).FirstOrDefault(x => document.GetCategoryOrNull((Autodesk.Revit.DB.BuiltInCategory)x.IntegerValue).Parent == category);
+                    var parentCategoryId = elementIdsToLeave.Keys.Where(x => x != category.Id && x != Autodesk.Revit.DB.ElementId.InvalidElementId).FirstOrDefault(x => Autodesk.Revit.DB.Category.GetCategory(document, x)?.Parent?.Id == category.Id);
                     // First time a category is seen: it becomes its own key, holding its Cut and
                     // Projection style ids. A missing style is stored as InvalidElementId.
                     if (parentCategoryId == null) { parentCategoryId = category.Id; elementIdsToLeave.Add(parentCategoryId, new List<Autodesk.Revit.DB.ElementId> { lineSubCategoryForImportObjectStyle, fillSubCategoryForImportObjectStyle }); }
