@@ -79,15 +79,16 @@ namespace Soap.NewDocLoader.Processor
                                       Resources.GuardianProjectProcessingManager_Gathering_data,
                                       0, 101);
                     SetProgress(null, null, null, null, null, 0, 100);
-                    // Names are compared with an ordinal, case-sensitive match. If no external
-                    // family has this name, the sources chosen are those with no destination
-                    // identifier at all, and they are merged with a null destFamily.
+                    // Names are compared with an ordinal, case-sensitive match. For a null
+                    // destination name, the sources chosen are those with no destination
+                    // identifier at all, and they are merged with a null destFamily; a named
+                    // destination that is not found takes no sources.
                     var destFamily = externalFamilies.FirstOrDefault(x => string.Equals(x?.UPI?.Name, dest));
                     // Sources must share the destination's parent category, so a same-named
                     // destination in another category does not take them.
                     var familiesWithPropertyToMap = destFamily != null
                                                   ? mappedFamilies.Where(x => string.Equals(dest, x.MappingContainer?.MappingInfo?.DestinationPropertyIdentifier?.ItemName) && destFamily.UPI.ParentCategoryId == x.UPI.ParentCategoryId).ToList()
-                                                  : mappedFamilies.Where(x => x.MappingContainer?.MappingInfo?.DestinationPropertyIdentifier == null).ToList();
+                                                  : mappedFamilies.Where(x => dest == null && x.MappingContainer?.MappingInfo?.DestinationPropertyIdentifier == null).ToList();
                     if (familiesWithPropertyToMap.Any())
                     {
                         var res = SoapExternalFamiliesGroupItem.ProcessMergeFamily(
