@@ -372,13 +372,16 @@ namespace Soap.NewDocLoader.Processor
                                     else
                                     {
                                         processingResult.FamiliesNotUpdated.Add(FamilyFileNameWithExtension);
+                                        famDoc.Close(false);
                                     }
                                 }
                                 catch
                                 {
                                     // Any save failure is recorded for the result and not
-                                    // rethrown, so the document is still disposed.
+                                    // rethrown, so the document is still closed and disposed.
                                     processingResult.FamiliesNotUpdated.Add(FamilyFileNameWithExtension);
+                                    if (famDoc.IsValidObject)
+                                        famDoc.Close(false);
                                 }
                             }
                             else if (storeValue && processingOptions.ExportAffectedFamiliesToZip)
