@@ -50,15 +50,16 @@ namespace Soap.NewDocLoader.Processor
 				{
 					// First pass re-refers stale families before the export list is built, so that
 					// pass reads live Family objects. Any exception is swallowed, and the export
-					// then proceeds with whatever references are still valid.
+					// then proceeds with whatever references are still valid. Names are read from the
+					// property info kept from the scan, since a stale Family can no longer be read.
 					FamilyWiseUsage
-						.Where(x => !(x.RelatedEntity?.EnsureIsValidItem() ?? false) && (x.FamilyRelationOverview?.ElementInfo?.RevitObject?.IsValidObject ?? false))
-						.Where(x => !familiesEdited.Any(y => string.Equals(y.Item1, (x.FamilyRelationOverview?.ElementInfo?.MainObject as Family)?.Name)))
+						.Where(x => !(x.RelatedEntity?.EnsureIsValidItem() ?? false) && x.FamilyRelationOverview?.ElementInfo?.RevitObject != null)
+						.Where(x => !familiesEdited.Any(y => string.Equals(y.Item1, x.FamilyRelationOverview?.ElementInfo?.RevitObject?.UPI?.Name)))
 						.Where(x => !(x.RelatedEntity?.IsCleanupMapping ?? false))
 						.Select(x => x.FamilyRelationOverview)
 						.Select(famOverview =>
 						{
-							return new Tuple<string, bool, RelatedElementInfo>((famOverview.ElementInfo.MainObject as Family).Name, famOverview.ElementInfo?.RevitObject?.UPI.IsSharedFamily ?? false, famOverview.ElementInfo);
+							return new Tuple<string, bool, RelatedElementInfo>(famOverview.ElementInfo.RevitObject.UPI?.Name, famOverview.ElementInfo?.RevitObject?.UPI.IsSharedFamily ?? false, famOverview.ElementInfo);
 						}).ToList().ForEach(x => { ReReferFamilyTupleIfInvalid(x); });
 				}
 				catch { }
