@@ -57,12 +57,14 @@ namespace Soap.NewDocLoader.Processor
 
         public static ProcessingResult Combine(ProcessingResult one, ProcessingResult two)
         {
-            // The merged result leaves WasDocumentEdited false, the destination id lists empty and
-            // the cloud lists null, so ProcessingSuccessful is always false on it. Both arguments
+            // The merged result leaves the cloud lists null. Both arguments
             // and their lists must be non-null.
             return new ProcessingResult
             {
                 CommittedSuccessfully = one.CommittedSuccessfully || two.CommittedSuccessfully,
+                WasDocumentEdited = one.WasDocumentEdited || two.WasDocumentEdited,
+                AllDestinationIdList = one.AllDestinationIdList.Union(two.AllDestinationIdList).Distinct().ToList(),
+                AllDestinationIdStringList = one.AllDestinationIdStringList.Union(two.AllDestinationIdStringList).Distinct().ToList(),
 
                 FamiliesNotUpdated = one.FamiliesNotUpdated.Union(two.FamiliesNotUpdated).Distinct().ToList(),
                 DeletedItems = one.DeletedItems.Union(two.DeletedItems).Distinct().ToList(),
@@ -131,8 +133,7 @@ namespace Soap.NewDocLoader.Processor
 
 
         /// <summary>
-        /// AddedItemIds is not carried over, so the combined details always start with an empty
-        /// added list.
+        /// AddedItemIds from both details are carried over into the combined details.
         /// </summary>
         public static PropertyItemProcessingDetails Combine(PropertyItemProcessingDetails one, PropertyItemProcessingDetails two)
         {
@@ -142,7 +143,8 @@ namespace Soap.NewDocLoader.Processor
                 AllDestinationIdList = one.AllDestinationIdList.Union(two.AllDestinationIdList).ToList(),
                 AllDestinationIdStringList = one.AllDestinationIdStringList.Union(two.AllDestinationIdStringList).ToList(),
                 DeletedItems = one.DeletedItems.Union(two.DeletedItems).ToList(),
-                ModifiedItems = one.ModifiedItems.Union(two.ModifiedItems).ToList()
+                ModifiedItems = one.ModifiedItems.Union(two.ModifiedItems).ToList(),
+                AddedItemIds = one.AddedItemIds.Union(two.AddedItemIds).ToList()
             };
         }
     }
