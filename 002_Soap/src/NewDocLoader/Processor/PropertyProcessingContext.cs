@@ -238,7 +238,7 @@ namespace Soap.NewDocLoader.Processor
                 //loading new changes from the source document in and overidding mappings 
                 //  if currecrly exists in the the side bars. 
 
-                TransferScanResultsFromSourceToDest(processingResult.ModifiedItems, DocumentEntityManager as RevitDocumentEntityManager, null, gpm.DocumentLevelElementRelationStore);
+                TransferScanResultsFromSourceToDest(processingResult.ModifiedItems, DocumentEntityManager as RevitDocumentEntityManager, null, gpm?.DocumentLevelElementRelationStore);
 
                 // Duplicate sets are refreshed while modified items still hold their mappings and
                 // payloads, which are cleared on the next lines.
@@ -280,10 +280,10 @@ namespace Soap.NewDocLoader.Processor
 
                 // Usages of deleted mapped items are carried over to their destinations before
                 // those items leave the relationship cache on line 251.
-                TransferScanResultsFromSourceToDest(processingResult.DeletedItems, DocumentEntityManager as RevitDocumentEntityManager, null, gpm.DocumentLevelElementRelationStore);
+                TransferScanResultsFromSourceToDest(processingResult.DeletedItems, DocumentEntityManager as RevitDocumentEntityManager, null, gpm?.DocumentLevelElementRelationStore);
                 DocumentEntityManager.HandlePropertyUPIInvalidated(processingResult.ModifiedItems, true);
                 DocumentEntityManager.HandlePropertyUPIInvalidated(modifiedIds, true);
-                gpm.RemoveElementsFromRelationshipCache(processingResult.DeletedItems);
+                gpm?.RemoveElementsFromRelationshipCache(processingResult.DeletedItems);
 
 
                 //set all external families that the property is against adjustt the comulative count
