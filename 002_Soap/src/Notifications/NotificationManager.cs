@@ -170,7 +170,6 @@ namespace Soap.Notifications
                 try
                 {
                     string currentVersion = assembly.GetName().Version.ToString();
-                    double doubleCurrentVersion = 0;
 
                     GuardianUpdateInfoResponse response = GetLastestGuardianInfo();
                     var lastestAvailAbleAppInfo = response?.LatestVersionInfo;
@@ -184,18 +183,10 @@ namespace Soap.Notifications
 
                     Global.LATEST_AVAIALABLE_GUARDIAN_VERSION = latestVersion;
 
-                    double doubleLatestVersion = 0;
-
-                    if (currentVersion != "" && latestVersion != "")
-                    {
-                        currentVersion = currentVersion.Replace(".", "");
-                        latestVersion = latestVersion.Replace(".", "");
-                    }
-
-                    if (double.TryParse(currentVersion, out doubleCurrentVersion))
-                        if (double.TryParse(latestVersion, out doubleLatestVersion))
+                    if (Version.TryParse(currentVersion, out var parsedCurrentVersion))
+                        if (Version.TryParse(latestVersion, out var parsedLatestVersion))
                             if (lastestAvailAbleAppInfo != null)
-                                if (doubleLatestVersion > doubleCurrentVersion)
+                                if (parsedLatestVersion > parsedCurrentVersion)
                                 {
                                     // The leading spaces are stored here, but the Name getter
                                     // trims them away.
