@@ -251,12 +251,12 @@ namespace Soap.CloudProperties
         {
             get
             {
-                return Behavior.SelectedElements_OtherUsingSelectedProperties;
+                return Behavior.SelectedElements_SelectedPropertiesUsingOthers;
             }
             set
             {
                 if (Equals(SelectedElements_SelectedPropertiesUsingOthers, value)) return;
-                Behavior.SelectedElements_OtherUsingSelectedProperties = value;
+                Behavior.SelectedElements_SelectedPropertiesUsingOthers = value;
                 RefreshProperty(nameof(SelectedElements_SelectedPropertiesUsingOthers));
             }
         }
@@ -1518,7 +1518,7 @@ namespace Soap.CloudProperties
             }
             else
             {
-                return (await MelreNixAppHelper.Instance.GetAllCloudPropertiesAsync((int)propertyType, "-"));
+                return (await MelreNixAppHelper.Instance.GetAllCloudPropertiesAsync((int)propertyType, "-").ConfigureAwait(continueOnCapturedContext: false));
             }
 
             // Reached for SystemFamily with no selected kind, and for FillPattern with no selected
