@@ -521,7 +521,8 @@ namespace Soap.Mapping.ClientModel.Factory
             // parameter unchanged.
             if ((ArrowheadElementIdParameters.Contains(paramId) || LinePatternElementIdParameters.Contains(paramId) ||
                 CenterlineElementIdParameters.Contains(paramId) || SymbolElementIdParameters.Contains(paramId) ||
-                FillPatternElementIdParameters.Contains(paramId) || DimensionStyleElementIdParameters.Contains(paramId))
+                FillPatternElementIdParameters.Contains(paramId) || DimensionStyleElementIdParameters.Contains(paramId) ||
+                RasterImageElementIdParameters.Contains(paramId))
                 && dropDownSelectedItem != null)
             {
                 ElementParameterWrapper selectedItem = dropDownSelectedItem as ElementParameterWrapper;
