@@ -272,6 +272,8 @@ namespace Soap.Mapping.ClientModel
                     RefreshProperty(nameof(SourcePropertyDescription));
                     RefreshProperty(nameof(IsOneTimeMapping));
                     RefreshProperty(nameof(MappingId));
+                    RefreshProperty(nameof(IsTransitiveMapping));
+                    RefreshProperty(nameof(IsCleanupMapping));
                 }
                 else if (
                     string.Equals(e.PropertyName, "CreatedByName")
