@@ -597,7 +597,7 @@ namespace Soap.ProtectedFamilies
                 vm.AssociatedWindow = wnd;
 
                 var result = wnd.ShowDialog();
-                if (result.GetValueOrDefault(false))
+                if (result.GetValueOrDefault(false) && elementProtectionExtensibleSetting != null)
                 {
                     // Metadata and the fan-out are updated only when the mode or the comment
                     // requirement really changed, so confirming without changes leaves the setting
@@ -663,6 +663,11 @@ namespace Soap.ProtectedFamilies
                 commandMessageVm.AssociatedWindow = commandMessageWnd;
 
                 var result = commandMessageWnd.ShowDialog();
+                if (elementProtectionExtensibleSetting == null)
+                {
+                    return;
+                }
+
                 if (result.GetValueOrDefault(false))
                 {
                     // Comment, RTF and reference are written on confirm only; after this the
@@ -709,11 +714,11 @@ namespace Soap.ProtectedFamilies
                         ElementProtectionExtensibleSetting elementProtectionExtensibleSetting = null;
                         if (ForMirrorProtection)
                         {
-                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData.MirrorProtectionSetting;
+                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData?.MirrorProtectionSetting;
                         }
                         else
                         {
-                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData.FamilyProtectionSetting;
+                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData?.FamilyProtectionSetting;
                         }
 
                         // Settings are matched by hash code so the source setting is skipped;
@@ -751,11 +756,11 @@ namespace Soap.ProtectedFamilies
                         ElementProtectionExtensibleSetting elementProtectionExtensibleSetting = null;
                         if (ForMirrorProtection)
                         {
-                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData.MirrorProtectionSetting;
+                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData?.MirrorProtectionSetting;
                         }
                         else
                         {
-                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData.FamilyProtectionSetting;
+                            elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData?.FamilyProtectionSetting;
                         }
 
                         if (elementProtectionExtensibleSetting != null && elementProtectionExtensibleSetting.GetHashCode() != protectionExtensibleSetting.GetHashCode())
@@ -921,11 +926,11 @@ namespace Soap.ProtectedFamilies
                                     ElementProtectionExtensibleSetting elementProtectionExtensibleSetting = null;
                                     if (ForMirrorProtection)
                                     {
-                                        elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData.MirrorProtectionSetting;
+                                        elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData?.MirrorProtectionSetting;
                                     }
                                     else
                                     {
-                                        elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData.FamilyProtectionSetting;
+                                        elementProtectionExtensibleSetting = revitEntity.ProtectedElementExtensibleData?.FamilyProtectionSetting;
                                     }
 
                                     if (elementProtectionExtensibleSetting != null && elementProtectionExtensibleSetting.GetHashCode() != setting.GetHashCode())
