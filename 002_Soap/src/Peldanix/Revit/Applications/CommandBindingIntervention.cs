@@ -69,11 +69,9 @@ namespace Soap.Revit.Applications
                             postableCommandSettings.CompletionValidator =
                                 CommandCompletionValidator.Create(postableCommandSettings);
 
-                            // A rule with no mode ends the whole loop, not just this rule. Records
-                            // already added for earlier rules are returned, and later rules are
-                            // never checked.
+                            // A rule with no mode is skipped, and later rules are still checked.
                             if (!postableCommandSettings.Mode.HasValue)
-                                return postableCommandsForUserEvent;
+                                continue;
 
                             // The workspace info is refreshed before the cookie is read, which
                             // suggests the cookie depends on it. It is done once per rule group.
