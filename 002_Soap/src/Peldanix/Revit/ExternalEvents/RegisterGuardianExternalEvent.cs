@@ -83,7 +83,7 @@ namespace Soap.Revit.ExternalEvents
                         if (!string.IsNullOrEmpty(oldProjectCookie))
                         {
                             ClientSyncManager.Instance.AddLog(ot, $"{nameof(RegisterGuardianExternalEvent)} (SavedAs)", $"{nameof(oldProjectCookie)}: {oldProjectCookie}");
-                            await ClientSyncManager.Instance.WorksharedSessionEnded(ot.Forward(), oldProjectCookie).ConfigureAwait(false);
+                            await ClientSyncManager.Instance.WorksharedSessionEnded(ot.Forward(), oldProjectCookie);
 
                             RevitSessionLocal.Instance.UserSession?.MarkProjectSessionClosed(SoapApplication.LicenseInfo.CompanyId, oldProjectCookie);
                         }
@@ -138,7 +138,7 @@ namespace Soap.Revit.ExternalEvents
                                     if (projectInfo != null)
                                     {
                                         ClientSyncManager.Instance.AddLog(ot, $"{nameof(RegisterGuardianExternalEvent)} (SavedAs)", $"calling {nameof(ClientSyncManager.Instance.WorksharedSessionStarted)}()");
-                                        await ClientSyncManager.Instance.WorksharedSessionStarted(ot.Forward(), projectDocument, projectInfo).ConfigureAwait(false);
+                                        await ClientSyncManager.Instance.WorksharedSessionStarted(ot.Forward(), projectDocument, projectInfo);
                                     }
                                 }
                                 else
