@@ -71,11 +71,11 @@ namespace Soap.RevitKnowledgebase
                     tg.Start("filter d-n-c results group");
                     try
                     {
-                        // The override collection is limited to views that are templates.
-                        // Non-template views reach the second delete-and-check pass through the
-                        // document itself.
+                        // The override collection covers every view in the results, templates and
+                        // non-template views alike. Template results are also kept aside so they
+                        // can be added back after the second delete-and-check pass.
                         List<ElementAndRelationDetail> viewTemplateUsageResults = [.. deleteNCheckResults.Where(x => (x.RelatedElementInfo.MainObject as View)?.IsTemplate == true)];
-                        List<View> viewListToCheck = [.. viewTemplateUsageResults.Select(x => x.RelatedElementInfo.MainObject as View)];
+                        List<View> viewListToCheck = [.. deleteNCheckResults.Select(x => x.RelatedElementInfo.MainObject as View).OfType<View>()];
 
                         using (Transaction t = new(document))
                         {//NOTE:- we can change the logic to work with any dependent element ID list. but that require specific performance emphasis
