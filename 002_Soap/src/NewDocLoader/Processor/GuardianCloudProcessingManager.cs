@@ -287,10 +287,8 @@ namespace Soap.NewDocLoader.Processor {
                                 propertyItemCloudProperty.PropertyBasicInfo.PropertyName = destPI.ItemName;
                                 cloudEntity.Caption = propertyItemCloudProperty.PropertyBasicInfo.PropertyName;
                                 if(cloudEntity.ChangeRecord?.MappingState != null) {
-                                    // The rename flag is set here so that Modify_Name below reads
-                                    // true; when there is no change record or mapping state,
-                                    // Modify_Name stays false and RegisterModification ignores the
-                                    // rename.
+                                    // The rename flag is recorded on the mapping state when there
+                                    // is one; the name change is registered either way.
                                     cloudEntity.ChangeRecord.MappingState.WasRenameCandidate = true;
                                 }
                                 result.ModifiedItems.Add(cloudEntity);
@@ -298,7 +296,7 @@ namespace Soap.NewDocLoader.Processor {
                                 trInfo.ChTy = 3; //UPDATE to rename only
                                 aoeDetail = new AddOrEditDetail<CloudEntity>() { 
                                     MainObject = cloudEntity, 
-                                    Modify_Name = cloudEntity.ChangeRecord?.MappingState?.WasRenameCandidate ?? false, 
+                                    Modify_Name = true, 
                                     Modify_Full = false, 
                                     Modify_Content = false 
                                 };
