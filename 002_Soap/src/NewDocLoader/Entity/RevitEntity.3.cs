@@ -454,6 +454,8 @@ namespace Soap.NewDocLoader.Entity
                             TransactionGroup transactionGroup = null;
 
                             var propertyList = new List<IPropertyItem>();
+                            try
+                            {
                             if (PropertyType == MelreNix.Model.PropertyType.LineStyle)
                             {
                                 // When taking the cloud version of a line style, its line patterns
@@ -526,6 +528,24 @@ namespace Soap.NewDocLoader.Entity
                             await SyncBehavior.SyncProperty_woLinking(context, options.Item3, options.Item2,
                                 syncDataProvider, startNewTransaction, ownerWindow, primaryItemReplacedCallback,
                                 AssociatedProperties).ConfigureAwait(false);
+                            }
+                            catch
+                            {
+                                if (transactionGroup != null)
+                                {
+                                    syncDataProvider.Dispatcher.Invoke(() =>
+                                    {
+                                        if (transactionGroup.GetStatus() == TransactionStatus.Started)
+                                        {
+                                            transactionName = transactionGroup.GetName();
+                                            transactionGroup.RollBack();
+                                            AnalyticsStorageHelper.PushToGroup_Assimilate(MappingHelper.GetSoapDocumentCookie(syncDataProvider.RevitDocument), transactionName);
+                                        }
+                                        transactionGroup.Dispose();
+                                    });
+                                }
+                                throw;
+                            }
 
                             // On the dialog path userOptions is null, so this resets the stored
                             // selection to null.
