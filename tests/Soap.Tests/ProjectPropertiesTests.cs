@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using MelreNix.Model;
+using Soap.Analytics;
 using Soap.CloudProperties;
 using Soap.LoadIntersepter.RevitKnowledgebase;
 using Soap.Mapping;
@@ -11,7 +13,8 @@ using Xunit;
 namespace Soap.Tests
 {
     // The Project button's dialogs, below their windows (their view models and the property manager name WPF types):
-    // the read of the document, and the writes that the line style, view filter and shared parameter Apply buttons make.
+    // the read of the document, the writes that the line style, view filter and shared parameter Apply buttons make,
+    // and the history the dialogs read from the changeset buffer.
     public class ProjectPropertiesTests
     {
         [Fact]
@@ -81,6 +84,27 @@ namespace Soap.Tests
 
             Assert.Equal("autodesk.parameter.group:identityData-1.0.0", parameter.GetDefinition().GetGroupTypeId().TypeId);
             Assert.Equal(new[] { walls.Id, doors.Id }, ((ElementBinding)doc.ParameterBindings.get_Item(parameter.GetDefinition())).Categories.Select(x => x.Id));
+        }
+
+        [Fact]
+        public void TypeEditsThatChangeNoFamilyParameterStayInTheHistory()
+        {
+            ChangesetV2 TypeEdit(int minute, string user, PropertyType kind) => new ChangesetV2
+            {
+                ChangeDate = new DateTime(2024, 1, 1, 10, minute, 0),
+                Username = user,
+                Transactions = new List<string> { "Modify type attributes" },
+                ChangeRecords = new List<ChangeRecordV2> { new ChangeRecordV2 { ElementPIInfo = new PropertyIdentity { PropertyType = (int)kind } } },
+                SubFamilyChangeRecords = new List<SubFamilyChangeRecord>()
+            };
+            var cookie = Guid.NewGuid().ToString();
+            var otherUsersFloorType = TypeEdit(0, "bob", PropertyType.SystemFamily);
+            var doorParameter = TypeEdit(1, "ann", PropertyType.Parameter);
+            var wallType = TypeEdit(2, "ann", PropertyType.SystemFamily);
+            AnalyticsBuffer.Instance.Push(cookie, new List<ChangesetV2> { otherUsersFloorType, doorParameter, wallType });
+
+            // Newest first; the wall type edit opens no run, and the floor type edit closes the door's.
+            Assert.Equal(new[] { wallType, doorParameter, otherUsersFloorType }, AnalyticsStorageHelper.GetBufferredChangesets(cookie, false, false));
         }
     }
 }
