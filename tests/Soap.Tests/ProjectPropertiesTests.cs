@@ -63,6 +63,17 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public void APulledViewFilterWithoutRulesIsCreatedWithItsCategories()
+        {
+            var doc = new Document(null, "project");
+            var pulled = new CloudProperty { PropertyBasicInfo = new PropertyBasicInfo { PropertyName = "Doors only" }, ViewFilterDetails = new ViewFilterPropertyDetails { Categories = new List<GuardianCategory> { new GuardianCategory((long)BuiltInCategory.OST_Doors, "Doors") } } };
+
+            var created = ViewFiltersAdapter.CreateNewViewFilter(doc, pulled);
+
+            Assert.Equal(new[] { new ElementId(BuiltInCategory.OST_Doors) }, created.GetCategories());
+        }
+
+        [Fact]
         public void AppliedSharedParameterTakesTheEditedGroupAndCategories()
         {
             var doc = new Document(null, "project");
