@@ -62,7 +62,7 @@ public class ProjectGroupSelectionViewModel : ViewModelBase
         if (!string.IsNullOrWhiteSpace(CurrentGroupGuid))
         {
             // Ordinal comparison, so a GUID differing only in letter case is not excluded.
-            projectFeedGroupInfo = _masterProjectFeedGroupInfo.Where(x => !string.Equals(x.GroupGuid, CurrentGroupGuid));
+            projectFeedGroupInfo = _masterProjectFeedGroupInfo?.Where(x => !string.Equals(x.GroupGuid, CurrentGroupGuid));
         }
 
         // If the current group is the only one in the feed, the filter leaves nothing and the
