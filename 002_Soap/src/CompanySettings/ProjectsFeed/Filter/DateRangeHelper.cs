@@ -67,7 +67,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
                     // - firstOfThisMonth = first day of current month
                     // - from = firstOfThisMonth.AddMonths(-3)
                     // - to   = last day of previous month
-                    var firstOfThisMonth = new DateTime(today.Year, today.Month, 1);
+                    var firstOfThisMonth = new DateTime(today.Year, today.Month, 1, 0, 0, 0, today.Kind);
                     var from = firstOfThisMonth.AddMonths(-3);           // start of 3 months ago
                     var to = EndOfDay(firstOfThisMonth.AddDays(-1));     // last day of previous month
                     return R(from, to);
