@@ -456,9 +456,8 @@ namespace Soap.CustomControls.RichTextControl
             {
                 if (string.IsNullOrWhiteSpace(RTFMessage) && RTFReference != null)
                 {
-                    // With no containing window the null-conditional yields a null task and
-                    // awaiting it throws, which the catch below logs.
-                    await window?.Dispatcher?.InvokeAsync(() =>
+                    // With no containing window the control's own dispatcher is used.
+                    await (window?.Dispatcher ?? this.Dispatcher).InvokeAsync(() =>
                     {
                         ShowLoadingIndicator = true;
                     });
