@@ -69,6 +69,7 @@ public partial class MapsetEditControl : UserControl, INotifyPropertyChanged
 		InitializeComponent();
 		base.DataContextChanged += MapsetEditControl_DataContextChanged;
 		base.Unloaded += MapsetEditControl_Unloaded;
+		base.Loaded += MapsetEditControl_Loaded;
 	}
 
 	public void RefreshProperty(string propertyName)
@@ -89,14 +90,21 @@ public partial class MapsetEditControl : UserControl, INotifyPropertyChanged
 
 	private void MapsetEditControl_Unloaded(object sender, RoutedEventArgs e)
 	{
-		// Detaches the handlers so the mapping context no longer holds a reference to this control
+		// Detaches the handler so the mapping context no longer holds a reference to this control
 		// through its PropertyChanged event. Only the context current at unload time is
-		// unsubscribed.
-		base.DataContextChanged -= MapsetEditControl_DataContextChanged;
-		base.Unloaded -= MapsetEditControl_Unloaded;
+		// unsubscribed; Loaded hooks it again.
 		if (MappingContext != null)
 		{
 			MappingContext.PropertyChanged -= MappingContext_PropertyChanged;
+		}
+	}
+
+	private void MapsetEditControl_Loaded(object sender, RoutedEventArgs e)
+	{
+		if (MappingContext != null)
+		{
+			MappingContext.PropertyChanged -= MappingContext_PropertyChanged;
+			MappingContext.PropertyChanged += MappingContext_PropertyChanged;
 		}
 	}
 
