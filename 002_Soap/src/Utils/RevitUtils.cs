@@ -340,9 +340,9 @@ namespace Soap.Utils
                 return true;
             }
 
-            // Enum.IsDefined needs a value of the enum's underlying type. The boxed long? is
-            // passed as a long, which must match that underlying type or IsDefined throws.
-            return !Enum.IsDefined(typeof(BuiltInCategory), categoryId);
+            // Enum.IsDefined needs a value of the enum's own type or underlying type, so the id
+            // is cast to the enum first.
+            return !Enum.IsDefined(typeof(BuiltInCategory), (BuiltInCategory)categoryId.Value);
         }
 
         public static Category GetCategoryOrNull(this Document document, object elementOrCategory)
@@ -438,19 +438,18 @@ namespace Soap.Utils
 
         public static bool IsValidBuiltInCategory(this ElementId elementId)
         {
-            // ElementId.Value is a long, so this check relies on BuiltInCategory accepting long
-            // values.
-            return Enum.IsDefined(typeof(BuiltInCategory), elementId.Value);
+            // ElementId.Value is a long, so it is cast to the enum before the check.
+            return Enum.IsDefined(typeof(BuiltInCategory), (BuiltInCategory)elementId.Value);
         }
 
         public static bool IsValidBuiltInCategory(long categoryId)
         {
-            return Enum.IsDefined(typeof(BuiltInCategory), categoryId);
+            return Enum.IsDefined(typeof(BuiltInCategory), (BuiltInCategory)categoryId);
         }
 
         public static bool IsValidBuiltInParameter(ElementId elementId)
         {
-            return Enum.IsDefined(typeof(BuiltInParameter), elementId.Value);
+            return Enum.IsDefined(typeof(BuiltInParameter), (BuiltInParameter)elementId.Value);
         }
 
         public static bool IsValidBuiltInCategory(this LineStylePropertyDetails lineStylePropertyDetails)
@@ -461,7 +460,7 @@ namespace Soap.Utils
             {
                 return false;
             }
-            return Enum.IsDefined(typeof(BuiltInCategory), categoryId.Value);
+            return Enum.IsDefined(typeof(BuiltInCategory), (BuiltInCategory)categoryId.Value);
         }
 
         public static bool IsLineStyleCategory(long? categoryId)
@@ -3919,7 +3918,7 @@ namespace Soap.Utils
                 {
                     return false;
                 }
-                return Enum.IsDefined(typeof(BuiltInCategory), categoryId.Value);
+                return Enum.IsDefined(typeof(BuiltInCategory), (BuiltInCategory)categoryId.Value);
             }
 
             public static string GetShortGuid(string guid)
