@@ -1,8 +1,10 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Autodesk.Revit.DB;
 using MelreNix.Model;
 using Newtonsoft.Json.Linq;
+using Soap.CloudProperties;
 using Soap.CloudProperties.Models;
 using Soap.Models;
 using Soap.Mapping;
@@ -46,6 +48,17 @@ namespace Soap.Tests
             var found = await MelreNixAppHelper.Instance.GetCloudPropertiesForSystemFamilyKindAsync((int)PropertyType.SystemFamily, (int)GuardianPropertyKinds.SystemFamilyType_Arrowhead, "-");
 
             Assert.Equal("Arrow 30", new CloudDocument(found.ToList(), null).GetAllSystemFamilyTypes().Single().PropertyBasicInfo.PropertyName);
+        }
+
+        [Fact]
+        public void ABuiltInLineStyleFromTheCloudTakesTheDocumentsLabel()
+        {
+            // As the list does for the line styles it fetched, before it shows them.
+            var lineStyle = new CloudProperty { PropertyBasicInfo = new PropertyBasicInfo { PropertyName = "<Lines>" }, LineStyleDetails = new LineStylePropertyDetails { BuiltInCategoryId = (long)BuiltInCategory.OST_Lines } };
+
+            LineStylesAdapter.UpdateBuiltInLineStyleNames(new Document(null, "project"), new[] { lineStyle });
+
+            Assert.Equal(LabelUtils.GetLabelFor(BuiltInCategory.OST_Lines), lineStyle.PropertyBasicInfo.PropertyName);
         }
     }
 }
