@@ -1102,7 +1102,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
                     continue;
                 }
-                if (skipOnSecondDuplicate && withDuplicates.Count > 1)
+                if (skipOnSecondDuplicate && withDuplicates.Count(x => x.Value.Count > 0) > 1)
                     break;
 
             }

@@ -556,7 +556,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
                         // In skip-on-second mode, the scan also stops as soon as more than one
                         // entity has duplicates.
-                        if (duplicateCheckSkipOnSecondDuplicate && returningDictionary.Count > 1)
+                        if (duplicateCheckSkipOnSecondDuplicate && returningDictionary.Count(x => x.Value.Count > 0) > 1)
                         {
                             break;
                         }

@@ -152,7 +152,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 // withDuplicates is shared across calls, so this counts keys from earlier
                 // primaries too. A reassess can stop once two primaries have duplicates, not two
                 // duplicates of this one.
-                if (quitOnSecondDuplicate && withDuplicates.Count > 1)
+                if (quitOnSecondDuplicate && withDuplicates.Count(x => x.Value.Count > 0) > 1)
                 {
                     //second duplicate found, works for reassess only
                     break;

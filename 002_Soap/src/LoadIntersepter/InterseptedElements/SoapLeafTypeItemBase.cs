@@ -227,7 +227,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                         break;
                 }
 
-                if (skipOnSecondDuplicate && returningDictionary.Count > 1)
+                if (skipOnSecondDuplicate && returningDictionary.Count(x => x.Value.Count > 0) > 1)
                     break;
             }
 

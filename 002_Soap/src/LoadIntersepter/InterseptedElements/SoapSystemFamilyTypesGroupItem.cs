@@ -653,7 +653,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
                 // In skip mode, scanning stops once more than one duplicate entry has been
                 // collected.
-                if ((skipScanningOnNextDuplicate) && (allMatchingDuplicates.Count > 1))
+                if ((skipScanningOnNextDuplicate) && (allMatchingDuplicates.Count(x => x.Value.Count > 0) > 1))
                     break;
             }
 

@@ -390,7 +390,7 @@ namespace Soap.LoadIntersepter.InterseptedElements
                             if (skipOnSecondDuplicate) break;
                         }
                         // Two entries are enough in skip mode: one original and one duplicate.
-                        if (skipOnSecondDuplicate && result.Count > 1) break;//"Review Mappings" or "Map Objects" --> two duplicates will suffice (one is original and other is duplicate)
+                        if (skipOnSecondDuplicate && result.Count(x => x.Value.Count > 0) > 1) break;//"Review Mappings" or "Map Objects" --> two duplicates will suffice (one is original and other is duplicate)
                     }
                 }                
             }
