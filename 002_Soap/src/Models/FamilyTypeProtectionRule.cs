@@ -29,7 +29,7 @@ namespace Soap.Models
         }
 
         [JsonIgnore]
-        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode!;
+        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode.GetValueOrDefault();
 
         [JsonIgnore]
         public string ProtectionModeCaptionLocale => ProtectionModeEnum switch {

@@ -33,11 +33,11 @@ namespace Soap.Models
         }
 
         /// <summary>
-        /// Throws when ProtectionMode is null. Callers such as the caption properties and
-        /// GetPostableCommandSettings need a mode to be set.
+        /// A null ProtectionMode maps to the enum's default value, for the caption properties and
+        /// GetPostableCommandSettings alike.
         /// </summary>
         [JsonIgnore]
-        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode!;
+        public InterventionModeType ProtectionModeEnum => (InterventionModeType)ProtectionMode.GetValueOrDefault();
 
         [JsonIgnore]
         public string ProtectionModeCaptionLocale => ProtectionModeEnum switch {
@@ -52,7 +52,7 @@ namespace Soap.Models
 
         /// <summary>
         /// The snooze caption is left out when there is no override or the mode is Monitor. A null
-        /// mode skips the Monitor test and reaches ProtectionModeEnum, which throws.
+        /// mode skips the Monitor test.
         /// </summary>
         [JsonIgnore]
         public string ModeCaptionWithSnoozeLocale => 
@@ -122,7 +122,7 @@ namespace Soap.Models
 
         /// <summary>
         /// Null Message, MessageRtf, ReqComment and SendEmail become empty or false. A null
-        /// ProtectionMode throws here through ProtectionModeEnum.
+        /// ProtectionMode gives the default ModeType and a null Mode.
         /// </summary>
         public PostableCommandSettings GetPostableCommandSettings(string commandCode)
         {
