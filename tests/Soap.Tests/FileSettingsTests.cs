@@ -11,7 +11,8 @@ using CommandBindingIntervention = Soap.Revit.Applications.GuardianCommandInterv
 namespace Soap.Tests
 {
     // The File settings jobs below their windows: a family's mirror protection as the protection dialog
-    // saves it and the mirror intervention reads it, and the mirror command binding the intervention tests.
+    // saves it and the mirror intervention reads it, the mirror command binding the intervention tests, and a
+    // mirror rule's command settings.
     public class FileSettingsTests
     {
         [Fact]
@@ -46,6 +47,16 @@ namespace Soap.Tests
             Assert.Equal("ID_MIRROR_PICK_AXIS", commandId.Name);
             Assert.Equal(RevitCommandId.LookupPostableCommandId(PostableCommand.MirrorPickAxis).Id, commandId.Id);
             Assert.True(commandId.HasBinding);
+        }
+
+        [Fact]
+        public void ARuleWhoseModeIsNotChosenGivesCommandSettingsWithoutAMode()
+        {
+            // The mirror intervention (CheckForMatchedRules, which names WPF types) skips a matched rule
+            // whose settings carry no Mode.
+            var settings = MirrorProtectionRule.Create().GetPostableCommandSettings(PostableCommand.MirrorPickAxis.ToString());
+
+            Assert.Null(settings.Mode);
         }
     }
 }

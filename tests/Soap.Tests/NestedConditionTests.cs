@@ -45,5 +45,17 @@ namespace Soap.Tests
             Assert.True(Evaluate(LogicalOperatorType.OR, "Door - Single"));
             Assert.False(Evaluate(LogicalOperatorType.OR, "Window"));
         }
+
+        [Fact]
+        public void IsNotOnAHubListFailsForAModelOnAListedHub()
+        {
+            var document = new Document { IsModelInCloud = true, HubId = "b.hub-1" };
+            var context = ConditionEvaluationContext.PrepareFor_DeleteProtectionEvaluation(new Element(document), document);
+            var condition = new MultipleACCHubIdCondition { MasterConditionType = (int)MasterConditionType.ACCHubId, Operator = ComparisonOperatorType.Common_IsNot, Value = "hub-1, hub-2" };
+
+            Assert.False(condition.Evaluate(context, FeatureSet));
+            condition.Value = "hub-2, hub-3";
+            Assert.True(condition.Evaluate(context, FeatureSet));
+        }
     }
 }

@@ -3,14 +3,15 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.Rest;
+using Soap.Mapping;
 using Soap.Models;
 using Xunit;
 
 namespace Soap.Tests
 {
     // The back-end client over a loopback: an operation's request and answer, its routes, and the back end refusing
-    // a call (the client throws HttpOperationException with the status and body).
-    public class SoapProdApiAppTests
+    // a call (the client throws HttpOperationException with the status and body), and the helper's validation token.
+    public class SoapProdApiAppTests : LoopbackTests
     {
         [Fact]
         public async Task GetRTFMessageFromGUIDAsync_posts_the_guid_and_reads_the_message()
@@ -51,6 +52,19 @@ namespace Soap.Tests
 
             Assert.Equal(HttpStatusCode.InternalServerError, error.Response.StatusCode);
             Assert.Equal("server failed", error.Response.Content);
+        }
+
+        [Fact]
+        public async Task AValidationTokenThatDidNotComeIsAskedForAgainAtTheNextCall()
+        {
+            var backEnd = Connect();
+            await MelreNixAppHelper.Instance.RefreshCompanyInfoAsync();
+            backEnd.Answers["GetDESToken"] = _ => "{\"Token\":\"token-1\"}";
+
+            await MelreNixAppHelper.Instance.RefreshCompanyInfoAsync();
+
+            var call = backEnd.Requests.Last(x => x.Request.RequestUri.AbsolutePath.Contains("/RefreshCompanyInfo/")).Request;
+            Assert.Equal("token-1", call.Headers.GetValues("X-GUARDIAN-VALIDATION-TOKEN-V23").Single());
         }
 
         [Fact]
