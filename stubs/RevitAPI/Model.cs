@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum DisplayUnit { IMPERIAL, METRIC }
+    public enum DisplayUnit { METRIC = 0, IMPERIAL = 1 }
     public enum GraphicsStyleType { Projection, Cut }
     public enum ViewDetailLevel { Undefined, Medium, Fine }
     public enum WallSweepType { RegularSweep, Reveal }
