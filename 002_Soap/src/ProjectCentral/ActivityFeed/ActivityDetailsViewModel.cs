@@ -48,7 +48,8 @@ namespace Soap.ProjectCentral.ActivityFeed
             this.document = document;
             this.uIApplication = uIApplication;
             this.instanceId = instanceId;
-            ReferredDocumentType = (int)activityFeed.ReferredDocumentType;
+            if (activityFeed.ReferredDocumentType.HasValue)
+                ReferredDocumentType = (int)activityFeed.ReferredDocumentType;
             // Element and view commands are disabled when no Revit document was supplied, since
             // both look elements up in it.
             OpenElementCommand = new MVVM.ActionRelayParameterCommand(OpenElement, (obj) => document != null);
@@ -433,8 +434,12 @@ namespace Soap.ProjectCentral.ActivityFeed
                         // explicit Height.
                         soapWindow.SizeToContent = SizeToContent.Manual;
                         soapWindow.Height = maxHeight;
+                        soapWindow.MinHeight = maxHeight;
                     }
-                    soapWindow.MinHeight = soapWindow.ActualHeight;
+                    else
+                    {
+                        soapWindow.MinHeight = soapWindow.ActualHeight;
+                    }
                     isInitialHeightAssigned = true;
                 }
             }
