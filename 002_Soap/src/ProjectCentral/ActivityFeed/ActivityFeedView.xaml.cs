@@ -87,21 +87,21 @@ namespace Soap.ProjectCentral.ActivityFeed
                 double itemsInViewport;
                 double firstItemIndex;
 
-                // In Pixel mode the viewport and offset values are used directly as item counts;
-                // otherwise pixels are converted with the measured row height.
+                // In Item mode the viewport and offset values are used directly as item counts;
+                // in Pixel mode pixels are converted with the measured row height.
                 if ((ScrollUnit)activityFeedListBox.GetValue(VirtualizingPanel.ScrollUnitProperty) == ScrollUnit.Pixel)
                 {
-                    itemsInViewport = viewportHeightItems = e.ViewportHeight;
-                    firstItemIndex = scrollOffsetItems = (int)e.VerticalOffset;
-                    if ((viewportHeightItems > 3 && scrollOffsetItems < 3) || (viewportHeightItems <= 3 && scrollOffsetItems <= 1))
-                    {
-                        ViewModel.AlertOkCommand.Execute(null);
-                    }
+                    itemsInViewport = viewportHeightItems = e.ViewportHeight / itemHeight;
+                    firstItemIndex = scrollOffsetItems = (int)(e.VerticalOffset / itemHeight);
                 }
                 else
                 {
-                    itemsInViewport = e.ViewportHeight / itemHeight;
-                    firstItemIndex = (int)e.VerticalOffset / itemHeight;
+                    itemsInViewport = viewportHeightItems = e.ViewportHeight;
+                    firstItemIndex = scrollOffsetItems = (int)e.VerticalOffset;
+                }
+                if ((viewportHeightItems > 3 && scrollOffsetItems < 3) || (viewportHeightItems <= 3 && scrollOffsetItems <= 1))
+                {
+                    ViewModel.AlertOkCommand.Execute(null);
                 }
 
                 var asyncDataProvider = ViewModel?.AsyncDataProvider;
