@@ -75,12 +75,12 @@ namespace Soap.ProjectCentral.BroadcastMessage
 				}
 				if (ViewModel?.AsyncDataProviderMessage != null && ViewModel.AsyncDataProviderMessage.HasMoreData)
 				{
-					if (viewPortHeightItems > 0)
+					if (viewPortItems > 0)
 					{
 						// Index just past the last visible item, e.g. offset 10 plus viewport 8
 						// gives 18; with 25 items and a threshold of 5, 18 is not past 20, so no
 						// fetch is flagged.
-						var mouseOverScrollIndex = (int)scrollOffsetItems + (int)(viewPortHeightItems);
+						var mouseOverScrollIndex = (int)offsetIndex + (int)(viewPortItems);
 						var index = (e.Source as ListBox).Items.Count - ViewModel.AsyncDataProviderMessage.Options.FetchThreashold;
 						bool mouseScrollOngoing = mouseOverScrollIndex > index;
 						ViewModel.AsyncDataProviderMessage.LastUsedIndex(mouseOverScrollIndex, mouseScrollOngoing);
