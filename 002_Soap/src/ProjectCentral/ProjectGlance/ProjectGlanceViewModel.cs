@@ -34,16 +34,22 @@ namespace Soap.ProjectCentral.ProjectGlance
     public partial class ProjectGlanceViewModel
     {
         /// <summary>
-        /// Loads only once; later scans go through RefreshCommand. IsLoading stays true if the view
-        /// was already loaded, because it is reset only inside the branch.
+        /// Loads only once; later scans go through RefreshCommand. IsLoading is always reset when
+        /// the call ends.
         /// </summary>
         protected override async Task InternalLoadDataAsync()
         {
             IsLoading = true;
-            if (!IsLoaded)
+            try
             {
-                await RefreshProjectAtGlance();
-                IsLoaded = true;
+                if (!IsLoaded)
+                {
+                    await RefreshProjectAtGlance();
+                    IsLoaded = true;
+                }
+            }
+            finally
+            {
                 IsLoading = false;
             }
         }
