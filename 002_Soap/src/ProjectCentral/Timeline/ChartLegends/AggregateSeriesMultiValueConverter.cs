@@ -60,13 +60,13 @@ namespace Soap.ProjectCentral.Timeline.ChartLegends
                         if (!string.IsNullOrWhiteSpace(stringFormat))
                         {
                             // Read as a duration in seconds. 3725 gives "01:02:05"; 125 gives
-                            // "02:05", because the hour part is dropped when it is zero. Days
-                            // beyond 24 hours are not shown.
+                            // "02:05", because the hour part is dropped when it is zero. Totals
+                            // of 24 hours or more show all hours: 90000 gives "25:00:00".
                             if (string.Equals(stringFormat, "hh\\:mm\\:ss"))
                             {
                                 TimeSpan timeSpan = TimeSpan.FromSeconds(aggregatedValue);
-                                if (timeSpan.Hours > 0)
-                                    output = timeSpan.ToString("hh\\:mm\\:ss");
+                                if (timeSpan.TotalHours >= 1)
+                                    output = ((long)timeSpan.TotalHours).ToString("00") + ":" + timeSpan.ToString("mm\\:ss");
                                 else
                                     output = timeSpan.ToString("mm\\:ss");
                             }
