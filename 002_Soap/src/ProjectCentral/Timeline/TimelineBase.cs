@@ -324,8 +324,8 @@ namespace Soap.ProjectCentral.Timeline
                 RefreshProperty(nameof(SelectedDateRangeOption));
                 
                 // The refresh is fire-and-forget, so its exceptions are not observed here. If a
-                // fetch is already running, FetchDataAsync returns at once, and the new range is
-                // not loaded until the next refresh.
+                // fetch is already running, FetchDataAsync returns at once, and the running fetch
+                // loads the new range when it completes.
                 _ = RefreshDataAsync();
             }
         }
@@ -451,6 +451,7 @@ namespace Soap.ProjectCentral.Timeline
 
             RegisterNewDataHandler();
 
+            var requestedRange = DateRange;
             try
             {
                 IsFetchingActive = true;
@@ -459,7 +460,7 @@ namespace Soap.ProjectCentral.Timeline
                 var sourceDataList = await fetchTask.ConfigureAwait(false);
                 // An empty or null result keeps the previous RawData and series, so the chart does
                 // not clear when a range has no records.
-                if (sourceDataList != null && sourceDataList.Any())
+                if (requestedRange == DateRange && sourceDataList != null && sourceDataList.Any())
                 {
                     RawData = sourceDataList;
                     SourceDataChanged(sourceDataList, overwrite: true);
@@ -468,6 +469,11 @@ namespace Soap.ProjectCentral.Timeline
             finally
             {
                 IsFetchingActive = false;
+            }
+
+            if (requestedRange != DateRange)
+            {
+                await FetchDataAsync().ConfigureAwait(false);
             }
         }
         
