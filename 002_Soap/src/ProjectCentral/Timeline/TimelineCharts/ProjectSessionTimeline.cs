@@ -433,7 +433,7 @@ namespace Soap.ProjectCentral.Timeline.TimelineCharts
                                 }
                                 break;
                             case DateRangeType.SevenDays:
-                                MinTickValue = currentMaxDateTime.AddDays(1).Ticks / MINNUTE_TICKS;
+                                MinTickValue = currentMaxDateTime.Date.AddDays(1).Ticks / MINNUTE_TICKS;
                                 MaxTickValue = currentMaxDateTime.Date.AddDays(7).AddDays(1).AddTicks(-1).Ticks / MINNUTE_TICKS;
 
                                 if (new DateTime((long)MaxTickValue * MINNUTE_TICKS) > DateTime.Now)
@@ -641,6 +641,7 @@ namespace Soap.ProjectCentral.Timeline.TimelineCharts
             {
                 cancellationTokenSource = new CancellationTokenSource();
                 var wasCancelled = false;
+                var previousLoadedDataRange = loadedDataRange;
                 // The fetch is skipped when the requested window lies wholly inside
                 // loadedDataRange. Otherwise loadedDataRange grows to the union of both, but the
                 // request still asks for the whole new startDate–endDate window, not just the
@@ -702,11 +703,13 @@ namespace Soap.ProjectCentral.Timeline.TimelineCharts
                 catch (OperationCanceledException)
                 {
                     wasCancelled = true;
+                    loadedDataRange = previousLoadedDataRange;
                     //Do nothing!
                 }
                 catch (Exception ex)
                 {
                     wasCancelled = true;
+                    loadedDataRange = previousLoadedDataRange;
                 }
                 finally
                 {
