@@ -342,7 +342,7 @@ namespace Soap.ProjectCleanup
                 IdDictionaryEntryList = new List<IdDictionaryDTO>()
             };
             requestIdDictionaryData.IdDictionaryEntryList = RevitSessionLocal.Instance.GetIDDictionary(Document)?.ToList()
-            .Where(x => !idPairs.Any(y => string.Equals(y.Key.RUid, x.Key.RUid)))
+            .Where(x => idPairs == null || !idPairs.Any(y => string.Equals(y.Key.RUid, x.Key.RUid)))
             .Select(x=>new IdDictionaryDTO(x.Key,1)).ToList();
 
             if (requestIdDictionaryData?.IdDictionaryEntryList?.Count > 0)
@@ -1782,7 +1782,7 @@ namespace Soap.ProjectCleanup
                     {
                         serializer.Serialize(xmlWriter, export);
                         //Write out the string writer into the file name.
-                        File.WriteAllText(fileName, textWriter.ToString());
+                        File.WriteAllText(fileName, textWriter.ToString(), System.Text.Encoding.Unicode);
                     }
                 }
             }
