@@ -175,9 +175,9 @@ namespace Soap.ProjectConfigs
             var result = true;
             if (obj is SelectableItem<ProjectConfig> modelItem)
             {
-                // Blank search shows everything. A search dereferences Item, so a null "none"
-                // entry is not guarded here.
-                if (!string.IsNullOrWhiteSpace(SearchText) && !StringUtils.StringContainsIgnoreCase(modelItem.Item.Name, SearchText))
+                // Blank search shows everything. A search hides a null "none" entry, which has
+                // no name to match.
+                if (!string.IsNullOrWhiteSpace(SearchText) && (modelItem.Item == null || !StringUtils.StringContainsIgnoreCase(modelItem.Item.Name, SearchText)))
                 {
                     result = false;
                 }
