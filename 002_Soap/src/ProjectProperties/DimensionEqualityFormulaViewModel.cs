@@ -324,8 +324,9 @@ namespace Soap.ProjectProperties
 
         private void MoveParameterUp()
         {
-            // Only the selected entry's Order changes; no neighbour is renumbered, so two entries
-            // can end up with the same Order.
+            // The entry holding the previous Order, if any, takes the selected entry's Order.
+            var previous = LabelParameters.FirstOrDefault(x => x != SelectedLabelParameter && x.Order == SelectedLabelParameter.Order - 1);
+            if (previous != null) previous.Order = SelectedLabelParameter.Order;
             SelectedLabelParameter.Order = SelectedLabelParameter.Order - 1;
             View.RefreshCollectionoView();
         }
