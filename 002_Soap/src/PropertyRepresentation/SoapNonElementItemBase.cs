@@ -352,6 +352,7 @@ public abstract class SoapNonElementItemBase : Soap.MVVM.NotifyPropertyBase, ITr
 			if (object.Equals(_dependencies, value))
 				return;
 			_dependencies = value;
+			_childrenCollectionView = null;
 			// Lock state, the children view and HasDependencies are all read from this collection,
 			// so every one of them is raised when it is replaced.
 			RefreshProperty(nameof (CanBeDisallowed));
@@ -367,8 +368,8 @@ public abstract class SoapNonElementItemBase : Soap.MVVM.NotifyPropertyBase, ITr
 	{
 		get
 		{
-			// The view is built on first read and cached after that. Replacing Dependencies does
-			// not rebuild it, so the view keeps following the collection it was first built over.
+			// The view is built on first read and cached after that. Replacing Dependencies clears
+			// the cache, so the next read builds the view over the new collection.
 			if (_childrenCollectionView == null)
 				UpdateChildrenCollectionView();
 			return _childrenCollectionView;
