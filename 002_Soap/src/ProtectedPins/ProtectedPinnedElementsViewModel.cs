@@ -308,9 +308,13 @@ public class ProtectedPinnedElementsViewModel : ViewModelBase
 
             if (view.ShowDialog() == true)
             {
-                // The dialog is opened for the clicked row, but the result goes to every selected
-                // element; if nothing is selected no row is changed.
-                foreach (var protectedPinInfo in SelectedPinnedElements.WhereNN())
+                // The dialog is opened for the clicked row; the result goes to every selected
+                // element when that row is among them, otherwise only to the clicked row.
+                var selectedPins = SelectedPinnedElements.WhereNN().ToList();
+                var targetPins = selectedPins.Any(x => x.ElementGuid == items.ElementGuid)
+                    ? selectedPins
+                    : new List<ProtectedPinInfo> { items };
+                foreach (var protectedPinInfo in targetPins)
                 {
                     if (protectedPinInfo is not null)
                     {
