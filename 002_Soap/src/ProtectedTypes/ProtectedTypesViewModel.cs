@@ -292,9 +292,8 @@ namespace Soap.ProtectedTypes
             {
                 var externalFamilies = GPM.DEM.ExternalFamilies_All;
                 
-                // Returns null when no external families are loaded. Callers that enumerate this
-                // without a null check expect families to exist.
-                if(externalFamilies == null) { return null; }
+                // When no external families are loaded, only the system families are returned.
+                if(externalFamilies == null) { return GPM.DEM.SystemFamilies_All ?? Enumerable.Empty<IPropertyItem>(); }
                 return externalFamilies.Union(GPM.DEM.SystemFamilies_All);
             }
         }
@@ -534,6 +533,7 @@ namespace Soap.ProtectedTypes
                 var view = new PostableCommandMessageView(AssociatedWindow?.GetWindow()) { DataContext = vm };
                 vm.AssociatedWindow = view;
                 var response = view.ShowDialog();
+                if (protectedTypeSetting == null) { return; }
                     if (response.GetValueOrDefault(false))
                     {
                         // The confirmed message, its RTF and its reference are stamped with the
@@ -613,7 +613,7 @@ namespace Soap.ProtectedTypes
                 {
                     if (item != null)
                     {
-                        var protectedTypeSetting = item.ProtectedTypeExtensibleData.TypeProtectionSetting;
+                        var protectedTypeSetting = item.ProtectedTypeExtensibleData?.TypeProtectionSetting;
                         if (protectedTypeSetting != null && protectedTypeSetting.GetHashCode() != protectionExtensibleSetting.GetHashCode())
                         {
                             // Events are suppressed during the bulk copy, so
@@ -625,6 +625,7 @@ namespace Soap.ProtectedTypes
                             protectedTypeSetting.IsRequireComment = protectionExtensibleSetting.IsRequireComment;
                             protectedTypeSetting.Username = protectionExtensibleSetting.Username;
                             protectedTypeSetting.LastModifiedDateUTC = protectionExtensibleSetting.LastModifiedDateUTC;
+                            protectedTypeSetting.IsDirty = true;
                             protectedTypeSetting.SupressPropertyChangedEvent = false;
                             protectedTypeSetting.RefreshProperty("ModeCaptionLocale");
                         }
@@ -650,7 +651,7 @@ namespace Soap.ProtectedTypes
                 {
                     if (item != null)
                     {
-                        var protectedTypeSetting = item.ProtectedTypeExtensibleData.TypeProtectionSetting;
+                        var protectedTypeSetting = item.ProtectedTypeExtensibleData?.TypeProtectionSetting;
                         if (protectedTypeSetting != null && protectedTypeSetting.GetHashCode() != protectionExtensibleSetting.GetHashCode())
                         {
                             protectedTypeSetting.SupressPropertyChangedEvent = true;
@@ -659,6 +660,7 @@ namespace Soap.ProtectedTypes
                             protectedTypeSetting.Reference = protectionExtensibleSetting.Reference;
                             protectedTypeSetting.Username = protectionExtensibleSetting.Username;
                             protectedTypeSetting.LastModifiedDateUTC = protectionExtensibleSetting.LastModifiedDateUTC;
+                            protectedTypeSetting.IsDirty = true;
                             protectedTypeSetting.SupressPropertyChangedEvent = false;
                         }
                     }
@@ -769,7 +771,7 @@ namespace Soap.ProtectedTypes
                         {
                             if (item != null)
                             {
-                                var protectedTypeSetting = item.ProtectedTypeExtensibleData.TypeProtectionSetting;
+                                var protectedTypeSetting = item.ProtectedTypeExtensibleData?.TypeProtectionSetting;
                                 // Hash codes identify the edited setting, so it is skipped and not
                                 // written onto itself.
                                 if (protectedTypeSetting != null && protectedTypeSetting.GetHashCode() != setting.GetHashCode())
@@ -798,6 +800,7 @@ namespace Soap.ProtectedTypes
                                     }
                                     protectedTypeSetting.Username = SoapApplication.LicenseInfo?.UserName;
                                     protectedTypeSetting.LastModifiedDateUTC = DateTime.UtcNow;
+                                    protectedTypeSetting.IsDirty = true;
                                     protectedTypeSetting.SupressPropertyChangedEvent = false;
                                 }
                             }
