@@ -30,14 +30,14 @@ namespace Soap.ProtectedViewFilters
         public static void SetProtectedViewFilterInfoObject_ViewFilterProtection_withTransaction(Element selectedElement,
             ProtectedViewFilterExtensibleData extensibleData)
         {
-            // Any failure here, including a missing transaction, is swallowed, so callers get no
-            // sign that nothing was written.
+            // Any failure here, including a missing transaction, is passed on to the caller.
             try
             {
                 SetProtectedViewFilterInfoObject(selectedElement, extensibleData, true);
             }
             catch
             {
+                throw;
             }
         }
 
