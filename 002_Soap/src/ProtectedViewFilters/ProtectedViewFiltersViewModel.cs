@@ -440,12 +440,16 @@ namespace Soap.ProtectedViewFilters
 
                 var result = postableCommandMessageView.ShowDialog();
 
+                if (settings == null)
+                {
+                    return;
+                }
+
                 // Edits are kept only when the dialog is confirmed. A cancelled dialog can still
                 // fill in an empty RTF message with the text it downloaded.
                 if (result.GetValueOrDefault(false))
                 {
-                    // This code takes settings to be non-null once the dialog closes. Data without
-                    // a setting would throw here.
+                    // Settings is non-null here. Data without a setting returned above.
                     settings.AdminComment = postableCommandMessageViewModel.MessageText;
                     settings.AdminCommentRtf = postableCommandMessageViewModel.MessageTextRtf;
                     settings.Reference = postableCommandMessageViewModel.RTFReference;
@@ -526,7 +530,7 @@ namespace Soap.ProtectedViewFilters
                 {
                     if (selectedElement != null)
                     {
-                        var setting = selectedElement.ProtectedViewFilterExtensibleData.ViewFilterProtectionSetting;
+                        var setting = selectedElement.ProtectedViewFilterExtensibleData?.ViewFilterProtectionSetting;
                         if (setting != null && setting.GetHashCode() != protectionExtensibleSetting.GetHashCode())
                         {
                             // Event suppression keeps these bulk copies from setting off
@@ -559,7 +563,7 @@ namespace Soap.ProtectedViewFilters
                 {
                     if (selectedElement != null)
                     {
-                        var setting = selectedElement.ProtectedViewFilterExtensibleData.ViewFilterProtectionSetting;
+                        var setting = selectedElement.ProtectedViewFilterExtensibleData?.ViewFilterProtectionSetting;
                         // The setting that was just edited is skipped, matched by its hash code.
                         if (setting != null && setting.GetHashCode() != protectionExtensibleSetting.GetHashCode())
                         {
@@ -684,7 +688,7 @@ namespace Soap.ProtectedViewFilters
                         {
                             if (selectedElement != null)
                             {
-                                var setting = selectedElement.ProtectedViewFilterExtensibleData.ViewFilterProtectionSetting;
+                                var setting = selectedElement.ProtectedViewFilterExtensibleData?.ViewFilterProtectionSetting;
                                 // Hash codes decide identity here, so the edited setting itself is
                                 // skipped. It already holds the new values.
                                 if (setting != null && setting.GetHashCode() != elementProtectionExtensibleSetting.GetHashCode())
