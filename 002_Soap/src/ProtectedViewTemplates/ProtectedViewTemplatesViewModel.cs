@@ -483,6 +483,7 @@ namespace Soap.ProtectedViewTemplates
 
                 messageVM.AssociatedWindow = messageWindow;
                 bool? dialogResult = messageWindow.ShowDialog();
+                if (template == null) return;
                 if (dialogResult == true)
                 {
                     // A confirmed dialog writes the new message to the clicked setting and copies
@@ -576,6 +577,7 @@ namespace Soap.ProtectedViewTemplates
                             setting.SupressPropertyChangedEvent = true;
                             setting.InterventionType = protectionExtensibleSetting.InterventionType;
                             setting.IsRequireComment = protectionExtensibleSetting.IsRequireComment;
+                            setting.IsDirty = true;
                             setting.Username = protectionExtensibleSetting.Username;
                             setting.LastModifiedDateUTC = protectionExtensibleSetting.LastModifiedDateUTC;
                             setting.SupressPropertyChangedEvent = false;
@@ -611,6 +613,7 @@ namespace Soap.ProtectedViewTemplates
                             setting.AdminComment = protectionExtensibleSetting.AdminComment;
                             setting.AdminCommentRtf = protectionExtensibleSetting.AdminCommentRtf;
                             setting.Reference = protectionExtensibleSetting.Reference;
+                            setting.IsDirty = true;
                             setting.Username = protectionExtensibleSetting.Username;
                             setting.LastModifiedDateUTC = protectionExtensibleSetting.LastModifiedDateUTC;
                             setting.SupressPropertyChangedEvent = false;
@@ -755,6 +758,7 @@ namespace Soap.ProtectedViewTemplates
                                     }
                                     entitySetting.Username = SoapApplication.LicenseInfo?.UserName;
                                     entitySetting.LastModifiedDateUTC = DateTime.UtcNow;
+                                    entitySetting.IsDirty = true;
                                     entitySetting.SupressPropertyChangedEvent = false;
                                 }
                             }
