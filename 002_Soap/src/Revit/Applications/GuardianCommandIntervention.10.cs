@@ -160,9 +160,9 @@ namespace Soap.Revit.Applications
 							
 							var applicableDependents = GetApplicableDependentElementIds(document, activeView, idsOfFilteredElements, dependents, isHostWithDoors, hostedByElementIsSelected, hostedByElementIsImport, hostedByElementIsImportOrLink, cadLinkTypeSelected, out List<Autodesk.Revit.DB.ElementId> dependentIdsAutomaticallyAdded);
 							
-							// Categories are matched by the category parameter's string value,
-							// compared case-insensitively against HostingExclusionCategories.
-							var elementsFromSelectiveCategoryIds = toDeleteFilteredElements?.Where(el => HostingExclusionCategories.Contains(el.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.ELEM_CATEGORY_PARAM)?.AsString(), StringComparer.OrdinalIgnoreCase)).ToList();
+							// Categories are matched by the category parameter's value string (the
+							// category name), compared case-insensitively against HostingExclusionCategories.
+							var elementsFromSelectiveCategoryIds = toDeleteFilteredElements?.Where(el => HostingExclusionCategories.Contains(el.get_Parameter(Autodesk.Revit.DB.BuiltInParameter.ELEM_CATEGORY_PARAM)?.AsValueString(), StringComparer.OrdinalIgnoreCase)).ToList();
 							if (elementsFromSelectiveCategoryIds?.Any() == true)
 							{
 								ExcludeGroupItemsForSelectedGroup(document, applicableDependents, elementsFromSelectiveCategoryIds);
@@ -194,10 +194,10 @@ namespace Soap.Revit.Applications
 							}
 							var roomElements = toDeleteFilteredElements?.Where(el => el is Autodesk.Revit.DB.Architecture.Room).ToList();
 
-							// FirstOrDefault may give null when no correlated event exists; its
-							// properties are read right away and written later.
-							var correlatedEventData = CommandMonitor.Instance.CorelatedEventsData.FirstOrDefault();
-							CommandMonitor.Instance.WatchFor(document, correlatedEventData.PostableCommandSettingsForLogEvents);
+							// Null when the monitor holds no correlated event (its list may be null
+							// too); the watch and the deleted-element record are then skipped.
+							var correlatedEventData = CommandMonitor.Instance.CorelatedEventsData?.FirstOrDefault();
+							if (correlatedEventData != null) { CommandMonitor.Instance.WatchFor(document, correlatedEventData.PostableCommandSettingsForLogEvents); }
 
 							if (applicableDependents?.Any() == true)
 							{
@@ -270,7 +270,7 @@ namespace Soap.Revit.Applications
 								if (confirmResults.Proceed == true)
 								{
 									CommandMonitor.Instance.CaptureDeletedElements(document, additionalElementIdsForDeletion);
-									correlatedEventData.DeletedElements = CommandMonitor.Instance.GetDeletedElementInfoList();
+									if (correlatedEventData != null) { correlatedEventData.DeletedElements = CommandMonitor.Instance.GetDeletedElementInfoList(); }
 
 									var roomAndTagIds = GetRoomAndItsDependentTagElementIds(document, roomElements);
 									if (roomAndTagIds?.Any() == true)
@@ -286,7 +286,7 @@ namespace Soap.Revit.Applications
 								else
 								{
 									CommandMonitor.Instance.CaptureDeletedElements(document, additionalElementIdsForDeletion);
-									correlatedEventData.DeletedElements = CommandMonitor.Instance.GetDeletedElementInfoList();
+									if (correlatedEventData != null) { correlatedEventData.DeletedElements = CommandMonitor.Instance.GetDeletedElementInfoList(); }
 								}
 							}
 							else
