@@ -76,9 +76,8 @@ namespace Soap.Revit.Applications
                     if (active != null && active.Count > 0)
                     {
                         // Commands the user chose not to be shown again are left out. If that list
-                        // is null, the comparison yields null, which is not false, so every
-                        // command is filtered out and none is registered.
-                        var activeSettings = active.Where(x => _dontShowAfterCommands?.Contains(x.CommandCode) == false)
+                        // is null, no command is left out.
+                        var activeSettings = active.Where(x => _dontShowAfterCommands?.Contains(x.CommandCode) != true)
                             .ToList();
 
                         // This reduces to: intervene for non-admins, and for admins only when
@@ -174,15 +173,16 @@ namespace Soap.Revit.Applications
                                         CommandBinding_MasterPostableCommands[postableCommand.CommandCode].Register();
                                     }
 
-                                    // Every entry in the loop that is not the CAD export command
-                                    // clears the CAD format bindings.
+                                    // When the CAD export command is not among the active
+                                    // settings, the CAD format bindings are cleared.
                                     if (string.Equals(postableCommand.CommandCode,
                                             ((PostableCommand)3342).ToString()))
                                     {
                                         //Only register these when ExportCAD is registerd.
                                         RegiterRemainingExportCADFormatCommands(postableCommand);
                                     }
-                                    else
+                                    else if (!activeSettings.Any(x => x.PostableCommandEnumValue != 0 &&
+                                                 string.Equals(x.CommandCode, ((PostableCommand)3342).ToString())))
                                     {
                                         // DXF, DGN, ACIS and STL are registerd along with ExportCAD
                                         // so when not registering Export CAD, reset the CAD format bindings.
