@@ -156,8 +156,8 @@ namespace Soap.Revit.Applications
 
         public void ResetSyncCommandsBinding(Autodesk.Revit.DB.Document document)
         {
-            // All three conditions must hold, otherwise both sync bindings are dropped without
-            // being unregistered here.
+            // All three conditions must hold, otherwise both sync bindings are unregistered and
+            // dropped.
             if (GuardianPausedFeatureFlags.IsSyncWithCentralTrafficControlActive && document != null && SoapApplication.LicenseInfo_IsAuthorized)
             {
                 string projectIdString = MappingHelper.GetSoapDocumentCookie(document);
@@ -204,6 +204,8 @@ namespace Soap.Revit.Applications
                 }
             }
             else{
+                CommandBinding_SyncProject?.Unregister();
+                CommandBinding_SyncProject_Shortcut?.Unregister();
                 CommandBinding_SyncProject = null;
                 CommandBinding_SyncProject_Shortcut = null;
             }
