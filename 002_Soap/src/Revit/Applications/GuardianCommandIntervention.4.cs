@@ -94,7 +94,7 @@ namespace Soap.Revit.Applications
                     // Covers a directly selected in-place instance. GetTypeId returns an invalid
                     // id for elements without a type; GetElement then gives null, and the
                     // null-conditional chain treats that as not in-place.
-                    if (selectedElements.Any(x => (document.GetElement(x.GetTypeId()) as FamilySymbol)?.Family?.IsInPlace == true))
+                    if (selectedElements.Any(x => x != null && (document.GetElement(x.GetTypeId()) as FamilySymbol)?.Family?.IsInPlace == true))
                     {
                         restrictedCommandNames.Add(Resources.GroupProtection_Command_InPlaceFamilies.ToLower());
                         result = true;
@@ -244,9 +244,8 @@ namespace Soap.Revit.Applications
                 RevitSessionLocal.Instance.FetchWorkspaceInfo();
                 UserInteractionSettings interaction = SoapCommonUtils.GetApplicableUserInteractionSettings(document, true);
                 // Either prompt flag opens the dialog, whether the call is for mirror or edit
-                // protection. interaction is only null-checked before the first test, so a null
-                // value reaches the second member access.
-                if (interaction?.PromptUserForEditFamily == true || interaction.PromptUserForMirrorFamily == true)
+                // protection. A null interaction counts as neither flag set.
+                if (interaction?.PromptUserForEditFamily == true || interaction?.PromptUserForMirrorFamily == true)
                 {
                     // Lets Fire the Guardian to take some decision
                     var view = new GuardianInterventionView();
