@@ -71,7 +71,7 @@ namespace Soap.Revit.Applications
                     }
                     if (groupProtectionElementSelection.PreventDetailCategories ?? false)
                     {
-                        if (selectedElements.Any(x => x is DetailCurve))
+                        if (selectedElements.Any(x => x is FamilyInstance { Category.Id.IntegerValue: (int)BuiltInCategory.OST_DetailComponents }))
                         {
                             restrictedCommandNames.Add(Soap.Properties.Resources.GroupProtection_Command_DetailItems.ToLower());
                             retVal = true;
@@ -204,7 +204,7 @@ namespace Soap.Revit.Applications
                     }
                     if (groupProtectionElementSelection.PreventRoomSeparationLines ?? false)
                     {
-                        if (selectedElements.Any(x => x is RoomTag))
+                        if (selectedElements.Any(x => x is CurveElement { Category.Id.IntegerValue: (int)BuiltInCategory.OST_RoomSeparationLines }))
                         {
                             restrictedCommandNames.Add(Soap.Properties.Resources.GroupProtection_Command_RoomSeparationLine.ToLower());
                             retVal = true;
@@ -212,7 +212,7 @@ namespace Soap.Revit.Applications
                     }
                     if (groupProtectionElementSelection.PreventSpaceSeparationLine ?? false)
                     {
-                        if (selectedElements.Any(x => x is SpaceTag))
+                        if (selectedElements.Any(x => x is CurveElement { Category.Id.IntegerValue: (int)BuiltInCategory.OST_MEPSpaceSeparationLines }))
                         {
                             restrictedCommandNames.Add(Soap.Properties.Resources.GroupProtection_Command_SpaceSeparationLine.ToLower());
                             retVal = true;
@@ -228,7 +228,7 @@ namespace Soap.Revit.Applications
                     }
                     if (groupProtectionElementSelection.PreventShaftOpenings ?? false)
                     {
-                        if (selectedElements.Any(x => x is ViewSection { IsReferencingElement: false }))
+                        if (selectedElements.Any(x => x is Opening { Category.Id.IntegerValue: (int)BuiltInCategory.OST_ShaftOpening }))
                         {
                             restrictedCommandNames.Add(Soap.Properties.Resources.GroupProtection_Command_ShaftOpenings.ToLower());
                             retVal = true;
