@@ -791,7 +791,11 @@ namespace Soap.Revit.Applications
                        }
                        // SkipDuplicateCheck is reset after every event, so a skip lasts for one
                        // change. Nothing happens when no instance exists.
-                       DuplicateInterceptor.DuplicateCommandOverride.GetInstanceIfExists()?.SkipDuplicateCheck = false;
+                       var duplicateCommandOverride = DuplicateInterceptor.DuplicateCommandOverride.GetInstanceIfExists();
+                       if (duplicateCommandOverride != null)
+                       {
+                           duplicateCommandOverride.SkipDuplicateCheck = false;
+                       }
                    }
 
                    #region Workset Filtering Maintenance
