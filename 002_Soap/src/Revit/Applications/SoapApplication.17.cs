@@ -196,7 +196,7 @@ namespace Soap.Revit.Applications
 
                             // The entry is removed only after the awaited cleanup finishes. If
                             // that cleanup throws, the entry stays and the catch only logs it.
-                            await OnDocumentClosed(project, isForSaveAs: false, ot).ConfigureAwait(false);
+                            await OnDocumentClosed(project, isForSaveAs: false, ot);
                             ClosingDocumentIds.Remove(e.DocumentId);
                             RevitSessionLocal.Instance.ResetDocumentProjectCookieCache();
                         }
