@@ -178,7 +178,7 @@ namespace Soap.Revit.Applications
                         var projectInfoOverWiteRequest = RevitUtils.GetUpdateProjectPathName(document);
                         // A non-empty path from the document overrides the server's project path,
                         // which the group name is derived from.
-                        if (!string.IsNullOrEmpty(projectInfoOverWiteRequest))
+                        if (projectInfo != null && !string.IsNullOrEmpty(projectInfoOverWiteRequest))
                         {
                             projectInfo.ProjectPath = projectInfoOverWiteRequest;
                         }
