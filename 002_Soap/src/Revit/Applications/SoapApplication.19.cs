@@ -73,9 +73,9 @@ namespace Soap.Revit.Applications
                             {
                                 var projectInfo = SessionLightCache.Instance.GetProjectInfo(projectCsi);
                                 ClientSyncManager.Instance.AddLog(ot, nameof(DocumentSaved), $"ProjectGuid: {projectCsi}, starting WorksharedSession");
-                                // ConfigureAwait(false) lets the rest of the method run off the
-                                // Revit thread, so no Revit API calls should follow this line.
-                                await ClientSyncManager.Instance.WorksharedSessionStarted(ot.Forward(), e.Document, projectInfo).ConfigureAwait(false);
+                                // The continuation resumes on the captured Revit context, so the
+                                // catch and finally blocks below stay on the Revit thread.
+                                await ClientSyncManager.Instance.WorksharedSessionStarted(ot.Forward(), e.Document, projectInfo);
                             }
                         }
                     }
