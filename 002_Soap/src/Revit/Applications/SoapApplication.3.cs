@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Threading;
@@ -21,13 +23,13 @@ public partial class SoapApplication : IExternalApplication
     /// Runs once when Revit loads the add-in. Steps run in a fixed order: dispatchers, services and
     /// external events are set up before any ribbon item is built, because the buttons and
     /// availability classes made later depend on them. The whole body sits in one try block whose
-    /// catch is empty, so any failure ends the setup at that point and the method still returns
-    /// Succeeded.
+    /// catch traces the error, so any failure ends the setup at that point and the method returns
+    /// Failed.
     /// </summary>
     public Result OnStartup(UIControlledApplication app)
     {
         // A throw at any step leaves every later panel, button and event registration undone.
-        // Revit still sees a successful startup, so the ribbon can be left half built.
+        // Revit is then told that startup failed.
         try
         {
             // In viewer mode Cancelled is returned before anything is created, so no panel, event
@@ -136,7 +138,7 @@ public partial class SoapApplication : IExternalApplication
             if (addInRibbonTab != null)
             {
                 // Every source is null when the tab or the panel is not found. The Items.Add calls
-                // below would then throw, and the empty catch would end startup.
+                // below would then throw, and the catch would end startup.
                 guardianPanelSource = addInRibbonTab.Panels.FirstOrDefault(x => x.Source.Name == guardianPanel.Name)?.Source;
                 propertiesPanelSource = addInRibbonTab.Panels.FirstOrDefault(x => x.Source.Name == propertiesPanel.Name)?.Source;
                 projectPanelSource = addInRibbonTab.Panels.FirstOrDefault(x => x.Source.Name == projectPanel.Name)?.Source;
@@ -496,12 +498,13 @@ public partial class SoapApplication : IExternalApplication
             // being built.
             NetworkUtils.EnsureInternetConnectivity();
         }
-        catch
+        catch (Exception ex)
         {
+            Trace.TraceError(ex.ToString());
+            return Result.Failed;
         }
 
-        // This is reached whether setup finished or threw, so Revit never sees a failed startup
-        // from this add-in.
+        // This is reached only when setup finished.
         return Result.Succeeded;
     }
 }
