@@ -412,7 +412,7 @@ namespace Soap.Revit.Applications
 
                             bool response = ShowGuardianInterventionView(ActiveViewDocument, applicableUserSettings?.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_FullExplode), guardianCustomButtonId_FullExplode);
 
-                            PostableCommandSettings postableCommandSetting = applicableUserSettings.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_FullExplode);
+                            PostableCommandSettings postableCommandSetting = applicableUserSettings?.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_FullExplode);
 
                             if (response)
                             {
