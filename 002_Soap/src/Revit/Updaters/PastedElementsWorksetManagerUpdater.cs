@@ -116,10 +116,9 @@ namespace Soap.Revit.Updaters
 								if (ExecuteRuleHelper.GroupsValidation(copyPasteElementItem, item, elementWorksetMapInfo))
 								{
 									DiagnosticLogging.Instance.LogIfEnabled(() => $"Workset assigned to elementName: {copyPasteElementItem.Name} (group)", () => ot);
-									// A group match discards every element collected so far, not
-									// just this one, so the active-workset step sees only elements
-									// added after it.
-									addedPasteElements.Clear();
+									// A group match removes only this element from the collected
+									// ones, so the active-workset step still sees the others.
+									addedPasteElements.Remove(copyPasteElementItem);
 									break;
 								}
 
