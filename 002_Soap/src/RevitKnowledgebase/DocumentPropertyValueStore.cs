@@ -611,9 +611,9 @@ namespace Soap.RevitKnowledgebase
                     else if (this.ValueType == ValueType.Dimension)
                     {
                         Autodesk.Revit.DB.Dimension dimension = document.GetElement(this.ElementId) as Autodesk.Revit.DB.Dimension;
-                        // The destination guid string is used here as an element key to find the
-                        // new shared parameter element for the label.
-                        var sharedParam = document.GetElement(destGuid) as Autodesk.Revit.DB.SharedParameterElement;
+                        // The destination guid is used here to look up the new shared parameter
+                        // element for the label.
+                        var sharedParam = Autodesk.Revit.DB.SharedParameterElement.Lookup(document, new Guid(destGuid));
 
                         if (dimension != null && sharedParam != null)
                         {
