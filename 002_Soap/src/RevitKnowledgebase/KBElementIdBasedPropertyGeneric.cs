@@ -43,7 +43,7 @@ namespace Soap.RevitKnowledgebase
         {
             // For grouped elements the dependent elements are fetched and cached for 10 minutes
             // under a key made from the element id; with no dependents the match is always false.
-            if (targetElement.GroupId != null)
+            if (targetElement.GroupId != null && targetElement.GroupId != ElementId.InvalidElementId)
             {
                 IEnumerable<ElementId> dependentIds = null;
                 var key = $"Element.GetDependentElements_{targetElement.Id}";
