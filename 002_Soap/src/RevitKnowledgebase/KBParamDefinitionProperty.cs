@@ -82,7 +82,7 @@ namespace Soap.RevitKnowledgebase
                                 }
                             }
 
-                            document.ParameterBindings.ReInsert(destSP.GetDefinition(), elementBinding2);
+                            rv = document.ParameterBindings.ReInsert(destSP.GetDefinition(), elementBinding2);
                         }
                         else
                         {
@@ -98,14 +98,14 @@ namespace Soap.RevitKnowledgebase
                                 elementBinding2 = new TypeBinding(elementBinding1.Categories);
                             }
 
-                            document.ParameterBindings.Insert(destSP.GetDefinition(), elementBinding2, sourceSP.GetDefinition().GetGroupTypeId());
+                            rv = document.ParameterBindings.Insert(destSP.GetDefinition(), elementBinding2, sourceSP.GetDefinition().GetGroupTypeId());
                         }
                     }
                 }
 
             }
 
-            // The result is false in every case, even when a binding was written.
+            // The result is true only when a binding was written.
             return rv;
         }
     }
