@@ -83,20 +83,23 @@ namespace Soap.RevitKnowledgebase
                     if (Autodesk.Revit.DB.ElementId.InvalidElementId != associatedItem)
                     {
                         destParam.AssociateWithGlobalParameter(associatedItem);
+                        rv = true;
                     }
                     else if (!destParam.IsReadOnly)
                     {
                         SharedParameterManager.Utilities.SetValue(sourceParam, destParam);
+                        rv = true;
                     }
                 }
                 else if (!destParam.IsReadOnly)
                 {
                     SharedParameterManager.Utilities.SetValue(sourceParam, destParam);
+                    rv = true;
                 }
             }
 
 
-            // The result is false in every case, even when a value or association was changed.
+            // The result is true when a value or association was changed.
             return rv;
         }
     }
