@@ -78,20 +78,19 @@ namespace Soap.RevitKnowledgebase
 			{
 				var sourceId = sourceWrapper.DerivedId;
 				var destId = destWrapper.DerivedId;
-				// The || chain stops at the first group that reports a replacement, so the groups
-				// after it are left untouched in this call. Rewriting this as separate calls would
-				// replace across every group.
+				// The non-short-circuit | evaluates every group, so replacements are made across
+				// all groups in this call.
 				retBool = ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Caps, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Crosses, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Elbows, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Junctions, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.MechanicalJoints, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Segments, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Transitions, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.TransitionsOvalToRound, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.TransitionsRectangularToOval, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.TransitionsRectangularToRound, sourceId, destId)
-					|| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Unions, sourceId, destId);
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Crosses, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Elbows, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Junctions, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.MechanicalJoints, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Segments, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Transitions, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.TransitionsOvalToRound, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.TransitionsRectangularToOval, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.TransitionsRectangularToRound, sourceId, destId)
+					| ReplaceInRoutingPreferenceValues(rpm, RoutingPreferenceRuleGroupType.Unions, sourceId, destId);
 			}
 			return retBool;
 		}
