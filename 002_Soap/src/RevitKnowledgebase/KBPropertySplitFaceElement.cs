@@ -94,8 +94,7 @@ namespace Soap.RevitKnowledgebase
 		}
 
 		/// <summary>
-		/// Returns true only when a child call returns true. The face branch paints but never sets
-		/// retBool, so a direct repaint does not by itself make the result true.
+		/// Returns true when a region is repainted here or when a child call returns true.
 		/// </summary>
 		private static bool CheckAndReplaceMaterialInGeometry(Document document, Material sourceElement, Material destElement, ElementId hostElementId, GeometryObject geometryObject)
 		{
@@ -141,6 +140,7 @@ namespace Soap.RevitKnowledgebase
 							{
 								// Paint changes the document, so this needs an open transaction.
 								document.Paint(hostElementId, face, destElement.Id);
+								retBool = true;
 							}
 						}
 					}
