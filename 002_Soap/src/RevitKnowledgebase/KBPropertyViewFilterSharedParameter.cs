@@ -124,8 +124,8 @@ namespace Soap.RevitKnowledgebase
                     if(sourceSharedParameter.Id == rule.GetRuleParameter())
                     {
                         FilterRule newRule = CreateMatchingFilterRule(rule, destSharedParameter);
-                        newRules.Add(newRule);
-                        hasChanged = true;
+                        newRules.Add(newRule ?? rule);
+                        hasChanged |= newRule != null;
                     }
                     else
                     {
@@ -156,7 +156,8 @@ namespace Soap.RevitKnowledgebase
 
         /// <summary>
         /// Copies the evaluator and the value over to a rule on the new parameter. A rule of any
-        /// other type gives null, which is then added to the list of rules.
+        /// other type gives null, and the original rule is then kept. An inverted rule is rebuilt around
+        /// its rebuilt inner rule.
         /// </summary>
         public static FilterRule CreateMatchingFilterRule(FilterRule rule, SharedParameterElement nwwParameter)
         {
@@ -183,6 +184,14 @@ namespace Soap.RevitKnowledgebase
             {
                 FilterElementIdRule doubleSideFilter = rule as FilterElementIdRule;
                 newRule = new FilterElementIdRule(new ParameterValueProvider(nwwParameter.Id), doubleSideFilter.GetEvaluator(), doubleSideFilter.RuleValue);
+            }
+            else if (rule is FilterInverseRule)
+            {
+                FilterRule innerRule = CreateMatchingFilterRule((rule as FilterInverseRule).GetInnerRule(), nwwParameter);
+                if (innerRule != null)
+                {
+                    newRule = new FilterInverseRule(innerRule);
+                }
             }
             return newRule;
         }
