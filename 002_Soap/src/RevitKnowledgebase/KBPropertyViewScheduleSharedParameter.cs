@@ -169,7 +169,8 @@ namespace Soap.RevitKnowledgebase
                             ReplacePercentageOfField(definition, document, sourceSP, destSP);
 
                             // Remove the field
-                            definition.RemoveField(sourceScheduleField.FieldId);
+                            if (destScheduleField != null)
+                                definition.RemoveField(sourceScheduleField.FieldId);
                         }
                     }
 
