@@ -722,7 +722,7 @@ namespace Soap.RevitKnowledgebase
                             typeParamDesc = typeName;
                         }
                         GroupName = "Family Parameters";
-                        ElementName = string.Format($"{typeParamDesc}");
+                        ElementName = $"{typeParamDesc}";
                         return new Tuple<string, string>(GroupName, ElementName);
                     }
 
@@ -730,14 +730,14 @@ namespace Soap.RevitKnowledgebase
                     {
                         var param = fParam.Definition?.Name ?? $"{fParam.Id.GetIdValue()}";
                         GroupName = "Family Parameters";
-                        ElementName = string.Format($"{param}");
+                        ElementName = $"{param}";
                         return new Tuple<string, string>(GroupName, ElementName);
                     }
 
                     // Any other object is shown through its ToString under the Others group, so
                     // the caption depends on that type's ToString.
                     GroupName = Soap.Properties.Resources.RelatedElement_GroupName_Others;
-                    ElementName = string.Format($"{elementInfo.NonRevitElementObject}");
+                    ElementName = $"{elementInfo.NonRevitElementObject}";
                 }
             }
             else
