@@ -86,9 +86,9 @@ namespace Soap.RevitKnowledgebase
                         if (progressHelper != null)
                         {
                             progressHelper.SetProgress("Scanning properties", 
-                                incompleteRelationOverview.ElementInfo.RevitObject?.GetName(), ++counter, totalCount);
+                                incompleteRelationOverview?.ElementInfo.RevitObject?.GetName(), ++counter, totalCount);
                         }
-                        if (incompleteRelationOverview.ElementInfo.PropertyType != null)
+                        if (incompleteRelationOverview?.ElementInfo.PropertyType != null)
                         {
                             var derivedId = incompleteRelationOverview.ElementInfo?.RevitObject?.DerivedId;
                             // Only ids that still resolve to a SharedParameterElement are scanned
@@ -271,7 +271,8 @@ namespace Soap.RevitKnowledgebase
         }
 
         /// <summary>
-        /// Pairs old and new ids by exact, case-sensitive name. A new item with no old name match
+        /// Pairs old and new ids by exact, case-sensitive name; the first entry of each list (the
+        /// family) is paired only with the other first entry. A new item with no old name match
         /// is left out. With duplicate old names, the first one wins. Every pair is tagged with the
         /// given property type.
         /// </summary>
@@ -284,8 +285,10 @@ namespace Soap.RevitKnowledgebase
                 = new List<Tuple<PropertyType, ElementId, ElementId>>();
             foreach (var newTuple in newTuples)
             {
+                var isFamilyEntry = ReferenceEquals(newTuple, newTuples[0]);
                 var matchingItem =
-                    oldTuples.FirstOrDefault(x => string.Equals(x.Item2, newTuple.Item2));
+                    oldTuples.Where((x, i) => (i == 0) == isFamilyEntry)
+                        .FirstOrDefault(x => string.Equals(x.Item2, newTuple.Item2));
                 if (matchingItem != null)
                 {
                     ret.Add(new Tuple<PropertyType, ElementId, ElementId>(propertyType, matchingItem.Item1,
