@@ -23,7 +23,7 @@ namespace Soap.RevitKnowledgebase
         /// <returns>True if the value was applied without error; otherwise false.</returns>
         private static bool SetParamValue_DimensionTypeSpecialCase_MarkAndMarkDisplay(Element item, BuiltInParameter builtInParameter, ElementId value)
         {
-            void FlipMarkDisplayAndSet(Element item1, ElementId value1)
+            bool FlipMarkDisplayAndSet(Element item1, ElementId value1)
             {
                 // Same pattern one level down: the original integer is kept so it can be written
                 // back after the value is applied.
@@ -39,18 +39,20 @@ namespace Soap.RevitKnowledgebase
                     p_dimType_MarkDisplay.Set(1);
 
                     //now apply the required value
-                    SetParamValue(item1, BuiltInParameter.DIM_LEADER_ARROWHEAD, value1);
+                    bool applied1 = SetParamValue(item1, BuiltInParameter.DIM_LEADER_ARROWHEAD, value1);
 
                     //finally restore the flipped value
                     p_dimType_MarkDisplay.Set(tmp_KbMarkDisplaySettings);
+                    return applied1;
                 }
-                else SetParamValue(item1, BuiltInParameter.DIM_LEADER_ARROWHEAD, value1);
+                else return SetParamValue(item1, BuiltInParameter.DIM_LEADER_ARROWHEAD, value1);
             }
 
             // The outer setting is switched first and restored last, so the inner setting is
             // switched, used and restored while the outer one still holds 1.
             try
             {
+                bool applied;
                 //Read KbMarkDisplaySettings
                 Autodesk.Revit.DB.Parameter p_dimType_MarkDisplay = item.get_Parameter(BuiltInParameter.DIM_PREFIX);
                 if (p_dimType_MarkDisplay != null)
@@ -60,13 +62,13 @@ namespace Soap.RevitKnowledgebase
                     p_dimType_MarkDisplay.Set(1);
 
                     //now apply the required value
-                    FlipMarkDisplayAndSet(item, value);
+                    applied = FlipMarkDisplayAndSet(item, value);
 
                     //finally restore the flipped value
                     p_dimType_MarkDisplay.Set(tmp_KbMarkDisplaySettings);
                 }
-                else FlipMarkDisplayAndSet(item, value);
-                return true;
+                else applied = FlipMarkDisplayAndSet(item, value);
+                return applied;
             }
             catch { }
 
