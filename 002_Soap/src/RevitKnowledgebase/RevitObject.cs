@@ -79,7 +79,7 @@ namespace Soap.RevitKnowledgebase
                         var element = Document.GetElement(ElementOrCategoryId);
                         if (element?.IsValidObject == true)
                         {
-                            if (Element != null && Element?.IsValidObject == true)
+                            if (element != null && element?.IsValidObject == true)
                             {
                                 ElementOrCategory = element;
                                 return true;
@@ -88,7 +88,7 @@ namespace Soap.RevitKnowledgebase
                         else
                         {
                             var revitCategory = RevitUtils.GetCategoryOrNull(Document, ElementOrCategoryIdInt);
-                            if (revitCategory != null && revitCategory.IsValidObject() && Element != null && Element?.IsValidObject == true)
+                            if (revitCategory != null && revitCategory.IsValidObject())
                             {
                                 ElementOrCategory = revitCategory;
                                 return true;
