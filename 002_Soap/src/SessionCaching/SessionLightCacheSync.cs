@@ -293,9 +293,9 @@ namespace Soap.SessionCaching
             var projectConfig = await BasicCacheData.FetchProjectConfigDetailsAndEnsureDefaults(projectConfigGuid, isAPICallWithExtendedTimeOut).ConfigureAwait(false);
             if (projectConfig != null)
             {
-                // This assumes BasicCache is not null. If the initial load failed, this line
-                // throws before the null-conditional check below.
-                if (BasicCache.ProjectConfigList == null)
+                // If the initial load failed, BasicCache is null and the config is only returned,
+                // not cached.
+                if (BasicCache != null && BasicCache.ProjectConfigList == null)
                 {
                     BasicCache.ProjectConfigList = new List<ProjectConfig>();
                 }
