@@ -30,10 +30,10 @@ namespace Soap.SyncTrafficManager.Managers
         {
             ClientSyncManager.Instance.AddLog(ot, ProjectGuidShortened ?? "", "Entering block - ingestSyncIntent");
 
-            // Comparison is by Id only; if result.SyncIntents is null this line throws, since only
-            // ProjectSyncState is null-guarded here, while the following lines guard result as
+            // Comparison is by Id only; if result.SyncIntents is null every local intent counts
+            // as not in server, and like the following lines this one guards result as
             // well.
-            List<SyncIntent> intentsNotInServer = this.ProjectSyncState?.AllSyncIntents?.Where(x => !result.SyncIntents.Any(y => string.Equals(x.Id, y.Id))).ToList();
+            List<SyncIntent> intentsNotInServer = this.ProjectSyncState?.AllSyncIntents?.Where(x => result?.SyncIntents?.Any(y => string.Equals(x.Id, y.Id)) != true).ToList();
             // A null local list makes Any return null, which != true counts as "not in local", so
             // every server intent lands here when local state is empty.
             List<SyncIntent> intentsNotInLocal = result?.SyncIntents?.Where(x => this.ProjectSyncState?.AllSyncIntents?.Any(y => string.Equals(x.Id, y.Id)) != true).ToList();
