@@ -49,7 +49,7 @@ namespace Soap.SyncTrafficManager.Managers
                 // marked for delete; sessions already marked are excluded earlier, so each is
                 // marked at most once per snapshot.
                 var matchingCurrentProjectSessionsToDelete = currentProjectSessionsBeforeDeleted
-                    .Where(x => result.ActiveProjectSessions.Any(y => string.Equals(x.ProjectSessionGuid, y.ProjectSessionGuid)) == false)
+                    ?.Where(x => result.ActiveProjectSessions.Any(y => string.Equals(x.ProjectSessionGuid, y.ProjectSessionGuid)) == false)
                     ?.ToList();
 
                 matchingCurrentProjectSessionsToDelete?.ForEach(x => x.MarkForDelete());
