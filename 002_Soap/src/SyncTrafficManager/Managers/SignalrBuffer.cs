@@ -60,10 +60,14 @@ namespace Soap.SyncTrafficManager.Managers {
                     if (bufferMessagesCopy != null && bufferMessagesCopy.Any()) {
                         foreach (var message in bufferMessagesCopy) {
                             // Reconnection is checked again per message; any message skipped once
-                            // reconnection starts is already drained and is not put back.
+                            // reconnection starts is put back in the buffer for a later call.
                             if (ClientSyncManager.Instance.IsReconnectingInProgress == false) {
                                 ClientSyncManager.Instance.AddLog(ot, "SignalrBuffer", $"Invoking message buffered on : {message.DateTime} utc, OT: {message.ot.Guid}");
                                 ClientSyncManager.Instance.SyncTrafficListener_SignalRDataReceived(message.SignalRMessageInfo, message.ot, false);
+                            } else {
+                                lock (this) {
+                                    BufferredMessages.TryAdd(message);
+                                }
                             }
                         }
                     }
