@@ -54,10 +54,9 @@ namespace Soap.Tools
             {
                 var extensibleData = GetElementUtilityInfo(viewFamilyType);
 
-                // Only an element that already holds a stored viewport id can be changed here;
-                // with no stored setting the method returns false, so the ??= below never creates
-                // new data.
-                if (extensibleData?.ViewportSelectionSetting?.ViewportTypeId != null)
+                // An element that already holds a stored viewport id can be changed here, and an
+                // element with no stored setting gets new data created below.
+                if (extensibleData?.ViewportSelectionSetting?.ViewportTypeId != null || extensibleData?.ViewportSelectionSetting == null)
                 {
                     var currentViewportTypeId = extensibleData?.ViewportSelectionSetting?.ViewportTypeId;
                     var viewportTypeIdToSetLongValueOrDefault = viewportTypeIdToSet?.GetIdValue();
@@ -71,7 +70,8 @@ namespace Soap.Tools
                         // returns false.
                         if (elementType != null && string.Equals(elementType.FamilyName, "Viewport"))
                         {
-                            extensibleData ??= ElementUtilityExtensibleData.Create(viewFamilyType, true);
+                            if (extensibleData?.ViewportSelectionSetting == null)
+                                extensibleData = ElementUtilityExtensibleData.Create(viewFamilyType, true);
 
                             // Id, user and UTC time are set together so the stored record always
                             // names who made this pick and when.
