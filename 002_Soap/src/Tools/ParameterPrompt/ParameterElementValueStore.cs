@@ -11,8 +11,8 @@ namespace Soap.Tools.ParameterPrompt
         private Dictionary<ParameterSelectionSettings, List<Tuple<ParameterPromptsUpdater.AddedElementInfo, object>>> ValueDictionary { get; set; } = new Dictionary<ParameterSelectionSettings, List<Tuple<ParameterPromptsUpdater.AddedElementInfo, object>>>();
 
         /// <summary>
-        /// Appends a value for each call and never replaces an earlier one. Saving the same setting
-        /// and element twice keeps both entries, and GetValue returns the first. Returns false only
+        /// Stores a value for the setting and element, replacing an earlier value saved for the same
+        /// element Id. Returns false only
         /// when the dictionary is null.
         /// </summary>
         public bool SetOrUpdateValue(ParameterSelectionSettings setting, ParameterPromptsUpdater.AddedElementInfo addedElementInfo, object value)
@@ -24,6 +24,7 @@ namespace Soap.Tools.ParameterPrompt
 
                 if (ValueDictionary.ContainsKey(setting))
                 {
+                    ValueDictionary[setting]?.RemoveAll(x => x.Item1.Element?.Id == addedElementInfo?.Element?.Id);
                     ValueDictionary[setting]?.Add(tuple);
                 }
                 else
