@@ -237,9 +237,9 @@ namespace Soap.Tools.ParameterPrompt
             // Built-in parameters sit one level deeper than project parameters, under an extra
             // grouping level.
             var dirtyParams_2 = BuiltInParameterListSource?.ParameterListRoot.Dependencies?.SelectMany(x => x.Dependencies.SelectMany(y => y.Dependencies.Select(z => z as ParameterSelectionItem))).Where(x => x?.IsDirty ?? false).ToList();
-            // Union drops duplicates, and if the project list is null nothing is saved, even when
-            // built-in items are dirty.
-            var dirtyParamsToSave = dirtyParams?.Union(dirtyParams_2 ?? new List<ParameterSelectionItem>()).ToList();
+            // Union drops duplicates, and a null list counts as empty, so dirty built-in items are
+            // saved even when the project list is null.
+            var dirtyParamsToSave = (dirtyParams ?? new List<ParameterSelectionItem>()).Union(dirtyParams_2 ?? new List<ParameterSelectionItem>()).ToList();
             if (dirtyParamsToSave != null && dirtyParamsToSave.Any())
             {
                 // Stored settings are written only when at least one item changed the schema.
