@@ -195,7 +195,7 @@ namespace Soap.Utils
 
         public static string GetLocalLowFolderPath()
         {
-            string strAppData = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            string strAppData = System.Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             // Takes the last folder name of the application-data path, appends "Low", and places
             // it beside that folder under the same parent.
             string strAppData_LocalLow = Path.GetFileNameWithoutExtension(strAppData) + "Low";
