@@ -190,6 +190,7 @@ namespace Soap.Utils
                             {
                                 // Listening starts only at commit, since the change handlers fire
                                 // during commit and fill DeletedModifiedElementIds.
+                                SetOrResetList();
                                 LISTEN_TO_DELETE_TRAN = true;
                                 if (t.Commit() != TransactionStatus.Committed)
                                 {
