@@ -180,7 +180,10 @@ namespace Soap.Utils
             try
             {
                 if (File.Exists(filePath))
+                {
                     File.Delete(filePath);
+                    result = true;
+                }
             }
             catch (Exception)
             {
@@ -195,7 +198,7 @@ namespace Soap.Utils
 
             if (!string.IsNullOrWhiteSpace(fileName))
             {
-                DeleteFile(Path.Combine(PathHelper.GuardianTempFilesFolderPath, fileName));
+                result = DeleteFile(Path.Combine(PathHelper.GuardianTempFilesFolderPath, fileName));
             }
 
             return result;
