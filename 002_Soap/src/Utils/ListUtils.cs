@@ -186,6 +186,7 @@ namespace Soap.Utils
         public static List<TSource> EliminateConsecutiveDuplicatesWithCondition<TSource>(this IList<TSource> source, Func<TSource, Boolean> predicate, IEqualityComparer<TSource> comparer = null)
         {
             TSource previous = default(TSource);
+            Boolean hasPrevious = false;
             var result = new List<TSource>();
             foreach (var current in source)
             {
@@ -194,11 +195,12 @@ namespace Soap.Utils
                 // Items failing the predicate are always kept and become the new previous, so they
                 // break a run. Example with predicate x>0: 3,3,0,3 gives 3,0,3.
                 if (predicate(current))
-                    isDuplicated = (comparer == null ? previous?.Equals(current) : comparer.Equals(current, previous)) == true;
+                    isDuplicated = hasPrevious && (comparer == null ? previous?.Equals(current) : comparer.Equals(current, previous)) == true;
 
                 {
                     if (!isDuplicated || !predicate(current))
                     {
+                        hasPrevious = true;
                         previous = current;
                         result.Add(current);
                     }
