@@ -441,8 +441,8 @@ namespace Soap.Utils
 
         public DateTime GetLocalCorrectedTime(DateTime localIncorrectTime)
         {
-            // Adds the offset to a local time and marks the result Local.
-            return DateTime.SpecifyKind(localIncorrectTime + LocalOffset, DateTimeKind.Local);
+            // Subtracts the offset from a local time and marks the result Local.
+            return DateTime.SpecifyKind(localIncorrectTime - LocalOffset, DateTimeKind.Local);
         }
 
         /// <summary>
@@ -452,9 +452,9 @@ namespace Soap.Utils
         /// <returns></returns>
         public DateTime GetLocalInCorrectedTime(DateTime localCorrectTime)
         {
-            // Subtracts the offset, the inverse of GetLocalCorrectedTime, and marks the result
+            // Adds the offset, the inverse of GetLocalCorrectedTime, and marks the result
             // Local.
-            return DateTime.SpecifyKind(localCorrectTime - LocalOffset, DateTimeKind.Local);
+            return DateTime.SpecifyKind(localCorrectTime + LocalOffset, DateTimeKind.Local);
         }
 
         public void Dispose()
