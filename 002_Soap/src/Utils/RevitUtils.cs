@@ -2045,8 +2045,8 @@ namespace Soap.Utils
 
         public static bool ElementExists(Document document, string uniqueId)
         {
-            // The check requires a valid document and a null result from GetElement.
-            return document?.IsValidObject == true && document.GetElement(uniqueId) == null;
+            // The check requires a valid document and a non-null result from GetElement.
+            return document?.IsValidObject == true && document.GetElement(uniqueId) != null;
         }
 
         public static Element GetElement(Document document, string uniqueId)
@@ -2675,7 +2675,7 @@ namespace Soap.Utils
                             // Each ';'-separated name is matched against the document's load
                             // classifications. Names with no match are skipped. The full list is
                             // fetched again for every name.
-                            var value1 = ElementStore.GetAllLoadClassifications(e.Document, true, null, false).FirstOrDefault(x => x.Equals(classification))?.Id;
+                            var value1 = ElementStore.GetAllLoadClassifications(e.Document, true, null, false).FirstOrDefault(x => string.Equals(x?.Name, classification))?.Id;
                             if (value1 != null)
                             {
                                 yield return value1;
