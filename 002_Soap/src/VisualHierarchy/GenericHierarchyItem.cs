@@ -109,6 +109,7 @@ namespace Soap.VisualHierarchy
                 if (Equals(_Payload, value)) return;
 
                 _Payload = value;
+                PayloadAsConcreteItem = value as IGenericHierarchyConcreteData;
 
                 RefreshProperty(nameof(this.IsPayloadConcreteItem));
                 RefreshProperty(nameof(IsAllowed));
@@ -339,6 +340,8 @@ namespace Soap.VisualHierarchy
 
                 _children = value;
 
+                UpdateChildrenCollectionView();
+
                 RefreshProperty(nameof(this.IsItemVisible));
                 RefreshProperty(nameof(this.Dependencies));
                 RefreshProperty(nameof(this.HasDependencies));
@@ -348,8 +351,6 @@ namespace Soap.VisualHierarchy
                 RefreshProperty(nameof(VisualChildrenCollectionView));
                 RefreshProperty("SelectedSubItem");
                 RefreshProperty(nameof(Children));
-
-                UpdateChildrenCollectionView();
             }
         }
 
@@ -1053,6 +1054,10 @@ namespace Soap.VisualHierarchy
             {
                 foreach (var item in Dependencies.ToList())
                 {
+                    if (item.Payload == hierarchyData)
+                    {
+                        RemoveDependencyItem(item);
+                    }
                     RemoveItem(hierarchyData, item);
                 }
             }
