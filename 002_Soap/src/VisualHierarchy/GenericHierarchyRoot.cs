@@ -80,7 +80,7 @@ namespace Soap.VisualHierarchy
                 {
                     // No filter is passed, so every first-level item is added; leaves are kept and
                     // branches are kept while they have visible dependencies.
-                    AddToHierarchy(item, hierarchyRoot, null);
+                    AddToHierarchy(item, hierarchyRoot, displayContext);
                 }
             }
 
