@@ -1567,7 +1567,7 @@ namespace Soap.VisualHierarchy
 					{
 						if (parent.IsAllowed != null)
 						{
-							parent.IsAllowed = isMapping;
+							parent.IsAllowed = isCleanUpMapping;
 						}
 					}
 				}
