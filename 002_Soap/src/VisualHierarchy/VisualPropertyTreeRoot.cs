@@ -64,6 +64,15 @@ namespace Soap.VisualHierarchy
                     // this call.
                     AppendToTree(childItem.Parent, filterFunc, isForPrimary);
                     parentPropertyHierarchyItem = GetRelatedHierarchyItem(childItem.Parent);
+                    if (setIsAllowed)
+                    {
+                        GetRelatedHierarchyItem(childItem)?.Traverse_PerformActionSelfAndChildren_Traversable(
+                            (item) =>
+                            {
+                                item.IsAllowed = true;
+                            }
+                        );
+                    }
                     return;
                 }
 
