@@ -114,7 +114,7 @@ namespace Soap.WorksetManager
         }
         /// <summary>
         /// Compares trimmed names ignoring case. Example: " Walls" against existing "walls" shows
-        /// the message. CanExecuteOKCommand does not trim, so the OK button can stay enabled while
+        /// the message. CanExecuteOKCommand compares the same way, so the OK button is disabled while
         /// this message is showing.
         /// </summary>
         private void IsValidSetSettingName()
@@ -147,9 +147,9 @@ namespace Soap.WorksetManager
         }
         private bool CanExecuteOKCommand()
         {
-            // OK is disabled for an empty or blank name, or for an exact case-insensitive match
+            // OK is disabled for an empty or blank name, or for a trimmed case-insensitive match
             // with an existing name.
-            return !string.IsNullOrWhiteSpace(this.SetName) && this.SetNames?.Any(x => string.Equals(x, this.SetName, System.StringComparison.InvariantCultureIgnoreCase)) != true;
+            return !string.IsNullOrWhiteSpace(this.SetName) && this.SetNames?.Any(x => string.Equals(x.Trim(), this.SetName.Trim(), System.StringComparison.InvariantCultureIgnoreCase)) != true;
         }
     }
 }
