@@ -178,6 +178,8 @@ namespace Soap.WorksetManager.Helpers
                             {
                                 var items = memberGroup.GetMemberIds()?.Select(id => document.GetElement(id)).WhereNN().ToList();
 
+                                bool itemMissed = false;
+
                                 foreach (var item in items)
                                 {
                                     if (RuleMatchedWithElement(document, item, activeWorkset))
@@ -191,8 +193,15 @@ namespace Soap.WorksetManager.Helpers
                                     {
                                         matchedGroupElementId.Clear();
 
+                                        itemMissed = true;
+
                                         break;
                                     }
+                                }
+
+                                if (itemMissed)
+                                {
+                                    break;
                                 }
                             }
                             else
@@ -339,7 +348,7 @@ namespace Soap.WorksetManager.Helpers
                                 // the group owns the workset. The element is queued in
                                 // CopyAndPasteElements so the group can be handled later. It is
                                 // skipped here if it was already queued.
-                                if (parameter.IsReadOnly && newElement.GroupId != ElementId.InvalidElementId && ElementId.InvalidElementId.GetIdValue() != newElement.GroupId.GetIdValue())
+                                if (parameter?.IsReadOnly == true && newElement.GroupId != ElementId.InvalidElementId && ElementId.InvalidElementId.GetIdValue() != newElement.GroupId.GetIdValue())
                                 {
                                     var isElementInCopyAndPasteList = copyAndPasteElements?.Any(x => x.Id.GetIdValue() == newElement.Id.GetIdValue());
 
@@ -407,7 +416,7 @@ namespace Soap.WorksetManager.Helpers
                                     elementsNotMatchedFromRunRuleAutomatically.Add(newElement);
                                 }
                             }
-                            else if (parameter.IsReadOnly && newElement.GroupId != ElementId.InvalidElementId && ElementId.InvalidElementId.GetIdValue() != newElement.GroupId.GetIdValue())
+                            else if (parameter?.IsReadOnly == true && newElement.GroupId != ElementId.InvalidElementId && ElementId.InvalidElementId.GetIdValue() != newElement.GroupId.GetIdValue())
                             {
                                 if (newElement?.IsValidObject == true)
                                 {
@@ -472,7 +481,7 @@ namespace Soap.WorksetManager.Helpers
                             }
                             else
                             {
-                                if (parameter.IsReadOnly && copyPasteElement.GroupId != ElementId.InvalidElementId && ElementId.InvalidElementId.GetIdValue() != copyPasteElement.GroupId.GetIdValue())
+                                if (parameter?.IsReadOnly == true && copyPasteElement.GroupId != ElementId.InvalidElementId && ElementId.InvalidElementId.GetIdValue() != copyPasteElement.GroupId.GetIdValue())
                                 {
 
                                     var isElementInCopyAndPasteList = copyAndPasteElements?.Any(x => x.Id.GetIdValue() == copyPasteElement.Id.GetIdValue());
@@ -565,19 +574,22 @@ namespace Soap.WorksetManager.Helpers
 
 
                     var selectedRevitWorkset = revitWorksets.Where(x => x.Id.IntegerValue == elementItem.WorksetId.IntegerValue).FirstOrDefault();
-                    // The lookup is by substring, ignoring case, so a rule set whose name contains
-                    // the Revit workset name can be chosen over an exact match.
-                    var selectedGuardianWorkset = guardainWorksets.Where(x => x.WorksetName.StringContainsIgnoreCase(selectedRevitWorkset?.Name)).FirstOrDefault();
+                    // An exact name match is preferred; the case-insensitive match is used only as
+                    // a fallback.
+                    var selectedGuardianWorkset = guardainWorksets.Where(x => string.Equals(x.WorksetName, selectedRevitWorkset?.Name)).FirstOrDefault();
 
-                    // Once one group has been reassigned, the whole loop stops and all pending
-                    // reverts are discarded, so the remaining modified elements are not checked.
+                    if (selectedGuardianWorkset == null)
+                    {
+                        selectedGuardianWorkset = guardainWorksets.Where(x => string.Equals(x.WorksetName, selectedRevitWorkset?.Name, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                    }
+
+                    // Once a group has been reassigned, it needs no further check and the loop
+                    // moves on to the next modified element.
                     if (GroupsValidation(elementItem, selectedGuardianWorkset, elementIdWithWorksetIdDic))
                     {
                         DiagnosticLogging.Instance.LogIfEnabled(() => $"Workset assigned to elementName: " + elementItem.Name + " (group)", () => ot);
 
-                        pastePropertiesElements.Clear();
-
-                        break;
+                        continue;
                     }
 
                     var onlyAllowOff_And_NoRules = selectedGuardianWorkset?.OnlyAllowElementThatMatchesRules != true && !(selectedGuardianWorkset?.WorksetRules?.Any() == true);
@@ -827,9 +839,8 @@ namespace Soap.WorksetManager.Helpers
                         if (notMatchedElementItem?.IsValidObject == true)
                         {
                             // Each rule is applied on its own. A miss adds the element and a later
-                            // match removes it again, so the end result is "matches any rule",
-                            // although a match on an earlier rule can still be followed by a miss
-                            // that adds it back.
+                            // match removes it again, and the first match ends the loop, so the end
+                            // result is "matches any rule".
                             foreach (var ruleItem in guardainActiveWorkset.WorksetRules)
                             {
                                 DiagnosticLogging.Instance.LogIfEnabled(() => "processing ruleItem: " + ruleItem?.RuleName, () => ot.Forward());
@@ -867,6 +878,8 @@ namespace Soap.WorksetManager.Helpers
                                             elementNotMatchedFromOnlyAllowElements.Remove(itemToRemove);
                                         }
                                     }
+
+                                    break;
                                 }
                                 else
                                 {
