@@ -263,8 +263,7 @@ namespace LiveCharts.Wpf.Points
         }
 
         /// <summary>
-        /// The dots and rectangle keep the series brushes when the point has none. Slot lines are
-        /// assigned the point brushes even when those are null.
+        /// The dots, rectangle and slot lines keep the series brushes when the point has none.
         /// </summary>
         public void DecorateShapeFromChartPoint(ChartPoint point)
         {
@@ -274,13 +273,13 @@ namespace LiveCharts.Wpf.Points
 
             ActiveLines?.ForEach(x =>
             {
-                x.Fill = (Brush)point.Fill;
-                x.Stroke = (Brush)point.Stroke;
+                if (point.Fill != null) x.Fill = (Brush)point.Fill;
+                if (point.Stroke != null) x.Stroke = (Brush)point.Stroke;
             });
             InactiveLines?.ForEach(x =>
             {
-                x.Fill = (Brush)point.Fill;
-                x.Stroke = (Brush)point.Stroke;
+                if (point.Fill != null) x.Fill = (Brush)point.Fill;
+                if (point.Stroke != null) x.Stroke = (Brush)point.Stroke;
             });
 
             if (EndPoint != null)
@@ -523,9 +522,8 @@ namespace LiveCharts.Wpf.Points
             if (EndPoint != null)
             {
                 Canvas.SetTop(EndPoint, coord_endPointTop);
-                // This uses the initial left, so without animation the end dot stays at the
-                // session start instead of the session end.
-                Canvas.SetLeft(EndPoint, coord_endPointLeft_initial);
+                // This places the end dot at the session end.
+                Canvas.SetLeft(EndPoint, coord_endPointLeft);
             }
             if (HoverShape != null)
             {
@@ -646,6 +644,7 @@ namespace LiveCharts.Wpf.Points
             Rectangle.BeginAnimation(Canvas.LeftProperty, new DoubleAnimation(coord_rectangeLeft, animSpeed));
             Rectangle.BeginAnimation(HeightProperty, new DoubleAnimation(coord_rectangeHeight, animSpeed));
             Rectangle.BeginAnimation(WidthProperty, new DoubleAnimation(coord_rectangeWidth, animSpeed));
+            Rectangle.BeginAnimation(OpacityProperty, new DoubleAnimation(1, animSpeed));
             StartPoint.BeginAnimation(Canvas.TopProperty, new DoubleAnimation(coord_startPointTop, animSpeed));
             StartPoint.BeginAnimation(Canvas.LeftProperty, new DoubleAnimation(coord_startPointLeft, animSpeed));
             StartPoint.BeginAnimation(OpacityProperty, new DoubleAnimation(1, animSpeed));
@@ -811,7 +810,7 @@ namespace LiveCharts.Wpf.Points
 
                 }
 
-
+                SetTooltips();
                 return;   
             }
 
