@@ -64,10 +64,13 @@ namespace Soap.Messaging
                 double visibleItems = e.ViewportHeight;
                 double ExtentOffset = (int)e.VerticalOffset;
 
-                // Converts pixel offsets into item counts. Example: viewport 405 with item height
-                // 81 gives 5 visible items; offset 810 gives index 10.
-                visibleItems = e.ViewportHeight / itemHeight;
-                ExtentOffset = (int)e.VerticalOffset / itemHeight;
+                // In Pixel mode, converts pixel offsets into item counts. Example: viewport 405 with
+                // item height 81 gives 5 visible items; offset 810 gives index 10.
+                if (scrollUnit == ScrollUnit.Pixel)
+                {
+                    visibleItems = e.ViewportHeight / itemHeight;
+                    ExtentOffset = (int)e.VerticalOffset / itemHeight;
+                }
                 if (ViewModel?.AsyncDataProviderMessage != null && ViewModel.AsyncDataProviderMessage.HasMoreData && visibleItems > 0)
                 {
                     // Index of the last visible row. A further page is requested once it passes
