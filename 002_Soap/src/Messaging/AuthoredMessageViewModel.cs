@@ -202,13 +202,13 @@ namespace Soap.Messaging
         protected override async System.Threading.Tasks.Task InternalLoadDataAsync()
         {
             this.IsLoading = true;
-            // Loads only once per instance; later calls leave IsLoading set to true.
+            // Loads only once per instance; IsLoading is reset on every call.
             if (this.IsLoaded == false)
             {
                 GetAuthoredMessages();
                 this.IsLoaded = true;
-                this.IsLoading = false;
             }
+            this.IsLoading = false;
             await System.Threading.Tasks.Task.FromResult<bool>(true);
         }
 

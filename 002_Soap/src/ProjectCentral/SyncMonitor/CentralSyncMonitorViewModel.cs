@@ -39,8 +39,8 @@ namespace Soap.ProjectCentral.SyncMonitor
         {
             IsLoading = true;
 
-            // Data is fetched only on the first load. Later calls just set IsLoading, and updates
-            // then arrive through CentralSyncMonitorEvent.
+            // Data is fetched only on the first load; later updates arrive through
+            // CentralSyncMonitorEvent. IsLoading is reset on every call.
             if (!IsLoaded)
             {
                 SetBusyCursor();
@@ -48,6 +48,7 @@ namespace Soap.ProjectCentral.SyncMonitor
                 SetNormalCursor();
                 IsLoaded = true;
             }
+            IsLoading = false;
 
             await Task.FromResult(true);
         }

@@ -554,8 +554,8 @@ public class AllBroadcastMessageViewModel : RevitAccordionItem
         {
             PrepareAndGetPagedMessages();
             IsLoaded = true;
-            IsLoading = false;
         }
+        IsLoading = false;
 
         await Task.FromResult(true);
     }
