@@ -90,10 +90,10 @@ namespace Soap.Models
         }
 
         /// <summary>
-        /// Example: "00:02:30" gives "02:30" and "01:05:00" gives "01:05:00". Only the Hours
-        /// component is tested and printed, so "1.02:00:00" shows as "02:00:00".
+        /// Example: "00:02:30" gives "02:30" and "01:05:00" gives "01:05:00". All hours are
+        /// shown, so "1.02:00:00" shows as "26:00:00".
         /// </summary>
-        public string SSTimeTaken_UserFriendly => this.SSTimeTakenValue.Hours > 0 ? this.SSTimeTakenValue.ToString(@"hh\:mm\:ss") : this.SSTimeTakenValue.ToString(@"mm\:ss");
+        public string SSTimeTaken_UserFriendly => this.SSTimeTakenValue.TotalHours >= 1 ? ((long)this.SSTimeTakenValue.TotalHours).ToString("00") + ":" + this.SSTimeTakenValue.ToString(@"mm\:ss") : this.SSTimeTakenValue.ToString(@"mm\:ss");
 
         /// <summary>
         /// Lists only the counts above zero, in the order Added, Modified, Deleted. Example: Added
