@@ -24,5 +24,13 @@ namespace Soap.Tests
             Assert.Equal("bob@example.com", (string)request["UserName"]);
             Assert.Equal("project-1", (string)request["ProjectGuid"]);
         }
+
+        [Fact]
+        public void ASyncTimeOfADayOrMoreShowsAllItsHours()
+        {
+            var feed = new ActivityFeed { SSTimeTaken = "1.02:00:05" };
+
+            Assert.Equal("26:00:05", feed.SSTimeTaken_UserFriendly);
+        }
     }
 }
