@@ -341,6 +341,9 @@ namespace Soap.ProjectProperties
 
         private void MoveParameterDown()
         {
+            // The entry holding the next Order, if any, takes the selected entry's Order.
+            var next = LabelParameters.FirstOrDefault(x => x != SelectedLabelParameter && x.Order == SelectedLabelParameter.Order + 1);
+            if (next != null) next.Order = SelectedLabelParameter.Order;
             SelectedLabelParameter.Order = SelectedLabelParameter.Order + 1;
             View.RefreshCollectionoView();
         }
