@@ -541,6 +541,7 @@ namespace Soap.ProtectedViewFilters
                             setting.IsRequireComment = protectionExtensibleSetting.IsRequireComment;
                             setting.Username = protectionExtensibleSetting.Username;
                             setting.LastModifiedDateUTC = protectionExtensibleSetting.LastModifiedDateUTC;
+                            setting.IsDirty = true;
                             setting.SupressPropertyChangedEvent = false;
                             setting.RefreshProperty("ModeCaptionLocale");
                         }
@@ -573,6 +574,7 @@ namespace Soap.ProtectedViewFilters
                             setting.Reference = protectionExtensibleSetting.Reference;
                             setting.Username = protectionExtensibleSetting.Username;
                             setting.LastModifiedDateUTC = protectionExtensibleSetting.LastModifiedDateUTC;
+                            setting.IsDirty = true;
                             setting.SupressPropertyChangedEvent = false;
                         }
                     }
@@ -719,6 +721,7 @@ namespace Soap.ProtectedViewFilters
 
                                     setting.Username = SoapApplication.LicenseInfo?.UserName;
                                     setting.LastModifiedDateUTC = DateTime.UtcNow;
+                                    setting.IsDirty = true;
 
                                     setting.SupressPropertyChangedEvent = false;
                                 }
