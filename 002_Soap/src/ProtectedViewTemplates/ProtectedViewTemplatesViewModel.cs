@@ -565,7 +565,7 @@ namespace Soap.ProtectedViewTemplates
                 {
                     if (entity != null)
                     {
-                        var setting = entity.ProtectedViewTemplateExtensibleData.ViewTemplateProtectionSetting;
+                        var setting = entity.ProtectedViewTemplateExtensibleData?.ViewTemplateProtectionSetting;
                         // Matching on GetHashCode rather than on reference skips the source
                         // setting so it is not overwritten with its own values. Two different
                         // settings that share a hash code are also skipped.
@@ -605,7 +605,7 @@ namespace Soap.ProtectedViewTemplates
                 {
                     if (entity != null)
                     {
-                        var setting = entity.ProtectedViewTemplateExtensibleData.ViewTemplateProtectionSetting;
+                        var setting = entity.ProtectedViewTemplateExtensibleData?.ViewTemplateProtectionSetting;
 
                         if (setting != null && (setting.GetHashCode() != protectionExtensibleSetting.GetHashCode()))
                         {
@@ -733,7 +733,7 @@ namespace Soap.ProtectedViewTemplates
                         {
                             if (entity != null)
                             {
-                                var entitySetting = entity.ProtectedViewTemplateExtensibleData.ViewTemplateProtectionSetting;
+                                var entitySetting = entity.ProtectedViewTemplateExtensibleData?.ViewTemplateProtectionSetting;
 
                                 if (entitySetting != null && (entitySetting.GetHashCode() != setting.GetHashCode()))
                                 {
