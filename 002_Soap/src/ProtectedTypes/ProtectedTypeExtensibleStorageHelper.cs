@@ -34,8 +34,7 @@ public class ProtectedTypeExtensibleStorageHelper
 
 
     /// <summary>
-    /// Any exception from the write is swallowed, so callers cannot tell whether the element was
-    /// updated.
+    /// Any exception from the write, including a missing transaction, is passed on to the caller.
     /// </summary>
     public static void SetProtectedTypeInfoObject_TypeProtection_withTransaction(Element selectedElement, ProtectedTypeExtensibleData extensibleData)
     {
@@ -45,7 +44,7 @@ public class ProtectedTypeExtensibleStorageHelper
         }
         catch
         {
-            // ignored
+            throw;
         }
     }
 

@@ -44,8 +44,8 @@ namespace Soap.ProtectedViewTemplates
         }
 
         /// <summary>
-        /// Swallows every exception, so a failed write leaves the element unchanged and the caller
-        /// is not told.
+        /// Any exception from the write, including a missing transaction, is passed on to the
+        /// caller.
         /// </summary>
         public static void SetProtectedViewTemplateInfoObject_ViewTemplateProtection_withTransaction(Element selectedElement, ProtectedViewTemplateExtensibleData extensibleData)
         {
@@ -55,7 +55,7 @@ namespace Soap.ProtectedViewTemplates
             }
             catch
             {
-                return;
+                throw;
             }
         }
 
