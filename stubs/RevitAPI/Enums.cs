@@ -251,7 +251,8 @@ namespace Autodesk.Revit.DB
         OST_ElevationMarks = -1202,
         OST_CalloutHeads = -1203,
         OST_ReferenceViewerSymbol = -1204,
-        OST_ViewportLabel = -1205
+        OST_ViewportLabel = -1205,
+        OST_ShaftOpening = -2000996
     }
 
     public enum StorageType

@@ -275,6 +275,7 @@ namespace Autodesk.Revit.DB
     public class BrowserOrganization : Element { public BrowserOrganization(Document document) : base(document) { } }
     // Element kinds that the add-in tells apart by class: the host's scope boxes, area boundary lines and line styles.
     public class ScopeBox : Element { public ScopeBox(Document document) : base(document) { } }
+    public class Opening : Element { public Opening(Document document) : base(document) { } }
     public class AreaBoundaryLine : ModelCurve { public AreaBoundaryLine(Document document) : base(document) { } }
     public class LineStyle : Element { public LineStyle(Document document) : base(document) { } }
     public class Sketch : Element { public Sketch(Document document) : base(document) { } }
