@@ -536,7 +536,7 @@ namespace Soap.Revit.Applications
 
                 // Checks the selection's own element types for in-place families first; only when
                 // none is found are groups searched for nested in-place instances.
-                if (selectedElementsInDocument.Any(x => ((document.GetElement(x.GetTypeId()) as FamilySymbol)?.Family?.IsInPlace).GetValueOrDefault()))
+                if (selectedElementsInDocument.Any(x => x != null && ((document.GetElement(x.GetTypeId()) as FamilySymbol)?.Family?.IsInPlace).GetValueOrDefault()))
                 {
                     qualifyForIntervention = true;
                 }

@@ -139,10 +139,10 @@ namespace Soap.Revit.Applications
                     }
                     if (groupProtectionElementSelection.PreventInPlaceFamilies ?? false)
                     {
-                        // The in-place check reads the element's type. For an element whose type
-                        // id does not resolve to a FamilySymbol, the pattern fails and the element
-                        // does not match.
-                        if (selectedElements.Any(x => document.GetElement(x.GetTypeId()) is FamilySymbol { Family.IsInPlace: true }))
+                        // The in-place check reads the element's type. For a null element, or one
+                        // whose type id does not resolve to a FamilySymbol, the element does not
+                        // match.
+                        if (selectedElements.Any(x => x != null && document.GetElement(x.GetTypeId()) is FamilySymbol { Family.IsInPlace: true }))
                         {
                             restrictedCommandNames.Add(Soap.Properties.Resources.GroupProtection_Command_InPlaceFamilies.ToLower());
                             retVal = true;
