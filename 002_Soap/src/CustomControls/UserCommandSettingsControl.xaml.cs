@@ -438,13 +438,12 @@ namespace Soap.CustomControls
                     // that changes the underlying settings sets the field to null before raising
                     // the change, because bindings re-read this getter and would otherwise get the
                     // stale list. Rows skip soft-deleted settings and any command in
-                    // _dontShowAfterCommands. If _dontShowAfterCommands is null, no row passes,
-                    // since the lifted comparison null == false is false. Each row pairs the
+                    // _dontShowAfterCommands; a null list leaves no row out. Each row pairs the
                     // comparison setting that has the same CommandCode with the current setting.
                     // The third argument is true exactly when no comparison settings are set.
                     _compareHolderPostableCommandSettingList =
                         UserCommandInteractionSettings?.PostableCommandSettings?.Where(x => !x.IsDeleted
-                        && _dontShowAfterCommands?.Contains(x.CommandCode) == false)
+                        && _dontShowAfterCommands?.Contains(x.CommandCode) != true)
                             .Select(x =>
                                 new CompareHolder<PostableCommandSettings>(getMatchingPostableCommandForComparison(
                                         x),
