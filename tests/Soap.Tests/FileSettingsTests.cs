@@ -19,7 +19,8 @@ namespace Soap.Tests
 {
     // The File settings jobs below their windows: a family's mirror protection as the protection dialog
     // saves it and the mirror intervention reads it, the mirror command binding the intervention tests, a
-    // mirror rule's command settings, and the group, copy and delete interventions' checks of a selection.
+    // mirror rule's command settings, the group, copy and delete interventions' checks of a selection, and
+    // the sync bindings' reset.
     public class FileSettingsTests
     {
         [Fact]
@@ -124,6 +125,20 @@ namespace Soap.Tests
                 .Invoke(binding, new object[] { document, null, new Element[] { scopeBox } });
 
             Assert.Contains("Delete Selection", transactions);
+        }
+
+        [Fact]
+        public void ResettingTheSyncBindingsWithoutALicenceUnbindsTheSyncCommand()
+        {
+            var binding = new CommandBindingIntervention(new UIControlledApplication(new Application()), "ID_FILE_SAVE_TO_CENTRAL",
+                new PostableCommandSettings { CommandCode = "ID_FILE_SAVE_TO_CENTRAL" });
+            binding.Register();
+            typeof(GuardianCommandIntervention).GetField("CommandBinding_SyncProject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GuardianCommandIntervention.Instance, binding);
+
+            // The licence stand-in refuses, so the reset takes its unlicensed branch.
+            GuardianCommandIntervention.Instance.ResetSyncCommandsBinding(new Document());
+
+            Assert.False(RevitCommandId.LookupCommandId("ID_FILE_SAVE_TO_CENTRAL").HasBinding);
         }
 
         [Fact]
