@@ -14,6 +14,7 @@ namespace Autodesk.Revit.UI
 {
     public enum Result
     {
+        Failed = -1,
         Succeeded = 0,
         Cancelled = 1,
     }
