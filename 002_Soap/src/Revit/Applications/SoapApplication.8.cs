@@ -436,11 +436,11 @@ namespace Soap.Revit.Applications
                         {
                             UserInteractionSettings applicableUserSettings = ActiveViewDocument.GetApplicableUserInteractionSettings(true);
 
-                            CommandMonitor.Instance.CaptureBeforeData(ActiveViewDocument, applicableUserSettings.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_BindLink));
+                            CommandMonitor.Instance.CaptureBeforeData(ActiveViewDocument, applicableUserSettings?.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_BindLink));
 
-                            bool response = ShowGuardianInterventionView(ActiveViewDocument, applicableUserSettings.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_BindLink), guardianCustomButtonId_BindLink);
+                            bool response = ShowGuardianInterventionView(ActiveViewDocument, applicableUserSettings?.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_BindLink), guardianCustomButtonId_BindLink);
 
-                            PostableCommandSettings postableCommandSetting = applicableUserSettings.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_BindLink);
+                            PostableCommandSettings postableCommandSetting = applicableUserSettings?.PostableCommandSettings?.FirstOrDefault(x => x.CommandCode == guardianCustomButtonId_BindLink);
 
                             if (response)
                             {
