@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
 using Soap.Mapping;
@@ -47,6 +48,24 @@ namespace Soap.Tests
 
             Assert.Equal("cookie-1", document.GetSoapDocumentCookie(activeOnly: true));
             Assert.False(document.IsModifiable);
+        }
+
+        [Fact]
+        public void ACloudModelWhoseCookieTheServerDoesNotKnowIsValidatedWithoutAThrow()
+        {
+            // Every answer is null: the server knows no project for the model's cookie.
+            Connect();
+            var document = new Document(title: "Tower") { IsModelInCloud = true, CloudModelPath = new ModelPath("Autodesk Docs://Tower.rvt", Guid.NewGuid(), Guid.NewGuid()) };
+            document.ProjectInformation = new Autodesk.Revit.DB.ProjectInfo(document);
+            using (var transaction = new Transaction(document))
+            {
+                transaction.Start();
+                document.SetOrGenerateSoapDocumentCookie(true, "cookie-unknown");
+                transaction.Commit();
+            }
+            SessionLightCacheSync.Instance.BasicCache = new BasicCacheData();
+
+            SoapApplication.ValidateDocumentCookie(document, true, autoGroupCloudProject: true);
         }
     }
 }
