@@ -101,9 +101,8 @@ namespace Soap.RevitKnowledgebase
         }
 
         /// <summary>
-        /// Puts the destination parameter in place of the source one. Returns true only when a
-        /// combined field changed. A plain column that was swapped does not set the result, even
-        /// though the definition was edited.
+        /// Puts the destination parameter in place of the source one. Returns true when a plain
+        /// column was swapped or a combined field changed.
         /// </summary>
         public bool ReplaceMatching(Document document, ConsumerType targetElement, RevitObject sourceWrapper, RevitObject destWrapper)
         {
@@ -170,7 +169,10 @@ namespace Soap.RevitKnowledgebase
 
                             // Remove the field
                             if (destScheduleField != null)
+                            {
                                 definition.RemoveField(sourceScheduleField.FieldId);
+                                isReplaced = true;
+                            }
                         }
                     }
 
