@@ -122,9 +122,12 @@ namespace Autodesk.Revit.DB
         public string Suffix { get; set; } = string.Empty;
     }
 
+    public enum ScheduleFieldType { Instance = 0 }
+
     public class SchedulableField
     {
         private readonly string name;
+        public SchedulableField(ScheduleFieldType fieldType, ElementId parameterId) { ParameterId = parameterId; }
         public ElementId ParameterId { get; }
         public string GetName(Document document) => name;
     }
