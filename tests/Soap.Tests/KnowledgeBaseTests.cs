@@ -4,7 +4,9 @@ using System.Linq;
 using System.Reflection;
 using Autodesk.Revit.DB;
 using Soap.RevitKnowledgebase;
+using Soap.Utils;
 using Xunit;
+using ChangeType = MelreNix.Analytics.POCO.ChangeType;
 using PropertyType = MelreNix.Model.PropertyType;
 
 namespace Soap.Tests
@@ -142,6 +144,21 @@ namespace Soap.Tests
                 Ids((1, "Door"), (2, "Door"), (3, "Wide")), Ids((11, "Door"), (12, "Door"), (13, "Wide")) });
 
             Assert.Equal(new[] { (1L, 11L), (2L, 12L), (3L, 13L) }, pairs.Select(x => (x.Item2.Value, x.Item3.Value)));
+        }
+
+        [Fact]
+        public void ADependentsScanReportsNoChangeOfAnEarlierScan()
+        {
+            // An earlier scan's trial delete left its change in the list; this scan's commit tells
+            // no change (the stand-in raises DocumentChanged only through an application).
+            var doc = new Document(null, "project");
+            var earlier = new Wall(doc);
+            var wall = new Wall(doc);
+            ElementRelationUtils.DeletedModifiedElementIds = new List<Tuple<ElementId, ChangeType>> { Tuple.Create(earlier.Id, ChangeType.Deleted) };
+
+            var dependents = RevitUtils.GetDependentElements(doc, new[] { wall.Id }, true, out _, out _);
+
+            Assert.Empty(dependents);
         }
     }
 }

@@ -126,6 +126,28 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public async Task SignalsLeftWhenTheConnectionDropsAgainDuringTheirReplayGoOnAtTheNextReplay()
+        {
+            Start();
+            await ClientSyncManager.Instance.WorksharedSessionStarted(ClientSyncManager.Instance.CreateDefaultOperationTracker(), null, new ProjectInfo { ProjectCookieGuid = "project-4" });
+            var sessions = ClientSyncManager.Instance.GetProjectSyncManager("project-4").ProjectSyncState.AllActiveProjectSession;
+            // The connection drops again while a replayed signal is handled.
+            sessions.CollectionChanged += (s, e) => ClientSyncManager.Instance.IsReconnectingInProgress = true;
+            ClientSyncManager.Instance.IsReconnectingInProgress = true;
+            foreach (var guid in new[] { "session-a", "session-b" })
+                ClientSyncManager.Instance.SyncTrafficListener_SignalRDataReceived(new SignalRMessageInfo { MessageType = SignalRMessageInfo.ProjectSessionMessageType, Data = JObject.FromObject(new { ProjectGuid = "project-4", ProjectSessionGuid = guid }) }, null, false);
+
+            for (var replay = 0; replay < 2; replay++)
+            {
+                ClientSyncManager.Instance.IsReconnectingInProgress = false;
+                ClientSyncManager.Instance.RelayBufferedSignals(OperationTracker.NewEntry());
+            }
+            ClientSyncManager.Instance.IsReconnectingInProgress = false;
+
+            Assert.Equal(new[] { "session-a", "session-b" }, sessions.Select(x => x.ProjectSessionGuid));
+        }
+
+        [Fact]
         public async Task TheRevitAndUserSessionsAreLoggedOnceAtStartOrSignIn()
         {
             var backEnd = Start();

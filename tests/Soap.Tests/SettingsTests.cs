@@ -84,6 +84,18 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public async Task AProjectConfigIsFetchedWhenTheCompanyDataFailedToLoad()
+        {
+            var loopback = Connect();
+            loopback.Answers["GetProjectConfigs2"] = _ => "{\"ProjectConfigGuid\":\"config-1\",\"ProjectSettingsDetail\":{}}";
+            SessionLightCacheSync.Instance.BasicCache = null;
+
+            var config = await SessionLightCache.Instance.GetProjectConfigAsync("config-1", true);
+
+            Assert.Equal("config-1", config?.ProjectConfigGuid);
+        }
+
+        [Fact]
         public async Task OneTimePasswordComesFromTheBackEnd()
         {
             var loopback = Connect();
