@@ -404,7 +404,7 @@ namespace Soap.SessionCaching
         public async Task<IEnumerable<MappingSet>> GetMapsetListAsync()
         {
             await this.AwaitBasicDataAsync().ConfigureAwait(false);
-            return BasicCache.MappingSetList;
+            return BasicCache?.MappingSetList;
         }
 
         public async Task LoadAsync()
