@@ -261,6 +261,7 @@ namespace Soap.VisualHierarchy
 					return;
 				}
 				this._Children = value;
+				UpdateChildrenCollectionView();
 				this.RefreshProperty((nameof(this.Dependencies)));
 				this.RefreshProperty((nameof(this.TreeChildren)));
 				this.RefreshProperty((nameof(this.ChildrenCollectionView)));
@@ -271,7 +272,6 @@ namespace Soap.VisualHierarchy
 				this.RefreshProperty((nameof(this.IsItemVisible)));
 				this.RefreshProperty((nameof(this.IsTreeViewItemVisible)));
 				this.RefreshProperty(nameof(PropertyHierarchyItem.Children));
-				UpdateChildrenCollectionView();
 			}
 		}
 
