@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Soap.Tests
 {
-    // Issue 23: a project admin's rights with no project or a failing basic-data load (the start's ribbon refresh and the
+    // A project admin's rights with no project or a failing basic-data load (the start's ribbon refresh and the
     // pause click ask them), and the licence fields Validate reads from the licence service's answer.
     public class AdminRightsAndLicenceAnswerTests
     {
