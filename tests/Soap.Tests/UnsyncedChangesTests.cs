@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Soap.Tests
 {
-    // What the document's registration reads before it clears the unsynced changesets (SoapApplication.18):
+    // What the document's registration reads before it clears the unsynced changesets (SoapApplication.ValidateDocumentCookie):
     // the local file's header and whether the local holds all of the central's changes.
     public class UnsyncedChangesTests
     {
