@@ -105,7 +105,7 @@ namespace Soap.Tests
         [Fact]
         public void TheLocationRulePassesAnApprovedPathAndStopsAnother()
         {
-            var protection = new FileTypeProtectionSetting { ProtectionMode = 1 };
+            var protection = new FileTypeProtectionSetting { ProtectionMode = (int)InterventionModeType.Prevent };
             var approved = new PathBasedCondition { CompOpt = (int)ConditionType.BeginsWith, Val = @"\\server\projects\" };
             var workspace = new WorkspaceInfo
             {

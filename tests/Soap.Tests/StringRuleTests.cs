@@ -13,7 +13,7 @@ namespace Soap.Tests
         [Fact]
         public void EachComparisonMatchesAsItsNameSays()
         {
-            Assert.True(new StringRule(3, @"C:\Users\").EvaluateRule(@"c:\users\ann\Door.rfa"));
+            Assert.True(new StringRule((int)ConditionType.BeginsWith, @"C:\Users\").EvaluateRule(@"c:\users\ann\Door.rfa"));
             Assert.True(Matches(ConditionType.BeginsWith, "door", "Door - Single"));
             Assert.False(Matches(ConditionType.BeginsWith, "door", "Single Door"));
             Assert.True(Matches(ConditionType.DoesNotBeginWith, "door", "Single Door"));
