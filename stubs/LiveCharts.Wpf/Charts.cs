@@ -37,7 +37,7 @@ namespace LiveCharts.Wpf.Charts.Base
             nameof(DataClickCommand), typeof(ICommand), typeof(Chart), new PropertyMetadata(null));
 
         /// <summary>Room, in pixels, between the chart's edges and the draw margin.</summary>
-        private const double Padding_ = 10;
+        private const double DrawMarginPadding = 10;
 
         private readonly DockPanel _root = new DockPanel();
         private readonly Canvas _drawMargin = new Canvas { ClipToBounds = true };
@@ -58,10 +58,10 @@ namespace LiveCharts.Wpf.Charts.Base
             host.Children.Add(_drawMargin);
             host.SizeChanged += (s, e) =>
             {
-                Canvas.SetLeft(_drawMargin, Padding_);
-                Canvas.SetTop(_drawMargin, Padding_);
-                _drawMargin.Width = Math.Max(0, e.NewSize.Width - 2 * Padding_);
-                _drawMargin.Height = Math.Max(0, e.NewSize.Height - 2 * Padding_);
+                Canvas.SetLeft(_drawMargin, DrawMarginPadding);
+                Canvas.SetTop(_drawMargin, DrawMarginPadding);
+                _drawMargin.Width = Math.Max(0, e.NewSize.Width - 2 * DrawMarginPadding);
+                _drawMargin.Height = Math.Max(0, e.NewSize.Height - 2 * DrawMarginPadding);
                 RequestUpdate();
             };
             _root.LastChildFill = true;
