@@ -1,6 +1,0 @@
-namespace Soap.RevitKnowledgebase
-{
-    public partial class RevitKBRuleFactory
-    {
-    }
-}
