@@ -53,42 +53,42 @@ namespace Soap.NewDocLoader.Entity
     {
         #region Property
 
-        private bool acgl;
+        private bool _associatedPropertyAlreadyUploaded;
         public bool AssociatedPropertyAlreadyUploaded
         {
-            get { return acgl; }
+            get { return _associatedPropertyAlreadyUploaded; }
             set
             {
                 // Unchanged values raise no notification. The notification skips mapping updates,
                 // so these bookkeeping flags never mark the element as modified.
-                if (acgl == value) return;
-                acgl = value;
+                if (_associatedPropertyAlreadyUploaded == value) return;
+                _associatedPropertyAlreadyUploaded = value;
                 OnPropertyChangedIgnoringMapping();
             }
         }
 
-        private bool acgm;
+        private bool _isAssociatedProperty;
         public bool IsAssociatedProperty
         {
-            get { return acgm; }
+            get { return _isAssociatedProperty; }
             set
             {
-                if (acgm == value) return;
-                acgm = value;
+                if (_isAssociatedProperty == value) return;
+                _isAssociatedProperty = value;
                 OnPropertyChangedIgnoringMapping();
             }
         }
 
-        private List<IPropertyItem> acgn;
+        private List<IPropertyItem> _associatedProperties;
         public List<IPropertyItem> AssociatedProperties
         {
-            get => acgn;
+            get => _associatedProperties;
             private set
             {
                 // This compares by reference, so refilling the same list instance raises no
                 // notification.
-                if (Equals(acgn, value)) return;
-                acgn = value;
+                if (Equals(_associatedProperties, value)) return;
+                _associatedProperties = value;
                 OnPropertyChangedIgnoringMapping();
             }
         }

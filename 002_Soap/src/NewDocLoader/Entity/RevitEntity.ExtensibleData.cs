@@ -28,14 +28,14 @@ namespace Soap.NewDocLoader.Entity
 {
     public partial class RevitEntity : SoapElementBase, IPropertyItem, IPropertyBaseItem, IMappableItem, IHistoryItem, IPreviewable, ISyncable, INamesakeItem, INotifyPropertyChanged, IProtectionElement, IUtilityElement, IProtectionType, IProtectionViewTemplate, IProtectionViewFilter, IEnhancedListBoxItem, IParameterizedProperty
     {
-        private ProtectedElementExtensibleData acgw;
+        private ProtectedElementExtensibleData _protectedElementExtensibleData;
         public ProtectedElementExtensibleData ProtectedElementExtensibleData
         {
-            get => acgw;
+            get => _protectedElementExtensibleData;
             set
             {
-                if (Equals(acgw, value)) return;
-                acgw = value;
+                if (Equals(_protectedElementExtensibleData, value)) return;
+                _protectedElementExtensibleData = value;
                 OnPropertyChanged();
             }
         }
@@ -58,14 +58,14 @@ namespace Soap.NewDocLoader.Entity
             return ProtectedElementExtensibleData;
         }
 
-        private ProtectedTypeExtensibleData acgx;
+        private ProtectedTypeExtensibleData _protectedTypeExtensibleData;
         public ProtectedTypeExtensibleData ProtectedTypeExtensibleData
         {
-            get => acgx;
+            get => _protectedTypeExtensibleData;
             set
             {
-                if (Equals(acgx, value)) return;
-                acgx = value;
+                if (Equals(_protectedTypeExtensibleData, value)) return;
+                _protectedTypeExtensibleData = value;
                 // The dependent flag is raised before the property itself, so bindings on
                 // IsTypeProtectionExists update whenever the data object is swapped.
                 OnPropertyChanged(nameof(IsTypeProtectionExists));
@@ -97,14 +97,14 @@ namespace Soap.NewDocLoader.Entity
 
         public bool IsElementType => UPI?.Type?.Is(typeof(ElementType)) == true;
 
-        private ProtectedViewTemplateExtensibleData acgy;
+        private ProtectedViewTemplateExtensibleData _protectedViewTemplateExtensibleData;
         public ProtectedViewTemplateExtensibleData ProtectedViewTemplateExtensibleData
         {
-            get => acgy;
+            get => _protectedViewTemplateExtensibleData;
             set
             {
-                if (Equals(acgy, value)) return;
-                acgy = value;
+                if (Equals(_protectedViewTemplateExtensibleData, value)) return;
+                _protectedViewTemplateExtensibleData = value;
                 OnPropertyChanged(nameof(IsViewTemplateProtectionExists));
                 OnPropertyChanged();
             }
@@ -130,14 +130,14 @@ namespace Soap.NewDocLoader.Entity
 
         public bool IsViewTemplate => (GetRevitElement() as View)?.IsTemplate == true;
 
-        private ProtectedViewFilterExtensibleData acgz;
+        private ProtectedViewFilterExtensibleData _protectedViewFilterExtensibleData;
         public ProtectedViewFilterExtensibleData ProtectedViewFilterExtensibleData
         {
-            get => acgz;
+            get => _protectedViewFilterExtensibleData;
             set
             {
-                if (Equals(acgz, value)) return;
-                acgz = value;
+                if (Equals(_protectedViewFilterExtensibleData, value)) return;
+                _protectedViewFilterExtensibleData = value;
                 OnPropertyChanged(nameof(IsViewFilterProtectionExists));
                 OnPropertyChanged();
             }
@@ -163,14 +163,14 @@ namespace Soap.NewDocLoader.Entity
 
         public bool IsViewFilter => UPI?.Type?.Is(typeof(ParameterFilterElement)) == true;
 
-        private ElementUtilityExtensibleData acha;
+        private ElementUtilityExtensibleData _elementUtilityExtensibleData;
         public ElementUtilityExtensibleData ElementUtilityExtensibleData
         {
-            get => acha;
+            get => _elementUtilityExtensibleData;
             set
             {
-                if (Equals(acha, value)) return;
-                acha = value;
+                if (Equals(_elementUtilityExtensibleData, value)) return;
+                _elementUtilityExtensibleData = value;
                 OnPropertyChanged();
             }
         }

@@ -115,21 +115,21 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private List<IPropertyIdWrapper> acft;
+        private List<IPropertyIdWrapper> _duplicateElementIds;
         public List<IPropertyIdWrapper> DuplicateElementIds
         {
             get
             {
-                return this.acft;
+                return this._duplicateElementIds;
             }
             set
             {
-                if (object.Equals(this.acft, value))
+                if (object.Equals(this._duplicateElementIds, value))
                 {
                     return;
                 }
 
-                this.acft = value;
+                this._duplicateElementIds = value;
                 // IsDuplicateAvailable is computed from this list, so it is notified together with
                 // the list itself.
                 this.RaiseAndSetIfChanged(nameof(IsDuplicateAvailable));
@@ -175,21 +175,21 @@ namespace Soap.NewDocLoader.Entity
         }
 
         public bool IsCloudProperty { get { return false; } }
-        private List<string> acfu;
+        private List<string> _namesakeList;
         public List<string> NamesakeList
         {
             get
             {
-                return this.acfu;
+                return this._namesakeList;
             }
             set
             {
-                if (object.Equals(this.acfu, value))
+                if (object.Equals(this._namesakeList, value))
                 {
                     return;
                 }
 
-                this.acfu = value;
+                this._namesakeList = value;
                 this.RaiseAndSetIfChanged(nameof(NamesakeList));
             }
         }
@@ -210,20 +210,20 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private bool acfv;
+        private bool _isDirty;
         [JsonIgnore]
         [ComparerIgnore]
         public bool IsDirty
         {
-            get => this.acfv;
+            get => this._isDirty;
             set
             {
-                if (this.acfv == value)
+                if (this._isDirty == value)
                 {
                     return;
                 }
 
-                this.acfv = value;
+                this._isDirty = value;
                 this.RaiseAndSetIfChanged(nameof(IsDirty));
             }
         }
@@ -300,21 +300,21 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private string acfw;
+        private string _descriptionTooltip;
         public override string DescriptionTooltip
         {
             get
             {
-                return this.acfw;
+                return this._descriptionTooltip;
             }
             set
             {
-                if (string.Equals(this.acfw, value))
+                if (string.Equals(this._descriptionTooltip, value))
                 {
                     return;
                 }
 
-                this.acfw = value;
+                this._descriptionTooltip = value;
                 this.RaiseAndSetIfChanged(nameof(DescriptionTooltip));
             }
         }
@@ -394,21 +394,21 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private List<IChangeset> acfx;
+        private List<IChangeset> _elementChangesets;
         public List<IChangeset> ElementChangesets
         {
             get
             {
-                return this.acfx;
+                return this._elementChangesets;
             }
             private set
             {
-                if (object.Equals(this.acfx, value))
+                if (object.Equals(this._elementChangesets, value))
                 {
                     return;
                 }
 
-                this.acfx = value;
+                this._elementChangesets = value;
                 // Both modification fields are computed from this list, so they are notified
                 // together with it.
                 this.RaiseAndSetIfChanged(nameof(LastModifiedBy));
@@ -537,21 +537,21 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private bool acfy;
+        private bool _isDestinationMatchPresent;
         public bool IsDestinationMatchPresent
         {
             get
             {
-                return this.acfy;
+                return this._isDestinationMatchPresent;
             }
             set
             {
-                if (this.acfy == value)
+                if (this._isDestinationMatchPresent == value)
                 {
                     return;
                 }
 
-                this.acfy = value;
+                this._isDestinationMatchPresent = value;
                 this.RaiseAndSetIfChanged(nameof(IsDestinationMatchPresent));
             }
         }
@@ -583,61 +583,61 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private bool acfz;
+        private bool _isNotInSync_NameMismatch;
         public bool IsNotInSync_NameMismatch
         {
             get
             {
-                return this.acfz;
+                return this._isNotInSync_NameMismatch;
             }
 
             private set
             {
-                if (this.acfz == value)
+                if (this._isNotInSync_NameMismatch == value)
                 {
                     return;
                 }
 
-                this.acfz = value;
+                this._isNotInSync_NameMismatch = value;
                 this.RaiseAndSetIfChanged(nameof(IsNotInSync_NameMismatch));
             }
         }
 
-        private bool acga;
+        private bool _isNotInSync_ContentMismatch;
         public bool IsNotInSync_ContentMismatch
         {
             get
             {
-                return this.acga;
+                return this._isNotInSync_ContentMismatch;
             }
 
             private set
             {
-                if (this.acga == value)
+                if (this._isNotInSync_ContentMismatch == value)
                 {
                     return;
                 }
 
-                this.acga = value;
+                this._isNotInSync_ContentMismatch = value;
                 this.RaiseAndSetIfChanged(nameof(IsNotInSync_ContentMismatch));
             }
         }
 
-        private IPropertyItem acgb;
+        private IPropertyItem _counterpartSyncableItem;
         public IPropertyItem CounterpartSyncableItem
         {
             get
             {
-                return this.acgb;
+                return this._counterpartSyncableItem;
             }
             set
             {
-                if (object.Equals(this.acgb, value))
+                if (object.Equals(this._counterpartSyncableItem, value))
                 {
                     return;
                 }
 
-                this.acgb = value;
+                this._counterpartSyncableItem = value;
                 // IsLinked, IsMatchPresent and MatchingNames are all computed from the
                 // counterpart, so they are notified with it.
                 this.RaiseAndSetIfChanged(nameof(IsLinked));
@@ -647,41 +647,41 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private IPropertyItem acgc;
+        private IPropertyItem _counterpartWithSameName;
         public IPropertyItem CounterpartWithSameName
         {
             get
             {
-                return this.acgc;
+                return this._counterpartWithSameName;
             }
 
             set
             {
-                if (object.Equals(this.acgc, value))
+                if (object.Equals(this._counterpartWithSameName, value))
                 {
                     return;
                 }
 
-                this.acgc = value;
+                this._counterpartWithSameName = value;
                 this.RaiseAndSetIfChanged(nameof(CounterpartWithSameName));
             }
         }
 
-        private bool acgd;
+        private bool _isCounterpartWithSameNameAlsoIdentical;
         public bool IsCounterpartWithSameNameAlsoIdentical
         {
             get
             {
-                return this.acgd;
+                return this._isCounterpartWithSameNameAlsoIdentical;
             }
             set
             {
-                if (this.acgd == value)
+                if (this._isCounterpartWithSameNameAlsoIdentical == value)
                 {
                     return;
                 }
 
-                this.acgd = value;
+                this._isCounterpartWithSameNameAlsoIdentical = value;
 
                 // IsMatchPresent reads this flag when the item is unlinked, so it is notified as
                 // well.
@@ -690,21 +690,21 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private List<IPropertyItem> acge;
+        private List<IPropertyItem> _duplicateCounterpartItems;
         public List<IPropertyItem> DuplicateCounterpartItems
         {
             get
             {
-                return this.acge;
+                return this._duplicateCounterpartItems;
             }
             set
             {
-                if (object.Equals(this.acge, value))
+                if (object.Equals(this._duplicateCounterpartItems, value))
                 {
                     return;
                 }
 
-                this.acge = value;
+                this._duplicateCounterpartItems = value;
                 this.RaiseAndSetIfChanged(nameof(IsMatchPresent));
                 this.RaiseAndSetIfChanged(nameof(MatchingNames));
                 this.RaiseAndSetIfChanged(nameof(DuplicateCounterpartItems));
@@ -763,40 +763,40 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private bool acgf;
+        private bool _isElementChangesetsBeingFetched;
         public bool IsElementChangesetsBeingFetched
         {
             get
             {
-                return this.acgf;
+                return this._isElementChangesetsBeingFetched;
             }
             set
             {
-                if (this.acgf == value)
+                if (this._isElementChangesetsBeingFetched == value)
                 {
                     return;
                 }
 
-                this.acgf = value;
+                this._isElementChangesetsBeingFetched = value;
                 this.RaiseAndSetIfChanged(nameof(IsElementChangesetsBeingFetched));
             }
         }
 
-        private bool acgg;
+        private bool _inMemoryCHAcquired;
         public bool InMemoryCHAcquired
         {
             get
             {
-                return this.acgg;
+                return this._inMemoryCHAcquired;
             }
             set
             {
-                if (this.acgg == value)
+                if (this._inMemoryCHAcquired == value)
                 {
                     return;
                 }
 
-                this.acgg = value;
+                this._inMemoryCHAcquired = value;
                 this.RaiseAndSetIfChanged(nameof(InMemoryCHAcquired));
             }
         }
@@ -936,37 +936,37 @@ namespace Soap.NewDocLoader.Entity
             }
         }
 
-        private string acgh;
+        private string _syncCookieGuid;
         public string SyncCookieGuid
         {
             get
             {
-                return this.acgh;
+                return this._syncCookieGuid;
             }
             set
             {
-                if (string.Equals(this.acgh, value))
+                if (string.Equals(this._syncCookieGuid, value))
                 {
                     return;
                 }
 
-                this.acgh = value;
+                this._syncCookieGuid = value;
                 this.RaiseAndSetIfChanged(nameof(SyncCookieGuid));
             }
         }
 
-        private Func<object, IDocumentWrapper, bool> acgi;
+        private Func<object, IDocumentWrapper, bool> _additionalProcessingPayload;
         public Func<object, IDocumentWrapper, bool> AdditionalProcessingPayload
         {
-            get => this.acgi;
+            get => this._additionalProcessingPayload;
             set
             {
-                if (object.Equals(this.acgi, value))
+                if (object.Equals(this._additionalProcessingPayload, value))
                 {
                     return;
                 }
 
-                this.acgi = value;
+                this._additionalProcessingPayload = value;
                 // HasProcessingPayload depends on this delegate, so it is notified together with
                 // it.
                 this.RaiseAndSetIfChanged(nameof(HasProcessingPayload));
@@ -978,22 +978,22 @@ namespace Soap.NewDocLoader.Entity
 
         public bool HasValidPropertyName { get { return RevitUtils.IsValidRevitName(this.UPI?.Name, this.UPI?.PropertyType, this.UPI?.IsBuiltInCategory ?? false); } }
 
-        private FamilyMapper.RevitFamilyWrapper acgj;
+        private FamilyMapper.RevitFamilyWrapper _revitFamilyWrapper;
         public FamilyMapper.RevitFamilyWrapper RevitFamilyWrapper
         {
             get
             {
-                return acgj;
+                return _revitFamilyWrapper;
             }
 
             set
             {
-                if (object.Equals(acgj, value))
+                if (object.Equals(_revitFamilyWrapper, value))
                 {
                     return;
                 }
 
-                acgj = value;
+                _revitFamilyWrapper = value;
                 this.RaiseAndSetIfChanged(nameof(RevitFamilyWrapper));
             }
         }

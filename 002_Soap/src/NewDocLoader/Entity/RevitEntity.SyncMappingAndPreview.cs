@@ -410,13 +410,13 @@ namespace Soap.NewDocLoader.Entity
 		#endregion
 
 		#region  Association
-		private PropertyUsageDetails acgo;
+		private PropertyUsageDetails usageDetails;
 		/// <summary>
 		/// The setter exits early on an equal value, so the four notifications go out only on a
 		/// real change. UsageDetails, PropertyUsageCount and CanToggleCleanup derive from this
 		/// value and are refreshed with it.
 		/// </summary>
-		public PropertyUsageDetails _usageDetails { get => acgo; set { if (object.Equals(acgo, value)) return; acgo = value; RefreshProperty(nameof(UsageDetails)); RefreshProperty(nameof(PropertyUsageCount)); RefreshProperty(nameof(CanToggleCleanup)); RefreshProperty(nameof(_usageDetails)); } }
+		public PropertyUsageDetails _usageDetails { get => usageDetails; set { if (object.Equals(usageDetails, value)) return; usageDetails = value; RefreshProperty(nameof(UsageDetails)); RefreshProperty(nameof(PropertyUsageCount)); RefreshProperty(nameof(CanToggleCleanup)); RefreshProperty(nameof(_usageDetails)); } }
 
         /// <summary>
         /// The getter creates an empty details object on first read, so callers never see null
@@ -516,30 +516,30 @@ namespace Soap.NewDocLoader.Entity
 			return AreMappingValuesSameAsOriginal(this);
 		}
 
-        private int? acgp;
+        private int? _original_MappingId;
         /// <summary>
         /// The original_ fields hold the mapping as it was loaded. AreMappingValuesSameAsOriginal
         /// compares against them to tell user edits from the stored state.
         /// </summary>
-        public int? original_MappingId { get => acgp; set { if (object.Equals(acgp, value)) return; acgp = value; RefreshProperty(nameof(original_MappingId)); } }
+        public int? original_MappingId { get => _original_MappingId; set { if (object.Equals(_original_MappingId, value)) return; _original_MappingId = value; RefreshProperty(nameof(original_MappingId)); } }
 
-        private PropertyIdentifier acgq;
-        public PropertyIdentifier original_SourcePropertyIdentifier { get => acgq; set { if (object.Equals(acgq, value)) return; acgq = value; RefreshProperty(nameof(CanMappingBeRemoved)); RefreshProperty(nameof(original_SourcePropertyIdentifier)); } }
+        private PropertyIdentifier _original_SourcePropertyIdentifier;
+        public PropertyIdentifier original_SourcePropertyIdentifier { get => _original_SourcePropertyIdentifier; set { if (object.Equals(_original_SourcePropertyIdentifier, value)) return; _original_SourcePropertyIdentifier = value; RefreshProperty(nameof(CanMappingBeRemoved)); RefreshProperty(nameof(original_SourcePropertyIdentifier)); } }
 
-        private string acgr;
-        public string original_ModifiedFriendlyDate { get => acgr; set { if (string.Equals(acgr, value)) return; acgr = value; RefreshProperty(nameof(original_ModifiedFriendlyDate)); } }
+        private string _original_ModifiedFriendlyDate;
+        public string original_ModifiedFriendlyDate { get => _original_ModifiedFriendlyDate; set { if (string.Equals(_original_ModifiedFriendlyDate, value)) return; _original_ModifiedFriendlyDate = value; RefreshProperty(nameof(original_ModifiedFriendlyDate)); } }
 
-        private string acgs;
-        public string original_ModifiedBy { get => acgs; set { if (string.Equals(acgs, value)) return; acgs = value; RefreshProperty(nameof(original_ModifiedBy)); } }
+        private string _original_ModifiedBy;
+        public string original_ModifiedBy { get => _original_ModifiedBy; set { if (string.Equals(_original_ModifiedBy, value)) return; _original_ModifiedBy = value; RefreshProperty(nameof(original_ModifiedBy)); } }
 
-        private PropertyIdentifier acgt;
-        public PropertyIdentifier original_DestinationPropertyIdentifier { get => acgt; set { if (object.Equals(acgt, value)) return; acgt = value; RefreshProperty(nameof(original_DestinationPropertyIdentifier)); } }
+        private PropertyIdentifier _original_DestinationPropertyIdentifier;
+        public PropertyIdentifier original_DestinationPropertyIdentifier { get => _original_DestinationPropertyIdentifier; set { if (object.Equals(_original_DestinationPropertyIdentifier, value)) return; _original_DestinationPropertyIdentifier = value; RefreshProperty(nameof(original_DestinationPropertyIdentifier)); } }
 
-        private int? acgu;
-        public int? original_ActionType { get => acgu; set { if (object.Equals(acgu, value)) return; acgu = value; RefreshProperty(nameof(original_ActionType)); } }
+        private int? _original_ActionType;
+        public int? original_ActionType { get => _original_ActionType; set { if (object.Equals(_original_ActionType, value)) return; _original_ActionType = value; RefreshProperty(nameof(original_ActionType)); } }
 
-        private bool? acgv;
-        public bool? original_IsDeleted { get => acgv; set { if (object.Equals(acgv, value)) return; acgv = value; RefreshProperty(nameof(original_IsDeleted)); } }
+        private bool? _original_IsDeleted;
+        public bool? original_IsDeleted { get => _original_IsDeleted; set { if (object.Equals(_original_IsDeleted, value)) return; _original_IsDeleted = value; RefreshProperty(nameof(original_IsDeleted)); } }
 
 		/// <summary>
 		/// Records the loaded mapping as the baseline. A null mappingInfo leaves the previous
