@@ -22,17 +22,17 @@ namespace Soap.CompanySettings
             {
                   get
                   {
-                        return this.ardg;
+                        return this._addNewProjectsToProjectGroupCommand;
                   }
                   set
                   {
                         // Reference equality check skips the change notification when the same
                         // command instance is assigned again.
-                        if (object.Equals((object)this.ardg, (object)value))
+                        if (object.Equals((object)this._addNewProjectsToProjectGroupCommand, (object)value))
                         {
                               return;
                         }
-                        this.ardg = value;
+                        this._addNewProjectsToProjectGroupCommand = value;
                         this.RaisePropertyChanged(nameof(AddNewProjectsToProjectGroupCommand));
                   }
             }
@@ -41,15 +41,15 @@ namespace Soap.CompanySettings
             {
                   get
                   {
-                        return this.ardh;
+                        return this._assignLabelToProjectCommand;
                   }
                   set
                   {
-                        if (object.Equals((object)this.ardh, (object)value))
+                        if (object.Equals((object)this._assignLabelToProjectCommand, (object)value))
                         {
                               return;
                         }
-                        this.ardh = value;
+                        this._assignLabelToProjectCommand = value;
                         this.RaisePropertyChanged(nameof(AssignLabelToProjectCommand));
                   }
             }
@@ -58,15 +58,15 @@ namespace Soap.CompanySettings
             {
                   get
                   {
-                        return this.ardi;
+                        return this._removeProjectsFromProjectGroupCommand;
                   }
                   set
                   {
-                        if (object.Equals((object)this.ardi, (object)value))
+                        if (object.Equals((object)this._removeProjectsFromProjectGroupCommand, (object)value))
                         {
                               return;
                         }
-                        this.ardi = value;
+                        this._removeProjectsFromProjectGroupCommand = value;
                         this.RaisePropertyChanged(nameof(RemoveProjectsFromProjectGroupCommand));
                   }
             }

@@ -223,14 +223,14 @@ namespace Soap.CompanySettings
         /// </summary>
         public DocumentInformation CurrentProjectDocInfo
         {
-            get => ardx;
+            get => _currentProjectDocInfo;
             set
             {
                 // Equals guard: the same value raises no change notification.
-                if (Equals(ardx, value))
+                if (Equals(_currentProjectDocInfo, value))
                     return;
 
-                ardx = value;
+                _currentProjectDocInfo = value;
                 NotifyPropertyChanged(nameof(CurrentProjectDocInfo));
             }
         }
@@ -240,15 +240,15 @@ namespace Soap.CompanySettings
         /// </summary>
         private string CurrentOpenProjectGuid
         {
-            get { return ardy; }
+            get { return _currentOpenProjectGuid; }
             set
             {
                 // Ordinal string comparison; null and null are equal, so clearing twice notifies
                 // once.
-                if (string.Equals(ardy, value))
+                if (string.Equals(_currentOpenProjectGuid, value))
                     return;
 
-                ardy = value;
+                _currentOpenProjectGuid = value;
                 NotifyPropertyChanged(nameof(CurrentOpenProjectGuid));
             }
         }
@@ -314,15 +314,15 @@ namespace Soap.CompanySettings
         /// </summary>
         public ProjectInfo CurrentOpenProject
         {
-            get => ardz;
+            get => _currentOpenProject;
             set
             {
                 // Re-setting the same instance raises nothing, so bindings are not refreshed for
                 // an unchanged project.
-                if (Equals(ardz, value))
+                if (Equals(_currentOpenProject, value))
                     return;
 
-                ardz = value;
+                _currentOpenProject = value;
 
                 // The backing field is assigned before these notifications because every dependent
                 // property reads CurrentOpenProject. CurrentOpenProject itself is raised last,

@@ -28,11 +28,11 @@ public partial class ProjectsViewModel : ViewModelBase
     /// </summary>
     private BasicCacheData LocalBasicData 
     {
-        get => ardn;
+        get => _localBasicData;
         set
         {
-            if (Equals(ardn, value)) return;
-            ardn = value;
+            if (Equals(_localBasicData, value)) return;
+            _localBasicData = value;
 
             // The derived properties have no setters of their own, so these notifications are the
             // only way bindings learn that they changed.
@@ -65,12 +65,12 @@ public partial class ProjectsViewModel : ViewModelBase
     
     public bool IgnoreTabsCollectionChange 
     { 
-        get => ardo;
+        get => _ignoreTabsCollectionChange;
         set
         {
-            if (ardo == value)
+            if (_ignoreTabsCollectionChange == value)
                 return;
-            ardo = value;
+            _ignoreTabsCollectionChange = value;
             OnPropertyChanged(nameof(IgnoreTabsCollectionChange));
         }
     }
@@ -79,12 +79,12 @@ public partial class ProjectsViewModel : ViewModelBase
 
     public bool ProjectRegister 
     { 
-        get => ardp;
+        get => _projectRegister;
         set
         {
-            if (ardp == value)
+            if (_projectRegister == value)
                 return;
-            ardp = value;
+            _projectRegister = value;
             OnPropertyChanged(nameof(ProjectRegister));
         }
     }
@@ -93,24 +93,24 @@ public partial class ProjectsViewModel : ViewModelBase
     /// </summary>
     public bool ProjectUnregister 
     { 
-        get => ardq;
+        get => _projectUnregister;
         set
         {
-            if (ardq == value)
+            if (_projectUnregister == value)
                 return;
-            ardq = value;
+            _projectUnregister = value;
             OnPropertyChanged(nameof(ProjectUnregister));
         }
     }
 
     public List<MenuItemMetaData> AddMenuOptions 
     { 
-        get => ardr;
+        get => _addMenuOptions;
         set
         {
-            if (Equals(ardr, value))
+            if (Equals(_addMenuOptions, value))
                 return;
-            ardr = value;
+            _addMenuOptions = value;
             OnPropertyChanged(nameof(AddMenuOptions));
         }
     }
@@ -204,12 +204,12 @@ public partial class ProjectsViewModel : ViewModelBase
     [Obsolete]
     public ProjectInfo CurrentProjectInfoItemBeingEdited 
     { 
-        get => ards;
+        get => _currentProjectInfoItemBeingEdited;
         set
         {
-            if (Equals(ards, value))
+            if (Equals(_currentProjectInfoItemBeingEdited, value))
                 return;
-            ards = value;
+            _currentProjectInfoItemBeingEdited = value;
             OnPropertyChanged(nameof(CurrentProjectInfoItemBeingEdited));
         }
     }
@@ -220,12 +220,12 @@ public partial class ProjectsViewModel : ViewModelBase
     [Obsolete]
     public ProjectInfo CurrentProjectTemplateInfoItemBeingEdited 
     { 
-        get => ardt;
+        get => _currentProjectTemplateInfoItemBeingEdited;
         set
         {
-            if (Equals(ardt, value))
+            if (Equals(_currentProjectTemplateInfoItemBeingEdited, value))
                 return;
-            ardt = value;
+            _currentProjectTemplateInfoItemBeingEdited = value;
             OnPropertyChanged(nameof(CurrentProjectTemplateInfoItemBeingEdited));
         }
     }
@@ -235,14 +235,14 @@ public partial class ProjectsViewModel : ViewModelBase
     /// </summary>
     public string ProjectsSortColumn 
     { 
-        get => ardu;
+        get => _projectsSortColumn;
         set
         {
             // string.Equals here is ordinal and case-sensitive, so "Name" and "name" count as
             // different columns.
-            if (string.Equals(ardu, value))
+            if (string.Equals(_projectsSortColumn, value))
                 return;
-            ardu = value;
+            _projectsSortColumn = value;
             OnPropertyChanged(nameof(ProjectsSortColumn));
         }
     }
@@ -252,12 +252,12 @@ public partial class ProjectsViewModel : ViewModelBase
     /// </summary>
     public bool? ProjectsIsAscendingSortOrder 
     { 
-        get => ardv;
+        get => _projectsIsAscendingSortOrder;
         set
         {
-            if (Equals(ardv, value))
+            if (Equals(_projectsIsAscendingSortOrder, value))
                 return;
-            ardv = value;
+            _projectsIsAscendingSortOrder = value;
             OnPropertyChanged(nameof(ProjectsIsAscendingSortOrder));
         }
     }
@@ -269,12 +269,12 @@ public partial class ProjectsViewModel : ViewModelBase
     /// </summary>
     public bool HasPrivilege_AllowAddAsProjectAdmin 
     { 
-        get => ardw;
+        get => _hasPrivilege_AllowAddAsProjectAdmin;
         set
         {
-            if (ardw == value)
+            if (_hasPrivilege_AllowAddAsProjectAdmin == value)
                 return;
-            ardw = value;
+            _hasPrivilege_AllowAddAsProjectAdmin = value;
             OnPropertyChanged(nameof(IsLoggedInUserNotAdminInAnySelectedProjects));
             OnPropertyChanged(nameof(HasPrivilege_AllowAddAsProjectAdmin));
         }
@@ -349,24 +349,24 @@ public partial class ProjectsViewModel : ViewModelBase
     
     public ActionRelayCommand OpenLabelManagerCommand
     {
-        get => ardj;
+        get => _openLabelManagerCommand;
         set
         {
-            if (Equals(ardj, value))
+            if (Equals(_openLabelManagerCommand, value))
                 return;
-            ardj = value;
+            _openLabelManagerCommand = value;
             OnPropertyChanged(nameof(OpenLabelManagerCommand));
         }
     }
     
     public ActionRelayCommand AddLabelCommand
     {
-        get => ardk;
+        get => _addLabelCommand;
         set
         {
-            if (Equals(ardk, value))
+            if (Equals(_addLabelCommand, value))
                 return;
-            ardk = value;
+            _addLabelCommand = value;
             OnPropertyChanged(nameof(AddLabelCommand));
         }
     }
@@ -377,24 +377,24 @@ public partial class ProjectsViewModel : ViewModelBase
 
     public ActionRelayParameterCommand ExpandAllCommand
     {
-        get => ardl;
+        get => _expandAllCommand;
         set
         {
-            if (Equals(ardl, value))
+            if (Equals(_expandAllCommand, value))
                 return;
-            ardl = value;
+            _expandAllCommand = value;
             OnPropertyChanged(nameof(ExpandAllCommand));
         }
     }
     
     public ActionRelayParameterCommand CollapseAllCommand
     {
-        get => ardm;
+        get => _collapseAllCommand;
         set
         {
-            if (Equals(ardm, value))
+            if (Equals(_collapseAllCommand, value))
                 return;
-            ardm = value;
+            _collapseAllCommand = value;
             OnPropertyChanged(nameof(CollapseAllCommand));
         }
     }

@@ -21,12 +21,12 @@ namespace Soap.CompanySettings
 
         public ActionRelayCommand ShowFilterPanelCommand
         {
-            get => arcv;
+            get => _showFilterPanelCommand;
             set
             {
-                if (object.Equals(arcv, value))
+                if (object.Equals(_showFilterPanelCommand, value))
                     return;
-                arcv = value;
+                _showFilterPanelCommand = value;
                 OnPropertyChanged(() => this.ShowFilterPanelCommand);
             }
         }
@@ -44,59 +44,59 @@ namespace Soap.CompanySettings
 
         public AsyncCommand<object> AddTabCommand
         {
-            get => arcw;
+            get => _addTabCommand;
             set
             {
-                if (object.Equals(arcw, value))
+                if (object.Equals(_addTabCommand, value))
                     return;
-                arcw = value;
+                _addTabCommand = value;
                 OnPropertyChanged(() => this.AddTabCommand);
             }
         }
 
         public AsyncParameterCommand<object> CloseTabCommand
         {
-            get => arcx;
+            get => _closeTabCommand;
             set
             {
-                if (object.Equals(arcx, value))
+                if (object.Equals(_closeTabCommand, value))
                     return;
-                arcx = value;
+                _closeTabCommand = value;
                 OnPropertyChanged(() => this.CloseTabCommand);
             }
         }
 
         public ActionRelayCommand ManageTabCommand
         {
-            get => arcy;
+            get => _manageTabCommand;
             set
             {
-                if (object.Equals(arcy, value))
+                if (object.Equals(_manageTabCommand, value))
                     return;
-                arcy = value;
+                _manageTabCommand = value;
                 OnPropertyChanged(() => this.ManageTabCommand);
             }
         }
 
         public ActionRelayCommand SaveTabFilterCommand
         {
-            get => arcz;
+            get => _saveTabFilterCommand;
             set
             {
-                if (object.Equals(arcz, value))
+                if (object.Equals(_saveTabFilterCommand, value))
                     return;
-                arcz = value;
+                _saveTabFilterCommand = value;
                 OnPropertyChanged(() => this.SaveTabFilterCommand);
             }
         }
         public ActionRelayCommand DiscardTabFilterCommand
         {
-            get => arda;
+            get => _discardTabFilterCommand;
             set
             {
-                if (object.Equals(arda, value))
+                if (object.Equals(_discardTabFilterCommand, value))
                     return;
-                arda = value;
+                _discardTabFilterCommand = value;
                 OnPropertyChanged(() => this.DiscardTabFilterCommand);
             }
         }
@@ -182,12 +182,12 @@ namespace Soap.CompanySettings
 
         public Point PreferredPointForEditLabelsPopup
         {
-            get => ardb;
+            get => _preferredPointForEditLabelsPopup;
             set
             {
-                if (Point.Equals(ardb, value))
+                if (Point.Equals(_preferredPointForEditLabelsPopup, value))
                     return;
-                ardb = value;
+                _preferredPointForEditLabelsPopup = value;
                 OnPropertyChanged(() => this.PreferredPointForEditLabelsPopup);
             }
         }
@@ -207,45 +207,45 @@ namespace Soap.CompanySettings
         [Obsolete("Command is no longer in use")]
         public AsyncCommand<object> NewGroupCommandAsync
         {
-            get => ardc;
+            get => _newGroupCommandAsync;
             set
             {
-                if (object.Equals(ardc, value))
+                if (object.Equals(_newGroupCommandAsync, value))
                     return;
-                ardc = value;
+                _newGroupCommandAsync = value;
                 OnPropertyChanged(() => this.NewGroupCommandAsync);
             }
         }
         public AsyncParameterCommand<object> RenameGroupCommandAsync
         {
-            get => ardd;
+            get => _renameGroupCommandAsync;
             set
             {
-                if (object.Equals(ardd, value))
+                if (object.Equals(_renameGroupCommandAsync, value))
                     return;
-                ardd = value;
+                _renameGroupCommandAsync = value;
                 OnPropertyChanged(() => this.RenameGroupCommandAsync);
             }
         }
         public AsyncCommand<object> OpenManageProjectGroupCommand
         {
-            get => arde;
+            get => _openManageProjectGroupCommand;
             set
             {
-                if (object.Equals(arde, value))
+                if (object.Equals(_openManageProjectGroupCommand, value))
                     return;
-                arde = value;
+                _openManageProjectGroupCommand = value;
                 OnPropertyChanged(() => this.OpenManageProjectGroupCommand);
             }
         }
         public ActionRelayParameterCommand DeleteProjectGroupCommand
         {
-            get => ardf;
+            get => _deleteProjectGroupCommand;
             set
             {
-                if (object.Equals(ardf, value))
+                if (object.Equals(_deleteProjectGroupCommand, value))
                     return;
-                ardf = value;
+                _deleteProjectGroupCommand = value;
                 OnPropertyChanged(() => this.DeleteProjectGroupCommand);
             }
         }
