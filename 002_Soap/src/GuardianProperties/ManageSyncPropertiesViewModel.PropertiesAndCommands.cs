@@ -487,13 +487,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _actionRelayCommand;
+                return _autoSyncAllMatchingPropertiesCommand;
             }
             set
             {
-                if (Equals(_actionRelayCommand, value)) return;
+                if (Equals(_autoSyncAllMatchingPropertiesCommand, value)) return;
 
-                _actionRelayCommand = value;
+                _autoSyncAllMatchingPropertiesCommand = value;
                 OnPropertyChanged(nameof(AutoSyncAllMatchingPropertiesCommand));
             }
         }
@@ -541,13 +541,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _stateFlag;
+                return _startNewTransactionForChanges;
             }
             set
             {
-                if (_stateFlag == value) return;
+                if (_startNewTransactionForChanges == value) return;
 
-                _stateFlag = value;
+                _startNewTransactionForChanges = value;
                 OnPropertyChanged(nameof(StartNewTransactionForChanges));
             }
         }
@@ -575,13 +575,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _propertyItemMatcher;
+                return _primaryItemReplacedCallback;
             }
             set
             {
-                if (Equals(_propertyItemMatcher, value)) return;
+                if (Equals(_primaryItemReplacedCallback, value)) return;
 
-                _propertyItemMatcher = value;
+                _primaryItemReplacedCallback = value;
                 OnPropertyChanged(nameof(PrimaryItemReplacedCallback));
             }
         }
@@ -618,12 +618,12 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text1;
+                return _arrowheadExpanderCaption;
             } private set
             {
-                if (string.Equals(_text1, value)) return;
+                if (string.Equals(_arrowheadExpanderCaption, value)) return;
 
-                _text1 = value;
+                _arrowheadExpanderCaption = value;
                 OnPropertyChanged(nameof(ArrowheadExpanderCaption));
             }
         }
@@ -632,13 +632,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text2;
+                return _angularDimensionExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text2, value)) return;
+                if (string.Equals(_angularDimensionExpanderCaption, value)) return;
 
-                _text2 = value;
+                _angularDimensionExpanderCaption = value;
                 OnPropertyChanged(nameof(AngularDimensionExpanderCaption));
             }
         }
@@ -647,13 +647,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text3;
+                return _linearDimensionExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text3, value)) return;
+                if (string.Equals(_linearDimensionExpanderCaption, value)) return;
 
-                _text3 = value;
+                _linearDimensionExpanderCaption = value;
                 OnPropertyChanged(nameof(LinearDimensionExpanderCaption));
             }
         }
@@ -662,13 +662,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text4;
+                return _diameterDimensionExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text4, value)) return;
+                if (string.Equals(_diameterDimensionExpanderCaption, value)) return;
 
-                _text4 = value;
+                _diameterDimensionExpanderCaption = value;
                 OnPropertyChanged(nameof(DiameterDimensionExpanderCaption));
             }
         }
@@ -677,13 +677,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text5;
+                return _radialDimensionExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text5, value)) return;
+                if (string.Equals(_radialDimensionExpanderCaption, value)) return;
 
-                _text5 = value;
+                _radialDimensionExpanderCaption = value;
                 OnPropertyChanged(nameof(RadialDimensionExpanderCaption));
             }
         }
@@ -692,13 +692,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text6;
+                return _spotElevationsExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text6, value)) return;
+                if (string.Equals(_spotElevationsExpanderCaption, value)) return;
 
-                _text6 = value;
+                _spotElevationsExpanderCaption = value;
                 OnPropertyChanged(nameof(SpotElevationsExpanderCaption));
             }
         }
@@ -707,13 +707,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text7;
+                return _spotCoordinatesExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text7, value)) return;
+                if (string.Equals(_spotCoordinatesExpanderCaption, value)) return;
 
-                _text7 = value;
+                _spotCoordinatesExpanderCaption = value;
                 OnPropertyChanged(nameof(SpotCoordinatesExpanderCaption));
             }
         }
@@ -722,13 +722,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text8;
+                return _spotSlopesExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text8, value)) return;
+                if (string.Equals(_spotSlopesExpanderCaption, value)) return;
 
-                _text8 = value;
+                _spotSlopesExpanderCaption = value;
                 OnPropertyChanged(nameof(SpotSlopesExpanderCaption));
             }
         }
@@ -737,13 +737,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text9;
+                return _textExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text9, value)) return;
+                if (string.Equals(_textExpanderCaption, value)) return;
 
-                _text9 = value;
+                _textExpanderCaption = value;
                 OnPropertyChanged(nameof(TextExpanderCaption));
             }
         }
@@ -752,13 +752,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text10;
+                return _revitGridExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text10, value)) return;
+                if (string.Equals(_revitGridExpanderCaption, value)) return;
 
-                _text10 = value;
+                _revitGridExpanderCaption = value;
                 OnPropertyChanged(nameof(RevitGridExpanderCaption));
             }
         }
@@ -767,13 +767,13 @@ namespace Soap.GuardianProperties
         {
             get
             {
-                return _text11;
+                return _filledRegionExpanderCaption;
             }
             private set
             {
-                if (string.Equals(_text11, value)) return;
+                if (string.Equals(_filledRegionExpanderCaption, value)) return;
 
-                _text11 = value;
+                _filledRegionExpanderCaption = value;
                 OnPropertyChanged(nameof(FilledRegionExpanderCaption));
             }
         }

@@ -673,22 +673,22 @@ public partial class ManageSyncPropertiesViewModel : ViewModelBase
     private List<IPropertyItem> _revitGridPropertyItems_AllTypes = null!;
     private List<IPropertyItem> _filledRegionPropertyItems_AllTypes = null!;
 
-    private ActionRelayCommand? _actionRelayCommand;
-    private bool _stateFlag;
+    private ActionRelayCommand? _autoSyncAllMatchingPropertiesCommand;
+    private bool _startNewTransactionForChanges;
     private ProjectToCloudSyncDataProvider? _projectToCloudSyncDataProvider;
-    private Func<IPropertyItem, IPropertyItem, bool>? _propertyItemMatcher;
+    private Func<IPropertyItem, IPropertyItem, bool>? _primaryItemReplacedCallback;
     private bool _showNonSyncedAsWell;
-    private string? _text1;
-    private string? _text2;
-    private string? _text3;
-    private string? _text4;
-    private string? _text5;
-    private string? _text6;
-    private string? _text7;
-    private string? _text8;
-    private string? _text9;
-    private string? _text10;
-    private string? _text11;
+    private string? _arrowheadExpanderCaption;
+    private string? _angularDimensionExpanderCaption;
+    private string? _linearDimensionExpanderCaption;
+    private string? _diameterDimensionExpanderCaption;
+    private string? _radialDimensionExpanderCaption;
+    private string? _spotElevationsExpanderCaption;
+    private string? _spotCoordinatesExpanderCaption;
+    private string? _spotSlopesExpanderCaption;
+    private string? _textExpanderCaption;
+    private string? _revitGridExpanderCaption;
+    private string? _filledRegionExpanderCaption;
 
     #region Expander Visibles
 
