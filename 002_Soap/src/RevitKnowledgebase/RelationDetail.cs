@@ -54,8 +54,8 @@ namespace Soap.RevitKnowledgebase
                                 
                 // IsPresent only mirrors IsApplied, so its change must be raised here too or bound
                 // views would show a stale value.
-                this.NPC(Torbedex.CoreMethods.IsPresent);
-                this.NPC(Torbedex.CoreMethods.IsApplied);
+                this.NPC(nameof(IsPresent));
+                this.NPC(nameof(IsApplied));
             }
         }
 
@@ -77,8 +77,8 @@ namespace Soap.RevitKnowledgebase
                 _isUsageValidForBucketing = value;
                 // IsBucketable is computed from this flag and IsInvalidEntry, so its change is
                 // raised whenever either input changes.
-                this.NPC(Torbedex.CoreMethods.IsBucketable);
-                this.NPC(Torbedex.CoreMethods.IsUsageValidForBucketing);
+                this.NPC(nameof(IsBucketable));
+                this.NPC(nameof(IsUsageValidForBucketing));
             }
         }
 
@@ -90,8 +90,8 @@ namespace Soap.RevitKnowledgebase
                 if (_isInvalidEntry == value) return;
 
                 _isInvalidEntry = value;
-                this.NPC(Torbedex.CoreMethods.IsBucketable);
-                this.NPC(Torbedex.CoreMethods.IsInvalidEntry);
+                this.NPC(nameof(IsBucketable));
+                this.NPC(nameof(IsInvalidEntry));
                 RefreshProperty(nameof(IsInvalidEntry));
             }
         }
@@ -104,7 +104,7 @@ namespace Soap.RevitKnowledgebase
                 if (_isPassedByRules == value) return;
 
                 _isPassedByRules = value;
-                this.NPC(Torbedex.CoreMethods.IsPassedByRules);
+                this.NPC(nameof(IsPassedByRules));
             }
         }
 
@@ -116,7 +116,7 @@ namespace Soap.RevitKnowledgebase
                 if (_passedByDeleteAndCheck == value) return;
 
                 _passedByDeleteAndCheck = value;
-                this.NPC(Torbedex.CoreMethods.PassedByDeleteAndCheck);
+                this.NPC(nameof(PassedByDeleteAndCheck));
             }
         }
 
@@ -128,7 +128,7 @@ namespace Soap.RevitKnowledgebase
                 if (_isPassedByGetDependentElementsMethod == value) return;
 
                 _isPassedByGetDependentElementsMethod = value;
-                this.NPC(Torbedex.CoreMethods.IsPassedByGetDependentElementsMethod);
+                this.NPC(nameof(IsPassedByGetDependentElementsMethod));
             }
         }
 
@@ -159,8 +159,8 @@ namespace Soap.RevitKnowledgebase
                 if (_isReplacable_Uncategoried == value) return;
 
                 _isReplacable_Uncategoried = value;
-                this.NPC(Torbedex.CoreMethods.IsReplacable);
-                this.NPC(Torbedex.CoreMethods.IsReplacable_Uncategoried);
+                this.NPC(nameof(IsReplacable));
+                this.NPC(nameof(IsReplacable_Uncategoried));
                 RefreshProperty(nameof(IsReplacable));
             }
         }
@@ -173,8 +173,8 @@ namespace Soap.RevitKnowledgebase
                 if (_isReplacable_MappingDependent_BothInSameFamily == value) return;
 
                 _isReplacable_MappingDependent_BothInSameFamily = value;
-                this.NPC(Torbedex.CoreMethods.IsReplacable);
-                this.NPC(Torbedex.CoreMethods.IsReplacable_MappingDependent_BothInSameFamily);
+                this.NPC(nameof(IsReplacable));
+                this.NPC(nameof(IsReplacable_MappingDependent_BothInSameFamily));
                 RefreshProperty(nameof(IsReplacable));
             }
         }
