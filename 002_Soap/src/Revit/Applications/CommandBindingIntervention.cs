@@ -177,7 +177,7 @@ namespace Soap.Revit.Applications
                                         selectedElements?.Select(x => x.Id).Union(dependentIds)
                                             .ToList();
 
-                                    //#439 - when deleting rooms, the dependent tag elements should be added
+                                    //when deleting rooms, the dependent tag elements should be added
                                     var roomElementIds = selectedElements?.Where(x => x.Category?.BuiltInCategory == BuiltInCategory.OST_Rooms).ToList();
                                     if (roomElementIds != null && roomElementIds.Any())
                                     {

@@ -103,7 +103,7 @@ namespace Soap.Revit.Applications
 											RevitUtils.CheckoutWorkset(document, RevitUtils.GetViewAndDependentViewsWorksetIds(document, v));
 										}
 									}
-									else if (element?.Category?.Id?.GetIdValue() == (long)Autodesk.Revit.DB.BuiltInCategory.OST_Sketch) //per DN #366, 8/31/21
+									else if (element?.Category?.Id?.GetIdValue() == (long)Autodesk.Revit.DB.BuiltInCategory.OST_Sketch)
 									{
 										if (element.WorksetId != null && element.WorksetId.IntegerValue != Soap.Extensions.Elements.GetIdValue(Autodesk.Revit.DB.ElementId.InvalidElementId))
 										{

@@ -263,7 +263,7 @@ namespace Soap.Revit.Applications
         {
             bool matchesElementDeletedInclusionRules(PropertyIdentity elementPIInfo)
             {
-                //81@v3.2.3 inclusion rules
+                //inclusion rules
                 var inclusionRules = ElementAnalyticsQualifierRule.DeletedInclusionRules;
                 if (inclusionRules != null && inclusionRules.Any())
                 {
@@ -421,7 +421,7 @@ namespace Soap.Revit.Applications
         {
             bool matchesElementAddedExclusionRules()
             {
-                //81@v3.2.0 - exclusion rules
+                //exclusion rules
                 var exclusionRules = ElementAnalyticsQualifierRule.AddedExclusionRules;
                 if (exclusionRules != null && exclusionRules.Any())
                 {
@@ -442,7 +442,7 @@ namespace Soap.Revit.Applications
 
             bool matchesElementModifiedInclusionRules()
             {
-                //81@v3.2.0 - inclusion rules
+                //inclusion rules
                 var inclusionRules = ElementAnalyticsQualifierRule.ModifiedInclusionRules;
                 if (inclusionRules != null && inclusionRules.Any())
                 {

@@ -343,7 +343,6 @@ namespace Soap.Revit.Applications
                     return null;
                 }
 
-                //implementin #70871
                 ProjectInfo preRegOption = null;
                 try
                 {
@@ -436,7 +435,7 @@ namespace Soap.Revit.Applications
         {
             AddInId addInId = application.ActiveAddInId;
 
-            //#65165: do not use active view
+            //do not use active view
             var viewportUpdater = new ViewportUpdater(addInId);
             UpdaterRegistry.RegisterUpdater(viewportUpdater);
             UpdaterRegistry.SetIsUpdaterOptional(viewportUpdater.GetUpdaterId(), true);
