@@ -2675,10 +2675,10 @@ namespace Soap.Utils
                             // Each ';'-separated name is matched against the document's load
                             // classifications. Names with no match are skipped. The full list is
                             // fetched again for every name.
-                            var value1 = ElementStore.GetAllLoadClassifications(e.Document, true, null, false).FirstOrDefault(x => string.Equals(x?.Name, classification))?.Id;
-                            if (value1 != null)
+                            var classificationId = ElementStore.GetAllLoadClassifications(e.Document, true, null, false).FirstOrDefault(x => string.Equals(x?.Name, classification))?.Id;
+                            if (classificationId != null)
                             {
-                                yield return value1;
+                                yield return classificationId;
                             }
                         }
                     }

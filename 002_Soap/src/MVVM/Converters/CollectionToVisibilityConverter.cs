@@ -21,20 +21,20 @@ public class CollectionToVisibilityConverter : MarkupExtension, IValueConverter
             {
                 string tv = parameter as string;
                 if (!string.IsNullOrEmpty(tv))
-                    if (int.TryParse(tv, out var jr))
-                        count = jr;
+                    if (int.TryParse(tv, out var parsedCount))
+                        count = parsedCount;
             }
 
             // A string counts as an enumerable of its characters.
             if (value is IEnumerable enu)
             {
-                int value2 = 0;
+                int itemCount = 0;
                 // Stops at the threshold, so long sequences are not fully enumerated. A zero or
                 // negative threshold still collapses an empty collection.
                 foreach (object item in enu)
                 {
-                    value2 += 1;
-                    if (value2 >= count)
+                    itemCount += 1;
+                    if (itemCount >= count)
                         return Visibility.Visible;
                 }
             }

@@ -30,18 +30,18 @@ namespace Soap.NestedCondition.Evaluation
                 if (source == null || !source.Any())
                     return true;
             }
-            bool flag = false;
+            bool anyPassed = false;
             if (conditions != null && conditions.Any())
-                flag = conditions.Any(x => x.Evaluate(conditionEvaluationContext, featureConditionSet));
+                anyPassed = conditions.Any(x => x.Evaluate(conditionEvaluationContext, featureConditionSet));
             // Nested sets are evaluated only when no single condition passed, so they can be
             // skipped entirely.
-            if (!flag)
+            if (!anyPassed)
             {
                 IEnumerable<NestedConditionHolder> source = conditionSets;
                 if (source != null && source.Any())
-                    flag = conditionSets.Any(x => x.Evaluate(conditionEvaluationContext, featureConditionSet));
+                    anyPassed = conditionSets.Any(x => x.Evaluate(conditionEvaluationContext, featureConditionSet));
             }
-            return flag;
+            return anyPassed;
         }
 
         /// <summary>
@@ -60,18 +60,18 @@ namespace Soap.NestedCondition.Evaluation
                 if (source == null || !source.Any())
                     return true;
             }
-            bool flag = false;
+            bool anyFailed = false;
             if (conditions != null && conditions.Any())
-                flag = conditions.Any(x => !x.Evaluate(conditionEvaluationContext, featureConditionSet));
-            if (!flag)
+                anyFailed = conditions.Any(x => !x.Evaluate(conditionEvaluationContext, featureConditionSet));
+            if (!anyFailed)
             {
                 IEnumerable<NestedConditionHolder> source = conditionSets;
                 if (source != null && source.Any())
-                    flag = conditionSets.Any(x => !x.Evaluate(conditionEvaluationContext, featureConditionSet));
+                    anyFailed = conditionSets.Any(x => !x.Evaluate(conditionEvaluationContext, featureConditionSet));
             }
             // The result is inverted because the flag means "something failed". For example, three
             // passing conditions leave the flag false and return true.
-            return !flag;
+            return !anyFailed;
         }
 
         /// <summary>
@@ -270,16 +270,16 @@ namespace Soap.NestedCondition.Evaluation
           Autodesk.Revit.DB.ParameterSet parameterSet,
           MelreNix.NestedCondition.Condition.ParameterCondition paramCondition)
         {
-            bool flag = false;
+            bool passed = false;
             if (parameterSet != null && paramCondition != null)
             {
                 Autodesk.Revit.DB.Parameter parameter = parameterSet != null ? parameterSet.OfType<Autodesk.Revit.DB.Parameter>().Where<Autodesk.Revit.DB.Parameter>(x => x != null && x.Id.GetIdValue() == paramCondition.ParameterId).FirstOrDefault() : null;
                 if (parameter == null)
                     parameter = parameterSet != null ? parameterSet.OfType<Autodesk.Revit.DB.Parameter>().Where<Autodesk.Revit.DB.Parameter>(x => string.Equals(x?.Definition.Name, paramCondition.ParameterName)).FirstOrDefault() : null;
                 if (parameter != null)
-                    flag = ConditionEvaluationHelper.IsConditionPassedForParameter(parameter, paramCondition);
+                    passed = ConditionEvaluationHelper.IsConditionPassedForParameter(parameter, paramCondition);
             }
-            return flag;
+            return passed;
         }
 
         /// <summary>
@@ -290,7 +290,7 @@ namespace Soap.NestedCondition.Evaluation
           Autodesk.Revit.DB.Element element,
           MelreNix.NestedCondition.Condition.ParameterCondition paramCondition)
         {
-            bool flag = false;
+            bool passed = false;
             if (element != null && paramCondition != null)
             {
                 IEnumerable<Autodesk.Revit.DB.Parameter> source = element.GetAllParametersForElement();
@@ -300,9 +300,9 @@ namespace Soap.NestedCondition.Evaluation
                 if (parameter == null)
                     parameter = source?.Where<Autodesk.Revit.DB.Parameter>(x => string.Equals(x?.Definition.Name, paramCondition.ParameterName)).FirstOrDefault<Autodesk.Revit.DB.Parameter>();
                 if (parameter != null)
-                    flag = ConditionEvaluationHelper.IsConditionPassedForParameter(parameter, paramCondition);
+                    passed = ConditionEvaluationHelper.IsConditionPassedForParameter(parameter, paramCondition);
             }
-            return flag;
+            return passed;
         }
 
         /// <summary>
@@ -317,17 +317,17 @@ namespace Soap.NestedCondition.Evaluation
             bool conditionPassedForParameter = false;
             if (parameter != null)
             {
-                object obj = null;
+                object parameterValue = null;
                 ComparisonOperatorType comparisonOperatorType = (ComparisonOperatorType)paramConditionRule.Operator;
                 switch (parameter.StorageType)
                 {
                     case Autodesk.Revit.DB.StorageType.Integer:
-                        obj = parameter.AsInteger();
+                        parameterValue = parameter.AsInteger();
                         // Integer storage is treated as yes/no when the rule's parameter is typed
                         // Boolean. The stored int is converted, so any non-zero value means true.
                         if (paramConditionRule.Parameter.ParameterStorageTypeEnum == ParameterStorageType.Boolean)
                         {
-                            if (obj != null)
+                            if (parameterValue != null)
                             {
                                 bool? nullable;
                                 if (paramConditionRule == null)
@@ -336,14 +336,14 @@ namespace Soap.NestedCondition.Evaluation
                                 }
                                 else
                                 {
-                                    var parameter1 = paramConditionRule.Parameter;
-                                    if (parameter1 == null)
+                                    var ruleParameter = paramConditionRule.Parameter;
+                                    if (ruleParameter == null)
                                     {
                                         nullable = new bool?();
                                     }
                                     else
                                     {
-                                        bool? booleanValue = parameter1.BooleanValue;
+                                        bool? booleanValue = ruleParameter.BooleanValue;
                                         nullable = new bool?(booleanValue.HasValue);
                                     }
                                 }
@@ -352,7 +352,7 @@ namespace Soap.NestedCondition.Evaluation
                                 // operators are evaluated.
                                 if (nullable.GetValueOrDefault())
                                 {
-                                    conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_BooleanComparison(Convert.ToBoolean(obj), comparisonOperatorType, paramConditionRule.Parameter.BooleanValue);
+                                    conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_BooleanComparison(Convert.ToBoolean(parameterValue), comparisonOperatorType, paramConditionRule.Parameter.BooleanValue);
                                     break;
                                 }
                             }
@@ -361,7 +361,7 @@ namespace Soap.NestedCondition.Evaluation
                         }
                         else
                         {
-                            if (obj != null)
+                            if (parameterValue != null)
                             {
                                 bool? nullable;
                                 if (paramConditionRule == null)
@@ -370,14 +370,14 @@ namespace Soap.NestedCondition.Evaluation
                                 }
                                 else
                                 {
-                                    var parameter2 = paramConditionRule.Parameter;
-                                    if (parameter2 == null)
+                                    var ruleParameter = paramConditionRule.Parameter;
+                                    if (ruleParameter == null)
                                     {
                                         nullable = new bool?();
                                     }
                                     else
                                     {
-                                        long? longValue = parameter2.LongValue;
+                                        long? longValue = ruleParameter.LongValue;
                                         nullable = new bool?(longValue.HasValue);
                                     }
                                 }
@@ -385,20 +385,20 @@ namespace Soap.NestedCondition.Evaluation
                                 {
                                     // The rule's long value is cast to int, so values outside the
                                     // int range wrap before comparison.
-                                    conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_IntComparison((int)obj, comparisonOperatorType, (int)paramConditionRule.Parameter.LongValue.Value);
+                                    conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_IntComparison((int)parameterValue, comparisonOperatorType, (int)paramConditionRule.Parameter.LongValue.Value);
                                     break;
                                 }
                             }
                             // When the rule has no long value, the comparison falls back to the
                             // display string, ignoring case. Both sides are lowered and the
                             // comparison runs case-insensitively.
-                            if (obj != null && !string.IsNullOrEmpty(paramConditionRule?.Parameter?.ValueAsString))
+                            if (parameterValue != null && !string.IsNullOrEmpty(paramConditionRule?.Parameter?.ValueAsString))
                             {
-                                obj = parameter.AsValueString()?.ToLower();
-                                if (obj != null)
+                                parameterValue = parameter.AsValueString()?.ToLower();
+                                if (parameterValue != null)
                                 {
                                     string lower = Convert.ToString(paramConditionRule.Parameter.ValueAsString).ToLower();
-                                    conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_StringComparison(obj.ToString(), comparisonOperatorType, lower, false);
+                                    conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_StringComparison(parameterValue.ToString(), comparisonOperatorType, lower, false);
                                 }
                             }
                         }
@@ -412,12 +412,12 @@ namespace Soap.NestedCondition.Evaluation
                                 // The comparison uses the internal double, not the display string.
                                 // Both sides are rounded to 5 decimals, so 1.000004 and 1.0
                                 // compare as equal.
-                                obj = parameter.AsDouble();
+                                parameterValue = parameter.AsDouble();
                                 // The comparison runs only when the rule has a DoubleValue.
                                 double? nullable = paramConditionRule.Parameter.DoubleValue;
-                                if (obj != null && nullable.HasValue)
+                                if (parameterValue != null && nullable.HasValue)
                                 {
-                                    double lhs = Math.Round((double)obj, 5);
+                                    double lhs = Math.Round((double)parameterValue, 5);
                                     double rhs = Math.Round(nullable.Value, 5);
                                     conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_DoubleComparison(lhs, comparisonOperatorType, rhs);
                                 }
@@ -429,11 +429,11 @@ namespace Soap.NestedCondition.Evaluation
                     case Autodesk.Revit.DB.StorageType.ElementId:
                         // ElementId parameters compare by their display text and string parameters
                         // by their raw text. Both sides are lowered, so the match ignores case.
-                        obj = parameter.StorageType != Autodesk.Revit.DB.StorageType.String ? parameter.AsValueString()?.ToLower() : parameter.AsString()?.ToLower();
-                        if (obj != null)
+                        parameterValue = parameter.StorageType != Autodesk.Revit.DB.StorageType.String ? parameter.AsValueString()?.ToLower() : parameter.AsString()?.ToLower();
+                        if (parameterValue != null)
                         {
                             string lower = Convert.ToString(paramConditionRule.ParameterValue).ToLower();
-                            conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_StringComparison(obj.ToString(), comparisonOperatorType, lower, false);
+                            conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_StringComparison(parameterValue.ToString(), comparisonOperatorType, lower, false);
                             break;
                         }
                         break;

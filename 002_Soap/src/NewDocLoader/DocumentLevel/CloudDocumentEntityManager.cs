@@ -119,7 +119,7 @@ namespace Soap.NewDocLoader.DocumentLevel {
             int i = 0;
             // Count() walks the sequence once before the loop walks it again, so a lazily built
             // sequence is enumerated twice.
-            int num = elements.Count();
+            int elementCount = elements.Count();
 
             foreach (CloudProperty element in elements) {
                 this.AddEntityToBag(element, addMissingAsInScope, false);
@@ -127,7 +127,7 @@ namespace Soap.NewDocLoader.DocumentLevel {
                 // element and so on, with i as the count done so far; the final element is
                 // reported only when its index is a multiple of 5.
                 if (i++ % 5 == 0) {
-                    uiSettings?.SetProgress(null, null, null, null, null, i, num);
+                    uiSettings?.SetProgress(null, null, null, null, null, i, elementCount);
                 }
             }
 

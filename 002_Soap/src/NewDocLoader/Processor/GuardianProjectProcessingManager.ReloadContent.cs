@@ -476,31 +476,31 @@ namespace Soap.NewDocLoader.Processor
 
             elementIds.Add(geometryObject.GraphicsStyleId);
 
-            var castObject = geometryObject as Autodesk.Revit.DB.GeometryElement;
-            var castObject2 = geometryObject as Autodesk.Revit.DB.GeometryInstance;
-            var castObject3 = geometryObject as Autodesk.Revit.DB.Face;
-            var castObject4 = geometryObject as Autodesk.Revit.DB.Profile;
-            var castObject5 = geometryObject as Autodesk.Revit.DB.Solid;
+            var geometryElement = geometryObject as Autodesk.Revit.DB.GeometryElement;
+            var geometryInstance = geometryObject as Autodesk.Revit.DB.GeometryInstance;
+            var face = geometryObject as Autodesk.Revit.DB.Face;
+            var profile = geometryObject as Autodesk.Revit.DB.Profile;
+            var solid = geometryObject as Autodesk.Revit.DB.Solid;
 
-            if (castObject != null)
+            if (geometryElement != null)
             {
-                foreach (var subObject in castObject)
+                foreach (var subObject in geometryElement)
                 {
                     elementIds.AddRange(GetGraphicsStyleForGeometryObject(document, subObject));
                 }
             }
-            else if (castObject2 != null)
+            else if (geometryInstance != null)
             {
                 // Symbol geometry is read instead of the transformed instance geometry, because
                 // only the style ids matter here, not positions.
-                if (castObject2.SymbolGeometry != null)
-                    elementIds.AddRange(GetGraphicsStyleForGeometryObject(document, castObject2.SymbolGeometry));
+                if (geometryInstance.SymbolGeometry != null)
+                    elementIds.AddRange(GetGraphicsStyleForGeometryObject(document, geometryInstance.SymbolGeometry));
             }
-            else if (castObject3 != null)
+            else if (face != null)
             {
-                if (castObject3.EdgeLoops != null)
+                if (face.EdgeLoops != null)
                 {
-                    foreach (Autodesk.Revit.DB.EdgeArray edgeArray in castObject3.EdgeLoops)
+                    foreach (Autodesk.Revit.DB.EdgeArray edgeArray in face.EdgeLoops)
                     {
                         foreach (Autodesk.Revit.DB.Edge edge in edgeArray)
                         {
@@ -509,29 +509,29 @@ namespace Soap.NewDocLoader.Processor
                     }
                 }
             }
-            else if (castObject4 != null)
+            else if (profile != null)
             {
-                if (castObject4.Curves != null)
+                if (profile.Curves != null)
                 {
-                    foreach (Autodesk.Revit.DB.Curve subObject in castObject4.Curves)
+                    foreach (Autodesk.Revit.DB.Curve subObject in profile.Curves)
                     {
                         elementIds.AddRange(GetGraphicsStyleForGeometryObject(document, subObject));
                     }
                 }
             }
-            else if (castObject5 != null)
+            else if (solid != null)
             {
-                if (castObject5.Edges != null)
+                if (solid.Edges != null)
                 {
-                    foreach (Autodesk.Revit.DB.Edge subObject in castObject5.Edges)
+                    foreach (Autodesk.Revit.DB.Edge subObject in solid.Edges)
                     {
                         elementIds.AddRange(GetGraphicsStyleForGeometryObject(document, subObject));
                     }
                 }
 
-                if (castObject5.Faces != null)
+                if (solid.Faces != null)
                 {
-                    foreach (Autodesk.Revit.DB.Face subObject in castObject5.Faces)
+                    foreach (Autodesk.Revit.DB.Face subObject in solid.Faces)
                     {
                         elementIds.AddRange(GetGraphicsStyleForGeometryObject(document, subObject));
                     }

@@ -21,17 +21,17 @@ namespace Soap.Tools.ParameterPrompt
 	   /// </summary>
 	   public static  bool SetInstanceParameters_withTransaction(Document document, List<ParameterIdWiseSettingAndInstance> idWiseSettingAndInstances)
 		{
-			bool flag = false;
+			bool anyParameterSet = false;
 			using (Transaction transaction = new Transaction(document))
 			{
 				transaction.Start("Guardian Parameters");
 				foreach (ParameterIdWiseSettingAndInstance idWiseSettingAndInstance in idWiseSettingAndInstances)
 				{
-					flag = SetInstanceParameters_withoutTransaction(document, idWiseSettingAndInstances);
+					anyParameterSet = SetInstanceParameters_withoutTransaction(document, idWiseSettingAndInstances);
 				}
 				transaction.Commit();
 			}
-			return flag;
+			return anyParameterSet;
 		}
 	   
 		/// <summary>
@@ -44,10 +44,10 @@ namespace Soap.Tools.ParameterPrompt
 			
 			foreach (var idWiseSettingAndInstance in idWiseSettingAndInstances)
 			{
-				foreach (ParameterSettingAndInstances parameterSettingAndInstances2 in idWiseSettingAndInstance.ParameterSettingAndInstances)
+				foreach (ParameterSettingAndInstances parameterSettingAndInstances in idWiseSettingAndInstance.ParameterSettingAndInstances)
 				{
 					// Every setting in one id group takes the value of the group's first setting.
-					if (SetInstanceParameterValue(document, parameterSettingAndInstances2, idWiseSettingAndInstance.FirstOfParamSettingAndInstances.GuardianParameter.ParameterValue))
+					if (SetInstanceParameterValue(document, parameterSettingAndInstances, idWiseSettingAndInstance.FirstOfParamSettingAndInstances.GuardianParameter.ParameterValue))
 					{
 						result = true;
 					}
@@ -90,16 +90,16 @@ namespace Soap.Tools.ParameterPrompt
 				return;
 			}
 			ParameterType parameterTypeCodeFromForgeId = MigrationUtils.GetParameterTypeCodeFromForgeId(settingAndInstances?.ParamSettings?.ParameterType?.TypeId);
-			bool num = parameterTypeCodeFromForgeId == ParameterType.Material;
-			bool flag = parameterTypeCodeFromForgeId == ParameterType.YesNo;
+			bool isMaterial = parameterTypeCodeFromForgeId == ParameterType.Material;
+			bool isYesNo = parameterTypeCodeFromForgeId == ParameterType.YesNo;
 			// Material and yes/no are checked before the built-in test, so they also apply to
 			// shared and project parameters.
-			if (num)
+			if (isMaterial)
 			{
 				settingAndInstances.GuardianParameter.GuardianList = GuardianListFactory.Create(document, GuardianListType.Query_Materials,null, false);
 				settingAndInstances.GuardianParameter.ControlType = 7;
 			}
-			else if (flag)
+			else if (isYesNo)
 			{
 				// Yes/no gets a control type but no choice list.
 				settingAndInstances.GuardianParameter.ControlType = 2;
