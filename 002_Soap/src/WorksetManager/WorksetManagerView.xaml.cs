@@ -42,23 +42,23 @@ namespace Soap.WorksetManager
                 {
                     // Holds the ItemsSource of whichever list matches, so one refresh call serves
                     // all three.
-                    var itemsControl = (object)null;
+                    var itemsSource = (object)null;
                     if (forSets)
                     {
-                        itemsControl = setListBox.ItemsSource;
+                        itemsSource = setListBox.ItemsSource;
                     }
                     else if (forWorksets)
                     {
-                        itemsControl = worksetListBox.ItemsSource;
+                        itemsSource = worksetListBox.ItemsSource;
                     }
                     else if (forRules)
                     {
-                        itemsControl = rulesListBox.ItemsSource;
+                        itemsSource = rulesListBox.ItemsSource;
                     }
 
                     // The default view is refreshed only when no deferred refresh is pending, so a
                     // refresh is not forced during a batch update.
-                    SoapCommonUtils.RefreshIfNotDeferred(CollectionViewSource.GetDefaultView(itemsControl) as CollectionView);
+                    SoapCommonUtils.RefreshIfNotDeferred(CollectionViewSource.GetDefaultView(itemsSource) as CollectionView);
                 }
                 catch (Exception ex)
                 {
