@@ -847,7 +847,7 @@ namespace Soap.Models
                             }
                             else if (SelectedGuardianListOption is KeyValueBasedDisplayObject<double> doubleBasedGeneric)
                             {
-                                this._parameterValue = (double)doubleBasedGeneric.Value;
+                                this._parameterValue = doubleBasedGeneric.Value;
                             }
                             else if (SelectedGuardianListOption is KeyValueBasedDisplayObject<string> stringBasedGeneric)
                             {
@@ -890,7 +890,7 @@ namespace Soap.Models
                             }
                             else if (SelectedGuardianListOption is KeyValueBasedDisplayObject<int> intBasedGeneric)
                             {
-                                this._parameterValue = (int)intBasedGeneric.Value;
+                                this._parameterValue = intBasedGeneric.Value;
                             }
                             else if (SelectedGuardianListOption is StringDisplayObject orderValue)
                             {

@@ -76,7 +76,7 @@ namespace Soap.Models
         public void HandleParameterAction(IList<GuardianParameter> parameters)
         {
             // Only the symbol location parameter drives the others here.
-            GuardianParameter? radialParam = parameters?.Where((x) => (x?.ID == (long)GuardianParameterFactory.RadialSymbolLocation.Key)).FirstOrDefault();
+            GuardianParameter? radialParam = parameters?.Where((x) => (x?.ID == GuardianParameterFactory.RadialSymbolLocation.Key)).FirstOrDefault();
 
             if (radialParam?.DropDownItems?.Any() == true)
             {

@@ -50,7 +50,7 @@ namespace Soap.Models
         public static void HandleParameterAction(IList<GuardianParameter> guardianParameters)
         {
             // Show title is the only controller; without it or its dropdown items nothing changes.
-            GuardianParameter? guardianParameter = guardianParameters?.Where((x) => (x?.ID == (long)GuardianParameterFactory.ShowTitle.Key)).FirstOrDefault();
+            GuardianParameter? guardianParameter = guardianParameters?.Where((x) => (x?.ID == GuardianParameterFactory.ShowTitle.Key)).FirstOrDefault();
 
             if (guardianParameter?.DropDownItems?.Any() == true)
             {

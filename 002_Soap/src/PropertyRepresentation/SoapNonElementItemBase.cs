@@ -312,7 +312,7 @@ public abstract class SoapNonElementItemBase : Soap.MVVM.NotifyPropertyBase, ITr
 	{
 		get
 		{
-			return (string) null;
+			return null;
 		}
 	}
 

@@ -112,7 +112,7 @@ namespace Soap.Utils
 
             // Traverse up the hierarchy and keep adding the parents.
             T parent;
-            for(parent = item?.Parent as T; parent is not null; parent = parent.Parent)
+            for(parent = item?.Parent; parent is not null; parent = parent.Parent)
                 ancestors.Add(parent);
 
             return ancestors;

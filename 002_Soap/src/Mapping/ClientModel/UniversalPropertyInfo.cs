@@ -300,9 +300,9 @@ namespace Soap.Mapping.ClientModel
                                     {
                                         upi.ParentName = elementType?.FamilyName;
                                         upi.ParentCategory = elementType.Category;
-                                        upi.ParentCategoryId = (elementType as ElementType)?.Category?.Id;
-                                        upi.CategoryName = (elementType as ElementType)?.Category?.Name;
-                                        upi.CategoryType = (elementType as ElementType)?.Category?.CategoryType;
+                                        upi.ParentCategoryId = elementType?.Category?.Id;
+                                        upi.CategoryName = elementType?.Category?.Name;
+                                        upi.CategoryType = elementType?.Category?.CategoryType;
                                     }
                                     break;
                                 case PropertyType.SharedParameter:

@@ -401,12 +401,12 @@ namespace Soap.NewDocLoader.Entity
 
                     // The first lookup is case-sensitive. The last argument limits the search to
                     // in-scope items unless the invocation context is incoming.
-                    var elem = ((IMappableItem)((IMappableItem)item)).GetMatchingElementFromDocument(item.DocumentEntityManager.DocumentWrapper, dpi, true, false, out int numberOfMatch, item.DocumentEntityManager, item?.Context?.InvocationContext?.IsIncomingContext != true);
+                    var elem = ((IMappableItem)item).GetMatchingElementFromDocument(item.DocumentEntityManager.DocumentWrapper, dpi, true, false, out int numberOfMatch, item.DocumentEntityManager, item?.Context?.InvocationContext?.IsIncomingContext != true);
                     if (elem == null)
                     {
                         // With no exact match, the lookup is repeated ignoring case to find
                         // destinations that differ from the wanted name only in letter case.
-                        var itemFound = ((IMappableItem)((IMappableItem)item)).GetMatchingElementFromDocument(item.DocumentEntityManager.DocumentWrapper, dpi, true, true, out int numberOfMatchForIgnoreCase, item.DocumentEntityManager, item?.Context?.InvocationContext?.IsIncomingContext != true);
+                        var itemFound = ((IMappableItem)item).GetMatchingElementFromDocument(item.DocumentEntityManager.DocumentWrapper, dpi, true, true, out int numberOfMatchForIgnoreCase, item.DocumentEntityManager, item?.Context?.InvocationContext?.IsIncomingContext != true);
 
                         if (itemFound != null)
                         {

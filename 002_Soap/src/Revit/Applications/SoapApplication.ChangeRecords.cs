@@ -303,7 +303,7 @@ namespace Soap.Revit.Applications
                     // not filled on this path.
                     return elementIds.Except(cacheImportsInFamilies).ToList();
                 }
-                var dwgImportCategoryMaster = mainDocument?.Settings?.Categories?.OfType<Category>().Where(x => (BuiltInCategory)x.BuiltInCategory == BuiltInCategory.OST_ImportObjectStyles).FirstOrDefault();
+                var dwgImportCategoryMaster = mainDocument?.Settings?.Categories?.OfType<Category>().Where(x => x.BuiltInCategory == BuiltInCategory.OST_ImportObjectStyles).FirstOrDefault();
                 var dwgImportCategories = dwgImportCategoryMaster?.SubCategories?.OfType<Category>().ToList();
 
                 foreach (var id in elementIds)

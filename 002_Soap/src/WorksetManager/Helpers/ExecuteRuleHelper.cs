@@ -904,7 +904,7 @@ namespace Soap.WorksetManager.Helpers
                             stopwatch.Stop();
 
                             if (SoapApplication.IsSecretModeOn)
-                                MessageDialog.ShowOKDialog((string) $"Time taken: {stopwatch.ElapsedMilliseconds} ms", MessageDialogStyle.Information);
+                                MessageDialog.ShowOKDialog($"Time taken: {stopwatch.ElapsedMilliseconds} ms", MessageDialogStyle.Information);
                         }
 
                         
