@@ -1455,8 +1455,7 @@ namespace Soap.CloudProperties
         private async Task<IList<CloudPropertyDuplicateSet>> perform_loadCompanyPropertiesDuplicateSet()
         {
             var loadCompanyPropertiesTask = MelreNixAppHelper.Instance.GetCloudPropertyDuplicateSetAsync("-").ConfigureAwait(continueOnCapturedContext: false);
-            var allCompanyPropertyDuplicateSets = await loadCompanyPropertiesTask;
-            return allCompanyPropertyDuplicateSets;
+            return await loadCompanyPropertiesTask;
         }
 
         private async Task<IList<CloudProperty>> perform_loadCompanyProperties(PropertyType propertyType, List<string> selectedHistoryItemCloudPropertyGuidList = null)

@@ -128,8 +128,7 @@ namespace Soap.MVVM
             var revit = SoapApplication.TryGettingRevitApplication();
             if (revit?.IsValidObject == true)
             {
-                var revitHWND = new UIApplication(revit).MainWindowHandle;
-                return revitHWND;
+                return new UIApplication(revit).MainWindowHandle;
             }
             return IntPtr.Zero;
         }
@@ -160,8 +159,7 @@ namespace Soap.MVVM
         }
         public static IntPtr GetRevitMainWindowHandle(UIControlledApplication app)
         {
-            var revitHWND = app.MainWindowHandle;
-            return revitHWND;
+            return app.MainWindowHandle;
         }
 
         /// <summary>

@@ -69,8 +69,7 @@ namespace Soap.Mapping
 
 			if (one.PropertyType != null)
 			{
-				var areConceptuallyEqual = PropertyIdentifier.AreConceptuallyEqual(one, two, false);
-				return areConceptuallyEqual;
+				return PropertyIdentifier.AreConceptuallyEqual(one, two, false);
 			}
 			else
 			{

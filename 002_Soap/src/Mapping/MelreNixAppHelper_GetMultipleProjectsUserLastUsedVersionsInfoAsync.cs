@@ -23,8 +23,7 @@ namespace Soap.Mapping
 
             // The project GUID goes inside the request body, not the route; only the company id is
             // a path argument.
-            var result = await Instance.ApiClient.GetMultipleProjectsUserLastUsedVersionsInfoAsync(CompanyId, requestOption).ConfigureAwait(false);
-            return result;
+            return await Instance.ApiClient.GetMultipleProjectsUserLastUsedVersionsInfoAsync(CompanyId, requestOption).ConfigureAwait(false);
         }
     }
 }

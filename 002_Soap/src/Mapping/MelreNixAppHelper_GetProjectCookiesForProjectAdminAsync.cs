@@ -11,8 +11,7 @@ namespace Soap.Mapping
         /// </summary>
         public async Task<IList<string>> GetProjectCookiesForProjectAdminAsync(string projectAdminEmail)
         {
-            var returnObj = await Instance.ApiClient.GetProjectCookiesForProjectAdminAsync(CompanyId, projectAdminEmail).ConfigureAwait(false);
-            return returnObj;
+            return await Instance.ApiClient.GetProjectCookiesForProjectAdminAsync(CompanyId, projectAdminEmail).ConfigureAwait(false);
         }
 
 

@@ -277,8 +277,7 @@ namespace Soap.Messaging
             this.cancellationTokenSource = new System.Threading.CancellationTokenSource();
             try
             {
-                var messageResult = Mapping.MelreNixAppHelper.Instance.GetAuthoredMessagesPagedAsync(continuationToken, pageSize, this.cancellationTokenSource.Token).ConfigureAwait(false).GetAwaiter().GetResult();
-                return messageResult;
+                return Mapping.MelreNixAppHelper.Instance.GetAuthoredMessagesPagedAsync(continuationToken, pageSize, this.cancellationTokenSource.Token).ConfigureAwait(false).GetAwaiter().GetResult();
             }
             catch (System.OperationCanceledException)
             {

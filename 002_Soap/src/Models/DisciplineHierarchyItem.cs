@@ -111,15 +111,14 @@ namespace Soap.Models
     /// </summary>
     public static DisciplineHierarchyItem MapToGuardianDisciplineHierarchyItem(string discipline, DisciplineHierarchyItem parentDisciplineHierarchyItem, IList<KeyValuePair<string, string>> dataTypeList)
     {
-      string disciplineLocal = discipline;
       DisciplineHierarchyItem disciplineHierarchyItem = new DisciplineHierarchyItem
       {
         Parent = parentDisciplineHierarchyItem,
-        Caption = disciplineLocal,
+        Caption = discipline,
         Dependencies = new ObservableCollection<IGenericHierarchyBaseData>()
       };
 
-      foreach (string dataType in dataTypeList.Where(x => x.Key == disciplineLocal).Select(x => x.Value))
+      foreach (string dataType in dataTypeList.Where(x => x.Key == discipline).Select(x => x.Value))
       {
         ParameterDataTypeHierarchyItem parameterDataTypeHierarchyItem = ParameterDataTypeHierarchyItem.MapToGuardianParameterDataTypeHierarchyItem(dataType, disciplineHierarchyItem);
 

@@ -495,14 +495,12 @@ namespace Soap.Models
                                                                 element: element, 
                                                                 propertyType: propertyType);
             if (pi == null) return null;
-            PropertyIdentityInfo pII = PropertyIdentityInfo.Create(element?.UniqueId, pi);
-            return pII;
+            return PropertyIdentityInfo.Create(element?.UniqueId, pi);
         }
         public static PropertyIdentityInfo Create(PropertyIdentity pi, 
                                               string uniqueId)
         {
-            PropertyIdentityInfo pII = PropertyIdentityInfo.Create(uniqueId, pi);
-            return pII;
+            return PropertyIdentityInfo.Create(uniqueId, pi);
         }
         /// <summary>
         /// Returns null when the change record helper rejects the element or category.

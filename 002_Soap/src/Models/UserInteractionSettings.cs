@@ -1400,13 +1400,11 @@ namespace Soap.Models
         /// </summary>
         private static async Task<IList<MasterPostableCommandInfo>> perform_GetMasterPostableCommands()
         {
-            var masterPostableCommandInfosList = await MelreNixAppHelper.Instance.GetAndCacheMasterPostableCommands().ConfigureAwait(false);
-            return masterPostableCommandInfosList;
+            return await MelreNixAppHelper.Instance.GetAndCacheMasterPostableCommands().ConfigureAwait(false);
         }
         private static async Task<IList<MasterWarningInfo>> Perform_MasterWarningInfo()
         {
-            var masterWarningInfos = await MelreNixAppHelper.Instance.GetMasterWarningsInfos().ConfigureAwait(false);
-            return masterWarningInfos;
+            return await MelreNixAppHelper.Instance.GetMasterWarningsInfos().ConfigureAwait(false);
         }
 
         #region Default Setting For Version 3.2.0

@@ -113,8 +113,7 @@ namespace Soap.ProtectedFamilies
             // name the schema
             schemaBuilder.SetSchemaName("ElementProtectionExtensibleInfo");
             // create the schema
-            Schema schema = schemaBuilder.Finish();
-            return schema;
+            return schemaBuilder.Finish();
         }
     }
 }

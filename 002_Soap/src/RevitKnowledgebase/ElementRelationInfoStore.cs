@@ -360,8 +360,7 @@ namespace Soap.RevitKnowledgebase
         {
             if (!IsEnabled) return null;
 
-            var overview = EnsureRelationOveriew(elementInfo);
-            return overview;
+            return EnsureRelationOveriew(elementInfo);
         }
 
         public IEnumerable<RelationResult> GetAllConsumedValues_INTEGRATED(PropertyType propertyType)
@@ -440,8 +439,7 @@ namespace Soap.RevitKnowledgebase
 
             // Only families that consume at least one service entry are listed. IsApplied is true
             // when any of those entries is applied.
-            var result = ElementRelationOverviewDictionary.Where(x => x.Key?.IsFamily == true).Where(x => x.Value?.ConsumedSet_INTEGRATED?.RelationServiceEntries?.Any() == true).Select(x => new FamilyInfoAndUsageLevel() { FamilyRelationOverview = x.Value, IsApplied = x.Value.ConsumedSet_INTEGRATED.AnyIsApplied() });
-            return result;
+            return ElementRelationOverviewDictionary.Where(x => x.Key?.IsFamily == true).Where(x => x.Value?.ConsumedSet_INTEGRATED?.RelationServiceEntries?.Any() == true).Select(x => new FamilyInfoAndUsageLevel() { FamilyRelationOverview = x.Value, IsApplied = x.Value.ConsumedSet_INTEGRATED.AnyIsApplied() });
         }
 
         public string GetPathForFamily(RelatedElementInfo familyElementInfo)

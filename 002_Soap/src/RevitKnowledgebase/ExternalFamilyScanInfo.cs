@@ -145,8 +145,7 @@ namespace Soap.RevitKnowledgebase
             if (transactionBatches == null)
                 return null;
 
-            var selected = transactionBatches.FirstOrDefault();
-            return selected;
+            return transactionBatches.FirstOrDefault();
         }
 
         object GetTransactionBatchForFamily(string familyName)

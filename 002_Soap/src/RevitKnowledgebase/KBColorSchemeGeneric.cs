@@ -16,8 +16,7 @@ namespace Soap.RevitKnowledgebase
 
         public static KBColorSchemeGeneric<ConsumedType, ConsumerType> Create()
         {
-            var newObj = new KBColorSchemeGeneric<ConsumedType, ConsumerType>();
-            return newObj;
+            return new KBColorSchemeGeneric<ConsumedType, ConsumerType>();
         }
 
         public IEnumerable<ElementId> GetValues(Document document, ConsumerType targetElement, bool isForMainDocument, DocumentEntityManagerBase documentEntityManager, bool incomingOnly)

@@ -61,8 +61,7 @@ namespace Soap.RevitKnowledgebase
         /// </summary>
         public bool ReplaceMatching(Autodesk.Revit.DB.Document document, ConsumerType targetElement, RevitObject sourceWrapper, RevitObject destWrapper)
         {
-            var rv = false;
-            return rv;
+            return false;
         }
     }
 }

@@ -26,8 +26,7 @@ namespace Soap.RevitKnowledgebase
         {
             // The Revit API returns some/all dependent elements without specifying the details.
             //  - In such cases, by default, the relation is treated as applied.
-            var detail = new RelationDetail() { IsApplied = true };
-            return detail;
+            return new RelationDetail() { IsApplied = true };
         }
 
         /// <summary>

@@ -105,8 +105,7 @@ namespace Soap.RevitKnowledgebase
                 elemIds.AddRange(RevitUtils.GetDependentElements(document, forPropertyScope, skipDeletingCheckedoutElements, out anyNonDeletable, out nonDeletables, true));
                 // The same element can depend on several scope ids, so ids are de-duplicated.
                 // Elements not of type T are dropped.
-                var elems = elemIds.Distinct().ToList().Select(x => document.GetElement(x) as T).Where(x => x != null).ToList();
-                return elems;
+                return elemIds.Distinct().ToList().Select(x => document.GetElement(x) as T).Where(x => x != null).ToList();
             }
             else
             {

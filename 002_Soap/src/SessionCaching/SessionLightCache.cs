@@ -211,8 +211,7 @@ namespace Soap.SessionCaching
         /// <returns>List&lt;Soap.Models.ProjectInfo&gt;.</returns>
         public List<ProjectInfo> GetOpenProjectInfoList()
         {
-            var newList = SessionLightCacheSync.Instance.BasicCache?.OpenProjects?.ToList();
-            return newList;
+            return SessionLightCacheSync.Instance.BasicCache?.OpenProjects?.ToList();
         }
 
         /// <summary>
@@ -319,8 +318,7 @@ namespace Soap.SessionCaching
 
                 // A missing or incomplete config is fetched from the sync cache, which may call
                 // the API.
-                var apiConfig = await SessionLightCacheSync.Instance.FetchProjectConfigAsync(projectConfigGuid, isAPICallWithExtendedTimeOut).ConfigureAwait(false);
-                return apiConfig;
+                return await SessionLightCacheSync.Instance.FetchProjectConfigAsync(projectConfigGuid, isAPICallWithExtendedTimeOut).ConfigureAwait(false);
             }
             return null;
         }
@@ -366,8 +364,7 @@ namespace Soap.SessionCaching
         /// <returns>Soap.Models.MappingSet.</returns>
         public IEnumerable<MappingSet> GetMapsetList()
         {
-            var mapSetConfigList = GetMapsetListAsync().ConfigureAwait(false).GetAwaiter().GetResult();
-            return mapSetConfigList;
+            return GetMapsetListAsync().ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -379,8 +376,7 @@ namespace Soap.SessionCaching
             // Blocks for basic data before awaiting the list, so this async method can still block
             // its caller.
             SessionLightCacheSync.Instance.AwaitBasicData();
-            var mapSetConfigList = await SessionLightCacheSync.Instance.GetMapsetListAsync().ConfigureAwait(false);
-            return mapSetConfigList;
+            return await SessionLightCacheSync.Instance.GetMapsetListAsync().ConfigureAwait(false);
         }
 
         /// <summary>
@@ -415,8 +411,7 @@ namespace Soap.SessionCaching
         /// <returns>Task&lt;Soap.Models.MappingSet&gt;.</returns>
         public async Task<MappingSet> GetMapsetAsync(int mapsetId, bool ensureMappings)
         {
-            var mapSetConfig = await SessionLightCacheSync.Instance.GetMapsetAsync(mapsetId, ensureMappings, false, null).ConfigureAwait(false);
-            return mapSetConfig;
+            return await SessionLightCacheSync.Instance.GetMapsetAsync(mapsetId, ensureMappings, false, null).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -481,8 +476,7 @@ namespace Soap.SessionCaching
             // The cached mapping set list is searched by the project's mapping set Id, so the
             // result is the cached instance rather than the one stored on the project. With no
             // matching project, the lookup compares against a null Id.
-            var cachedMapSet = SessionLightCacheSync.Instance.BasicCache?.MappingSetList?.FirstOrDefault(x => x.Id == matchingProject?.MappingSet?.Id);
-            return cachedMapSet;
+            return SessionLightCacheSync.Instance.BasicCache?.MappingSetList?.FirstOrDefault(x => x.Id == matchingProject?.MappingSet?.Id);
         }
 
         /// <summary>

@@ -254,8 +254,7 @@ namespace Soap.SignalR
 
         public bool IsSignalrServiceAccessible()
         {
-            var working = InternetConnection.CanReachHost(MelreNixAppHelper.SIGNALR_HOST, 0);
-            return working;
+            return InternetConnection.CanReachHost(MelreNixAppHelper.SIGNALR_HOST, 0);
         }
         public bool IsSameVersionDLLConflict()
         {

@@ -411,8 +411,7 @@ namespace Soap.Utils
                 id = "------";
             }
 
-            var formattedMessage = $"{header} - {id} - {prefix}{message}";
-            return formattedMessage;
+            return $"{header} - {id} - {prefix}{message}";
         }
 
         private void logLineToFile(String logLine)

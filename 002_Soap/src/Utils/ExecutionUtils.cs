@@ -25,8 +25,7 @@ namespace Soap.Utils
             {
                 try
                 {
-                    T result = await action();
-                    return result;
+                    return await action();
                 }
                 catch (Exception ex)
                 {
@@ -98,8 +97,7 @@ namespace Soap.Utils
             {
                 try
                 {
-                    T result = action();
-                    return result;
+                    return action();
                 }
                 catch (Exception ex)
                 {

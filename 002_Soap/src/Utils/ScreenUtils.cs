@@ -14,14 +14,12 @@ namespace Soap.Utils
             // The handle is zero until the window has been shown or its handle created, so an
             // unshown window gets the screen for handle zero.
             var windowHandle = new WindowInteropHelper(window).Handle;
-            var screen = Screen.FromHandle(windowHandle);
-            return screen;
+            return Screen.FromHandle(windowHandle);
         }
 
         public static Screen GetScreenFromHandle(this IntPtr handle)
         {
-            var screen = Screen.FromHandle(handle);
-            return screen;
+            return Screen.FromHandle(handle);
         }
 
         public static Screen GetScreenFrom(Point point)
@@ -30,8 +28,7 @@ namespace Soap.Utils
             // truncated; 10.6 becomes 11.
             int x = (int)Math.Round(point.X);
             int y = (int)Math.Round(point.Y);
-            var screen = Screen.FromPoint(new System.Drawing.Point(x, y));
-            return screen;
+            return Screen.FromPoint(new System.Drawing.Point(x, y));
         }
 
         public static IEnumerable<Screen> AllScreens()

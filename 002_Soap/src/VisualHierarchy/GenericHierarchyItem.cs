@@ -874,8 +874,7 @@ namespace Soap.VisualHierarchy
 
         private GenericHierarchyItem GetRelatedHierarchyItem(IGenericHierarchyBaseData propertyBaseItem)
         {
-            var firstItem = TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(this, (x) => x.Payload == propertyBaseItem, x => x?.Dependencies);
-            return firstItem;
+            return TraversalUtils.Traverse_SearchSelfAndChild<GenericHierarchyItem>(this, (x) => x.Payload == propertyBaseItem, x => x?.Dependencies);
         }
 
         /// <summary>

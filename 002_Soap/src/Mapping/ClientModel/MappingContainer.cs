@@ -631,8 +631,7 @@ namespace Soap.Mapping.ClientModel
             }
             else
             {
-                var propertyIdentifier = this.SetDestinationProperty(newDestProperty, oneTimeMapping, skipRefreshingProperties, interactionMode_Mapping, newActionType);
-                return propertyIdentifier;
+                return this.SetDestinationProperty(newDestProperty, oneTimeMapping, skipRefreshingProperties, interactionMode_Mapping, newActionType);
             }
         }
 

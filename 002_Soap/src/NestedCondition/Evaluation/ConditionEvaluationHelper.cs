@@ -26,8 +26,7 @@ namespace Soap.NestedCondition.Evaluation
             // other alone decides the result.
             if (conditions == null || !conditions.Any())
             {
-                IEnumerable<NestedConditionHolder> source = conditionSets;
-                if (source == null || !source.Any())
+                if (conditionSets == null || !conditionSets.Any())
                     return true;
             }
             bool anyPassed = false;
@@ -37,8 +36,7 @@ namespace Soap.NestedCondition.Evaluation
             // skipped entirely.
             if (!anyPassed)
             {
-                IEnumerable<NestedConditionHolder> source = conditionSets;
-                if (source != null && source.Any())
+                if (conditionSets != null && conditionSets.Any())
                     anyPassed = conditionSets.Any(x => x.Evaluate(conditionEvaluationContext, featureConditionSet));
             }
             return anyPassed;
@@ -56,8 +54,7 @@ namespace Soap.NestedCondition.Evaluation
         {
             if (conditions == null || !conditions.Any())
             {
-                IEnumerable<NestedConditionHolder> source = conditionSets;
-                if (source == null || !source.Any())
+                if (conditionSets == null || !conditionSets.Any())
                     return true;
             }
             bool anyFailed = false;
@@ -65,8 +62,7 @@ namespace Soap.NestedCondition.Evaluation
                 anyFailed = conditions.Any(x => !x.Evaluate(conditionEvaluationContext, featureConditionSet));
             if (!anyFailed)
             {
-                IEnumerable<NestedConditionHolder> source = conditionSets;
-                if (source != null && source.Any())
+                if (conditionSets != null && conditionSets.Any())
                     anyFailed = conditionSets.Any(x => !x.Evaluate(conditionEvaluationContext, featureConditionSet));
             }
             // The result is inverted because the flag means "something failed". For example, three
@@ -131,11 +127,9 @@ namespace Soap.NestedCondition.Evaluation
             switch (@operator)
             {
                 case ComparisonOperatorType.Bool_Equal:
-                    bool? nullable1 = rhv;
-                    return lhs == nullable1.GetValueOrDefault() & nullable1.HasValue;
+                    return lhs == rhv.GetValueOrDefault() & rhv.HasValue;
                 case ComparisonOperatorType.Bool_NotEqual:
-                    bool? nullable2 = rhv;
-                    return lhs != nullable2.GetValueOrDefault() | !nullable2.HasValue;
+                    return lhs != rhv.GetValueOrDefault() | !rhv.HasValue;
                 // HasValue and HasNoValue both return lhs unchanged. The caller must pass a value
                 // already oriented to the operator.
                 case ComparisonOperatorType.Parameter_HasValue:

@@ -1408,8 +1408,7 @@ namespace Soap.NewDocLoader.FamilyMapper
             }
             else if (piWithId.PropertyType == (int)MelreNix.Model.PropertyType.Family)
             {
-                var fam = SoapExternalFamiliesGroupItem.GetMatchingExternalFamilyFromDocument(document, isMainDocument, piWithId, false, out int changedByIntersepter, null, false);
-                return fam;
+                return SoapExternalFamiliesGroupItem.GetMatchingExternalFamilyFromDocument(document, isMainDocument, piWithId, false, out int changedByIntersepter, null, false);
             }
             else if (!piWithId.PropertyType.HasValue && piWithId.IsNestedFamilyTypeReference) //This will work only for family params
             {

@@ -239,10 +239,9 @@ namespace Soap.Revit.Applications
                         string soapDocumentCookie = document.GetSoapDocumentCookie();
                         UserInteractionSettings applicableUserInteractionSettings = soapDocumentCookie.GetApplicableUserInteractionSettings();
                         ClientSyncManager instance = ClientSyncManager.Instance;
-                        OperationTracker ot1 = ot;
                         bool? enableSyncManagement = applicableUserInteractionSettings?.EnableSyncManagement;
                         string str = $"App_DialogBoxShowing() - document is not null, projectGuid: {soapDocumentCookie} and EnableSyncManagement: {(enableSyncManagement.GetValueOrDefault()).ToString()}";
-                        instance.AddLog(ot1, "SoapApp", str);
+                        instance.AddLog(ot, "SoapApp", str);
                         bool? nullable2 = applicableUserInteractionSettings?.EnableSyncManagement;
                         bool flag = true;
                         if (

@@ -143,8 +143,7 @@ namespace Soap.Revit.ExternalEvents
 
 			if (uiDocument != null)
 			{
-				IEnumerable<Element> selectedElements = uiDocument.Selection.GetElementIds().Select(x => document.GetElement(x)).Where(x => x != null);
-				return selectedElements;
+				return uiDocument.Selection.GetElementIds().Select(x => document.GetElement(x)).Where(x => x != null);
 			}
 
 			return null;

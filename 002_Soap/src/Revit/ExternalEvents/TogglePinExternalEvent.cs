@@ -149,8 +149,7 @@ namespace Soap.Revit.ExternalEvents
 			if (uiDocument != null)
 			{
 				// Ids that no longer resolve to an element are dropped.
-				IEnumerable<Element> selectedElements = uiDocument.Selection.GetElementIds().Select(x => document.GetElement(x)).Where(x => x != null);
-				return selectedElements;
+				return uiDocument.Selection.GetElementIds().Select(x => document.GetElement(x)).Where(x => x != null);
 			}
 
 			return null;

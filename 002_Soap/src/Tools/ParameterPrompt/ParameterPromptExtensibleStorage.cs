@@ -208,8 +208,7 @@ namespace Soap.Tools.ParameterPrompt
             schemaBuilder.AddSimpleField(SCHEMA_JSON_FIELD_NAME, typeof(String))
                 .SetDocumentation("Guardian Parameter Prompts Selection & Settings");
             schemaBuilder.SetSchemaName("ParameterSelectionSettings");
-            Schema schema = schemaBuilder.Finish();
-            return schema;
+            return schemaBuilder.Finish();
         }
         #endregion Methods
     }
