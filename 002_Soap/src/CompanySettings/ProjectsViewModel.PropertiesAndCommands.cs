@@ -783,7 +783,7 @@ public partial class ProjectsViewModel : ViewModelBase
             // filter is hooked again. If the subscribe step moved before Load, the handler could
             // end up attached to a filter instance that Load then replaces.
             case nameof(CurrentTab):
-                // Begin change on current tab when it is not null instead of a default tab ITD-33045
+                // Begin change on current tab when it is not null instead of a default tab
                 // This may be null when changing tabs too quickly, so just return instead of erroring out
                 // And check for if the tabs are currently being loaded
                 if (CurrentTab == null || IsTabsLoading) return;
@@ -804,7 +804,7 @@ public partial class ProjectsViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// Ensure project is under current user when 'ShowArchivedProjects' flag changed, since archived project will be displayed to Project Owner only ITD-35949
+    /// Ensure project is under current user when 'ShowArchivedProjects' flag changed, since archived project will be displayed to Project Owner only
     /// </summary>
     private void Filter_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {

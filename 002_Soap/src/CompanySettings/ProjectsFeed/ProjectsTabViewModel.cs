@@ -1035,7 +1035,7 @@ namespace Soap.CompanySettings.ProjectsFeed
         {
             bool validResult = true;
 
-            // Step # 1045, issue no. 3 (2); project type
+            // project type
             bool validateByProjectType = true;
 
             // On a template tab only templates pass. On a project tab the type is not restricted
@@ -2232,8 +2232,7 @@ namespace Soap.CompanySettings.ProjectsFeed
                 // of the tree.
                 if (_projectsViewModel.document == null)
                 {
-                    // Step # 1045
-                    // Issue # 3 (2); Do not store Project to SOAP Cache
+                    // Do not store Project to SOAP Cache
                     //   whose Project Type is Template 
 
                     // below is shortcut to session caching project, in a while that project will be available in the required portion

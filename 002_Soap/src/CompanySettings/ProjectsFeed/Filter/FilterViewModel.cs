@@ -2161,7 +2161,7 @@ namespace Soap.CompanySettings.ProjectsFeed.Filter
                 var filtersByMemberPaths = CustomSetting.Filter.Filters.Where(x => x.Memberpath == memberPath).ToList();
                 if (filtersByMemberPaths != null && filtersByMemberPaths.Any())
                 {
-                    // got an issue O1CT-2742 that can't removed previous filters and always add new filter
+                    // removes the previous filters, so that a new filter is not always added on top of them
                     ListUtils.RemoveItems(CustomSetting.Filter.Filters, filtersByMemberPaths);
                 }
             }
