@@ -53,10 +53,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<IList<ActivityFeed>> GetProjectWarningsAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionProjectRelatedDetails requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -106,10 +106,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectUserActivityOverview> GetProjectUsersAtGlanceAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionProjectUsersAtGlance requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -145,10 +145,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectUserLastUsedVersion> GetProjectUsersLastUsedVersionInfoAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionProjectUsersLastUsedVersionInfo requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -182,10 +182,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectUserActivityOverview> GetProjectUsersAtGlanceUserListAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionUserAtGlanceV2 requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -219,10 +219,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectUserActivityOverview> GetProjectUsersAtGlanceSessionDetailsAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionUserAtGlanceUserBasedData requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -257,10 +257,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectUserActivityOverview> GetProjectUserAtGlancePropertiesAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionUserAtGlanceV2 requestOption, CancellationToken cancellationToken = default(CancellationToken))
@@ -295,10 +295,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectUserActivityOverview> GetProjectUserAtGlanceCommandsAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionUserAtGlanceV2 requestOption, CancellationToken cancellationToken = default(CancellationToken))
@@ -332,10 +332,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectUserActivityOverview> GetProjectUserAtGlanceRevitWarningsAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionUserAtGlanceV2 requestOption, CancellationToken cancellationToken = default(CancellationToken))
@@ -370,10 +370,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<IList<MultipleProjectUserActivityOverview>> GetMultipleProjectsUserAtGlanceAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionProjectUsersAtGlance requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -406,10 +406,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<IList<MultipleProjectUserLastUsedVersion>> GetMultipleProjectsUserLastUsedVersionsInfoAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionProjectUsersLastUsedVersionInfo requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -443,10 +443,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<string> LogNewProjectSessionAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionsLogProjectSession requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -487,10 +487,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectSession> LogNewProjectSession2Async(this ISoapProdApiApp operations, string licenseGuid, RequestOptionsLogProjectSession requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -524,10 +524,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<bool?> LogEndOfRevitAndUserSessionAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionsEndRevitAndUserSession requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -562,10 +562,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<bool?> LogEndOfProjectSessionAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionsEndProjectSession requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -598,10 +598,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<bool?> LogSingleSyncStatAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionLogSyncStat requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -634,10 +634,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<ProjectSyncStat> LogSingleSyncStat2Async(this ISoapProdApiApp operations, string licenseGuid, RequestOptionLogSyncStat requestOptions, CancellationToken cancellationToken = default(CancellationToken))
@@ -670,10 +670,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<IList<string>> GetAllCompanyUsersAsync(this ISoapProdApiApp operations, string licenseGuid, CancellationToken cancellationToken = default(CancellationToken))
@@ -708,10 +708,10 @@ namespace Soap
             /// <param name='cancellationToken'>
             /// The cancellation token.
             /// </param>
-            /// <exception cref="Soap.Microsoft.Rest.HttpOperationException">
+            /// <exception cref="Microsoft.Rest.HttpOperationException">
             /// Thrown when the operation returned an invalid status code
             /// </exception>
-            /// <exception cref="Soap.Microsoft.Rest.SerializationException">
+            /// <exception cref="Microsoft.Rest.SerializationException">
             /// Thrown when unable to deserialize the response
             /// </exception>
             public static async Task<PagedTokenResponseActivityFeed> GetActivityFeedPagedAsync(this ISoapProdApiApp operations, string licenseGuid, RequestOptionsGetActivityFeed requestOptionsGetActivityFeed, CancellationToken cancellationToken = default(CancellationToken))
