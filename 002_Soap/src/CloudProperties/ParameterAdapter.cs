@@ -500,11 +500,11 @@ namespace Soap.CloudProperties
 
         /// <summary>
         /// Returns only parameters without a shared GUID, keyed by element id. Shared parameters
-        /// are left out despite the variable name.
+        /// are left out.
         /// </summary>
         public static IDictionary<long, string> GetProjectParameters(Document document)
         {
-            IDictionary<long, string> projectSharedParameters = new Dictionary<long, string>();
+            IDictionary<long, string> projectParameters = new Dictionary<long, string>();
 
             if (!document.IsFamilyDocument && document.ParameterBindings != null)
             {
@@ -528,7 +528,7 @@ namespace Soap.CloudProperties
                     {
                         // Add throws on a duplicate key; definitions that are neither external nor
                         // internal all use id 0.
-                        projectSharedParameters.Add(id, paramName);
+                        projectParameters.Add(id, paramName);
                     }
                 }
             }
@@ -557,13 +557,13 @@ namespace Soap.CloudProperties
 
                     if (string.IsNullOrEmpty(guid))
                     {
-                        projectSharedParameters.Add(id, paramName);
+                        projectParameters.Add(id, paramName);
                     }
                 }
             }
 
 
-            return projectSharedParameters;
+            return projectParameters;
         }
 
         public static bool IsProjectSharedParameter(Document document, long parameterId)

@@ -306,27 +306,27 @@ namespace Soap.CompanySettings
             // only to project admins.
             if (IsCurrentUserProjectAdmin)
             {
-                // Despite its name, this stays true only while every selected project passes
+                // This stays true only while every selected project passes
                 // CheckRoleForModelAction. An empty selection leaves it true.
-                var roleNotSatisfied = true;
+                var allRolesSatisfied = true;
                 // Projects inside selected groups are checked first. Individual and child
                 // selections are checked only if all of those passed.
                 var projectGroups = CurrentTab.SelectedGroups?.SelectMany(x => x.Projects)?.ToList();
                 if (projectGroups != null && projectGroups.Any())
                 {
-                    roleNotSatisfied  = projectGroups.All(x => x.CheckRoleForModelAction());
+                    allRolesSatisfied  = projectGroups.All(x => x.CheckRoleForModelAction());
                 }
 
-                if (roleNotSatisfied)
+                if (allRolesSatisfied)
                 {
                     var individualOrChildProjects = CurrentTab.GetSelectedIndividualOrChildProjects();
                     if (individualOrChildProjects != null && individualOrChildProjects.Any())
                     {
-                        roleNotSatisfied  = individualOrChildProjects.All(x=> x.CheckRoleForModelAction());
+                        allRolesSatisfied  = individualOrChildProjects.All(x=> x.CheckRoleForModelAction());
                     }
                 }
                 
-                if (roleNotSatisfied)
+                if (allRolesSatisfied)
                 {
                     flag = true;
                 }

@@ -429,9 +429,9 @@ namespace Soap.DuplicateInterceptor
         {
             Dictionary<IPropertyItem, List<Object>> duplicateDictionary = new Dictionary<IPropertyItem, List<Object>>();
 
-            // Despite its name, this holds external family types (IsFamilySymbol true) and is
+            // This holds external family types (IsFamilySymbol true) and is
             // scanned in the family step. Subcategories go through the subcategories list below.
-            var subcategory = GetPropertyCollectionForDuplicateScan(documentEntityManager.ExternalFamilies_InScope_OnlyTypes_WherePresentInVisualTree(documentEntityManager.Context?.GuardianPropertyManager), forSubsetOfProperties?.Where(x => x.PropertyType == MelreNix.Model.PropertyType.ExternalFamily && x.UPI != null && x.UPI.IsFamilySymbol == true));
+            var externalFamilyTypes = GetPropertyCollectionForDuplicateScan(documentEntityManager.ExternalFamilies_InScope_OnlyTypes_WherePresentInVisualTree(documentEntityManager.Context?.GuardianPropertyManager), forSubsetOfProperties?.Where(x => x.PropertyType == MelreNix.Model.PropertyType.ExternalFamily && x.UPI != null && x.UPI.IsFamilySymbol == true));
             var externalFamilies = GetPropertyCollectionForDuplicateScan(documentEntityManager.ExternalFamilies_InScope_OnlyFamilies, forSubsetOfProperties?.Where(x => x.PropertyType == MelreNix.Model.PropertyType.ExternalFamily && x.UPI != null && x.UPI.IsFamilySymbol == false));
 
             var fillPatterns = GetPropertyCollectionForDuplicateScan(documentEntityManager.FillPatterns_InScope_WherePresentInVisualTree(documentEntityManager.Context.GuardianPropertyManager), forSubsetOfProperties?.Where(x => x.PropertyType == MelreNix.Model.PropertyType.FillPattern));
@@ -447,7 +447,7 @@ namespace Soap.DuplicateInterceptor
 
             // Count() enumerates each source once here. The same sources are enumerated again by
             // the step checks and scans.
-            int subcategoryCount = subcategory != null ? subcategory.Count() : 0;
+            int externalFamilyTypesCount = externalFamilyTypes != null ? externalFamilyTypes.Count() : 0;
             int fillPatternsCount = fillPatterns != null ? fillPatterns.Count() : 0;
             int linePatternsCount = linePatterns != null ? linePatterns.Count() : 0;
             int lineStylesCount = lineStyles != null ? lineStyles.Count() : 0;
@@ -461,7 +461,7 @@ namespace Soap.DuplicateInterceptor
             double runningDoneCount = 0;
             // The denominator for overall progress. Only family types enter it, so the families
             // list adds nothing to the total.
-            int totalPropertyCount = subcategoryCount + fillPatternsCount + linePatternsCount
+            int totalPropertyCount = externalFamilyTypesCount + fillPatternsCount + linePatternsCount
                 + lineStylesCount + materialsCount + subcategoriesCount + systemFamiliesCount + viewFiltersCount
                 + viewTemplatesCount + loadClassificationsCount;
 
@@ -552,7 +552,7 @@ namespace Soap.DuplicateInterceptor
                         doTypes = !doFamilies;
                     }
 
-                    if (subcategory != null && subcategory.Count() > 0)
+                    if (externalFamilyTypes != null && externalFamilyTypes.Count() > 0)
                     {
                         if (doTypes)
                         {
@@ -562,7 +562,7 @@ namespace Soap.DuplicateInterceptor
                                 uiSettings?.SetProgress(null, currentWorkingTitle, propertyProcessedCounter++, null, Resources.ContentLoader_View_FamilyTypes, null, null);
                             else
                                 uiSettings?.SetProgress(null, "Family Types", 0, 0, null, null, null);
-                            AddToDictionary(duplicateDictionary, SoapExternalFamiliesGroupItem.FindMatchingDuplicateExternalTypes(mainDocument, documentEntityManager, GetEntityListExceptForExisting(subcategory, preCollectedDucplicateSets, elementForDuplicateRefresh, checkForAdditionalDuplicates), progressHelper: uiSettings?.ProgressHelper, continueScanningCheckFunc: AdaptedProgressCheckFunc));
+                            AddToDictionary(duplicateDictionary, SoapExternalFamiliesGroupItem.FindMatchingDuplicateExternalTypes(mainDocument, documentEntityManager, GetEntityListExceptForExisting(externalFamilyTypes, preCollectedDucplicateSets, elementForDuplicateRefresh, checkForAdditionalDuplicates), progressHelper: uiSettings?.ProgressHelper, continueScanningCheckFunc: AdaptedProgressCheckFunc));
                         }
                     }
                     if (externalFamilies != null && externalFamilies.Count() > 0)
@@ -581,7 +581,7 @@ namespace Soap.DuplicateInterceptor
             }
             // Advances by the family-type count alone, matching what was put into
             // totalPropertyCount.
-            runningDoneCount += (double)subcategoryCount;
+            runningDoneCount += (double)externalFamilyTypesCount;
 
             if (uiSettings?.IsActiveAndCancellationRequested == true) return duplicateDictionary;
             if (continueScanningCheckFunc?.Invoke(runningDoneCount) != false)

@@ -1240,10 +1240,10 @@ namespace Soap.LoadIntersepter.InterseptedElements
                 if (sourceFamily != null && item.DestinationPropertyIdentifier != null)
                 {
 
-                    // Despite its name, this flag is true when the names differ, ignoring case. It
+                    // This flag is true when the names differ, ignoring case. It
                     // is passed to the destination lookup as is.
-                    bool destinationHasSameName = !string.Equals(item.SourcePropertyIdentifier.ItemName, item.DestinationPropertyIdentifier.ItemName, StringComparison.OrdinalIgnoreCase);
-                    var familyAlreadyExistsInDest = SoapInterceptedItemBase.GetMatchingElementFromDocument(document, isMainDocument, item.DestinationPropertyIdentifier, true, destinationHasSameName) as Family;
+                    bool namesDiffer = !string.Equals(item.SourcePropertyIdentifier.ItemName, item.DestinationPropertyIdentifier.ItemName, StringComparison.OrdinalIgnoreCase);
+                    var familyAlreadyExistsInDest = SoapInterceptedItemBase.GetMatchingElementFromDocument(document, isMainDocument, item.DestinationPropertyIdentifier, true, namesDiffer) as Family;
                     if (familyAlreadyExistsInDest == null)
                     {
                         sourceFamily.Name =RevitUtils.RemoveElementNameSpecialChars( item.DestinationPropertyIdentifier.ItemName);
