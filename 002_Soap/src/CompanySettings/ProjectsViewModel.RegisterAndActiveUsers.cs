@@ -301,7 +301,7 @@ namespace Soap.CompanySettings
         
         private bool CanProjectAdminExecuteModelAction(object parameter)
         {
-            var flag = false;
+            var canExecute = false;
             // Users who are not project admins always pass this check. The role checks below apply
             // only to project admins.
             if (IsCurrentUserProjectAdmin)
@@ -328,7 +328,7 @@ namespace Soap.CompanySettings
                 
                 if (allRolesSatisfied)
                 {
-                    flag = true;
+                    canExecute = true;
                 }
                 else
                 {
@@ -345,10 +345,10 @@ namespace Soap.CompanySettings
             }
             else
             {
-                flag = true;
+                canExecute = true;
             }
 
-            return flag;
+            return canExecute;
         }
 
         private bool CanSendMessage()

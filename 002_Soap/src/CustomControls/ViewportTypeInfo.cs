@@ -23,17 +23,17 @@ namespace Soap.CustomControls
 
         public bool MatchByValue(object value)
         {
-            var obj = value as Autodesk.Revit.DB.ElementType;
+            var elementType = value as Autodesk.Revit.DB.ElementType;
             // Only an ElementType can match, and the match is by element Id rather than by
             // reference.
-            return obj == null ? false : obj.Id == ViewportType?.Id;
+            return elementType == null ? false : elementType.Id == ViewportType?.Id;
         }
 
         public override bool Equals(object obj)
         {
-            var obj2 = obj as ViewportTypeInfo;
+            var other = obj as ViewportTypeInfo;
             // Equality goes by display name, so any two empty choices are equal.
-            return obj2 == null ? false : obj2.Name.Equals(this.Name);
+            return other == null ? false : other.Name.Equals(this.Name);
         }
 
         public override int GetHashCode()

@@ -453,20 +453,20 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
     private bool IsValueEqual(object? v1, object? v2, int level, bool canCompareInSequence = false) {
         var type1 = v1?.GetType();
         var type2 = v2?.GetType();
-        bool flag = false;
+        bool areEqual = false;
         if (type1 == type2) {
             if (type1 != null) {
                 if (type1.IsSimpleType()) {
                     if (type1 == typeof(double))
-                        flag = Math.Abs((double)v1 - (double)v2) < 0.000001;
+                        areEqual = Math.Abs((double)v1 - (double)v2) < 0.000001;
                     else if (type1 == typeof(float))
-                        flag = Math.Abs((float)v1 - (float)v2) < 0.000001;
+                        areEqual = Math.Abs((float)v1 - (float)v2) < 0.000001;
                     else
-                        flag = v1.Equals(v2);
-                } else flag = this.AreComplexObjectsEqual(v1, v2, level, false, canCompareInSequence);
-            } else flag = v1 == v2;
-        } else flag = false;
-        return flag;
+                        areEqual = v1.Equals(v2);
+                } else areEqual = this.AreComplexObjectsEqual(v1, v2, level, false, canCompareInSequence);
+            } else areEqual = v1 == v2;
+        } else areEqual = false;
+        return areEqual;
     }
 
     internal bool AreComplexObjectsEqual(object? object1, object? object2, int level, bool disregardIgnoreProperties = false, bool canCompareInSequence = false) {
@@ -475,7 +475,7 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
         // deeper than that are never seen.
         if (level >= MAX_DEPTH_LEVEL) return true;
 
-        var flag = false;
+        var areEqual = false;
         // The pair is registered with a null result before comparing. If the same pair comes back
         // during its own comparison, as in a cycle, the cached null is read as true and recursion
         // stops.
@@ -490,35 +490,35 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
                     var previousComparer = activeComparer;
                     activeComparer = this;
                     try {
-                        flag = AreCollectionTheSame(col1, col2, level);
+                        areEqual = AreCollectionTheSame(col1, col2, level);
                     } finally {
                         activeComparer = previousComparer;
                     }
                 } else {
                     // Sequence mode uses a cap and a sample size of 2000, so collections under
                     // 2000 items are checked item by item in order.
-                    flag = AreCollectionTheSame_MatchInSequence(col1, col2, level, 2000, 2000);
+                    areEqual = AreCollectionTheSame_MatchInSequence(col1, col2, level, 2000, 2000);
                 }
             } 
             else if (IsDecoratedWithCompareByHashCode(object1.GetType().GetTypeInfo())) {
-                flag = (object1.GetHashCode() == object2.GetHashCode());
+                areEqual = (object1.GetHashCode() == object2.GetHashCode());
             }
             else if (PlatformSpecificCustomComparer
                 .AreObjectsEqualForSpecialCases(object1, object2, level, this) &&
                      this.PublicInstancePropertiesEqual(object1, object2, level, disregardIgnoreProperties)) {
-                flag = true;
+                areEqual = true;
                 if (!excludeMethodComparison) {
-                    flag = this.PublicInstanceMethodsEqual(object1, object2, level);
+                    areEqual = this.PublicInstanceMethodsEqual(object1, object2, level);
                 }
             }
 
-            RegisterComplexObjectComparison(object1, object2, flag);
+            RegisterComplexObjectComparison(object1, object2, areEqual);
         } else {
             // A pair still being compared has a null result, which is treated as equal.
-            flag = GetComparedObjectResult(object1, object2) ?? true;
+            areEqual = GetComparedObjectResult(object1, object2) ?? true;
         }
 
-        return flag;
+        return areEqual;
     }
 
     // ReSharper disable once ArrangeTypeMemberModifiers

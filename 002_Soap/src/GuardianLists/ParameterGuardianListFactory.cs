@@ -44,9 +44,9 @@ namespace Soap.GuardianLists
                 ParameterType typeCodeFromForgeId = MigrationUtils.GetParameterTypeCodeFromForgeId(typeId);
                 // The two flags cannot both be true, so the branch order only matters for
                 // readability.
-                bool flag = typeCodeFromForgeId == ParameterType.Material;
-                bool flag2 = typeCodeFromForgeId == ParameterType.YesNo;
-                if (flag)
+                bool isMaterial = typeCodeFromForgeId == ParameterType.Material;
+                bool isYesNo = typeCodeFromForgeId == ParameterType.YesNo;
+                if (isMaterial)
                 {
                     // Material parameters are switched to control type 7, the drop-down setting,
                     // before the list is built. The list holds the document's materials, and
@@ -55,7 +55,7 @@ namespace Soap.GuardianLists
                     guardianParameter.ControlType = 7;
                     guardianList = GuardianListFactory.Create(document, GuardianListType.Query_Materials, useElementNameAsValue: useElementNameAsValue);
                 }
-                else if (flag2)
+                else if (isYesNo)
                 {
                     guardianParameter.ControlType = 7;
                     // Yes/no lists are fixed options, so useElementNameAsValue is not passed on.

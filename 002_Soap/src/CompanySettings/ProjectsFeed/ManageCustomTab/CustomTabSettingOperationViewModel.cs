@@ -264,7 +264,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
         private bool Validate()
         {
             bool result = true;
-            bool flag2 = false;
+            bool isNameTaken = false;
             // Empty or whitespace-only names fail validation without setting a message, leaving
             // any earlier message in place.
             if (string.IsNullOrWhiteSpace(FilterName?.Trim()))
@@ -290,18 +290,18 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
                 {
                     // Comparison ignores case and surrounding spaces, so "Site A " collides with
                     // "site a".
-                    flag2 = enumerable != null && enumerable.Any((CustomTabSettings x) => string.Equals(x.TabName.Trim().ToLowerInvariant(), FilterName?.Trim()?.ToLowerInvariant()));
+                    isNameTaken = enumerable != null && enumerable.Any((CustomTabSettings x) => string.Equals(x.TabName.Trim().ToLowerInvariant(), FilterName?.Trim()?.ToLowerInvariant()));
                 }
             }
-            if (flag2)
+            if (isNameTaken)
             {
                 bool isSameTab = false;
                 if (OperationType == CustomTabSettingOperationType.Edit)
                 {
                     // _currentCustomTab is read without a null check, so an Edit operation is
                     // expected to be created with a current tab.
-                    bool flag3 = string.Equals(this._currentCustomTab.TabName?.Trim()?.ToLowerInvariant(), FilterName?.Trim()?.ToLowerInvariant());
-                    if (flag3)
+                    bool isSameName = string.Equals(this._currentCustomTab.TabName?.Trim()?.ToLowerInvariant(), FilterName?.Trim()?.ToLowerInvariant());
+                    if (isSameName)
                     {
                         bool isPrivateTab = _currentCustomTab.IsPrivateTab;
                         bool isPrivateTab2 = IsPrivateTab;
