@@ -58,17 +58,17 @@ namespace Soap
         // The tracing flag is read once, so Enter, SendRequest, ReceiveResponse and Exit or Error
         // stay paired for this invocation even if tracing is switched mid-call.
         bool shouldTrace = ServiceClientTracing.IsEnabled;
-        string invocationId = (string) null;
+        string invocationId = null;
         if (shouldTrace)
         {
           invocationId = ServiceClientTracing.NextInvocationId.ToString();
           Dictionary<string, object> tracingParameters = new Dictionary<string, object>();
-          tracingParameters.Add(nameof (licenseGuid), (object) licenseGuid);
+          tracingParameters.Add(nameof (licenseGuid), licenseGuid);
           // The list object itself is handed to the tracer, not a copy. A tracer that keeps it
           // sees later changes made by the caller.
-          tracingParameters.Add(nameof (projectInfoList), (object) projectInfoList);
-          tracingParameters.Add("cancellationToken", (object) cancellationToken);
-          ServiceClientTracing.Enter(invocationId, (object) this, "UpdateProjectSettingsByProjectCookies", (IDictionary<string, object>) tracingParameters);
+          tracingParameters.Add(nameof (projectInfoList), projectInfoList);
+          tracingParameters.Add("cancellationToken", cancellationToken);
+          ServiceClientTracing.Enter(invocationId, this, "UpdateProjectSettingsByProjectCookies", tracingParameters);
         }
         string str = this.BaseUri.AbsoluteUri;
         // The trailing slash matters for relative resolution. A base whose path is /svc becomes
@@ -90,15 +90,15 @@ namespace Soap
             // through as given.
             if (httpRequest.Headers.Contains(customHeader.Key))
               httpRequest.Headers.Remove(customHeader.Key);
-            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, (IEnumerable<string>) customHeader.Value);
+            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, customHeader.Value);
           }
         }
-        string content = (string) null;
+        string content = null;
         // This is always true after the null check above, so the body is always sent.
         if (projectInfoList != null)
         {
-          content = SafeJsonConvert.SerializeObject((object) projectInfoList, this.SerializationSettings);
-          httpRequest.Content = (HttpContent) new StringContent(content, Encoding.UTF8);
+          content = SafeJsonConvert.SerializeObject(projectInfoList, this.SerializationSettings);
+          httpRequest.Content = new StringContent(content, Encoding.UTF8);
           httpRequest.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json; charset=utf-8");
         }
         if (this.Credentials != null)
@@ -122,12 +122,12 @@ namespace Soap
         // send throws here instead of returning a result, even if the server already applied the
         // PATCH.
         cancellationToken.ThrowIfCancellationRequested();
-        string responseContent = (string) null;
+        string responseContent = null;
         // Any status other than 200 is a failure here, including other 2xx codes such as 204. The
         // caller then gets an HttpOperationException instead of a result.
         if (statusCode != HttpStatusCode.OK)
         {
-          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", (object) statusCode));
+          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", statusCode));
           // The error body is read before the response is disposed. This lets the exception carry
           // the server's message after the underlying response is gone.
           responseContent = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
@@ -136,7 +136,7 @@ namespace Soap
           ex.Request = new HttpRequestMessageWrapper(httpRequest, content);
           ex.Response = new HttpResponseMessageWrapper(httpResponse, responseContent);
           if (shouldTrace)
-            ServiceClientTracing.Error(invocationId, (Exception) ex);
+            ServiceClientTracing.Error(invocationId, ex);
           // On failure this method disposes the request and response itself. On success they are
           // handed to the returned object and not disposed here, so the caller owns them.
           httpRequest.Dispose();
@@ -166,11 +166,11 @@ namespace Soap
             httpRequest.Dispose();
             if (httpResponse != null)
               httpResponse.Dispose();
-            throw new SerializationException("Unable to deserialize the response.", responseContent, (Exception) ex);
+            throw new SerializationException("Unable to deserialize the response.", responseContent, ex);
           }
         }
         if (shouldTrace)
-          ServiceClientTracing.Exit(invocationId, (object) result);
+          ServiceClientTracing.Exit(invocationId, result);
         // The result still holds the live request and response. Disposing it is left to the
         // caller.
         httpOperationResponse = result;
@@ -227,16 +227,16 @@ namespace Soap
       else
       {
         bool shouldTrace = ServiceClientTracing.IsEnabled;
-        string invocationId = (string) null;
+        string invocationId = null;
         if (shouldTrace)
         {
           invocationId = ServiceClientTracing.NextInvocationId.ToString();
           Dictionary<string, object> tracingParameters = new Dictionary<string, object>();
-          tracingParameters.Add(nameof (licenseGuid), (object) licenseGuid);
-          tracingParameters.Add(nameof (userName), (object) userName);
-          tracingParameters.Add(nameof (projectCookieList), (object) projectCookieList);
-          tracingParameters.Add("cancellationToken", (object) cancellationToken);
-          ServiceClientTracing.Enter(invocationId, (object) this, "UnregisterProjectsByCookie", (IDictionary<string, object>) tracingParameters);
+          tracingParameters.Add(nameof (licenseGuid), licenseGuid);
+          tracingParameters.Add(nameof (userName), userName);
+          tracingParameters.Add(nameof (projectCookieList), projectCookieList);
+          tracingParameters.Add("cancellationToken", cancellationToken);
+          ServiceClientTracing.Enter(invocationId, this, "UnregisterProjectsByCookie", tracingParameters);
         }
         string str = this.BaseUri.AbsoluteUri;
         string absoluteUri = new Uri(new Uri(str + (!str.EndsWith("/") ? "/" : "")), "api/ProjectLookup/UnregisterProjectsByCookie/{licenseGuid}/{userName}").ToString();
@@ -252,16 +252,16 @@ namespace Soap
           {
             if (httpRequest.Headers.Contains(customHeader.Key))
               httpRequest.Headers.Remove(customHeader.Key);
-            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, (IEnumerable<string>) customHeader.Value);
+            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, customHeader.Value);
           }
         }
-        string content = (string) null;
+        string content = null;
         // The cookie list is sent as a JSON array of strings, for example ["c1","c2"]. An empty
         // list sends [] and the server decides the outcome.
         if (projectCookieList != null)
         {
-          content = SafeJsonConvert.SerializeObject((object) projectCookieList, this.SerializationSettings);
-          httpRequest.Content = (HttpContent) new StringContent(content, Encoding.UTF8);
+          content = SafeJsonConvert.SerializeObject(projectCookieList, this.SerializationSettings);
+          httpRequest.Content = new StringContent(content, Encoding.UTF8);
           httpRequest.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json; charset=utf-8");
         }
         if (this.Credentials != null)
@@ -277,17 +277,17 @@ namespace Soap
           ServiceClientTracing.ReceiveResponse(invocationId, httpResponse);
         System.Net.HttpStatusCode statusCode = httpResponse.StatusCode;
         cancellationToken.ThrowIfCancellationRequested();
-        string responseContent = (string) null;
+        string responseContent = null;
         // The failure handling matches the other operations. Any non-200 status throws with both
         // bodies attached, after disposing the request and response.
         if (statusCode != HttpStatusCode.OK)
         {
-          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", (object) statusCode));
+          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", statusCode));
           responseContent = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
           ex.Request = new HttpRequestMessageWrapper(httpRequest, content);
           ex.Response = new HttpResponseMessageWrapper(httpResponse, responseContent);
           if (shouldTrace)
-            ServiceClientTracing.Error(invocationId, (Exception) ex);
+            ServiceClientTracing.Error(invocationId, ex);
           httpRequest.Dispose();
           if (httpResponse != null)
             httpResponse.Dispose();
@@ -311,11 +311,11 @@ namespace Soap
             httpRequest.Dispose();
             if (httpResponse != null)
               httpResponse.Dispose();
-            throw new SerializationException("Unable to deserialize the response.", responseContent, (Exception) ex);
+            throw new SerializationException("Unable to deserialize the response.", responseContent, ex);
           }
         }
         if (shouldTrace)
-          ServiceClientTracing.Exit(invocationId, (object) result);
+          ServiceClientTracing.Exit(invocationId, result);
         httpOperationResponse1 = result;
       }
       return httpOperationResponse1;
@@ -364,15 +364,15 @@ namespace Soap
       else
       {
         bool shouldTrace = ServiceClientTracing.IsEnabled;
-        string invocationId = (string) null;
+        string invocationId = null;
         if (shouldTrace)
         {
           invocationId = ServiceClientTracing.NextInvocationId.ToString();
           Dictionary<string, object> tracingParameters = new Dictionary<string, object>();
-          tracingParameters.Add(nameof (licenseGuid), (object) licenseGuid);
-          tracingParameters.Add(nameof (requestOption), (object) requestOption);
-          tracingParameters.Add("cancellationToken", (object) cancellationToken);
-          ServiceClientTracing.Enter(invocationId, (object) this, "UnregisterProjectsByCookieV2", (IDictionary<string, object>) tracingParameters);
+          tracingParameters.Add(nameof (licenseGuid), licenseGuid);
+          tracingParameters.Add(nameof (requestOption), requestOption);
+          tracingParameters.Add("cancellationToken", cancellationToken);
+          ServiceClientTracing.Enter(invocationId, this, "UnregisterProjectsByCookieV2", tracingParameters);
         }
         string str = this.BaseUri.AbsoluteUri;
         // This operation name differs from the first unregister call only by its suffix. Both
@@ -388,17 +388,17 @@ namespace Soap
           {
             if (httpRequest.Headers.Contains(customHeader.Key))
               httpRequest.Headers.Remove(customHeader.Key);
-            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, (IEnumerable<string>) customHeader.Value);
+            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, customHeader.Value);
           }
         }
-        string content = (string) null;
+        string content = null;
         if (requestOption != null)
         {
           // The whole request object is serialized with the client's serialization settings, so
           // property names and null handling follow those settings rather than the property names
           // in code.
-          content = SafeJsonConvert.SerializeObject((object) requestOption, this.SerializationSettings);
-          httpRequest.Content = (HttpContent) new StringContent(content, Encoding.UTF8);
+          content = SafeJsonConvert.SerializeObject(requestOption, this.SerializationSettings);
+          httpRequest.Content = new StringContent(content, Encoding.UTF8);
           httpRequest.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json; charset=utf-8");
         }
         if (this.Credentials != null)
@@ -414,15 +414,15 @@ namespace Soap
           ServiceClientTracing.ReceiveResponse(invocationId, httpResponse);
         System.Net.HttpStatusCode statusCode = httpResponse.StatusCode;
         cancellationToken.ThrowIfCancellationRequested();
-        string responseContent = (string) null;
+        string responseContent = null;
         if (statusCode != HttpStatusCode.OK)
         {
-          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", (object) statusCode));
+          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", statusCode));
           responseContent = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
           ex.Request = new HttpRequestMessageWrapper(httpRequest, content);
           ex.Response = new HttpResponseMessageWrapper(httpResponse, responseContent);
           if (shouldTrace)
-            ServiceClientTracing.Error(invocationId, (Exception) ex);
+            ServiceClientTracing.Error(invocationId, ex);
           httpRequest.Dispose();
           if (httpResponse != null)
             httpResponse.Dispose();
@@ -444,11 +444,11 @@ namespace Soap
             httpRequest.Dispose();
             if (httpResponse != null)
               httpResponse.Dispose();
-            throw new SerializationException("Unable to deserialize the response.", responseContent, (Exception) ex);
+            throw new SerializationException("Unable to deserialize the response.", responseContent, ex);
           }
         }
         if (shouldTrace)
-          ServiceClientTracing.Exit(invocationId, (object) result);
+          ServiceClientTracing.Exit(invocationId, result);
         httpOperationResponse = result;
       }
       return httpOperationResponse;
@@ -505,16 +505,16 @@ namespace Soap
       else
       {
         bool shouldTrace = ServiceClientTracing.IsEnabled;
-        string invocationId = (string) null;
+        string invocationId = null;
         if (shouldTrace)
         {
           invocationId = ServiceClientTracing.NextInvocationId.ToString();
           Dictionary<string, object> tracingParameters = new Dictionary<string, object>();
-          tracingParameters.Add(nameof (licenseGuid), (object) licenseGuid);
-          tracingParameters.Add(nameof (userName), (object) userName);
-          tracingParameters.Add(nameof (projectCookie), (object) projectCookie);
-          tracingParameters.Add("cancellationToken", (object) cancellationToken);
-          ServiceClientTracing.Enter(invocationId, (object) this, "ReregisterProjectsByCookie", (IDictionary<string, object>) tracingParameters);
+          tracingParameters.Add(nameof (licenseGuid), licenseGuid);
+          tracingParameters.Add(nameof (userName), userName);
+          tracingParameters.Add(nameof (projectCookie), projectCookie);
+          tracingParameters.Add("cancellationToken", cancellationToken);
+          ServiceClientTracing.Enter(invocationId, this, "ReregisterProjectsByCookie", tracingParameters);
         }
         string str = this.BaseUri.AbsoluteUri;
         string absoluteUri = new Uri(new Uri(str + (!str.EndsWith("/") ? "/" : "")), "api/ProjectLookup/ReregisterProjectsByCookie/{licenseGuid}/{userName}").ToString();
@@ -530,17 +530,17 @@ namespace Soap
           {
             if (httpRequest.Headers.Contains(customHeader.Key))
               httpRequest.Headers.Remove(customHeader.Key);
-            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, (IEnumerable<string>) customHeader.Value);
+            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, customHeader.Value);
           }
         }
-        string content = (string) null;
+        string content = null;
         if (projectCookie != null)
         {
           // A single cookie is sent as a JSON string, not an object or array. A cookie abc goes
           // out as the five characters "abc" including the quotes, so the body is valid JSON for
           // the application/json content type.
-          content = SafeJsonConvert.SerializeObject((object) (projectCookie), this.SerializationSettings);
-          httpRequest.Content = (HttpContent) new StringContent(content, Encoding.UTF8);
+          content = SafeJsonConvert.SerializeObject(projectCookie, this.SerializationSettings);
+          httpRequest.Content = new StringContent(content, Encoding.UTF8);
           httpRequest.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json; charset=utf-8");
         }
         if (this.Credentials != null)
@@ -556,17 +556,17 @@ namespace Soap
           ServiceClientTracing.ReceiveResponse(invocationId, httpResponse);
         System.Net.HttpStatusCode statusCode = httpResponse.StatusCode;
         cancellationToken.ThrowIfCancellationRequested();
-        string responseContent = (string) null;
+        string responseContent = null;
         // Only 200 counts as success. Other statuses throw HttpOperationException with the
         // response text attached.
         if (statusCode != HttpStatusCode.OK)
         {
-          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", (object) statusCode));
+          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", statusCode));
           responseContent = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
           ex.Request = new HttpRequestMessageWrapper(httpRequest, content);
           ex.Response = new HttpResponseMessageWrapper(httpResponse, responseContent);
           if (shouldTrace)
-            ServiceClientTracing.Error(invocationId, (Exception) ex);
+            ServiceClientTracing.Error(invocationId, ex);
           httpRequest.Dispose();
           if (httpResponse != null)
             httpResponse.Dispose();
@@ -590,11 +590,11 @@ namespace Soap
             httpRequest.Dispose();
             if (httpResponse != null)
               httpResponse.Dispose();
-            throw new SerializationException("Unable to deserialize the response.", responseContent, (Exception) ex);
+            throw new SerializationException("Unable to deserialize the response.", responseContent, ex);
           }
         }
         if (shouldTrace)
-          ServiceClientTracing.Exit(invocationId, (object) result);
+          ServiceClientTracing.Exit(invocationId, result);
         httpOperationResponse = result;
       }
       return httpOperationResponse;
@@ -642,15 +642,15 @@ namespace Soap
       else
       {
         bool shouldTrace = ServiceClientTracing.IsEnabled;
-        string invocationId = (string) null;
+        string invocationId = null;
         if (shouldTrace)
         {
           invocationId = ServiceClientTracing.NextInvocationId.ToString();
           Dictionary<string, object> tracingParameters = new Dictionary<string, object>();
-          tracingParameters.Add(nameof (licenseGuid), (object) licenseGuid);
-          tracingParameters.Add(nameof (requestOption), (object) requestOption);
-          tracingParameters.Add("cancellationToken", (object) cancellationToken);
-          ServiceClientTracing.Enter(invocationId, (object) this, "DeactivateProjectsByCookie", (IDictionary<string, object>) tracingParameters);
+          tracingParameters.Add(nameof (licenseGuid), licenseGuid);
+          tracingParameters.Add(nameof (requestOption), requestOption);
+          tracingParameters.Add("cancellationToken", cancellationToken);
+          ServiceClientTracing.Enter(invocationId, this, "DeactivateProjectsByCookie", tracingParameters);
         }
         string str = this.BaseUri.AbsoluteUri;
         // Deactivation uses the same PATCH, header and body handling as the v2 unregister call,
@@ -666,14 +666,14 @@ namespace Soap
           {
             if (httpRequest.Headers.Contains(customHeader.Key))
               httpRequest.Headers.Remove(customHeader.Key);
-            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, (IEnumerable<string>) customHeader.Value);
+            httpRequest.Headers.TryAddWithoutValidation(customHeader.Key, customHeader.Value);
           }
         }
-        string content = (string) null;
+        string content = null;
         if (requestOption != null)
         {
-          content = SafeJsonConvert.SerializeObject((object) requestOption, this.SerializationSettings);
-          httpRequest.Content = (HttpContent) new StringContent(content, Encoding.UTF8);
+          content = SafeJsonConvert.SerializeObject(requestOption, this.SerializationSettings);
+          httpRequest.Content = new StringContent(content, Encoding.UTF8);
           httpRequest.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json; charset=utf-8");
         }
         if (this.Credentials != null)
@@ -691,15 +691,15 @@ namespace Soap
           ServiceClientTracing.ReceiveResponse(invocationId, httpResponse);
         System.Net.HttpStatusCode statusCode = httpResponse.StatusCode;
         cancellationToken.ThrowIfCancellationRequested();
-        string responseContent = (string) null;
+        string responseContent = null;
         if (statusCode != HttpStatusCode.OK)
         {
-          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", (object) statusCode));
+          HttpOperationException ex = new HttpOperationException(string.Format("Operation returned an invalid status code '{0}'", statusCode));
           responseContent = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
           ex.Request = new HttpRequestMessageWrapper(httpRequest, content);
           ex.Response = new HttpResponseMessageWrapper(httpResponse, responseContent);
           if (shouldTrace)
-            ServiceClientTracing.Error(invocationId, (Exception) ex);
+            ServiceClientTracing.Error(invocationId, ex);
           httpRequest.Dispose();
           if (httpResponse != null)
             httpResponse.Dispose();
@@ -725,11 +725,11 @@ namespace Soap
             httpRequest.Dispose();
             if (httpResponse != null)
               httpResponse.Dispose();
-            throw new SerializationException("Unable to deserialize the response.", responseContent, (Exception) ex);
+            throw new SerializationException("Unable to deserialize the response.", responseContent, ex);
           }
         }
         if (shouldTrace)
-          ServiceClientTracing.Exit(invocationId, (object) result);
+          ServiceClientTracing.Exit(invocationId, result);
         // On success the caller receives the live HTTP messages along with the records and must
         // dispose them.
         httpOperationResponse = result;
