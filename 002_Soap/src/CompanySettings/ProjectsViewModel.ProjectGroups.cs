@@ -85,7 +85,7 @@ namespace Soap.CompanySettings
                   {
                         Name =
                               Soap.Properties.Resources.ProjectView_Tab_Filter_Group_AllGroups,
-                        FeedType = 1,
+                        FeedType = (int)ProjectFeedType.ProjectGroup,
                         ProjectGroup = new Soap.Models.ProjectGroupInfo()
                         {
                               GroupGuid = "AllGroups",
@@ -97,7 +97,7 @@ namespace Soap.CompanySettings
                   {
                         Name =
                               Soap.Properties.Resources.ProjectView_Tab_Filter_Group_UngroupedProject,
-                        FeedType = 1,
+                        FeedType = (int)ProjectFeedType.ProjectGroup,
                         ProjectGroup = new Soap.Models.ProjectGroupInfo()
                         {
                               GroupGuid = "UngroupedProject",

@@ -883,57 +883,57 @@ public partial class MapsetEditControl : UserControl, INotifyPropertyChanged
 				// fallback order that has some. The numbers here must equal the PropertyType
 				// values that SelectFirstVisibleTab casts back; line style uses 1000 and the
 				// others 100 to 109.
-				CurrentTabPropertyType = 103;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.Material;
 			}
 			else if (mainTabControl.SelectedItem == externalFamilyTab)
 			{
 				ts = SelectedExternalFamilyMappings;
-				CurrentTabPropertyType = 100;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.ExternalFamily;
 			}
 			else if (mainTabControl.SelectedItem == systemFamilyTab)
 			{
 				ts = SelectedSystemFamilyMappings;
-				CurrentTabPropertyType = 101;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.SystemFamily;
 			}
 			else if (mainTabControl.SelectedItem == sharedParamTab)
 			{
 				ts = SelectedSharedParameterMappings;
-				CurrentTabPropertyType = 102;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.SharedParameter;
 			}
 			else if (mainTabControl.SelectedItem == fillPatternTab)
 			{
 				ts = SelectedFillPatternMappings;
-				CurrentTabPropertyType = 104;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.FillPattern;
 			}
 			else if (mainTabControl.SelectedItem == linePatternTab)
 			{
 				ts = SelectedLinePatternMappings;
-				CurrentTabPropertyType = 105;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.LinePattern;
 			}
 			else if (mainTabControl.SelectedItem == subCaterogriesTab)
 			{
 				ts = SelectedSubcategoryMappings;
-				CurrentTabPropertyType = 106;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.Subcategory;
 			}
 			else if (mainTabControl.SelectedItem == lineStyleTab)
 			{
 				ts = SelectedLineStyleMappings;
-				CurrentTabPropertyType = 1000;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.LineStyle;
 			}
 			else if (mainTabControl.SelectedItem == viewTemplateTab)
 			{
 				ts = SelectedViewTemplateMappings;
-				CurrentTabPropertyType = 107;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.ViewTemplate;
 			}
 			else if (mainTabControl.SelectedItem == viewFiltersTab)
 			{
 				ts = SelectedViewFilterMappings;
-				CurrentTabPropertyType = 108;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.ViewFilter;
 			}
 			else if (mainTabControl.SelectedItem == loadClassificationTab)
 			{
 				ts = SelectedLoadClassificationMappings;
-				CurrentTabPropertyType = 109;
+				CurrentTabPropertyType = (int)MelreNix.Model.PropertyType.LoadClassification;
 			}
 		}
 		return ts;

@@ -10,6 +10,8 @@ using Soap.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using static Soap.Models.GuardianParameter;
+using ParameterControlType = Soap.Models.Enums.ParameterControlType;
+using ParameterStorageType = Soap.Models.Enums.ParameterStorageType;
 
 namespace Soap.GuardianLists
 {
@@ -52,12 +54,12 @@ namespace Soap.GuardianLists
                     // before the list is built. The list holds the document's materials, and
                     // useElementNameAsValue decides whether a chosen item stores the name instead
                     // of the element.
-                    guardianParameter.ControlType = 7;
+                    guardianParameter.ControlType = (int)ParameterControlType.TempDropdown;
                     guardianList = GuardianListFactory.Create(document, GuardianListType.Query_Materials, useElementNameAsValue: useElementNameAsValue);
                 }
                 else if (isYesNo)
                 {
-                    guardianParameter.ControlType = 7;
+                    guardianParameter.ControlType = (int)ParameterControlType.TempDropdown;
                     // Yes/no lists are fixed options, so useElementNameAsValue is not passed on.
                     guardianList = GuardianListFactory.Create(document, GuardianListType.CustomEnum_YesNo);
                 }
@@ -83,7 +85,7 @@ namespace Soap.GuardianLists
             // An empty but present collection keeps the control type chosen earlier.
             if (guardianList?.DisplayObjects == null)
             {
-                guardianParameter.ControlType = 5;
+                guardianParameter.ControlType = (int)ParameterControlType.TextBox;
             }
 
             // Callers can rely on a non-null result.
@@ -107,7 +109,7 @@ namespace Soap.GuardianLists
             GuardianList guardianList = null;
             // Set up front so each case does not have to repeat it. The default branch sets it
             // again only for its own yes/no path.
-            guardianParameter.ControlType = 7;
+            guardianParameter.ControlType = (int)ParameterControlType.TempDropdown;
             switch (parameterId)
             {
                 // All ids in this group share the same level list. Adding a parameter that picks a
@@ -756,9 +758,9 @@ namespace Soap.GuardianLists
                 // An unknown id with storage type 5 still gets a yes/no drop-down. Any other
                 // unknown id leaves the list null, and Create substitutes the empty list.
                 default:
-                    if (guardianParameter.ParameterStorageType == 5)
+                    if (guardianParameter.ParameterStorageType == (int)ParameterStorageType.Boolean)
                     {
-                        guardianParameter.ControlType = 7;//Set to drop down
+                        guardianParameter.ControlType = (int)ParameterControlType.TempDropdown;//Set to drop down
                         guardianList = GuardianListFactory.Create(document, GuardianListType.CustomEnum_YesNo);
                     }
                     break;

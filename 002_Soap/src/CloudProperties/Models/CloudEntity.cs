@@ -1044,7 +1044,7 @@ namespace Soap.CloudProperties.Models
         {
             // Line-style entities also match change records whose property type is 106. Otherwise
             // the numeric property types must be equal, and then the cloud guids decide the match.
-            if (PropertyType != null && elementPIInfo?.PropertyType != null && ((int)PropertyType == elementPIInfo.PropertyType || (PropertyType == MelreNix.Model.PropertyType.LineStyle && elementPIInfo.PropertyType == 106)))
+            if (PropertyType != null && elementPIInfo?.PropertyType != null && ((int)PropertyType == elementPIInfo.PropertyType || (PropertyType == MelreNix.Model.PropertyType.LineStyle && elementPIInfo.PropertyType == (int)MelreNix.Model.PropertyType.Subcategory)))
             {
                 switch (PropertyType)
                 {
