@@ -756,14 +756,12 @@ namespace Soap.LoadIntersepter.InterseptedElements
 
         public static IList<ElementId> GetElementIdsForCleanup(IEnumerable<IPropertyItem> entitiesToProcess, ProcessingResult processingResult)
         {
-            IList<ElementId> result2 = GatherSubCategoriesForDeletion(entitiesToProcess, processingResult);
-            return result2;
+            return GatherSubCategoriesForDeletion(entitiesToProcess, processingResult);
         }
 
         public override IList<ElementId> GetElementIdsForCleanup(ProcessingResult processingResult)
         {
-            IList<ElementId> result2 = GatherSubCategoriesForDeletion(GetFlatListOfElementEntities(), processingResult);
-            return result2;
+            return GatherSubCategoriesForDeletion(GetFlatListOfElementEntities(), processingResult);
         }
 
         private static IList<ElementId> GatherSubCategoriesForDeletion(IEnumerable<IPropertyBaseItem> subCategoryMainEntities, ProcessingResult processingResult)

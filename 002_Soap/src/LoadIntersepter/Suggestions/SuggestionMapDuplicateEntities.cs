@@ -219,8 +219,7 @@ namespace Soap.LoadIntersepter.Suggestions
 		/// </summary>
 		private static NewDocLoader.Explorer.PropertyExplorerContext GetCloneContext(NewDocLoader.Explorer.PropertyExplorerContext originalContext)
 		{
-			NewDocLoader.Explorer.PropertyExplorerContext result = originalContext;
-			return result;
+			return originalContext;
 		}
 
 		public override void InflateObjects()
