@@ -110,7 +110,7 @@ namespace Soap
         private async Task DisplayAddMoreTimeMessageAfter(int delayMinutes, Document document)
         {
             PausaeTimerCancellation = new CancellationTokenSource();
-            await Task.Delay(TimeSpan.FromMinutes((int)(delayMinutes - 15)), PausaeTimerCancellation.Token).ConfigureAwait(false);
+            await Task.Delay(TimeSpan.FromMinutes(delayMinutes - 15), PausaeTimerCancellation.Token).ConfigureAwait(false);
             // The delay continues off the UI thread, so the dialog must be marshalled back to the
             // UI dispatcher.
             Soap.Utils.UIUtils.UIDispatcher.Invoke(() => { OnPauseActions(document); });           

@@ -23,7 +23,7 @@ namespace Soap.CloudProperties
         public static void InitializePropertyType(CloudProperty cloudProperty, object documentEntityManager, ElementType elementType = null)
         {
 
-            if ((int)cloudProperty.PropertyType.Value == 101)
+            if (cloudProperty.PropertyType.Value == 101)
             {
                 InitializeSystemFamilyProperties(cloudProperty, elementType, documentEntityManager);
 

@@ -263,7 +263,7 @@ namespace Soap.CompanySettings
 			// Element protection, like pins, uses no frequency or override options.
 			vm.EnableFrequency = false;
 			vm.CommandName = commandName;
-			vm.InterventionMode = (int)protectionExtensibleSetting.InterventionType;
+			vm.InterventionMode = protectionExtensibleSetting.InterventionType;
 			vm.ReqComment = protectionExtensibleSetting.IsRequireComment;
 			vm.SnoozeSetting = 0;
 			vm.UserCanEdit = false;

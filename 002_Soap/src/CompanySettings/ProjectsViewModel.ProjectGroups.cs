@@ -28,7 +28,7 @@ namespace Soap.CompanySettings
                   {
                         // Reference equality check skips the change notification when the same
                         // command instance is assigned again.
-                        if (object.Equals((object)this._addNewProjectsToProjectGroupCommand, (object)value))
+                        if (object.Equals(this._addNewProjectsToProjectGroupCommand, value))
                         {
                               return;
                         }
@@ -45,7 +45,7 @@ namespace Soap.CompanySettings
                   }
                   set
                   {
-                        if (object.Equals((object)this._assignLabelToProjectCommand, (object)value))
+                        if (object.Equals(this._assignLabelToProjectCommand, value))
                         {
                               return;
                         }
@@ -62,7 +62,7 @@ namespace Soap.CompanySettings
                   }
                   set
                   {
-                        if (object.Equals((object)this._removeProjectsFromProjectGroupCommand, (object)value))
+                        if (object.Equals(this._removeProjectsFromProjectGroupCommand, value))
                         {
                               return;
                         }

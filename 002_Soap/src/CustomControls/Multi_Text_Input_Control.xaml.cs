@@ -204,7 +204,7 @@ namespace Soap.CustomControls
             // Check if the Enter key (or Tab key) is pressed
             if (e.Key == Key.Enter || e.Key == Key.Tab)
             {
-                var text = editableCombobox.Text as string;
+                var text = editableCombobox.Text;
                 if (!string.IsNullOrEmpty(text))
                 {
                     // Add the text unless it is already selected

@@ -64,7 +64,7 @@ namespace Soap.GuardianProperties
             get { return this.primaryPropertyItems; }
             set
             {
-                if (object.Equals((object)this.primaryPropertyItems, (object)value))
+                if (object.Equals(this.primaryPropertyItems, value))
                     return;
 
                 this.primaryPropertyItems = value;
@@ -84,7 +84,7 @@ namespace Soap.GuardianProperties
             get { return this.syncDataProvider; }
             set
             {
-                if (object.Equals((object)this.syncDataProvider, (object)value))
+                if (object.Equals(this.syncDataProvider, value))
                     return;
 
                 this.syncDataProvider = value;
@@ -100,7 +100,7 @@ namespace Soap.GuardianProperties
             get { return this.uploadOrDownloadAllCommand; }
             set
             {
-                if (object.Equals((object)this.uploadOrDownloadAllCommand, (object)value))
+                if (object.Equals(this.uploadOrDownloadAllCommand, value))
                     return;
 
                 this.uploadOrDownloadAllCommand = value;
@@ -116,7 +116,7 @@ namespace Soap.GuardianProperties
             get { return this.autoSyncAllMatchingPropertiesCommand; }
             set
             {
-                if (object.Equals((object)this.autoSyncAllMatchingPropertiesCommand, (object)value))
+                if (object.Equals(this.autoSyncAllMatchingPropertiesCommand, value))
                     return;
 
                 this.autoSyncAllMatchingPropertiesCommand = value;
@@ -132,7 +132,7 @@ namespace Soap.GuardianProperties
             get { return this.fixSyncAllOutOfSyncPropertiesCommand; }
             set
             {
-                if (object.Equals((object)this.fixSyncAllOutOfSyncPropertiesCommand, (object)value))
+                if (object.Equals(this.fixSyncAllOutOfSyncPropertiesCommand, value))
                     return;
 
                 this.fixSyncAllOutOfSyncPropertiesCommand = value;
@@ -145,7 +145,7 @@ namespace Soap.GuardianProperties
             get { return this.primaryItemReplacedCallback; }
             set
             {
-                if (object.Equals((object)this.primaryItemReplacedCallback, (object)value))
+                if (object.Equals(this.primaryItemReplacedCallback, value))
                     return;
 
                 this.primaryItemReplacedCallback = value;
@@ -158,7 +158,7 @@ namespace Soap.GuardianProperties
             get { return this.callersPrimaryItemReplacedCallback; }
             set
             {
-                if (object.Equals((object)this.callersPrimaryItemReplacedCallback, (object)value))
+                if (object.Equals(this.callersPrimaryItemReplacedCallback, value))
                     return;
 
                 this.callersPrimaryItemReplacedCallback = value;
@@ -171,7 +171,7 @@ namespace Soap.GuardianProperties
             get { return this.context; }
             set
             {
-                if (object.Equals((object)this.context, (object)value))
+                if (object.Equals(this.context, value))
                     return;
 
                 this.context = value;

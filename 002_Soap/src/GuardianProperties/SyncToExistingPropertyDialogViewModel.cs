@@ -27,7 +27,7 @@ namespace Soap.GuardianProperties
 			get => selectedPropertyItemCommand;
 			set
 			{
-				if (object.Equals((object)selectedPropertyItemCommand, (object)value))
+				if (object.Equals(selectedPropertyItemCommand, value))
 					return;
 				this.selectedPropertyItemCommand = value;
 				this.OnPropertyChanged("SelectedPropertyItemCommand");
@@ -44,7 +44,7 @@ namespace Soap.GuardianProperties
 			get => syncDataProvider;
 			set
 			{
-				if (object.Equals((object)syncDataProvider, (object)value))
+				if (object.Equals(syncDataProvider, value))
 					return;
 				this.syncDataProvider = value;
 				this.OnPropertyChanged("SyncDataProvider");
@@ -56,7 +56,7 @@ namespace Soap.GuardianProperties
 			get => _primaryPropertyItem;
 			set
 			{
-				if (object.Equals((object)_primaryPropertyItem, (object)value))
+				if (object.Equals(_primaryPropertyItem, value))
 					return;
 				_primaryPropertyItem = value;
 				// The list, label and empty message all depend on the primary item, so they are
@@ -74,7 +74,7 @@ namespace Soap.GuardianProperties
 			get => _currentCounterpartItem;
 			set
 			{
-				if (object.Equals((object)_currentCounterpartItem, (object)value))
+				if (object.Equals(_currentCounterpartItem, value))
 					return;
 				_currentCounterpartItem = value;
 				this.OnPropertyChanged("CurrentCounterpartItem");
@@ -93,7 +93,7 @@ namespace Soap.GuardianProperties
 			get => _selectedCounterpartItem;
 			set
 			{
-				if (object.Equals((object)_selectedCounterpartItem, (object)value))
+				if (object.Equals(_selectedCounterpartItem, value))
 					return;
 				_selectedCounterpartItem = value;
 				this.OnPropertyChanged("SelectedCounterpartItem");
@@ -107,7 +107,7 @@ namespace Soap.GuardianProperties
 			get => _allCounterpartPropertyList;
 			set
 			{
-				if (object.Equals((object)_allCounterpartPropertyList, (object)value))
+				if (object.Equals(_allCounterpartPropertyList, value))
 					return;
 				_allCounterpartPropertyList = value;
 				this.OnPropertyChanged("FilteredCounterpartPropertyList");
@@ -160,7 +160,7 @@ namespace Soap.GuardianProperties
 			get => processAction;
 			set
 			{
-				if (object.Equals((object)processAction, (object)value))
+				if (object.Equals(processAction, value))
 					return;
 				this.processAction = value;
 				this.OnPropertyChanged("ProcessAction");
@@ -375,7 +375,7 @@ namespace Soap.GuardianProperties
 			get => _activeFilterInfo;
 			set
 			{
-				if (object.Equals((object)_activeFilterInfo, (object)value))
+				if (object.Equals(_activeFilterInfo, value))
 					return;
 				_activeFilterInfo = value;
 				this.OnPropertyChanged("HasActiveFilters");
@@ -400,7 +400,7 @@ namespace Soap.GuardianProperties
 			get => _allItems;
 			set
 			{
-				if (object.Equals((object)_allItems, (object)value))
+				if (object.Equals(_allItems, value))
 					return;
 				_allItems = value;
 				this.OnPropertyChanged("MainPropertyItems");
@@ -842,7 +842,7 @@ namespace Soap.GuardianProperties
 			get => syncOptions;
 			set
 			{
-				if (object.Equals((object)syncOptions, (object)value))
+				if (object.Equals(syncOptions, value))
 					return;
 				this.syncOptions = value;
 				this.OnPropertyChanged("SyncOptions");

@@ -276,7 +276,7 @@ namespace Soap.CloudProperties.Models
 
         public static object GetMatchingElementFromDocument(CloudDocument document, PropertyIdentifier propertyIdentifier, bool ignoreCase, int? propertyType = null)
         {
-            return document.GetMatchingElementFromDocument_ensure(propertyIdentifier.ItemName, ignoreCase, propertyType ?? (int)propertyIdentifier.PropertyType.Value);
+            return document.GetMatchingElementFromDocument_ensure(propertyIdentifier.ItemName, ignoreCase, propertyType ?? propertyIdentifier.PropertyType.Value);
         }
 
         public bool IsEntityDestinationToAnyMapping(PropertyIdentifier propertyIdentifier)

@@ -112,13 +112,13 @@ namespace Soap.CustomControls.Alert
 
         public object OkButtonContent
         {
-            get { return (object)GetValue(OkButtonContentProperty); }
+            get { return GetValue(OkButtonContentProperty); }
             set { SetValue(OkButtonContentProperty, value); }
         }
 
         public object CancelButtonContent
         {
-            get { return (object)GetValue(CancelButtonContentProperty); }
+            get { return GetValue(CancelButtonContentProperty); }
             set { SetValue(CancelButtonContentProperty, value); }
         }
 

@@ -46,16 +46,16 @@ namespace Soap.CustomControls.TreeListView.FilterControl
 
         public static readonly DependencyProperty IsActiveProperty =
             DependencyProperty.Register("IsActive", typeof(bool), 
-                typeof(GridViewColumnFilterControl), new PropertyMetadata((object)false));
+                typeof(GridViewColumnFilterControl), new PropertyMetadata(false));
 
         public static readonly DependencyProperty FilterOptionsItemsSourceProperty =
             DependencyProperty.Register("FilterOptionsItemsSource", typeof(FilterDescriptionViewModelCollection), 
-                typeof(GridViewColumnFilterControl), new PropertyMetadata((object)null,
+                typeof(GridViewColumnFilterControl), new PropertyMetadata(null,
                 new PropertyChangedCallback(OnFilterOptionsItemsSourceChanged)));
 
         public static readonly DependencyProperty FilterOptionsVisibilityProperty =
             DependencyProperty.Register("FilterOptionsVisibility", typeof(Visibility),
-                typeof(GridViewColumnFilterControl), new PropertyMetadata((object)Visibility.Collapsed));
+                typeof(GridViewColumnFilterControl), new PropertyMetadata(Visibility.Collapsed));
 
         public static readonly DependencyProperty FilterOptionsItemContainerStyleProperty =
             DependencyProperty.Register("FilterOptionsItemContainerStyle", typeof(Style), 
@@ -67,16 +67,16 @@ namespace Soap.CustomControls.TreeListView.FilterControl
 
         public static readonly DependencyProperty SortDirectionProperty =
             DependencyProperty.Register("SortDirection", typeof(CustomSortDirection), 
-                typeof(GridViewColumnFilterControl), new PropertyMetadata((object)CustomSortDirection.None,
+                typeof(GridViewColumnFilterControl), new PropertyMetadata(CustomSortDirection.None,
                 new PropertyChangedCallback(OnSortDirectionChanged)));
 
         public static readonly DependencyProperty AscendingMenuItemHeaderProperty =
             DependencyProperty.Register("AscendingMenuItemHeader",
-                typeof(string), typeof(GridViewColumnFilterControl), new PropertyMetadata((object)"Sort A to Z"));
+                typeof(string), typeof(GridViewColumnFilterControl), new PropertyMetadata("Sort A to Z"));
 
         public static readonly DependencyProperty DescendingMenuItemHeaderProperty =
             DependencyProperty.Register("DescendingMenuItemHeader",
-                typeof(string), typeof(GridViewColumnFilterControl), new PropertyMetadata((object)"Sort Z to A"));
+                typeof(string), typeof(GridViewColumnFilterControl), new PropertyMetadata("Sort Z to A"));
 
         public static readonly DependencyProperty FilterDescription1Property =
             DependencyProperty.Register("FilterDescription1", typeof(FilterDescriptionViewModel),
@@ -84,15 +84,15 @@ namespace Soap.CustomControls.TreeListView.FilterControl
 
         public static readonly DependencyProperty FilterDescription1VisibilityProperty =
             DependencyProperty.Register("FilterDescription1Visibility", typeof(Visibility),
-                typeof(GridViewColumnFilterControl), new PropertyMetadata((object)Visibility.Collapsed));
+                typeof(GridViewColumnFilterControl), new PropertyMetadata(Visibility.Collapsed));
 
         public static readonly DependencyProperty FilterDescription1TypeProperty =
             DependencyProperty.Register("FilterDescription1Type", typeof(FilterDescriptionType?),
-                typeof(GridViewColumnFilterControl), new PropertyMetadata((object)FilterDescriptionType.String));
+                typeof(GridViewColumnFilterControl), new PropertyMetadata(FilterDescriptionType.String));
 
         public static readonly DependencyProperty SortVisibilityProperty =
             DependencyProperty.Register("SortVisibility", typeof(Visibility),
-                typeof(GridViewColumnFilterControl), new PropertyMetadata((object)Visibility.Visible));
+                typeof(GridViewColumnFilterControl), new PropertyMetadata(Visibility.Visible));
         
         public bool IsActive
         {
@@ -102,7 +102,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(IsActiveProperty, (object)value);
+                SetValue(IsActiveProperty, value);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(FilterOptionsItemsSourceProperty, (object)value);
+                SetValue(FilterOptionsItemsSourceProperty, value);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(FilterOptionsVisibilityProperty, (object)value);
+                SetValue(FilterOptionsVisibilityProperty, value);
             }
         }
 
@@ -138,7 +138,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(FilterOptionsItemContainerStyleProperty, (object)value);
+                SetValue(FilterOptionsItemContainerStyleProperty, value);
             }
         }
 
@@ -150,7 +150,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(FilterOptionsItemTemplateProperty, (object)value);
+                SetValue(FilterOptionsItemTemplateProperty, value);
             }
         }
 
@@ -162,7 +162,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(SortDirectionProperty, (object)value);
+                SetValue(SortDirectionProperty, value);
             }
         }
 
@@ -174,7 +174,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(AscendingMenuItemHeaderProperty, (object)value);
+                SetValue(AscendingMenuItemHeaderProperty, value);
             }
         }
 
@@ -186,7 +186,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(DescendingMenuItemHeaderProperty, (object)value);
+                SetValue(DescendingMenuItemHeaderProperty, value);
             }
         }
 
@@ -198,7 +198,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(FilterDescription1Property, (object)value);
+                SetValue(FilterDescription1Property, value);
             }
         }
 
@@ -210,7 +210,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(FilterDescription1VisibilityProperty, (object)value);
+                SetValue(FilterDescription1VisibilityProperty, value);
             }
         }
 
@@ -222,7 +222,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(FilterDescription1TypeProperty, (object)value);
+                SetValue(FilterDescription1TypeProperty, value);
             }
         }
 
@@ -234,14 +234,14 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             }
             set
             {
-                SetValue(SortVisibilityProperty, (object)value);
+                SetValue(SortVisibilityProperty, value);
             }
         }
 
         static GridViewColumnFilterControl()
         {
             FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(GridViewColumnFilterControl), 
-                (PropertyMetadata)new FrameworkPropertyMetadata((object)typeof(GridViewColumnFilterControl)));
+                new FrameworkPropertyMetadata(typeof(GridViewColumnFilterControl)));
         }
 
         private static void OnFilterOptionsItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -503,16 +503,16 @@ namespace Soap.CustomControls.TreeListView.FilterControl
             InitOkButton();
             InitCancelButton();
 
-            _focusableBorder = (this.Template.FindName(FocusableBorderName, (FrameworkElement)this) as Border);
+            _focusableBorder = (this.Template.FindName(FocusableBorderName, this) as Border);
 
-            _searchControl = (this.Template.FindName(SearchControlName, (FrameworkElement)this) as SearchControl);
+            _searchControl = (this.Template.FindName(SearchControlName, this) as SearchControl);
             if (_searchControl != null)
             {
                 _searchControl.TextChanged -= SearchControl_TextChanged;
                 _searchControl.TextChanged += SearchControl_TextChanged;
             }
 
-            _dateRangeControl = (this.Template.FindName(DateRangeControlName, (FrameworkElement)this) as DateRangeControl);
+            _dateRangeControl = (this.Template.FindName(DateRangeControlName, this) as DateRangeControl);
             if (_dateRangeControl != null)
             {
                 _dateRangeControl.DateRangeChanged -= DateRangeControl_DateRangeChanged;
@@ -684,18 +684,18 @@ namespace Soap.CustomControls.TreeListView.FilterControl
 
         private void InitOkButton()
         {
-            this.okButton = (Button)this.Template.FindName(OkButtonName, (FrameworkElement)this);
+            this.okButton = (Button)this.Template.FindName(OkButtonName, this);
         }
 
         private void InitCancelButton()
         {
-            this.cancelButton = (Button)this.Template.FindName(CancelButtonName, (FrameworkElement)this);
+            this.cancelButton = (Button)this.Template.FindName(CancelButtonName, this);
         }
 
         private void InitSortMenuItems()
         {
-            this.ascendingMenuItem = (MenuItem)this.Template.FindName(AscendingMenuItemName, (FrameworkElement)this);
-            this.descendingMenuItem = (MenuItem)this.Template.FindName(DescendingMenuItemName, (FrameworkElement)this);
+            this.ascendingMenuItem = (MenuItem)this.Template.FindName(AscendingMenuItemName, this);
+            this.descendingMenuItem = (MenuItem)this.Template.FindName(DescendingMenuItemName, this);
 
             if (ascendingMenuItem != null)
             {
@@ -712,7 +712,7 @@ namespace Soap.CustomControls.TreeListView.FilterControl
 
         private void InitFilterOptionsListBox()
         {
-            filterOptionsListBox = (ListBox)this.Template.FindName(FilterOptionsListBoxName, (FrameworkElement)this);
+            filterOptionsListBox = (ListBox)this.Template.FindName(FilterOptionsListBoxName, this);
             
             if (filterOptionsListBox != null)
             {
