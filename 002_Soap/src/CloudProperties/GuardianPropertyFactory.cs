@@ -23,7 +23,7 @@ namespace Soap.CloudProperties
         public static void InitializePropertyType(CloudProperty cloudProperty, object documentEntityManager, ElementType elementType = null)
         {
 
-            if (cloudProperty.PropertyType.Value == 101)
+            if (cloudProperty.PropertyType.Value == (int)MelreNix.Model.PropertyType.SystemFamily)
             {
                 InitializeSystemFamilyProperties(cloudProperty, elementType, documentEntityManager);
 
