@@ -148,19 +148,19 @@ public abstract class HistoryDataProviderBase : NotifyPropertyBase, IHistoryData
 
     public AsyncDataProvider<IChangeset> AsyncDataProvider
     {
-        get => _vd;
+        get => _asyncDataProvider;
         set
         {
-            if (Equals(_vd, value))
+            if (Equals(_asyncDataProvider, value))
             {
                 return;
             }
 
-            _vd = value;
+            _asyncDataProvider = value;
             RefreshProperty(nameof(AsyncDataProvider));
         }
     }
-    private AsyncDataProvider<IChangeset> _vd;
+    private AsyncDataProvider<IChangeset> _asyncDataProvider;
 
     /// <summary>
     /// Runs synchronously and is invoked by the AsyncDataProvider for each page.

@@ -2099,14 +2099,14 @@ namespace Soap.CloudProperties.Models
             }
         }
 
-        private bool _allow = true;
+        private bool _enablePropertyUnit = true;
         public bool EnablePropertyUnit
         {
-            get => _allow;
+            get => _enablePropertyUnit;
             set
             {
-                if (_allow == value) return;
-                _allow = value;
+                if (_enablePropertyUnit == value) return;
+                _enablePropertyUnit = value;
                 RefreshProperty(nameof(EnablePropertyUnit));
             }
         }
