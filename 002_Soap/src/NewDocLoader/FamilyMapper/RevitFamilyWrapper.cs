@@ -928,12 +928,11 @@ namespace Soap.NewDocLoader.FamilyMapper
 
             bool isParameterMatchForType(string typeInDestFamily)
             {
-                // Despite its name, this list holds the destination type's parameters.
-                var sourceFamilyParamList = destinationFamiyWrapper.FamilyManager_FamilyTypeAndParamValues[typeInDestFamily];
+                var destinationFamilyParamList = destinationFamiyWrapper.FamilyManager_FamilyTypeAndParamValues[typeInDestFamily];
 
                 return this.ParameterListComparerWithValues(
                                                 sourceFamTypeParams.Where(x => !x.IsInstanceParam).ToList(),
-                                                sourceFamilyParamList.Where(x => !x.IsInstanceParam).ToList(),
+                                                destinationFamilyParamList.Where(x => !x.IsInstanceParam).ToList(),
                                                 projectParameterDetail,
                                                 typeInDestFamily,
                                                 sourceTypeName,
