@@ -212,8 +212,7 @@ namespace Soap.NestedCondition.Evaluation
           bool caseSensitive)
         {
             StringComparison comparisonType = caseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
-            bool? nullable = lhs != null ? new bool?(lhs.StartsWith(rhs, comparisonType)) : new bool?();
-            return nullable.HasValue && nullable.GetValueOrDefault();
+            return lhs?.StartsWith(rhs, comparisonType) == true;
         }
 
         public static bool StringComparison_EndsWith(
@@ -222,8 +221,7 @@ namespace Soap.NestedCondition.Evaluation
           bool caseSensitive)
         {
             StringComparison comparisonType = caseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
-            bool? nullable = lhs != null ? new bool?(lhs.EndsWith(rhs, comparisonType)) : new bool?();
-            return nullable.HasValue && nullable.GetValueOrDefault();
+            return lhs?.EndsWith(rhs, comparisonType) == true;
         }
 
         public static bool StringComparison_Contains(
@@ -323,28 +321,28 @@ namespace Soap.NestedCondition.Evaluation
                         {
                             if (parameterValue != null)
                             {
-                                bool? nullable;
+                                bool? ruleHasBooleanValue;
                                 if (paramConditionRule == null)
                                 {
-                                    nullable = new bool?();
+                                    ruleHasBooleanValue = new bool?();
                                 }
                                 else
                                 {
                                     var ruleParameter = paramConditionRule.Parameter;
                                     if (ruleParameter == null)
                                     {
-                                        nullable = new bool?();
+                                        ruleHasBooleanValue = new bool?();
                                     }
                                     else
                                     {
                                         bool? booleanValue = ruleParameter.BooleanValue;
-                                        nullable = new bool?(booleanValue.HasValue);
+                                        ruleHasBooleanValue = new bool?(booleanValue.HasValue);
                                     }
                                 }
                                 // The boolean comparison is used only when the rule has a
                                 // BooleanValue. Otherwise only the HasValue and HasNoValue
                                 // operators are evaluated.
-                                if (nullable.GetValueOrDefault())
+                                if (ruleHasBooleanValue.GetValueOrDefault())
                                 {
                                     conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_BooleanComparison(Convert.ToBoolean(parameterValue), comparisonOperatorType, paramConditionRule.Parameter.BooleanValue);
                                     break;
@@ -357,25 +355,25 @@ namespace Soap.NestedCondition.Evaluation
                         {
                             if (parameterValue != null)
                             {
-                                bool? nullable;
+                                bool? ruleHasLongValue;
                                 if (paramConditionRule == null)
                                 {
-                                    nullable = new bool?();
+                                    ruleHasLongValue = new bool?();
                                 }
                                 else
                                 {
                                     var ruleParameter = paramConditionRule.Parameter;
                                     if (ruleParameter == null)
                                     {
-                                        nullable = new bool?();
+                                        ruleHasLongValue = new bool?();
                                     }
                                     else
                                     {
                                         long? longValue = ruleParameter.LongValue;
-                                        nullable = new bool?(longValue.HasValue);
+                                        ruleHasLongValue = new bool?(longValue.HasValue);
                                     }
                                 }
-                                if (nullable.GetValueOrDefault())
+                                if (ruleHasLongValue.GetValueOrDefault())
                                 {
                                     // The rule's long value is cast to int, so values outside the
                                     // int range wrap before comparison.
@@ -408,11 +406,11 @@ namespace Soap.NestedCondition.Evaluation
                                 // compare as equal.
                                 parameterValue = parameter.AsDouble();
                                 // The comparison runs only when the rule has a DoubleValue.
-                                double? nullable = paramConditionRule.Parameter.DoubleValue;
-                                if (parameterValue != null && nullable.HasValue)
+                                double? ruleDoubleValue = paramConditionRule.Parameter.DoubleValue;
+                                if (parameterValue != null && ruleDoubleValue.HasValue)
                                 {
                                     double lhs = Math.Round((double)parameterValue, 5);
-                                    double rhs = Math.Round(nullable.Value, 5);
+                                    double rhs = Math.Round(ruleDoubleValue.Value, 5);
                                     conditionPassedForParameter = ConditionEvaluationHelper.Evaluate_DoubleComparison(lhs, comparisonOperatorType, rhs);
                                 }
                                 break;

@@ -126,8 +126,7 @@ namespace Soap.Revit.Applications
                         if (!string.IsNullOrEmpty(soapDocumentCookie))
                         {
                             bool? enableWorksetManagerTool = soapDocumentCookie.GetApplicableUserInteractionSettings()?.EnableWorksetManagerTool;
-                            bool val1 = true;
-                            if ((enableWorksetManagerTool.GetValueOrDefault() == val1 ? (enableWorksetManagerTool.HasValue ? 1 : 0) : 0) != 0)
+                            if (enableWorksetManagerTool == true)
                             {
                                 if (Equals(e.DialogId, "Dialog_Revit_PartitionsEnable"))
                                 {
@@ -179,9 +178,8 @@ namespace Soap.Revit.Applications
                     Document document = uiApplication?.ActiveUIDocument_safe()?.Document;
                     if (document != null)
                     {
-                        bool? nullable1 = document.GetSoapDocumentCookie().GetApplicableUserInteractionSettings()?.PostableCommandSettings?.Any(x => x.CommandCode == "ID_EXPORT_PDF");
-                        bool flag = true;
-                        if ((nullable1.GetValueOrDefault() == flag ? (nullable1.HasValue ? 1 : 0) : 0) != 0)
+                        bool? isPdfExportWatched = document.GetSoapDocumentCookie().GetApplicableUserInteractionSettings()?.PostableCommandSettings?.Any(x => x.CommandCode == "ID_EXPORT_PDF");
+                        if (isPdfExportWatched == true)
                             GuardianCommandIntervention.Instance.ReviseCommandBinding(document);
                     }
                 }
@@ -238,15 +236,10 @@ namespace Soap.Revit.Applications
                             return;
                         string soapDocumentCookie = document.GetSoapDocumentCookie();
                         UserInteractionSettings applicableUserInteractionSettings = soapDocumentCookie.GetApplicableUserInteractionSettings();
-                        ClientSyncManager instance = ClientSyncManager.Instance;
                         bool? enableSyncManagement = applicableUserInteractionSettings?.EnableSyncManagement;
-                        string str = $"App_DialogBoxShowing() - document is not null, projectGuid: {soapDocumentCookie} and EnableSyncManagement: {(enableSyncManagement.GetValueOrDefault()).ToString()}";
-                        instance.AddLog(ot, "SoapApp", str);
-                        bool? nullable2 = applicableUserInteractionSettings?.EnableSyncManagement;
-                        bool flag = true;
+                        ClientSyncManager.Instance.AddLog(ot, "SoapApp", $"App_DialogBoxShowing() - document is not null, projectGuid: {soapDocumentCookie} and EnableSyncManagement: {(enableSyncManagement.GetValueOrDefault()).ToString()}");
                         if (
-                            (nullable2.GetValueOrDefault() == flag
-                             && (nullable2.HasValue ? 1 : 0) != 0
+                            (enableSyncManagement == true
                              && applicableUserInteractionSettings.SyncManagementSettings.ProtectionMode != 2) && !isSyncHandledByRevit)
                         {
                             ClientSyncManager.Instance.AddLog(ot, "SoapApp", $"App_DialogBoxShowing() - ProtectionMode: {applicableUserInteractionSettings.SyncManagementSettings.ProtectionModeEnum}");
@@ -287,9 +280,8 @@ namespace Soap.Revit.Applications
                     Document document = uiApplication?.ActiveUIDocument_safe()?.Document;
                     if (document != null)
                     {
-                        bool? nullable3 = document.GetSoapDocumentCookie().GetApplicableUserInteractionSettings()?.EnableSyncManagement;
-                        bool flag = true;
-                        if ((nullable3.GetValueOrDefault() == flag ? (nullable3.HasValue ? 1 : 0) : 0) != 0)
+                        bool? enableSyncManagement = document.GetSoapDocumentCookie().GetApplicableUserInteractionSettings()?.EnableSyncManagement;
+                        if (enableSyncManagement == true)
                             e.OverrideResult(2);
                     }
                 }
@@ -431,8 +423,7 @@ namespace Soap.Revit.Applications
                     string path = RevitUtils.RevitJournalFile();
                     if (!string.IsNullOrEmpty(path) && Utils.DiagnosticLogging.Instance.IsEnabled)
                     {
-                        string str = "Journal file: " + path;
-                        Utils.DiagnosticLogging.Instance.LogLine(1, str);
+                        Utils.DiagnosticLogging.Instance.LogLine(1, "Journal file: " + path);
                     }
                     projectCommandParameterOptions.uIApplication = new UIApplication(app);
                     allProjectCommandParameterOptions.uIApplication = new UIApplication(app);
