@@ -710,8 +710,8 @@ public partial class MapsetEditControl : UserControl, INotifyPropertyChanged
 							// are selected on the line-style tab instead. A missing CategoryId
 							// reads as 0 through GetValueOrDefault, so it never matches and the
 							// mapping stays a subcategory.
-							long num = -2000051L;
-							if (categoryId.GetValueOrDefault() == num)
+							long linesCategoryId = -2000051L;
+							if (categoryId.GetValueOrDefault() == linesCategoryId)
 							{
 								propertyType = MelreNix.Model.PropertyType.LineStyle;
 								// Skips the assignment below so LineStyle is kept. propertyType
@@ -731,8 +731,8 @@ public partial class MapsetEditControl : UserControl, INotifyPropertyChanged
 					if (parentChildFlatMapping.MappingInfo.MappingPropertyType == MelreNix.Model.PropertyType.Subcategory)
 					{
 						long? categoryId = parentChildFlatMapping.MappingInfo.SourcePropertyIdentifier.CategoryId;
-						long num = -2000051L;
-						if (categoryId.GetValueOrDefault() == num)
+						long linesCategoryId = -2000051L;
+						if (categoryId.GetValueOrDefault() == linesCategoryId)
 						{
 							propertyType = MelreNix.Model.PropertyType.LineStyle;
 							continue;

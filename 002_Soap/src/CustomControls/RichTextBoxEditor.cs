@@ -195,18 +195,18 @@ namespace Soap.CustomControls
             if (textRange.Start.Parent is Run)
             {
                 Run parentRun = textRange.Start.Parent as Run;
-                Run text1 = new Run(new TextRange(parentRun.ContentStart, textRange.Start).Text);
-                Run text2 = new Run(new TextRange(textRange.End, parentRun.ContentEnd).Text);
+                Run textBefore = new Run(new TextRange(parentRun.ContentStart, textRange.Start).Text);
+                Run textAfter = new Run(new TextRange(textRange.End, parentRun.ContentEnd).Text);
 
                 if (textRange.Start.Paragraph != null)
                 {
-                    textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, text1);
+                    textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, textBefore);
                     textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, new InlineUIContainer(image));
-                    textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, text2);
+                    textRange.Start.Paragraph.Inlines.InsertBefore(parentRun, textAfter);
 
                     textRange.Start.Paragraph.Inlines.Remove(parentRun);
                 }
-                CaretPosition = text2.ContentEnd;
+                CaretPosition = textAfter.ContentEnd;
             }
         }
 

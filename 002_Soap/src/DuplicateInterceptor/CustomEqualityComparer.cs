@@ -411,21 +411,21 @@ public class CustomEqualityComparer : IEqualityComparer<object> {
     // hence we will capture this so we do not have to compare the same object multiple times
     private void RegisterComplexObjectComparison(object? object1, object? object2, bool? value) {
         if (object1 == null || object2 == null) return;
-        ConcurrentDictionary<object, bool?> value2;
+        ConcurrentDictionary<object, bool?> resultsForObject1;
         // Overwrites an existing result, which is how a pending null is replaced by the final
         // flag.
         if (ProcessedObject.ContainsKey(object1)) {
-            value2 = ProcessedObject[object1];
-            if (value2.ContainsKey(object2)) {
-                value2[object2] = value;
+            resultsForObject1 = ProcessedObject[object1];
+            if (resultsForObject1.ContainsKey(object2)) {
+                resultsForObject1[object2] = value;
             } else {
-                value2.TryAdd(object2, value);
+                resultsForObject1.TryAdd(object2, value);
             }
 
         } else {
-            value2 = new ConcurrentDictionary<object, bool?>();
-            value2.TryAdd(object2, value);
-            ProcessedObject.TryAdd(object1, value2);
+            resultsForObject1 = new ConcurrentDictionary<object, bool?>();
+            resultsForObject1.TryAdd(object2, value);
+            ProcessedObject.TryAdd(object1, resultsForObject1);
         }
     }
 

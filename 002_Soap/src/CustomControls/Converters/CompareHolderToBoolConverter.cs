@@ -172,17 +172,17 @@ namespace Soap.CustomControls.Converters
         /// Returns null for a null object or an unknown property name, so callers cannot tell a
         /// missing property from a null value.
         /// </summary>
-        private static object GetPropertyValue(object obj1, string propertyName)
+        private static object GetPropertyValue(object holder, string propertyName)
         {
-            if (obj1 != null)
+            if (holder != null)
             {
-                var hType = obj1.GetType();
+                var hType = holder.GetType();
                 if (hType != null)
                 {
                     var hProperty = hType.GetProperty(propertyName);
                     if (hProperty != null)
                     {
-                        var objValue = hProperty.GetValue(obj1);
+                        var objValue = hProperty.GetValue(holder);
                         return objValue;
                     }
                 }

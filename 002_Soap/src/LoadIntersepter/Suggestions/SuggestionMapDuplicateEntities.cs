@@ -49,11 +49,11 @@ namespace Soap.LoadIntersepter.Suggestions
 					}
 					if (OriginalDestinations?.AreConceptuallyEqual(interseptedEntity.MappingContainer?.MappingInfo?.DestinationPropertyIdentifier) ?? false)
 					{
-						bool? flag = IsOneTimeMapping;
-						bool? flag2 = interseptedEntity.MappingContainer?.IsOneTimeMapping;
+						bool? isOneTimeMapping = IsOneTimeMapping;
+						bool? containerIsOneTimeMapping = interseptedEntity.MappingContainer?.IsOneTimeMapping;
 						// Nullable equality: null matches only null, so a one-time flag that goes
 						// from unset to false still counts as a change.
-						return (flag.GetValueOrDefault() == flag2.GetValueOrDefault()) & (flag.HasValue == flag2.HasValue);
+						return (isOneTimeMapping.GetValueOrDefault() == containerIsOneTimeMapping.GetValueOrDefault()) & (isOneTimeMapping.HasValue == containerIsOneTimeMapping.HasValue);
 					}
 				}
 				return false;

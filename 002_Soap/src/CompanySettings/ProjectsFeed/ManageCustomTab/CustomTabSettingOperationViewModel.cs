@@ -274,8 +274,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
             else
             {
                 IEnumerable<CustomTabSettings> enumerable = null;
-                bool flag = IsPrivateTab;
-                if (flag)
+                if (IsPrivateTab)
                 {
                     // Private tabs belonging to other users are excluded, so two users can each
                     // own a private tab with the same name.
@@ -285,8 +284,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
                 {
                     enumerable = CloneCustomTabs.Where((CustomTabSettings x) => !x.IsPrivateTab);
                 }
-                flag = (enumerable != null && enumerable.Any());
-                if (flag)
+                if (enumerable != null && enumerable.Any())
                 {
                     // Comparison ignores case and surrounding spaces, so "Site A " collides with
                     // "site a".
@@ -352,8 +350,7 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
                     }
                     return result;
                 }).ToList();
-            bool flag = list.Count > 0;
-            if (flag)
+            if (list.Count > 0)
             {
                 num = list.Max() + 1;
             }
