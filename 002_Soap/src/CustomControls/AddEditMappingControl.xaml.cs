@@ -601,10 +601,10 @@ namespace Soap.CustomControls
                 if (_actionTypeList == null || _actionTypeList.Count < (actionTypeList_AllActions_ForSharedParameters?.Count ?? 0))
                 {
                     this.ActionTypeList = this.actionTypeList_AllActions_ForSharedParameters;
-                    // This return is required. Without it, the check below would see 3 != 2 and
-                    // fall back to the two-item list.
-                    return;
                 }
+                // This return is required. Without it, the check below would see 3 != 2 and
+                // fall back to the two-item list.
+                return;
             }
             // Other property types get the list without FamilyParameter, and it is assigned only
             // when the count differs.
