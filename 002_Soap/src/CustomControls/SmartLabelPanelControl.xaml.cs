@@ -150,7 +150,7 @@ new PropertyMetadata(null, AddNewTagValueCommandCallback));
         /// <summary>
         /// Setting Tag replaces TagValues with its values sorted by Value, which in turn triggers
         /// UpdateTags. A null Tag or null list sets TagValues to null. The tooltip collection is
-        /// replaced only when values exist, so it keeps the previous list otherwise.
+        /// replaced with the values, or with an empty list when there are none.
         /// </summary>
         private static void TagCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -162,6 +162,10 @@ new PropertyMetadata(null, AddNewTagValueCommandCallback));
                 if (control.TagValues != null && control.TagValues.Any())
                 {
                     control.TagValuesForNMoreTextblockTooltip = new(control.TagValues); 
+                }
+                else
+                {
+                    control.TagValuesForNMoreTextblockTooltip = new();
                 }
             }
         }
@@ -218,17 +222,17 @@ new PropertyMetadata(null, AddNewTagValueCommandCallback));
         }
 
         /// <summary>
-        /// Lays out the labels for the current width. Bails out while TagValues is null or the
-        /// control has no width yet, so it is called again from Loaded and every SizeChanged;
-        /// without those hooks nothing would render before the first resize. An empty collection
-        /// clears the row and returns.
+        /// Lays out the labels for the current width. Clears the row, then bails out while
+        /// TagValues is null or the control has no width yet, so it is called again from Loaded
+        /// and every SizeChanged; without those hooks nothing would render before the first
+        /// resize. An empty collection clears the row and returns.
         /// </summary>
         private void UpdateTags()
         {
             try
             {
-                if (TagValues == null || ActualWidth <= 0) return;
                 VisibleTags.Clear();
+                if (TagValues == null || ActualWidth <= 0) return;
                 MoreText = string.Empty;
                 HiddenTagsTooltip = string.Empty;
                 // Keeps 5 px of slack so a row that fits on paper is not clipped by rounding at
