@@ -38,8 +38,9 @@ namespace Soap.MVVM.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Checking an option writes its parameter back, e.g. "2" gives 2. Unchecking writes 0,
-            // and so does an unparsable value.
+            // Checking an option writes its parameter back, e.g. "2" gives 2. Unchecking writes
+            // nothing, so the option checked in its place keeps its value; nor does an unparsable
+            // value write anything.
             var theCurretntSelectedValueInPopup = false;
             bool.TryParse(value.ToString(), out theCurretntSelectedValueInPopup);
             var theIntValueToSet = 0;
@@ -51,7 +52,7 @@ namespace Soap.MVVM.Converters
             {
                 return theIntValueToSet;
             }
-            return 0;
+            return Binding.DoNothing;
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)
