@@ -38,26 +38,54 @@ namespace Soap.Behaviors
         public static void SetTooltipSource(DependencyObject element, object value) => element.SetValue(TooltipSourceProperty, value);
 
         /// <summary>
-        /// Runs on every change of either attached property, and every run adds fresh handlers.
-        /// Nothing detaches them, so setting both properties registers each update handler twice.
-        /// Elements other than TextBlock are ignored.
+        /// Runs on every change of either attached property. Removing before adding keeps one of
+        /// each handler however often it runs. The value-changed subscriptions hold the TextBlock
+        /// in a static table, so they are kept only while it is loaded: Unloaded releases them and
+        /// Loaded adds them again. Elements other than TextBlock are ignored.
         /// </summary>
         private static void OnTooltipRelatedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is TextBlock textBlock)
             {
-                textBlock.Loaded += (s, e1) => UpdateTooltip(textBlock);
-                textBlock.SizeChanged += (s2, e2) => UpdateTooltip(textBlock);
-                // The Text change is watched as well, because a new text can become trimmed or
-                // untrimmed with no change in size.
-                DependencyPropertyDescriptor.FromProperty(TextBlock.TextProperty, typeof(TextBlock))
-                    ?.AddValueChanged(textBlock, (s3, e3) => UpdateTooltip(textBlock));
-                DependencyPropertyDescriptor.FromProperty(TooltipSourceProperty, typeof(TextBlock))
-                    ?.AddValueChanged(textBlock, (s4, e4) => UpdateTooltip(textBlock));
-                DependencyPropertyDescriptor.FromProperty(AutoTooltipModeProperty, typeof(TextBlock))
-                    ?.AddValueChanged(textBlock, (s5, e5) => UpdateTooltip(textBlock));
+                textBlock.Loaded -= TextBlock_Loaded;
+                textBlock.Loaded += TextBlock_Loaded;
+                textBlock.Unloaded -= TextBlock_Unloaded;
+                textBlock.Unloaded += TextBlock_Unloaded;
+                textBlock.SizeChanged -= TextBlock_SizeChanged;
+                textBlock.SizeChanged += TextBlock_SizeChanged;
+                if (textBlock.IsLoaded)
+                {
+                    WatchValueChanges(textBlock, true);
+                }
 
                 UpdateTooltip(textBlock);
+            }
+        }
+
+        private static void TextBlock_Loaded(object sender, RoutedEventArgs e)
+        {
+            WatchValueChanges((TextBlock)sender, true);
+            UpdateTooltip((TextBlock)sender);
+        }
+
+        private static void TextBlock_Unloaded(object sender, RoutedEventArgs e) => WatchValueChanges((TextBlock)sender, false);
+
+        private static void TextBlock_SizeChanged(object sender, SizeChangedEventArgs e) => UpdateTooltip((TextBlock)sender);
+
+        private static void WatchedValue_Changed(object sender, System.EventArgs e) => UpdateTooltip((TextBlock)sender);
+
+        private static void WatchValueChanges(TextBlock textBlock, bool watch)
+        {
+            // The Text change is watched as well, because a new text can become trimmed or
+            // untrimmed with no change in size.
+            foreach (var property in new[] { TextBlock.TextProperty, TooltipSourceProperty, AutoTooltipModeProperty })
+            {
+                var descriptor = DependencyPropertyDescriptor.FromProperty(property, typeof(TextBlock));
+                descriptor?.RemoveValueChanged(textBlock, WatchedValue_Changed);
+                if (watch)
+                {
+                    descriptor?.AddValueChanged(textBlock, WatchedValue_Changed);
+                }
             }
         }
 
