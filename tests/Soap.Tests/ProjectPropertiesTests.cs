@@ -117,5 +117,17 @@ namespace Soap.Tests
             // Newest first; the wall type edit opens no run, and the floor type edit closes the door's.
             Assert.Equal(new[] { wallType, doorParameter, otherUsersFloorType }, AnalyticsStorageHelper.GetBufferredChangesets(cookie, false, false));
         }
+
+        [Fact]
+        public void AMappingMadeInReadOnlyMappingModeIsOneTime()
+        {
+            // As a rename's mapping is made (MappingContainer.Create), with the one-time argument false.
+            var source = new PropertyIdentifier { ItemName = "Wall 1", PropertyType = (int)PropertyType.SystemFamily };
+            var destination = new PropertyIdentifier { ItemName = "Wall 2", PropertyType = (int)PropertyType.SystemFamily };
+
+            var container = Soap.Mapping.ClientModel.MappingContainer.Create(null, source, destination, false, GuardianInteractionMode.Readonly, null);
+
+            Assert.True(container.IsOneTimeMapping);
+        }
     }
 }

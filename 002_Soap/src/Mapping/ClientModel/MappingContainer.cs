@@ -368,7 +368,9 @@ namespace Soap.Mapping.ClientModel
             int? newActionType)
         {
             // Order matters: MappingInfo must exist and be subscribed before source and
-            // destination are set, and the one-time flag is enforced last.
+            // destination are set, and the one-time flag is enforced last (read-only mapping
+            // makes one-time mappings only, as CreateMappingInfo does).
+            oneTimeMapping |= interactionMode_Mapping == GuardianInteractionMode.Readonly;
             this.CreateMappingInfo(oneTimeMapping, interactionMode_Mapping);
             SetSourceProperty(sourceProperty, oneTimeMapping, interactionMode_Mapping);
             SetDestinationProperty(destProperty, oneTimeMapping, false, interactionMode_Mapping, newActionType);
@@ -487,6 +489,7 @@ namespace Soap.Mapping.ClientModel
 
         private PropertyIdentifier SetSourceProperty(PropertyIdentifier newSourceProperty, bool oneTimeMapping, GuardianInteractionMode interactionMode_Mapping)
         {
+            oneTimeMapping |= interactionMode_Mapping == GuardianInteractionMode.Readonly;
             if (MappingInfo == null)
             {
                 this.CreateMappingInfo(oneTimeMapping, interactionMode_Mapping);
@@ -638,6 +641,7 @@ namespace Soap.Mapping.ClientModel
         private PropertyIdentifier SetDestinationProperty(PropertyIdentifier newDestProperty, bool oneTimeMapping,
             bool skipRefreshingProperties, GuardianInteractionMode interactionMode_Mapping, int? newActionType)
         {
+            oneTimeMapping |= interactionMode_Mapping == GuardianInteractionMode.Readonly;
             if (MappingInfo == null)
             {
                 this.CreateMappingInfo(oneTimeMapping, interactionMode_Mapping);
