@@ -141,10 +141,9 @@ namespace Soap.LoadIntersepter.Mappings
                 List<PropertyTypeNode> propertyTypeNodes = new List<PropertyTypeNode>();
 
                 // False sorts before true, so previews with no parent name come first, and within
-                // a property type parentless entries are added ahead of grouped ones. This reads
-                // OldMappingInfo directly, so every preview must carry an old mapping even though
-                // the next line allows it to be null.
-                foreach (MappingPreview mappingPreview in mappingPreviewSet.MappingPreviews.OrderBy(x => !string.IsNullOrEmpty(x.OldMappingInfo.SourcePropertyIdentifier.ParentName)))
+                // a property type parentless entries are added ahead of grouped ones. Like the
+                // next line, this reads the new mapping when a preview has no old one.
+                foreach (MappingPreview mappingPreview in mappingPreviewSet.MappingPreviews.OrderBy(x => !string.IsNullOrEmpty((x.OldMappingInfo ?? x.NewMappingInfo)?.SourcePropertyIdentifier?.ParentName)))
                 {
                     // The old mapping wins for grouping and captions; the new one is used only
                     // when no old mapping exists.
@@ -182,8 +181,8 @@ namespace Soap.LoadIntersepter.Mappings
                     {
                         // Only type parameters with an empty parent name go straight under the
                         // property type node; every other applicable type is grouped by parent.
-                        if (mappingPreview.OldMappingInfo.SourcePropertyIdentifier.PropertyType == (int)PropertyType.TemplateParameter
-                            && string.IsNullOrEmpty(mappingPreview.OldMappingInfo.SourcePropertyIdentifier.ParentName))
+                        if (mappingInfo.SourcePropertyIdentifier.PropertyType == (int)PropertyType.TemplateParameter
+                            && string.IsNullOrEmpty(mappingInfo.SourcePropertyIdentifier.ParentName))
                         {
                             //Work around: Type parameters parent name is EMPTY. They have the `static null` parent node (i.e.
                             //for some reason `Type Parameters` is not the parent of a type parameter mapping
@@ -226,7 +225,7 @@ namespace Soap.LoadIntersepter.Mappings
 
                     // The load-time values are filled in only when the old mapping still equals
                     // the saved cloud version, and are otherwise left unset.
-                    if (entityMappingWorkingSet?.IsConceptuallySameAsInCloud(mappingPreview.OldMappingInfo) == true)
+                    if (mappingPreview.OldMappingInfo != null && entityMappingWorkingSet?.IsConceptuallySameAsInCloud(mappingPreview.OldMappingInfo) == true)
                     {
                         mappingStateModel.Original_SourcePIOnLoad = mappingPreview.OldMappingInfo?.SourcePropertyIdentifier;
                         mappingStateModel.Original_DestPIOnLoad = mappingPreview.OldMappingInfo?.DestinationPropertyIdentifier;
