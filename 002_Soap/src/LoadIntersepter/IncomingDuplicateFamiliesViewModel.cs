@@ -370,6 +370,11 @@ namespace Soap.LoadIntersepter {
 					// pass.
 					filterForUnusedFunc = (x) => (x is IPropertyItem primaryPropertyItem && (primaryPropertyItem.Dependencies?.Count() == 0)) ? primaryPropertyItem.PropertyUsageCount == 0 : true;
 				}
+				// Every filter must pass; no parent is kept for itself, so one shows only with a
+				// child that passes.
+				GPM?.IsolateElementsTemporaryByFunc((x) => filterForMappingFunc(x) && searchFilterFunction(x) && filterForUnusedFunc(x), (x) => false);
+			} else {
+				GPM?.ResetTemporaryVisiblity();
 			}
 
 			ActiveFilterInfoList = activeFilterInfoList;
