@@ -57,5 +57,26 @@ namespace Soap.Tests
             condition.Value = "hub-2, hub-3";
             Assert.True(condition.Evaluate(context, FeatureSet));
         }
+
+        [Fact]
+        public void OnSheetFollowsTheChosenYesOrNo()
+        {
+            var document = new Document();
+            var view = new View(document);
+            var sheetNumber = new Parameter(view, new InternalDefinition("Sheet Number", null, (BuiltInParameter)(-1005206)), StorageType.String);
+            document.ActiveView = view;
+            var context = ConditionEvaluationContext.PrepareFor_ViewTemplateProtectionEvaluation(view, document);
+            var set = new FeatureConditionSet(NestedConditionFeatureSetTypes.ViewTemplateProtection,
+                new[] { new ConditionConfig(MasterConditionType.ViewOnSheet, new DocumentElementProvider(x => x.Document, x => x.SelectedElement)) },
+                new[] { MasterConditionType.ViewOnSheet });
+            var condition = new ViewOnSheetCondition { MasterConditionType = (int)MasterConditionType.ViewOnSheet, Value = 1 };
+
+            Assert.False(condition.Evaluate(context, set));
+            sheetNumber.Set("A101");
+            Assert.True(condition.Evaluate(context, set));
+            condition.Value = 0;
+            Assert.False(condition.Evaluate(context, set));
+        }
+
     }
 }

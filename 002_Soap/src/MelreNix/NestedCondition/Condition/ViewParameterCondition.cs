@@ -11,7 +11,7 @@ using Soap.Utils;
 namespace MelreNix.NestedCondition.Condition
 {
     /// <summary>
-    /// Yes/no condition on the active view, true when it carries a particular built-in parameter.
+    /// Yes/no condition on the active view: whether it is placed on a sheet.
     /// </summary>
     [Serializable]
     public class ViewOnSheetCondition : FixedListCondition
@@ -45,14 +45,13 @@ namespace MelreNix.NestedCondition.Condition
             {
                 var activeView = doc.ActiveView;
 
-                // Only the presence of the built-in parameter with id -1005206 among the active
-                // view's parameters is tested, not its value; a view with no parameters or no
-                // active view yields false.
-                if (activeView?.Parameters?.OfType<Parameter>()
-                    .FirstOrDefault(x => x?.Id?.GetIdValue() == -1005206) != null)
-                {
-                    return true;
-                }
+                // The active view is on a sheet when its built-in sheet number parameter (id
+                // -1005206) holds a number; a view with no such parameter or an empty one, or no
+                // active view, counts as not on a sheet. The result is matched against the chosen
+                // Yes (1) or No (0).
+                var sheetNumber = activeView?.Parameters?.OfType<Parameter>()
+                    .FirstOrDefault(x => x?.Id?.GetIdValue() == -1005206)?.AsString();
+                return (string.IsNullOrEmpty(sheetNumber) ? 0 : 1) == Value;
             }
 
             return false;
