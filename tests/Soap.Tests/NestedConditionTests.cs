@@ -78,5 +78,19 @@ namespace Soap.Tests
             Assert.False(condition.Evaluate(context, set));
         }
 
+        [Fact]
+        public void HostedFamiliesLooksAtTheEvaluatedElement()
+        {
+            var document = new Document();
+            var wall = new Element(document);
+            var door = new FamilyInstance(document) { Host = wall };
+            var set = new FeatureConditionSet(NestedConditionFeatureSetTypes.GroupingProtection,
+                new[] { new ConditionConfig(MasterConditionType.HostedFamilies, new DocumentElementProvider(x => x.Document, x => x.SelectedElement)) },
+                new[] { MasterConditionType.HostedFamilies });
+            var condition = new HostedFamiliesCondition { MasterConditionType = (int)MasterConditionType.HostedFamilies, Value = 1 };
+
+            Assert.True(condition.Evaluate(ConditionEvaluationContext.PrepareFor_GroupEvaluation(door, document), set));
+            Assert.False(condition.Evaluate(ConditionEvaluationContext.PrepareFor_GroupEvaluation(wall, document), set));
+        }
     }
 }

@@ -41,8 +41,9 @@ public class HostedFamiliesCondition : FixedListCondition
             //Selected elements
             var selectedElementIds = uidoc.Selection.GetElementIds();
 
-            var hostIds = selectedElementIds
-                .Select(x => doc.GetElement(x))
+            // The host of the evaluated element; the selection only tells whether that host is
+            // selected with it.
+            var hostIds = new[] { context.SelectedElement }
                 .Select(x => (x as FamilyInstance)?.Host)
                 .Where(x => x != null && x is not Level)
                 .Select(x => x?.Id)
