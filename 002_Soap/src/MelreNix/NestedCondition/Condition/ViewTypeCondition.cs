@@ -321,9 +321,12 @@ namespace MelreNix.NestedCondition.Condition
                 Values = new List<long>();
             }
 
-            // This check runs against the Options list present before the rebuild below. The
-            // rebuilt list starts with every HasChecked false, so saved Values are not reflected
-            // in the new list here.
+            // The list is rebuilt on every load, so the ids, not the positions, are what tie
+            // Values to options.
+            Options = GetViewTypes();
+
+            // The rebuilt list starts with every HasChecked false; the saved Values are marked
+            // on it here.
             if (Options?.Any() == true)
             {
                 foreach (var option in Options)
@@ -332,10 +335,6 @@ namespace MelreNix.NestedCondition.Condition
                         option.HasChecked = true;
                 }
             }
-
-            // The list is rebuilt on every load, so the ids, not the positions, are what tie
-            // Values to options.
-            Options = GetViewTypes();
         }
 
         private ObservableCollection<MultiChoiceConditionData> GetViewTypes()
