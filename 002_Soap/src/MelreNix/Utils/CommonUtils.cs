@@ -42,9 +42,9 @@ namespace MelreNix.Utils
 
         public static DateTime EnsureUTC(DateTime dateTime)
         {
-            // Only Unspecified values are converted, and ToUniversalTime treats them as local
-            // time. Local values pass through unchanged and are not converted.
-            if (dateTime.Kind == DateTimeKind.Unspecified)
+            // Local and Unspecified values are converted, and ToUniversalTime treats Unspecified
+            // ones as local time. Utc values pass through unchanged.
+            if (dateTime.Kind != DateTimeKind.Utc)
                 return dateTime.ToUniversalTime();
 
             return dateTime;
