@@ -148,6 +148,27 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public void ChoosingAnotherListedOperationOrIntentMakesItCurrentAndKeepsThePreviousOne()
+        {
+            Connect();
+            var state = new ProjectSyncState(new ProjectSyncManager(new ProjectInfo { ProjectCookieGuid = "project-5" }), null, OperationTracker.NewEntry());
+            SyncOperation first = new SyncOperation { Id = "operation-1" }, second = new SyncOperation { Id = "operation-2" };
+            SyncIntent firstIntent = new SyncIntent { Id = "intent-1" }, secondIntent = new SyncIntent { Id = "intent-2", Username = "user-2" };
+
+            state.CurrentSyncOperation = first;
+            state.CurrentSyncOperation = second;
+            state.CurrentSyncOperation = first;
+            state.CurrentSyncIntent = firstIntent;
+            state.CurrentSyncIntent = secondIntent;
+            state.CurrentSyncIntent = firstIntent;
+
+            Assert.Same(first, state.CurrentSyncOperation);
+            Assert.Equal(new[] { "operation-1", "operation-2" }, state.AllSyncOperations.Select(x => x.Id));
+            Assert.Same(firstIntent, state.CurrentSyncIntent);
+            Assert.Equal("user-2", secondIntent.Username);
+        }
+
+        [Fact]
         public async Task TheRevitAndUserSessionsAreLoggedOnceAtStartOrSignIn()
         {
             var backEnd = Start();

@@ -288,9 +288,10 @@ namespace Soap.SyncTrafficManager.Managers
                 currentSyncOperation = val;
                 return;
             }
-            // A value not yet listed is added and becomes current. A listed one either becomes
-            // current when none is set, or has its values copied into the existing current object,
-            // so that bindings to that object see the change.
+            // A value not yet listed is added and becomes current. A listed one becomes current
+            // when none is set or the current one has another Id; a listed copy of the current one
+            // has its values copied into the existing current object, so that bindings to that
+            // object see the change.
             var existingOp = getSyncOperationById(val.Id);
             if (existingOp == null)
             {
@@ -300,7 +301,7 @@ namespace Soap.SyncTrafficManager.Managers
             else if (currentSyncOperation != existingOp)
             {
                 //To Update the properties those are connected to the CurrentSyncOperation
-                if (currentSyncOperation == null)
+                if (currentSyncOperation == null || currentSyncOperation.Id != existingOp.Id)
                     currentSyncOperation = existingOp;
                 else
                     currentSyncOperation.AcquireAllValues(val);
@@ -345,7 +346,7 @@ namespace Soap.SyncTrafficManager.Managers
             else if (currentSyncIntent != existing)
             {
                 //To Update the properties those are connected to the CurrentSyncIntent
-                if (currentSyncIntent == null)
+                if (currentSyncIntent == null || currentSyncIntent.Id != existing.Id)
                     currentSyncIntent = existing;
                 else
                     currentSyncIntent.AcquireAllValues(val);
