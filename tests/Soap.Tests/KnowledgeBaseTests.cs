@@ -147,6 +147,29 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public void EveryRelatedFamilyWithATypeInARepeatedGroupIsMarkedNotReplaceableThoughAnEarlierOneWasAlready()
+        {
+            var doc = new Document(null, "project");
+            var shared = new Family(doc) { Name = "Shared bracket" };
+            new Parameter(shared, new InternalDefinition("Shared", null, BuiltInParameter.FAMILY_SHARED), StorageType.Integer).Set(1);
+            var earlier = new Family(doc) { Name = "Desk" };
+            var later = new Family(doc) { Name = "Table" };
+            var tableType = new FamilySymbol(doc) { Family = later };
+            var groupType = new GroupType(doc);
+            var groups = new[] { new Group(doc) { GroupType = groupType }, new Group(doc) { GroupType = groupType } };
+            groups[0].ChangeTypeId(groupType.Id);
+            groups[1].ChangeTypeId(groupType.Id);
+            new FamilyInstance(doc) { GroupId = groups[0].Id }.ChangeTypeId(tableType.Id);
+            ElementAndRelationDetail Usage(Element user) => ElementAndRelationDetail.Create(RelatedElementInfo.Create(doc, user, false), new RelationDetail());
+            var results = new List<ElementAndRelationDetail> { Usage(earlier), Usage(later), Usage(groups[0]), Usage(groups[1]) };
+            results[0].RelationDetail.IsReplacable_Uncategoried = false;
+
+            typeof(RevitKBManager).GetMethod("MarkUsagesAsReadOnlyForSpecialCases", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { shared, results });
+
+            Assert.False(results[1].RelationDetail.IsReplacable);
+        }
+
+        [Fact]
         public void ADependentsScanReportsNoChangeOfAnEarlierScan()
         {
             // An earlier scan's trial delete left its change in the list; this scan's commit tells

@@ -109,11 +109,11 @@ namespace Soap.RevitKnowledgebase
                             }
                         }
 
-                        // The loop over families stops once a family is non-replaceable. Later
-                        // families in the list are then not examined at all.
+                        // A family that is non-replaceable moves the loop on to the next one, so
+                        // later families in the list are still examined.
                         if (familyRelation?.RelationDetail?.IsReplacable == false)
                         {
-                            break;
+                            continue;
                         }
                     }
                 }
