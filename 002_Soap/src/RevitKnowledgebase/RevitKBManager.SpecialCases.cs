@@ -328,12 +328,12 @@ namespace Soap.RevitKnowledgebase
 
             foreach(var item in elementAndRelationDetails)
             {
-                // The ignore marking is applied before the relation is stored, so the stored
-                // detail already carries IsInvalidEntry.
-                MarkIgnoreElement_ruleBased(document, item.RelatedElementInfo, measuring, item.RelationDetail);
-
                 if (item.RelatedElementInfo != null)
                 {
+                    // The ignore marking is applied before the relation is stored, so the stored
+                    // detail already carries IsInvalidEntry.
+                    MarkIgnoreElement_ruleBased(document, item.RelatedElementInfo, measuring, item.RelationDetail);
+
                     elementRelationInfoStore.AddRelation_INTEGRATED(document, item.RelatedElementInfo, measuring, item.RelationDetail);
                 }
             }
