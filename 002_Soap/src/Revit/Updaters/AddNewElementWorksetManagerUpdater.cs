@@ -155,12 +155,12 @@ namespace Soap.Revit.Updaters
                                             {
                                                 var groupVavidationStatus = ExecuteRuleHelper.GroupsValidation(elem, guardianWorksetItem, elementWorksetPair);
                                                 // A group validation hit abandons the remaining
-                                                // worksets for this element and also clears the
-                                                // shared cache, dropping entries gathered for
-                                                // earlier elements in this pass.
+                                                // worksets for this element and removes only this
+                                                // element from the shared cache, so entries of
+                                                // earlier elements in this pass stay.
                                                 if (groupVavidationStatus)
                                                 {
-                                                    parameterSyncCache.Clear();
+                                                    parameterSyncCache.Remove(elem);
                                                     break;
                                                 }
 
