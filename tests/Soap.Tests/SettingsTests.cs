@@ -84,6 +84,16 @@ namespace Soap.Tests
         }
 
         [Fact]
+        public void ASavedWarningSettingWithoutPriorityShowsTheDefaultPriority()
+        {
+            // The warning tracking list binds each setting's PriorityType; a setting saved without
+            // a priority reads as 0, the value Create gives.
+            var setting = Newtonsoft.Json.JsonConvert.DeserializeObject<WarningTrackingSetting>("{\"Name\":\"Room not enclosed\",\"Mode\":2}");
+
+            Assert.Equal((WarningPriorityType)0, setting.PriorityType);
+        }
+
+        [Fact]
         public async Task AProjectConfigIsFetchedWhenTheCompanyDataFailedToLoad()
         {
             var loopback = Connect();

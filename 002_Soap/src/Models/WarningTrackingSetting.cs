@@ -91,12 +91,11 @@ namespace Soap.Models
         }
 
         /// <summary>
-        /// Casts the raw Priority, so a null Priority throws on read. Create sets Priority to 0
-        /// when the source has none, but the parameterised constructor can leave it null.
+        /// A null Priority reads as 0, the value Create sets when the source has none.
         /// </summary>
         [JsonIgnore]//For Binding Usage Purpose
         [ComparerIgnore]
-        public WarningPriorityType PriorityType => (WarningPriorityType)Priority;
+        public WarningPriorityType PriorityType => (WarningPriorityType)(Priority ?? 0);
 
         //Do not make this property as [JsonProperty] because this is an own built type
         public InterventionModeType ModeType
