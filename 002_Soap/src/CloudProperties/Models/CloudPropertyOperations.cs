@@ -436,10 +436,6 @@ namespace Soap.CloudProperties.Models
                             string oldUnit = string.Empty;
                             //update IPropertyItem value 
                             var cloudProperty = item.GetCloudProperty();
-                            // The display unit system is set for every item before the comparison
-                            // below, whatever the property type. For SystemFamily and LineStyle
-                            // this means oldUnit is read after the overwrite.
-                            cloudProperty.GuardianDisplayUnitSystem = (int?)patternUnit.Value;
                             switch (propertyType)
                             {
                                 case PropertyType.FillPattern:
@@ -455,6 +451,9 @@ namespace Soap.CloudProperties.Models
                                     oldUnit = ((PropertyUnit?)cloudProperty.GuardianDisplayUnitSystem)?.ToString() ?? String.Empty;
                                     break;
                             }
+                            // The display unit system is set for every item, whatever the
+                            // property type, once its old unit has been read.
+                            cloudProperty.GuardianDisplayUnitSystem = (int?)patternUnit.Value;
                             // The cloud update is sent only for items whose unit really differs.
                             // Items already in the chosen unit cause no API call.
                             if (oldUnit != unit)
