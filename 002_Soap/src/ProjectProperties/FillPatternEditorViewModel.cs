@@ -260,9 +260,9 @@ namespace Soap.ProjectProperties
             _isDuplicate = isDuplicate;
             _isNew = isNew;
             OriginalPatternPropertyItem = fillPatternProperty;
-            // The clone keeps grid adds and deletes off the caller's object until the window is
-            // confirmed; the shown constructor never assigns _fillPatternPropertyItem before this
-            // line.
+            _fillPatternPropertyItem = fillPatternProperty;
+            // The item is given a deep clone of its pattern, so grid adds and deletes do not
+            // reach the pattern object it held before.
             _fillPatternPropertyItem.GuardianPropertyRepresentation = SoapCommonUtils.DeepClone(fillPatternProperty.GuardianPropertyRepresentation);
 
 
