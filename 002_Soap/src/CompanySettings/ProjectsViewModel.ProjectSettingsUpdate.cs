@@ -222,13 +222,13 @@ namespace Soap.CompanySettings
                                     {
                                     }
 
-                                    // If LatestCopyOfConfig is set, it replaces ProjectConfig on
-                                    // the next lines, and the converted detail assigned here is
-                                    // not what gets uploaded.
-                                    projectInfo.ProjectConfig.ProjectSettingsDetail =
-                                        ProjectSettingsDetailLocal.Convert(projSettingsDetailLocal);
+                                    // If LatestCopyOfConfig is set, it replaces ProjectConfig
+                                    // first, and the converted detail is then assigned to it, so
+                                    // the edit is what gets uploaded.
                                     if (projSettingViewModel.LatestCopyOfConfig != null)
                                         projectInfo.ProjectConfig = projSettingViewModel.LatestCopyOfConfig;
+                                    projectInfo.ProjectConfig.ProjectSettingsDetail =
+                                        ProjectSettingsDetailLocal.Convert(projSettingsDetailLocal);
 
                                     newProjectConfigs.Add(projectInfo.ProjectConfig);
 
