@@ -344,7 +344,8 @@ namespace Soap.GuardianProperties
                         string groupName = Soap.GuardianPropertyContract.Behaviors.SyncBehaviorBase.GetTransasctionNameFromOptions(syncOptions, sampleProperty.PropertyType);
                         this.transactionGroup.Start(groupName);
                         // Marks the start of an analytics group. The matching
-                        // PushToGroup_Assimilate comes after the group is assimilated at line 493.
+                        // PushToGroup_Assimilate comes after the group is assimilated in
+                        // AwaitAllOnSeparateThreadAndAssimilateGroup.
                         AnalyticsStorageHelper.PushToGroup_Begin();
 
                         var syncAccepted = true;
@@ -530,30 +531,9 @@ namespace Soap.GuardianProperties
 
                 if (this.transactionGroup != null)
                 {
-                    // Starts a background wait and returns at once. The Assimilate below therefore
-                    // runs on the dispatcher without waiting for the sync tasks to finish.
+                    // Starts a background wait and returns at once. The group is assimilated on the
+                    // dispatcher only after the sync tasks have finished.
                     this.AwaitAllOnSeparateThreadAndAssimilateGroup(tasks, this.SyncDataProvider, this.PropertyItems_UnsyncedNoMatch.ToList());
-                    this.SyncDataProvider.Dispatcher.Invoke(() =>
-                    {
-                        string transactionName = this.transactionGroup.GetName();
-                        this.transactionGroup?.Assimilate();
-                        var cookie =
-                            Soap.Mapping.MappingHelper.GetSoapDocumentCookie(this.SyncDataProvider.RevitDocument);
-                        AnalyticsStorageHelper.PushToGroup_Assimilate(cookie, transactionName);
-                        var changesetList =
-                            AnalyticsBuffer.Instance.GetBufferredChangests(cookie, false, false);
-                        if (changesetList != null && changesetList.Any())
-                        {
-                            var list = this.PropertyItems_UnsyncedNoMatch.ToList();
-                            foreach (var propertyItem in list)
-                            {
-                                var convertedItem = (IHistoryItem)propertyItem;
-                                convertedItem.AcquireElementHistoryFromChangesetList(changesetList
-                                    .Select(y => (IChangeset)y).ToList());
-                            }
-                        }
-                    });
-                    this.SyncDataProvider.Dispatcher.Invoke(() => { this.View.RefocusOnButtons(); });
                     return;
                 }
 
@@ -758,10 +738,33 @@ namespace Soap.GuardianProperties
             if (this.transactionGroup != null)
             {
                 // The wait runs on a pool thread so that the UI thread is not blocked. Any
-                // exception from the tasks stays inside this unobserved task.
+                // exception from the tasks stays inside this unobserved task; the group is
+                // assimilated once every task has ended, failed or not.
                 Task.Factory.StartNew(() =>
                 {
                     Task.WaitAll(taskList.ToArray());
+                }).ContinueWith(_ =>
+                {
+                    dataProvider.Dispatcher.Invoke(() =>
+                    {
+                        string transactionName = this.transactionGroup.GetName();
+                        this.transactionGroup?.Assimilate();
+                        var cookie =
+                            Soap.Mapping.MappingHelper.GetSoapDocumentCookie(dataProvider.RevitDocument);
+                        AnalyticsStorageHelper.PushToGroup_Assimilate(cookie, transactionName);
+                        var changesetList =
+                            AnalyticsBuffer.Instance.GetBufferredChangests(cookie, false, false);
+                        if (changesetList != null && changesetList.Any())
+                        {
+                            foreach (var propertyItem in validProperties)
+                            {
+                                var convertedItem = (IHistoryItem)propertyItem;
+                                convertedItem.AcquireElementHistoryFromChangesetList(changesetList
+                                    .Select(y => (IChangeset)y).ToList());
+                            }
+                        }
+                    });
+                    dataProvider.Dispatcher.Invoke(() => { this.View.RefocusOnButtons(); });
                 });
             }
         }
