@@ -2840,8 +2840,8 @@ namespace Soap.CloudProperties.Models
                                 isDuplicate = CloudProperty.IsDuplicate(GuardianPropertyRepresentation, CounterpartSyncableItem.GuardianPropertyRepresentation, syncDataProvider?.RevitDocument?.IsFamilyDocument == true);
                             }
 
-                            syncOptions = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, processAction, isDuplicate);
-                            if (syncOptions == null)
+                            initializePhaseResult = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, processAction, isDuplicate);
+                            if (initializePhaseResult == null)
                             {
                                 return null;
                             }
@@ -2873,8 +2873,8 @@ namespace Soap.CloudProperties.Models
                                         processAction.Invoke(op, w);
                                     };
                                 }
-                                syncOptions = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, wrapperProcessAction, false, syncUserChoice);
-                                if (syncOptions == null)
+                                initializePhaseResult = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, wrapperProcessAction, false, syncUserChoice);
+                                if (initializePhaseResult == null)
                                 {
                                     return null;
                                 }

@@ -131,8 +131,8 @@ namespace Soap.NewDocLoader.Entity
                                 // family document.
                                 isDuplicate = CloudProperty.IsDuplicate(GuardianPropertyRepresentation, CounterpartSyncableItem.GuardianPropertyRepresentation, this?.DocumentEntityManager?.DocumentWrapper?.GetRevitDocument()?.IsFamilyDocument == true);
                             }
-                            selectedSyncOption = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, processAction, isDuplicate);
-                            if (selectedSyncOption == null)
+                            _customSyncOptions = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, processAction, isDuplicate);
+                            if (_customSyncOptions == null)
                             {
                                 return null;
                             }
@@ -167,8 +167,8 @@ namespace Soap.NewDocLoader.Entity
                                         processAction.Invoke(op, w);
                                     });
                                 }
-                                selectedSyncOption = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, tempProcessActionCallback, isCounterPartWithSameNameIdentical, dialogResult);
-                                if (selectedSyncOption == null)
+                                _customSyncOptions = PrepareSyncInfoAndShowDifference(syncDataProvider, ownerWindow, tempProcessActionCallback, isCounterPartWithSameNameIdentical, dialogResult);
+                                if (_customSyncOptions == null)
                                 {
                                     return null;
                                 }
