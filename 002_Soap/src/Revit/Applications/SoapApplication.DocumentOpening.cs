@@ -191,7 +191,7 @@ namespace Soap.Revit.Applications
                 // keyed by path with the time and the upgrade flag.
                 if (e.DocumentType == DocumentType.Family || e.DocumentType == DocumentType.Template || e.DocumentType == DocumentType.Project)
                 {
-                    OpeningDocumentInfos.Add(e.PathName, new Tuple<DateTime, bool>(DateTime.Now, isFileUpgradeRequired));
+                    OpeningDocumentInfos[e.PathName] = new Tuple<DateTime, bool>(DateTime.Now, isFileUpgradeRequired);
                 }
             }
 
