@@ -19,8 +19,8 @@ using FillGrid = Soap.Models.FillGrid;
 namespace Soap.ProjectProperties
 {
     /// <summary>
-    /// View model for the single-pattern editor; edits go to a deep clone of the pattern, and the
-    /// item it was cloned from is kept in OriginalPatternPropertyItem.
+    /// View model for the single-pattern editor; edits go to a deep clone of the pattern, which
+    /// the item is given, and the item is also kept in OriginalPatternPropertyItem.
     /// </summary>
     public class FillPatternEditorViewModel: ViewModelBase
     {
