@@ -322,7 +322,7 @@ namespace Soap.Labels
 
         /// <summary>
         /// Compares the wanted categories with the project's current tags and sends one add/remove
-        /// request holding only the differences. Any exception is swallowed.
+        /// request holding only the differences. Any exception is logged, not passed on.
         /// </summary>
         public async Task SaveSharedParameterProjectLabelsAsync(string projectGuid, List<LabelCategory> labelCategories)
         {
@@ -471,7 +471,7 @@ namespace Soap.Labels
             }
             catch (Exception e)
             {
-               
+                DiagnosticLogging.Instance.LogException(e);
             }
         }
         /// <summary>
