@@ -352,11 +352,11 @@ namespace Soap.CompanySettings.ProjectsFeed.ManageCustomTab
         }
         /// <summary>
         /// Fills in the email only when it is empty and the tab was created by the current user,
-        /// compared case-insensitively. CreatedBy must not be null here.
+        /// compared case-insensitively. A tab with no creator gets no email.
         /// </summary>
         private void EnsureEmail(CustomTabSettings EditTab)
         {
-            if (string.IsNullOrWhiteSpace(EditTab.Email) && (EditTab.CreatedBy.ToLowerInvariant() == CustomTabSettingAdapter.UserName.ToLowerInvariant()))
+            if (string.IsNullOrWhiteSpace(EditTab.Email) && string.Equals(EditTab.CreatedBy?.ToLowerInvariant(), CustomTabSettingAdapter.UserName?.ToLowerInvariant()))
             {
                 EditTab.Email = CustomTabSettingAdapter.Email;
             }
