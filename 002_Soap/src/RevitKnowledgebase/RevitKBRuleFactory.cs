@@ -54,7 +54,7 @@ namespace Soap.RevitKnowledgebase
             {
                 bool applied;
                 //Read KbMarkDisplaySettings
-                Autodesk.Revit.DB.Parameter p_dimType_MarkDisplay = item.get_Parameter(BuiltInParameter.DIM_PREFIX);
+                Autodesk.Revit.DB.Parameter p_dimType_MarkDisplay = item.get_Parameter(BuiltInParameter.INTERIOR_TICK_DISPLAY);
                 if (p_dimType_MarkDisplay != null)
                 {
                     //flip the mark display value
