@@ -345,7 +345,8 @@ namespace Soap.GuardianProperties
                         this.transactionGroup.Start(groupName);
                         // Marks the start of an analytics group. The matching
                         // PushToGroup_Assimilate comes after the group is assimilated in
-                        // AwaitAllOnSeparateThreadAndAssimilateGroup.
+                        // AwaitAllOnSeparateThreadAndAssimilateGroup, or rolled back in
+                        // RollBackTransactionGroup when the batch stops early.
                         AnalyticsStorageHelper.PushToGroup_Begin();
 
                         var syncAccepted = true;
@@ -470,7 +471,10 @@ namespace Soap.GuardianProperties
                             tasks.Add(task);
                         }
                         else
+                        {
+                            this.RollBackTransactionGroup();
                             return;
+                        }
                     }
                 }
                 else
@@ -496,11 +500,12 @@ namespace Soap.GuardianProperties
                         {
                             if (this.PropertyItems_UnsyncedNoMatch.Any(IsModelFillPattern))
                             {
-                                // This check returns after the transaction group was started at
-                                // line 443, and the group is left open.
+                                // This check returns after the transaction group was started
+                                // above, so the group is rolled back first.
                                 if ((this.SyncDataProvider.RevitDocument?.OwnerFamily?.FamilyCategory?.CategoryType) != CategoryType.Model)
                                 {
                                     SystemFamilyOperations.ShowCannotDownloadModelfillPatternToFamilyMessage();
+                                    this.RollBackTransactionGroup();
                                     return;
                                 }
                             }
@@ -525,7 +530,10 @@ namespace Soap.GuardianProperties
                             tasks.Add(task);
                         }
                         else
+                        {
+                            this.RollBackTransactionGroup();
                             return;
+                        }
                     }
                 }
 
@@ -537,9 +545,9 @@ namespace Soap.GuardianProperties
                     return;
                 }
 
-                // This runs only when no transaction group was ever started during this view
-                // model's life. Otherwise the field is not reset, and later runs keep taking the
-                // branch above.
+                // This runs when this run started no transaction group (the user cancelled the
+                // choice dialog). A group of an earlier run was cleared when it was handed to
+                // AwaitAllOnSeparateThreadAndAssimilateGroup or rolled back.
                 this.AwaitAllOnSeparateThreadAndReFocusOnWindow(tasks, this.SyncDataProvider);
             }
         }
@@ -737,6 +745,10 @@ namespace Soap.GuardianProperties
         {
             if (this.transactionGroup != null)
             {
+                // The group is taken out of the field here, so a later run does not see it
+                // and assimilate it again.
+                var group = this.transactionGroup;
+                this.transactionGroup = null;
                 // The wait runs on a pool thread so that the UI thread is not blocked. Any
                 // exception from the tasks stays inside this unobserved task; the group is
                 // assimilated once every task has ended, failed or not.
@@ -747,8 +759,8 @@ namespace Soap.GuardianProperties
                 {
                     dataProvider.Dispatcher.Invoke(() =>
                     {
-                        string transactionName = this.transactionGroup.GetName();
-                        this.transactionGroup?.Assimilate();
+                        string transactionName = group.GetName();
+                        group.Assimilate();
                         var cookie =
                             Soap.Mapping.MappingHelper.GetSoapDocumentCookie(dataProvider.RevitDocument);
                         AnalyticsStorageHelper.PushToGroup_Assimilate(cookie, transactionName);
@@ -767,6 +779,16 @@ namespace Soap.GuardianProperties
                     dataProvider.Dispatcher.Invoke(() => { this.View.RefocusOnButtons(); });
                 });
             }
+        }
+
+        private void RollBackTransactionGroup()
+        {
+            // Undoes the group started for a batch that stops before any sync, and closes the
+            // analytics group that PushToGroup_Begin opened.
+            string transactionName = this.transactionGroup.GetName();
+            this.transactionGroup.RollBack();
+            AnalyticsStorageHelper.PushToGroup_Assimilate(Soap.Mapping.MappingHelper.GetSoapDocumentCookie(this.SyncDataProvider.RevitDocument), transactionName);
+            this.transactionGroup = null;
         }
 
         private void AwaitAllOnSeparateThreadAndReFocusOnWindow(List<Task> taskList, ISyncDataProvider dataProvider)
