@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
@@ -71,6 +72,22 @@ namespace Soap.Tests
             var created = ViewFiltersAdapter.CreateNewViewFilter(doc, pulled);
 
             Assert.Equal(new[] { new ElementId(BuiltInCategory.OST_Doors) }, created.GetCategories());
+        }
+
+        [Fact]
+        public void AViewFilterRuleValueIsReadAsWrittenUnderACommaCulture()
+        {
+            // A double rule's value as written on any machine (the rules themselves, GuardianFilterRule, name WPF types).
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(1.5, ViewFiltersAdapter.Get<double>("1.5"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Autodesk.Revit.DB;
 using MelreNix.Model;
@@ -565,9 +566,10 @@ namespace Soap.CloudProperties
             if (string.IsNullOrEmpty(value))
                 return default(T);
 
-            // Convert.ChangeType parses with the current culture and throws on text such as "abc".
+            // Convert.ChangeType parses with the invariant culture, as the rule values are written,
+            // and throws on text such as "abc".
             // The caller catches the exception and drops that rule.
-            return (T)Convert.ChangeType(value, typeof(T));
+            return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
         }
 
         #endregion
@@ -800,12 +802,12 @@ namespace Soap.CloudProperties
                     {
                         if (currentFilterRule is FilterIntegerRule filterIntegerRule)
                         {
-                            value = filterIntegerRule.RuleValue.ToString();
+                            value = filterIntegerRule.RuleValue.ToString(CultureInfo.InvariantCulture);
                             filterRuleType = FilterRuleType.FilterIntegerRule;
                         }
                         else if (currentFilterRule is FilterDoubleRule filterDoubleRule)
                         {
-                            value = filterDoubleRule.RuleValue.ToString();
+                            value = filterDoubleRule.RuleValue.ToString(CultureInfo.InvariantCulture);
                             filterRuleType = FilterRuleType.FilterDoubleRule;
                         }
                         else if (currentFilterRule is FilterElementIdRule filterElementIdRule)
