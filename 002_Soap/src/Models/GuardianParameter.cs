@@ -1031,9 +1031,9 @@ namespace Soap.Models
                         SetAsStringParameter(SoapCommonUtils.ConvertUnitToString(this));
                         if (ControlType == (int)ParameterControlType.TempDropdown)
                         {
-                            // Matching against the list needs a non-null GuardianList here. The
-                            // Double and Integer paths look it up without a null check.
-                            SelectedGuardianListOption = GuardianList.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
+                            // Before a GuardianList is assigned nothing is selected; the number
+                            // is still kept in DoubleValue and read back as the value.
+                            SelectedGuardianListOption = GuardianList?.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
                         }
                     }
                     else
@@ -1049,7 +1049,7 @@ namespace Soap.Models
                 case Enums.ParameterStorageType.Integer:
                     if (ControlType == (int)ParameterControlType.TempDropdown)
                     {
-                        SelectedGuardianListOption = GuardianList.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
+                        SelectedGuardianListOption = GuardianList?.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
                         StringValue = SelectedGuardianListOption?.DisplayText;
                     }
                     else if (paramValue != null)
@@ -1088,7 +1088,7 @@ namespace Soap.Models
                     }
                     else if (ControlType == (int)ParameterControlType.TempDropdown)
                     {
-                        SelectedGuardianListOption = GuardianList.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
+                        SelectedGuardianListOption = GuardianList?.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
                         StringValue = SelectedGuardianListOption?.DisplayText;
                     }
                     else if (ControlType == (int)ParameterControlType.CustomCheckBox)
@@ -1137,7 +1137,7 @@ namespace Soap.Models
                     }
                     else if (ControlType == (int)ParameterControlType.TempDropdown)
                     {
-                        SelectedGuardianListOption = GuardianList.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
+                        SelectedGuardianListOption = GuardianList?.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
                         if (SelectedGuardianListOption != null)
                         {
                             StringValue = SelectedGuardianListOption?.DisplayText;
@@ -1171,8 +1171,8 @@ namespace Soap.Models
                         {
                             if (GuardianList?.DisplayObjects != null)
                             {
-                                // Only this ElementId path checks that the list exists before
-                                // matching. When nothing matches, StringValue becomes null unless
+                                // Without a list this path leaves the selection and text as
+                                // they are. When nothing matches, StringValue becomes null unless
                                 // a view-filter value is copied in below.
                                 SelectedGuardianListOption = GuardianList.DisplayObjects.FirstOrDefault(x => x.MatchByValue(paramValue));
                                 StringValue = SelectedGuardianListOption?.DisplayText;
