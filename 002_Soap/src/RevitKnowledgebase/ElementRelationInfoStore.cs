@@ -480,8 +480,8 @@ namespace Soap.RevitKnowledgebase
 
                     // A family already in the result only has IsApplied raised to true, never
                     // lowered. So one applied use marks the family applied even when other uses
-                    // are not.
-                    foreach (var fam in usedFamilies)
+                    // are not. Missing usage details or a disabled store give no families.
+                    foreach (var fam in usedFamilies ?? Enumerable.Empty<RelationResult>())
                     {
                         var existingFamWithUsage = familyWithUsage?.FirstOrDefault(x => RelatedElementInfoEqualityComparer.Instance.Equals(x.FamilyRelationOverview?.ElementInfo, fam.RelatedElementInfo));
                         var entityFamilyOverview = GetRelationOverview(fam.RelatedElementInfo);
