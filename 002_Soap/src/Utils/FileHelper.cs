@@ -30,10 +30,14 @@ namespace Soap.Utils
 
                     if (fileName != null && !string.IsNullOrWhiteSpace(fileName))
                     {
-                        // The file is kept in a subfolder named from the URL without its query (half its SHA-256, to
-                        // keep the path short), so a repeat of the URL finds it and another URL with the same file name doesn't
+                        // The file is kept in a subfolder named from the URL without its query (half its
+                        // SHA-256, to keep the path short), so a repeat of the URL finds it and another URL
+                        // with the same file name doesn't.
                         using (var sha256 = SHA256.Create())
-                            folderPath = Path.Combine(folderPath, BitConverter.ToString(sha256.ComputeHash(Encoding.UTF8.GetBytes(new Uri(url).GetLeftPart(UriPartial.Path))), 0, 16).Replace("-", ""));
+                        {
+                            var urlHash = sha256.ComputeHash(Encoding.UTF8.GetBytes(new Uri(url).GetLeftPart(UriPartial.Path)));
+                            folderPath = Path.Combine(folderPath, BitConverter.ToString(urlHash, 0, 16).Replace("-", ""));
+                        }
                         Directory.CreateDirectory(folderPath);
                         filePath = Path.Combine(folderPath, fileName);
 
